@@ -1,0 +1,63 @@
+using System.Windows.Forms;
+using CoreSharedResources;
+using CoreConversionManager;
+using CoreCommonTypes;
+using CommonWinSkattFunctions;
+using CoreUtilities;
+using CoreInfo;
+using CoreSharedResources.Dialogs;
+using CoreBotManager;
+using CoreSharedResources.UserControls;
+using CoreFormModel;
+using CoreFileSerializer.WinSkattFileSerializer;
+using CoreMain;
+
+namespace Forms
+{
+	/// 
+	/// P_SSNE_1 the form class.
+	///
+	public class P_SSNE_1 : WinSkattFormWorksheet
+	{
+		/// <summary>
+		/// The page and copy numbers are passed to the base worksheet, which holds the form state.
+		/// </summary>
+		public P_SSNE_1(long pageNo, long multNo) : base(pageNo, multNo) {}
+
+		public override int PreProcessForm(){
+			base.PreProcessForm();
+
+			return Constants.NoError;
+		}
+
+		public override int PostProcessForm(){
+			base.PostProcessForm();
+
+			return Constants.NoError;
+		}
+			
+		///<summary>
+		/// Form control events.
+		/// 
+		/// control_no values 1 - N.
+		///
+		///</summary>
+		public override int ProcessControl(long controlNo){
+			base.ProcessControl(controlNo);
+
+			return Constants.NoError;
+		}
+
+		public override int ProcessRightMouseButtonDown(long controlNo, long choice){
+			// The right mouse button is passed on as a button click; there is no choice specific
+			// to this form.
+			base.ProcessButtonClicked(controlNo);
+
+			switch (controlNo){
+				default :
+					break;
+			}
+			return Constants.NoError;
+		}
+	}
+}

@@ -1,0 +1,62 @@
+using System.Windows;
+using System.Windows.Controls;
+using CoreFormModel;
+using CoreInfo;
+using WinSkattMainClass;
+using WorksheetInit;
+using EventManager = CoreEventManager.EventManager;
+
+namespace FormsInit
+{
+    /// <summary>
+    /// Page setup for the first page of this form. The form field is static, so every instance of
+    /// this dictionary shares one form object.
+    /// </summary>
+    public class P_2196_1_Init : ResourceDictionary
+    {
+      
+        private static Forms.P_2196_1 form = null;
+        private static FormModel model = null;
+
+        public Forms.P_2196_1 ActiveForm { get { return form; } set { form = value; } }
+        public FormModel Model { get { return model; } set { model = value; } }
+
+        public void CanvasLoaded(object sender, RoutedEventArgs e)
+        {
+            TabItem tabItemRoot = WinSkattMain.Instance.GetRootTabItem();
+            TabItem tabItemSub = WinSkattMain.Instance.GetSubTabItem();
+
+
+            // Runs only when the sub tab's tag parses to 184000; a null sub tab or tag, or a
+            // non-numeric tag, throws here.
+            if (tabItemRoot != null && long.Parse(tabItemSub.Tag.ToString()) == 184000)
+            {
+                long worksheetNumber = ApplicationInfo.FormInfo.GetWorksheetNo(tabItemRoot.Name);
+                // The first page has offset 0, so worksheet 184 gives 184000, matching the tag
+                // checked above.
+                long formNumber = worksheetNumber * 1000;
+                // A root tab without a tag maps to instance 0; a tag that is not a boxed long
+                // throws on the cast.
+                long instanceNumber = (tabItemRoot.Tag != null) ? (long)tabItemRoot.Tag : 0;
+
+                long elementNumber = EventManager.Instance.GetLastFocusedElement(worksheetNumber, instanceNumber, formNumber);
+
+                // The cast yields null for another page type, and the second setup step is then
+                // skipped.
+                form = GeneralFunctions.OnLoadedCreateInstance(formNumber, instanceNumber, form, sender) as Forms.P_2196_1;
+
+                if (form != null)
+                {
+                    form = GeneralFunctions.OnLoaded(formNumber, instanceNumber, elementNumber, form, sender, e) as Forms.P_2196_1;
+                }
+
+
+            }
+        }
+
+        public void CanvasUnloaded(object sender, RoutedEventArgs e)
+        {
+            form = GeneralFunctions.OnUnloaded(form) as Forms.P_2196_1;
+        }
+    }
+}

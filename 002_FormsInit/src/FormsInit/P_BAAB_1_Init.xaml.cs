@@ -1,0 +1,78 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+using CoreInfo;
+using Forms;
+using WinSkattMainClass;
+using CoreEventManager;
+using WorksheetInit;
+using CoreFormModel;
+
+namespace FormsInit
+{
+    /// <summary>
+    /// Interaction logic for P_BAAB_1.xaml
+    /// </summary>
+    public partial class P_BAAB_1_Init : ResourceDictionary
+    {
+		/// <summary>
+		/// Static fields: one form shared by every instance of this dictionary.
+		/// </summary>
+		private static FormModel model;
+        private static P_BAAB_1 form = null;
+        
+		public P_BAAB_1_Init()
+        {
+            
+        }
+		
+		public void CanvasLoaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            TabItem selectedItem = WinSkattMain.Instance.GetRootTabItem();
+            TabItem subTabItem = WinSkattMain.Instance.GetSubTabItem();
+
+            // Loads only when the sub tab tag parses to 547000; a null sub tab or tag throws, and
+            // a non-numeric tag makes the parse throw.
+            if (selectedItem != null && long.Parse(subTabItem.Tag.ToString()) == 547000L)
+            {
+                long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(selectedItem.Name);
+                // No offset for the first page, so worksheet 547 gives form 547000, matching the
+                // sub tab check.
+                long formNo = worksheetNo * 1000L;
+                // A null tag means instance 0; a tag that is not a boxed long makes the cast
+                // throw.
+                long instanceNo = selectedItem.Tag != null ? (long) selectedItem.Tag : 0L;
+
+                long firstFocusElementControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceNo, formNo);
+                
+                // Reuse of the stored form is attempted; another type becomes null through the
+                // cast.
+                form = GeneralFunctions.OnLoadedCreateInstance(formNo, instanceNo, form, sender) as P_BAAB_1;
+                if (form != null)
+                {
+                    // Runs only once a form exists.
+                    form = GeneralFunctions.OnLoaded(formNo, instanceNo, firstFocusElementControlId, form, sender, e) as P_BAAB_1;
+                }
+            }
+        }
+
+        public void CanvasUnloaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            // The next load reuses the value the release call returns.
+            form = GeneralFunctions.OnUnloaded(form) as P_BAAB_1;
+        }
+
+        public P_BAAB_1 ActiveForm
+        {
+            get { return form; }
+            set { form = value; }
+        }
+
+        public FormModel Model
+        {
+            get { return model; }
+            set { model = value; }
+        }
+
+    }
+}

@@ -1,0 +1,93 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace FormsInit
+{
+    /// <summary>
+    /// Interaction logic for P_BR_2.xaml
+    /// </summary>
+    public partial class P_BR_2_Init : ResourceDictionary
+    {
+
+        /// <summary>
+        /// Static, so every instance of this dictionary shares one form; it is reused across loads
+        /// and cleared by CanvasUnloaded.
+        /// </summary>
+        private static Forms.P_BR_2 form = null;
+
+        private static CoreFormModel.FormModel model;
+
+        public P_BR_2_Init()
+        {
+
+        }
+
+        #region Event procedures
+
+        public void CanvasLoaded(object sender, RoutedEventArgs e)
+        {
+            TabItem rootTab = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
+            TabItem subTab = WinSkattMainClass.WinSkattMain.Instance.GetSubTabItem();
+
+
+            // Only the sub tab tagged 586005 builds this page; with any other tab the handler does
+            // nothing and the stored form is left untouched.
+            if (rootTab != null && long.Parse(subTab.Tag.ToString()) == 586005)
+            {
+                long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(rootTab.Name);
+
+                // The form number is the worksheet number times 1000 plus this page's offset, so
+                // worksheet 586 gives 586005, matching the sub tab tag.
+                long formId = worksheetNo * 1000 + 5;
+
+                // A root tab without a tag counts as instance 0; a non-null tag must be a boxed
+                // long or the cast throws.
+                long instanceId = rootTab.Tag != null ? (long)rootTab.Tag : 0;
+
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
+
+                // The stored form is passed in so an existing instance can be reused instead of
+                // created again.
+                form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_BR_2;
+
+                // OnLoaded runs only when a form instance is available.
+                if (form != null)
+                {
+
+                    form = WorksheetInit.GeneralFunctions.OnLoaded(formId, instanceId, lastFocusedElement, form, sender, e) as Forms.P_BR_2;
+                }
+            }
+        }
+
+        public void CanvasUnloaded(object sender, RoutedEventArgs e)
+        {
+            // Whatever OnUnloaded returns replaces the stored form, so the next load starts from
+            // that value.
+            form = WorksheetInit.GeneralFunctions.OnUnloaded(form) as Forms.P_BR_2;
+        }
+
+        #endregion
+
+        #region Public properties
+
+        public Forms.P_BR_2 ActiveForm
+        {
+            get { return form; }
+            set { form = value; }
+        }
+
+        public CoreFormModel.FormModel Model
+        {
+            get
+            {
+                return model;
+            }
+            set
+            {
+                model = value;
+            }
+        }
+
+        #endregion
+    }
+}

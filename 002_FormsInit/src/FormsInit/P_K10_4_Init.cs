@@ -1,0 +1,100 @@
+using System;
+
+namespace FormsInit
+{
+    #region P_K10_4_Init
+    /// <summary>
+    /// Init class for P_K10_4_Init
+    /// </summary>
+    public partial class P_K10_4_Init
+    {
+        /// <summary>
+        /// Holds current model
+        /// </summary>
+        static CoreFormModel.FormModel model;
+
+        /// <summary>
+        /// Static, so one form is shared by every instance of this class and kept between loads.
+        /// CanvasLoaded hands it back for reuse, and ActiveForm reads the same field.
+        /// </summary>
+        static Forms.P_K10_4 form = null;
+
+        /// <summary>
+        /// Event handler methid for the canvas in the window.
+        /// This event handler get the tax-years data and loads it into the window with the help of WorksheetInit.GeneralFunctions.OnLoaded. Furthermore, it call the specifik form window class via the function OnLoadedCreateInstance.
+        /// </summary>
+	public void CanvasLoaded(object sender, System.Windows.RoutedEventArgs e)
+	{
+            // Get the current active tab and set the current year to it. Used for for fetching the right data in a new window
+            System.Windows.Controls.TabItem rootTabItem = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
+
+            System.Windows.Controls.TabItem subTabItem = WinSkattMainClass.WinSkattMain.Instance.GetSubTabItem();
+
+            // Acts only when the sub tab's Tag parses to 205015. Other sub tabs leave form
+            // untouched. Once a root tab exists, the sub tab and its Tag must be non-null and
+            // numeric.
+            if (rootTabItem != null && Int64.Parse(subTabItem.Tag.ToString()) == 205015)
+            {
+                long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
+
+                int instanceNo = 15; // instansnummer
+                // For example, worksheetNo 12 gives 12015. instanceNo must stay below 1000, or ids
+                // run into the next worksheet's.
+                long formId = worksheetNo * 1000 + instanceNo;
+                // Tag must be a boxed long, because unboxing will not convert an int. A null Tag
+                // gives year 0.
+                long year = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
+                long lastFocusedInstance = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, year, formId);
+
+                // A result of another type becomes null here, and OnLoaded is skipped.
+                form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formId, year, form, sender) as Forms.P_K10_4;
+                if (form != null)
+                {
+                    form = WorksheetInit.GeneralFunctions.OnLoaded(formId, year, lastFocusedInstance, form, sender, e) as Forms.P_K10_4;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Event handler methid for the canvas in the window when it is unloaded, eg new form loads
+        /// This event handler store canvas code to be able to reload it at next entrance
+        /// </summary>
+	public void CanvasUnloaded(object sender, System.Windows.RoutedEventArgs e)
+	{
+            // Whatever OnUnloaded returns is what the next CanvasLoaded receives.
+            form = WorksheetInit.GeneralFunctions.OnUnloaded(form) as Forms.P_K10_4;
+	}
+
+        /// <summary>
+        /// Get and set for active form
+        /// Used for checking if spesifik window is open
+        /// </summary>
+        public Forms.P_K10_4 ActiveForm
+        {
+            get
+            {
+                return form;
+            }
+            set
+            {
+                form = value;
+            }
+        }
+
+        /// <summary>
+        /// Get and set for the current model
+        /// </summary>
+        public CoreFormModel.FormModel Model
+        {
+            get
+            {
+                return model;
+            }
+            set
+            {
+                model = value;
+            }
+        }
+    }
+    #endregion
+}

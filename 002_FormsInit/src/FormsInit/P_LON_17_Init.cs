@@ -1,0 +1,95 @@
+using System.Windows;
+using System.Windows.Controls;
+using Forms;
+using WorksheetInit;
+using CoreEventManager;
+using CoreInfo;
+using CoreMain.Printing;
+using CoreInit;
+
+namespace FormsInit
+{
+    /// <summary>
+    /// Interaction logic for P_LON_17.xaml
+    /// </summary>
+    public partial class P_LON_17_Init : ResourceDictionary
+    {
+        /// <summary>
+        /// Static, so every instance of this dictionary shares one form; the last load or unload
+        /// decides what ActiveForm returns.
+        /// </summary>
+        private static Forms.P_LON_17 form = null;
+        private static CoreFormModel.FormModel model;
+
+        public P_LON_17_Init()
+        {
+            
+        }
+
+        /// <summary>
+        /// It is triggered when the canvas is loaded. It creates an instance of the form and opens the form.
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        public void CanvasLoaded(object sender, RoutedEventArgs e)
+        {
+            TabItem rt = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
+            TabItem st = WinSkattMainClass.WinSkattMain.Instance.GetSubTabItem();
+
+            if (rt != null)
+            {
+                // The sub tab tag must parse as a number; only the tab tagged 774080 opens this
+                // form, and any other tab leaves the field untouched.
+                if (long.Parse(st.Tag.ToString()) == 774080)
+                {
+                    long worksheetno = ApplicationInfo.FormInfo.GetWorksheetNo(rt.Name);
+                    // The form number is the worksheet number times 1000 plus 80; for example,
+                    // worksheet 12 gives 12080.
+                    long form_no = (worksheetno * 1000) + 80;
+                    // A missing root tab tag falls back to paragraph 0; a tag that is not a boxed
+                    // long makes the cast throw.
+                    long paragraph_no = rt.Tag != null ? (long)rt.Tag : 0;
+                    long control_no = (long)CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetno, paragraph_no, form_no);
+
+                    // The current form is passed in so it can be reused or replaced; OnLoaded runs
+                    // only when a form of this type comes back.
+                    form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(form_no, paragraph_no, form, sender) as Forms.P_LON_17;
+                    if (form != null)
+                    {
+                        form = WorksheetInit.GeneralFunctions.OnLoaded(form_no, paragraph_no, control_no, form, sender, e) as Forms.P_LON_17;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// It is triggered when the canvas is unloaded. It closes the form and frees memory.
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        public void CanvasUnloaded(object sender, RoutedEventArgs e)
+        {
+            // The field takes whatever OnUnloaded returns, so the next load starts from that
+            // value.
+            form = WorksheetInit.GeneralFunctions.OnUnloaded(form) as Forms.P_LON_17;
+        }
+
+        public Forms.P_LON_17 ActiveForm
+        {
+            set
+            {
+                form = value;
+            }
+            get
+            {
+                return form;
+            }
+        }
+
+        public CoreFormModel.FormModel Model
+        {
+            set { model = value; }
+            get { return model; }
+        }
+    }
+}

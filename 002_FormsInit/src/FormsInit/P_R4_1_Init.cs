@@ -1,0 +1,68 @@
+using WorksheetInit;
+using Forms;
+using System.Windows;
+using System.Windows.Controls;
+using Diagnostics = System.Diagnostics;
+using CoreFormModel;
+using CoreEventManager;
+using CoreInfo;
+using WinSkattMainClass;
+
+namespace FormsInit
+{
+	public partial class P_R4_1_Init : ResourceDictionary
+	{
+		/// <summary>
+		/// Static, so every instance of this dictionary shares one form and one model.
+		/// </summary>
+		private static Forms.P_R4_1 form = null;
+        private static FormModel model;
+        
+
+		public void CanvasLoaded(object sender, RoutedEventArgs e)
+		{
+			var rootTabItem = WinSkattMain.Instance.GetRootTabItem();
+			var subTabItem = WinSkattMain.Instance.GetSubTabItem();
+
+			// Runs only when the sub tab is tagged 141000; on any other tab the page is left as it
+			// is.
+			if (rootTabItem != null && long.Parse(subTabItem.Tag.ToString()) == 141000)
+			{
+               long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
+
+               // Key for this page within its worksheet with offset 0, e.g. worksheet 12 gives
+               // 12000.
+               long initHash = (worksheetNo * 1000) + 0;
+
+               // Without a tag on the root tab the group is 0.
+               long groupID = rootTabItem.Tag != null ? (long) rootTabItem.Tag : 0;
+       			long lastFocusedElementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, groupID, initHash);
+				// The stored form is passed in so it can be reused; only a non-null result goes on
+				// to OnLoaded.
+				form = GeneralFunctions.OnLoadedCreateInstance(initHash, groupID, form, sender) as Forms.P_R4_1;
+
+				if (form != null)
+				{
+					form = GeneralFunctions.OnLoaded(initHash, groupID, lastFocusedElementId, form, sender, e) as Forms.P_R4_1;
+				}
+
+			}
+		}
+
+		public void CanvasUnloaded(object sender, RoutedEventArgs e)
+		{
+			form = GeneralFunctions.OnUnloaded(form) as Forms.P_R4_1;
+		}
+		public Forms.P_R4_1 ActiveForm
+		{
+			get { return form; }
+			set { form = value; }
+		}
+
+        public FormModel Model
+        {
+            get { return model; }
+            set { model = value; }
+        }
+	}
+}

@@ -1,0 +1,61 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace FormsInit
+{
+	public partial class P_2005_1_Init : ResourceDictionary
+	{
+		/// <summary>
+		/// Static fields are shared by all instances of this dictionary, so one form is held for
+		/// the page.
+		/// </summary>
+		private static CoreFormModel.FormModel model;
+		private static Forms.P_2005_1 form = null;
+
+		public P_2005_1_Init()
+		{
+		}
+
+		public void CanvasLoaded(object sender, RoutedEventArgs e)
+		{
+			// No sub tab check is made here; any non-null root tab sets the page up.
+			TabItem rootTabItem = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
+
+			if (rootTabItem != null)
+			{
+				long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
+				// The form number is the worksheet number times 1000; worksheet 12 gives 12000.
+				long formNo = worksheetNo * 1000;
+				// A root tab without a tag gives system number 0.
+				long systemNo = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
+				long lastFocus = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, systemNo, formNo);
+
+				// The stored form is passed in so it can be reused; OnLoaded runs only if a form
+				// came back.
+				form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formNo, systemNo, form, sender) as Forms.P_2005_1;
+				if (form != null)
+				{
+					form = WorksheetInit.GeneralFunctions.OnLoaded(formNo, systemNo, lastFocus, form, sender, e) as Forms.P_2005_1;
+				}
+			}
+		}
+
+		public void CanvasUnloaded(object sender, RoutedEventArgs e)
+		{
+			// The stored form becomes whatever OnUnloaded returns.
+			form = WorksheetInit.GeneralFunctions.OnUnloaded(form) as Forms.P_2005_1;
+		}
+
+		public Forms.P_2005_1 ActiveForm
+		{
+			get { return form; }
+			set { form = value; }
+		}
+
+		public CoreFormModel.FormModel Model
+		{
+			get { return model; }
+			set { model = value; }
+		}
+	}
+}

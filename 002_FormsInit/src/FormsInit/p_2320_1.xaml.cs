@@ -1,0 +1,60 @@
+using CalendarManager;
+using CoreEventManager;
+using CoreFormModel;
+using CoreUtilities;
+using System.Windows;
+using System.Windows.Controls;
+using WorksheetInit;
+
+//-----------------------------------------------------------------------
+//-------------------------- Huvudsakliga formen ------------------------
+//-----------------------------------------------------------------------
+namespace FormsInit
+{
+	public partial class P_2320_1_Init
+	{
+		static CoreFormModel.FormModel model;
+		/// <summary>
+		/// Static, so every P_2320_1_Init instance shares one form.
+		/// </summary>
+		static Forms.P_2320_1 form = null;
+
+		public void CanvasLoaded(object sender, RoutedEventArgs e)
+		{
+            TabItem rootTabItem = (WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem());
+            // With no active root tab, nothing is created and any earlier form stays as it was.
+            if (rootTabItem != null)
+			{
+                long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
+                // The form number is the worksheet number times 1000. For example, worksheet 7
+                // gives 7000.
+                long formNo = worksheetNo * 1000;
+                // An untagged root tab falls back to blankett 0. A Tag that is not a boxed long
+                // throws on the cast.
+                long blankettNo = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
+                long elementNo = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, blankettNo, formNo);
+				// The current form goes back in so an existing instance can be reused. A null
+				// result skips OnLoaded.
+				form = GeneralFunctions.OnLoadedCreateInstance(formNo, blankettNo, form, sender) as Forms.P_2320_1;
+				if (form != null) { form = GeneralFunctions.OnLoaded(formNo, blankettNo, elementNo, form, sender, e) as Forms.P_2320_1; }
+			}
+		}
+
+		public void CanvasUnloaded(object sender, RoutedEventArgs e)
+		{
+			// Whatever OnUnloaded returns replaces the shared form.
+			form = GeneralFunctions.OnUnloaded(form) as Forms.P_2320_1;
+		}
+
+		public Forms.P_2320_1 ActiveForm
+		{
+			get { return form; }
+			set { form = value; }
+		}
+		public CoreFormModel.FormModel Model
+		{
+			get { return model; }
+			set { model = value; }
+		}
+	}
+}

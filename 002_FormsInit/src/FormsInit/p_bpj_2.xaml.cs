@@ -1,0 +1,103 @@
+using System.Windows;
+using System.Windows.Controls;
+
+using System.Printing;
+using WinSkattMainClass;
+using CoreInfo;
+using WorksheetInit;
+using Forms;
+using CoreUtilities;
+using CoreTableModel;
+using CoreImportExport;
+using CoreCommonTypes;
+using CoreEventManager;      //EventManager
+using CorePrintEngine;
+using CoreConversionManager;
+using CoreSharedResources;
+using CoreBotManager;
+using CoreWarningManager;
+using CoreFormModel;
+
+namespace FormsInit
+{
+    /// <summary>
+    /// Interaction logic for P_BPJ_2.xaml
+    /// </summary>
+    public partial class P_BPJ_2_Init : ResourceDictionary
+    {
+        #region Worksheet
+
+        /// <summary>
+        /// Händelsehantering när bladet laddas
+        /// </summary>
+        /// <param name="sender">Anropsobjektet</param>
+        /// <param name="e">Parametrarna i eventet</param>
+        public void CanvasLoaded(object sender, RoutedEventArgs e)
+        {
+            TabItem currentTabItem = WinSkattMain.Instance.GetRootTabItem();
+            TabItem currentSubTabItem = WinSkattMain.Instance.GetSubTabItem();
+
+            // Runs only when the sub tab's tag parses to 616005, so this sheet is set up only
+            // under its own tab. If the root tab is null, nothing is created or restored.
+            if (currentTabItem != null && long.Parse(currentSubTabItem.Tag.ToString()) == 616005)
+            {
+                long currentWS = ApplicationInfo.FormInfo.GetWorksheetNo(currentTabItem.Name);
+                // This sheet's form number is the worksheet number times 1000 plus 5. Worksheet
+                // 616 gives 616005, the value the sub tab tag is checked against above.
+                long currentBlankettNo = currentWS * 1000 + 5;
+                // The tag is unboxed as long, so it must hold a boxed long. A null tag gives
+                // period 0.
+                long period = currentTabItem.Tag != null ? (long)currentTabItem.Tag : 0;
+
+                // Looked up before the form is created so the stored focus for this worksheet,
+                // period and form number can be restored afterwards.
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(currentWS, period, currentBlankettNo);
+                // The stored static form is passed in so it can be reused. The result is kept even
+                // when the cast yields null.
+                form = GeneralFunctions.OnLoadedCreateInstance(currentBlankettNo, period, form, sender) as P_BPJ_2;
+                // Restoring focus and the period needs a form instance, so this step is skipped
+                // when none came back.
+                if (form != null)
+                    form = GeneralFunctions.OnLoaded(currentBlankettNo, period, lastFocusedElement, form, sender, e) as P_BPJ_2;
+            }
+        }
+
+        /// <summary>
+        /// Unload event händelsehantering för bladet
+        /// </summary>
+        /// <param name="sender">Anropsobjektet</param>
+        /// <param name="e">Parametrarna i eventet</param>
+        public void CanvasUnloaded(object sender, RoutedEventArgs e)
+        {
+            // The returned value replaces the static form, so the next load starts from whatever
+            // this step leaves.
+            form = GeneralFunctions.OnUnloaded(form) as P_BPJ_2;
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Hämta och sätt formuläret
+        /// </summary>
+        public P_BPJ_2 ActiveForm
+        {
+            get { return form; }
+            set { form = value; }
+        }
+        /// <summary>
+        /// Hämta och sätt modellen för formuläret
+        /// </summary>
+        public CoreFormModel.FormModel Model
+        {
+            get { return model; }
+            set { model = value; }
+        }
+
+        /// <summary>
+        /// Static, so every instance of this dictionary shares one form that outlives the canvas
+        /// between loads.
+        /// </summary>
+        private static Forms.P_BPJ_2 form = null;
+        private static CoreFormModel.FormModel model;
+    }
+}

@@ -1,0 +1,109 @@
+/*
+ * P_BSCU_2_Init is a template for use of Worksheet
+ * FileName, ClassName, xaml file name, namespaceName and worksheet name must be changed manually
+ * There might be file specific code specific in variables, CanvasLoaded and somewhere else
+ */
+
+using System.Windows;
+using System.Windows.Controls;
+using WinSkattMainClass;
+using CoreEventManager;
+using Forms;
+using CoreFormModel;
+using CoreInfo;
+using WorksheetInit;
+
+namespace SkatteberakningsInit
+{
+    public partial class P_BSCU_2_Init : ResourceDictionary
+    {
+        ///////////////////////////
+        // Variables
+        ///////////////////////////
+        private static P_BSCU_2 form = null;
+        /// <summary>
+        /// Static, so every P_BSCU_2_Init instance shares this model, as it shares the form field
+        /// above.
+        /// </summary>
+        private static FormModel model;
+
+        ///////////////////////////
+        // Constructor
+        ///////////////////////////
+        public P_BSCU_2_Init()
+        {
+        }
+
+
+        ///////////////////////////
+        // Methods
+        ///////////////////////////
+        public void CanvasLoaded(object sender, RoutedEventArgs e)
+        {
+            TabItem tempTabItem = WinSkattMain.Instance.GetRootTabItem();
+
+            // With no root tab there is no worksheet to identify, so nothing is loaded and the
+            // previous form stays as it is.
+            if (tempTabItem == null)
+                return;
+
+            // Fetch information regarding the Worksheet
+            long tempNoOfPages = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tempTabItem.Name);
+            // Page 2 adds an offset of 5 to the worksheet number times 1000; worksheet 4 gives
+            // 4005. The offset keeps its focus record apart from pages 1 and 3.
+            long tempForm = tempNoOfPages * 1000 + 5;
+            // The Tag must hold a boxed long. Any other boxed type throws InvalidCastException
+            // when unboxed. No Tag means document 0.
+            long tempDocumentNo = tempTabItem.Tag != null ? (long)(tempTabItem.Tag) : 0;
+
+            // Get last focus info
+            long tempLastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(tempNoOfPages, tempDocumentNo, tempForm);
+
+            // Call generic methods
+            form = GeneralFunctions.OnLoadedCreateInstance(tempForm, tempDocumentNo, form, sender) as P_BSCU_2;
+            // The "as" cast yields null if another type comes back, and OnLoaded is then skipped.
+            if (form != null)
+                form = GeneralFunctions.OnLoaded(tempForm, tempDocumentNo, tempLastFocusedElement, form, sender, e) as P_BSCU_2;
+        }
+
+
+        public void CanvasUnloaded(object sender, RoutedEventArgs e)
+        {
+            // The returned value replaces the static form, so all instances see the result.
+            form = GeneralFunctions.OnUnloaded(form) as P_BSCU_2;
+        }
+
+
+
+        /// <summary>
+        /// Returns a reference to the ActiveForm
+        /// </summary>
+        public P_BSCU_2 ActiveForm
+        {
+            get
+            {
+                return form;
+            }
+            // Writes the static field, so the change is seen through every instance.
+            set
+            {
+                form = value;
+            }
+        }
+
+        /// <summary>
+        ///  Returns a reference to the form Model
+        /// </summary>
+        public FormModel Model
+        {
+            get
+            {
+                return model;
+            }
+            set
+            {
+                model = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,109 @@
+/*
+ * P_BSCU_3_Init is a template for use of Worksheet
+ * FileName, ClassName, xaml file name, namespaceName and worksheet name must be changed manually
+ * There might be file specific code specific in variables, CanvasLoaded and somewhere else
+ */
+
+using System.Windows;
+using System.Windows.Controls;
+using WinSkattMainClass;
+using CoreEventManager;
+using Forms;
+using CoreFormModel;
+using CoreInfo;
+using WorksheetInit;
+
+namespace SkatteberakningsInit
+{
+    public partial class P_BSCU_3_Init : ResourceDictionary
+    {
+        ///////////////////////////
+        // Variables
+        ///////////////////////////
+        private static P_BSCU_3 form = null;
+        /// <summary>
+        /// Static, so every P_BSCU_3_Init instance shares this model, as it shares the form field
+        /// above.
+        /// </summary>
+        private static FormModel model;
+
+        ///////////////////////////
+        // Constructor
+        ///////////////////////////
+        public P_BSCU_3_Init()
+        {
+        }
+
+
+        ///////////////////////////
+        // Methods
+        ///////////////////////////
+        public void CanvasLoaded(object sender, RoutedEventArgs e)
+        {
+            TabItem tempTabItem = WinSkattMain.Instance.GetRootTabItem();
+
+            // With no root tab there is no worksheet to identify, so nothing is loaded and the
+            // previous form stays as it is.
+            if (tempTabItem == null)
+                return;
+
+            // Fetch information regarding the Worksheet
+            long tempNoOfPages = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tempTabItem.Name);
+            // Page 3 adds an offset of 10 to the worksheet number times 1000; worksheet 4 gives
+            // 4010. The offset keeps it apart from pages 1 and 2, at 4000 and 4005.
+            long tempForm = tempNoOfPages * 1000 + 10;
+            // The Tag must hold a boxed long. Any other boxed type throws InvalidCastException
+            // when unboxed. No Tag means document 0.
+            long tempDocumentNo = tempTabItem.Tag != null ? (long)(tempTabItem.Tag) : 0;
+
+            // Get last focus info
+            long tempLastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(tempNoOfPages, tempDocumentNo, tempForm);
+
+            // Call generic methods
+            form = GeneralFunctions.OnLoadedCreateInstance(tempForm, tempDocumentNo, form, sender) as P_BSCU_3;
+            // The "as" cast yields null if another type comes back, and OnLoaded is then skipped.
+            if (form != null)
+                form = GeneralFunctions.OnLoaded(tempForm, tempDocumentNo, tempLastFocusedElement, form, sender, e) as P_BSCU_3;
+        }
+
+
+        public void CanvasUnloaded(object sender, RoutedEventArgs e)
+        {
+            // The returned value replaces the static form, so all instances see the result.
+            form = GeneralFunctions.OnUnloaded(form) as P_BSCU_3;
+        }
+
+
+
+        /// <summary>
+        /// Returns a reference to the ActiveForm
+        /// </summary>
+        public P_BSCU_3 ActiveForm
+        {
+            get
+            {
+                return form;
+            }
+            // Writes the static field, so the change is seen through every instance.
+            set
+            {
+                form = value;
+            }
+        }
+
+        /// <summary>
+        ///  Returns a reference to the form Model
+        /// </summary>
+        public FormModel Model
+        {
+            get
+            {
+                return model;
+            }
+            set
+            {
+                model = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,69 @@
+namespace SkatteberakningsInit
+{
+    using System.Windows;
+
+
+    public partial class P_SSNE_2_Init : ResourceDictionary
+    {
+        /// <summary>
+        /// Model property.
+        /// </summary>
+        private static CoreFormModel.FormModel model;
+
+        /// <summary>
+        /// Get canvas view.
+        /// </summary>
+        public void CanvasLoaded(object sender, RoutedEventArgs e)
+        {
+            // Without a root tab there is no worksheet to resolve, so nothing is created and
+            // ActiveForm keeps its earlier value.
+            System.Windows.Controls.TabItem tabItem = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
+            if (tabItem != null)
+            {
+                long selectedWs = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tabItem.Name);
+                // The form number is the worksheet number times 1000 plus this page's offset;
+                // worksheet 3 gives 3005.
+                long selectedForm = selectedWs * 1000 + 5;
+                // A missing Tag means row 0. A present Tag must hold a boxed long, since unboxing
+                // any other type throws.
+                long rowIndex = tabItem.Tag != null ? (long)tabItem.Tag : 0;
+                long columnIndex = CoreEventManager.EventManager.Instance.GetLastFocusedElement(selectedWs, rowIndex, selectedForm);
+
+                // ActiveForm is static and shared by every instance of this dictionary, so an
+                // earlier form can be passed in for reuse. A result of any other type becomes null
+                // here, and OnLoaded is skipped.
+                ActiveForm = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(selectedForm, rowIndex, ActiveForm, sender) as Forms.P_SSNE_2;
+                if (ActiveForm != null)
+
+                {
+                    ActiveForm = WorksheetInit.GeneralFunctions.OnLoaded(selectedForm, rowIndex, columnIndex, ActiveForm, sender, e) as Forms.P_SSNE_2;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Unload canvas view.
+        /// </summary>
+        public void CanvasUnloaded(object sender, RoutedEventArgs e)
+        {
+            // The value OnUnloaded returns replaces the shared form, so the next load starts from
+            // it.
+            ActiveForm = WorksheetInit.GeneralFunctions.OnUnloaded(ActiveForm) as Forms.P_SSNE_2;
+        }
+
+        /// <summary>
+        /// ActiveForm property.
+        /// </summary>
+        private static Forms.P_SSNE_2 form = null;
+
+        /// <summary>
+        /// Get active Form.
+        /// </summary>
+        public Forms.P_SSNE_2 ActiveForm { get { return form; } set { form = value; } }
+
+        /// <summary>
+        /// Get model.
+        /// </summary>
+        public CoreFormModel.FormModel Model { get { return model; } set { model = value; } }
+    }
+}

@@ -1,0 +1,122 @@
+#pragma warning disable 1591
+
+namespace SkatteberakningsInit
+{
+    using System.Windows;
+    using System.Windows.Automation;
+    using System.Windows.Controls;
+    using System.Windows.Ink;
+    using System.Windows.Markup;
+    using System.Windows.Media.Animation;
+    using ActiproSoftware.Windows;
+    using ActiproSoftware.Windows.Controls.SyntaxEditor;
+    using ActiproSoftware.Windows.Controls.SyntaxEditor.Adornments;
+    using ActiproSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt;
+    using ActiproSoftware.Windows.Data;
+    using ActiproSoftware.Windows.Diagrams;
+    using ActiproSoftware.Windows.Media;
+    
+    
+    /// <summary>
+    /// P_SBD_6_Init
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
+    public partial class P_SBD_6_Init : System.Windows.ResourceDictionary, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector {
+
+       /// <summary>
+       /// Static, so every instance of this dictionary shares one form; a second load of the
+       /// template reuses or replaces the form held here, and this field is handed back into each
+       /// General Functions call.
+       /// </summary>
+       private static Forms.P_SBD_6 form = null;
+       
+       /// <summary>
+       /// Static and shared by all instances, like the form; nothing in this class assigns it
+       /// except the Model setter.
+       /// </summary>
+       private static CoreFormModel.FormModel model;
+
+        #region Methods
+
+        /// <summary>
+        /// Creates a new instance of the P_SBD_6_Init class.
+        /// </summary>
+        public P_SBD_6_Init()
+                : 
+                base()
+        {
+        }
+
+        /// <summary>
+        /// Handles the Loaded event of the Canvas control.
+        /// </summary>
+        /// <param name="sender">The source of the event.</param>
+        /// <param name="e">The event arguments.</param>
+        public void CanvasLoaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            // If no root tab is open, the handler does nothing and the form keeps whatever value
+            // it had.
+            System.Windows.Controls.TabItem activeWork = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
+            if (activeWork != null)
+            {
+                long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(activeWork.Name);
+                // The form number is the worksheet number times 1000 plus this page's fixed offset
+                // of 25, so worksheet 7 gives 7025. Offsets must stay unique within a worksheet,
+                // or two pages would share focus and form state.
+                long formID = worksheetNo * 1000 + 25;
+                // Tag must hold a boxed long when set; a boxed int or any other type throws
+                // InvalidCastException on unboxing. A missing Tag means object 0.
+                long objectNo = activeWork.Tag != null ? (long)activeWork.Tag : 0;
+
+                // Read before the form is created, so the focus saved for this worksheet, object
+                // and form can be passed on to OnLoaded.
+                long lastFocus = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, objectNo, formID);
+
+                // The current form goes in and the result is kept, so the helper may reuse it; a
+                // result of another type becomes null through "as".
+                form =  WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formID, objectNo, form, sender) as Forms.P_SBD_6;
+                if (form != null)
+                {
+                    // Runs only when a form exists, and its result replaces the stored form.
+                    form = WorksheetInit.GeneralFunctions.OnLoaded(formID, objectNo, lastFocus, form, sender, e) as Forms.P_SBD_6;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Handles the Unloaded event of the Canvas control.
+        /// </summary>
+        /// <param name="sender">The source of the event.</param>
+        /// <param name="e">The event arguments.</param>
+        public void CanvasUnloaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            // The stored form is replaced by whatever OnUnloaded returns; a result that is not a
+            // P_SBD_6 leaves null.
+            form = WorksheetInit.GeneralFunctions.OnUnloaded(form)as Forms.P_SBD_6;
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Returns the Forms.P_SBD_6 instance created by this initialization code.
+        /// </summary>
+        public Forms.P_SBD_6 ActiveForm
+        {
+            get { return form; }
+            // Writes the shared static field, so it changes the form seen by every instance and by
+            // the next load.
+            set { form = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the model object for this initialization code.
+        /// </summary>
+        public CoreFormModel.FormModel Model
+        {
+            get { return model; }
+            set { model = value; }
+        }
+    }
+}
+
+#pragma warning restore 1591

@@ -1,0 +1,920 @@
+#pragma warning disable 1591
+
+namespace WinSkattDialogs {
+    
+    
+    /// <summary>
+    /// PreviewDialog
+    /// </summary>
+    public partial class PreviewDialog : System.Windows.Window, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector {
+        
+        
+        public partial class DataInformation
+        {
+            /// <summary>
+            /// Lays out one page per call and resumes where the last call stopped: CurrentRow
+            /// indexes dataList and CurrentCarrierRow indexes inside the current Carrier, and both
+            /// carry over between calls. Continue is set to false once the last row of dataList has
+            /// been processed. It returns null only after a cancel, and in that case dataList is
+            /// cleared too.
+            /// </summary>
+            public System.Windows.Controls.Canvas CreateVisual(ref bool Continue)
+            {
+                System.Windows.Controls.Canvas canvas = new System.Windows.Controls.Canvas();
+
+                if (HorizontalAlignment) { canvas.Width = HorizontalPageSizeX; canvas.Height = HorizontalPageSizeY; }
+                else { canvas.Width = PageSizeX; canvas.Height = PageSizeY; }
+
+                canvas.Background = System.Windows.Media.Brushes.White;
+
+                canvas.MouseLeave += instance.Canvas_MouseLeave;
+                canvas.MouseEnter += instance.Canvas_MouseEnter;
+
+                string tagValue = report;
+                if (printDialogUserData != null)
+                {
+                    tagValue += "¤";
+                    
+                    if (printDialogUserData is System.Collections.Generic.List<string>) 
+                    {
+                        var temp = printDialogUserData as System.Collections.Generic.List<string>;
+                        for (int i = 0; i < temp.Count; i++) 
+                        {
+                            tagValue += temp[i];
+                        }
+                    }
+                }
+
+                canvas.Tag = tagValue;
+
+                double yOffset = PageYOffset + HeaderYOffsetOfElements;
+
+                System.Windows.Controls.Canvas dummyCanvas = new System.Windows.Controls.Canvas();
+                while (CurrentRow < dataList.Count)
+                {
+                    // A synchronous Invoke at Background priority waits until the main window's
+                    // dispatcher has handled its higher-priority queued work, such as input and
+                    // rendering. This keeps the loading dialog responsive and lets a cancel be
+                    // seen between rows. The delegate only re-assigns the background to itself, so
+                    // it changes nothing visible.
+                    WinSkattMainClass.WinSkattMain.Instance.MainWindow.Dispatcher.Invoke(
+                    System.Windows.Threading.DispatcherPriority.Background,
+                    new System.Threading.SendOrPostCallback(
+                    delegate { WinSkattMainClass.WinSkattMain.Instance.MainWindow.SetValue(System.Windows.Controls.Control.BackgroundProperty, WinSkattMainClass.WinSkattMain.Instance.MainWindow.Background); }
+                    ),
+                    null
+                 );
+                    object data = dataList[CurrentRow];
+                    double dh = 0;
+                    object element = null;
+
+                    if (data.GetType() == typeof(RestartRows))
+                    {
+                        yOffset = PageYOffset + HeaderYOffsetOfElements;
+                    }else
+                    if (data.GetType() == typeof(Carrier))
+                    {
+                        Carrier carrier = data as Carrier;
+
+                        // Lets see if it fits
+                        double pageHeight = yOffset;
+
+                        // A first pass measures everything left in the carrier from
+                        // CurrentCarrierRow onward without adding it. This decides whether the
+                        // rest of the carrier should stay together on this page. It also updates
+                        // the loading text as a side effect.
+                        for (int i = CurrentCarrierRow; i < carrier.Elements.Count; i++)
+                        {
+                            data = carrier.Elements[i];
+
+                            element = CreateUIElement(data);
+                            dh = GetElementSize(element, dummyCanvas).Height;
+
+                            if (data.GetType() == typeof(Newline))
+                            {
+                                Newline line = data as Newline;
+                                pageHeight += ElementToNextElementYOffset + line.Height;
+                            }
+                            else
+                            {
+                                pageHeight += ElementToNextElementYOffset + dh;
+                            }
+
+                           
+
+                            // Fill loading string
+                            if (data.GetType() == typeof(Column))
+                            {
+                                Column column = data as Column;
+                                if (column.UserData != "" && column.UserData.Contains("SetLoadingText"))
+                                {
+                                    string[] userInformation = column.UserData.Split('¤');
+                                    string loadingText = "";
+                                    for (int j = 0; j < userInformation.Length; j++)
+                                    {
+                                        if (userInformation[j] == "SetLoadingText")
+                                        {
+                                            loadingText = userInformation[j + 1];
+                                            break;
+                                        }
+                                    }
+
+                                    CoreSharedResources.Dialogs.LoadingDlg.SetText(loadingText);
+                                }
+                            }
+                            else if (data.GetType() == typeof(Text))
+                            {
+                                Text text = data as Text;
+                                if (text.UserData != "" && text.UserData.Contains("SetLoadingText"))
+                                {
+                                    string[] userInformation = text.UserData.Split('¤');
+                                    string loadingText = "";
+                                    for (int j = 0; j < userInformation.Length; j++)
+                                    {
+                                        if (userInformation[j] == "SetLoadingText")
+                                        {
+                                            loadingText = userInformation[j + 1];
+                                            break;
+                                        }
+                                    }
+
+                                    CoreSharedResources.Dialogs.LoadingDlg.SetText(loadingText);
+                                }
+                            }
+                        }
+
+                        // Does not fit
+                        if (HorizontalAlignment)
+                        {
+                            // The rest of the carrier is shorter than one usable page, which is
+                            // the page height minus the top and bottom margins minus the header
+                            // offset. If it overflows from the current position, the page ends so
+                            // the carrier starts whole on the next page.
+                            if (!(pageHeight - yOffset >= HorizontalPageSizeY - (HorizontalPageYOffset * 2) - HeaderYOffsetOfElements))
+                            {
+                                if (IsElementOutsidePage(pageHeight, 0))
+                                {
+                                    return canvas;
+                                }
+                            }
+                            else
+                            {
+                                // The carrier is taller than a usable page, so it has to be split
+                                // anyway. It only forces a new page when it has not started yet
+                                // and the page already holds content, so it begins at the top of a
+                                // fresh page. A carrier that is already partly placed keeps
+                                // flowing.
+                                if (CurrentCarrierRow == 0)
+                                {
+                                    if (yOffset != PageYOffset + HeaderYOffsetOfElements)
+                                    {
+                                        return canvas;
+                                    }
+                                }
+                            }
+                        }
+                        else
+                        {
+                            // Portrait version of the same rule. For example, with PageSizeY 1123,
+                            // PageYOffset 40 and HeaderYOffsetOfElements 60, the usable height is
+                            // 1123 - 80 - 60 = 983.
+                            if (!(pageHeight - yOffset >= PageSizeY - (PageYOffset * 2) - HeaderYOffsetOfElements))
+                            {
+                                if (IsElementOutsidePage(pageHeight, 0))
+                                {
+                                    return canvas;
+                                }
+                            }
+                            else
+                            {
+                                if (CurrentCarrierRow == 0)
+                                {
+                                    if (yOffset != PageYOffset + HeaderYOffsetOfElements)
+                                    {
+                                        return canvas;
+                                    }
+                                }
+                            }
+                        }
+
+                        
+                        CoreSharedResources.Dialogs.LoadingDlg.SetCurrentElement(CurrentRow);
+
+                        // Cancel is checked only after the fit test, so a page that ends for a fit
+                        // reason is returned before the cancel is seen. The null return passes up
+                        // through every caller.
+                        if (CoreSharedResources.Dialogs.LoadingDlg.Cancel) { dataList = null; return null; }
+
+                        while (CurrentCarrierRow < carrier.Elements.Count)
+                        {
+                            data = carrier.Elements[CurrentCarrierRow];
+
+                            element = CreateUIElement(data);
+                            System.Windows.Size size = GetElementSize(element, dummyCanvas);
+                            dh = size.Height;
+
+                            // Continue becomes false while the last dataList row is being laid
+                            // out. The caller then stops asking for pages after this one.
+                            if (CurrentRow == dataList.Count - 1)
+                            {
+                                Continue = false;
+                            }
+
+                            // CanvasElement
+                            if (element != null)
+                            {
+                                AddElementToCanvas(element, canvas, yOffset);
+                                yOffset += ElementToNextElementYOffset + dh;
+                            }
+                            
+                            // Newline
+                            else if (data.GetType() == typeof(Newline))
+                            {
+                                Newline line = data as Newline;
+                                yOffset += ElementToNextElementYOffset + line.Height;
+                            }
+                            // Pagebreak
+                            else if (data.GetType() == typeof(Pagebreak))
+                            {
+                                // A page break inside a carrier ends the whole carrier, not just
+                                // the page. Any carrier elements after the break are skipped,
+                                // because CurrentRow moves on and CurrentCarrierRow resets to 0.
+                                CurrentRow++;
+                                if (CurrentRow == dataList.Count - 1)
+                                {
+                                    Continue = false;
+                                }
+                                CurrentCarrierRow = 0;
+                                return canvas;
+                            }
+
+                            // The element that crossed the page bottom has already been drawn on
+                            // this page. CurrentCarrierRow is not advanced, so that same element
+                            // is drawn again at the top of the next page.
+                            if (IsElementOutsidePage(yOffset, 0))
+                            {
+                                return canvas;
+                            }
+                            
+                            CurrentCarrierRow++;
+                        }
+                        // Reset only after the whole carrier has been placed. An early return
+                        // leaves the index in place so the next page resumes mid-carrier.
+                        CurrentCarrierRow = 0;
+                    }
+                    else
+                    {
+                        // Plain rows are tested before they are added. A row that does not fit is
+                        // left at CurrentRow and becomes the first row of the next page.
+                        element = CreateUIElement(data);
+                        double height = GetElementSize(element, dummyCanvas).Height;
+
+                        // Elements flagged this way are drawn at the current offset but take no
+                        // vertical space. They also never trigger a page end, so they can overlay
+                        // the row that follows them. Sum separators and header frame lines rely on
+                        // this.
+                        bool ignoreHeightOnCalculations = false;
+                        if (data.GetType() == typeof(Text))
+                        {
+                            ignoreHeightOnCalculations = (data as Text).IgnoreHeightOnCalculations;
+                        }
+                        else if (data.GetType() == typeof(ImageObject))
+                        {
+                            ignoreHeightOnCalculations = (data as ImageObject).IgnoreHeightOnCalculations;
+                        }
+                        else if (data.GetType() == typeof(Column))
+                        {
+                            ignoreHeightOnCalculations = (data as Column).IgnoreHeightOnCalculations;
+                        }
+                        else if (data.GetType() == typeof(Separator))
+                        {
+                            ignoreHeightOnCalculations = (data as Separator).IgnoreHeightOnCalculations;
+                        }
+
+                        // Only rows that take up space can push the layout to a new page.
+                        if (!ignoreHeightOnCalculations)
+                        {
+                            if (IsElementOutsidePage(yOffset, height))
+                            {
+                                return canvas;
+                            }
+                        }
+
+                        
+                        CoreSharedResources.Dialogs.LoadingDlg.SetCurrentElement(CurrentRow);
+
+                        // Fill loading string
+                        if (data.GetType() == typeof(Column))
+                        {
+                            Column column = data as Column;
+                            if (column.UserData != "" && column.UserData.Contains("SetLoadingText"))
+                            {
+                                // UserData is a '¤'-separated list of tokens. The token right
+                                // after "SetLoadingText" becomes the loading dialog text; for
+                                // example, "A¤SetLoadingText¤Sums" shows "Sums".
+                                string[] userInformation = column.UserData.Split('¤');
+                                string loadingText = "";
+                                for (int j = 0; j < userInformation.Length; j++)
+                                {
+                                    if (userInformation[j] == "SetLoadingText")
+                                    {
+                                        loadingText = userInformation[j + 1];
+                                        break;
+                                    }
+                                }
+                                CoreSharedResources.Dialogs.LoadingDlg.SetText(loadingText);
+                            }
+                        }
+                        else if (data.GetType() == typeof(Text))
+                        {
+                            Text text = data as Text;
+                            if (text.UserData != "" && text.UserData.Contains("SetLoadingText"))
+                            {
+                                string[] userInformation = text.UserData.Split('¤');
+                                string loadingText = "";
+                                for (int j = 0; j < userInformation.Length; j++)
+                                {
+                                    if (userInformation[j] == "SetLoadingText")
+                                    {
+                                        loadingText = userInformation[j + 1];
+                                        break;
+                                    }
+                                }
+                                CoreSharedResources.Dialogs.LoadingDlg.SetText(loadingText);
+                            }
+                        }
+                        if (CoreSharedResources.Dialogs.LoadingDlg.Cancel) { dataList = null; return null; }
+
+
+                        if (CurrentRow == dataList.Count - 1)
+                        {
+                            Continue = false;
+                        }
+
+                        // CanvasElement
+                        if (element != null)
+                        {
+                            AddElementToCanvas(element, canvas, yOffset);
+                            if (!ignoreHeightOnCalculations)
+                            {
+                                yOffset += ElementToNextElementYOffset + height;
+                            }
+                        }
+                        // Newline
+                        else if (data.GetType() == typeof(Newline))
+                        {
+                            Newline line = data as Newline;
+                            if (!ignoreHeightOnCalculations)
+                            {
+                                yOffset += ElementToNextElementYOffset + line.Height;
+                            }
+                        }
+                        // Pagebreak
+                        else if (data.GetType() == typeof(Pagebreak))
+                        {
+                            CurrentRow++;
+                            if (CurrentRow == dataList.Count - 1)
+                            {
+                                Continue = false;
+                            }
+                            return canvas;
+                        }
+                    }
+
+                    CurrentRow++;
+                }
+
+                // An empty list still yields one blank page and ends the loop.
+                if (dataList.Count == 0)
+                {
+                    Continue = false;
+                }
+
+                return canvas;
+            }
+
+            System.Windows.Documents.FixedPage CreateFixedPage(ref bool Continue)
+            {
+                System.Windows.Documents.FixedPage fixedpage = new System.Windows.Documents.FixedPage();
+                
+                System.Windows.Controls.Canvas canvas = CreateVisual(ref Continue);
+                if (CoreSharedResources.Dialogs.LoadingDlg.Cancel) { dataList = null; return null; }
+
+                
+                System.Windows.Documents.FixedPage.SetLeft(canvas, 0);
+                System.Windows.Documents.FixedPage.SetTop(canvas, 0);
+
+                fixedpage.Width = canvas.Width;
+                fixedpage.Height = canvas.Height;
+
+                fixedpage.Cursor = System.Windows.Input.Cursors.Arrow;
+
+                // An empty canvas with rows still pending counts as "no page". This happens when
+                // the very first element did not fit. The caller skips it instead of emitting a
+                // blank page.
+                if (canvas.Children.Count == 0 && dataList.Count != 0)
+                {
+                    canvas = null;
+                    return null;
+                }
+
+                fixedpage.Children.Add(canvas);
+                canvas = null;
+                return fixedpage;
+            }
+
+            System.Windows.Documents.PageContent CreatePageContent(ref bool Continue)
+            {
+                System.Windows.Documents.PageContent pageContent = new System.Windows.Documents.PageContent();
+                System.Windows.Documents.FixedPage fixedPage = CreateFixedPage(ref Continue);
+                if (CoreSharedResources.Dialogs.LoadingDlg.Cancel) { dataList = null; return null; }
+
+                // Null covers both an empty page and a cancel; the caller tells them apart through
+                // LoadingDlg.Cancel.
+                if (fixedPage == null)
+                {
+                    fixedPage = null;
+                    return null; 
+                }
+                (pageContent as System.Windows.Markup.IAddChild).AddChild(fixedPage);
+                fixedPage = null;
+                return pageContent;
+            }
+
+            System.Windows.Documents.FixedDocument CreateFixedDocument()
+            {
+                System.Windows.Documents.FixedDocument myFixedDoc
+                    = new System.Windows.Documents.FixedDocument();
+
+                if (HorizontalAlignment)
+                {
+                    myFixedDoc.DocumentPaginator.PageSize =
+                    new System.Windows.Size(HorizontalPageSizeX, HorizontalPageSizeY);
+                }
+                else
+                {
+                    myFixedDoc.DocumentPaginator.PageSize =
+                    new System.Windows.Size(PageSizeX, PageSizeY);
+                }
+
+                return myFixedDoc;
+            }
+
+            System.Windows.Documents.FixedDocument CreateUI()
+            {
+                System.Windows.Documents.FixedDocument myFixedDoc = CreateFixedDocument();
+                System.Collections.Generic.List<System.Windows.Documents.PageContent> pageList = new System.Collections.Generic.List<System.Windows.Documents.PageContent>();
+                // Pages are requested until CreateVisual reports that the last row is done. A null
+                // page is skipped and the loop asks again with Continue reset to true.
+                while (true)
+                {
+                    bool Continue = true;
+                    System.Windows.Documents.PageContent pageContent = CreatePageContent(ref Continue);
+                    if (CoreSharedResources.Dialogs.LoadingDlg.Cancel) { dataList = null; return null; }
+
+                    if (pageContent == null)
+                    {
+                        pageContent = null;
+                        continue; 
+                    }
+                    pageList.Add(pageContent);
+
+                    if (!Continue)
+                    {
+                        break;
+                    }
+                }
+
+                // Now add the pages in the right order
+                for (int i = 0; i < pageList.Count; i++)
+                {
+                    myFixedDoc.Pages.Add(pageList[i]);
+                }
+                pageList.Clear();
+
+                SetupStaticElements(myFixedDoc);
+
+                return myFixedDoc;
+            }
+
+            /// <summary>
+            /// Runs after pagination, so these elements never affect page breaks. They are added at
+            /// offset 0 on every page. Each page's FixedPage must hold its Canvas as child 0.
+            /// </summary>
+            public void SetupStaticElements(System.Windows.Documents.FixedDocument fixedDocument)
+            {
+                for (int i = 0; i < fixedDocument.Pages.Count; i++)
+                {
+                    System.Windows.Documents.FixedPage fixedpage = fixedDocument.Pages[i].Child;
+                    System.Windows.Controls.Canvas canvas = fixedpage.Children[0] as System.Windows.Controls.Canvas;
+
+                    if (usePageNumber)
+                    {
+                        var p = CreateUIElement(pageNumberInfo) as System.Windows.Controls.TextBlock;
+                        // Printed as page "(total)"; the third of seven pages reads "3(7)".
+                        p.Text = ((i + 1).ToString() + "(" + fixedDocument.Pages.Count + ")");
+                        AddElementToCanvas(p, canvas, 0);
+                    }
+
+                    if (useHeader)
+                    {
+                        for (int j = 0; j < headerDataList.Count; j++)
+                        {
+                            var t = CreateUIElement(headerDataList[j]);
+                            AddElementToCanvas(t, canvas, 0);
+                        }
+                    }
+                }
+            }
+
+            /// <summary>
+            /// Any exception leaves dataList null and closes the loading dialog. Only an
+            /// out-of-memory error also shows a message to the user. fixedDocument keeps its
+            /// previous value when layout fails.
+            /// </summary>
+            private void SetupUI()
+            {
+                CoreSharedResources.Dialogs.LoadingDlg.Open(dataList.Count);
+
+                try
+                {
+                    fixedDocument = CreateUI();
+                }
+                catch (System.Exception ex) 
+                {
+                    dataList = null;
+                    if (ex.GetType() == typeof(System.OutOfMemoryException))
+                    {
+                        CoreSharedResources.Dialogs.QuickMessage.Show("Minnet på datorn är slut! Rapporten kommer att avbrytas.");
+                    }
+                    CoreSharedResources.Dialogs.LoadingDlg.ForceClose();
+                }
+
+                
+            }
+
+            Text AddRow(string text)
+            {
+                Text t = new Text();
+                t.Content = text;
+                dataList.Add(t);
+                return t;
+            }
+
+            Column AddRow(string text, params string[] columnTexts)
+            {
+                return AddRow(text, false, columnTexts);
+            }
+
+            Column AddDefaultRow(params string[] columnTexts)
+            {
+                return AddRow("", true, columnTexts);
+            }
+
+            Column AddRow(string text, bool ignoreHeaderColumn, params string[] columnTexts)
+            {
+                return AddRow(text, ignoreHeaderColumn, null, columnTexts);
+            }
+
+            /// <summary>
+            /// Element order in the column is each columnTexts entry in order, followed by text as
+            /// the last element if it is not empty. Header blanking matches elements to
+            /// headerColumn by index. So the column must have at least as many elements as
+            /// headerColumn whenever ignoreHeaderColumn is false.
+            /// </summary>
+            Column AddRow(string text, bool ignoreHeaderColumn, Carrier carrier, params string[] columnTexts)
+            {
+                Text t = null;
+                Column c = new Column();
+                if (columnTexts != null)
+                {
+                    foreach (string s in columnTexts)
+                    {
+                        t = new Text();
+                        t.Content = s;
+                        c.Elements.Add(t);
+                    }
+                }
+
+                if (text != "")
+                {
+                    t = new Text();
+                    t.Content = text;
+                    c.Elements.Add(t);
+                }
+
+
+                if (!ignoreHeaderColumn)
+                {
+                    for (int i = 0; i < headerColumn.Elements.Count; i++)
+                    {
+                        if (headerColumn.Elements[i].GetType() == typeof(Text))
+                        {
+                            Text headerText = headerColumn.Elements[i] as Text;
+                            // A header cell with empty content blanks the data cell at the same
+                            // index. This keeps values out of columns that have no heading.
+                            if (headerText.Content == "")
+                            {
+                                if (c.Elements[i].GetType() == typeof(Text))
+                                {
+                                    Text element = c.Elements[i] as Text;
+                                    element.Content = "";
+                                }
+                            }
+                        }
+                    }
+                }
+
+                if (carrier != null)
+                {
+                    carrier.Elements.Add(c);
+                }
+                else
+                {
+                    dataList.Add(c);
+                }
+
+                return c;
+            }
+
+            /// <summary>
+            /// Same construction as AddRow, but the column texts come from a list instead of
+            /// params.
+            /// </summary>
+            Column AddRowBoslutVer(string text, bool ignoreHeaderColumn, Carrier carrier, System.Collections.Generic.List<string> columnTexts)
+            {
+                Text t = null;
+                Column c = new Column();
+                if (columnTexts != null)
+                {
+                    foreach (string s in columnTexts)
+                    {
+                        t = new Text();
+                        t.Content = s;
+                        c.Elements.Add(t);
+                    }
+                }
+
+                if (text != "")
+                {
+                    t = new Text();
+                    t.Content = text;
+                    c.Elements.Add(t);
+                }
+
+
+                if (!ignoreHeaderColumn)
+                {
+                    for (int i = 0; i < headerColumn.Elements.Count; i++)
+                    {
+                        if (headerColumn.Elements[i].GetType() == typeof(Text))
+                        {
+                            Text headerText = headerColumn.Elements[i] as Text;
+                            if (headerText.Content == "")
+                            {
+                                if (c.Elements[i].GetType() == typeof(Text))
+                                {
+                                    Text element = c.Elements[i] as Text;
+                                    element.Content = "";
+                                }
+                            }
+                        }
+                    }
+                }
+
+                if (carrier != null)
+                {
+                    carrier.Elements.Add(c);
+                }
+                else
+                {
+                    dataList.Add(c);
+                }
+
+                return c;
+            }
+
+            /// <summary>
+            /// Must be called right after the column was added as the last item of dataList or of
+            /// carrier. Each separator and the Newline is inserted before that last item, so they
+            /// end up above the sum row. Every non-empty cell that parses as a double gets a
+            /// 0.5-high gray line over its own PosX and Width. The line takes no height, and then a
+            /// 3-unit gap follows.
+            /// </summary>
+            void SetIsSum(Column column, Carrier carrier = null)
+            {
+                for (int j = 0; j < column.Elements.Count; j++)
+                {
+                    object elementObject = column.Elements[j];
+                    if (elementObject.GetType() == typeof(Text))
+                    {
+                        Text textObject = elementObject as Text;
+
+                        double t = 0;
+                        // double.TryParse uses the current culture, so which cells count as
+                        // numeric depends on the number format in effect.
+                        if (textObject.Content != "" && double.TryParse(textObject.Content, out t))
+                        {
+                            Separator separator = new Separator();
+                            separator.IgnoreHeightOnCalculations = true;
+                            separator.PosX = textObject.PosX;
+                            separator.Width = textObject.Width;
+                            separator.Height = 0.5;
+                            separator.Background = System.Windows.Media.Brushes.Gray;
+                            if (carrier != null)
+                            {
+                                carrier.Elements.Insert(carrier.Elements.Count - 1, separator);
+                            }
+                            else
+                            {
+                                dataList.Insert(dataList.Count - 1, separator);
+                            }
+                        }
+                    }
+                }
+
+                if (carrier != null)
+                {
+                    carrier.Elements.Insert(carrier.Elements.Count - 1, new Newline(3));
+                }
+                else
+                {
+                    dataList.Insert(dataList.Count - 1, new Newline(3));
+                }
+            }
+
+            /// <summary>
+            /// Only Text and Separator elements with ForceSetPosY count toward the header's
+            /// vertical extent. Columns and carriers are searched recursively. Elements whose
+            /// UserData contains "IgnoreForHeaderStyle" are left out, and so are their positions.
+            /// </summary>
+            void SetupHeaderStyle_Recursive(object obj, ref double maximumY, ref double minimumY, ref object maximumYElement)
+            {
+                if (obj.GetType() == typeof(Text))
+                {
+                    Text text = obj as Text;
+                    if (text.UserData.Contains("IgnoreForHeaderStyle")) { return; }
+                    // maximumYElement follows the lowest element, so its rendered height can be
+                    // added below maximumY later.
+                    if(text.ForceSetPosY.HasValue) if(text.ForceSetPosY.Value > maximumY) { maximumY = text.ForceSetPosY.Value; maximumYElement = text; };
+                    if(text.ForceSetPosY.HasValue) if(text.ForceSetPosY.Value < minimumY) { minimumY = text.ForceSetPosY.Value; }
+                }
+                else if (obj.GetType() == typeof(Separator))
+                {
+                    Separator separator = obj as Separator;
+                    if (separator.UserData.Contains("IgnoreForHeaderStyle")) { return; }
+                    if (separator.ForceSetPosY.HasValue) if (separator.ForceSetPosY.Value > maximumY) { maximumY = separator.ForceSetPosY.Value; maximumYElement = separator; };
+                    if (separator.ForceSetPosY.HasValue) if (separator.ForceSetPosY.Value < minimumY) { minimumY = separator.ForceSetPosY.Value; }
+                }
+                else if (obj.GetType() == typeof(Column))
+                {
+                    Column column = obj as Column;
+                    for (int i = 0; i < column.Elements.Count; i++)
+                    {
+                        SetupHeaderStyle_Recursive(column.Elements[i], ref maximumY, ref minimumY, ref maximumYElement);
+                    }
+                }
+                else if (obj.GetType() == typeof(Carrier))
+                {
+                    Carrier column = obj as Carrier;
+                    for (int i = 0; i < column.Elements.Count; i++)
+                    {
+                        SetupHeaderStyle_Recursive(column.Elements[i], ref maximumY, ref minimumY, ref maximumYElement);
+                    }
+                }
+            }
+
+            /// <summary>
+            /// Draws a gray frame around the header from two horizontal and two vertical 0.5-wide
+            /// lines. Every line ignores height, so the frame never shifts page layout. At least
+            /// one header element needs a ForceSetPosY; otherwise minimumY and maximumY keep their
+            /// initial extreme values.
+            /// </summary>
+            void SetupHeaderStyle()
+            {
+                double xSize = 5;
+                double textYOffsetUp = 3;
+
+                double maximumY = double.MinValue;
+                double minimumY = double.MaxValue;
+
+                object maximumYElement = null;
+
+                for (int i = 0; i < headerDataList.Count; i++)
+                {
+                    object obj = headerDataList[i];
+                    SetupHeaderStyle_Recursive(obj, ref maximumY, ref minimumY, ref maximumYElement);   
+                }
+
+
+                Separator sep1 = new Separator();
+                sep1.IgnoreHeightOnCalculations = true;
+                // Widens the default separator by xSize on each side, so the frame reaches 5 units
+                // past the content on the left and right.
+                sep1.Width += (xSize * 2);
+                sep1.PosX -= xSize;
+                sep1.Height = 0.5;
+
+                sep1.Background = System.Windows.Media.Brushes.Gray;
+                // For example, with minimumY 10, maximumY 40 and a bottom element 12 high, the top
+                // line sits at 7 and the bottom line at 40 + 12 + 3 = 55.
+                sep1.ForceSetPosY = minimumY - textYOffsetUp;
+                headerDataList.Add(sep1);
+
+                System.Windows.Controls.Canvas dummyCanvas = new System.Windows.Controls.Canvas();
+                double bottomHeight = GetElementSize(CreateUIElement(maximumYElement), dummyCanvas,true).Height;
+
+
+                Separator sep2 = new Separator();
+                sep2.IgnoreHeightOnCalculations = true;
+                sep2.Width += (xSize * 2);
+                sep2.PosX -= xSize;
+                sep2.Height = 0.5;
+
+                sep2.Background = System.Windows.Media.Brushes.Gray;
+                sep2.ForceSetPosY = maximumY + bottomHeight + textYOffsetUp;
+                headerDataList.Add(sep2);
+
+                Separator sep3Left = new Separator();
+                sep3Left.IgnoreHeightOnCalculations = true;
+                sep3Left.Width = 0.5;
+                sep3Left.PosX = sep1.PosX;
+                // The sides span from the top line to the bottom edge of the bottom line. With the
+                // numbers above, that is 55 - 7 + 0.5 = 48.5.
+                sep3Left.Height = ((sep2.ForceSetPosY - sep1.ForceSetPosY).Value + sep2.Height);
+                sep3Left.Background = System.Windows.Media.Brushes.Gray;
+                sep3Left.ForceSetPosY = sep1.ForceSetPosY;
+                headerDataList.Add(sep3Left);
+
+                Separator sep3Right = new Separator();
+                sep3Right.IgnoreHeightOnCalculations = true;
+                sep3Right.Width = 0.5;
+                // Moved left by the line thickness, so the right side lies inside the top line's
+                // right end.
+                sep3Right.PosX = sep1.PosX + sep1.Width - sep2.Height;
+                sep3Right.Height = ((sep2.ForceSetPosY - sep1.ForceSetPosY).Value + sep2.Height);
+                sep3Right.Background = System.Windows.Media.Brushes.Gray;
+                sep3Right.ForceSetPosY = sep1.ForceSetPosY;
+                headerDataList.Add(sep3Right);
+            }
+
+            Carrier AddCarrier()
+            {
+                Carrier carrier = new Carrier();
+                dataList.Add(carrier);
+                return carrier;
+            }
+            
+            Separator AddSeparator()
+            {
+                Separator separator = new Separator();
+                dataList.Add(separator);
+                return separator;
+            }
+
+            Newline AddNewline(double height)
+            {
+                return AddNewline(height, null);
+            }
+
+            Newline AddNewline(double height, Carrier carrier)
+            {
+                Newline newline = new Newline(height);
+                if (carrier != null)
+                {
+                    carrier.Elements.Add(newline);
+                }
+                else
+                {
+                    dataList.Add(newline);
+                }
+                return newline;
+            }
+
+            Pagebreak AddPagebreak()
+            {
+                Pagebreak pagebreak = new Pagebreak();
+                dataList.Add(pagebreak);
+                return pagebreak;
+            }
+
+            /// <summary>
+            /// Only the "TEST_RAPPORT" report is sorted, in place, by the string in field 4 of each
+            /// row. string.CompareTo uses culture-sensitive ordering. Each row must have at least
+            /// five fields.
+            /// </summary>
+            void SortList(object listToSort, string param = "")
+            {
+                if (report == "TEST_RAPPORT")
+                {
+                    var TEST_RAPPORT_LIST = listToSort as System.Collections.Generic.List<string[]>;
+                    TEST_RAPPORT_LIST.Sort((obj0, obj1) => {
+                        string obj0_Val = obj0[4];
+                        string obj1_Val = obj1[4];
+                        return obj0_Val.CompareTo(obj1_Val); //return comparison
+                    });
+                }
+            }
+        }
+    }
+}
