@@ -13,7 +13,6 @@ using WorksheetRulesLogic;
 using WorksheetInit;
 using CoreTableModel;
 using VortigaFunktioner;
-using Forms = GaltaTra.FormCode.LÖNEFÅAB;
 
 namespace FormsInit {
 

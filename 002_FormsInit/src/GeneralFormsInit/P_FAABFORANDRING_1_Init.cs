@@ -3,7 +3,6 @@ using System.Windows.Markup;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using Forms = GaltaTra.Forms;
 
 namespace GeneralFormsInit
 {

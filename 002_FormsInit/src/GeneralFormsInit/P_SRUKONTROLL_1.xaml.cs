@@ -8,7 +8,6 @@ using CoreSharedResources.General;
 using WinSkattMainClass;
 using IO = System.IO;
 
-using Forms = GeneralForms;
 
 namespace GeneralFormsInit
 {

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using ActiproSoftware.Windows.Controls.Ribbon;
 
-using Forms = GaltaTra.Forms;
 
 namespace GeneralFormsInit
 {

@@ -12,7 +12,7 @@ using CoreInfo;
 
 using GeneralFormsInit;
 
-using Forms = GeneralForms;
+using GeneralForms = Forms;
 
 namespace GeneralFormsInit
 {
