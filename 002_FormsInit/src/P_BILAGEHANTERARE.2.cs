@@ -108,7 +108,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
         {
             return false;
         }
-        else if (ApplicationInfo.FormInfo.IsMainForm(form.FormNo) && BilagehanterareType == Type.TILL_NAERINGSFASTIGHET)
+        else if (ApplicationInfo.FormInfo.IsMainForm(form.FormNo) && BilagehanterareType == Type.FLIK1)
         {
             return true;
         }
@@ -128,7 +128,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
             {
                 return false;
             }
-            else if (ApplicationInfo.FormInfo.IsMainForm(linkedForm.FormNo) && BilagehanterareType == Type.TILL_NAERINGSFASTIGHET)
+            else if (ApplicationInfo.FormInfo.IsMainForm(linkedForm.FormNo) && BilagehanterareType == Type.FLIK1)
             {
                 return true;
             }
@@ -151,7 +151,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
     {
         // The two tabs split the forms between them: the same numbers are left out of one tab and
         // are the only ones allowed in the other.
-        if (BilagehanterareType == Type.TILL_NAERINGSFASTIGHET)
+        if (BilagehanterareType == Type.FLIK1)
         {
             switch (formNo)
             {
@@ -246,7 +246,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
 
         TreeViewItem container = null;
 
-        if (BilagehanterareType == Type.TILL_NAERINGSFASTIGHET)
+        if (BilagehanterareType == Type.FLIK1)
         {
             container = TreeViewItem_Forms3;
         }
@@ -470,7 +470,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
         GetNumberOfElementsSelected(TreeViewItem_Forms1, ref counter);
 
         // The second tab is counted only for this manager type.
-        if (BilagehanterareType == Type.TILL_NAERINGSFASTIGHET)
+        if (BilagehanterareType == Type.FLIK1)
         {
             GetNumberOfElementsSelected(TreeViewItem_Forms2, ref counter);
         }
@@ -578,7 +578,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
     private bool GetCanBeChild(TreeViewItem possibleChild, TreeViewItem possibleParent)
     {
         // The first tab's root accepts every form in one manager type and none in the other.
-        if ((TreeViewItem_Forms1 == possibleParent && BilagehanterareType == Type.TILL_NAERINGSFASTIGHET))
+        if ((TreeViewItem_Forms1 == possibleParent && BilagehanterareType == Type.FLIK1))
         {
             return false;
         }

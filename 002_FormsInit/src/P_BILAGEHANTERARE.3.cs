@@ -11,7 +11,6 @@ using CoreInfo;
 using CoreSharedResources;
 using CoreUtilities;
 using CoreWarningManager;
-using WinSkattBOTManager;
 using WinSkattEventManager;
 using WinSkattMainClass;
 
@@ -644,9 +643,9 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
             ElementObject parentObj = GetElementObject(GetButton(forms_index));
             Form parentForm = parentObj.Form;
 
-            // For a subcontractor return, forms that CheckLinkedForms rejects go to the end of the
+            // On the first tab (FLIK1), forms that CheckLinkedForms rejects go to the end of the
             // second list instead of the first.
-            if (BilagehanterareType == Type.SUBCONTRACTOR)
+            if (BilagehanterareType == Type.FLIK1)
             {
                 if (CheckLinkedForms(parentForm))
                     (TreeViewItem_Forms1.Items).Insert(preferedPlace, forms_index);
@@ -677,10 +676,10 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
         ElementObject parentObj = GetElementObject(GetButton(child));
         Form parentForm = parentObj.Form;
 
-        // For a subcontractor return, linked forms are inserted at preferedPlace in the first list
-        // and other forms are appended to the second list. For other return types, both cases go
+        // On the first tab (FLIK1), linked forms are inserted at preferedPlace in the first list
+        // and other forms are appended to the second list. On other tabs, both cases go
         // to the first list, either inserted at preferedPlace or appended at the end.
-        if (BilagehanterareType == Type.SUBCONTRACTOR)
+        if (BilagehanterareType == Type.FLIK1)
         {
             if (CheckLinkedForms(parentForm))
                 (TreeViewItem_Forms1.Items).Insert(preferedPlace, child);

@@ -61,7 +61,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 // before DeleteForm runs, while that state still exists.
                 FormTree_Object ft_obj = new FormTree_Object(form.FormNo, form.Finished, form.Link, form.MultNo, form.EnclNoInternal, form.EnclNoExternal, WinSkattMain.Instance.GetPrintForm(form.FormNo, form.EnclNoInternal), GetElementObject(GetButton(itemToRemove[i])).SortNumber);
                 // The delete action is recorded before the form and its tab are removed.
-                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(ActionType.TreeDelete, new WinSkattEventManager.TreeDelete_Value(ft_obj, savedPages)));
+                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(ActionType.FORM_TREE_DELETE, new WinSkattEventManager.TreeDelete_Value(ft_obj, savedPages)));
                 WinSkattMain.Instance.DeleteForm(GetElementObject(GetButton(itemToRemove[i])).Form.FormNo, GetElementObject(GetButton(itemToRemove[i])).Form.MultNo);
                 WinSkattMain.Instance.DeleteTabItemToWorksheet(form.FormNo, form.MultNo);
                 // Children are disconnected one at a time until the item has none. The index

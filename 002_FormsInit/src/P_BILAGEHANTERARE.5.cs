@@ -35,7 +35,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 // Where in history do we want the change to take place?
                 object current1 = GetCurrentForms();
 
-                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FormTree_CHANGE, new WinSkattEventManager.FormTreeChange_Value(current0, current1)));
+                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FORM_TREE_CHANGE, new WinSkattEventManager.FormTreeChange_Value(current0, current1)));
 
                 InitializeMessages(button);
                 // Field 888 holds the finished flag: 1 means finished and 0 means not finished. It
@@ -55,7 +55,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 // Where in history do we want the change to take place?
                 object current4 = GetCurrentForms();
 
-                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FormTree_CHANGE, new WinSkattEventManager.FormTreeChange_Value(current3, current4)));
+                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FORM_TREE_CHANGE, new WinSkattEventManager.FormTreeChange_Value(current3, current4)));
 
                 InitializeMessages(button);
                 SetField(MainForm.FormNoToControlNo(GetElementObject(button).Form.FormNo, 1, 888), 0, GetElementObject(button).Form.MultNo);   // update finished field
@@ -71,7 +71,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 // Where in history do we want the change to take place?
                 object current6 = GetCurrentForms();
 
-                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FormTree_CHANGE, new WinSkattEventManager.FormTreeChange_Value(current5, current6)));
+                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FORM_TREE_CHANGE, new WinSkattEventManager.FormTreeChange_Value(current5, current6)));
 
                 InitializeMessages(button);
                 UpdateContextPanels();
@@ -87,7 +87,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 // Where in history do we want the change to take place?
                 object current8 = GetCurrentForms();
 
-                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FormTree_CHANGE, new WinSkattEventManager.FormTreeChange_Value(current7, current8)));
+                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FORM_TREE_CHANGE, new WinSkattEventManager.FormTreeChange_Value(current7, current8)));
 
                 InitializeMessages(button);
                 UpdateContextPanels();
@@ -138,7 +138,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 FormTree_Object tempObject = new FormTree_Object(oldForm.FormNo, oldForm.Finished, oldForm.Link, oldForm.MultNo, oldForm.EnclNoInternal, oldForm.EnclNoExternal, WinSkattMain.Instance.GetPrintForm(oldForm.FormNo, oldForm.EnclNoInternal), GetElementObject(button).SortNumber);
 
                 // To be able to save copy of old state for later use in undo.
-                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FormTree_DELETE, new WinSkattEventManager.TreeDelete_Value(tempObject, oldFields)));
+                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FORM_TREE_DELETE, new WinSkattEventManager.TreeDelete_Value(tempObject, oldFields)));
 
                 // Get last "fördelning" to draw connecting line to.
                 TreeViewItem lastItem;
@@ -146,7 +146,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 // The root to detach children from depends on whether the form is linked: linked
                 // forms sit under Forms1 and unlinked ones under Forms2. Other layouts only have
                 // Forms1.
-                if (BilagehanterareType == Type.NORMAL)
+                if (BilagehanterareType == Type.FLIK1)
                 {
                     if (CheckLinkedForms(GetElementObject(button).Form))
                     {
@@ -213,7 +213,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 // so no undo entry is added.
                 if (CheckLinkedForms(GetElementObject(button).Form))
                 {
-                    if (RemoveLinkOfForm(GetElementObject(button).Form))
+                    if (RemoveLinkOfForm(GetElementObject(button).Form, false))
                     {
                         DisconnectChild((button.Parent as StackPanel).Parent as TreeViewItem, (TreeViewItem_Forms1.Items[0] as TreeViewItem).Items.IndexOf(GetFirstParentOfItem((button.Parent as StackPanel).Parent as TreeViewItem)));
                     }
@@ -224,7 +224,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 }
                 else
                 {
-                    if (RemoveLinkOfForm(GetElementObject(button).Form))
+                    if (RemoveLinkOfForm(GetElementObject(button).Form, false))
                     {
                         DisconnectChild((button.Parent as StackPanel).Parent as TreeViewItem, (TreeViewItem_Forms2.Items[0] as TreeViewItem).Items.IndexOf(GetFirstParentOfItem((button.Parent as StackPanel).Parent as TreeViewItem)));
                     }
@@ -237,7 +237,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 // Where in history do we want the change to take place?
                 object current27 = GetCurrentForms();
 
-                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FormTree_CHANGE, new WinSkattEventManager.FormTreeChange_Value(current26, current27)));
+                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FORM_TREE_CHANGE, new WinSkattEventManager.FormTreeChange_Value(current26, current27)));
 
                 Canvas.UpdateLayout();
                 DestroyLines();
@@ -265,7 +265,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 // Loop thru the TreeView (to get the indexes)
                 List<TreeViewItem> Elements9 = new List<TreeViewItem>();
                 GetSelectedElements(TreeViewItem_Forms1, ref Elements9);
-                if (BilagehanterareType == Type.NORMAL)
+                if (BilagehanterareType == Type.FLIK1)
                 {
                     GetSelectedElements(TreeViewItem_Forms2, ref Elements9);
                 }
@@ -290,7 +290,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                  // Where in history do we want the change to take place?
                 object current10 = GetCurrentForms();
 
-                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FormTree_CHANGE, new WinSkattEventManager.FormTreeChange_Value(current9, current10)));
+                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FORM_TREE_CHANGE, new WinSkattEventManager.FormTreeChange_Value(current9, current10)));
             break;
 
             case "Mul_UnMarkDone":
@@ -300,7 +300,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 // Loop thru the TreeView (to get the indexes)
                 List<TreeViewItem> Elements10 = new List<TreeViewItem>();
                 GetSelectedElements(TreeViewItem_Forms1, ref Elements10);                
-                if (BilagehanterareType == Type.NORMAL)
+                if (BilagehanterareType == Type.FLIK1)
                 {
                     GetSelectedElements(TreeViewItem_Forms2, ref Elements10);
                 }
@@ -323,7 +323,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 // Where in history do we want the change to take place?
                 object current12 = GetCurrentForms();
 
-                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FormTree_CHANGE, new WinSkattEventManager.FormTreeChange_Value(current11, current12)));
+                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FORM_TREE_CHANGE, new WinSkattEventManager.FormTreeChange_Value(current11, current12)));
             break;
 
             case "Mul_MarkPrint":
@@ -332,7 +332,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
 
                 List<TreeViewItem> Elements13 = new List<TreeViewItem>();
                 GetSelectedElements(TreeViewItem_Forms1, ref Elements13);
-                if (BilagehanterareType == Type.NORMAL)
+                if (BilagehanterareType == Type.FLIK1)
                 {
                     GetSelectedElements(TreeViewItem_Forms2, ref Elements13);
                 }
@@ -351,7 +351,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 // Where in history do we want the change to take place?
                 object current14 = GetCurrentForms();
 
-                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FormTree_CHANGE, new WinSkattEventManager.FormTreeChange_Value(current13, current14)));
+                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FORM_TREE_CHANGE, new WinSkattEventManager.FormTreeChange_Value(current13, current14)));
 
                 UpdateContextPanels();
             break;
@@ -362,7 +362,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
 
                 List<TreeViewItem> Elements14 = new List<TreeViewItem>();
                 GetSelectedElements(TreeViewItem_Forms1, ref Elements14);
-                if (BilagehanterareType == Type.NORMAL)
+                if (BilagehanterareType == Type.FLIK1)
                 {
                     GetSelectedElements(TreeViewItem_Forms2, ref Elements14);
                 }
@@ -381,7 +381,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 // Where in history do we want the change to take place?
                 object current16 = GetCurrentForms();
 
-                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FormTree_CHANGE, new WinSkattEventManager.FormTreeChange_Value(current15, current16)));
+                WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FORM_TREE_CHANGE, new WinSkattEventManager.FormTreeChange_Value(current15, current16)));
 
                 UpdateContextPanels();
                 break;
@@ -405,7 +405,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 // Loop thru the TreeView (to get the indexes)
                 List<TreeViewItem> Elements5 = new List<TreeViewItem>();
                 GetSelectedElements(TreeViewItem_Forms1, ref Elements5);
-                if (BilagehanterareType == Type.NORMAL)
+                if (BilagehanterareType == Type.FLIK1)
                 {
                     GetSelectedElements(TreeViewItem_Forms2, ref Elements5);
                 }
@@ -414,7 +414,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 for (int i = 0; i < Elements5.Count; i++)
                 {
                     // Find buttons from indexes
-                    if (RemoveLinkOfForm(GetElementObject(GetButton((TreeViewItem)Elements5[i])).Form))
+                    if (RemoveLinkOfForm(GetElementObject(GetButton((TreeViewItem)Elements5[i])).Form, false))
                     {
                         changeExists = true;
                         // Children are detached using indexes under TreeViewItem_Forms1 only, even
@@ -435,7 +435,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                     // Where in history do we want the change to take place?
                     object current29 = GetCurrentForms();
 
-                    WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FormTree_CHANGE, new WinSkattEventManager.FormTreeChange_Value(current28, current29)));
+                    WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FORM_TREE_CHANGE, new WinSkattEventManager.FormTreeChange_Value(current28, current29)));
                 }
             break;
             #endregion // Multiple forms
@@ -623,7 +623,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
 
         GetTreeViewFormsToPrint(TreeViewItem_Forms1, ref tmpForms, getAllForms);
 
-        if (BilagehanterareType == Type.NORMAL)
+        if (BilagehanterareType == Type.FLIK1)
         {
             GetTreeViewFormsToPrint(TreeViewItem_Forms2, ref tmpForms, getAllForms);
         }
@@ -674,7 +674,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
 
         List<TreeViewItem> Elements13 = new List<TreeViewItem>();
         GetSelectedElements(TreeViewItem_Forms1, ref Elements13);
-        // TreeViewItem_Forms2 is read here even when the layout is not NORMAL, unlike the other
+        // TreeViewItem_Forms2 is read here even when the layout is not FLIK1, unlike the other
         // selection reads.
         GetSelectedElements(TreeViewItem_Forms2, ref Elements13);
 
@@ -804,9 +804,9 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
         for (int i = 0; i < MessageList.Count; i++)
         {
             // Messages with no form are always listed. A form message is listed only if
-            // IncludeInFlik accepts its FormNo for the NORMAL and FLIK2 layouts; any other layout
+            // IncludeInFlik accepts its FormNo for the FLIK1 and FLIK2 layouts; any other layout
             // type shows every form message.
-            if (MessageList[i].form == null || ((BilagehanterareType != Type.NORMAL || IncludeInFlik(MessageList[i].form.FormNo)) &&
+            if (MessageList[i].form == null || ((BilagehanterareType != Type.FLIK1 || IncludeInFlik(MessageList[i].form.FormNo)) &&
                 (BilagehanterareType != Type.FLIK2 || IncludeInFlik(MessageList[i].form.FormNo))))
             {
                 Image img = new Image();

@@ -18,8 +18,6 @@ using System.Windows.Media.TextFormatting;
 using WinSkatt;
 using WinSkattEventManager;
 using WinSkattMainClass;
-using WinSkattTablesClass;
-using WINTAX;
 
 public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
 {
@@ -255,7 +253,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
         // The event is raised only when something moved; otherwise the snapshot is thrown away.
         if (moved == true)
         {
-            WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(ActionType.FormTreeChanged, new FormTreeChange_Value(temp, ((List<FormTree_Object>)GetCurrentForms()))));
+            WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(ActionType.FORM_TREE_CHANGE, new FormTreeChange_Value(temp, ((List<FormTree_Object>)GetCurrentForms()))));
         }
         else
         {

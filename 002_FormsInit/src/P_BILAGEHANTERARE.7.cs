@@ -2,12 +2,8 @@ using System.Windows.Controls;
 using CoreMain;
 using WinSkattMainClass;
 using CoreFormModel;
-using CoreAttachment;
-using CoreAttachmentPanel;
 using CoreMainForm;
-using CoreReportBuilder;
 using System.Windows;
-using CoreReportBuilderBase;
 
 public partial class P_BILAGEHANTERARE : CommonWinSkattFunctions.WinSkattGeneralFormWorksheet
 {

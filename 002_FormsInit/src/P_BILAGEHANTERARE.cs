@@ -6,11 +6,8 @@ using CoreInfo;
 using CoreEventManager;
 using CoreFormModel;
 using CoreFormMode;
-using WinSkattDb;
 // WinSkatt tax internal functions
 using CommonWinSkattFunctions;
-using XFUNC;
-using B_XFUNC;
 using WinSkattDialogs;
 using WinSkattMainClass;
 using System.Windows;
@@ -35,7 +32,6 @@ using WinSkatt;
 using System.Data;
 
 using CoreSharedResources;
-using WinSkattMessageManager;
 
 public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
 {
@@ -128,7 +124,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
         {
             // The appearance is copied into both fields so that the tax calculation dialog, if
             // opened on top of this screen, also finds the user's real appearance and not
-            // AlternativeForm.
+            // VÄNSTER forced below.
             oldWorksheetAppearance = WinSkattMain.Instance.WorksheetAppearance;
             WinSkattMain.Instance.SavedWorksheetAppearance = WinSkattMain.Instance.WorksheetAppearance;            
         }
@@ -139,9 +135,9 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
             // current one.
             oldWorksheetAppearance = WinSkattMain.Instance.SavedWorksheetAppearance;
         }
-        // Forces the alternative form appearance while this screen is open; PostProcessForm
+        // Forces the left-aligned (VÄNSTER) appearance while this screen is open; PostProcessForm
         // restores oldWorksheetAppearance, so both methods must keep touching the same fields.
-        WinSkattMain.Instance.WorksheetAppearance = CoreMain.MainCore.WorksheetAppearanceEnum.AlternativeForm;        
+        WinSkattMain.Instance.WorksheetAppearance = CoreMain.MainCore.WorksheetAppearanceEnum.VÄNSTER;        
         WinSkattMain.Instance.UpdateZoom();
         var wsPanelBTN = (((FrameworkElement)(WinSkattMain.Instance.MainWindow)).FindName("rpbWorksheetAppearancePopupButton")) as ActiproSoftware.Windows.Controls.Ribbon.Controls.PopupButton;        
         wsPanelBTN.Visibility = System.Windows.Visibility.Hidden;
@@ -304,7 +300,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 var basuppg = (WinSkattGeneralFormWorksheet)WinSkattMain.Instance.CreateTemplateForm(3000, 1);
                 basuppg.GetBasuppgifter();
             }
-            if (BasUppgDifference.Open(newbasinfo, newappdata))
+            if (BasUppgDifference.Open(newbasinfo, newappdata, false, false))
             {
                 WinSkattMain.Instance.DifferenceBasuppgifter = true;
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using CommonTableModel;
 using CoreFormModel;
 using CoreFormMode;
 using CoreMainForm;
@@ -13,30 +12,19 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Windows.Media.Animation;
-using CommonSharedResources;
 using System.Windows.Media.TextFormatting;
 using System.Windows.Documents;
 using System.Windows.Media.Effects;
 using ActiproSoftware.Windows.Extensions;
 using ActiproSoftware.Windows.Media.Animation;
 using ActiproSoftware.Windows.Media.Animation.Expressions;
-using CoreAtomicWorkAreas;
-using Ribbon.Controls;
-using CoreTableModelHandling;
 using WinSkattMainClass;
 using CoreSharedResources;
 using CoreEventManager;
 using CoreDataBase;
-using CoreDialogManager;
-using WinSkattMessageBuilder;
 using CoreInfo;
-using CoreWebService;
-using CoreMainClass;
-using CoreErrorTranslationManager;
 using CommonWinSkattFunctions;
 
-namespace CoreAtomicWorkAreas
-{
   public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
   {
     /// <summary>
@@ -443,9 +431,9 @@ namespace CoreAtomicWorkAreas
       offset11.Y = StartupFirstElementOffset1.Y - root1Point.Y;
       UpdateLines(TreeViewItem_Forms1, offset11, TreeViewItem_Forms1);
 
-      // Tree 2 has lines only in the plain Bilagehanterare type. TreeView2 may not hold that root
+      // Tree 2 has lines only on the first tab (FLIK1). TreeView2 may not hold that root
       // in other types.
-      if (BilagehanterareType == Type.Bilagehanterare)
+      if (BilagehanterareType == Type.FLIK1)
       {
         GeneralTransform root2Trans = TreeViewItem_Forms2.TransformToAncestor(TreeView2);
         Point root2Point = root2Trans.Transform(new Point(0, 0));
@@ -747,4 +735,3 @@ namespace CoreAtomicWorkAreas
       ((TextBlock)((StackPanel)GetButton(element).Content).Children[0]).Text = tooltipForChangeSort;
     }
   }
-}

@@ -1,11 +1,6 @@
-using CommonWin.WorksheetEventManager.WorksheetLoading;
 using CommonWinSkattFunctions;
-using CommonWinSkattFunctions.Events;
-using CommonWinSkattFunctions.Events.WorksheetEvents;
-using CommonWinSkattFunctions.Support;
 using CoreFileSerializer;
 using CoreFormModel;
-using CoreImportExport.CoreWriteFileWinSkatt;
 using CoreInfo;
 using CoreMain;
 using System;
@@ -16,9 +11,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using WinSkattConversionManager.WinSkattConversionManager;
 using WinSkattMainClass;
-using WinSkattWarningManager.WinSkattWarningManager;
+using static WinSkattWarningManager.WinSkattWarningManager;
 using ScreenTip = ActiproSoftware.Windows.Controls.Ribbon.Controls.ScreenTip;
 #region HelpClasses
 public partial class P_BILAGEHANTERARE : CommonWinSkattFunctions.WinSkattGeneralFormWorksheet
@@ -70,7 +64,7 @@ public partial class P_BILAGEHANTERARE : CommonWinSkattFunctions.WinSkattGeneral
     #region Members
 
     //Previous Worksheetappearance.
-    public static MainCore.WorksheetAppearanceEnum oldWorksheetAppearance = MainCore.WorksheetAppearanceEnum.ALL_ATTACHMENTS;
+    public static MainCore.WorksheetAppearanceEnum oldWorksheetAppearance = MainCore.WorksheetAppearanceEnum.CENTER;
 
     /// <summary>
     /// This is static and shared across instances. TreeViewLayoutUpdated rebuilds lines only once
