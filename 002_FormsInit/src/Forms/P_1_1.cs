@@ -12,6 +12,7 @@ using CoreSharedResources;
 using CoreSharedResources.Dialogs;
 using CoreWarningManager;
 using SkatteberakningMain;
+using GaltaTra;
 
 namespace Forms
 {

@@ -1,13 +1,10 @@
 using System;
-using CoreCommonTool;
 using CoreInfo;
 using CoreFormModel;
 using CoreUtilities;
-using SharedLib;
-using StaticLib;
 using WinSkattMainClass;
 using SkatteberakningDialogs;
-using Xaml;
+using GaltaTra;
 
 
 namespace Forms
