@@ -22,7 +22,6 @@ using CorePrintEngine;
 using CoreWarningManager;
 
 using CoreFormModel;
-using CoreFormModel.Util;
 using CoreTableModel;
 
 

@@ -7,7 +7,6 @@ using CommonWinSkattFunctions;
 using CoreUtilities;
 using CoreInfo;
 using CoreBotManager;
-using CoreSharedResources.UserControls;
 using CoreSharedResources.Dialogs;
 using CoreFormModel;
 

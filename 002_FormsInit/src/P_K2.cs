@@ -41,7 +41,7 @@ public class P_K2 : WinSkattFormWorksheet
         // and it is shown again on every recalculation until one is entered.
         if (GetField(240000087) != 0 && GetXField(240000034)=="")//if the value is 0, don't show the user warning
         {
-            Dialogs.QuickMessage.Show("Du måste ange samma fastighetsbeteckning vid avsnitt A på både K2 och K5/K6 för att slutligt uppskov ska beräknas");
+            CoreSharedResources.Dialogs.QuickMessage.Show("Du måste ange samma fastighetsbeteckning vid avsnitt A på både K2 och K5/K6 för att slutligt uppskov ska beräknas");
         }
 
     }
@@ -69,7 +69,7 @@ public class P_K2 : WinSkattFormWorksheet
             //Sum.UppskovsbeloppAktierSomLantagits/Sum.UppskovsbeloppFastighet/ 
                 if (GetField(240005020) != 0 && GetField(240005008) != 0 && (CTMath.MinValue(GetField(240005020),GetField(240005008)) < 50000) || GetField(240005021) != 0 && GetField(240005021) < 50000)
             {
-                    Dialogs.QuickMessage.Show("Minimala uppskovsbeloppet är 50 000 kr.", "FenraRex 2013.5.107", Dialogs.QuickMessage.Type.OK, Dialogs.QuickMessage.Image.Warning, false);
+                    CoreSharedResources.Dialogs.QuickMessage.Show("Minimala uppskovsbeloppet är 50 000 kr.", "FenraRex 2013.5.107", CoreSharedResources.Dialogs.QuickMessage.Type.OK, CoreSharedResources.Dialogs.QuickMessage.Image.Warning, false);
                     SetField(240005021, 0);//Uppskovsbelopp fastighet
                     SetField(240005025, 0);
             }
@@ -79,7 +79,7 @@ public class P_K2 : WinSkattFormWorksheet
                 // and 60 000 give 60 000.
                 if (GetField(240005021) > CTMath.MinValue(GetField(240005020), GetField(240005008))) //Uppskovsbelopp mera än vad rullningslistan visar - ge användaren ett varningsmeddelande
                     {
-                        Dialogs.QuickMessage.Show("Maximala uppskovsbeloppet är " + CTMath.MinValue(GetField(240005020), GetField(240005008)).ToString(), "FenraRex 2013.5.107", Dialogs.QuickMessage.Type.OK, Dialogs.QuickMessage.Image.Warning, false);
+                        CoreSharedResources.Dialogs.QuickMessage.Show("Maximala uppskovsbeloppet är " + CTMath.MinValue(GetField(240005020), GetField(240005008)).ToString(), "FenraRex 2013.5.107", CoreSharedResources.Dialogs.QuickMessage.Type.OK, CoreSharedResources.Dialogs.QuickMessage.Image.Warning, false);
                     }
 
                 // A value the user has entered is kept unless it exceeds the limit, in which case

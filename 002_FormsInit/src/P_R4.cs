@@ -3,8 +3,6 @@
 using CommonWinSkattFunctions;
 using CoreCommonTypes;
 using CoreMainForm;
-using CoreSharedResources.BaseClasses.Validation;
-using CoreSharedResources.LanguageHandler;
 using WinSkattInfo;
 using WinSkattMainClass;
 

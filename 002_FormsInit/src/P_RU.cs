@@ -1,22 +1,15 @@
 using CommonWinSkattFunctions;
 using CoreBotManager;
 using CoreCommonTypes;
-using CoreConstants;
 using CoreDataBase;
 using CoreFormModel;
-using CoreMenuAction;
-using CoreMenuActionItems;
-using CoreQuery;
 using CorePrintEngine;
-using CoreSharedResources.MessageBoxes;
 using CoreUtilities;
 
 using WinSkattInfo;
-using WinSkattInfo.FormAccess;
 using WinSkattMainClass;
 using WinSkattWarningManager;
 using WinSkattConstants;
-using WinSkattBase;
 
 /// <summary>
 /// Base class for the two 266 worksheets. It copies each form 265 multiple into the 266 multiple at

@@ -2,7 +2,6 @@ using System;
 using CoreMainForm;
 using CoreTableModel;
 using CoreCommonTypes;
-using CommonWinSkattConversions;
 using CoreFormModel;
 
 namespace Forms

@@ -190,7 +190,7 @@ namespace Forms
                 	// A value under the minimum is only warned about, not blocked.
                 	if (GetField(500000044) < GetField(500000043))
                 	{
-                		Dialogs.QuickMessage.Show("Angivet skattemässigt restvärde understiger lägsta tillåtna skattemässiga restvärde.", CoreSharedResources.Dialogs.QuickMessage.Image.Warning);
+                		CoreSharedResources.Dialogs.QuickMessage.Show("Angivet skattemässigt restvärde understiger lägsta tillåtna skattemässiga restvärde.", CoreSharedResources.Dialogs.QuickMessage.Image.Warning);
                 	}
                 	
                     SetField(500000047, CTMath.PosValue(GetField(500000046) - GetField(500000044))); break;

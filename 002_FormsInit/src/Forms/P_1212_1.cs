@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using CommonWinSkattFunctions;
 using CoreCommonTypes;
-using CoreConversionManager.Util;
 using CoreEventManager;
 using CoreFormModel;
 using CoreInfo;

@@ -1,4 +1,3 @@
-using CommonWinSkattFunctions.Validations;
 using CommonWinSkattFunctions;
 using CoreCommonTypes;
 

@@ -4,9 +4,6 @@ using System.Windows.Controls;
 using System.Xml.XPath;
 
 using CoreUtilities;
-using CommonTableModelFunctions;
-using DataBaseManager;
-using VillaCalc;
 using CoreInfo;
 using CoreMainForm;
 using CoreTableModel;

@@ -3,9 +3,6 @@ using System.Windows.Controls;
 using System.Xml.XPath;
 
 using CoreUtilities;
-using CommonTableModelFunctions;
-using DataBaseManager;
-using VillaCalc;
 using CoreInfo;
 using CoreMainForm;
 using CoreTableModel;

@@ -137,13 +137,13 @@ namespace Forms
                                 if (GetField(110000024) > 0 && !IsXSet(110000012) )
                                 {
                                     //Avkastning av bodel finns men uthyrning inte förkryssad
-                                    Dialogs.QuickMessage.Show("Bostadsrätt ej förkryssat.", Dialogs.QuickMessage.Image.Error);
+                                    CoreSharedResources.Dialogs.QuickMessage.Show("Bostadsrätt ej förkryssat.", CoreSharedResources.Dialogs.QuickMessage.Image.Error);
                                 }
 
                                 else if (GetField(110000024) == 0 && GetField(110000025) > 0)
                                 {
                                     //Avkastning i avyttring, men ingen intäkt i avyttring
-                                    Dialogs.QuickMessage.Show("Ej inmatning vid avyttring av alster.", Dialogs.QuickMessage.Image.Error);
+                                    CoreSharedResources.Dialogs.QuickMessage.Show("Ej inmatning vid avyttring av alster.", CoreSharedResources.Dialogs.QuickMessage.Image.Error);
                                 }
                             } 
 
@@ -158,13 +158,13 @@ namespace Forms
                                 if (GetField(110000024) > 0 && !IsXSet(110000013))
                                 {
                                     //Avkastning av hyresrätt finns men uthyrning inte förkryssad
-                                    Dialogs.QuickMessage.Show("Hyresrätt ej förkryssat.", Dialogs.QuickMessage.Image.Error);
+                                    CoreSharedResources.Dialogs.QuickMessage.Show("Hyresrätt ej förkryssat.", CoreSharedResources.Dialogs.QuickMessage.Image.Error);
                                 }
 
                                 else if (GetField(110000024) == 0 && GetField(110000025) > 0)
                                 {
                                     //Avkastning i avyttring, men ingen intäkt i avyttring
-                                    Dialogs.QuickMessage.Show("Ej inmatning vid avyttring av alster.", Dialogs.QuickMessage.Image.Error);
+                                    CoreSharedResources.Dialogs.QuickMessage.Show("Ej inmatning vid avyttring av alster.", CoreSharedResources.Dialogs.QuickMessage.Image.Error);
                                 }
                             }
                             SumAll();
@@ -176,7 +176,7 @@ namespace Forms
                             //Avkastning i avyttring, men ingen intäkt i avyttring
                             if (GetField(110000031) > 0 && GetField(110000024) == 0 && GetField(110000025)>0)
                             {
-                                Dialogs.QuickMessage.Show("Ej inmatning vid avyttring av alster.", Dialogs.QuickMessage.Image.Error);
+                                CoreSharedResources.Dialogs.QuickMessage.Show("Ej inmatning vid avyttring av alster.", CoreSharedResources.Dialogs.QuickMessage.Image.Error);
                             }
                             SumAll();
                             break;
@@ -297,7 +297,7 @@ namespace Forms
                  // repeats the same formula, so the value stays unchanged.
                  if (GetField(110000033) > GetField(110000032))
                     {
-                        Dialogs.QuickMessage.Show("Den skatteskyldiges andel överstiger den totala andelen.", Dialogs.QuickMessage.Image.Error);
+                        CoreSharedResources.Dialogs.QuickMessage.Show("Den skatteskyldiges andel överstiger den totala andelen.", CoreSharedResources.Dialogs.QuickMessage.Image.Error);
                         SetField(110000033, GetField(110000032) * (GetField(110000910) / 100));
                     }
         }

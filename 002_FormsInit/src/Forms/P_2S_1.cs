@@ -2,16 +2,11 @@ using System;
 using CommonWinSkattFunctions;
 using CoreBotManager;
 using CoreCommonTypes;
-using CoreConstants;
 using CoreDataBase;
 using CoreFormModel;
 using CoreMainForm;
-using CoreMenuAction;
-using CoreQuery;
-using WinSkattBase;
 using WinSkattConstants;
 using WinSkattInfo;
-using WinSkattInfo.FormAccess;
 using WinSkattMainClass;
 using WinSkattWarningManager;
 

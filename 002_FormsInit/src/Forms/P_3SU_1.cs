@@ -3,7 +3,6 @@ using CoreCommonTypes;
 using CoreFormModel;
 using CoreMainForm;
 using WorksheetInit;
-using CoreMainForm.Persistence;
 using CommonWinSkattFunctions;
 using WinSkattMainClass;
 

@@ -4,12 +4,8 @@ using CommonWinSkattFunctions;
 using WinSkattMainClass;
 using CoreCommonTypes;
 using CoreEventManager;
-using CoreEventManager.BaseMultipleProperties;
 using CoreFormModel;
 using System.Windows.Controls;
-using CoreFieldValues;
-using GeneralDialogFunctions;
-using CoreExcelImportExport;
 using WinSkattDialogs;
 using System.Linq;
 

@@ -1,8 +1,6 @@
 using GaltaTra;
 using CoreFormModel;
-using SKV.FenraRexeberakningTax2013.Equalizers;
-using SKV.FenraRexeberakningTax2013.SkatteberakningMain;
-using SKV.FenraRexeberakningTax2013.SkatteSpecification;
+using SkatteberakningMain;
 using System.Windows;
 using System.Windows.Controls;
 using WinSkattMainClass;

@@ -1,9 +1,7 @@
 using GaltaTra;
 using CoreFormModel;
 using CoreMainForm;
-using SKV.FenraRexeberakningTax2013.Equalizers;
-using SKV.FenraRexeberakningTax2013.SkatteberakningMain;
-using SKV.FenraRexeberakningTax2013.SkatteSpecification;
+using SkatteberakningMain;
 using System.Windows;
 using System.Windows.Controls;
 using WinSkattMainClass;

@@ -72,7 +72,7 @@ namespace Forms
                     // date in 2014 is cleared and the user is sent to the other form.
                     if (controlNo == 409000023 && !EmptyField(controlNo, 0) && GetXField(controlNo).Substring(0, 4) == "2014")
                     {
-                        Dialogs.QuickMessage.Show("För beskattningsår som avslutats under 2014 så ska blanketten 4313NY användas.");
+                        CoreSharedResources.Dialogs.QuickMessage.Show("För beskattningsår som avslutats under 2014 så ska blanketten 4313NY användas.");
                         SetField(controlNo, null);
                     }
                     // The field is marked as user-changed even after being cleared, so

@@ -9,7 +9,6 @@ using WinSkattInfo;
 using WinSkattMainClass;
 using WinSkattDialogs;
 using CoreCommonTypes;
-using RaddaBarnPageControl;
 
 namespace Forms
 {

@@ -8,7 +8,6 @@ using WinSkattInfo;
 using WinSkattMainClass;
 using WinSkattDialogs;
 using CoreCommonTypes;
-using RaddaBarnPageControl;
 
 namespace Forms
 {

@@ -246,22 +246,22 @@ namespace Forms
             // 0.1549 allows at most 1 549 kr. The capped value is written without rounding down.
             if (GetField(440000070) > GetField(440000060) * percent)
             {
-                Dialogs.QuickMessage.Show("Preliminär skattereduktion kan vara max " +
-                    FormatString.DoubleToString(GetField(440000060) * percent) + " kr", Dialogs.QuickMessage.Image.Warning);
+                CoreSharedResources.Dialogs.QuickMessage.Show("Preliminär skattereduktion kan vara max " +
+                    FormatString.DoubleToString(GetField(440000060) * percent) + " kr", CoreSharedResources.Dialogs.QuickMessage.Image.Warning);
                 // Writing the cap back goes through SetField, so the user-changed flag on this
                 // field is left as it was.
                 SetField(440000070, GetField(440000060) * percent);
             }
             if (GetField(440000071) > GetField(440000061) * percent)
             {
-                Dialogs.QuickMessage.Show("Preliminär skattereduktion kan vara max " +
-                    FormatString.DoubleToString(GetField(440000061) * percent) + " kr", Dialogs.QuickMessage.Image.Warning);
+                CoreSharedResources.Dialogs.QuickMessage.Show("Preliminär skattereduktion kan vara max " +
+                    FormatString.DoubleToString(GetField(440000061) * percent) + " kr", CoreSharedResources.Dialogs.QuickMessage.Image.Warning);
                 SetField(440000071, GetField(440000061) * percent);
             }
             if (GetField(440000072) > GetField(440000062) * percent)
             {
-                Dialogs.QuickMessage.Show("Preliminär skattereduktion kan vara max " +
-                    FormatString.DoubleToString(GetField(440000062) * percent) + " kr", Dialogs.QuickMessage.Image.Warning);
+                CoreSharedResources.Dialogs.QuickMessage.Show("Preliminär skattereduktion kan vara max " +
+                    FormatString.DoubleToString(GetField(440000062) * percent) + " kr", CoreSharedResources.Dialogs.QuickMessage.Image.Warning);
                 SetField(440000072, GetField(440000062) * percent);
             }
             // The total is never negative because PosValue clamps it at zero.

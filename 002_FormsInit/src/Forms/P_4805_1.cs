@@ -253,7 +253,7 @@ namespace Forms
             }
             // This warns only and leaves the entered values unchanged.
             if ((GetField(430000070) + GetField(430000071) + GetField(430000072)) > 50000)
-                Dialogs.QuickMessage.Show("Preliminär skattereduktion kan vara max 50 000 kr", Dialogs.QuickMessage.Image.Warning);
+                CoreSharedResources.Dialogs.QuickMessage.Show("Preliminär skattereduktion kan vara max 50 000 kr", CoreSharedResources.Dialogs.QuickMessage.Image.Warning);
             // PosValue keeps the net amount from going below zero when the reductions exceed the
             // contributions.
             SetField(430000044, CTMath.PosValue(GetField(430000040) + GetField(430000041) + GetField(430000042) + GetField(430000043)

@@ -1,5 +1,4 @@
 using CoreFormModel;
-using CoreNumbers;
 using CoreInfo;
 using CoreCommonTypes;
 using CoreMainForm;

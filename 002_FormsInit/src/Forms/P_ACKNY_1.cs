@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 
-using CommonBlanketter;
 using CoreCommonTypes;
 using CoreFormMode;
 using CoreFormModel;

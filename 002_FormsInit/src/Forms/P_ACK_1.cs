@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using WinSkattMainClass;
-using EventManager;
 using CoreCommonTypes;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using System.Windows.Controls.Primitives;

@@ -1,6 +1,5 @@
 using System;
 using CoreFormModel;
-using CoreNumbers;
 using CoreInfo;
 using CoreCommonTypes;
 using WinSkattMainClass;

@@ -5,7 +5,6 @@ using CoreDataBase;
 using CoreCommonTypes;
 using WinSkattMainClass;
 using CoreMainForm;
-using WinSkattTaxClass;
 using CoreConversionManager;
 using CoreWarningManager;
 using CoreInfo;

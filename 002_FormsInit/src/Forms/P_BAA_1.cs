@@ -9,7 +9,6 @@ using WinSkattMainClass;
 
 using CommonWinSkattFunctions;
 
-using CoreMainModelClasses;
 
 using CoreMain;
 

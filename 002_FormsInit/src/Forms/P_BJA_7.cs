@@ -1,11 +1,5 @@
 using CoreBotManager.Forms;
-using CoreFormModel.Form;
-using CoreInfo.Info;
 using CoreTableModel.Model;
-using ExcelReport;
-using FormGridControl;
-using FormModelCore.Model;
-using SourceInterface.Source;
 
 namespace Forms{
 /// <summary>

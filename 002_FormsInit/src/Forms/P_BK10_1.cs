@@ -2,7 +2,6 @@ using CommonWinSkattFunctions;
 using WinSkattDialogs;
 using CoreCommonTypes;
 using CoreSharedResources;
-using DialogTable;
 
 namespace Forms
 {
@@ -41,7 +40,7 @@ namespace Forms
           CheckYear(controlNo, GetMultNo());
           // This only informs. The index is still looked up, and table 3 returns 1.0 for any year
           // after 1989.
-          if (FormatString.StringToLong(GetXField(controlNo)) > 1990) Dialogs.QuickMessage.Show("Årtal efter 1990.", Dialogs.QuickMessage.Image.Information);
+          if (FormatString.StringToLong(GetXField(controlNo)) > 1990) CoreSharedResources.Dialogs.QuickMessage.Show("Årtal efter 1990.", CoreSharedResources.Dialogs.QuickMessage.Image.Information);
           // Fields are laid out relative to the year control: +2 is the amount, +3 the index and
           // +4 the indexed amount. Both year controls, 120 and 130, must keep this layout.
           SetField(controlNo + 3, GetIndex(3, (long)Year2NumYear(controlNo)));

@@ -1,7 +1,6 @@
 using CommonWinSkattFunctions;
 using WinSkattDialogs;
 using CoreCommonTypes;
-using DialogTable;
 
 namespace Forms
 {

@@ -4,12 +4,6 @@ using WinSkattDecl;
 using CoreFormModel;
 using Forms;
 using CommonWinSkattFunctions;
-using WinSkattBotManager;
-using CommonWinSkattFunctions.Routines.BasicFormFunctions;
-using CommonWinSkattFunctions.Routines.BasicVerificationFunctions;
-using CommonWinSkattFunctions.Routines.BasicFormGetFunctions;
-using DeclarationForm.VerificationFunctions;
-using CommonWinSkattFunctions.Routines.WinSkattFormWorkSheet;
 using CoreCommonTypes;
 using CoreSharedResources.Dialogs;
 

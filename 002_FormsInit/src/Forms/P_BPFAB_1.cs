@@ -3,7 +3,6 @@ using CoreFormModel;
 using CoreInfo;
 using CoreMainForm;
 using CoreSharedResources;
-using CoreSharedResources.Graphics;
 using CoreSharedResources.Dialogs;
 using CoreWarningManager;
 using WinSkattMainClass;

@@ -7,9 +7,7 @@ using CoreCommonTypes;
 using CoreSharedResources;
 using CoreSharedResources.Dialogs;
 using CommonWinSkattFunctions;
-using CreateT2007Function;
 using WinSkattMainClass;
-using WinSkattIncomeHelp;
 using CoreUtilities;
 using CoreInfo;
 

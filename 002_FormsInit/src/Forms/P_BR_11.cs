@@ -1,4 +1,3 @@
-using Core.Elster.Client.FormModel;
 
 namespace Forms
 {

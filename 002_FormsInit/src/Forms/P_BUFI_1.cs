@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls ;
 using WinSkattMainClass;
-using WinSkattLib;
 
 using CoreConversionManager;
 using CoreFormModel;

@@ -8,9 +8,7 @@ using CoreInfo;
 using CoreMain;
 using CoreUtilities;
 
-using CommonWinSkattFunctions.BelopsKontroll;
 
-using WinSkattCtrl;
 using WinSkattInfo;
 using WinSkattMainClass;
 

@@ -7,7 +7,6 @@ using CoreCommonTypes;
 using WinSkattMainClass;
 using CoreSharedResources.Dialogs;
 using CoreDataBase;
-using Common;
 
 namespace Forms
 {

@@ -3,22 +3,17 @@ namespace Forms {
     using Microsoft.Win32;
 
     using CommonWinSkattFunctions;
-    using WinSkattDB;
     using WinSkattInfo;
     using WinSkattMainClass;
 
-    using CoreReport;
     using CoreMain;
     using CoreCommonTypes;
     using CoreEventManager;
     using CoreFormMode;
     using CoreFormModel;
     using CoreInfo;
-    using CoreMainForm.Classes;
-    using CoreMainForm.WorkSheets;
     using CoreTableModel;
     using CorePrintEngine;
-    using CoreSharedResources.IO;
     using CoreSharedResources.Dialogs;
 
     public class P_DEBFYS_1 : WinSkattFormWorksheet {

@@ -3,11 +3,6 @@ using CommonWinSkattFunctions;
 using CoreFormModel;
 using CoreInfo;
 using WinSkattInfo;
-using CommonWinSkattFunctions.Classes;
-using CommonWinSkattFunctions.Dialogs;
-using CommonWinSkattFunctions.Classes.TaxReductions;
-using CoreInfo.ApplicationInfo.FormInfo;
-using CoreInfo.ApplicationInfo;
 using System.Windows;
 
 namespace Forms

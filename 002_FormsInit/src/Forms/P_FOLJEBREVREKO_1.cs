@@ -5,7 +5,7 @@ using Microsoft.Win32;
 using CommonWinSkattFunctions;
 using CoreUtilities;
 using WinSkattMainClass;
-using WinSkattDialogs.PreviewDialog;
+using static WinSkattDialogs.PreviewDialog;
 using System.Windows.Media;
 using System.Windows;
 

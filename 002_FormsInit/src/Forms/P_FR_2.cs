@@ -1,16 +1,12 @@
 using System.Windows;
 using PNContent = System.Windows.Documents.TextElementCollection<System.Windows.Documents.Block>;
-using QuadaBex.Util;
 using CoreBotManager;
 using CoreInfo;
 using CoreMainForm;
 using CoreFormModel;
-using CoreCommonInfo;
 using CoreCommonTypes;
 using CoreSharedResources;
-using WinSkattCommonInfo;
 using WinSkattDialogs;
-using WinSkattUtilities;
 
 namespace Forms
 {

@@ -9,8 +9,6 @@ using System.Data;
 using SkatteberakningDialogs;
 using GeneralFormsInit;
 using SkatteberakningMain;
-using WinSkattGlobalFunctions;
-using WinSkattGlobals;
 using WinSkattInfo;
 using WinSkattDialogs;
 using WinSkattMainClass;

@@ -1,7 +1,6 @@
 using CoreSharedResources.Dialogs;
 using CommonWinSkattFunctions;
 using CoreFormModel;
-using CommonWinSkattValidations;
 using CoreCommonTypes;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,15 +1,10 @@
 using WinSkattMainClass;
-using WinSkattProgressForm;
-using WinSkattDatabaseClasses;
-using AlriVioLangAndSupport;
 using CoreSharedResources;
 using WinSkattInfo;
 using CoreMainForm;
 using CoreFormModel;
 using CoreCommonTypes;
 using CommonWinSkattFunctions;
-using WinSkattFileFolders;
-using WinSkattEnum;
 
 /// <summary>
 /// Shared calculation for both K10A pages; each page subclass reacts to its own controls but SumAll

@@ -2,7 +2,6 @@ using System;
 using CommonWinSkattFunctions;
 using CoreFormModel;
 using CoreMainForm;
-using CoreSharedImport;
 using WinSkattMainClass;
 using CoreTableModel;
 using CoreSharedResources.Dialogs;

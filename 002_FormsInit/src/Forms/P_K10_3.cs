@@ -1,6 +1,5 @@
 using CommonWinSkattFunctions;
 using CoreMainForm;
-using CoreSharedImport;
 using WinSkattMainClass;
 using CoreInfo;
 using CoreFormModel;

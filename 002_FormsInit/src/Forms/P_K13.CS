@@ -2,13 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Xml.XPath;
 
-using Utilities;
-using CommonTableModelFunctions;
-using DataBaseManager;
-using VillaCalc;
 using CoreUtilities;
-using CoreCommonControls;
-using CoreCalculation;
 using CoreInfo;
 using CoreMainForm;
 using CoreTableModel;

@@ -2,9 +2,7 @@ namespace Forms
 {
     #region Using
     using CommonWinSkattFunctions;
-    using Core;
     using WinSkattMainClass;
-    using CommonSkatt;
 using CoreInfo;
     #endregion Using
     public class P_K5_1 : P_K5

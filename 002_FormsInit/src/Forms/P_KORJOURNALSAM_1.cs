@@ -2,7 +2,6 @@ using System.Windows.Controls;
 
 using CoreCommonTypes;
 using CoreFormModel;
-using CTSystemOld;
 using CoreMainForm;
 using CommonWinSkattFunctions;
 

@@ -1,7 +1,5 @@
 namespace Forms
 {
-    using Classes;
-    using ProgramProperties;
     using CoreMainForm;
     using CommonWinSkattFunctions;
     using CoreCommonTypes;
@@ -11,9 +9,6 @@ namespace Forms
     using CoreInfo;
     using CoreMain;
     using CoreTableModel;
-    using InterfaceForms;
-    using WinSkattClasses;
-    using WinSkattLibrary;
     using WinSkattMainClass;
     using System.Windows.Controls;
     using System.Windows;

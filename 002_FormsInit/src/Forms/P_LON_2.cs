@@ -1,9 +1,7 @@
 namespace Forms
 {
-    using Classes;
     using CommonWinSkattFunctions;
     using CoreMainForm;
-    using ProgramProperties;
 
     /// <summary>
     /// Salary-form page. Every override only calls the base handler and returns 0.

@@ -5,9 +5,7 @@ using CommonWinSkattFunctions;
 using CoreCommonTypes;
 using CoreInfo;
 using CoreMainForm;
-using CoreSharedResources.BaseClasses.Validation;
 using CoreSharedResources.Dialogs;
-using CoreSharedResources.LanguageHandler;
 using WinSkattInfo;
 using WinSkattMainClass;
 

@@ -3,19 +3,15 @@ using CoreMainForm;
 using CoreBotManager;
 using CoreUtilities;
 using CoreFormModel;
-using CoreFormModel.Eval;
 using CoreTableModel;
 using CoreWarningManager;
 using CoreConversionManager;
 using CoreImportExport;
 using CorePrintEngine;
 using CoreFileSerializer;
-using CoreSharedResources.Controls.TabControl;
-using CoreSharedResources.Controls.DataGrid;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls;
 using CommonWinSkattFunctions;
-using CoreMainForm.UControls.Worksheet;
 using WinSkattMainClass;
 
 namespace Forms

@@ -1,4 +1,3 @@
-using Skatteverket.CoreSharedResources.Types;
 using CoreCommonTypes;
 using CoreFormModel;
 using WinSkattDialogs;

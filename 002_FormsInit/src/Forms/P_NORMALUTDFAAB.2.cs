@@ -4,7 +4,6 @@ using CoreFormModel;
 using CoreTableModel;
 using CoreCommonTypes;
 using CoreSharedResources;
-using CoreInfo.Controls;
 using WinSkattMainClass;
 using CommonWinSkattFunctions;
 

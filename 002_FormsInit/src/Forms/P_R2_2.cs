@@ -1,12 +1,7 @@
 using System.Windows;
 using CommonWinSkattFunctions;
-using CommonWinSkattFunctions.Classes;
-using CommonWinSkattFunctions.Classes.TaxReductions;
-using CommonWinSkattFunctions.Dialogs;
 using CoreFormModel;
 using CoreInfo;
-using CoreInfo.ApplicationInfo.FormInfo;
-using CoreInfo.ApplicationInfo;
 using WinSkattInfo;
 
 namespace Forms

@@ -1,8 +1,6 @@
 #region
 
 using CoreMainForm;
-using CoreSharedResources.BaseClasses.Validation;
-using CoreSharedResources.LanguageHandler;
 using WinSkattInfo;
 using WinSkattMainClass;
 

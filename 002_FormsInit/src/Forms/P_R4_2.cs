@@ -3,8 +3,6 @@
 using CoreCommonTypes;
 using CoreInfo;
 using CoreMainForm;
-using CoreSharedResources.BaseClasses.Validation;
-using CoreSharedResources.LanguageHandler;
 using WinSkattInfo;
 using WinSkattMainClass;
 

@@ -1,35 +1,19 @@
 using CommonWinSkattFunctions;
 using CoreBotManager;
 using CoreCommonTypes;
-using CoreConstants;
 using CoreDataBase;
 using CoreFormModel;
-using CoreMenuAction;
-using CoreMenuActionItems;
-using CoreQuery;
 using CorePrintEngine;
-using CoreSharedResources.MessageBoxes;
 using CoreUtilities;
 using WinSkattInfo;
-using WinSkattInfo.FormAccess;
 using WinSkattMainClass;
 using WinSkattWarningManager;
 using WinSkattConstants;
-using WinSkattBase;
 
-using CoreCommonInterface;
 using CoreMainForm;
-using CoreQueryWindows;
 using CoreSharedResources;
-using CoreHelpWindows;
-using CorePrintEngineWPF;
-using CorePrintEngineDesigner;
 
-using CoreMenuAction.Item;
-using CoreMenuAction.Output;
-using CoreMenuAction.Input;
 
-using WinSkattVersionLoader;
 
 namespace Forms
 {

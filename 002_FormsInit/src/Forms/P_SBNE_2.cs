@@ -4,13 +4,11 @@ using CoreCommonTypes;
 using CommonWinSkattFunctions;
 using CoreEventManager;
 using CoreConversionManager;
-using GeneralDialogFunctions;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using WinSkattDialogs;
 using CoreSharedResources.Dialogs;
 using CoreBotManager;
-using WinSkattHelp;
 
 namespace Forms
 {

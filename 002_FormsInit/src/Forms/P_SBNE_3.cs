@@ -4,7 +4,6 @@ using CommonWinSkattFunctions;
 using CoreCommonTypes;
 using CoreFormModel;
 using CoreMainForm;
-using CoreMainFormTypes;
 using CoreTableModel;
 using CoreWarningManager;
 using WinSkattMainClass;

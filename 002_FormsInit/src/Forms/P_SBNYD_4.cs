@@ -6,11 +6,6 @@ namespace Forms
     using System.Windows.Forms;
 
     using WinSkatt;
-    using WinSkatt.Base;
-    using WinSkatt.Core;
-    using WinSkatt.DataSet;
-    using TRANSLATE;
-    using CommonTypes;
     using CommonWinSkattFunctions;
 
     /// <summary>

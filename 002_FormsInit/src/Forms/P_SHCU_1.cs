@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using CommonWinSkattFunctions;
 using CoreTableModel;
-using DataSetInfo;
 
 namespace Forms
 {

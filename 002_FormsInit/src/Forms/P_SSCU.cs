@@ -2,13 +2,10 @@ using System.Data.SqlClient;
 
 using CommonWinSkattFunctions;
 
-using DataBaseAccessSupervision;
-using SharedResources;
 
 using WinSkattMainClass;
 using WinSkattDialogs;
 
-using CommonWinSkattFunctions.WinSkattCiTable;
 using CoreMainForm;
 using CoreUtilities;
 

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using CommonBlanketter;
 using CoreCommonTypes;
 using CoreFormMode;
 using CoreFormModel;

@@ -1,7 +1,5 @@
 using WinSkattMainClass;
-using Core;
 using CommonWinSkattFunctions;
-using CommonSkatt;
 using CoreInfo;
 using CoreCommonTypes;
 

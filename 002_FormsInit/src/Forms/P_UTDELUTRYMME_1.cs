@@ -3,9 +3,7 @@ namespace Forms
     #region Using
     using System;
     using CommonWinSkattFunctions;
-    using Core;
     using WinSkattMainClass;
-    using CommonSkatt;
 using CoreInfo;
     #endregion Using
     public class P_UTDELUTRYMME_1 : P_UTDELUTRYMME

@@ -2,7 +2,6 @@ namespace Forms
 {
     using System;
     using System.Data;
-    using Classes;
     using CommonWinSkattFunctions;
     using CoreCommonTypes;
     using CoreConversionManager;
@@ -11,11 +10,7 @@ namespace Forms
     using CoreInfo;
     using CoreMain;
     using CoreTableModel;
-    using InterfaceForms;
-    using ProgramProperties;
     using System.Windows;
-    using WinSkattClasses;
-    using WinSkattLibrary;
     using WinSkattMainClass;
     using System.Windows.Controls;
     using System.Windows.Input;

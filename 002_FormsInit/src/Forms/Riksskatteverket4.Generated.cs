@@ -1,7 +1,6 @@
 using CoreMainForm;
 using CoreTableModel;
 using CoreCommonTypes;
-using CommonWinSkattConversions;
 using CoreFormModel;
 using CoreSharedResources.Dialogs;
 

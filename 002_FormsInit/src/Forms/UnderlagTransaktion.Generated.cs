@@ -3,7 +3,6 @@ using System.Globalization;
 using CoreMainForm;
 using CoreTableModel;
 using CoreCommonTypes;
-using CommonWinSkattConversions;
 using CoreFormModel;
 using CoreSharedResources.Dialogs;
 

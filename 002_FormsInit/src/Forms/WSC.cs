@@ -2,10 +2,8 @@ namespace Forms {
     using System;
     using CommonTable = CoreTableManager.CommonTable;
     using CommonWinSkattFunctions;
-    using CommonTableFunctions;
     using CoreFormModel;
     using CoreMainForm;
-    using CoreWaitScreen;
     using WinSkattMainClass;
     using CoreTableModel;
     using CoreCommonTypes;

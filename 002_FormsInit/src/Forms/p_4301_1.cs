@@ -2,22 +2,11 @@ using ActiproSoftware.Windows.Controls.Navigation.Primitives;
 using System.Windows;
 using System.Windows.Controls;
 
-using CommonBlrsFunctions;
-using CommonGeneralClasses;
-using CommonEvsFunctions;
-using CommonTableFunctions;
-using CommonMtrlFunctions;
 using WinSkattMainClass;
-using WinSkattSkatteberakningFunctions;
 using CommonWinSkattFunctions;
 
-using EventTableModel;
 using System.Data;
 using GeneralFormsInit;
-using CommonLibraryFunctions;
-using StartCommon;
-using ExtensiveFunctionTimers;
-using CommonForms;
 
 namespace Forms
 {           

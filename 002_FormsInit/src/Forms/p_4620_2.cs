@@ -3,22 +3,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Linq;
 
-using CommonBlrsFunctions;
-using CommonGeneralClasses;
-using CommonEvsFunctions;
-using CommonTableFunctions;
-using CommonMtrlFunctions;
 using WinSkattMainClass;
-using WinSkattSkatteberakningFunctions;
 using CommonWinSkattFunctions;
 
-using EventTableModel;
 using System.Data;
 using GeneralFormsInit;
-using CommonLibraryFunctions;
-using StartCommon;
-using ExtensiveFunctionTimers;
-using CommonForms;
 
 namespace Forms
 {

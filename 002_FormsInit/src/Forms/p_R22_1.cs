@@ -3,7 +3,6 @@
 using System.Windows.Controls;
 using CommonWinSkattFunctions;
 using CoreCommonTypes;
-using WinSkattFormControlInterface;
 using WinSkattMainClass;
 using SkatteberakningMain;
 

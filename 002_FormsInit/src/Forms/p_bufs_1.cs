@@ -10,7 +10,6 @@ namespace Forms
     using CoreMain;
     using CoreMainForm;
     using CoreWarningManager;
-    using Dialogs;
     using System.Windows;
     using WinSkattDialogs;
     using WinSkattMainClass;

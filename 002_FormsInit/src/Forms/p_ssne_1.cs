@@ -7,7 +7,6 @@ using CoreUtilities;
 using CoreInfo;
 using CoreSharedResources.Dialogs;
 using CoreBotManager;
-using CoreSharedResources.UserControls;
 using CoreFormModel;
 using CoreFileSerializer.WinSkattFileSerializer;
 using CoreMain;
