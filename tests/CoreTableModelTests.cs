@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using System.Data;
+using CoreTableModel;
+using CoreWarningManager;
+using Xunit;
+
+namespace GaltaTra.Tests
+{
+    public class CoreTableModelTests
+    {
+        // The file serializer writes nested lists inline and rebuilds one list per "~<~" ... "~>~";
+        // this does the same in memory, so FromSaveList gets what it gets from a file.
+        static List<object> AsStored(List<object> saveList)
+        {
+            var flat = new List<object>();
+            void Flatten(List<object> l) { foreach (var o in l) if (o is List<object> s) Flatten(s); else flat.Add(o); }
+            Flatten(saveList);
+            var stack = new Stack<List<object>>();
+            stack.Push(new List<object>());
+            foreach (var o in flat)
+                if ((string)o == "~<~") stack.Push(new List<object>());
+                else if ((string)o == "~>~") { var done = stack.Pop(); stack.Peek().Add(done); }
+                else stack.Peek().Add(o);
+            return (List<object>)stack.Pop()[0];
+        }
+
+        [Fact]
+        public void TableWrittenToSaveListIsReadBack()
+        {
+            var model = new TableModel();
+            DataTable t = model.CreateTable("SelvatoForandring", new[] { "Rad", "Händelse", "Antal" },
+                new object[] { typeof(int), typeof(string), typeof(double) });
+            t.Rows.Add(1, "Köp", 12.5);
+            t.Rows.Add(2, "", System.DBNull.Value);
+            model.CreateTable("Depa", new[] { "Procent", "Depa" }, new object[] { typeof(string), typeof(string) });
+
+            var loaded = new TableModel();
+            loaded.FromSaveList(AsStored(model.GetAsSaveList()));
+
+            Assert.Equal(2, loaded.TableList.Count);
+            DataTable back = loaded.GetTable("SelvatoForandring");
+            Assert.Equal(typeof(double), back.Columns["Antal"].DataType);
+            Assert.Equal(new object[] { 1, "Köp", 12.5 }, back.Rows[0].ItemArray);
+            Assert.Equal(new object[] { 2, "", System.DBNull.Value }, back.Rows[1].ItemArray);
+            Assert.Empty(loaded.GetTable("Depa").Rows);
+            Assert.Null(loaded.GetTable("Saknas"));
+        }
+
+        [Fact]
+        public void CreateTableOnLoadedModelKeepsRowsAndAddsNewColumns()
+        {
+            // GetLoadList runs InitApplicationTables on the tables just read from the file.
+            var model = new TableModel();
+            model.CreateTable("Depa", new[] { "Procent" }, new object[] { typeof(string) }).Rows.Add("50");
+            DataTable t = model.CreateTable("Depa", new[] { "Procent", "Depa" }, new object[] { typeof(string), typeof(string) });
+            Assert.Single(model.TableList);
+            Assert.Equal("50", t.Rows[0]["Procent"]);
+            Assert.Equal(2, t.Columns.Count);
+        }
+
+        [Fact]
+        public void TrimTableDropsRowsEmptyOutsideTheSkippedColumns()
+        {
+            // P_SRUKONTROLL skips every column but the account number (1).
+            var t = new DataTable("SruKontroll");
+            t.Columns.Add("Rad", typeof(int)); t.Columns.Add("Kontonummer"); t.Columns.Add("UB");
+            t.Rows.Add(1, "1930", "0,00");
+            t.Rows.Add(2, " ", "0,00");
+            TableModel.TrimTable(t, new List<int> { 0, 2 });
+            Assert.Single(t.Rows);
+            Assert.Equal("1930", t.Rows[0][1]);
+        }
+
+        [Fact]
+        public void WarningLevelsOfProgramAndCoreAreTheSame()
+        {
+            // WinSkattWarningManager returns Error/Warning/NoWarnings; MainCore colours by Alvarlig/Kontroll/Ok.
+            Assert.Equal(WarningManager.FormWarningType.Alvarlig, WarningManager.FormWarningType.Error);
+            Assert.Equal(WarningManager.FormWarningType.Kontroll, WarningManager.FormWarningType.Warning);
+            Assert.Equal(WarningManager.FormWarningType.Ok, WarningManager.FormWarningType.NoWarnings);
+        }
+    }
+}
