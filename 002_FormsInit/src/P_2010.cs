@@ -70,8 +70,8 @@ public class P_2010 : WinSkattFormWorksheet
         {
             // A deficit is stored as a positive amount in the deficit fields. For example, -3000
             // is written as 3000.
-            SetField(350010069, Summa03.AbsValue());
-            SetField(350015002, Summa03.AbsValue());
+            SetField(350010069, CTMath.AbsValue(Summa03));
+            SetField(350015002, CTMath.AbsValue(Summa03));
             EmptyOneField(350015001, GetMultNo());
             EmptyOneField(350010068, GetMultNo());
         }
@@ -98,7 +98,7 @@ public class P_2010 : WinSkattFormWorksheet
         }
         else
         {
-            SetField(350015037, Summa02.AbsValue());
+            SetField(350015037, CTMath.AbsValue(Summa02));
             // On a deficit the front-page field is set to 0 and shown as 0 rather than left blank.
             SetField(350000005, 0);
             SetShowZero(true, new Int64[] { 350000005 });

@@ -5,7 +5,6 @@ using System.Globalization;
 using Microsoft.Win32;
 
 using ActiproSoftware.Windows.Controls.Ribbon;
-using ActiproSoftware.Windows.Controls.Ribbon.Shapes;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 
 using CommonWinSkattFunctions;

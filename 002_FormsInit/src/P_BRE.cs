@@ -10,7 +10,7 @@ using System.Windows;
 /// Form type: FORM
 /// Purpose: Information form/calculation worksheet.
 /// </summary>
-public class P_BRE : WinSkattFormWorksheet
+public partial class P_BRE : WinSkattFormWorksheet
 {
 	private double fatherRYearLength;
 

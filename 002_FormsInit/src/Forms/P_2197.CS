@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Xml.XPath;
 
 using CoreUtilities;
+using CoreCommonTypes;
 using CoreInfo;
 using CoreMainForm;
 using CoreTableModel;

@@ -1,5 +1,4 @@
 using CoreBotManager.Forms;
-using CoreTableModel.Model;
 
 namespace Forms{
 /// <summary>

@@ -7,13 +7,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 
-using ActiproSoftware.Windows.Media.Effects;
 using ActiproSoftware.Windows.Controls;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
-using ActiproSoftware.Windows.Controls.Ribbon.Controls.Backstage;
-using ActiproSoftware.Windows.Controls.Ribbon.Controls.Galleries;
-using ActiproSoftware.Windows.Controls.Ribbon.Controls.Navigation;
 
 using CoreCommonTypes;
 using CoreConversionManager;

@@ -7,8 +7,6 @@ namespace Forms
 
 	using ActiproSoftware.Windows.Controls.Ribbon;
 	using ActiproSoftware.Windows.Controls.Ribbon.Controls;
-	using ActiproSoftware.Windows.Controls.Ribbon.Controls.Galleries;
-	using ActiproSoftware.Windows.Themes;
 	
 	using CoreCommonTypes;
 	using CoreConversionManager;

@@ -395,22 +395,22 @@ namespace Forms {
                     // neither.
                     double aar = Double.Parse("2012");
 
-                    if (((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr != 0 && ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr != aar)
+                    if (((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr != 0 && ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr != aar)
                     {
-                        if (((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr > (aar - 4) && ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr < aar)
+                        if (((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr > (aar - 4) && ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr < aar)
                         {
                             dodsbo = true;
                         }
-                        else if ((((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr <= (aar - 4) && ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr < aar))
+                        else if ((((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr <= (aar - 4) && ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr < aar))
                         {
                             dodsboForeAr = true;
                         }
                     }
 
-                    indata.namn = ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).Name;
-                    indata.pNr = ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).PersonNo;
-                    indata.streetAdress = ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).StreetAdress;
-                    indata.postAdress = ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).ZipCode;
+                    indata.namn = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).Name;
+                    indata.pNr = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).PersonNo;
+                    indata.streetAdress = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).StreetAdress;
+                    indata.postAdress = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).ZipCode;
 
                     indata.lkfKod = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).LkfKod;
                     indata.medlemISvenskaKyrkan = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).MedlemISvenskaKyrkan;
@@ -546,22 +546,22 @@ namespace Forms {
 
                     // Unlike the 2013 branch, there is no upper bound. For example, DodsAr 2013
                     // sets dodsbo because 2013 > 2008, while 2008 sets dodsboForeAr.
-                    if (((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr != 0 && ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr != aar)
+                    if (((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr != 0 && ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr != aar)
                     {
-                        if (((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr > (aar - 4))
+                        if (((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr > (aar - 4))
                         {
                             dodsbo = true;
                         }
-                        else if ((((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr <= (aar - 4)))
+                        else if ((((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr <= (aar - 4)))
                         {
                             dodsboForeAr = true;
                         }
                     }
 
-                    indata.namn = ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).Name;
-                    indata.pNr = ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).PersonNo;
-                    indata.streetAdress = ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).StreetAdress;
-                    indata.postAdress = ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).ZipCode;
+                    indata.namn = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).Name;
+                    indata.pNr = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).PersonNo;
+                    indata.streetAdress = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).StreetAdress;
+                    indata.postAdress = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).ZipCode;
 
                     indata.lkfKod = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).LkfKod;
                     indata.medlemISvenskaKyrkan = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).MedlemISvenskaKyrkan;
@@ -705,22 +705,22 @@ namespace Forms {
                 {
                     double aar = Double.Parse("2012");
 
-                    if (((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr != 0 && ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr != aar)
+                    if (((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr != 0 && ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr != aar)
                     {
-                        if (((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr > (aar - 4) && ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr < aar)
+                        if (((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr > (aar - 4) && ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr < aar)
                         {
                             dodsbo = true;
                         }
-                        else if ((((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr <= (aar - 4) && ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr < aar))
+                        else if ((((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr <= (aar - 4) && ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr < aar))
                         {
                             dodsboForeAr = true;
                         }
                     }
 
-                    indata.namn = ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).Name;
-                    indata.pNr = ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).PersonNo;
-                    indata.streetAdress = ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).StreetAdress;
-                    indata.postAdress = ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).ZipCode;
+                    indata.namn = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).Name;
+                    indata.pNr = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).PersonNo;
+                    indata.streetAdress = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).StreetAdress;
+                    indata.postAdress = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).ZipCode;
 
                     indata.lkfKod = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).LkfKod;
                     indata.medlemISvenskaKyrkan = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).MedlemISvenskaKyrkan;
@@ -841,22 +841,22 @@ namespace Forms {
                 {
                     double aar = Double.Parse("2012");
 
-                    if (((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr != 0 && ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr != aar)
+                    if (((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr != 0 && ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr != aar)
                     {
-                        if (((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr > (aar - 4))
+                        if (((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr > (aar - 4))
                         {
                             dodsbo = true;
                         }
-                        else if ((((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr <= (aar - 4)))
+                        else if ((((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).DodsAr <= (aar - 4)))
                         {
                             dodsboForeAr = true;
                         }
                     }
 
-                    indata.namn = ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).Name;
-                    indata.pNr = ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).PersonNo;
-                    indata.streetAdress = ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).StreetAdress;
-                    indata.postAdress = ((WinSkattInfo.WinSkattBasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).ZipCode;
+                    indata.namn = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).Name;
+                    indata.pNr = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).PersonNo;
+                    indata.streetAdress = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).StreetAdress;
+                    indata.postAdress = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).ZipCode;
 
                     indata.lkfKod = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).LkfKod;
                     indata.medlemISvenskaKyrkan = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).MedlemISvenskaKyrkan;

@@ -11,10 +11,6 @@ namespace Forms
 	using System.Windows.Controls.Primitives;
 	using System.Windows.Shapes;
 
-	using ActiproSoftware.Windows.Controls.Ribbon;
-	using ActiproSoftware.Windows.Controls.Ribbon.Controls;
-	using ActiproSoftware.Windows.Controls.Ribbon.Controls.Galleries;
-	using ActiproSoftware.Windows.Themes;
 	
 	using CommonWinSkattFunctions;
 	using CoreCommonTypes;

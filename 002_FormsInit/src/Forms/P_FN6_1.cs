@@ -1,6 +1,7 @@
 using System;
 using CommonWinSkattFunctions;
 using CoreFormModel;
+using CoreCommonTypes;
 using CoreInfo;
 using WinSkattInfo;
 using System.Windows;
@@ -162,7 +163,7 @@ namespace Forms
                     ConstMultiply(590000022, 590000020, GetField(590000021) / 100.0);
                     // The result is floored at zero by PosValue. For example, 540,000 + 10,000 -
                     // 600,000 gives 0, not -50,000.
-                    SetField(590000026, PosValue(SumFields(590000022, 590000024) - SumFields(590000023, 590000025)));
+                    SetField(590000026, CTMath.PosValue(SumFields(590000022, 590000024) - SumFields(590000023, 590000025)));
                     // The X in 590000035 forces the second-column result to zero regardless of the
                     // inputs.
                     if (IsXSet(590000035))
@@ -171,10 +172,10 @@ namespace Forms
                     }
                     else
                     {
-                        SetField(590000029, PosValue(GetField(590000026) + GetField(590000027) - GetField(590000028) - GetField(590000032)));
+                        SetField(590000029, CTMath.PosValue(GetField(590000026) + GetField(590000027) - GetField(590000028) - GetField(590000032)));
                     }
                     // The taxable amount is the larger of the two column results.
-                    SetField(590000045, MaxValue(GetField(590000015), GetField(590000029)));
+                    SetField(590000045, CTMath.MaxValue(GetField(590000015), GetField(590000029)));
 
                     // The tax is the amount times the owner share in percent. For example, 200,000
                     // at 50 gives 100,000.
@@ -187,7 +188,7 @@ namespace Forms
                 case 590000012:
                     // The difference is clamped at zero, so a larger deduction never produces a
                     // negative value.
-                    SetField(590000012, PosValue(GetField(590000010) - GetField(590000011)));
+                    SetField(590000012, CTMath.PosValue(GetField(590000010) - GetField(590000011)));
 
                     if (IsXSet(590000035))
                     {
@@ -195,12 +196,12 @@ namespace Forms
                     }
                     else
                     {
-                        SetField(590000015, PosValue(GetField(590000012) + GetField(590000013) - GetField(590000014) - GetField(590000016)));
+                        SetField(590000015, CTMath.PosValue(GetField(590000012) + GetField(590000013) - GetField(590000014) - GetField(590000016)));
                     }
-                    SetField(590000040, MaxValue(GetField(590000012), GetField(590000026)));
+                    SetField(590000040, CTMath.MaxValue(GetField(590000012), GetField(590000026)));
                     SetField(590000042, GetField(590000040) * GetField(590000041) / 100.0);
 
-                    SetField(590000045, MaxValue(GetField(590000015), GetField(590000029)));
+                    SetField(590000045, CTMath.MaxValue(GetField(590000015), GetField(590000029)));
 
                     break;
 
@@ -220,10 +221,10 @@ namespace Forms
                     }
                     else
                     {
-                        SetField(590000015, PosValue(GetField(590000012) + GetField(590000013) - GetField(590000014) - GetField(590000016)));
+                        SetField(590000015, CTMath.PosValue(GetField(590000012) + GetField(590000013) - GetField(590000014) - GetField(590000016)));
                     }
 
-                    SetField(590000045, MaxValue(GetField(590000015), GetField(590000029)));
+                    SetField(590000045, CTMath.MaxValue(GetField(590000015), GetField(590000029)));
                     SetField(590000047, GetField(590000045) * GetField(590000046) / 100.0);
 
                     break;
@@ -232,17 +233,17 @@ namespace Forms
                 case 590000021:
                 case 590000022:
                     ConstMultiply(590000022, 590000020, GetField(590000021) / 100.0);
-                    SetField(590000026, PosValue(SumFields(590000022, 590000024) - SumFields(590000023, 590000025)));
+                    SetField(590000026, CTMath.PosValue(SumFields(590000022, 590000024) - SumFields(590000023, 590000025)));
                     if (IsXSet(590000035))
                     {
                         SetField(590000029, 0);
                     }
                     else
                     {
-                        SetField(590000029, PosValue(GetField(590000026) + GetField(590000027) - GetField(590000028) - GetField(590000032)));
+                        SetField(590000029, CTMath.PosValue(GetField(590000026) + GetField(590000027) - GetField(590000028) - GetField(590000032)));
                     }
 
-                    SetField(590000045, MaxValue(GetField(590000015), GetField(590000029)));
+                    SetField(590000045, CTMath.MaxValue(GetField(590000015), GetField(590000029)));
                     SetField(590000047, GetField(590000045) * GetField(590000046) / 100.0);
 
                     break;
@@ -251,19 +252,19 @@ namespace Forms
                 case 590000024:
                 case 590000025:
                 case 590000026:
-                    SetField(590000026, PosValue(SumFields(590000022, 590000024) - SumFields(590000023, 590000025)));
+                    SetField(590000026, CTMath.PosValue(SumFields(590000022, 590000024) - SumFields(590000023, 590000025)));
                     if (IsXSet(590000035))
                     {
                         SetField(590000029, 0);
                     }
                     else
                     {
-                        SetField(590000029, PosValue(GetField(590000026) + GetField(590000027) - GetField(590000028) - GetField(590000032)));
+                        SetField(590000029, CTMath.PosValue(GetField(590000026) + GetField(590000027) - GetField(590000028) - GetField(590000032)));
                     }
-                    SetField(590000040, MaxValue(GetField(590000012), GetField(590000026)));
+                    SetField(590000040, CTMath.MaxValue(GetField(590000012), GetField(590000026)));
                     SetField(590000042, GetField(590000040) * GetField(590000041) / 100.0);
 
-                    SetField(590000045, MaxValue(GetField(590000015), GetField(590000029)));
+                    SetField(590000045, CTMath.MaxValue(GetField(590000015), GetField(590000029)));
                     SetField(590000047, GetField(590000045) * GetField(590000046) / 100.0);
 
                     break;
@@ -274,17 +275,17 @@ namespace Forms
                 case 590000032:
                 case 590000033:
                 case 590000034:
-                    SetField(590000032, PosValue(GetField(590000033) - GetField(590000034)));
+                    SetField(590000032, CTMath.PosValue(GetField(590000033) - GetField(590000034)));
                     if (IsXSet(590000035))
                     {
                         SetField(590000029, 0);
                     }
                     else
                     {
-                        SetField(590000029, PosValue(GetField(590000026) + GetField(590000027) - GetField(590000028) - GetField(590000032)));
+                        SetField(590000029, CTMath.PosValue(GetField(590000026) + GetField(590000027) - GetField(590000028) - GetField(590000032)));
                     }
 
-                    SetField(590000045, MaxValue(GetField(590000015), GetField(590000029)));
+                    SetField(590000045, CTMath.MaxValue(GetField(590000015), GetField(590000029)));
                     SetField(590000047, GetField(590000045) * GetField(590000046) / 100.0);
 
                     break;
@@ -297,11 +298,11 @@ namespace Forms
                     }
                     else
                     {
-                        SetField(590000015, PosValue(GetField(590000012) + GetField(590000013) - GetField(590000014) - GetField(590000016)));
-                        SetField(590000029, PosValue(GetField(590000026) + GetField(590000027) - GetField(590000028) - GetField(590000032)));
+                        SetField(590000015, CTMath.PosValue(GetField(590000012) + GetField(590000013) - GetField(590000014) - GetField(590000016)));
+                        SetField(590000029, CTMath.PosValue(GetField(590000026) + GetField(590000027) - GetField(590000028) - GetField(590000032)));
                     }
 
-                    SetField(590000045, MaxValue(GetField(590000015), GetField(590000029)));
+                    SetField(590000045, CTMath.MaxValue(GetField(590000015), GetField(590000029)));
                     SetField(590000047, GetField(590000045) * GetField(590000046) / 100.0);
 
                     break;
@@ -317,10 +318,10 @@ namespace Forms
                             SetField(590000041, 100);
                         }
                     }
-                    SetField(590000040, MaxValue(GetField(590000012), GetField(590000026)));
+                    SetField(590000040, CTMath.MaxValue(GetField(590000012), GetField(590000026)));
                     SetField(590000042, GetField(590000040) * GetField(590000041) / 100.0);
 
-                    SetField(590000045, MaxValue(GetField(590000015), GetField(590000029)));
+                    SetField(590000045, CTMath.MaxValue(GetField(590000015), GetField(590000029)));
                     SetField(590000047, GetField(590000045) * GetField(590000046) / 100.0);
 
                     break;
@@ -473,32 +474,32 @@ namespace Forms
         {
             // The order matters, since later steps read earlier results: first the row results,
             // then the column totals 590000040 and 590000045, then the taxes.
-            SetField(590000012, PosValue(GetField(590000010) - GetField(590000011)));
+            SetField(590000012, CTMath.PosValue(GetField(590000010) - GetField(590000011)));
             if (IsXSet(590000035))
             {
                 SetField(590000015, 0);
             }
             else
             {
-                SetField(590000015, PosValue(GetField(590000012) + GetField(590000013) - GetField(590000014) - GetField(590000016)));
+                SetField(590000015, CTMath.PosValue(GetField(590000012) + GetField(590000013) - GetField(590000014) - GetField(590000016)));
             }
             // 590000022 is derived from 590000021. That is why the property-type choice in
             // PreProcessForm is applied before SumAll.
             ConstMultiply(590000022, 590000020, GetField(590000021) / 100.0);
-            SetField(590000026, PosValue(SumFields(590000022, 590000024) - SumFields(590000023, 590000025)));
+            SetField(590000026, CTMath.PosValue(SumFields(590000022, 590000024) - SumFields(590000023, 590000025)));
             if (IsXSet(590000035))
             {
                 SetField(590000029, 0);
             }
             else
             {
-                SetField(590000029, PosValue(GetField(590000026) + GetField(590000027) - GetField(590000028) - GetField(590000032)));
+                SetField(590000029, CTMath.PosValue(GetField(590000026) + GetField(590000027) - GetField(590000028) - GetField(590000032)));
             }
 
-            SetField(590000040, MaxValue(GetField(590000012), GetField(590000026)));
+            SetField(590000040, CTMath.MaxValue(GetField(590000012), GetField(590000026)));
             SetField(590000042, GetField(590000040) * GetField(590000041) / 100.0);
 
-            SetField(590000045, MaxValue(GetField(590000015), GetField(590000029)));
+            SetField(590000045, CTMath.MaxValue(GetField(590000015), GetField(590000029)));
             SetField(590000047, GetField(590000045) * GetField(590000046) / 100.0);
 
             // The sold-last-year flag only shows a warning. The appendix is not removed

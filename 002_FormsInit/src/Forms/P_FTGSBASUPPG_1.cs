@@ -2111,7 +2111,7 @@ namespace Forms
             {
                 WinSkattMain.Instance.StatusInitialized(null, null);
 
-                if (CoreInfo.ApplicationInfo.FormInfo.GetSerie(WinSkattMain.Instance.ActiveForm.FormNo) == CoreInfo.FormInfo.FormSeries.Forms_Info_Worksheet)
+                if (CoreInfo.ApplicationInfo.FormInfo.GetSerie(WinSkattMain.Instance.ActiveForm.FormNo) == (long)FormInformation.FormInfo.Serie.FORMS)
                 {
                     WinSkattFormWorksheet TempForm = (WinSkattFormWorksheet)WinSkattMain.Instance.ActiveForm;
                     TempForm.PreProcessForm();

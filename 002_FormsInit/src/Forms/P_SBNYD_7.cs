@@ -1,4 +1,3 @@
-using COMMON = WinSkatt.CommonWinSkattFunctions.WinSkattCommonFunctions;
 
 
 namespace Forms

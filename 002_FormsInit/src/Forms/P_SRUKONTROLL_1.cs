@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Collections.Generic;
 using System.IO;
-using ActiproSoftware.Windows.Themes;
 using CoreCommonTypes;
 using CoreConversionManager;
 using CoreInfo;

@@ -1,4 +1,3 @@
-using ActiproSoftware.Windows.Controls.Navigation.Primitives;
 using System.Windows;
 using System.Windows.Controls;
 using System.Linq;
