@@ -26,7 +26,7 @@ public class P_BAAB : WinSkattFormWorksheet
         {
             if (IsShowZero(controlNo - 3))
             {
-                SetUserChangedField(controlNo - 3);
+                SetUserChangedField(controlNo - 3, true);
             }
             else
             {

@@ -140,7 +140,7 @@ namespace Forms
                     if (EmptyField(controlNo))
                         SetUserChangedField(controlNo, false);
                     else
-                        SetUserChangedField(controlNo);
+                        SetUserChangedField(controlNo, true);
 
                     // Only when neither year field is user-changed is the year reloaded from the
                     // basic details; otherwise only the calendar-year flag is updated.

@@ -189,7 +189,7 @@ namespace Forms
                 case Fields.Info.R.P_NE_2.NF_MINKEXP:
                     // Marked as user-changed before the BRE values are fetched, so the fetch does
                     // not overwrite the entry.
-                    SetUserChangedField(Fields.Info.R.P_NE_2.NF_MINKEXP);
+                    SetUserChangedField(Fields.Info.R.P_NE_2.NF_MINKEXP, true);
                     if (IsConnected)
                     {
                         // Refreshes minMinskningExpMedel and maxMinskningExpMedel from BRE before

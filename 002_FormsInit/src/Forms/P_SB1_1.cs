@@ -107,7 +107,7 @@ namespace Forms
                 // The menu choice on the share field hands 540000077 back to the automatic
                 // calculation and recomputes it at once.
                 case 540000077:
-                    SetUserChangedField(controlNo);
+                    SetUserChangedField(controlNo, false);
                     SetAndel(540000077, 540000075, 540000076, GetMultNo());
                     break;
                 default:

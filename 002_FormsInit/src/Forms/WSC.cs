@@ -1,6 +1,5 @@
 namespace Forms {
     using System;
-    using CommonTable = CoreTableManager.CommonTable;
     using CommonWinSkattFunctions;
     using CoreFormModel;
     using CoreMainForm;
