@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 
 using Forms;
-using DBUtils;
 using CoreMain;
 
 namespace BlankettLibrary

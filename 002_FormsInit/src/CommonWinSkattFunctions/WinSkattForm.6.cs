@@ -1,7 +1,6 @@
 // Тут находяться классы отвечающие за обработку блоков и строк определенных форм файла WinSkatt
 
 
-using CommonWinSkattFunctions.FormFunction;
 
 using CoreEventManager;
 using CoreConversionManager;
@@ -15,21 +14,13 @@ using System.Windows;
 using CoreMainForm;
 using CoreFormModel;
 using CoreCommonTypes;
-using CorePrintEngineWPF;
 
-using CommonWinSkattFunctions.BasicFunctions.StartFunctions;
-using CommonWinSkattFunctions.BasicFunctions.AllStringFunctions;
-using CommonWinSkattFunctions.BasicFunctions.AllFieldsFunctions;
-using CommonWinSkattFunctions.BasicFunctions.ConvertFunctions;
 
 using WinSkattMainClass;
-using CommonWinSkattFunctions.ElectronricForm.FileFormatAnalis;
 
-using CorePrintEngine.DrawInfo;
 
 using CoreFileSerializer;
 
-using DNPReportInfo;
 
 namespace CommonWinSkattFunctions
 {

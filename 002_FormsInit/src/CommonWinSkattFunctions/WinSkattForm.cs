@@ -12,11 +12,9 @@ using CoreMainForm;
 using CorePrintEngine;
 using CoreSharedResources;
 using CoreTableModel;
-using CoreTableModelDefinition;
 using CoreUtilities;
 using CoreWarningManager;
 
-using WinSkattCommonDataModelManager;
 using WinSkattMainClass;
 
 namespace CommonWinSkattFunctions

@@ -16,12 +16,8 @@ using CoreInfo;
 
 
 using WinSkattMainClass;
-using CreateT2007Function;
-using CreateN2Function;
 using WinSkattInfo;
 using CorePrintEngine;
-using WinSkattIncomeHelp;
-using Program;
 using CoreFileSerializer;
 using CoreFormMode;
 using CoreImportExport;

@@ -16,8 +16,6 @@ using CommonWinSkattFunctions;
 
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 
-using CoreCommonTypes.FormModel;
-using CoreCommonTypes.ApplicationModel;
 
 using CoreMain;
 
@@ -31,7 +29,6 @@ using CoreSharedResources.Dialogs;
 using CoreMainForm;
 
 using CoreFormModel;
-using CoreFormModel.Customization;
 
 using CoreTableModel;
 

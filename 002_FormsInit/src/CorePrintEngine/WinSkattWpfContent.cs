@@ -2,10 +2,8 @@ using System.Windows;
 using System.Windows.Controls;
 using CoreFormModel;
 using PNContent = System.Windows.Documents.TextElementCollection<System.Windows.Documents.Block>;
-using QuadaBex.Util;
 using CoreInfo;
 using CoreMainForm;
-using WinSkattCommonInfo;
 using WinSkattDialogs;
 using CoreCommonTypes;
 

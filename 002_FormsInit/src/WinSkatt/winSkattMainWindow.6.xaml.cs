@@ -15,13 +15,7 @@ using ActiproSoftware.Windows.Controls.Ribbon.Controls.Primitives;
 using ActiproSoftware.Windows.Controls.Ribbon.Themes;
 using GaltaTra;
 using CorePrintEngine;
-using CorePrintEngine.EmbeddedResource;
 using CoreUtilities;
-using WinSkattMiniForms.Report;
-using WinSkattMode;
-using WinSkattParameters;
-using WinSkattSetup;
-using WinSkattWarningAndPrintManager;
 using WinSkattWarningManager;
 using RadioButton = System.Windows.Controls.RadioButton;
 

@@ -8,7 +8,6 @@ using CoreInfo;
 using CoreConversionManager;
 using CoreMainForm;
 using WinSkattMainClass;
-using WinSkattDataBase;
 using CoreFormModel;
 using GeneralFormsInit;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;

@@ -10,8 +10,6 @@ using Microsoft.Win32;
 
 using CoreUtilities;
 
-using CorePrintEngine.WPFContent;
-using WinSkattDialogs.PreviewDialog;
 using System.Windows.Xps.Packaging;
 
 namespace WinSkattMainClass

@@ -13,12 +13,7 @@ using CoreMain;
 using CoreMainForm;
 using CoreInfo;
 using CoreFormModel;
-using CommonSetting;
-using CommonForms;
-using CommonInfo;
 using CommonWinSkattFunctions;
-using CommonTableModel;
-using CommonWarning;
 using CoreConversionManager;
 using CoreSharedResources.Dialogs;
 

@@ -25,7 +25,6 @@ using CoreMain;
 using CoreUtilities;
 using CoreTableModel;
 using CommonWinSkattFunctions;
-using CoreTableModelInterface;
 using WinSkatt;
 using WinSkatt.Guides.ImportFranFil;
 using CoreFileSerializer;
@@ -35,17 +34,11 @@ using CoreConversionManager;
 using CoreBotManager;
 using CoreFormModel;
 using WinSkattDialogs;
-using CoreOpgiftHantInterface;
-using CoreOpgiftHant;
 using WinSkattSelvato;
 using System.Windows.Media.Animation;
-using CoreCommonInfo;
-using CoreCommonInfoInterface;
 using WinSkattInfo;
 using CoreInfo;
-using WinSkatt.Guides.Fysisk.Mailing;
 using CoreSharedResources.Dialogs;
-using CoreReg;
 using WinSkatt.Guides.NyFåab;
 
 

@@ -4,7 +4,6 @@ using System.Text;
 using System.Windows.Controls;
 using System.Windows.Markup;
 using System.IO;
-using FormInformation.FormInfo;
 using CoreMain;
 using CoreCommonTypes;
 using CoreMainForm;
@@ -34,23 +33,16 @@ using System.Windows.Markup;
 using System.Windows.Xps.Serialization;
 using System.Xml.Linq;
 using CoreTableModel;
-using CobraMainWindowNamespace;
 using WinSkattDialogs;
 using CoreFileSerializer;
-using CoreProfile;
 using CoreImportExport.SIE;
-using CoreImportExport.CSV;
 using CoreImportExport.SRU;
 using CoreSharedResources;
 using CoreModel = CoreFormModel;
 using FormWSInfo = FormInformation.FormInfo.WorksheetInfo;
-using CoreImportExport.CSV.SELVATO;
 using CoreBotManager;
-using CoreModel.Functions;
 using WinSkattSelvato;
 using WinSkatt.Guides.NyFåab;
-using AvtalBoXOConnection;
-using WinSkattDialogs.SELVATO;
 
 namespace WinSkattMainClass
 {

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using CoreGeneralFunctions;
 using CoreMain;
 using CoreEventManager;
 using CoreTableModel;
@@ -17,10 +16,7 @@ using CoreFileSerializer;
 using CommonWinSkattFunctions;
 using CoreSharedResources;
 using CoreUtilities;
-using CoreSettings;
 using CoreWarningManager;
-using CoreDocumentStuff;
-using CoreValidationManager;
 
 namespace WinSkattMainClass
 {

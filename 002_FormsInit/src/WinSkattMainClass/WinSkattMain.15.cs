@@ -9,7 +9,6 @@ using Microsoft.Win32;
 using CoreUtilities;
 using System.Windows;
 using CoreInfo;
-using CoreForm;
 using WinSkattSelvato;
 using CoreConversionManager;
 using CoreCommonTypes;
@@ -530,7 +529,7 @@ namespace WinSkattMainClass
                 nnbRight.IsMinimized = true;
 
                 ActiproSoftware.Windows.Controls.Navigation.NavigationBar nnbLeft = MainWindow.FindName("nnbLeft") as ActiproSoftware.Windows.Controls.Navigation.NavigationBar;
-                ModifyRegistry regUser = GetRegistry(@"Software\BL\FenraRex\FenraRex tax 2013\installningar");
+                ModifyRegistry regUser = GetRegistry(@"Software\BL\BL Skatt\BL Skatt tax 2013\installningar");
                 string expanderState = regUser.Read("snabbStartExpanded");
                 // The left bar is minimized only when the stored value is exactly "0". Any other
                 // value, including a value that is missing, leaves it expanded.

@@ -17,11 +17,9 @@ using CoreUtilities;
 using CoreFileSerializer;
 using CoreSharedResources;
 using CoreSharedResources.Dialogs;          // QuickMessage
-using CoreSharedResources.I18N;
 using DocumentSettings;
 using WinSkattInfo;
 using WinSkattSelvato;
-using CommonTableModelFunctions;
 using CommonWinSkattFunctions;
 using Specifikation = WinSkattDialogs.Specifikation;
 using TransaktionerDLG = WinSkattDialogs.Transaktioner_DLG;

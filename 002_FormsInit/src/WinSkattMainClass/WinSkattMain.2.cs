@@ -2,13 +2,11 @@ using System.Collections;
 using System.Windows;
 using System.Windows.Forms;
 using ActiproSoftware.Windows.Controls.Ribbon;
-using CoreAdapter;
 using CoreBotManager;
 using CoreInfo;
 using CoreMain;
 using CoreSharedResources;
 using CoreUtilities;
-using WinSkatt2013Tax.Code;
 
 using CoreTableModel;
 using CorePrintEngine;
@@ -17,7 +15,6 @@ using System.Data.OleDb;
 using WinSkattInfo;
 using CoreFormMode;
 using ActiproSoftware.Shared.Input;
-using WinSkattMainClass.Code;
 
 namespace WinSkattMainClass
 {

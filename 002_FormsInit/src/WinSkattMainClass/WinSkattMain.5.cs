@@ -17,22 +17,16 @@ using System.Windows.Documents;
 using System.Windows.Markup;
 
 using WinSkattEventManager;
-using BackOfficeInterface;
 using CorePrintEngine;
-using CorePrintEngine.WPFContent;
 using CoreMain;
 using CoreUtilities;
-using CommonFunctions;
 using CoreFormModel;
 using CoreDataBase;
 using CoreSharedResources.Dialogs;
 using DocumentSettings;
-using ExternalSource;
 
 using WinSkattInfo;
-using WinSkattEvCalc;
 using CoreWarningManager;
-using WinSkattEventManager.EventObjects;
 using WinSkatt.Guides.NyFåab;
 using WinSkattSelvato;
 
@@ -103,7 +97,7 @@ namespace WinSkattMainClass
                 string winSkattQueue = "";
 
                 //Kolla om en skrivare finns sparad i registret
-                ModifyRegistry MyReg = Instance.GetRegistry("Software\\Norvia\\Norvia Skatt\\Norvia Skatt tax 2013\\installningar");
+                ModifyRegistry MyReg = Instance.GetRegistry("Software\\BL\\BL Skatt\\BL Skatt tax 2013\\installningar");
                 // The system default printer is stored as the program printer only the first time,
                 // when no value exists yet. After that the stored choice wins, even if the default
                 // changes.
@@ -257,7 +251,7 @@ namespace WinSkattMainClass
 
                 if (XpsPrintHelper.printChoice == (int)Constants.PrintChoice.pdfChoice)
                 {
-                    MyReg.SubKey = "Software\\Norvia\\Norvia Skatt\\Norvia Skatt tax 2013\\mappar\\pdf";
+                    MyReg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\pdf";
                     initialDir = MyReg.Read("pdf");
                     filterSaveDialog = "Document Files(*.pdf)|*.pdf";
                 }
@@ -269,7 +263,7 @@ namespace WinSkattMainClass
                 {
                     filterSaveDialog = "XPS Files(*.xps)|*.xps";
                 }
-                MyReg.SubKey = "Software\\Norvia\\Norvia Skatt\\Norvia Skatt tax 2013\\filNamn\\filNamnTyp";
+                MyReg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\filNamn\\filNamnTyp";
                 string fileName = Instance.GetFileName(MyReg.Read("filNamnTyp"));
                 // When no file name can be worked out from the stored name type, "Företag" is used
                 // as the default.
@@ -880,7 +874,7 @@ namespace WinSkattMainClass
             if (this.FileName.Length != 0)
             {
                 ModifyRegistry modReg = new ModifyRegistry();
-                modReg.SubKey = "Software\\Norvia\\Norvia Skatt\\Norvia Skatt tax 2013\\filLista";
+                modReg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\filLista";
                 modReg.SetFileName(this.FileName);
                 SetFileList();
 
@@ -979,7 +973,7 @@ namespace WinSkattMainClass
             SetAppButtonControls(false);
 
             NavigationBar nnbLeft = ((System.Windows.FrameworkElement)base.MainWindow).FindName("nnbLeft") as NavigationBar;
-            ModifyRegistry modRegLeft = base.GetRegistry("Software\\Norvia\\Norvia Skatt\\Norvia Skatt tax 2013\\installningar");
+            ModifyRegistry modRegLeft = base.GetRegistry("Software\\BL\\BL Skatt\\BL Skatt tax 2013\\installningar");
             // A stored value of "0" keeps the quick-start bar minimised. Any other value, or none,
             // expands it.
             nnbLeft.IsMinimized = (modRegLeft.Read("snabbStartExpanded") == "0" ? true : false);
@@ -1010,14 +1004,14 @@ namespace WinSkattMainClass
             lista1.Add("filnamn4");
 
             List<Hyperlink> links = new List<Hyperlink>();
-            links.Add(((System.Windows.FrameworkElement)base.MainWindow).FindName("_1") as Hyperlink);
-            links.Add(((System.Windows.FrameworkElement)base.MainWindow).FindName("_2") as Hyperlink);
-            links.Add(((System.Windows.FrameworkElement)base.MainWindow).FindName("_3") as Hyperlink);
-            links.Add(((System.Windows.FrameworkElement)base.MainWindow).FindName("_4") as Hyperlink);
+            links.Add(((System.Windows.FrameworkElement)base.MainWindow).FindName("hlRecentFile1") as Hyperlink);
+            links.Add(((System.Windows.FrameworkElement)base.MainWindow).FindName("hlRecentFile2") as Hyperlink);
+            links.Add(((System.Windows.FrameworkElement)base.MainWindow).FindName("hlRecentFile3") as Hyperlink);
+            links.Add(((System.Windows.FrameworkElement)base.MainWindow).FindName("hlRecentFile4") as Hyperlink);
 
             List<string> lista2 = new List<string>();
             ModifyRegistry modReg = new ModifyRegistry();
-            modReg.SubKey = "Software\\Norvia\\Norvia Skatt\\Norvia Skatt tax 2013\\filLista";
+            modReg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\filLista";
             // The four recent-file slots are compacted: non-empty values move to the front, and
             // the remaining slots are written as null.
             for (int i = 0; i < lista1.Count; i++)

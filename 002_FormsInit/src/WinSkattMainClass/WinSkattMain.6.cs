@@ -6,15 +6,11 @@ using ActiproSoftware.Windows;
 using ActiproSoftware.Windows.Controls;
 using ActiproSoftware.Windows.Controls.Docking;
 using ActiproSoftware.Windows.Controls.Docking.Serialization;
-using CoreClearCache;
-using CoreDeclarationFileExchange;
 using CoreMain;
 using CoreUtilities;
-using WinSkattSru;
 using FormInformation;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
-using CoreUpdate;
 using System.Windows;
 using CoreSharedResources.Dialogs;
 using ActiproSoftware.Windows.Media;
@@ -437,7 +433,7 @@ namespace WinSkattMainClass
             succeeded = false;
             ModifyRegistry m = new ModifyRegistry();
             m.BaseRegistryKey = Registry.CurrentUser;
-            m.SubKey = "Software\\Northwind\\Northwind Deklaration\\Northwind Deklaration 2013\\mappar\\data" + "";
+            m.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\data" + "";
             string filter = "Deklarationsfiler (*.dek3)|*.dek3|Alla filer (*.*)|*.*";
 
 
@@ -713,7 +709,7 @@ namespace WinSkattMainClass
         {
             ModifyRegistry registry = GetRegistry();
 
-            registry.SubKey = "Software\\Northwind\\Northwind Deklaration\\Northwind Deklaration 2013\\installningar";
+            registry.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\installningar";
             if (registry.Read("backupFileOnClose") == "1")
             {
                 WinSkattDialogs.InternExternBackupDlg dlg = new WinSkattDialogs.InternExternBackupDlg(true);
@@ -746,7 +742,7 @@ namespace WinSkattMainClass
                 if (GetInternBackupPath())
                 {
                     ModifyRegistry d = new ModifyRegistry();
-                    d.SubKey = "Software\\Northwind\\Northwind Deklaration\\Northwind Deklaration 2013\\installningar" + "";
+                    d.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\installningar" + "";
                     string curInterval = d.Read("timeIntervalIntern");
                     // "Ingen kopiering" is the stored setting value that turns off the interval
                     // copy.
@@ -770,12 +766,12 @@ namespace WinSkattMainClass
                 PauseTimerExtern();
                 // mapp för extern backup vald
                 ModifyRegistry d = GetRegistry();
-                d.SubKey = "Software\\Northwind\\Northwind Deklaration\\Northwind Deklaration 2013\\installningar" + "";
+                d.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\installningar" + "";
                 if (d.Read("backupAllFilesOnClose") == "1")
                 {
                     ModifyRegistry x = new ModifyRegistry();
                     x.BaseRegistryKey = Registry.CurrentUser;
-                    x.SubKey = "Software\\Northwind\\Northwind Deklaration\\Northwind Deklaration 2013\\mappar\\externinterval" + "";
+                    x.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\externinterval" + "";
                     DateTime now = DateTime.Now;
                     string path = x.Read("externinterval");
                     // The stored value is the next scheduled external backup time. A value of zero
@@ -791,8 +787,8 @@ namespace WinSkattMainClass
                             PauseTimerExtern();
                             CoreSharedResources.Dialogs.ScheduledBackupDlg dlg = new CoreSharedResources.Dialogs.ScheduledBackupDlg();
                             dlg.ProgramExtension = ".dek3";
-                            dlg.RegDataPath = "Software\\Northwind\\Northwind Deklaration\\Northwind Deklaration 2013\\mappar\\data";
-                            dlg.SavePath = "Software\\Northwind\\Northwind Deklaration\\Northwind Deklaration 2013\\mappar\\backupextern";
+                            dlg.RegDataPath = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\data";
+                            dlg.SavePath = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\backupextern";
                             dlg.ShowDialog();
                             if (d.Read("backupFileOnClose") == "1" || d.Read("backupAllFilesOnClose") == "1")
                             {
@@ -883,7 +879,7 @@ namespace WinSkattMainClass
         public void Open(string fileName)
         {
             ModifyRegistry registry = GetRegistry();
-            registry.SubKey = "Software\\Northwind\\Northwind Deklaration\\Northwind Deklaration 2013\\mappar\\program" + "";
+            registry.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\program" + "";
             string path = registry.Read("program");
             System.IO.Directory.SetCurrentDirectory(path);
             ApplicationPath = path;
@@ -904,7 +900,7 @@ namespace WinSkattMainClass
                 leftbar.IsMinimized = true;
 
                 leftbar = (NavigationBar)((FrameworkElement)MainWindow).FindName("nnbLeft");
-                ModifyRegistry r = GetRegistry("Software\\Northwind\\Northwind Deklaration\\Northwind Deklaration 2013\\installningar");
+                ModifyRegistry r = GetRegistry("Software\\BL\\BL Skatt\\BL Skatt tax 2013\\installningar");
                 // The left bar is minimized only when the stored value is "0". A missing value
                 // leaves it expanded.
                 leftbar.IsMinimized = (r.Read("snabbStartExpanded") == "0") ? true : false;

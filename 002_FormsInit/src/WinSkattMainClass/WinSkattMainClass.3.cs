@@ -10,28 +10,16 @@ using CommonWinSkattFunctions;
 
 using CoreSharedResources;
 using CoreSharedResources.Dialogs;
-using CoreSharedSQLServerClasses;
-using CoreErrorLoggerClass;
 
-using CoreInfo.ApplicationInfo;
-using CoreInfo.AppData;
 
-using CoreFileSerializer.SIE;
 
 using CoreFormModel;
-using CoreFormModel.Conversion;
-using CoreFormModel.GUI;
-using CoreFormModel.GUI.TreeNode;
 
-using CoreTableModel.Conversion;
-using CoreTableModel.GUI;
-using CoreTableModel.GUI.TreeNode;
 
 using CoreDataBase;
 
 using CoreMain;
 
-using DonationBalanceWKExpenseSetting;
 
 using CoreEventManager;
 
@@ -40,20 +28,13 @@ using CoreUtilities;
 using CoreConversionManager;
 
 using CoreWarningManager;
-using CoreWarningManager.CoreClasses;
-using CoreWarningManager.Interface;
-using CoreWarningManager.Util;
-using CoreWarningManager.Warnings;
-using CoreWarningManager.WarningsInfo;
 
-using CorePrintEngine.Printing;
 using CorePrintEngine;
 
 using CoreMainForm;
 using CoreImportExport.SIE;
 using CoreImportExport;
 using CoreCommonTypes;
-using CoreSharedResources.Properties;
 
 using WinSkattInfo;
 

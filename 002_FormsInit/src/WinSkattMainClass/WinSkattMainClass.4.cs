@@ -35,7 +35,6 @@ using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using ActiproSoftware.Windows.Controls.ScrollBar;
 
-using WinSkatt.Guides.VerktygKopieraBlanketter;
 
 using Color = System.Windows.Media.Color;
 using HorizontalAlignment = ActiproSoftware.Windows.Controls.Ribbon.Controls.HorizontalAlignment;
@@ -53,15 +52,8 @@ using TextBlock = System.Windows.Controls.TextBlock;
 using StatusBarItem = System.Windows.Controls.Primitives.StatusBarItem;
 using RepeatButton = System.Windows.Controls.Primitives.RepeatButton;
 
-using CoreWarningManager.Warnings;
 
 using WinSkatt.Guides.VerktygInstallningar;
-using WinSkatt.Guides.SkapaFastighetsBlanketter;
-using WinSkatt.Guides.SkapaDelagarBlanketter;
-using WinSkatt.Guides.SkapaKupongskattBlanketter;
-using WinSkatt.Guides.SkapaForetagBlanketter;
-using WinSkatt.Guides.SkapaKupongskattForetagBlanketter;
-using WinSkatt.Guides.Skapa10ForetagBlanketter;
 
 using WinSkattSelvato;
 

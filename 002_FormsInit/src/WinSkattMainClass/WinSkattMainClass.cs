@@ -30,59 +30,27 @@ using ActiproSoftware.Windows.Media;
 using CommonWinSkattFunctions;
 using CoreCommonTypes;
 using CoreFormMode;
-using CoreFormMode.ByBinaryXml;
-using CoreFormMode.ByXml;
-using CoreFormMode.XmlToForm;
 using CoreFormModel;
-using CoreImportExport.Native;
 using CoreImportExport.SIE;
 using CoreInfo;
 using CoreMain;
 using CorePrintEngine;
 using CoreTableModel;
-using CoreTableModel.NativeXml;
-using CoreTableModel.ValuesEvaluator;
 using CoreUtilities;
 using CoreWarningManager;
 using System.Reflection.Emit;
 
 using WinSkattDialogs;
 using WinSkattInfo;
-using WinSkattViewEngine;
 using WinSkattSelvato;
 
-using SkatteFunktioner;
 using SkatteberakningMain;
-using SkatteberakningInfoJord;
-using SkatteberakningInfoSkog;
-using SkatteberakningInfoKapital;
-using SkatteberakningInfoTjanst;
-using OtherProgramsCall;
-using OtherProgramsCallAgdTax;
 
-using WinSkattForms.GeneralForms;
-using WinSkattForms.PersonalForms;
-using WinSkattForms.K4DialogForms;
 
-using WinSkatt.ControlExtensions;
-using WinSkatt.Serialization;
-using WinSkatt.CommonMethods;
-using WinSkatt.Inlogging;
-using WinSkatt.FileManager;
 
-using WinSkatt.Guides.AnvandarvillkorGuide;
-using WinSkatt.Guides.DelagarPeriod;
-using WinSkatt.Guides.KoncernKontoArbetarkollektivAvtal;
-using WinSkatt.Guides.Koncernmall;
-using WinSkatt.Guides.NyForetag;
-using WinSkatt.Guides.NyTaxeringAr;
-using WinSkatt.Guides.NyttAgandeskap;
 using WinSkatt.Guides.NyFåab;
 using WinSkatt.Guides.SIE;
-using WinSkatt.Guides.Startsida;
 using WinSkatt.Guides.VerktygInstallningar;
-using WinSkatt.Guides.VerktygImporteraVardepapperFran_MinaSidor;
-using WinSkatt.Guides.Veroplattformen;
 
 
 namespace WinSkattMainClass
