@@ -55,6 +55,15 @@ namespace FormInformation
         }
 
         /// <summary>
+        /// Nothing in this program limits shortcuts to some forms, so every form number is
+        /// accepted, as in IsFormValid.
+        /// </summary>
+        public override bool IsShortcutValid(long formNo)
+        {
+            return true;
+        }
+
+        /// <summary>
         /// Returns the name shown to the user. A few form numbers have fixed labels. Otherwise the
         /// first two characters, the "P_" prefix, are cut off, so "P_1M" becomes "1M". A name that
         /// is not in the worksheet list maps to number 0, so it also ends up stripped. A name of

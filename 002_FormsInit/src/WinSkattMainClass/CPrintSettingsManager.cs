@@ -9,6 +9,7 @@ using System.Windows.Media;
 using Microsoft.Win32;
 
 using CoreUtilities;
+using static CorePrintEngine.WPFContent;
 
 using System.Windows.Xps.Packaging;
 
@@ -51,7 +52,7 @@ namespace WinSkattMainClass
                 notValid = false;
                 string something = registry.Read("ColorFormat");
                 if (something == null) notValid = true;
-                if (notValid) SetColorFormat(ColorFormat.Blackwhite);
+                if (notValid) SetColorFormat(ColorFormat.OnlyBlackOrWhite);
 
                 // Kolla om vi har värden för marginalerna i registret
                 notValid = false;

@@ -39,7 +39,6 @@ using CoreImportExport.SIE;
 using CoreImportExport.SRU;
 using CoreSharedResources;
 using CoreModel = CoreFormModel;
-using FormWSInfo = FormInformation.FormInfo.WorksheetInfo;
 using CoreBotManager;
 using WinSkattSelvato;
 using WinSkatt.Guides.NyFåab;

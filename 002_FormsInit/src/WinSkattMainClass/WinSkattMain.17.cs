@@ -22,8 +22,6 @@ using WinSkattInfo;
 using WinSkattSelvato;
 using CommonWinSkattFunctions;
 using Specifikation = WinSkattDialogs.Specifikation;
-using TransaktionerDLG = WinSkattDialogs.Transaktioner_DLG;
-using Påminnelser = WinSkattDialogs.Påminnelser;
 
 namespace WinSkattMainClass
 {

@@ -14,7 +14,6 @@ using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using System.Windows;
 using CoreSharedResources.Dialogs;
 using ActiproSoftware.Windows.Media;
-using Microsoft.Windows.Controls;
 using System.IO;
 using ActiproSoftware.Windows.Extensions;
 using ActiproSoftware.Windows.Controls.Navigation;

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using ActiproSoftware.Windows.Documents.Serialization;
 using CommonWinSkattFunctions;
 using Core = CoreMain.MainCore;
-using ConVar = ConversionMain.ConversionVariable;
 using FormWorksheet = CommonWinSkattFunctions.WinSkattFormWorksheet;
 using CoreFormModel;
 using CoreImportExport;

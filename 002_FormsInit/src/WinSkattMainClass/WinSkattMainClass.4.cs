@@ -37,10 +37,8 @@ using ActiproSoftware.Windows.Controls.ScrollBar;
 
 
 using Color = System.Windows.Media.Color;
-using HorizontalAlignment = ActiproSoftware.Windows.Controls.Ribbon.Controls.HorizontalAlignment;
 using Binding = System.Windows.Data.Binding;
 using SendKeys = System.Windows.Forms.SendKeys;
-using DateTime = WinSkattInfo.DateTime;
 using Button = ActiproSoftware.Windows.Controls.Ribbon.Controls.Button;
 using PopupButton = ActiproSoftware.Windows.Controls.Ribbon.Controls.PopupButton;
 using Menu = ActiproSoftware.Windows.Controls.Ribbon.Controls.Menu;
