@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using CoreFormMode;
-using CoreFileSerializer.FileSerializer;
+using static CoreFileSerializer.FileSerializer;
 
 namespace CoreFormModel
 {

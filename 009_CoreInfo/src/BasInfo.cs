@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CoreFileSerializer.FileSerializer;
+using static CoreFileSerializer.FileSerializer;
 
 namespace CoreInfo
 {

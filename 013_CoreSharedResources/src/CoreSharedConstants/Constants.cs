@@ -112,6 +112,11 @@ namespace CoreSharedConstants
             return 0;
         }
 
+        /// <summary>
+        /// Where XpsPrintHelper.printChoice sends the next print: the print dialogs set 0 for a PDF
+        /// file and 3 for the printer.
+        /// </summary>
+        public enum PrintChoice { pdfChoice = 0, xpsChoice = 1, excelChoice = 2, printerChoice = 3 };
     }
 
 }
