@@ -16,8 +16,8 @@ namespace CoreFileSerializer
     /// each "~&lt;~" ... "~&gt;~" is read back as one List&lt;object&gt; holding what stood between
     /// them, without the markers. A document saved as [BasInfo, FormModel, AppData, DocSettings,
     /// TableModel], each of them marked, is read back as five lists in that order.
-    /// In the file a marked list is an &lt;l&gt; element, a string an &lt;s&gt; element and a null
-    /// entry an &lt;n/&gt; element; other values are written as their text.
+    /// In the file a marked list is an &lt;l&gt; element and a string an &lt;s&gt; element; other
+    /// values are written as their text and a null entry as an empty string.
     /// </summary>
     public static class FileSerializer
     {
@@ -27,7 +27,6 @@ namespace CoreFileSerializer
         private const string RootElement = "SaveList";
         private const string ListElement = "l";
         private const string StringElement = "s";
-        private const string NullElement = "n";
 
         /// <summary>
         /// Writes the save list to fileName, replacing the file. Progress is reported as "Save".
@@ -121,14 +120,7 @@ namespace CoreFileSerializer
                 return;
             }
 
-            if (item == null)
-            {
-                writer.WriteStartElement(NullElement);
-                writer.WriteEndElement();
-                return;
-            }
-
-            string text = item.ToString();
+            string text = item == null ? "" : item.ToString();
             if (text == ListStart)
             {
                 writer.WriteStartElement(ListElement);
@@ -160,10 +152,6 @@ namespace CoreFileSerializer
             {
                 case StringElement:
                     return reader.ReadElementContentAsString();
-
-                case NullElement:
-                    reader.Skip();
-                    return null;
 
                 case ListElement:
                     List<object> list = new List<object>();
