@@ -18,6 +18,7 @@ using System.Windows.Markup;
 
 using WinSkattEventManager;
 using CorePrintEngine;
+using CoreSharedConstants;
 using CoreMain;
 using CoreUtilities;
 using CoreFormModel;
