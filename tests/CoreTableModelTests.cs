@@ -8,20 +8,16 @@ namespace GaltaTra.Tests
 {
     public class CoreTableModelTests
     {
-        // The file serializer writes nested lists inline and rebuilds one list per "~<~" ... "~>~";
-        // this does the same in memory, so FromSaveList gets what it gets from a file.
+        // Through the file as a saved case holds it: the model's list is one entry of the document.
         static List<object> AsStored(List<object> saveList)
         {
-            var flat = new List<object>();
-            void Flatten(List<object> l) { foreach (var o in l) if (o is List<object> s) Flatten(s); else flat.Add(o); }
-            Flatten(saveList);
-            var stack = new Stack<List<object>>();
-            stack.Push(new List<object>());
-            foreach (var o in flat)
-                if ((string)o == "~<~") stack.Push(new List<object>());
-                else if ((string)o == "~>~") { var done = stack.Pop(); stack.Peek().Add(done); }
-                else stack.Peek().Add(o);
-            return (List<object>)stack.Pop()[0];
+            string file = System.IO.Path.GetTempFileName();
+            try
+            {
+                CoreFileSerializer.FileSerializer.Serialize(file, new List<object> { saveList });
+                return (List<object>)CoreFileSerializer.FileSerializer.Deserialize(file, false)[0];
+            }
+            finally { System.IO.File.Delete(file); }
         }
 
         [Fact]
