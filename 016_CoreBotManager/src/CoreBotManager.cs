@@ -9,7 +9,7 @@ namespace CoreBotManager
 {
     /// <summary>
     /// Records what the user does in the program's windows: windows opened, moved, resized and
-    /// closed, mouse buttons, mouse wheel and keys, one line per event with the time. The main
+    /// closed, mouse buttons, mouse wheel and key presses (not which key), one line per event with the time. The main
     /// window and every dialog pass their events to both instances.
     ///
     /// SilentInstance is the recording kept for error reports ("Skicka felrapporter automatiskt" in
@@ -136,8 +136,8 @@ namespace CoreBotManager
             if (!recording || e == null)
                 return;
 
+            // Which key is left out: the log would otherwise hold what the user typed.
             Record("Key",
-                (e.Key == Key.System ? e.SystemKey : e.Key).ToString(),
                 e.IsDown ? "Down" : "Up",
                 Keyboard.Modifiers.ToString(),
                 SourceName(e));
