@@ -19,6 +19,7 @@ using System.Windows.Markup;
 using WinSkattEventManager;
 using CorePrintEngine;
 using static CorePrintEngine.WPFContent;
+using CoreSharedConstants;
 using CoreMain;
 using CoreUtilities;
 using CoreFormModel;
