@@ -421,7 +421,7 @@ namespace WinSkattMainClass
             if (forms.Count == 0)
                 return;
 
-            bool colorFormat = CPrintSettingsManager.GetColorFormat();
+            CorePrintEngine.WPFContent.ColorFormat colorFormat = CPrintSettingsManager.GetColorFormat();
 
             CPrintSettingsManager.TeckenSnittObject teckenVar = CPrintSettingsManager.GetTeckenSnittVariables();
 
