@@ -35,13 +35,10 @@ using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using ActiproSoftware.Windows.Controls.ScrollBar;
 
-using WinSkatt.Guides.VerktygKopieraBlanketter;
 
 using Color = System.Windows.Media.Color;
-using HorizontalAlignment = ActiproSoftware.Windows.Controls.Ribbon.Controls.HorizontalAlignment;
 using Binding = System.Windows.Data.Binding;
 using SendKeys = System.Windows.Forms.SendKeys;
-using DateTime = WinSkattInfo.DateTime;
 using Button = ActiproSoftware.Windows.Controls.Ribbon.Controls.Button;
 using PopupButton = ActiproSoftware.Windows.Controls.Ribbon.Controls.PopupButton;
 using Menu = ActiproSoftware.Windows.Controls.Ribbon.Controls.Menu;
@@ -53,15 +50,8 @@ using TextBlock = System.Windows.Controls.TextBlock;
 using StatusBarItem = System.Windows.Controls.Primitives.StatusBarItem;
 using RepeatButton = System.Windows.Controls.Primitives.RepeatButton;
 
-using CoreWarningManager.Warnings;
 
 using WinSkatt.Guides.VerktygInstallningar;
-using WinSkatt.Guides.SkapaFastighetsBlanketter;
-using WinSkatt.Guides.SkapaDelagarBlanketter;
-using WinSkatt.Guides.SkapaKupongskattBlanketter;
-using WinSkatt.Guides.SkapaForetagBlanketter;
-using WinSkatt.Guides.SkapaKupongskattForetagBlanketter;
-using WinSkatt.Guides.Skapa10ForetagBlanketter;
 
 using WinSkattSelvato;
 
