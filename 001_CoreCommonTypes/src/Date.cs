@@ -903,7 +903,7 @@ namespace CoreCommonTypes
             return GetExactAccountYearLength(date1 + "-" + date2, isCountDay);
         }
 
-        public static double GetExactAccountYearLength(string dates, bool isCountDay)
+        public static double GetExactAccountYearLength(string dates, bool isCountDay = false)
         {
             double noOfDays = Date.GetNoOfExactDaysBetweenDays(dates);
             double noOfdDays = 365;

@@ -152,7 +152,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
 
         MainScreen_Canvas = Canvas;
         Deklaration_Canvas = Canvas.FindName("DekCanvas") as Canvas;
-        MessageList = WinSkattWarningManager.WinSkattWarningManager.Instance.GetFormMessageList;
+        MessageList = ((WinSkattWarningManager.WinSkattWarningManager)WinSkattWarningManager.WinSkattWarningManager.Instance).GetFormMessageList;
         LastMousePosition.X = -1;
         LastMousePosition.Y = -1;
         CompositionTarget.Rendering += new EventHandler(Update_Rendering);

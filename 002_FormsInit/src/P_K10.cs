@@ -10,7 +10,6 @@ using CoreBotManager;
 using CoreSharedResources.Dialogs;
 using CoreFormModel;
 
-using CoreFileSerializer.WinSkattFileSerializer;
 using CoreMain;
 
 /// <summary>

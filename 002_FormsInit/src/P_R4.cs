@@ -74,9 +74,9 @@ public class P_R4 : WinSkattFormWorksheet
         // Total of the first group of rows, compared below with the total of the second group.
         SetField(141000048,
                  GetLoopValues(141000030,
-                               141000038) +
+                               141000038, 1) +
                  GetLoopValues(141000040,
-                               141000047));
+                               141000047, 1));
 
         SetField(141000054,
                  SumFields(141000050,
@@ -92,7 +92,7 @@ public class P_R4 : WinSkattFormWorksheet
                            141000071,
                            141000072) +
                  GetLoopValues(141000080,
-                               141000087));
+                               141000087, 1));
 
         var f_51 = new System.Windows.Media.SolidColorBrush();
 

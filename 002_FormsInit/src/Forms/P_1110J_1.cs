@@ -21,7 +21,6 @@ using CoreTableModel;
 using CoreUtilities;
 
 using WinSkattMainClass;
-using CoreUtilities.CoreHash;
 
 namespace Forms
 {

@@ -230,7 +230,7 @@ namespace Forms
                 case 199000900:
                     {
                         // Opens form 102 at the field that corresponds to control 102000047.
-                        WinSkattMainClass.WinSkattMain.Instance.ShowForm(102, 0, CoreMainForm.MainForm.ControlNoToFieldNo(102000047));
+                        WinSkattMainClass.WinSkattMain.Instance.ShowForm(102, 0, CoreMainForm.MainForm.ControlNoToFieldNo(102000047), 1);
                     }
                     break;
             }

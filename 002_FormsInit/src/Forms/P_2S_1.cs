@@ -220,7 +220,7 @@ namespace Forms
                     long formNo = this.GetFormNoFromHyperlinkText(hlText);
                     long multNo = this.GetFirstFreeMultNoInForm(formNo);
 
-                    CoreFormModel.Form thisForm = CoreFormModel.FormModel.GetForm(base.FormNo, base.MultNo);
+                    CoreFormModel.Form thisForm = FormModel.GetForm(base.FormNo, base.MultNo);
                     bool multipleAllowed = this.FormExist(formNo, 0L);
 
                     if (multipleAllowed && !CoreInfo.ApplicationInfo.FormInfo.IsMainForm(formNo))
@@ -288,7 +288,7 @@ namespace Forms
                     long formNo = this.GetFormNoFromHyperlinkText(hlText);
                     long multNo = this.GetFirstFreeMultNoInForm(formNo);
 
-                    CoreFormModel.Form thisForm = CoreFormModel.FormModel.GetForm(base.FormNo, base.MultNo);
+                    CoreFormModel.Form thisForm = FormModel.GetForm(base.FormNo, base.MultNo);
                     bool multipleAllowed = this.FormExist(formNo, 0L);
 
                     if (multipleAllowed && !CoreInfo.ApplicationInfo.FormInfo.IsMainForm(formNo))

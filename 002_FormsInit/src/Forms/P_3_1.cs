@@ -57,7 +57,7 @@ namespace Forms
 				SetField(190000072, WinSkattMain.Instance.BasInfo.TelephoneNo);
 			}
 
-			SetRYearFromBasUppg(190000010, 190000011);
+			SetRYearFromBasUppg(190000010, 190000011, GetMultNo());
 			GetValuesFromLinkedForms();
 			GetValuesFromIXTEREN();
 			SetValuesFromBUF_Forms(190);

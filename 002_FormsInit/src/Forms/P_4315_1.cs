@@ -135,7 +135,7 @@ namespace Forms
                             SetUserChangedField(414000036, false);
                     }
 
-                    SetDefaultEgenavgiftsProcentOneFieldPassiv(414000900, 414000036);
+                    SetDefaultEgenavgiftsProcentOneFieldPassiv(414000900, 414000036, false);
 
                     // When the base less the percentage share is below 1000, the contribution is
                     // forced to 0.
@@ -220,7 +220,7 @@ namespace Forms
         public override void SumAll()
         {
             double tmpField5 = GetField(414000035);
-            SetDefaultEgenavgiftsProcentOneFieldPassiv(414000900, 414000036);
+            SetDefaultEgenavgiftsProcentOneFieldPassiv(414000900, 414000036, false);
 
             // An automatic, negative or excessive contribution is replaced by the rounded
             // percentage of the base. A negative base counts as 0.

@@ -11,7 +11,6 @@ using CoreEventManager;
 using CoreImportExport;
 using CorePrintEngine;
 using CoreUtilities;
-using CoreFileSerializer.WINX_File;
 using CoreSharedResources.Dialogs;
 
 namespace Forms {
@@ -340,7 +339,7 @@ namespace Forms {
 			}
 
 			//Öppna ny flik eller fokusera på den som redan finns framme
-			WinSkattMain.Instance.ShowForm(linkTo,beforeMult:0,focusFieldNumber:MainForm.ControlNoToFieldNo(toFieldNo),InstanceNo:linkToMultNo);
+			WinSkattMain.Instance.ShowForm(linkTo, 0, MainForm.ControlNoToFieldNo(toFieldNo), linkToMultNo);
 		}
 		
 		return 0;

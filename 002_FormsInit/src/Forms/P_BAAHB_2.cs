@@ -12,7 +12,6 @@ using CoreEventManager;
 using CoreImportExport;
 using CorePrintEngine;
 using CoreUtilities;
-using CoreFileSerializer.WINX_File;
 using CoreSharedResources.Dialogs;
 
 

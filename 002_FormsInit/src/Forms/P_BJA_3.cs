@@ -1,4 +1,3 @@
-using CoreBotManager.Forms;
 
 namespace Forms{
 /// <summary>

@@ -348,14 +348,14 @@ namespace Forms
 						
 					case 187: // NE
 						// For NE the base is 037 minus 040 plus 041 of the linked instance.
-						SetField(730000005, GetField(187005037, fatherMultNo, false) - GetField(187005040, fatherMultNo, false) + GetField(187005041, fatherMultNo, false));
-						SetField(730000006, GetField(187005042, fatherMultNo, false));
-						SetField(730000008, GetField(187005050, fatherMultNo, false));
+						SetField(730000005, GetField(187005037, fatherMultNo) - GetField(187005040, fatherMultNo) + GetField(187005041, fatherMultNo));
+						SetField(730000006, GetField(187005042, fatherMultNo));
+						SetField(730000008, GetField(187005050, fatherMultNo));
 						break;
 					case 196: // N3A
-						SetField(730000005, GetField(196000052, fatherMultNo, false));
-						SetField(730000006, GetField(196000041, fatherMultNo, false));
-						SetField(730000008, GetField(196000038, fatherMultNo, false));
+						SetField(730000005, GetField(196000052, fatherMultNo));
+						SetField(730000006, GetField(196000041, fatherMultNo));
+						SetField(730000008, GetField(196000038, fatherMultNo));
 						break;
 				}
 			}

@@ -112,8 +112,8 @@ namespace Forms {
                 oldValue36 != base.GetField(589000152) ||
                 oldValue39 != base.GetField(589000201) ||
                 oldValue32 != base.GetField(589000052)) {
-                // Linked forms are summed under the program code with form number 589.
-                SumLinkedForms(base.GetSystemInformationNo(SystemInformation.ProgramCode), 589, false);
+                // The linked main form (the program's declaration) is summed again from form 589.
+                SumLinkedForms(GetMainForm(), 589, false);
             }
             return 0;
         }
@@ -161,7 +161,7 @@ namespace Forms {
                 oldValue36 != base.GetField(589000152) ||
                 oldValue39 != base.GetField(589000201) ||
                 oldValue32 != base.GetField(589000052)) {
-                SumLinkedForms(base.GetSystemInformationNo(SystemInformation.ProgramCode), 589, false);
+                SumLinkedForms(GetMainForm(), 589, false);
             }
             return;
         }

@@ -22,7 +22,6 @@ using CoreSharedResources;
 using CoreSharedResources.Dialogs;
 using CoreTableModel;
 using CoreUtilities;
-using CoreUtilities.CoreHash;
 using WinSkattMainClass;
 
 

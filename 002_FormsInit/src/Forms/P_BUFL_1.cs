@@ -150,14 +150,14 @@ namespace Forms {
 
                 long multNo = base.GetFirstFreeMultNoInForm(formNo);
 
-                CoreFormModel.Form form = CoreFormModel.FormModel.GetForm(base.FormNo, base.MultNo);
+                CoreFormModel.Form form = FormModel.GetForm(base.FormNo, base.MultNo);
                 bool formExist = base.FormExist(formNo);
                 // For a non-main form that already exists, the copy linked to this page is opened
                 // if there is one. Otherwise, for a multiple form, the first existing copy is used
                 // rather than a new free slot.
                 if (formExist && !CoreInfo.ApplicationInfo.FormInfo.IsMainForm(formNo)) {
-                    if ((object)CoreFormModel.FormModel.GetFirstFormLinkedToForm(formNo, form) != null) {
-                        multNo = CoreFormModel.FormModel.GetFirstFormLinkedToForm(formNo, form).MultNo;
+                    if ((object)FormModel.GetFirstFormLinkedToForm(formNo, form) != null) {
+                        multNo = FormModel.GetFirstFormLinkedToForm(formNo, form).MultNo;
                     } else {
                         if (CoreInfo.ApplicationInfo.FormInfo.IsMultiple(formNo) && multNo > 1) {
                             multNo = base.GetFirstMultNoInForm(formNo);

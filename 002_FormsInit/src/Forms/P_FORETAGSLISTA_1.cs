@@ -82,7 +82,7 @@ namespace Forms
 				if (connection == null)
 					throw new Exception();
 
-				IDbDataAdapter adapter = DataBase.GetGenericDataAdapter(DataBase.GetDataBaseType(), query, connection);
+				IDbDataAdapter adapter = DataBase.GetGenericDataAdapter((bool)DataBase.GetDataBaseType(), query, connection);
 				adapter.Fill(result);
 
 				DataTable table = result.Tables["Table"];

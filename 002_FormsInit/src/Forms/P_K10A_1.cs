@@ -296,7 +296,7 @@ namespace Forms
                 else
                 { localControlNo = 102000040; }
 
-                WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(localControlNo));
+                WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(localControlNo), 1);
             }
 
             return 0;
@@ -380,7 +380,7 @@ namespace Forms
                 else
                 { localControlNo = 102000042; }
 
-                WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(localControlNo));
+                WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(localControlNo), 1);
             }
 
             return 0;

@@ -217,7 +217,7 @@ namespace Forms
                     else
                         fieldNo = 102000040;
 
-                    WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(fieldNo));
+                    WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(fieldNo), 1);
                     break;
             }
             return 0;

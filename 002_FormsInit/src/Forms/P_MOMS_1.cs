@@ -244,11 +244,11 @@ namespace Forms
             {
                 if (GetXField(194000049) == "" || GetXField(194000049) == "0")
                 {
-                    InitializePopupMenu(new long[] { 194000049 });
+                    InitializePopupMenu(194000049);
                 }
                 else
                 {
-                    DeInitializePopupMenu(new long[] { 194000049 });
+                    DeInitializePopupMenu(194000049);
                 }
                 if (!init) SetShowZero(false, 194000049);
             }
@@ -257,11 +257,11 @@ namespace Forms
                 bool val = IsShowZero(194000100, MultNo);
                 if (GetXField(194000100) == "" || GetXField(194000100) == "0")
                 {
-                    InitializePopupMenu(new long[] { 194000100 });
+                    InitializePopupMenu(194000100);
                 }
                 else
                 {
-                    DeInitializePopupMenu(new long[] { 194000100 });
+                    DeInitializePopupMenu(194000100);
                 }
                 if (!init) SetShowZero(false, 194000100);
             }

@@ -1,5 +1,4 @@
 using CoreSharedResources;
-using CoreUtilities.Resource;
 using CommonWinSkattFunctions;
 
 

@@ -159,7 +159,7 @@ namespace Forms
                     long formNo = GetFormNoFromHyperlinkText(hlText);
                     long multNo = GetFirstFreeMultNoInForm(formNo);
 
-                    CoreFormModel.Form thisForm = CoreFormModel.FormModel.GetForm(base.FormNo, base.MultNo);
+                    CoreFormModel.Form thisForm = FormModel.GetForm(base.FormNo, base.MultNo);
                     bool multipleAllowed = FormExist(formNo, 0);
 
                     // The multiple is chosen by the same rule as the worksheet links. Unlike the

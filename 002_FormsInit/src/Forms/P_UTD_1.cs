@@ -95,7 +95,7 @@ namespace Forms
             System.Windows.Input.Mouse.SetCursor(System.Windows.Input.Cursors.Wait);
 
             // Sum runs before the tables are read, so the grid shows freshly summed rows.
-            WinSkattSelvato.WinSkattSelvato.Sum();
+            WinSkattSelvato.Sum();
             this.postProcessStarted = false;
 
             // When IsFarProcess is set, no controls are touched and the grids are not built.
@@ -148,7 +148,7 @@ namespace Forms
             switch (controlNo)
             {
                 case 772000004:
-                    WinSkattSelvato.WinSkattSelvato.Sum();
+                    WinSkattSelvato.Sum();
                     this.PreProcessForm();
                     break;
             }

@@ -34,7 +34,7 @@ public class P_2198: CommonWinSkattFunctions.WinSkattFormWorksheet
 		long mult = GetFirstMultNoInForm(formNo);
 		while (mult != 0)
 		{
-			if (IsLinkedTo(228, GetMultNo(), formNo, mult))
+			if (FormModel.IsLinkedTo(228, GetMultNo(), formNo, mult))
 				return GetXField(controlNo, mult); 
 			mult = GetNextMultNoInForm(formNo, mult);
 		}

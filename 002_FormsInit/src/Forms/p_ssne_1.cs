@@ -8,7 +8,6 @@ using CoreInfo;
 using CoreSharedResources.Dialogs;
 using CoreBotManager;
 using CoreFormModel;
-using CoreFileSerializer.WinSkattFileSerializer;
 using CoreMain;
 
 namespace Forms
