@@ -92,37 +92,37 @@ namespace SkatteberakningDialogs {
             // Each calculation type maps to its own form; when that form does not exist the boxes
             // stay empty. An unlisted type leaves them empty as well.
             switch (typeOfBerakning) {
-                case (int)CommonWinSkattFunctions.Constants.typeOfBerakningsForms.NEWAKTIEBOLAG://1
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.Fysiker://1
                     if (WinSkattMain.Instance.AnyForm.FormExist(SKF.K10.Blankettnummer)) {
                         this.Avskastningsskatt27.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(SKF.K10.Avskasttningsskatt273, SKF.K10.Blankettinstans));
                         this.Avskastningsskatt15.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(SKF.K10.Avskastningsskatt15, SKF.K10.Blankettinstans));
                     }
                     break;
-                case (int)CommonWinSkattFunctions.Constants.typeOfBerakningsForms.REGULAROVERSKOTT://2
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.FysikerNY://2
                     if (WinSkattMain.Instance.AnyForm.FormExist(SKF.K12.Blankettnummer)) {
                         this.Avskastningsskatt27.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(SKF.K12.Avskasttningsskatt273, SKF.K12.Blankettinstans));
                         this.Avskastningsskatt15.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(SKF.K12.Avskastningsskatt15, SKF.K12.Blankettinstans));
                     }
                     break;
-                case (int)CommonWinSkattFunctions.Constants.typeOfBerakningsForms.REGULARUNDERSKOTT://3
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.Aktiebolag://3
                     if (WinSkattMain.Instance.AnyForm.FormExist(SKF.K13.Blankettnummer)) {
                         this.Avskastningsskatt27.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(SKF.K13.Avskasttningsskatt273, SKF.K13.Blankettinstans));
                         this.Avskastningsskatt15.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(SKF.K13.Avskastningsskatt15, SKF.K13.Blankettinstans));
                     }
                     break;
-                case (int)CommonWinSkattFunctions.Constants.typeOfBerakningsForms.NEWEKONOMFORENING://4
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.AktiebolagNY://4
                     if (WinSkattMain.Instance.AnyForm.FormExist(SKF.K14.Blankettnummer)) {
                         this.Avskastningsskatt27.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(SKF.K14.Avskasttningsskatt273,SKF.K14.Blankettinstans));
                         this.Avskastningsskatt15.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(SKF.K14.Avskastningsskatt15,SKF.K14.Blankettinstans));
                     }
                     break;
-                case (int)CommonWinSkattFunctions.Constants.typeOfBerakningsForms.EXAMPLOYEEFUND://6
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.StiftelseNY://6
                   if (WinSkattMain.Instance.AnyForm.FormExist(SKF.K16.Blankettnummer)) {
                 	    this.Avskastningsskatt27.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(SKF.K16.Avskasttningsskatt273, SKF.K16.Blankettinstans));
                 	    this.Avskastningsskatt15.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(SKF.K16.Avskastningsskatt15, SKF.K16.Blankettinstans));
                   }
                     break;
-                case (int)CommonWinSkattFunctions.Constants.typeOfBerakningsForms.UPPDRAG://5
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.Stiftelse://5
                     if (WinSkattMain.Instance.AnyForm.FormExist(SKF.K15.Blankettnummer)) {
                         this.Avskastningsskatt27.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(SKF.K15.Avskasttningsskatt273, SKF.K15.Blankettinstans));
                         // This form stores the second amount in a field with a different name from
@@ -130,13 +130,13 @@ namespace SkatteberakningDialogs {
                         this.Avskastningsskatt15.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(SKF.K15.Avskasttningsskatt152, SKF.K15.Blankettinstans));
                     }
                     break;
-               case (int)CommonWinSkattFunctions.Constants.typeOfBerakningsForms.MALSMANAGARBOSTAD://7
+               case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.Handelsbolag://7
                     if (WinSkattMain.Instance.AnyForm.FormExist(SKF.K5.Blankettnummer)) {
                         this.Avskastningsskatt27.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(SKF.K5.Avskasttningsskatt273, SKF.K5.Blankettinstans));
                         this.Avskastningsskatt15.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(SKF.K5.Avskastningsskatt15,SKF.K5.Blankettinstans));
                     }
                     break;
-               case (int)CommonWinSkattFunctions.Constants.typeOfBerakningsForms.MALSMANFAMILJESTIFTELSE://8
+               case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.HandelsbolagNY://8
                     if (WinSkattMain.Instance.AnyForm.FormExist(SKF.K7.Blankettnummer)) {
                         this.Avskastningsskatt27.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(SKF.K7.Avskasttningsskatt273,SKF.K7.Blankettinstans));
                         // This form also uses the differently named field for the second amount,
@@ -157,7 +157,7 @@ namespace SkatteberakningDialogs {
             // Writes both amounts back to the form chosen by the same mapping as Initialize.
             // Nothing is written when the form is missing or the type is not listed.
             switch (typeOfBerakning) {
-                case (int)CommonWinSkattFunctions.Constants.typeOfBerakningsForms.NEWAKTIEBOLAG:
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.Fysiker:
                     if (WinSkattMain.Instance.AnyForm.FormExist(SKF.K10.Blankettnummer)) {
                         // The text is turned into a number before storing, so formatting done by
                         // FormatInput on load does not reach the form.
@@ -166,28 +166,28 @@ namespace SkatteberakningDialogs {
                         return;
                     }
                     break;
-                case (int)CommonWinSkattFunctions.Constants.typeOfBerakningsForms.REGULAROVERSKOTT:
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.FysikerNY:
                     if (WinSkattMain.Instance.AnyForm.FormExist(SKF.K12.Blankettnummer)) {
                         WinSkattMain.Instance.AnyForm.SetField(SKF.K12.Avskasttningsskatt273,CoreCommonTypes.FormatString.StringToDouble(this.Avskastningsskatt27.Text));
                         WinSkattMain.Instance.AnyForm.SetField(SKF.K12.Avskastningsskatt15,CoreCommonTypes.FormatString.StringToDouble(this.Avskastningsskatt15.Text));
                         return;
                     }
                     break;
-                case (int)CommonWinSkattFunctions.Constants.typeOfBerakningsForms.REGULARUNDERSKOTT:
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.Aktiebolag:
                     if (WinSkattMain.Instance.AnyForm.FormExist(SKF.K13.Blankettnummer)) {
                         WinSkattMain.Instance.AnyForm.SetField(SKF.K13.Avskasttningsskatt273,CoreCommonTypes.FormatString.StringToDouble(this.Avskastningsskatt27.Text));
                         WinSkattMain.Instance.AnyForm.SetField(SKF.K13.Avskastningsskatt15,CoreCommonTypes.FormatString.StringToDouble(this.Avskastningsskatt15.Text));
                         return;
                     }
                     break;
-                case (int)CommonWinSkattFunctions.Constants.typeOfBerakningsForms.NEWEKONOMFORENING:
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.AktiebolagNY:
                     if (WinSkattMain.Instance.AnyForm.FormExist(SKF.K14.Blankettnummer)) {
                         WinSkattMain.Instance.AnyForm.SetField(SKF.K14.Avskasttningsskatt273,CoreCommonTypes.FormatString.StringToDouble(this.Avskastningsskatt27.Text));
                         WinSkattMain.Instance.AnyForm.SetField(SKF.K14.Avskastningsskatt15,CoreCommonTypes.FormatString.StringToDouble(this.Avskastningsskatt15.Text));
                         return;
                     }
                     break;
-                case (int)CommonWinSkattFunctions.Constants.typeOfBerakningsForms.EXAMPLOYEEFUND:
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.StiftelseNY:
                     if (WinSkattMain.Instance.AnyForm.FormExist(SKF.K16.Blankettnummer))
                 {
                     WinSkattMain.Instance.AnyForm.SetField(SKF.K16.Avskasttningsskatt273, CoreCommonTypes.FormatString.StringToDouble(this.Avskastningsskatt27.Text));
@@ -196,21 +196,21 @@ namespace SkatteberakningDialogs {
                 }
 
                     break;
-                case (int)CommonWinSkattFunctions.Constants.typeOfBerakningsForms.UPPDRAG:
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.Stiftelse:
                     if (WinSkattMain.Instance.AnyForm.FormExist(SKF.K15.Blankettnummer)){
                         WinSkattMain.Instance.AnyForm.SetField(SKF.K15.Avskasttningsskatt273,CoreCommonTypes.FormatString.StringToDouble(this.Avskastningsskatt27.Text));
                         WinSkattMain.Instance.AnyForm.SetField(SKF.K15.Avskasttningsskatt152,CoreCommonTypes.FormatString.StringToDouble(this.Avskastningsskatt15.Text));
                         return;
                     }
                     break;
-                case (int)CommonWinSkattFunctions.Constants.typeOfBerakningsForms.MALSMANAGARBOSTAD:
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.Handelsbolag:
                     if (WinSkattMain.Instance.AnyForm.FormExist(SKF.K5.Blankettnummer)){
                         WinSkattMain.Instance.AnyForm.SetField(SKF.K5.Avskasttningsskatt273,CoreCommonTypes.FormatString.StringToDouble(this.Avskastningsskatt27.Text));
                         WinSkattMain.Instance.AnyForm.SetField(SKF.K5.Avskastningsskatt15,CoreCommonTypes.FormatString.StringToDouble(this.Avskastningsskatt15.Text));
                         return;
                     }
                     break;
-                case (int)CommonWinSkattFunctions.Constants.typeOfBerakningsForms.MALSMANFAMILJESTIFTELSE:
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.HandelsbolagNY:
                     // Unlike the other cases this one ends with break instead of return; the
                     // effect is the same because nothing follows the switch.
                     if (WinSkattMain.Instance.AnyForm.FormExist(SKF.K7.Blankettnummer)){

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Data;
 
-using CTSystemOld;
 using WinSkattDialogs;
 using WinSkattMainClass;
 using CoreCommonTypes;

@@ -115,7 +115,7 @@ namespace SkatteberakningDialogs
 
             switch (typeOfBerakning)
             {
-                case (int)Skatteberakning.TypeOfSkatteberakning.Foretag:
+                case (int)Skatteberakning.TypeOfBerakning.Fysiker:
                     {
                         // If the form does not exist, the boxes keep whatever text they already
                         // had.
@@ -134,7 +134,7 @@ namespace SkatteberakningDialogs
 
                 // Same four field positions as the Foretag case, read from form 933 instead of
                 // 931.
-                case (int)Skatteberakning.TypeOfSkatteberakning.AndelarIEnskildFirma:
+                case (int)Skatteberakning.TypeOfBerakning.FysikerNY:
                     {
                         if (WinSkattMain.Instance.AnyForm.FormExist(933, 1))
                         {
@@ -191,7 +191,7 @@ namespace SkatteberakningDialogs
         {
             switch (typeOfBerakning)
             {
-                case (int)Skatteberakning.TypeOfSkatteberakning.Foretag:
+                case (int)Skatteberakning.TypeOfBerakning.Fysiker:
                     {
                         if (WinSkattMain.Instance.AnyForm.FormExist(931, 1))
                         {
@@ -204,7 +204,7 @@ namespace SkatteberakningDialogs
 
                     break;
 
-                case (int)Skatteberakning.TypeOfSkatteberakning.AndelarIEnskildFirma:
+                case (int)Skatteberakning.TypeOfBerakning.FysikerNY:
                     {
                         if (WinSkattMain.Instance.AnyForm.FormExist(933, 1))
                         {

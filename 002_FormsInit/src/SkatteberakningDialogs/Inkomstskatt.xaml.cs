@@ -68,7 +68,7 @@ namespace SkatteberakningDialogs
 
             switch (typeOfBerakning)
             {
-                case (int)NER.TestSkatteBerakning.BerakningTyp.JA1:
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.Aktiebolag:
                     if (WinSkattMain.Instance.AnyForm.FormExist(935, 1))
                     {
                         InkomstSkatt.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(935000007, 1));
@@ -80,7 +80,7 @@ namespace SkatteberakningDialogs
                     }
                     break;
 
-                case (int)NER.TestSkatteBerakning.BerakningTyp.JA2:
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.AktiebolagNY:
                     if (WinSkattMain.Instance.AnyForm.FormExist(937, 1))
                     {
                         InkomstSkatt.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(937000007, 1));
@@ -90,7 +90,7 @@ namespace SkatteberakningDialogs
                     }
                     break;
 
-                case (int)NER.TestSkatteBerakning.BerakningTyp.NEJ1:
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.Stiftelse:
                     if (WinSkattMain.Instance.AnyForm.FormExist(939, 1))
                     {
                         InkomstSkatt.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(939000007, 1));
@@ -100,7 +100,7 @@ namespace SkatteberakningDialogs
                     }
                     break;
 
-                case (int)NER.TestSkatteBerakning.BerakningTyp.NEJ2:
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.StiftelseNY:
                     if (WinSkattMain.Instance.AnyForm.FormExist(941, 1))
                     {
                         InkomstSkatt.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(941000007, 1));
@@ -130,28 +130,28 @@ namespace SkatteberakningDialogs
         {
             switch (typeOfBerakning)
             {
-                case (int)NER.TestSkatteBerakning.BerakningTyp.JA1:
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.Aktiebolag:
                     if (WinSkattMain.Instance.AnyForm.FormExist(935, 1))
                     {
                         WinSkattMain.Instance.AnyForm.SetField(935000007, CoreCommonTypes.FormatString.StringToDouble(InkomstSkatt.Text), 1);
                     }
                     break;
 
-                case (int)NER.TestSkatteBerakning.BerakningTyp.JA2:
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.AktiebolagNY:
                     if (WinSkattMain.Instance.AnyForm.FormExist(937, 1))
                     {
                         WinSkattMain.Instance.AnyForm.SetField(937000007, CoreCommonTypes.FormatString.StringToDouble(InkomstSkatt.Text), 1);
                     }
                     break;
 
-                case (int)NER.TestSkatteBerakning.BerakningTyp.NEJ1:
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.Stiftelse:
                     if (WinSkattMain.Instance.AnyForm.FormExist(939, 1))
                     {
                         WinSkattMain.Instance.AnyForm.SetField(939000007, CoreCommonTypes.FormatString.StringToDouble(InkomstSkatt.Text), 1);
                     }
                     break;
 
-                case (int)NER.TestSkatteBerakning.BerakningTyp.NEJ2:
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.StiftelseNY:
                     if (WinSkattMain.Instance.AnyForm.FormExist(941, 1))
                     {
                         WinSkattMain.Instance.AnyForm.SetField(941000007, CoreCommonTypes.FormatString.StringToDouble(InkomstSkatt.Text), 1);

@@ -14,7 +14,6 @@ using WinSkattDialogs;
 using WinSkattInfo;
 using WinSkattMainClass;
 
-using AddCurrentInfoMessanger;
 using SkatteberakningMain;
 
 

@@ -135,17 +135,17 @@ namespace SkatteberakningDialogs
 				case 1:
 					if (WinSkattMainClass.WinSkattMain.Instance.AnyForm.FormExist (931, 1))
 					{
-						Text1.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015027, 1).FormatInput();
-						Text2.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015028, 1).FormatInput();
-						Text3.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015021, 1).FormatInput();
-						Text4.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015029, 1).FormatInput();
-						Text5.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015020, 1).FormatInput();
-						Text6.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015030, 1).FormatInput();
-						Text7.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015031, 1).FormatInput();
-						Text8.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015024, 1).FormatInput();
-						Text9.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015032, 1).FormatInput();
-						Text10.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015033, 1).FormatInput();
-						Text11.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015034, 1).FormatInput();
+						Text1.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015027, 1));
+						Text2.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015028, 1));
+						Text3.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015021, 1));
+						Text4.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015029, 1));
+						Text5.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015020, 1));
+						Text6.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015030, 1));
+						Text7.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015031, 1));
+						Text8.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015024, 1));
+						Text9.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015032, 1));
+						Text10.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015033, 1));
+						Text11.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (931015034, 1));
 					}
 				break;
 
@@ -153,17 +153,17 @@ namespace SkatteberakningDialogs
 				case 2:
 					if (WinSkattMainClass.WinSkattMain.Instance.AnyForm.FormExist (933, 1))
 					{
-						Text1.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015027, 1).FormatInput();
-						Text2.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015028, 1).FormatInput();
-						Text3.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015021, 1).FormatInput();
-						Text4.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015029, 1).FormatInput();
-						Text5.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015020, 1).FormatInput();
-						Text6.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015030, 1).FormatInput();
-						Text7.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015031, 1).FormatInput();
-						Text8.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015024, 1).FormatInput();
-						Text9.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015032, 1).FormatInput();
-						Text10.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015033, 1).FormatInput();
-						Text11.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015034, 1).FormatInput();
+						Text1.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015027, 1));
+						Text2.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015028, 1));
+						Text3.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015021, 1));
+						Text4.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015029, 1));
+						Text5.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015020, 1));
+						Text6.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015030, 1));
+						Text7.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015031, 1));
+						Text8.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015024, 1));
+						Text9.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015032, 1));
+						Text10.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015033, 1));
+						Text11.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField (933015034, 1));
 					}
 				break;
 			}
@@ -299,15 +299,15 @@ namespace SkatteberakningDialogs
 		{
 			// Räkna
 			if (Text1.Text.Length != 0 && Text2.Text.Length != 0)
-				Text3.Text = (Text1.Text.StringToDouble() * Text2.Text.StringToDouble()).FormatInput();
+				Text3.Text = WinSkattForm.FormatInput(Text1.Text.StringToDouble() * Text2.Text.StringToDouble());
 			
-			Text6.Text = (Text4.Text.StringToDouble() + Text5.Text.StringToDouble()).FormatInput();
+			Text6.Text = WinSkattForm.FormatInput(Text4.Text.StringToDouble() + Text5.Text.StringToDouble());
 			
-			Text9.Text = (Text7.Text.StringToDouble() + Text8.Text.StringToDouble()).FormatInput();
+			Text9.Text = WinSkattForm.FormatInput(Text7.Text.StringToDouble() + Text8.Text.StringToDouble());
 
 			// The grand total is Text3 + Text9 + Text10 + Text6, where Text6 = Text4 + Text5 and
 			// Text9 = Text7 + Text8.
-			Text11.Text = (Text3.Text.StringToDouble() + Text9.Text.StringToDouble() + Text10.Text.StringToDouble() + Text6.Text.StringToDouble()).FormatInput();
+			Text11.Text = WinSkattForm.FormatInput(Text3.Text.StringToDouble() + Text9.Text.StringToDouble() + Text10.Text.StringToDouble() + Text6.Text.StringToDouble());
 		}
 		#endregion
 		

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using WinSkattMainClass;
-using WinSkattDialogs.GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 using CommonWinSkattFunctions;
 using CoreFormModel;
 
@@ -92,6 +92,14 @@ namespace SkatteberakningDialogs
 			}
 
 			Ok_Button.Focus();
+		}
+
+		/// <summary>
+		/// The boxes show figures the calculation itself produces, so nothing is written back; the
+		/// caller sums the calculation again after OK.
+		/// </summary>
+		public void ProcessDialog(int typeOfBerakning)
+		{
 		}
 
 		private void SetupEvents()

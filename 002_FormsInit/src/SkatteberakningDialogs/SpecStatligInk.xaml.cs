@@ -97,6 +97,14 @@ namespace SkatteberakningDialogs
             Text5.Text = WinSkattForm.FormatInput(FormatString.StringToDouble(Text2.Text) + FormatString.StringToDouble(Text4.Text), true);
         }
 
+        /// <summary>
+        /// The boxes show figures the calculation itself produces, so nothing is written back; the
+        /// caller sums the calculation again after OK.
+        /// </summary>
+        public void ProcessDialog(int typeOfBerakning)
+        {
+        }
+
         private void SetupEvents()
         {
             WinSkattMainClass.WinSkattMain.Instance.AnyForm.SetupDialogTextboxEvents(Text1);

@@ -307,11 +307,11 @@ namespace SkatteberakningDialogs
         {
           case Skatteberakning.TypeOfBerakning.Fysiker:
             if(WinSkattMain.Instance.AnyForm.FormExist(931))
-              WinSkattMain.Instance.ShowDialog(956);
+              WinSkattMain.Instance.ShowDialog(956, 1);
             break;
           case Skatteberakning.TypeOfBerakning.FysikerNY:
             if (WinSkattMain.Instance.AnyForm.FormExist(933))
-              WinSkattMain.Instance.ShowDialog(957);
+              WinSkattMain.Instance.ShowDialog(957, 1);
             break;
         }
 

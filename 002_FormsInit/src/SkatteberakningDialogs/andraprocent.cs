@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using WinSkattDialogs.GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 using WinSkattMainClass;
 using CoreCommonTypes;
 using CommonWinSkattFunctions;
@@ -240,15 +240,15 @@ namespace SkatteberakningDialogs
             switch (e.Key)
             {
                 case Key.Enter:
-                    this.LayoutRoot.Children.FocusNextCtrl();
+                    FocusNextCtrl(this.LayoutRoot.Children);
                     e.Handled = true;
                     break;
                 case Key.Up:
-                    this.LayoutRoot.Children.FocusNextCtrl_Limited(FocusNavigationDirection.Previous);
+                    FocusNextCtrl_Limited(this.LayoutRoot.Children, FocusNavigationDirection.Previous);
                     e.Handled = true;
                     break;
                 case Key.Down:
-                    this.LayoutRoot.Children.FocusNextCtrl_Limited();
+                    FocusNextCtrl_Limited(this.LayoutRoot.Children);
                     e.Handled = true;
                     break;
             }

@@ -1,5 +1,5 @@
 using CoreCommonTypes;
-using WinSkattDialogs.GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 using CoreFormModel;
 using CommonWinSkattFunctions;
 using WinSkattMainClass;
@@ -420,19 +420,19 @@ namespace SkatteberakningDialogs
             {
                 // Enter moves to the next control instead of activating the default OK button.
                 case Key.Return:
-                    DialogFunctions.FocusNextCtrl(LayoutRoot.Children);
+                    FocusNextCtrl(LayoutRoot.Children);
                     e.Handled = true;
                     break;
 
                 // Up and Down use the limited navigation helper. Up walks backwards through the
                 // canvas children.
                 case Key.Up:
-                    DialogFunctions.FocusNextCtrl_Limited(LayoutRoot.Children, System.Windows.Input.FocusNavigationDirection.Previous);
+                    FocusNextCtrl_Limited(LayoutRoot.Children, System.Windows.Input.FocusNavigationDirection.Previous);
                     e.Handled = true;
                     break;
 
                 case Key.Down:
-                    DialogFunctions.FocusNextCtrl_Limited(LayoutRoot.Children);
+                    FocusNextCtrl_Limited(LayoutRoot.Children);
                     e.Handled = true;
                     break;
             }

@@ -5,10 +5,8 @@ using System.Windows.Input;
 
 using CommonWinSkattFunctions;
 using CoreCommonTypes;
-using WinSkattClasses;
 using WinSkattDialogs;
 using WinSkattMainClass;
-using SkatteberakningClasses;
 using SkatteberakningDialogs;
 using WinSkattInfo;
 

@@ -6,7 +6,8 @@ using WinSkattMainClass;
 
 using CommonWinSkattFunctions;
 using CoreCommonTypes;
-using WinSkattDialogs.GeneralDialogFunctions;
+using WinSkattDialogs;
+using static WinSkattDialogs.GeneralDialogFunctions;
 using System.Data;
 
 namespace SkatteberakningDialogs

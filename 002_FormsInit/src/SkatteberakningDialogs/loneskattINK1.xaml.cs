@@ -103,7 +103,7 @@ namespace SkatteberakningDialogs
             enableControls = setupControls;
             switch (typeOfBerakning)
             {
-                case (int)SkatteberakningMain.enumTypeOfSkatteberakning.Preliminar:
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.Fysiker:
                     if (WinSkattMain.Instance.AnyForm.FormExist(931, 1))
                     {
                         Text1.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(931010005, 1));
@@ -113,7 +113,7 @@ namespace SkatteberakningDialogs
                     }
                     break;
 
-                case (int)SkatteberakningMain.enumTypeOfSkatteberakning.Arbete:
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.FysikerNY:
                     if (WinSkattMain.Instance.AnyForm.FormExist(933, 1))
                     {
                         Text1.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(933010005, 1));
@@ -159,7 +159,7 @@ namespace SkatteberakningDialogs
         {
             switch (typeOfBerakning)
             {
-                case (int)SkatteberakningMain.enumTypeOfSkatteberakning.Preliminar:
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.Fysiker:
                     if (WinSkattMain.Instance.AnyForm.FormExist(931, 1))
                     {
                         WinSkattMain.Instance.AnyForm.SetField(931010005, b.FormatString.StringToDouble(Text1.Text), 1);
@@ -169,7 +169,7 @@ namespace SkatteberakningDialogs
                     }
                     break;
 
-                case (int)SkatteberakningMain.enumTypeOfSkatteberakning.Arbete:
+                case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.FysikerNY:
                     if (WinSkattMain.Instance.AnyForm.FormExist(933, 1))
                     {
                         WinSkattMain.Instance.AnyForm.SetField(933010005, b.FormatString.StringToDouble(Text1.Text), 1);

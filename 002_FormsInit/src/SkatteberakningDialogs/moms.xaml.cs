@@ -5,7 +5,8 @@ using System.Windows.Input;
 using WinSkattMainClass;
 using CommonWinSkattFunctions;
 using CoreCommonTypes;
-using WinSkattDialogs.GeneralDialogFunctions;
+using WinSkattDialogs;
+using static WinSkattDialogs.GeneralDialogFunctions;
 using System.Data;
 
 namespace SkatteberakningDialogs

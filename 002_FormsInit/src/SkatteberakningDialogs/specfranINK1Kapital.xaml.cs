@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Collections.Generic;
-using WinSkattDialogs.GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 using WinSkattMainClass;
 using SkatteberakningMain;
 using CommonWinSkattFunctions;
@@ -89,7 +89,7 @@ namespace SkatteberakningDialogs
 
             switch (typeOfBerakning)
             {
-                case (Int32)Skatteberakning.typeOfBerakningEnum.currentYear:
+                case (Int32)Skatteberakning.TypeOfBerakning.Fysiker:
                     // Field ids for the previous-year branch are the same as here, except the
                     // leading form number 931 becomes 933. For example, 931030024 and 933030024
                     // both feed Text1. If the form does not exist, the boxes keep whatever text
@@ -130,7 +130,7 @@ namespace SkatteberakningDialogs
                     }
                     break;
 
-                case (Int32)Skatteberakning.typeOfBerakningEnum.previousYear:
+                case (Int32)Skatteberakning.TypeOfBerakning.FysikerNY:
                     if (WinSkattMainClass.WinSkattMain.Instance.AnyForm.FormExist(933, 1))
                     {
                         Text1.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(933030024, 1), true);
@@ -175,7 +175,7 @@ namespace SkatteberakningDialogs
         {
             switch (typeOfBerakning)
             {
-                case (Int32)SkatteberakningMain.Skatteberakning.typeOfBerakningEnum.currentYear:
+                case (Int32)SkatteberakningMain.Skatteberakning.TypeOfBerakning.Fysiker:
                     // This is the same box-to-field mapping as Initialize, without Text21. A new
                     // box needs a matching line in both year branches of both methods.
                     if (WinSkattMainClass.WinSkattMain.Instance.AnyForm.FormExist(931, 1))
@@ -206,7 +206,7 @@ namespace SkatteberakningDialogs
                     }
                     break;
 
-                case (Int32)SkatteberakningMain.Skatteberakning.typeOfBerakningEnum.previousYear:
+                case (Int32)SkatteberakningMain.Skatteberakning.TypeOfBerakning.FysikerNY:
                     if (WinSkattMainClass.WinSkattMain.Instance.AnyForm.FormExist(933, 1))
                     {
                         WinSkattMainClass.WinSkattMain.Instance.AnyForm.SetField(933030024, FormatString.StringToDouble(Text1.Text), 1);

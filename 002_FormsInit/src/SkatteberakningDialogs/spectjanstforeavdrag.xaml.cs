@@ -9,17 +9,10 @@ using System.Reflection;
 using Microsoft.Win32;
 using System.Printing;
 
-using CoreMainClass;
-using WinSkattFormMode;
 using WinSkattDialogs;
 using CommonWinSkattFunctions;
 using CoreFormModel;
-using SkatteberakningFormHelp;
-using CoreInfoClasses;
-using WinSkattPrintEngine;
-using CoreUtilitiesHelp;
 using WinSkattMainClass;
-using WinSkattEvents;
 namespace SkatteberakningDialogs
 {
     public partial class SpecTjanstForeAvdrag : Window

@@ -1,21 +1,12 @@
 using CoreCommonTypes;
-using CoreConversionManager.Utilities;
 
-using CoreImportExport.Utilities;
 
-using CoreInfo.Utilities;
 
-using CoreDataBase.Utilities;
 
-using CoreTableModel.Utilities;
 
-using CoreMain.Utilities;
 
-using CoreUtilities.Utilities;
 
-using CoreSharedResources.Utilities;
 
-using CoreWarningManager.Utilities;
 
 using WinSkattMainClass;
 

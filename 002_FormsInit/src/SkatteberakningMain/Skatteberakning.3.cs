@@ -1,26 +1,17 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using CoreFormModel.Form;
-using CoreFormModel.Table;
 using CoreBotManager;
 using CoreFormMode;
 using WinSkattMainClass;
 using WinSkattDialogs;
-using CoreFormModel.Persistence;
-using CoreUtilities.ControlExtenders;
-using CoreUtilities.StringUtility;
 using Microsoft.Win32;
 using CoreSharedResources;
 using CoreConversionManager;
 using CoreCommonTypes;
 using CoreWarningManager;
-using ActiproSoftware.Ribbon.Controls;
-using ActiproSoftware.Ribbon.Controls.AppMenu;
-using CoreTableModel.Table;
 using CoreMainForm;
 using CoreImportExport;
-using CoreSharedResources.Resources;
 using System.Windows.Markup;
 
 namespace SkatteberakningMain
@@ -30,22 +21,6 @@ namespace SkatteberakningMain
     /// </summary>
     public partial class Skatteberakning : Window, IComponentConnector
     {
-        /// <summary>
-        /// Selects which canvas and which set of return fields the dialog works on. Each kind has a
-        /// current version and an NY version, and the two versions write to separate field-id
-        /// ranges.
-        /// </summary>
-        public enum TypeOfBerakning
-        {
-            Aktiebolag,
-            AktiebolagNY,
-            Stiftelse,
-            StiftelseNY,            
-            Fysiker,
-            FysikerNY,
-            Handelsbolag,
-            HandelsbolagNY
-        }
         
         /// <summary>
         /// Keyboard navigation is confined to the canvas of the active calculation type. If the

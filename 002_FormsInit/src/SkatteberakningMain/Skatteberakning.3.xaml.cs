@@ -14,7 +14,6 @@ using Application = System.Windows.Application;
 using Button = System.Windows.Controls.Button;
 using Color = System.Windows.Media.Color;
 using TextBlock = System.Windows.Controls.TextBlock;
-using TextFormatting = CoreMain.MainCore.TextFormatting;
 
 namespace SkatteberakningMain
 {
@@ -23,11 +22,6 @@ namespace SkatteberakningMain
     /// </summary>
     public partial class Skatteberakning
     {
-        public static Skatteberakning Instance;
-        private MainCore.WorksheetAppearanceEnum lastWorsheetAppearance;
-        public static DebiteringsForteckning typeOfdebitering;
-        public TypeOfBerakning typeOfBerakning;
-
         public static void Open(long formNo)
         {
             var form = new Skatteberakning();

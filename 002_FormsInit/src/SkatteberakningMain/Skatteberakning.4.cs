@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
-using ActiproSoftware.Products;
 
 using CoreMainForm;
 using CoreCommonTypes;
@@ -100,7 +99,7 @@ namespace SkatteberakningMain
             // from the active form only when a combo item is selected.
             if (!WinSkattMainClass.WinSkattMain.Instance.AnyForm.FormExist(370, 1))
             {
-                WinSkattMainClass.WinSkattMain.Instance.CreateForm(370);
+                WinSkattMainClass.WinSkattMain.Instance.CreateForm(370, 1);
                 WinSkattMainClass.WinSkattMain.Instance.AnyForm.SetField(370000005, 0);
 
                 if (HBChooseBilaga.SelectedItem != null)

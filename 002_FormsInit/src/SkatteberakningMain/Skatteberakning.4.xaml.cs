@@ -115,7 +115,7 @@ namespace SkatteberakningMain
 				// manual entry at 935010021. Other statements use 935010001-935010018 in field
 				// order. Either way the data ends up in the same 905000114-905000131 slots, and
 				// the reverse copy later has to use the same branch.
-				if (this.typeOfdebitering == DebiteringsForteckning.Debitering2012)
+				if (typeOfdebitering == DebiteringsForteckning.Debitering2012)
 				{
 					WinSkattMain.Instance.AnyForm.SetField(905000114, WinSkattMain.Instance.AnyForm.GetField(935010020, 1), 1);
 					WinSkattMain.Instance.AnyForm.SetField(905000115, WinSkattMain.Instance.AnyForm.GetField(935010022, 1), 1);
@@ -164,7 +164,7 @@ namespace SkatteberakningMain
 				// Tax already held on the account is copied from 935020014 only for statements
 				// other than the 2012 one. With the 2012 statement, 905000015 keeps its earlier
 				// value, which is 0 on a newly created form.
-				if (this.typeOfdebitering != DebiteringsForteckning.Debitering2012)
+				if (typeOfdebitering != DebiteringsForteckning.Debitering2012)
 				{
 					WinSkattMain.Instance.AnyForm.SetField(905000015, WinSkattMain.Instance.AnyForm.GetField(935020014, 1), 1); // innestaendeSkatt
 				}
@@ -476,7 +476,7 @@ namespace SkatteberakningMain
 			WinSkattMain.Instance.AnyForm.SetField(935005007, WinSkattMain.Instance.AnyForm.GetField(905000098, 1), 1); // kiRantaBeraknad
 			// Must use the same 2012 branch as the copy into 905, so that the foreign-tax fields
 			// return to the slots they were read from.
-			if (this.typeOfdebitering == DebiteringsForteckning.Debitering2012)
+			if (typeOfdebitering == DebiteringsForteckning.Debitering2012)
 			{
 				WinSkattMain.Instance.AnyForm.SetField(935010020, WinSkattMain.Instance.AnyForm.GetField(905000114, 1), 1);
 				WinSkattMain.Instance.AnyForm.SetField(935010022, WinSkattMain.Instance.AnyForm.GetField(905000115, 1), 1);
@@ -523,7 +523,7 @@ namespace SkatteberakningMain
 			WinSkattMain.Instance.AnyForm.SetField(935015023, WinSkattMain.Instance.AnyForm.GetField(905000017, 1), 1); // betalatSenastMaj3
 			WinSkattMain.Instance.AnyForm.SetField(935015028, WinSkattMain.Instance.AnyForm.GetField(905010050, 1), 1); // saldoPaSkattekonto
 			// Mirrors the condition at line 131.
-			if (this.typeOfdebitering != DebiteringsForteckning.Debitering2012)
+			if (typeOfdebitering != DebiteringsForteckning.Debitering2012)
 			{
 				WinSkattMain.Instance.AnyForm.SetField(935020014, WinSkattMain.Instance.AnyForm.GetField(905000015, 1), 1); // innestaendeSkatt
 			}

@@ -2,15 +2,11 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using CommonWinSkattFunctions;
-using ExecuteFunctionsAndOperators;
 using WinSkattMainClass;
 using CoreCommonTypes;
 using CoreFormModel;
 using CoreMainForm;
-using CorePresentation;
 using CoreTableModel;
-using TableBusinessLogic;
-using WarningManagerCore;
 
 
 namespace SkatteberakningMain

@@ -103,7 +103,7 @@ namespace SkatteberakningMain
                 // block. Other layouts keep them in 937010001–937010018. The write-back further
                 // down must branch on the same typeOfdebitering, or the figures would come back
                 // into the other block.
-                if (this.typeOfdebitering == DebiteringsForteckning.Debitering2013)
+                if (typeOfdebitering == DebiteringsForteckning.Debitering2013)
                 {
                     WinSkattMain.Instance.AnyForm.SetField(915000114L, WinSkattMain.Instance.AnyForm.GetField(937010020L, 1L, null), 1L);
                     WinSkattMain.Instance.AnyForm.SetField(915000115L, WinSkattMain.Instance.AnyForm.GetField(937010022L, 1L, null), 1L);
@@ -485,7 +485,7 @@ namespace SkatteberakningMain
             WinSkattMain.Instance.AnyForm.SetField(937005007L, WinSkattMain.Instance.AnyForm.GetField(915000098L, 1L, null), 1L);
             // The same layout test as line 77 chooses the block on form 937, keeping the read and
             // write symmetric.
-            if (this.typeOfdebitering == DebiteringsForteckning.Debitering2013)
+            if (typeOfdebitering == DebiteringsForteckning.Debitering2013)
             {
                 WinSkattMain.Instance.AnyForm.SetField(937010020L, WinSkattMain.Instance.AnyForm.GetField(915000114L, 1L, null), 1L);
                 WinSkattMain.Instance.AnyForm.SetField(937010022L, WinSkattMain.Instance.AnyForm.GetField(915000115L, 1L, null), 1L);

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using CoreCommonTypes;
-using CoreInfo.Languages;
 using CoreMain;
 using CoreWarningManager;
 
@@ -143,7 +142,7 @@ namespace SkatteberakningMain
                         {
                             // Form values are copied into the calculation before Sum runs, so the
                             // sums are based on the current state of the return.
-                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)LegalPerson.Fysiker);
+                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)TypeOfBerakning.Fysiker);
                             
                             // UpdateDialogBerakning picks a full Sum without an update alternative
                             // for one pass and is then cleared. Every later pass uses
@@ -160,11 +159,11 @@ namespace SkatteberakningMain
                         }
                         break;
                     // This follows the same pattern as Fysiker, using the coming-year key "SBNY"
-                    // and the LegalPerson.FysikerNY source.
+                    // and the TypeOfBerakning.FysikerNY source.
                     case TypeOfBerakning.FysikerNY:
                         if (FysikerNY_Auto.IsChecked == true)
                         {
-                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long) LegalPerson.FysikerNY);
+                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long) TypeOfBerakning.FysikerNY);
                             
                             if (UpdateDialogBerakning)
                             {
@@ -180,7 +179,7 @@ namespace SkatteberakningMain
                     case TypeOfBerakning.Aktiebolag:
                         if (Aktiebolag_Auto.IsChecked == true)
                         {
-                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)LegalPerson.AktieBolag);
+                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)TypeOfBerakning.Aktiebolag);
                             
                             if (UpdateDialogBerakning)
                             {
@@ -197,7 +196,7 @@ namespace SkatteberakningMain
                     case TypeOfBerakning.AktiebolagNY:
                         if (Aktiebolag_AutoNY.IsChecked == true)
                         {
-                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)LegalPerson.AktieBolag_NY);
+                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)TypeOfBerakning.AktiebolagNY);
                             
                             if (UpdateDialogBerakning)
                             {
@@ -213,7 +212,7 @@ namespace SkatteberakningMain
                     case TypeOfBerakning.Stiftelse:
                         if (Stiftelse_Auto.IsChecked == true)
                         {
-                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)LegalPerson.Stiftelse);
+                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)TypeOfBerakning.Stiftelse);
                             
                             if (UpdateDialogBerakning)
                             {
@@ -230,7 +229,7 @@ namespace SkatteberakningMain
                     case TypeOfBerakning.StiftelseNY:
                         if (Stiftelse_AutoNY.IsChecked == true)
                         {
-                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)LegalPerson.Stiftelse_NY);
+                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)TypeOfBerakning.StiftelseNY);
                             
                             if (UpdateDialogBerakning)
                             {
@@ -485,13 +484,13 @@ namespace SkatteberakningMain
 
                         // Calculation values are pushed to the SB form before being read back, so
                         // the read-back in automatic mode starts from a consistent state.
-                        WinSkattMain.Instance.AnyForm.SetValuesToSB((long)LegalPerson.Fysiker);
+                        WinSkattMain.Instance.AnyForm.SetValuesToSB((long)TypeOfBerakning.Fysiker);
 
                         if (Fysiker_Auto.IsChecked == true)
                         {
                             // In automatic mode, values are copied from the forms and the transfer
                             // button is hidden, because there is nothing to transfer by hand.
-                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)LegalPerson.Fysiker);
+                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)TypeOfBerakning.Fysiker);
                             
                             Sum("SB", (long)UpdateAlternative.Update);
 
@@ -535,11 +534,11 @@ namespace SkatteberakningMain
                         else
                             UpdateForPD4XXX(false);
 
-                        WinSkattMain.Instance.AnyForm.SetValuesToSB((long)LegalPerson.FysikerNY);
+                        WinSkattMain.Instance.AnyForm.SetValuesToSB((long)TypeOfBerakning.FysikerNY);
                         
                         if (FysikerNY_Auto.IsChecked == true)
                         {
-                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)LegalPerson.FysikerNY);
+                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)TypeOfBerakning.FysikerNY);
                             
                             Sum("SBNY", (long)UpdateAlternative.Update);
 
@@ -584,11 +583,11 @@ namespace SkatteberakningMain
                         else
                             UpdateForPD4313(false);
 
-                        WinSkattMain.Instance.AnyForm.SetValuesToSB((long)LegalPerson.AktieBolag);
+                        WinSkattMain.Instance.AnyForm.SetValuesToSB((long)TypeOfBerakning.Aktiebolag);
                         
                         if (Aktiebolag_Auto.IsChecked == true)
                         {
-                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)LegalPerson.AktieBolag);
+                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)TypeOfBerakning.Aktiebolag);
                             
                             Sum("BS", (long)UpdateAlternative.Update);
 
@@ -629,11 +628,11 @@ namespace SkatteberakningMain
                         else
                             UpdateForPD4313(false);
 
-                        WinSkattMain.Instance.AnyForm.SetValuesToSB((long)LegalPerson.AktieBolag_NY);
+                        WinSkattMain.Instance.AnyForm.SetValuesToSB((long)TypeOfBerakning.AktiebolagNY);
                         
                         if (Aktiebolag_AutoNY.IsChecked == true)
                         {
-                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)LegalPerson.AktieBolag_NY);
+                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)TypeOfBerakning.AktiebolagNY);
                             
                             Sum("BSNY", (long)UpdateAlternative.Update);
 
@@ -673,11 +672,11 @@ namespace SkatteberakningMain
                         else
                             UpdateForPD4313(false);
 
-                        WinSkattMain.Instance.AnyForm.SetValuesToSB((long)LegalPerson.Stiftelse);
+                        WinSkattMain.Instance.AnyForm.SetValuesToSB((long)TypeOfBerakning.Stiftelse);
                         
                         if (Stiftelse_Auto.IsChecked == true)
                         {
-                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)LegalPerson.Stiftelse);
+                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)TypeOfBerakning.Stiftelse);
                             
                             Sum("SS", (long)UpdateAlternative.Update);
 
@@ -717,11 +716,11 @@ namespace SkatteberakningMain
                         else
                             UpdateForPD4313(false);
                         
-                        WinSkattMain.Instance.AnyForm.SetValuesToSB((long)LegalPerson.Stiftelse_NY);
+                        WinSkattMain.Instance.AnyForm.SetValuesToSB((long)TypeOfBerakning.StiftelseNY);
                         
                         if (Stiftelse_AutoNY.IsChecked == true)
                         {
-                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)LegalPerson.Stiftelse_NY);
+                            WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)TypeOfBerakning.StiftelseNY);
                             
                             Sum("SSNY", (long)UpdateAlternative.Update);
 

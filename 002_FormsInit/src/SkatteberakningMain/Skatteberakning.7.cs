@@ -6,7 +6,6 @@ namespace SkatteberakningMain
     using System.Windows;
     using System.Windows.Documents;
 
-    using CommonTypes;
 
     using CoreCommonTypes;
 
@@ -152,7 +151,7 @@ namespace SkatteberakningMain
                 // Which block of form 939 fields maps onto 920000114 to 920000131 depends on
                 // typeOfdebitering. The copy back near the end uses the same test, so the two
                 // mappings must be changed together or the values will drift apart.
-                if (this.typeOfdebitering == DebiteringsForteckning.Debitering2012)
+                if (typeOfdebitering == DebiteringsForteckning.Debitering2012)
                 {
                     // In the Debitering2012 layout the manual-entry value, 939010021, comes last.
                     // Its neighbours 939010020 and 939010022 to 939010037 fill the other fields in
@@ -203,7 +202,7 @@ namespace SkatteberakningMain
                 WinSkattMain.Instance.AnyForm.SetField(920010050, WinSkattMain.Instance.AnyForm.GetField(939015028, 1, null));
 
                 // Set to 0 for compatibility reasons - 2014-06-05 
-                if (this.typeOfdebitering != DebiteringsForteckning.Debitering2012)
+                if (typeOfdebitering != DebiteringsForteckning.Debitering2012)
                 {
                     WinSkattMain.Instance.AnyForm.SetField(920000015, WinSkattMain.Instance.AnyForm.GetField(939020014, 1, null));
                 }
@@ -629,7 +628,7 @@ namespace SkatteberakningMain
 
             // Must match the layout test used when copying into form 920, so that the foreign-tax
             // values go back to the fields they came from.
-            if (this.typeOfdebitering == DebiteringsForteckning.Debitering2012)
+            if (typeOfdebitering == DebiteringsForteckning.Debitering2012)
             {
                 WinSkattMain.Instance.AnyForm.SetField(939010020, WinSkattMain.Instance.AnyForm.GetField(920000114, 1, null));
                 WinSkattMain.Instance.AnyForm.SetField(939010022, WinSkattMain.Instance.AnyForm.GetField(920000115, 1, null));
@@ -684,7 +683,7 @@ namespace SkatteberakningMain
 
             // As on the way in, the preliminary tax is copied back only outside the Debitering2012
             // layout.
-            if (this.typeOfdebitering != DebiteringsForteckning.Debitering2012)
+            if (typeOfdebitering != DebiteringsForteckning.Debitering2012)
             {
                 WinSkattMain.Instance.AnyForm.SetField(939020014, WinSkattMain.Instance.AnyForm.GetField(920000015, 1, null));
             }

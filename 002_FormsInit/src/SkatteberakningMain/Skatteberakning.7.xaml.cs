@@ -11,9 +11,6 @@ namespace SkatteberakningMain {
     /// </summary>
     public partial class Skatteberakning : Window {
 
-        public enum TypeOfBerakning { Aktiebolag, AktiebolagNY, Fysiker, FysikerNY, Handelsbolag, HandelsbolagNY, Stiftelse, StiftelseNY };
-
-
         /// <summary>
         /// Suggests the attachment form from the active form number and its year, falling back to
         /// the combo box for the current calculation type. Each combo box must have a selected item
@@ -118,14 +115,14 @@ namespace SkatteberakningMain {
         /// Starta dialog med KommunaltInkomst
         /// </summary>
         private void KommunalskattINK1_Click(object sender, RoutedEventArgs e) {
-            SkatteberakningDialogs.KommunalInkomstskatt dialog = new SkatteberakningDialogs.KommunalInkomstskatt(this);
+            SkatteberakningDialogs.SpecKommunalskatter dialog = new SkatteberakningDialogs.SpecKommunalskatter(this);
             // The calculation type is passed as its enum ordinal, so reordering TypeOfBerakning
             // changes what every dialog receives.
             dialog.Initialize((int)typeOfBerakning);
             dialog.ShowDialog();
             // Cancel is a static flag on the dialog class, read after the modal dialog closes. The
             // results are applied only when it is not set.
-            if (!SkatteberakningDialogs.KommunalInkomstskatt.Cancel) {
+            if (!SkatteberakningDialogs.SpecKommunalskatter.Cancel) {
                 dialog.ProcessDialog((int)typeOfBerakning); // Run formula on inputted data.
                 // Totals are recomputed after ProcessDialog so the sum includes the values just
                 // written.
@@ -139,10 +136,10 @@ namespace SkatteberakningMain {
         /// Starta dialog med Statligt Inkomstskatt.
         /// </summary>
         private void StatligSkattINK1_Click(object sender, RoutedEventArgs e) {
-            SkatteberakningDialogs.StatligInkomstskatt dialog = new SkatteberakningDialogs.StatligInkomstskatt(this);
+            SkatteberakningDialogs.SpecStatligInk dialog = new SkatteberakningDialogs.SpecStatligInk(this);
             dialog.Initialize((int)typeOfBerakning);
             dialog.ShowDialog();
-            if (!SkatteberakningDialogs.StatligInkomstskatt.Cancel) {
+            if (!SkatteberakningDialogs.SpecStatligInk.Cancel) {
                 dialog.ProcessDialog((int)typeOfBerakning); // Run formula on inputted data.
                 SumCurrentBerakning(false);
             }

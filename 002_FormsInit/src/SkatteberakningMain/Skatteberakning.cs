@@ -459,7 +459,7 @@ namespace SkatteberakningMain
                         // auto is on.
                         if (Fysiker_Auto.IsChecked == true)
                         {
-                            WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetValuesFromForms(Berakningar.PRELIMINÄR);
+                            WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)TypeOfBerakning.Fysiker);
                             // The string key selects which sum to compute for each kind and year.
                             // The second argument is 2 in every case.
                             Sum("SB", 2);
@@ -476,7 +476,7 @@ namespace SkatteberakningMain
                         UpdateForPD4XXX(!selectedItem.Contains("INK1"));
                         if (FysikerNY_Auto.IsChecked == true)
                         {
-                            WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetValuesFromForms(Berakningar.PRELIMINÄRNY);
+                            WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)TypeOfBerakning.FysikerNY);
                             Sum("SBNY", 2);
                         }
                     }
@@ -492,7 +492,7 @@ namespace SkatteberakningMain
                         UpdateForPD4313(!selectedItem.Contains("INK3"));
                         if (Stiftelse_Auto.IsChecked == true)
                         {
-                            WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetValuesFromForms(Berakningar.STIFTELSE);
+                            WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)TypeOfBerakning.Stiftelse);
                             Sum("SS", 2);
                         }
                     }
@@ -506,7 +506,7 @@ namespace SkatteberakningMain
                         UpdateForPD4313(!selectedItem.Contains("INK3"));
                         if (Stiftelse_AutoNY.IsChecked == true)
                         {
-                            WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetValuesFromForms(Berakningar.STIFTELSENY);
+                            WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)TypeOfBerakning.StiftelseNY);
                             Sum("SSNY", 2);
                         }
                     }

@@ -227,7 +227,7 @@ namespace SkatteberakningMain
     /// (enable) and the ordinary INK mode. It sets the header, the preliminary-tax link, the
     /// deduction field, the assessment-list type and the list's visibility.
     /// </summary>
-    private void UpdateForPD4313(bool enable)	
+    private void UpdateForPD4313(bool enable = false)	
 		{
 
 			switch (typeOfBerakning)
@@ -251,7 +251,7 @@ namespace SkatteberakningMain
             }
 
             // Current-year tabs use the 2012 assessment list. The NY tabs below use the 2013 list.
-            this.typeOfdebitering = DebiteringsForteckning.Debitering2012;
+            typeOfdebitering = DebiteringsForteckning.Debitering2012;
             this.Aktiebolag_Debiteringsforteckning.Visibility = System.Windows.Visibility.Visible;
            
 
@@ -263,7 +263,7 @@ namespace SkatteberakningMain
             this.Aktiebolag_Skatteavdrag.IsEnabled = false;
             this.PRELIMINARSKATT_HYPERLINK.IsEnabled = true;
 			
-            this.typeOfdebitering = DebiteringsForteckning.None;
+            typeOfdebitering = DebiteringsForteckning.None;
             this.Aktiebolag_Debiteringsforteckning.Visibility = System.Windows.Visibility.Hidden;
 			    }
 			    break;
@@ -283,7 +283,7 @@ namespace SkatteberakningMain
               WinSkattMain.Instance.AnyForm.SetField(920000015, 0, 1);
             }
 
-            this.typeOfdebitering = DebiteringsForteckning.Debitering2012;
+            typeOfdebitering = DebiteringsForteckning.Debitering2012;
             this.Stiftelse_Debiteringsforteckning.Visibility = System.Windows.Visibility.Visible;
           }
 			    else
@@ -293,7 +293,7 @@ namespace SkatteberakningMain
             this.Stiftelse_Skatteavdrag.IsEnabled = false;
 			      this.PRELIMINARSKATT_HYPERLINK_SS.IsEnabled = true;
 
-            this.typeOfdebitering = DebiteringsForteckning.None;
+            typeOfdebitering = DebiteringsForteckning.None;
             this.Stiftelse_Debiteringsforteckning.Visibility = System.Windows.Visibility.Hidden;
 			    }
 			    break;
@@ -312,7 +312,7 @@ namespace SkatteberakningMain
             WinSkattMain.Instance.AnyForm.SetField(370000032, 0, 1);
           }
 
-          this.typeOfdebitering = DebiteringsForteckning.Debitering2012;
+          typeOfdebitering = DebiteringsForteckning.Debitering2012;
           this.HB_Debiteringsforteckning.Visibility = System.Windows.Visibility.Visible;
 		}
 		    else
@@ -324,7 +324,7 @@ namespace SkatteberakningMain
           this.HB_Skatteavdrag.IsEnabled = false;
           this.HBPRELIMINAR_HL.IsEnabled = true;
 
-          this.typeOfdebitering = DebiteringsForteckning.None;
+          typeOfdebitering = DebiteringsForteckning.None;
           this.HB_Debiteringsforteckning.Visibility = System.Windows.Visibility.Hidden;
 		    }
 	      break;
@@ -339,7 +339,7 @@ namespace SkatteberakningMain
             this.Aktiebolag_SkatteavdragNY.IsEnabled = false;
             this.AktiebolagNY_Header.Text = "Skatteberäkning PD "+pdnr+" nästa år";
 			
-            this.typeOfdebitering = DebiteringsForteckning.Debitering2013;
+            typeOfdebitering = DebiteringsForteckning.Debitering2013;
             this.Aktiebolag_DebiteringsforteckningNY.Visibility = System.Windows.Visibility.Visible;
 			    }
 			    else
@@ -347,7 +347,7 @@ namespace SkatteberakningMain
             this.Aktiebolag_SkatteavdragNY.IsEnabled = true;
             this.AktiebolagNY_Header.Text = "Skatteberäkning INK2 nästa år";
 			
-            this.typeOfdebitering = DebiteringsForteckning.None;
+            typeOfdebitering = DebiteringsForteckning.None;
             this.Aktiebolag_DebiteringsforteckningNY.Visibility = System.Windows.Visibility.Hidden;
 			    }
 			    break;
@@ -360,7 +360,7 @@ namespace SkatteberakningMain
             this.StiftelseNY_Header.Text = "Skatteberäkning INK3 nästa år";
             this.Stiftelse_SkatteavdragNY.IsEnabled = false;
             
-            this.typeOfdebitering = DebiteringsForteckning.Debitering2013;
+            typeOfdebitering = DebiteringsForteckning.Debitering2013;
             this.Stiftelse_DebiteringsforteckningNY.Visibility = System.Windows.Visibility.Visible;
 			    }
 			    else
@@ -368,7 +368,7 @@ namespace SkatteberakningMain
             this.Stiftelse_SkatteavdragNY.IsEnabled = true;
             this.StiftelseNY_Header.Text = "Skatteberäkning INK3 nästa år";
 			
-            this.typeOfdebitering = DebiteringsForteckning.None;
+            typeOfdebitering = DebiteringsForteckning.None;
             this.Stiftelse_DebiteringsforteckningNY.Visibility = System.Windows.Visibility.Hidden;
 			    }
 			    break;
@@ -380,7 +380,7 @@ namespace SkatteberakningMain
 
             this.HB_HeaderNY.Text = "Skatteberäkning PD "+pdnr+" nästa år";
 			
-            this.typeOfdebitering = DebiteringsForteckning.Debitering2013;
+            typeOfdebitering = DebiteringsForteckning.Debitering2013;
             this.HB_DebiteringsforteckningNY.Visibility = System.Windows.Visibility.Visible;
 
             this.HBPRELIMINAR_HLNY.IsEnabled = false;
@@ -393,7 +393,7 @@ namespace SkatteberakningMain
 			
             this.HB_HeaderNY.Text = "Skatteberäkning INK4 nästa år";
 			
-            this.typeOfdebitering = DebiteringsForteckning.None;
+            typeOfdebitering = DebiteringsForteckning.None;
             this.HB_DebiteringsforteckningNY.Visibility = System.Windows.Visibility.Hidden;
 			    }
 			    break;
@@ -408,7 +408,7 @@ namespace SkatteberakningMain
     /// Does the PD/INK switch for the individual tabs. Unlike the company variants, it also writes
     /// flags into form 900 or 910 and clears the preliminary tax-reduction text.
     /// </summary>
-    private void UpdateForPD4XXX(bool enable)
+    private void UpdateForPD4XXX(bool enable = false)
     {
       switch (typeOfBerakning)
       {
@@ -446,14 +446,14 @@ namespace SkatteberakningMain
 				  {
 				    this.Fysiker_Debiteringsforteckning.Visibility = System.Windows.Visibility.Hidden;
 				  }
-                  this.typeOfdebitering = DebiteringsForteckning.Debitering2012;
+                  typeOfdebitering = DebiteringsForteckning.Debitering2012;
           }
           else
           {   
 				    this.Fysiker_Header.Text = "Skatteberäkning INK1 tax 2013";
 				
 				    this.FYSIKER_PRELIMINAR_HL.IsEnabled = true;
-            this.typeOfdebitering = DebiteringsForteckning.None;
+            typeOfdebitering = DebiteringsForteckning.None;
             this.Fysiker_Debiteringsforteckning.Visibility = System.Windows.Visibility.Hidden;
 				    // Turning PD mode off clears only flag 900010012. Fields 900005019, 900000027
 				    // and 900000159 keep the values written when the mode was enabled.
@@ -488,7 +488,7 @@ namespace SkatteberakningMain
 				    WinSkattMain.Instance.AnyForm.SetField(910000159, 0, 1);
 				  }
 				
-            this.typeOfdebitering = DebiteringsForteckning.Debitering2013;
+            typeOfdebitering = DebiteringsForteckning.Debitering2013;
 				
 				  if (pdnr!="4301" && pdnr!="4302")
 				  {
@@ -504,7 +504,7 @@ namespace SkatteberakningMain
             this.FysikerNY_Header.Text = "Skatteberäkning INK1 dekl 2014";
 
             this.FYSIKERNY_PRELIMINAR_HL.IsEnabled = true;
-            this.typeOfdebitering = DebiteringsForteckning.None;
+            typeOfdebitering = DebiteringsForteckning.None;
             this.FysikerNY_Debiteringsforteckning.Visibility = System.Windows.Visibility.Hidden;
             if (WinSkattMain.Instance.AnyForm.FormExist(910, 1))
             {
@@ -877,7 +877,7 @@ namespace SkatteberakningMain
 
           this.AktiebolagNY_Header.Text = "Skatteberäkning INK2 nästa år";
 
-          this.typeOfdebitering = DebiteringsForteckning.None;
+          typeOfdebitering = DebiteringsForteckning.None;
       
           break;
         case TypeOfBerakning.Aktiebolag:
@@ -890,7 +890,7 @@ namespace SkatteberakningMain
 
           this.Aktiebolag_Skatteavdrag.IsEnabled = false;
           this.PRELIMINARSKATT_HYPERLINK.IsEnabled = true;
-          this.typeOfdebitering = DebiteringsForteckning.None;
+          typeOfdebitering = DebiteringsForteckning.None;
           break;         
         case TypeOfBerakning.StiftelseNY:
 
@@ -900,7 +900,7 @@ namespace SkatteberakningMain
 
           this.StiftelseNY_Header.Text = "Skatteberäkning INK3 nästa år";
 
-          this.typeOfdebitering = DebiteringsForteckning.None;
+          typeOfdebitering = DebiteringsForteckning.None;
       
           break;
         case TypeOfBerakning.Stiftelse:
@@ -911,7 +911,7 @@ namespace SkatteberakningMain
 
           this.Stiftelse_Skatteavdrag.IsEnabled = false;
           this.PRELIMINARSKATT_HYPERLINK_SS.IsEnabled = true;
-          this.typeOfdebitering = DebiteringsForteckning.None;
+          typeOfdebitering = DebiteringsForteckning.None;
           break;
 
           case TypeOfBerakning.FysikerNY:
@@ -923,7 +923,7 @@ namespace SkatteberakningMain
           this.FysikerNY_Header.Text = "Skatteberäkning INK1 nästa år";
 
           this.FYSIKERNY_PRELIMINAR_HL.IsEnabled = true;
-          this.typeOfdebitering = DebiteringsForteckning.None;
+          typeOfdebitering = DebiteringsForteckning.None;
       
           break;
         case TypeOfBerakning.Fysiker:
@@ -932,7 +932,7 @@ namespace SkatteberakningMain
 
           this.Fysiker_Header.Text = "Skatteberäkning INK1 tax 2013";
    
-          this.typeOfdebitering = DebiteringsForteckning.None;
+          typeOfdebitering = DebiteringsForteckning.None;
 
           this.FYSIKER_PRELIMINAR_HL.IsEnabled = true;
       
@@ -946,7 +946,7 @@ namespace SkatteberakningMain
  
           this.HBPRELIMINAR_HLNY.IsEnabled = true;
           this.HB_SkatteavdragNY.IsEnabled = true;
-          this.typeOfdebitering = DebiteringsForteckning.None;
+          typeOfdebitering = DebiteringsForteckning.None;
       
           break;
         case TypeOfBerakning.Handelsbolag:
@@ -954,7 +954,7 @@ namespace SkatteberakningMain
           this.HB_Debiteringsforteckning.Visibility = System.Windows.Visibility.Hidden;
           this.HB_Header.Text = "Skatteberäkning INK4 tax 2013";
  
-          this.typeOfdebitering = DebiteringsForteckning.None;
+          typeOfdebitering = DebiteringsForteckning.None;
 
           this.HBPRELIMINAR_HL.IsEnabled = true;
           // Here the Handelsbolag deduction field is re-enabled, whereas UpdateForPD4313 leaves it

@@ -9,12 +9,6 @@ namespace SkatteberakningsInit
     using System.Windows.Markup;
     using System.Windows.Media.Animation;
     using ActiproSoftware.Windows;
-    using ActiproSoftware.Windows.Controls.SyntaxEditor;
-    using ActiproSoftware.Windows.Controls.SyntaxEditor.Adornments;
-    using ActiproSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt;
-    using ActiproSoftware.Windows.Data;
-    using ActiproSoftware.Windows.Diagrams;
-    using ActiproSoftware.Windows.Media;
     
     
     /// <summary>
