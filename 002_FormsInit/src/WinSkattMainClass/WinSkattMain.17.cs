@@ -17,15 +17,11 @@ using CoreUtilities;
 using CoreFileSerializer;
 using CoreSharedResources;
 using CoreSharedResources.Dialogs;          // QuickMessage
-using CoreSharedResources.I18N;
 using DocumentSettings;
 using WinSkattInfo;
 using WinSkattSelvato;
-using CommonTableModelFunctions;
 using CommonWinSkattFunctions;
 using Specifikation = WinSkattDialogs.Specifikation;
-using TransaktionerDLG = WinSkattDialogs.Transaktioner_DLG;
-using Påminnelser = WinSkattDialogs.Påminnelser;
 
 namespace WinSkattMainClass
 {
