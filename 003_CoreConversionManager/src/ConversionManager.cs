@@ -10,6 +10,7 @@ using CoreUtilities;
 using CoreFormModel;
 using CoreMainForm;
 using CoreSharedResources.Dialogs;
+using Page = CoreFormModel.Page;
 
 namespace CoreConversionManager
 {

@@ -13,7 +13,6 @@ using CoreTableModel;
 using CoreInfo;
 using CoreFileSerializer;
 using CoreSharedResources;
-using CoreSharedResources.General;
 using CoreSharedResources.Dialogs;
 using CoreFormMode;
 using CoreUtilities;
@@ -79,6 +78,13 @@ namespace CoreMain
 		        Windows_7,
 		        Windows_8
 		    }
+			/// <summary>
+			/// Field kinds that MainForm.GetFieldType gives for a control tag, in the order of
+			/// MainForm.CtrlType; the type tags name the decimal and full-number text boxes.
+			/// </summary>
+			public const int NUMBER = 0, FLOTING = 1, FULLSUM = 2, TEXT = 3, DATE = 4, MARKED = 5,
+				RADIOBUTTON = 6, REACHTEXTBOX = 7, EXPANDER = 8, COMBOBOX = 9, DATETIME_PICKER = 10;
+			public const string TYPE_DECIMAL = "D", TYPE_DECIMAL_SPECIAL = "DS", TYPE_FULLNUMBER = "F";
 			/// <summary>
 			/// Compared as ints with FormInfo.GetSerie, so the order matters: DIALOGFORM must stay
 			/// 4.
@@ -3827,6 +3833,15 @@ namespace CoreMain
 		{
 			return true;
 		}
+        /// <summary>
+        /// Once the start page has loaded, its clicks go through WebBrowserClicked.
+        /// </summary>
+        private void Browser_LoadCompleted(object sender, NavigationEventArgs e)
+        {
+            mshtml.HTMLDocumentEvents2_Event document = (sender as WebBrowser).Document as mshtml.HTMLDocumentEvents2_Event;
+            if (document != null)
+                document.onclick += new mshtml.HTMLDocumentEvents2_onclickEventHandler(WebBrowserClicked);
+        }
         /// <summary>
         /// Removing with a new delegate works, because delegates compare equal by target and
         /// method.

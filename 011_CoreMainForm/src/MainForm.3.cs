@@ -9,17 +9,10 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using CoreCommonTypes;
 using CoreMain;
-using CoreMain.Berakningshjalp;
 using CoreSharedResources;
 using CoreSharedResources.Dialogs;
-using CoreSharedResources.Sie;
-using CoreBokView;
-using CoreFormBase;
 using CoreInfo;
-using CoreInfo.CustomField;
-using CoreInfo.GrupprapportUppreatt;
 using CoreMainForm;
-using CorePrint;
 using RadioButton = System.Windows.Controls.RadioButton;
 using TextBox = System.Windows.Controls.TextBox;
 

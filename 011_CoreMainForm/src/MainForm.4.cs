@@ -88,7 +88,7 @@ namespace CoreMainForm
                                 // counts as a change.
                                 if (value != field.GetCurrent().Value)
                                 {
-                                    EventManager.Instance.Add(new Action(ActionType.MODIFY, new SetField_Value(field.GetCurrent().Value, value, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
+                                    EventManager.Instance.Add(new Action(ActionType.SET_FIELD, new SetField_Value(field.GetCurrent().Value, value, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
                                     field.GetCurrent().IsUserChangedField = true;
                                     // ShowZero keeps a typed 0 apart from an empty field.
                                     // UpdateCtrl uses it to decide whether the value stays 0 or
@@ -109,7 +109,7 @@ namespace CoreMainForm
                                 if (textBox.Text != field.GetCurrent().Text)
                                 {
 
-                                    EventManager.Instance.Add(new Action(ActionType.MODIFY, new SetField_Value(field.GetCurrent().Text, textBox.Text, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
+                                    EventManager.Instance.Add(new Action(ActionType.SET_FIELD, new SetField_Value(field.GetCurrent().Text, textBox.Text, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
                                     field.GetCurrent().Text = textBox.Text;
                                     field.GetCurrent().IsUserChangedField = true;
                                     return true;
@@ -127,7 +127,7 @@ namespace CoreMainForm
 
                                     // The undo action gets the text as typed, with hyphens, while
                                     // the field gets the version without them.
-                                    EventManager.Instance.Add(new Action(ActionType.MODIFY, new SetField_Value(field.GetCurrent().Text, textBox.Text, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
+                                    EventManager.Instance.Add(new Action(ActionType.SET_FIELD, new SetField_Value(field.GetCurrent().Text, textBox.Text, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
                                     field.GetCurrent().Text = newText;
                                     return true;
 
@@ -140,7 +140,7 @@ namespace CoreMainForm
                                 TextBox textboxFromDtPicker = MainCore.DateTimePicker_GetTextBox(dtPicker); 
                                 if (textboxFromDtPicker.Text != field.GetCurrent().Text)
                                 {
-                                    EventManager.Instance.Add(new Action(ActionType.MODIFY, new SetField_Value(field.GetCurrent().Text, textboxFromDtPicker.Text, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
+                                    EventManager.Instance.Add(new Action(ActionType.SET_FIELD, new SetField_Value(field.GetCurrent().Text, textboxFromDtPicker.Text, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
                                     field.GetCurrent().Text = textboxFromDtPicker.Text.Replace("-", "");
                                     return true;
                                 }
@@ -153,14 +153,14 @@ namespace CoreMainForm
                                 // "X", and unticked as value 0 with empty text.
                                 if (checkBox.IsChecked.Value)
                                 {
-                                    EventManager.Instance.Add(new Action(ActionType.MODIFY, new SetField_Value(field.GetCurrent().Value, 1, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
+                                    EventManager.Instance.Add(new Action(ActionType.SET_FIELD, new SetField_Value(field.GetCurrent().Value, 1, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
                                     field.GetCurrent().Value = 1;
                                     field.GetCurrent().Text = "X";
 
                                 }
                                 else
                                 {
-                                    EventManager.Instance.Add(new Action(ActionType.MODIFY, new SetField_Value(field.GetCurrent().Value, 0, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
+                                    EventManager.Instance.Add(new Action(ActionType.SET_FIELD, new SetField_Value(field.GetCurrent().Value, 0, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
                                     field.GetCurrent().Value = 0;
                                     field.GetCurrent().Text = "";
 
@@ -174,14 +174,14 @@ namespace CoreMainForm
                                 // checkboxes.
                                 if (radioButton.IsChecked.Value)
                                 {
-                                    EventManager.Instance.Add(new Action(ActionType.MODIFY, new SetField_Value(field.GetCurrent().Value, 1, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
+                                    EventManager.Instance.Add(new Action(ActionType.SET_FIELD, new SetField_Value(field.GetCurrent().Value, 1, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
                                     field.GetCurrent().Value = 1;
                                     field.GetCurrent().Text = "X";
 
                                 }
                                 else
                                 {
-                                    EventManager.Instance.Add(new Action(ActionType.MODIFY, new SetField_Value(field.GetCurrent().Value, 0, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
+                                    EventManager.Instance.Add(new Action(ActionType.SET_FIELD, new SetField_Value(field.GetCurrent().Value, 0, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
                                     field.GetCurrent().Value = 0;
                                     field.GetCurrent().Text = "";
 
@@ -195,7 +195,7 @@ namespace CoreMainForm
 
                                 if (newText != field.GetCurrent().Text)
                                 {
-                                    EventManager.Instance.Add(new Action(ActionType.MODIFY, new SetField_Value(field.GetCurrent().Text, newText, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
+                                    EventManager.Instance.Add(new Action(ActionType.SET_FIELD, new SetField_Value(field.GetCurrent().Text, newText, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
                                     field.GetCurrent().Text = newText;
                                     return true;
                                 }
@@ -258,7 +258,7 @@ namespace CoreMainForm
 
                                         if (isFocusableSet)
                                         {
-                                            EventManager.Instance.Add(new Action(ActionType.MODIFY, new SetField_Value(field.GetCurrent().Text, comboBox.Text, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
+                                            EventManager.Instance.Add(new Action(ActionType.SET_FIELD, new SetField_Value(field.GetCurrent().Text, comboBox.Text, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
                                             field.GetCurrent().Text = comboBox.Text;
                                             return true;
                                         }
@@ -276,7 +276,7 @@ namespace CoreMainForm
                                     else
                                     {
 
-                                        EventManager.Instance.Add(new Action(ActionType.MODIFY, new SetField_Value(field.GetCurrent().Text, comboBox.Text, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
+                                        EventManager.Instance.Add(new Action(ActionType.SET_FIELD, new SetField_Value(field.GetCurrent().Text, comboBox.Text, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
                                         field.GetCurrent().Text = comboBox.Text;
 
                                         return true;
@@ -925,8 +925,8 @@ namespace CoreMainForm
         }
 
         /// <summary>
-        /// Maps a control tag or field type code to a field kind. Unknown codes return 0, which
-        /// matches no branch in StoreCtrlData, so nothing is stored for them.
+        /// Maps a control tag or field type code to a field kind. Unknown codes, such as the
+        /// whole-number tags L, LF and LS, return 0, which is MainCore.NUMBER.
         /// </summary>
         public static int GetFieldType(string fieldType)
         {

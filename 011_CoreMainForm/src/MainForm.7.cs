@@ -232,12 +232,12 @@ namespace CoreMainForm
                     // sent along with the other data.
                     if (MainCore.BerakningshjalpObject.BerakningshjalpExist(ControlNoToFormNo(lastControlNoArrayCopy[i]),
                     this.MultNo, ControlNoToPageNo(lastControlNoArrayCopy[i]),
-                    this.ControlNoToFieldNo(lastControlNoArrayCopy[i])))
+                    ControlNoToFieldNo(lastControlNoArrayCopy[i])))
                     {
                         //Ta bort från listan som innehåller alla beräkningsgrejer som ska med till server.
                         MainCore.BerakningshjalpObject berakningshjalp = MainCore.BerakningshjalpObject.GetBerakningshjalp(ControlNoToFormNo(lastControlNoArrayCopy[i]),
                         this.MultNo, ControlNoToPageNo(lastControlNoArrayCopy[i]),
-                        this.ControlNoToFieldNo(lastControlNoArrayCopy[i]));
+                        ControlNoToFieldNo(lastControlNoArrayCopy[i]));
                         MainCore.BerakningshjalpObject.RemoveBerakningshjalp(berakningshjalp);
                     }
                 }
@@ -294,12 +294,12 @@ namespace CoreMainForm
                 // afterwards at most one entry refers to the destination.
                 if (MainCore.BerakningshjalpObject.BerakningshjalpExist(ControlNoToFormNo(controlNoArray[i]),
                     this.MultNo, ControlNoToPageNo(controlNoArray[i]),
-                    this.ControlNoToFieldNo(controlNoArray[i] + step)))
+                    ControlNoToFieldNo(controlNoArray[i] + step)))
                 {
                     //Ta bort från listan som innehåller alla beräkningsgrejer som ska med till server.
                     MainCore.BerakningshjalpObject berakningshjalp = MainCore.BerakningshjalpObject.GetBerakningshjalp(ControlNoToFormNo(controlNoArray[i]),
                     this.MultNo, ControlNoToPageNo(controlNoArray[i]),
-                    this.ControlNoToFieldNo(controlNoArray[i] + step));
+                    ControlNoToFieldNo(controlNoArray[i] + step));
                     MainCore.BerakningshjalpObject.RemoveBerakningshjalp(berakningshjalp);
                 }
                 MainCore.BerakningshjalpObject.MoveBerakningshjalp(ControlNoToFormNo(controlNoArray[i]),

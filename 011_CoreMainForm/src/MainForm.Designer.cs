@@ -105,7 +105,7 @@ namespace CoreMainForm
                 dateTextBox.BorderBrush = dateTimePicker.BorderBrush;
                 dateTimePicker.MonthCalendarStyle = MainCore.GetDefaultMonthCalendarStyle();
 
-                if (MainCore.GetOS() >= OperatingSystem.Win8)
+                if (MainCore.GetOS() >= MainCore.OS.Windows_8)
                 {
                     dateTextBox.Margin = new Thickness(0, 0, 0, 0);
                 }

@@ -14,7 +14,6 @@ using System.Collections.Generic;
 using System.Windows.Baml2006;
 using CoreCommonTypes;
 using System.Windows.Documents;
-using CoreSharedResources.ProgramError;
 using System.Linq;
 using System.ComponentModel;
 using System.Windows.Threading;

@@ -1,5 +1,5 @@
 using System.Windows.Controls;
-using CoreSharedResources.CoreDialogFunctions;
+using static CoreSharedResources.Dialogs.CoreDialogFunctions;
 using System.Windows.Input;
 using System.Windows;
 

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using CoreUtilities;
 using Microsoft.Win32;
 using System.IO;
-using CoreDialogFunctions;
+using static CoreSharedResources.Dialogs.CoreDialogFunctions;
 
 namespace CoreSharedResources.Dialogs
 {

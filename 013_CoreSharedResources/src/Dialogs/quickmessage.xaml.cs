@@ -16,7 +16,11 @@ namespace CoreSharedResources.Dialogs
             Ok,
             Ok_Cancel,
             Yes_No,
-            Yes_No_Cancel
+            Yes_No_Cancel,
+            OK = Ok,
+            WithOKButton = Ok,
+            WithOKCancelButton = Ok_Cancel,
+            YesNo = Yes_No
         }
 
         public enum Image
@@ -26,7 +30,11 @@ namespace CoreSharedResources.Dialogs
             Error,
             Warning,
             Exclamation,
-            OK
+            OK,
+            ERROR = Error,
+            Info = Exclamation,
+            Information = Exclamation,
+            Help = Question
         }
 
         public enum ReturnValue
