@@ -210,11 +210,11 @@ namespace CoreFormModel
                 }
                 IsUserChangedField = Constants.StringToBool((string)saveList[saveListPos++]);
 
-                // Trailing items are read only while more than one item remains, so lists from
-                // older, shorter saves keep the constructor defaults.
-                if (saveList.Count > saveListPos + 1) DefaultText = Constants.FixNewlineSigns((string)saveList[saveListPos++]);
-                if (saveList.Count > saveListPos + 1) IsEnabled = Constants.StringToBool((string)saveList[saveListPos++]);
-                if (saveList.Count > saveListPos + 1) IsReadOnly = Constants.StringToBool((string)saveList[saveListPos++]);
+                // Trailing items are read only while they are there, so lists from older, shorter
+                // saves keep the constructor defaults.
+                if (saveList.Count > saveListPos) DefaultText = Constants.FixNewlineSigns((string)saveList[saveListPos++]);
+                if (saveList.Count > saveListPos) IsEnabled = Constants.StringToBool((string)saveList[saveListPos++]);
+                if (saveList.Count > saveListPos) IsReadOnly = Constants.StringToBool((string)saveList[saveListPos++]);
             }
         }
 

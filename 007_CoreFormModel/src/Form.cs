@@ -427,8 +427,8 @@ namespace CoreFormModel
             RemoveLink( form.FormNo + "-" + form.EnclNoInternal );
         }
         /// <summary>
-        /// Removes only the first matching entry. When the removed entry is the last one, the
-        /// trailing comma is not added, so "a,b" minus "b" becomes "a,".
+        /// Removes only the first matching entry; the others keep their order, so "a,b,c" minus
+        /// "b" becomes "a,c".
         /// </summary>
         public void RemoveLink(string _link)
         {
@@ -450,11 +450,11 @@ namespace CoreFormModel
                         {
                             if (j != i)
                             {
-                                this.Link += temp[j];
-                                if( j != temp.Length -1 )
+                                if( this.Link != "" )
                                 {
                                     this.Link += ",";
                                 }
+                                this.Link += temp[j];
                             }
                         }
                         break;

@@ -69,7 +69,7 @@ namespace CoreImportExport.SRU
             }
 
             line = tr.ReadLine();
-            while (line != null)
+            while (line != null && !CancelImport)
             {
                 // A partial import stops as soon as name, identity number and year have all been
                 // set. The rest of the file is not read.
@@ -99,7 +99,7 @@ namespace CoreImportExport.SRU
 
             tr.Close();
 
-            return true;
+            return !CancelImport;
         }
         /// <summary>
         /// Klassificerar och sparar SRU-informationen
@@ -240,8 +240,8 @@ namespace CoreImportExport.SRU
                     + " i SIE-filen, raden kommer inte läsas in i programmet."
                     + "\nRaden innehåller detta: " + line + "\nVill du fortsätta tryck Ok, avbryt inläsningen genom att trycka Avbryt";
                 CoreSharedResources.Dialogs.QuickMessage.ReturnValue isOutOfBalance = CoreSharedResources.Dialogs.QuickMessage.Show(errMsg, "Fel vid inläsning av SIE-fil", CoreSharedResources.Dialogs.QuickMessage.Type.YesNo, CoreSharedResources.Dialogs.QuickMessage.Image.Information);
-                // Only an explicit No sets CancelImport. Compile itself never reads the flag, so
-                // it keeps reading lines.
+                // Only an explicit No sets CancelImport; Compile then stops before the next line
+                // and returns false.
                 if (isOutOfBalance == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.No)
                 {
                     CancelImport = true;
