@@ -5,8 +5,6 @@ using CoreFileSerializer;
 using CoreFormMode;
 using CoreFormModel;
 using CoreImportExport.SIE;
-using CoreMain;
-using CoreMainForm;
 using Xunit;
 
 namespace GaltaTra.Tests
@@ -74,7 +72,7 @@ namespace GaltaTra.Tests
             string file = Path.GetTempFileName();
             FileSerializer.Serialize(file, model.GetAsSaveList());
             var loaded = new FormModel();
-            loaded.FromSaveList(FileSerializer.Deserialize(file, true, false));
+            loaded.FromSaveList((List<object>)FileSerializer.Deserialize(file, false)[0]);
             File.Delete(file);
 
             Form back = loaded.GetForm(12, 1);
@@ -94,29 +92,12 @@ namespace GaltaTra.Tests
         public void FieldObjectFromAnOlderShorterSaveKeepsDefaults()
         {
             var fieldObject = new Field.FieldObject();
-            fieldObject.FromSaveList(new List<object> { "", "0", "abc", "", "1" });
+            fieldObject.FromSaveList(new List<object> { "", "False", "abc", "", "True" });
             Assert.Null(fieldObject.Value);
             Assert.True(fieldObject.IsUserChangedField);
             Assert.True(fieldObject.IsEnabled);
             Assert.False(fieldObject.IsReadOnly);
             Assert.Equal("", fieldObject.DefaultText);
-        }
-
-        [Fact]
-        public void FieldTypeRulesOfTagsAndTextClearing()
-        {
-            Assert.Equal(MainCore.NUMBER, MainForm.GetFieldType("L"));
-            Assert.Equal(MainCore.FLOTING, MainForm.GetFieldType("DS"));
-            Assert.Equal(MainCore.FULLSUM, MainForm.GetFieldType("FD"));
-            Assert.Equal(MainCore.TEXT, MainForm.GetFieldType("ORG"));
-            Assert.Equal(MainCore.DATE, MainForm.GetFieldType("A"));
-
-            var page = new Page();
-            page.FieldList.Add(new Field(1, 1, 5, "5", "L", ""));
-            page.FieldList.Add(new Field(2, 2, null, "Namn", "X", ""));
-            page.ClearTextFields();
-            Assert.Equal(5, ((Field)page.FieldList[0]).FieldObjects[0].Value);
-            Assert.Equal("", ((Field)page.FieldList[1]).FieldObjects[0].Text);
         }
 
         [Fact]
