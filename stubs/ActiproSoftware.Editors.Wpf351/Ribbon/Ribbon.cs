@@ -24,6 +24,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon
         public Ribbon()
         {
             tabs.CollectionChanged += OnTabsChanged;
+            SetResourceReference(BackgroundProperty, Themes.RibbonCommonDictionary.RibbonBackgroundBrushKey);
         }
 
         /// <summary>Whether only the tab headers are shown.</summary>

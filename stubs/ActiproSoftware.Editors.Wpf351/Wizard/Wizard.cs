@@ -36,6 +36,8 @@ namespace ActiproSoftware.Windows.Controls.Wizard
             CancelButton.Margin = new Thickness(12, 0, 0, 0);
             Padding = new Thickness(8);
             BorderThickness = new Thickness(0, 1, 0, 0);
+            SetResourceReference(BackgroundProperty, Themes.WizardCommonDictionary.ButtonContainerBackgroundBrushKey);
+            SetResourceReference(BorderBrushProperty, Themes.WizardCommonDictionary.ButtonContainerBorderBrushKey);
             Child = panel;
         }
 
