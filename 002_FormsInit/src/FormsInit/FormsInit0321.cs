@@ -6,18 +6,9 @@ using System.Windows.Media.Animation;
 using ActiproSoftware.Windows.Controls;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
-using ActiproSoftware.Windows.Data;
-using CoreConversionManagerClass;
-using CoreEventManagerClass;
-using CoreExecutionManagerClass;
 using CoreFormModel;
-using CoreFormModelClass;
-using CoreInfoClass;
-using CoreTableModelClass;
-using CoreWarningManagerClass;
 using System.Windows.Controls;
 using WinSkattMainClass;
-using CoreMainForm.Classes.SaveAndLoad;
 
 namespace FormsInit
 {

@@ -12,7 +12,7 @@ namespace FormsInit
     /// Page setup for one form page. The form field is static, so every instance of this dictionary
     /// shares one form object.
     /// </summary>
-    public class P_2150_1_Init : ResourceDictionary
+    public partial class P_2150_1_Init : ResourceDictionary
     {
        
       

@@ -12,7 +12,7 @@ namespace FormsInit
     /// Page setup for the second page of this form. The form field is static, so every instance of
     /// this dictionary shares one form object.
     /// </summary>
-    public class P_2196_2_Init : ResourceDictionary
+    public partial class P_2196_2_Init : ResourceDictionary
     {
       
         private static Forms.P_2196_2 form = null;

@@ -1,8 +1,6 @@
 namespace FormsInit
 {
-    using CoreEventManager = CoreMainForm.CoreEventManager;
     using Forms = Forms;
-    using WorksheetInit = FormsInit.WorksheetInit;
     using WinSkattMainClass = WinSkattMainClass;
 
     /// <summary>
@@ -69,14 +67,14 @@ namespace FormsInit
                 long elementNo = CoreEventManager.EventManager.Instance.GetLastFocusedElement(wsNo, formInstanceId, formIdentifier);
 
                 // Establising a form if this is the first time this function is called
-                form = FormsInit.WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formIdentifier, formInstanceId, form, sender) as Forms.P_4315_1;
+                form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formIdentifier, formInstanceId, form, sender) as Forms.P_4315_1;
                 
                 // Initializing the loaded form
                 if (form != null)
                 {
                     // The returned form replaces the stored one. If the result is not a P_4315_1,
                     // the cast yields null.
-                    form = FormsInit.WorksheetInit.GeneralFunctions.OnLoaded(formIdentifier, formInstanceId, elementNo, form, sender, e) as Forms.P_4315_1;
+                    form = WorksheetInit.GeneralFunctions.OnLoaded(formIdentifier, formInstanceId, elementNo, form, sender, e) as Forms.P_4315_1;
                 }
             }
         }
@@ -88,7 +86,7 @@ namespace FormsInit
 		{
 			// The stored form becomes whatever OnUnloaded returns. If that is not a P_4315_1, it
 			// becomes null.
-			form = FormsInit.WorksheetInit.GeneralFunctions.OnUnloaded(form) as Forms.P_4315_1;
+			form = WorksheetInit.GeneralFunctions.OnUnloaded(form) as Forms.P_4315_1;
 		}
 
         /// <summary>

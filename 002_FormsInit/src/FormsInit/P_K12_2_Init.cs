@@ -3,7 +3,6 @@ namespace FormsInit
     using WorksheetInit;
     using CoreFormModel;
     using CoreEventManager;
-    using PrintEngine;
     using Forms;
     using System.Windows;
     using System.Windows.Controls;

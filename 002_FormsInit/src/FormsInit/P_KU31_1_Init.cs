@@ -1,4 +1,3 @@
-using CalendarManager;
 using CoreEventManager;
 using CoreFormModel;
 using CoreUtilities;

@@ -5,9 +5,7 @@ namespace FormsInit
     using System.Windows;
     using System.Windows.Controls;
     using Forms;
-    using Styles;
     using CoreInfo = CoreInfo.ApplicationInfo;
-    using CoreResourceModel;
     using CoreFormModel;
     using EventManager = CoreEventManager.EventManager;
     public partial class P_LONEKRAV_1_Init : ResourceDictionary

@@ -9,10 +9,8 @@ using CoreFormModel;
 using CoreInfo;
 using CoreEventManager;
 using WinSkattMainClass;
-using WorksheetRulesLogic;
 using WorksheetInit;
 using CoreTableModel;
-using VortigaFunktioner;
 
 namespace FormsInit {
 

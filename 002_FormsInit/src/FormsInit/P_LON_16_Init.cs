@@ -4,8 +4,6 @@ using Forms;
 using WorksheetInit;
 using CoreEventManager;
 using CoreInfo;
-using CoreMain.Printing;
-using CoreInit;
 
 namespace FormsInit
 {

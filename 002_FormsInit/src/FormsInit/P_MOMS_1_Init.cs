@@ -12,7 +12,7 @@ namespace FormsInit
     /// Page setup for the first VAT page. The form field is static, so every instance of this
     /// dictionary shares one form object.
     /// </summary>
-    public class P_MOMS_1_Init : ResourceDictionary
+    public partial class P_MOMS_1_Init : ResourceDictionary
     {
        
       

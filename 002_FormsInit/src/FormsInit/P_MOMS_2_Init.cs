@@ -12,7 +12,7 @@ namespace FormsInit
     /// Page setup for the second VAT page. The form field is static, so every instance of this
     /// dictionary shares one form object.
     /// </summary>
-    public class P_MOMS_2_Init : ResourceDictionary
+    public partial class P_MOMS_2_Init : ResourceDictionary
     {
         
         private static Forms.P_MOMS_2 form = null;

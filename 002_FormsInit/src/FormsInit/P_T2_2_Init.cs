@@ -1,8 +1,6 @@
-using CalendarManager;
 using CoreEventManager;
 using CoreFormModel;
 using CoreUtilities;
-using SKV.CoreWarningManager;
 using System.Windows;
 using System.Windows.Controls;
 using WinSkattMainClass;

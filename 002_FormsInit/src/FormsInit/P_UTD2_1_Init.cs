@@ -6,9 +6,7 @@ namespace FormsInit
     using System.Windows.Input;
     using System.Windows.Controls;
     using Forms;
-    using Styles;
     using CoreInfo = CoreInfo.ApplicationInfo;
-    using CoreResourceModel;
     using CoreFormModel;
     using EventManager = CoreEventManager.EventManager;
     public partial class P_UTD2_1_Init : ResourceDictionary

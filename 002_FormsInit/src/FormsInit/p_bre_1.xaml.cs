@@ -8,7 +8,6 @@ using WorksheetInit;
 using Forms;
 using CoreUtilities;
 using CoreTableModel;
-using CoreImportExport;
 using CoreCommonTypes;
 using CoreEventManager;      //EventManager
 using CorePrintEngine;

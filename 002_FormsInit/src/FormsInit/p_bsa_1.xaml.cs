@@ -8,7 +8,6 @@ using Forms;
 using System.Printing;
 using CoreUtilities;
 using CoreTableModel;
-using CoreImportExport;
 using CoreCommonTypes;
 using CoreEventManager;      //EventManager
 using CorePrintEngine;

@@ -12,7 +12,6 @@ using WinSkattMainClass;
 using CoreInfo;
 using CoreEventManager;
 using CoreFormModel;
-using ActiproSoftware.Media;
 
 namespace FormsInit
 {

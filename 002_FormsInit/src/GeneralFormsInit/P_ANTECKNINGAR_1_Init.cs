@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Markup;
 using System.Windows.Controls;
 
-using WorkSheetClasses = GaltaTra.WorkSheetClasses;
 
 
 namespace GeneralFormsInit

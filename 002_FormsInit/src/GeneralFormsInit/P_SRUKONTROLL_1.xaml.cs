@@ -4,7 +4,6 @@ using System.Windows.Input;
 
 using WorksheetInit;
 using CommonWinSkattFunctions;
-using CoreSharedResources.General;
 using WinSkattMainClass;
 using IO = System.IO;
 

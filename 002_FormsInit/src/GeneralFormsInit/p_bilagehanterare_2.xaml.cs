@@ -5,7 +5,6 @@ using System.Windows.Input;
 
 using WorksheetInit;
 using CommonWinSkattFunctions;
-using CoreSharedResources.General;
 using WinSkattMainClass;
 using IO = System.IO;
 using CoreInfo;
@@ -20,7 +19,7 @@ namespace GeneralFormsInit
 	/// Handlers for the second attachment-manager page; state is static and shared like on the
 	/// first page.
 	/// </summary>
-	public class P_BILAGEHANTERARE_2_Init : ResourceDictionary
+	public partial class P_BILAGEHANTERARE_2_Init : ResourceDictionary
 	{
 		// init class for general sheets
 

@@ -2,29 +2,14 @@ using System.Data;
 using System.Windows.Input;
 using System.Windows;
 using System.Windows.Controls;
-using CommonTableFunctions;
-using CommonBlrsFunctions;
-using EventTableModel;
-using CommonMtrlFunctions;
-using CommonGeneralClasses;
 using Forms;
-using CommonEvsFunctions;
-using ActiproSoftware.Windows.Controls.Navigation.Primitives;
-using WinSkattSkatteberakningFunctions;
 
 using ActiproSoftware.Windows.Controls.Ribbon;
-using ActiproSoftware.Windows.Controls.Ribbon.Primitives;
 using ActiproSoftware.Windows.Controls;
 using WinSkattMainClass;
-using EventMainClass;
-using WarningManager;
-using StartCommon;
 using CommonWinSkattFunctions;
 using System.Windows.Controls.Primitives;
-using ConversionManager;
 using System.Security.Cryptography;
-using BotManager;
-using ExtensiveFunctionTimers;
 
 namespace GeneralFormsInit
 {

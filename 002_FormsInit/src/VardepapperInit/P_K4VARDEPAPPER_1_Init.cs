@@ -2,7 +2,6 @@ namespace VardepapperInit{
     using CommonWinSkattFunctions;
     using CoreConversionManager;
     using CoreEventManager;
-    using CoreEventManager.DataStructures;
     using CoreFormModel;
     using CoreInfo;
     using CoreUtilities;
