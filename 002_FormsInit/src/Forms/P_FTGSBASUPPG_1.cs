@@ -1738,7 +1738,7 @@ namespace Forms
             if ((WinSkattMain.GetTypeOfDeclaration(GetXField(3000004)) !=
                 WinSkattMain.DeclarationType.P1 &&
                 WinSkattMain.GetTypeOfDeclaration(GetXField(3000004)) !=
-                WinSkattMain.DeclarationType.Unknown) ||
+                WinSkattMain.DeclarationType.None) ||
                 (GetMainForm() == 135 || GetMainForm() == 190 || GetMainForm() == 140))
             {
                 ShowFysiker(false);

@@ -20,7 +20,15 @@ namespace CoreSharedResources.Dialogs
             OK = Ok,
             WithOKButton = Ok,
             WithOKCancelButton = Ok_Cancel,
-            YesNo = Yes_No
+            YesNo = Yes_No,
+            OkOnly = Ok,
+            ok = Ok,
+            Information = Ok,
+            Question = Yes_No,
+            YESNO = Yes_No,
+            yesno = Yes_No,
+            YesNoCancel = Yes_No_Cancel,
+            abortRetryIgnore = Yes_No
         }
 
         public enum Image
@@ -34,7 +42,15 @@ namespace CoreSharedResources.Dialogs
             ERROR = Error,
             Info = Exclamation,
             Information = Exclamation,
-            Help = Question
+            Help = Question,
+            Alert = Warning,
+            INFORMATION = Exclamation,
+            information = Exclamation,
+            QUESTION = Question,
+            Stop = Error,
+            WARNING = Warning,
+            warning = Warning,
+            Yes = Question
         }
 
         public enum ReturnValue
@@ -43,7 +59,11 @@ namespace CoreSharedResources.Dialogs
             No,
             Cancel,
             Ok,
-            NeverShown
+            NeverShown,
+            YES = Yes,
+            yes = Yes,
+            abort = Yes,
+            ButtonClick0 = Yes
         }
 
         /// <summary>
