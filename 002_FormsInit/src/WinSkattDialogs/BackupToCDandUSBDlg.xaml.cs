@@ -14,7 +14,7 @@ using System.Windows.Controls.Primitives;
 
 using WinSkattMainClass;
 using CoreSharedResources;
-using Dialogs;
+using Dialogs = CoreSharedResources.Dialogs;
 using CoreBotManager;
 using CoreDataBase;
 using CoreCommonTypes;

@@ -6,7 +6,7 @@ using CoreCommonTypes;
 using SkatteberakningMain;
 using WinSkattMainClass;
 using SkatteberakningDialogs;
-using GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 using System.Windows;
 using CommonWinSkattFunctions;
 

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows;
 
 using WinSkattMainClass;
-using GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 
 namespace WinSkattDialogs
 {

@@ -8,7 +8,7 @@ using System.ComponentModel;
 using WinSkattMainClass;
 using CoreTableModel;
 using CoreSharedResources.Dialogs;
-using GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 
 namespace WinSkattDialogs
 {

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using WinSkattInfo;
 using WinSkattMainClass;
-using GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 
 namespace WinSkattDialogs
 {

@@ -13,7 +13,6 @@ using System.Diagnostics;
 using System.Windows.Media.Animation;
 
 using CoreDataBase;
-using BLBeräkningar;
 using WinSkattInfo;
 using WinSkattExportSRU;
 using CoreMainForm;
@@ -26,9 +25,8 @@ using CorePrintEngine;
 using CoreSharedResources.Dialogs;
 using System.Windows.Controls.Primitives;
 using CoreUtilities;
-using ActiproSoftware.Windows.Controls.Ribbon.Primitives;
 using WinSkattMainClass;
-using P_BILAGEHANTERARE;
+using static CoreAtomicWorkAreas.P_BILAGEHANTERARE;
 using WinSkattSelvato;
 using System.Collections.Generic;
 using System.Windows;

@@ -9,7 +9,7 @@ using CoreCommonTypes;
 using CommonWinSkattFunctions;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using WinSkattMainClass;
-using GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 
 namespace WinSkattDialogs
 {
@@ -247,15 +247,15 @@ namespace WinSkattDialogs
             switch (e.Key)
             {
                 case Key.Return:
-                    GeneralDialogFunctions.GeneralDialogFunctions.FocusNextCtrl(LayoutRoot.Children);
+                    GeneralDialogFunctions.FocusNextCtrl(LayoutRoot.Children);
                     e.Handled = true;
                     break;
                 case Key.Up:
-                    GeneralDialogFunctions.GeneralDialogFunctions.FocusNextCtrl_Limited(LayoutRoot.Children, FocusNavigationDirection.Previous);
+                    GeneralDialogFunctions.FocusNextCtrl_Limited(LayoutRoot.Children, FocusNavigationDirection.Previous);
                     e.Handled = true;
                     break;
                 case Key.Down:
-                    GeneralDialogFunctions.GeneralDialogFunctions.FocusNextCtrl_Limited(LayoutRoot.Children);
+                    GeneralDialogFunctions.FocusNextCtrl_Limited(LayoutRoot.Children);
                     e.Handled = true;
                     break;
             }

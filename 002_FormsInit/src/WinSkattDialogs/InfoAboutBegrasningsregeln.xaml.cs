@@ -5,7 +5,7 @@
 using System;
 using System.Windows;
 using WinSkattMainClass;
-using GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 
 namespace WinSkattDialogs
 {

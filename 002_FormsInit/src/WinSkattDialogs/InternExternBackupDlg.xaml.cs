@@ -5,10 +5,11 @@ using System.Globalization;
 using System.Collections.Generic;
 using System.IO;
 
-using Forms = System.Windows.Forms;
 
 namespace WinSkattDialogs
 {
+    using Forms = System.Windows.Forms;
+
     /// <summary>
     /// Interaction logic for InternExternBackupDlg.xaml
     /// </summary>

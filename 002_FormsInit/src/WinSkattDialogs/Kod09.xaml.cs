@@ -10,7 +10,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using WinSkattMainClass;
 using CoreCommonTypes;
-using GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 using CommonWinSkattFunctions;
 using CoreFormModel;
 

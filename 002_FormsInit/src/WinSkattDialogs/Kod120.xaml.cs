@@ -5,7 +5,7 @@ using CommonWinSkattFunctions;
 using WinSkattMainClass;
 using CoreFormModel;
 using System.Windows.Input;
-using GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 using WinSkattInfo;
 using CoreCommonTypes;
 

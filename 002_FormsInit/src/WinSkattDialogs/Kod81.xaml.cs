@@ -5,7 +5,7 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using CommonWinSkattFunctions;
-using GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 using WinSkattSelvato;
 using CoreSharedResources.Dialogs;
 using CoreFormModel;

@@ -8,7 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 using CoreSharedResources.Dialogs;
 using CoreCommonTypes;
 using WinSkattMainClass;
@@ -432,15 +432,15 @@ namespace WinSkattDialogs
             switch (e.Key)
             {
                 case Key.Return:
-                    GeneralDialogFunctions.GeneralDialogFunctions.FocusNextCtrl(LayoutRoot.Children);
+                    GeneralDialogFunctions.FocusNextCtrl(LayoutRoot.Children);
                     e.Handled = true;
                     break;
                 case Key.Up:
-                    GeneralDialogFunctions.GeneralDialogFunctions.FocusNextCtrl_Limited(LayoutRoot.Children, FocusNavigationDirection.Previous);
+                    GeneralDialogFunctions.FocusNextCtrl_Limited(LayoutRoot.Children, FocusNavigationDirection.Previous);
                     e.Handled = true;
                     break;
                 case Key.Down:
-                    GeneralDialogFunctions.GeneralDialogFunctions.FocusNextCtrl_Limited(LayoutRoot.Children);
+                    GeneralDialogFunctions.FocusNextCtrl_Limited(LayoutRoot.Children);
                     e.Handled = true;
                     break;
             }

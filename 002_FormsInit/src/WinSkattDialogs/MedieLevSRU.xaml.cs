@@ -8,7 +8,6 @@ using CoreMain;
 using CoreUtilities;
 using CoreCommonTypes;
 using WinSkattMainClass;
-using SharedResources;
 using Microsoft.Win32;
 
 namespace WinSkattDialogs

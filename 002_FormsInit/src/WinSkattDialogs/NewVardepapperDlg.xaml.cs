@@ -9,7 +9,7 @@ using ActiproSoftware.Windows;
 using CoreSharedResources;
 using CoreSharedResources.Dialogs;
 
-using GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 
 using WinSkattMainClass;
 

@@ -16,20 +16,18 @@ using Forms;
 using CoreBotManager;
 using CoreCommonTypes;
 using CoreConversionManager;
-using CoreCommonDialogs;
 using CoreFileSerializer;
 using CoreFormModel;
 using CoreInfo;
 using CoreMain;
 using CoreMainForm;
-using CoreMainWindow;
 using CorePrintEngine;
 using CoreSharedResources;
 using CoreSharedResources.Dialogs;
 using CoreTableModel;
 using CoreUtilities;
 
-using GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 using ActiproSoftware.Windows;
 using WinSkattMainClass;
 

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using WinSkattMain;
 using WinSkattMainClass;
 
 namespace WinSkattDialogs {

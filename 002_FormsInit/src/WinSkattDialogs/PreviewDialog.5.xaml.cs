@@ -21,8 +21,6 @@ using ActiproSoftware.Windows.Controls.Ribbon;
 using WinSkattMainClass;
 using CoreSharedResources;
 using System.Windows.Threading;
-using CorePrintEngine.Interface;
-using ActiproSoftware.Windows.Controls.Docking;
 using CoreDataBase;
 using CoreFileSerializer;
 

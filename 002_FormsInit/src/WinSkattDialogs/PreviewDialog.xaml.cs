@@ -16,8 +16,6 @@ using System.Drawing.Printing;
 using System.Printing;
 using System.Drawing.Imaging;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
-using ActiproSoftware.Windows.Controls.Ribbon.Collections;
-using ActiproSoftware.Windows.Controls.Ribbon.CommandBar;
 using CommonWinSkattFunctions;
 using CoreSharedResources.Dialogs;
 

@@ -1,4 +1,4 @@
-using GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using CommonWinSkattFunctions;
 using CoreCommonTypes;
-using GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 using WinSkattMainClass;
 
 namespace WinSkattDialogs

@@ -5,7 +5,7 @@ using CommonWinSkattFunctions;
 using CoreCommonTypes;
 using CoreFormModel;
 using CoreUtilities;
-using GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 using CoreTableModel;
 using WinSkattMainClass;
 using System.Data;

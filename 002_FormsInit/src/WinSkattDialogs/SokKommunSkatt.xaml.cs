@@ -3,9 +3,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 using WinSkattMainClass;
-using WinSkattTaxForms.Forms;
 using CoreCommonTypes;
 using CoreWarningManager;
 using CoreSharedResources.Dialogs;

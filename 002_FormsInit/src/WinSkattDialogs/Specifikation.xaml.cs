@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Data;
-using CoreSharedResources.Enums;
 using CoreSharedResources.Dialogs;
 using System.Windows.Input;
 using System;

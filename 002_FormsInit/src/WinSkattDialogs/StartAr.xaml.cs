@@ -6,7 +6,7 @@ using CoreCommonTypes;
 using CoreSharedResources.Dialogs;
 using CommonWinSkattFunctions;
 using WinSkattInfo;
-using GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 using WinSkattMainClass;
 
 namespace WinSkattDialogs {

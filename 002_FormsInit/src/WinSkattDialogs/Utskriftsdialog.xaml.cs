@@ -12,7 +12,6 @@ using CoreFormModel;
 using CoreInfo;
 using CoreMain;
 using CoreMainForm;
-using CoreMainForm.TableFunctions;
 using CoreSharedResources.Dialogs;
 using CorePrintEngine;
 

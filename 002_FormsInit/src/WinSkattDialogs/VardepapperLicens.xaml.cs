@@ -1,8 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using GeneralDialogFunctions;
-using WinSkattCommonDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 using WinSkattMainClass;
 using CoreUtilities;
 using CoreSharedResources;

@@ -3,7 +3,7 @@ using CoreCommonTypes;
 using CoreFileSerializer;
 using CoreMainForm;
 using CoreSharedResources.Dialogs;
-using GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -12,7 +12,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using UserControls;
 using WinSkattMainClass;
 
 namespace WinSkattDialogs

@@ -7,7 +7,7 @@ namespace WinSkattDialogs
     using CommonWinSkattFunctions;
     using CoreCommonTypes;
     using CoreFormModel;
-    using GeneralDialogFunctions;
+    using static GeneralDialogFunctions;
     using WinSkattMainClass;
 
     public partial class Kod16

@@ -11,7 +11,7 @@ using CoreDataBase;
 using CoreUtilities;
 using CoreConversionManager;
 using CoreFormModel;
-using GeneralDialogFunctions;
+using static WinSkattDialogs.GeneralDialogFunctions;
 
 namespace WinSkattDialogs
 {

@@ -20,7 +20,14 @@ namespace CoreSharedResources.Dialogs
             OK = Ok,
             WithOKButton = Ok,
             WithOKCancelButton = Ok_Cancel,
-            YesNo = Yes_No
+            YesNo = Yes_No,
+            OKCancel = Ok_Cancel,
+            OkAvbryt = Ok_Cancel,
+            OK_CANCEL = Ok_Cancel,
+            OKCANCEL = Ok_Cancel,
+            Message = Ok,
+            Platt = Ok,
+            RETRY = Ok
         }
 
         public enum Image
@@ -34,7 +41,11 @@ namespace CoreSharedResources.Dialogs
             ERROR = Error,
             Info = Exclamation,
             Information = Exclamation,
-            Help = Question
+            Help = Question,
+            Stop = Error,
+            Inform = Exclamation,
+            WARNING = Warning,
+            INFORMATION = Exclamation
         }
 
         public enum ReturnValue
@@ -43,7 +54,10 @@ namespace CoreSharedResources.Dialogs
             No,
             Cancel,
             Ok,
-            NeverShown
+            NeverShown,
+            OK = Ok,
+            Avbryt = Cancel,
+            CANCEL = Cancel
         }
 
         /// <summary>

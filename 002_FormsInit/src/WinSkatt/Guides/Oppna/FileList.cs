@@ -7,7 +7,6 @@ using CommonWinSkattFunctions;
 using CoreFormModel;
 using CoreTableModel;
 using CoreSharedResources.Dialogs;
-using CoreSharedResources.General;
 using CoreBotManager;
 namespace WinSkatt.Guides.Oppna {
     /// <summary>

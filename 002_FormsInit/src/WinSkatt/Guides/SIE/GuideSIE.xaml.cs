@@ -13,10 +13,9 @@ namespace WinSkatt.Guides.SIE
     using ActiproSoftware.Windows.Controls.Ribbon;
     using ActiproSoftware.Windows.Controls.Wizard;
     using WinSkattMainClass;
-    using GeneralGuideFunctions;
+    using static GeneralGuideFunctions;
     using CoreUtilities;
     using CoreSharedResources.Dialogs;
-    using CoreSharedResources.Help;
 
     /// <summary>
     /// Interaction logic for GuideSIE.xaml

@@ -1,14 +1,11 @@
 using System.Windows;
 using WinSkattMainClass;
 using CommonWinSkattFunctions;
-using CommonWinSkattFunctions.WinSkattCiTable;
 using WinSkattDialogs;
-using WinSkattDialogs.GeneralDialogFunctions;
 
 using System.Windows.Controls;
 
 using CoreBotManager;
-using FenraRex2010deklaration;
 
 
 

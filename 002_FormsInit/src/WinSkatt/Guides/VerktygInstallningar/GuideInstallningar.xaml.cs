@@ -11,7 +11,7 @@ using System.Printing;
 using WinSkattInfo;
 using ActiproSoftware.Windows.Themes;
 using ActiproSoftware.Windows.Controls.Wizard;
-using CorePrintEngine.WPFContent;
+using static CorePrintEngine.WPFContent;
 using System.Collections;
 using CoreInfo;
 using ScreenTip = ActiproSoftware.Windows.Controls.Ribbon.Controls.ScreenTip;
