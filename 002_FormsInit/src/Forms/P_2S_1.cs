@@ -2,16 +2,11 @@ using System;
 using CommonWinSkattFunctions;
 using CoreBotManager;
 using CoreCommonTypes;
-using CoreConstants;
 using CoreDataBase;
 using CoreFormModel;
 using CoreMainForm;
-using CoreMenuAction;
-using CoreQuery;
-using WinSkattBase;
 using WinSkattConstants;
 using WinSkattInfo;
-using WinSkattInfo.FormAccess;
 using WinSkattMainClass;
 using WinSkattWarningManager;
 
@@ -225,7 +220,7 @@ namespace Forms
                     long formNo = this.GetFormNoFromHyperlinkText(hlText);
                     long multNo = this.GetFirstFreeMultNoInForm(formNo);
 
-                    CoreFormModel.Form thisForm = CoreFormModel.FormModel.GetForm(base.FormNo, base.MultNo);
+                    CoreFormModel.Form thisForm = FormModel.GetForm(base.FormNo, base.MultNo);
                     bool multipleAllowed = this.FormExist(formNo, 0L);
 
                     if (multipleAllowed && !CoreInfo.ApplicationInfo.FormInfo.IsMainForm(formNo))
@@ -293,7 +288,7 @@ namespace Forms
                     long formNo = this.GetFormNoFromHyperlinkText(hlText);
                     long multNo = this.GetFirstFreeMultNoInForm(formNo);
 
-                    CoreFormModel.Form thisForm = CoreFormModel.FormModel.GetForm(base.FormNo, base.MultNo);
+                    CoreFormModel.Form thisForm = FormModel.GetForm(base.FormNo, base.MultNo);
                     bool multipleAllowed = this.FormExist(formNo, 0L);
 
                     if (multipleAllowed && !CoreInfo.ApplicationInfo.FormInfo.IsMainForm(formNo))

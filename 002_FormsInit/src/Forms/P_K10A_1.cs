@@ -1,15 +1,10 @@
 using WinSkattMainClass;
-using WinSkattProgressForm;
-using WinSkattDatabaseClasses;
-using AlriVioLangAndSupport;
 using CoreSharedResources;
 using WinSkattInfo;
 using CoreMainForm;
 using CoreFormModel;
 using CoreCommonTypes;
 using CommonWinSkattFunctions;
-using WinSkattFileFolders;
-using WinSkattEnum;
 
 /// <summary>
 /// Shared calculation for both K10A pages; each page subclass reacts to its own controls but SumAll
@@ -301,7 +296,7 @@ namespace Forms
                 else
                 { localControlNo = 102000040; }
 
-                WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(localControlNo));
+                WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(localControlNo), 1);
             }
 
             return 0;
@@ -385,7 +380,7 @@ namespace Forms
                 else
                 { localControlNo = 102000042; }
 
-                WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(localControlNo));
+                WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(localControlNo), 1);
             }
 
             return 0;

@@ -2,7 +2,6 @@ using System;
 using CommonWinSkattFunctions;
 using CoreFormModel;
 using CoreMainForm;
-using CoreSharedImport;
 using WinSkattMainClass;
 using CoreTableModel;
 using CoreSharedResources.Dialogs;
@@ -218,7 +217,7 @@ namespace Forms
                     else
                         fieldNo = 102000040;
 
-                    WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(fieldNo));
+                    WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(fieldNo), 1);
                     break;
             }
             return 0;

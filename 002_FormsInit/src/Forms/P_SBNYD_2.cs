@@ -1,4 +1,3 @@
-using COMMON = WinSkatt.CommonWinSkattFunctions.WinSkattCommonFunctions;
 
 
 namespace Forms
@@ -6,11 +5,6 @@ namespace Forms
     using System.Windows.Forms;
 
     using WinSkatt;
-    using WinSkatt.Base;
-    using WinSkatt.Core;
-    using WinSkatt.DataSet;
-    using TRANSLATE;
-    using CommonTypes;
     using CommonWinSkattFunctions;
 
     /// <summary>

@@ -2,7 +2,6 @@ namespace Forms
 {
     using System;
     using System.Data;
-    using Classes;
     using CommonWinSkattFunctions;
     using CoreCommonTypes;
     using CoreConversionManager;
@@ -11,11 +10,7 @@ namespace Forms
     using CoreInfo;
     using CoreMain;
     using CoreTableModel;
-    using InterfaceForms;
-    using ProgramProperties;
     using System.Windows;
-    using WinSkattClasses;
-    using WinSkattLibrary;
     using WinSkattMainClass;
     using System.Windows.Controls;
     using System.Windows.Input;
@@ -100,7 +95,7 @@ namespace Forms
             System.Windows.Input.Mouse.SetCursor(System.Windows.Input.Cursors.Wait);
 
             // Sum runs before the tables are read, so the grid shows freshly summed rows.
-            WinSkattSelvato.WinSkattSelvato.Sum();
+            WinSkattSelvato.Sum();
             this.postProcessStarted = false;
 
             // When IsFarProcess is set, no controls are touched and the grids are not built.
@@ -153,7 +148,7 @@ namespace Forms
             switch (controlNo)
             {
                 case 772000004:
-                    WinSkattSelvato.WinSkattSelvato.Sum();
+                    WinSkattSelvato.Sum();
                     this.PreProcessForm();
                     break;
             }
