@@ -5,7 +5,6 @@ using System.Globalization;
 using Microsoft.Win32;
 
 using ActiproSoftware.Windows.Controls.Ribbon;
-using ActiproSoftware.Windows.Controls.Ribbon.Shapes;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 
 using CommonWinSkattFunctions;
@@ -22,7 +21,6 @@ using CorePrintEngine;
 using CoreWarningManager;
 
 using CoreFormModel;
-using CoreFormModel.Util;
 using CoreTableModel;
 
 

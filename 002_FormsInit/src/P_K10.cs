@@ -7,11 +7,9 @@ using CommonWinSkattFunctions;
 using CoreUtilities;
 using CoreInfo;
 using CoreBotManager;
-using CoreSharedResources.UserControls;
 using CoreSharedResources.Dialogs;
 using CoreFormModel;
 
-using CoreFileSerializer.WinSkattFileSerializer;
 using CoreMain;
 
 /// <summary>

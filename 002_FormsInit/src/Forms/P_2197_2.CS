@@ -3,9 +3,7 @@ using System.Windows.Controls;
 using System.Xml.XPath;
 
 using CoreUtilities;
-using CommonTableModelFunctions;
-using DataBaseManager;
-using VillaCalc;
+using CoreCommonTypes;
 using CoreInfo;
 using CoreMainForm;
 using CoreTableModel;

@@ -4,7 +4,6 @@ using CoreMainForm;
 using CoreBotManager;
 using CoreUtilities;
 using CoreFormModel;
-using CoreFormModel.Eval;
 using CoreTableModel;
 using CoreWarningManager;
 using CoreConversionManager;
@@ -12,12 +11,9 @@ using CoreImportExport;
 using CorePrintEngine;
 using CoreFileSerializer;
 using CoreCommonTypes;
-using CoreSharedResources.Controls.TabControl;
-using CoreSharedResources.Controls.DataGrid;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls;
 using CommonWinSkattFunctions;
-using CoreMainForm.UControls.Worksheet;
 using WinSkattMainClass;
 using CoreSharedResources.Dialogs;
 
@@ -61,7 +57,7 @@ namespace Forms
 				SetField(190000072, WinSkattMain.Instance.BasInfo.TelephoneNo);
 			}
 
-			SetRYearFromBasUppg(190000010, 190000011);
+			SetRYearFromBasUppg(190000010, 190000011, GetMultNo());
 			GetValuesFromLinkedForms();
 			GetValuesFromIXTEREN();
 			SetValuesFromBUF_Forms(190);

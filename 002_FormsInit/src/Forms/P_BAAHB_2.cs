@@ -5,7 +5,6 @@ using CoreDataBase;
 using CoreCommonTypes;
 using WinSkattMainClass;
 using CoreMainForm;
-using WinSkattTaxClass;
 using CoreConversionManager;
 using CoreWarningManager;
 using CoreInfo;
@@ -13,7 +12,6 @@ using CoreEventManager;
 using CoreImportExport;
 using CorePrintEngine;
 using CoreUtilities;
-using CoreFileSerializer.WINX_File;
 using CoreSharedResources.Dialogs;
 
 

@@ -9,8 +9,6 @@ using System.Data;
 using SkatteberakningDialogs;
 using GeneralFormsInit;
 using SkatteberakningMain;
-using WinSkattGlobalFunctions;
-using WinSkattGlobals;
 using WinSkattInfo;
 using WinSkattDialogs;
 using WinSkattMainClass;
@@ -2113,7 +2111,7 @@ namespace Forms
             {
                 WinSkattMain.Instance.StatusInitialized(null, null);
 
-                if (CoreInfo.ApplicationInfo.FormInfo.GetSerie(WinSkattMain.Instance.ActiveForm.FormNo) == CoreInfo.FormInfo.FormSeries.Forms_Info_Worksheet)
+                if (CoreInfo.ApplicationInfo.FormInfo.GetSerie(WinSkattMain.Instance.ActiveForm.FormNo) == (long)FormInformation.FormInfo.Serie.FORMS)
                 {
                     WinSkattFormWorksheet TempForm = (WinSkattFormWorksheet)WinSkattMain.Instance.ActiveForm;
                     TempForm.PreProcessForm();

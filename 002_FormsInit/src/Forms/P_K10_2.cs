@@ -1,6 +1,5 @@
 using CommonWinSkattFunctions;
 using CoreMainForm;
-using CoreSharedImport;
 using WinSkattMainClass;
 using CoreInfo;
 using CoreFormModel;
@@ -132,7 +131,7 @@ namespace Forms
                     else
                         fieldNo = 102000040;
 
-                    WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(fieldNo));
+                    WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(fieldNo), 1);
                     break;
             }
             return 0;

@@ -1,6 +1,5 @@
 using CommonWinSkattFunctions;
 using CoreMainForm;
-using CoreSharedImport;
 using WinSkattMainClass;
 using CoreInfo;
 using CoreFormModel;
@@ -117,7 +116,7 @@ namespace Forms
                     else
                         fieldNo = 102000057;
 
-                    WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(fieldNo));
+                    WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(fieldNo), 1);
 
                     break;
             }

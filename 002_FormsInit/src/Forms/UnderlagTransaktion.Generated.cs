@@ -3,7 +3,6 @@ using System.Globalization;
 using CoreMainForm;
 using CoreTableModel;
 using CoreCommonTypes;
-using CommonWinSkattConversions;
 using CoreFormModel;
 using CoreSharedResources.Dialogs;
 
@@ -35,7 +34,7 @@ public class P_2198: CommonWinSkattFunctions.WinSkattFormWorksheet
 		long mult = GetFirstMultNoInForm(formNo);
 		while (mult != 0)
 		{
-			if (IsLinkedTo(228, GetMultNo(), formNo, mult))
+			if (FormModel.IsLinkedTo(228, GetMultNo(), formNo, mult))
 				return GetXField(controlNo, mult); 
 			mult = GetNextMultNoInForm(formNo, mult);
 		}
