@@ -20,7 +20,22 @@ namespace CoreSharedResources.Dialogs
             OK = Ok,
             WithOKButton = Ok,
             WithOKCancelButton = Ok_Cancel,
-            YesNo = Yes_No
+            YesNo = Yes_No,
+            OKCancel = Ok_Cancel,
+            OkAvbryt = Ok_Cancel,
+            OK_CANCEL = Ok_Cancel,
+            OKCANCEL = Ok_Cancel,
+            Message = Ok,
+            Platt = Ok,
+            RETRY = Ok,
+            OkOnly = Ok,
+            ok = Ok,
+            Information = Ok,
+            Question = Yes_No,
+            YESNO = Yes_No,
+            yesno = Yes_No,
+            YesNoCancel = Yes_No_Cancel,
+            abortRetryIgnore = Yes_No
         }
 
         public enum Image
@@ -34,7 +49,16 @@ namespace CoreSharedResources.Dialogs
             ERROR = Error,
             Info = Exclamation,
             Information = Exclamation,
-            Help = Question
+            Help = Question,
+            Stop = Error,
+            Inform = Exclamation,
+            WARNING = Warning,
+            INFORMATION = Exclamation,
+            Alert = Warning,
+            information = Exclamation,
+            QUESTION = Question,
+            warning = Warning,
+            Yes = Question
         }
 
         public enum ReturnValue
@@ -43,7 +67,14 @@ namespace CoreSharedResources.Dialogs
             No,
             Cancel,
             Ok,
-            NeverShown
+            NeverShown,
+            OK = Ok,
+            Avbryt = Cancel,
+            CANCEL = Cancel,
+            YES = Yes,
+            yes = Yes,
+            abort = Yes,
+            ButtonClick0 = Yes
         }
 
         /// <summary>
