@@ -5,6 +5,8 @@ using CoreFileSerializer;
 using CoreFormMode;
 using CoreFormModel;
 using CoreImportExport.SIE;
+using CoreMain;
+using CoreMainForm;
 using Xunit;
 
 namespace GaltaTra.Tests
@@ -98,6 +100,23 @@ namespace GaltaTra.Tests
             Assert.True(fieldObject.IsEnabled);
             Assert.False(fieldObject.IsReadOnly);
             Assert.Equal("", fieldObject.DefaultText);
+        }
+
+        [Fact]
+        public void FieldTypeRulesOfTagsAndTextClearing()
+        {
+            Assert.Equal(MainCore.NUMBER, MainForm.GetFieldType("L"));
+            Assert.Equal(MainCore.FLOTING, MainForm.GetFieldType("DS"));
+            Assert.Equal(MainCore.FULLSUM, MainForm.GetFieldType("FD"));
+            Assert.Equal(MainCore.TEXT, MainForm.GetFieldType("ORG"));
+            Assert.Equal(MainCore.DATE, MainForm.GetFieldType("A"));
+
+            var page = new Page();
+            page.FieldList.Add(new Field(1, 1, 5, "5", "L", ""));
+            page.FieldList.Add(new Field(2, 2, null, "Namn", "X", ""));
+            page.ClearTextFields();
+            Assert.Equal(5, ((Field)page.FieldList[0]).FieldObjects[0].Value);
+            Assert.Equal("", ((Field)page.FieldList[1]).FieldObjects[0].Text);
         }
 
         [Fact]

@@ -11,8 +11,6 @@ using System.Timers;                                    //Timer
 using System.Threading;                                 //Thread
 using System.Diagnostics;                               //Unhandled Exception
 using ActiproSoftware.Windows.Controls.Ribbon;
-using ActiproSoftware.Windows.Controls.Ribbon.Controls;
-using ActiproSoftware.Windows.Media;
 using System.Windows.Threading;
 using System.Windows.Automation;
 using CoreMain;

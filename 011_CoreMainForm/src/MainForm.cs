@@ -1,4 +1,3 @@
-using ActiproSoftware.Windows.Controls.Docking;
 using System;
 using System.IO;
 using System.Windows;
