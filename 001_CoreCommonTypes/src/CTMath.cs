@@ -48,7 +48,7 @@ namespace CoreCommonTypes
         /// <summary>
         /// The size of the negative part: -300 gives 300, while 0 and positive values give 0.
         /// </summary>
-        public static double AbsNegValue(double value)
+        public static double AbsNegValue(this double value)
         {
             return value < 0 ? -value : 0;
         }

@@ -26,7 +26,7 @@ using CoreSharedResources.Dialogs;
 using System.Windows.Controls.Primitives;
 using CoreUtilities;
 using WinSkattMainClass;
-using static CoreAtomicWorkAreas.P_BILAGEHANTERARE;
+using DeklarationObjects = P_BILAGEHANTERARE.DeklarationObjects;
 using WinSkattSelvato;
 using System.Collections.Generic;
 using System.Windows;

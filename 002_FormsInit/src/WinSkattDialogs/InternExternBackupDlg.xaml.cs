@@ -529,7 +529,7 @@ namespace WinSkattDialogs
 			
 				if (saveNewFile && WinSkattMainClass.WinSkattMain.Instance.FileName.Length == 0)
 				{
-					WinSkattMainClass.WinSkattMain.Instance.Save(_return);
+					WinSkattMainClass.WinSkattMain.Instance.Save(_return, null, false);
 				}
 				if ((WinSkattMainClass.WinSkattMain.Instance.FileName.Length == 0) || (fileName.Length == 0 && !saveNewFile))
 				{

@@ -24,7 +24,7 @@ using CommonWinSkattFunctions;
 using CoreMainForm;
 
 using WinSkattMainClass;
-using CoreSharedResources;
+using Dialogs = CoreSharedResources.Dialogs;
 using static WinSkattDialogs.PreviewDialog;
 using CoreUtilities;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;

@@ -899,6 +899,81 @@ namespace WinSkattDialogs {
             }
 
             /// <summary>
+            /// Builds the rows of the report named in report and lays them out into fixedDocument.
+            /// The "LISTA" report prints the list handed over in printDialogUserData (a
+            /// CorePrintEngine.Report). A report with no rows leaves fixedDocument null, so nothing
+            /// is shown.
+            /// </summary>
+            private void Initialize()
+            {
+                if (report == Report.LISTA)
+                {
+                    InitializeLista(printDialogUserData as CorePrintEngine.Report);
+                }
+
+                if (dataList.Count == 0)
+                {
+                    return;
+                }
+
+                SetupUI();
+            }
+
+            /// <summary>
+            /// The column headings stand at the top of every page; each entry of UserData is one
+            /// row whose '¤'-separated values go into the columns in order. Every column starts
+            /// where the one before it ends, Bredd wide.
+            /// </summary>
+            private void InitializeLista(CorePrintEngine.Report list)
+            {
+                if (list == null || list.Columns == null)
+                {
+                    return;
+                }
+
+                headerColumn = new Column();
+                double posX = PageXOffset;
+                for (int i = 0; i < list.Columns.Count; i++)
+                {
+                    Text heading = new Text();
+                    heading.Content = list.Columns[i].Rubrik;
+                    heading.PosX = posX;
+                    heading.Width = list.Columns[i].Bredd;
+                    heading.FontWeight = System.Windows.FontWeights.Bold;
+                    heading.ForceSetPosY = PageYOffset;
+                    headerColumn.Elements.Add(heading);
+                    posX += list.Columns[i].Bredd;
+                }
+                headerDataList.Add(headerColumn);
+                // The rows start one heading row below the top margin.
+                HeaderYOffsetOfElements = 20;
+
+                if (list.UserData == null)
+                {
+                    return;
+                }
+
+                for (int r = 0; r < list.UserData.Count; r++)
+                {
+                    string[] values = list.UserData[r].Split('¤');
+                    string[] cells = new string[list.Columns.Count];
+                    for (int i = 0; i < cells.Length; i++)
+                    {
+                        cells[i] = i < values.Length ? values[i] : "";
+                    }
+
+                    Column row = AddRow("", false, null, cells);
+                    for (int i = 0; i < cells.Length; i++)
+                    {
+                        Text cell = row.Elements[i] as Text;
+                        Text heading = headerColumn.Elements[i] as Text;
+                        cell.PosX = heading.PosX;
+                        cell.Width = heading.Width;
+                    }
+                }
+            }
+
+            /// <summary>
             /// Only the "TEST_RAPPORT" report is sorted, in place, by the string in field 4 of each
             /// row. string.CompareTo uses culture-sensitive ordering. Each row must have at least
             /// five fields.

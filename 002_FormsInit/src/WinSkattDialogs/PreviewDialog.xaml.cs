@@ -15,7 +15,6 @@ using System.ComponentModel;
 using System.Drawing.Printing;
 using System.Printing;
 using System.Drawing.Imaging;
-using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using CommonWinSkattFunctions;
 using CoreSharedResources.Dialogs;
 
