@@ -2539,7 +2539,7 @@ namespace SkatteberakningMain
 				double s2;
 				// Scales 6000 by the income base amount ratio and converts it back into an
 				// assessed value at 0.75 percent.
-				s1 = CTMath.RoundDecimals(4, indata.INKOMSTBASBELOPP / 48000);
+				s1 = CTMath.RoundDecimals(4, indata.INKOMSTBASBELOPP / 48000.0);
 				s2 = CTMath.Round(s1 * 6000);
 				eventualpp = CTMath.Round(s2 / 0.0075);
 				utdata.underlagFastighetReduktion = CTMath.MinValue(eventualpp * indata.antalVardeEnheterFastighetsAvgift, indata.underlagFastighetsSkatt);
@@ -2607,7 +2607,7 @@ namespace SkatteberakningMain
 
 			double eventualpp;
 			// The 2800 floor is scaled by BASBELOPP / 41000 to four decimals.
-			eventualpp = indata.BASBELOPP / 41000;
+			eventualpp = indata.BASBELOPP / 41000.0;
 			eventualpp = CTMath.RoundDecimals(4, eventualpp);
 
 			// Reduktionsbelopp som levereras är hardkodat till 2.800
