@@ -62,7 +62,13 @@ namespace CoreMain
                 CENTER,
 				VÄNSTER,
 				HÖGER,				
-	        	INVALID
+	        	INVALID,
+				// Named by the tax calculation window, which closes the left pane while it is
+				// open and restores it on close; None means nothing to restore.
+				None,
+				Normal,
+				LeftPane,
+				WindowsMode
 	    	}
 		    public enum OS 
 		    {
