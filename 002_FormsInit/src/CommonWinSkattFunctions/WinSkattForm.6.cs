@@ -6,8 +6,6 @@ using CoreEventManager;
 using CoreConversionManager;
 using CorePrintEngine;
 
-using ActiproSoftware.Ribbon;
-using ActiproSoftware.Ribbon.Wpf;
 
 using System.Windows;
 

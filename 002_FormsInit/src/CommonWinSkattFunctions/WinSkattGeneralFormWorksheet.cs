@@ -26,9 +26,6 @@ using ActiproSoftware.Windows.Controls.Ribbon;
 using System.Windows.Threading;
 using System.Windows;
 using ActiproSoftware.Windows.Controls.Wizard;
-using ActiproSoftware.Windows.Data;
-using ActiproSoftware.Windows.Drawing;
-using ActiproSoftware.Windows.Media.Animation;
 
 using System.Windows.Forms;
 using FormsControl = System.Windows.Forms;

@@ -18,7 +18,6 @@ using System.Threading;
 using WinSkattWarningManager;
 using WinSkattEventManager;
 using CorePrintEngine;
-using ActiproSoftware.Products.Actipro;
 using ActiproSoftware.Products.Ribbon;
 using CoreImportExport;
 using System.Windows.Interop;

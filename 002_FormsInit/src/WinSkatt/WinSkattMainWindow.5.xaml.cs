@@ -21,7 +21,6 @@ using CoreSharedResources.Dialogs;
 using CoreInfo;
 using CoreUtilities;
 using CommonWinSkattFunctions;
-using ActiproSoftware.Windows.Controls.Ribbon.Serialization;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls.Primitives;

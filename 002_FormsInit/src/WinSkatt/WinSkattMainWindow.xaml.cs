@@ -4,13 +4,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 
-using ActiproSoftware.Collections;
 using ActiproSoftware.Windows;
 using ActiproSoftware.Windows.Controls;
 using ActiproSoftware.Windows.Controls.Ribbon;
-using ActiproSoftware.Windows.Shapes;
 using ActiproSoftware.Windows.Themes;
-using ActiproSoftware.Windows.Extensions;
 
 namespace WinSkatt
 {

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using ActiproSoftware.Windows;
-using ActiproSoftware.Windows.Collections;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using CoreDataBase;
 using CoreMainForm;

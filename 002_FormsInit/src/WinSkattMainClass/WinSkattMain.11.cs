@@ -14,12 +14,9 @@ using System.Windows.Automation.Peers;
 using System.Windows.Markup;
 
 using ActiproSoftware.Windows.Controls;
-using ActiproSoftware.Windows.Controls.Bars;
 
 using ActiproSoftware.Windows.Controls.Ribbon;
-using ActiproSoftware.Windows.Controls.Ribbon.Primitives;
 
-using ActiproSoftware.Windows.Controls.Ribbon.Automation;
 
 using CoreMain;
 using CoreUtilities;

@@ -14,7 +14,6 @@ using System.Data;
 using System.Data.OleDb;
 using WinSkattInfo;
 using CoreFormMode;
-using ActiproSoftware.Shared.Input;
 
 namespace WinSkattMainClass
 {

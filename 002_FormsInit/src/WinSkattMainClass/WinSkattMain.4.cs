@@ -16,7 +16,6 @@ using CoreConversionManager;
 using CoreImportExport;
 using CorePrintEngine;
 using CoreInfo;
-using ActiproSoftware.Ribbon.Wpf;
 
 namespace WinSkattMainClass
 {

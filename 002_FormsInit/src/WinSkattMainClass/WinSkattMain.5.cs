@@ -6,7 +6,6 @@ using System.Printing;
 using System.Windows;
 using System.Windows.Xps.Packaging;
 using System.Xml;
-using ActiproSoftware.Windows.Controls.Bars;
 using ActiproSoftware.Windows.Controls.Navigation;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls.Primitives;
 using ActiproSoftware.Windows.Controls.Wizard;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using ActiproSoftware.Windows.Documents.Serialization;
 using CommonWinSkattFunctions;
 using Core = CoreMain.MainCore;
 using FormWorksheet = CommonWinSkattFunctions.WinSkattFormWorksheet;

@@ -33,7 +33,6 @@ using WinSkattDialogs;
 using ActiproSoftware.Windows.Controls.Navigation;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
-using ActiproSoftware.Windows.Controls.ScrollBar;
 
 
 using Color = System.Windows.Media.Color;

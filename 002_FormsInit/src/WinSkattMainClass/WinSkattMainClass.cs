@@ -14,17 +14,10 @@ using System.Threading;
 using Microsoft.Win32;
 using ActiproSoftware.Windows;
 using ActiproSoftware.Windows.Controls;
-using ActiproSoftware.Windows.Controls.Docking;
-using ActiproSoftware.Windows.Controls.DockingTabbed;
 using ActiproSoftware.Windows.Controls.Navigation;
-using ActiproSoftware.Windows.Controls.Navigation.Wpf;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using ActiproSoftware.Windows.Controls.Wizard;
-using ActiproSoftware.Windows.Controls.Wizard.Wpf;
-using ActiproSoftware.Windows.Controls.Wpf;
-using ActiproSoftware.Windows.Data;
-using ActiproSoftware.Windows.Media;
 
 using CommonWinSkattFunctions;
 using CoreCommonTypes;
