@@ -12,7 +12,11 @@ namespace CoreEventManager
     NOTE_TREE_CHANGE,
     NOTE_TREE_DELETE,
     FORM_TREE_CHANGE,
-    FORM_TREE_DELETE
+    FORM_TREE_DELETE,
+    // the names the WinSkatt event manager's undo and redo switch on
+    SetField = SET_FIELD,
+    TreeChange = FORM_TREE_CHANGE,
+    Delete = FORM_TREE_DELETE
   };
   
   /// <summary>

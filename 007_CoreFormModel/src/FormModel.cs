@@ -197,6 +197,20 @@ namespace CoreFormModel
             return childForm.IsLinkedTo( fatherForm );
         }
 
+        /// <summary>
+        /// Whether the child is linked to a form with the father's number, whichever copy.
+        /// </summary>
+        public bool IsLinkedTo( long childFormNo, long childMultNo, long fatherFormNo )
+        {
+            Form childForm = GetForm( childFormNo, childMultNo );
+            if( childForm == null )
+            {
+                return false;
+            }
+
+            return childForm.IsLinkedTo( fatherFormNo );
+        }
+
         public List<Form> GetFormsLinkedToForm( Form linkedToForm )
         {
             return GetFormsLinkedToForm( linkedToForm, -1 );

@@ -45,7 +45,9 @@ namespace CoreMain
 			public enum TabItemsSetup
 			{
 				StartScreen,
-				Normal
+				Normal,
+				START = StartScreen,
+				OtherThanSruExchangeOrPrefill = Normal
 			}
 			public enum DatabaseConnectionEnum
 			{
@@ -62,7 +64,14 @@ namespace CoreMain
                 CENTER,
 				VÄNSTER,
 				HÖGER,				
-	        	INVALID
+	        	INVALID,
+				// the names of the main window's four layout buttons (registry values 0-3) and the
+				// layout kept before one is saved
+				Worksheet = BREDD,
+				Worksheet2 = CENTER,
+				Worksheet3 = VÄNSTER,
+				Worksheet4 = HÖGER,
+				Grid2 = CENTER
 	    	}
 		    public enum OS 
 		    {
@@ -108,7 +117,15 @@ namespace CoreMain
 				ViewBox_Yes,
 				ViewBox_No,
 				Resize_Yes,
-				Resize_No
+				Resize_No,
+				// the names WinSkattMain.ShowDialog passes: (ratioable, scalable, sizeable) and
+				// (none, disableRatio, disableResize), one for each of the three parameters
+				ratioable = ShowDialog,
+				scalable = ViewBox_Yes,
+				sizeable = Resize_Yes,
+				none = ShowDialog,
+				disableRatio = ViewBox_No,
+				disableResize = Resize_No
 			}
 		#endregion
 

@@ -17,6 +17,12 @@ namespace CoreSharedResources.Dialogs
     public partial class ScheduledBackupDlg : Window
     {
         /// <summary>
+        /// The intervals of the scheduled external backup, as BasInfo.ScheduledBackupIntervalExtern
+        /// holds them (0 by default): Fem every eight hours, Tva daily, En every other day.
+        /// </summary>
+        public enum Intervall { Fem, Tva, En }
+
+        /// <summary>
         /// Created here but never placed in the visual tree or read by the shown code.
         /// </summary>
         private Button buttonToSave = new Button();

@@ -17,6 +17,15 @@ namespace CoreSharedResources.Dialogs
             Ok_Cancel,
             Yes_No,
             Yes_No_Cancel,
+            // the names the main class, main window, form code and context panel call
+            YESNO = Yes_No,
+            YESNOCANCEL = Yes_No_Cancel,
+            YesNoCancel = Yes_No_Cancel,
+            ONLYOK = Ok,
+            OkOnly = Ok,
+            btn1 = Ok_Cancel,       // "tryck OK, annars tryck Avbryt"
+            btn2 = Yes_No,          // "Klicka Ja ..., Nej ..."
+            ABORT_RETRY_IGNORE = Yes_No,    // a yes/no question whose yes answers ABORT
             OK = Ok,
             WithOKButton = Ok,
             WithOKCancelButton = Ok_Cancel,
@@ -38,6 +47,18 @@ namespace CoreSharedResources.Dialogs
             Warning,
             Exclamation,
             OK,
+            QUESTION = Question,
+            ASK = Question,
+            Confirm = Question,
+            EXCLAMATION = Exclamation,
+            INFO = Exclamation,
+            infoOk = Exclamation,
+            Asterisk = Exclamation,
+            Star = Exclamation,
+            warning = Warning,
+            Alert = Warning,
+            CHECK = OK,
+            UnSigned = Error,
             ERROR = Error,
             Info = Exclamation,
             Information = Exclamation,
@@ -51,9 +72,14 @@ namespace CoreSharedResources.Dialogs
         public enum ReturnValue
         {
             Yes,
+            YES = Yes,
+            ABORT = Yes,            // the yes of ABORT_RETRY_IGNORE
+            btn1 = Yes,             // the "Ja" of btn2
             No,
+            NO = No,
             Cancel,
             Ok,
+            btn3 = Ok,              // the OK of btn1
             NeverShown,
             OK = Ok,
             Avbryt = Cancel,
