@@ -574,9 +574,9 @@ namespace CommonWinSkattFunctions
                 {
                     SetField(354000009, "");
                     SetField(354000012, GetXField(187000012, 1));
-                    SetUserChangedField(354000012);
+                    SetUserChangedField(354000012, true);
                     SetField(354000013, GetXField(187000013, 1));
-                    SetUserChangedField(354000013);
+                    SetUserChangedField(354000013, true);
                 }
 
                 SetField(354000030,GetField(187000030, 1));
@@ -619,9 +619,9 @@ namespace CommonWinSkattFunctions
                 {
                     SetField(354000009, "");
                     SetField(354000012, GetXField(188000012, kalla800Index));
-                    SetUserChangedField(354000012);
+                    SetUserChangedField(354000012, true);
                     SetField(354000013, GetXField(188000013, kalla800Index));
-                    SetUserChangedField(354000013);
+                    SetUserChangedField(354000013, true);
                 }
 
                 SetField(354000030,GetField(188000030, kalla800Index));

@@ -19,6 +19,7 @@ using System.Windows.Controls;
 using System.ComponentModel;
 using CoreImportExport;
 using System.Resources;
+using ChooseK10 = WinSkattDialogs.ChooseK10;
 
 namespace CommonWinSkattFunctions
 {

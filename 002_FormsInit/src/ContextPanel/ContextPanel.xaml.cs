@@ -56,6 +56,7 @@ using CoreUtilities;
 
 using Button = ActiproSoftware.Windows.Controls.Ribbon.Controls.Button;
 using Menu = ActiproSoftware.Windows.Controls.Ribbon.Controls.Menu;
+using StackPanel = System.Windows.Controls.StackPanel;
 using CheckBox = System.Windows.Controls.CheckBox;
 using RadioButton = System.Windows.Controls.RadioButton;
 using TextBox = System.Windows.Controls.TextBox;
@@ -540,7 +541,7 @@ namespace ContextPanel
 
         private void NoterBytTecken(object sender, RoutedEventArgs e)
         {
-            WinSkattFormWorksheet active_form = WinSkattMain.Instance.ActiveForm;
+            WinSkattFormWorksheet active_form = WinSkattMain.Instance.ActiveForm as WinSkattFormWorksheet;
         }
 
 //--------------------------------  "Anmärkning"-MENYN ---------------------------------------------------
@@ -561,7 +562,7 @@ namespace ContextPanel
 
             if (!(WinSkattDialogs.SELVATOForetagsLista.Cancel))
             {
-                string ftg = WinSkattDialogs.SELVATOForetagsLista.ftg;
+                WinSkattSelvato.ForetagSELVATO ftg = WinSkattDialogs.SELVATOForetagsLista.ftg;
                 WinSkattMain.Instance.ImportToK10FromSELVATO(ftg);
             }
         }

@@ -16,7 +16,8 @@ namespace FormInformation
             FORMS = 1,
             GENERALFORMS = 2,
             SPECIALFORMS = 3,
-            DIALOGFORM = 4
+            DIALOGFORM = 4,
+            ENCL = FORMS        // the enclosures: the ordinary forms (series 1)
         }
 
         //Dessa enums används för att räkna ut MainTabCtrlID
@@ -26,7 +27,8 @@ namespace FormInformation
             SERIE_2 = 1,
             SERIE_3 = 2,
             SERIE_4 = 3,
-            SERIE_5 = 4
+            SERIE_5 = 4,
+            SINGLE_FILE = SERIE_1   // the forms GetSubSerie lists under no other sub series
         }
 
         /// <summary>

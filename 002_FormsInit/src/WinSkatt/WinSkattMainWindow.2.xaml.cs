@@ -208,7 +208,7 @@ namespace WinSkatt
                     if (WinSkattMain.Instance.CheckIfNewVersionExist(long.Parse("2013.5.107".Replace(".", "")), WebVersion))
                     {
                         WinSkattDialogs.VersionDlg.ReturnValue Result = WinSkattDialogs.VersionDlg.Show();
-                        if (Result == WinSkattDialogs.VersionDlg.ReturnValue.OK)
+                        if (Result == WinSkattDialogs.VersionDlg.ReturnValue.Yes)
                         {
                             WinSkattMain.Instance.GetNewVersion("http://www.publisher.example/Go.do?path=/mypages");
                         }
@@ -460,7 +460,7 @@ namespace WinSkatt
 
             WinSkattMain.Instance.ThemeManager.SetTheme(this);
 
-            string Connection = CoreDataBase.DataBase.GetGenericConnection(CoreDataBase.DataBase.GetDataBaseType());
+            System.Data.IDbConnection Connection = CoreDataBase.DataBase.GetGenericConnection(CoreDataBase.DataBase.GetDataBaseType());
             // With no generic database connection, the basic-data export button is disabled.
             if (Connection == null)
             {

@@ -208,7 +208,7 @@ namespace WinSkatt {
 			// This block runs only when RenderingTier is 0, the WPF tier with no hardware
 			// rendering. Otherwise the Black theme keeps only the NavigationBar background set
 			// above.
-			if (WinSkatt.WinSkattMainClass.WinSkattMain.Instance.RenderingTier == 0)
+			if (WinSkattMainClass.WinSkattMain.Instance.RenderingTier == 0)
 			{
 				dictionary = null;
 				// Ribbon settings from black theme

@@ -12,6 +12,7 @@ using CoreUtilities;
 using static CorePrintEngine.WPFContent;
 
 using System.Windows.Xps.Packaging;
+using DataInformation = WinSkattDialogs.PreviewDialog.DataInformation;
 
 namespace WinSkattMainClass
 {

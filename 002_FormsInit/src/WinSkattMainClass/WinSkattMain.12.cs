@@ -732,7 +732,7 @@ namespace WinSkattMainClass
                     if (!AnyForm.FormExist(controlIndex2FormNo, multNo))
                     {
                         Instance.CreateForm(controlIndex2FormNo, multNo);
-                        Instance.CreateGUIForm(controlIndex2FormNo, handleToDetail: 0, mainHandle: 0, atMultNo: multNo);
+                        Instance.CreateGUIForm(controlIndex2FormNo, 0, 0, multNo);
                     }
 
                     if (controlNo != "0")
@@ -767,7 +767,7 @@ namespace WinSkattMainClass
             if (multNo == 0)
             {
                 Instance.CreateForm(formNo, 1);
-                Instance.CreateGUIForm(formNo, handleToDetail: 0, mainHandle: 0, atMultNo: 1);
+                Instance.CreateGUIForm(formNo, 0, 0, 1);
                 multNo = 1;
             }
             else
@@ -779,7 +779,7 @@ namespace WinSkattMainClass
                 {
                     multNo = Instance.AnyForm.GetFirstFreeMultNoInForm(formNo);
                     Instance.CreateForm(formNo, multNo);
-                    Instance.CreateGUIForm(formNo, handleToDetail: 0, mainHandle: 0, atMultNo: multNo);
+                    Instance.CreateGUIForm(formNo, 0, 0, multNo);
                 }
             }
             if (AnyForm.FormExist(formNo, multNo))
@@ -819,7 +819,7 @@ namespace WinSkattMainClass
             if (!AnyForm.FormExist(formNo, multNo))
             {
                 Instance.CreateForm(formNo, multNo);
-                Instance.CreateGUIForm(formNo, handleToDetail: 0, mainHandle: 0, atMultNo: multNo);
+                Instance.CreateGUIForm(formNo, 0, 0, multNo);
             }
 
             if (AnyForm.FormExist(formNo, multNo))

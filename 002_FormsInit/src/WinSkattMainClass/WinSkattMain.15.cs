@@ -208,7 +208,7 @@ namespace WinSkattMainClass
                     if (formNo == 187)
                     {
                         UpdateContextPanelButtonVisibility("rbInkomstDeklarationNE", true);
-                        UpdateContextPanelButtonVisibility(controlName: "rbPreliminarSkatt", visible: true);
+                        UpdateContextPanelButtonVisibility("rbPreliminarSkatt", true);
                         ActiproSoftware.Windows.Controls.Ribbon.Controls.Button button0 = GetContextPanelItem("rbPreliminarSkatt") as ActiproSoftware.Windows.Controls.Ribbon.Controls.Button;
                         button0.Label = "Prel. skatt tax 2013";
                     }
@@ -244,7 +244,7 @@ namespace WinSkattMainClass
                     AddContextPanel(GetPanel(new string[] { "rsp_Forms_contextPanel_1" }));
                     UpdateContextPanelLabel(formNo, multNo);
 
-                    UpdateContextPanelButtonVisibility(controlName: "rbPreliminarSkatt", visible: true);
+                    UpdateContextPanelButtonVisibility("rbPreliminarSkatt", true);
                     ActiproSoftware.Windows.Controls.Ribbon.Controls.Button button2 = GetContextPanelItem("rbPreliminarSkatt") as ActiproSoftware.Windows.Controls.Ribbon.Controls.Button;
                     button2.Label = "Prel. skatt tax 2013";
 
@@ -500,7 +500,7 @@ namespace WinSkattMainClass
             if (!ApplicationInfo.FormInfo.IsMultiple(formNo) && ApplicationInfo.FormInfo.GetSerie(formNo) == 1)
             {
                 UpdateContextPanelButtonVisibility("rbSkapaNy", false);
-                UpdateContextPanelButtonVisibility(controlName: "rbSkapaNy3", visible: false);
+                UpdateContextPanelButtonVisibility("rbSkapaNy3", false);
             }
 
             // Main forms never offer the delete button. This runs after the switch, so it
@@ -540,7 +540,7 @@ namespace WinSkattMainClass
 
             UpdateTreeViewItemSelected(formNo);
 
-            WinSkattEventManager.WinSkattEventManager.Instance.UpdateUndoRedoButtons();
+            (WinSkattEventManager.WinSkattEventManager.Instance as WinSkattEventManager.WinSkattEventManager).UpdateUndoRedoButtons();
         }
 
         public bool IsConnectedTo2198(long formNo, long multNo)

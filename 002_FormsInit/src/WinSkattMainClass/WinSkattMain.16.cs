@@ -179,12 +179,12 @@ namespace WinSkattMainClass
                     printDlg.ShowDialog();
                     // printChoice is a static field on the dialog, so it is read only after
                     // ShowDialog has returned.
-                    if (CoreSharedResources.Dialogs.PrintMultDlg.printChoice == (int)CoreSharedResources.Dialogs.PrintMultDlg.PrintChoiceEnum.Cancel)
+                    if (CoreSharedResources.Dialogs.PrintMultDlg.printChoice == (int)CoreSharedResources.Dialogs.PrintMultDlg.PrintChoice.PrintNone)
                     {
                         return;
                     }
 
-                    if (CoreSharedResources.Dialogs.PrintMultDlg.printChoice == (int)CoreSharedResources.Dialogs.PrintMultDlg.PrintChoiceEnum.Mults)
+                    if (CoreSharedResources.Dialogs.PrintMultDlg.printChoice == (int)CoreSharedResources.Dialogs.PrintMultDlg.PrintChoice.PrintAll)
                     {
                         for (long mult = WinSkattMain.Instance.ActiveForm.GetFirstMultNoInForm(ActiveForm.FormNo); mult != 0; mult = ActiveForm.GetNextMultNoInForm(ActiveForm.FormNo, mult))
                         {
@@ -719,7 +719,7 @@ namespace WinSkattMainClass
         public override Canvas GetCurrentCanvas()
         {
             if (ActiveForm != null)
-                return ((CoreMainForm.FormControlEvent)ActiveForm).Canvas;
+                return ((CoreMainForm.MainForm)ActiveForm).Canvas;
          
             return null;
         }

@@ -25,7 +25,7 @@ namespace WinSkattMainClass
         /// </summary>
         public void SetApplicationRoot(RibbonWindow aMainWindow)
         {
-            CSharedResources.ApplicationRoot.MainWindow = aMainWindow;
+            CoreSharedResources.ApplicationRoot.MainWindow = aMainWindow;
             MainWindow = aMainWindow;
 
             InitApplicationTables();

@@ -413,7 +413,7 @@ namespace WinSkattMainClass
 
             public void SetTheme(DependencyObject target)
             {
-                ThemeManager.SetTheme(target, AvailableThemes[CurrentTheme]);
+                ActiproSoftware.Windows.Themes.ThemeManager.SetTheme(target, AvailableThemes[CurrentTheme]);
             }
         }
 
@@ -530,7 +530,13 @@ namespace WinSkattMainClass
         // Klass uppdelat i partial-klasser för bättre översikt
         
 
-        public enum DeclarationType : int { None, P1, P2, P3, P4 };
+        /// <summary>
+        /// The declaring types, named in the files both by code (P1 individual, INK1; P2 company,
+        /// INK2; P3 foundation/association, INK3; P4 trading partnership, INK4) and by the longer
+        /// names the menus switch on, which follow the same order.
+        /// </summary>
+        public enum DeclarationType : int { None, P1, P2, P3, P4,
+            Unknown = None, DeclarationIndividual = P1, DeclarationPartnership = P2, DeclarationEstate = P3, DeclarationTrust = P4 };
 
         public static class Table
         {

@@ -129,7 +129,7 @@ namespace WinSkattMainClass
                 }
                 catch (Exception ex)
                 {
-                    this.LogException(ex); //Logga felet
+                    LogException(ex); //Logga felet
                     QuickMessage.Show("Fel vid kontroll av standardskrivare för programmet, loggfil över felet har skapats. Kontakta programvaruleverantören!",
                                                             "Fel",
                                                             QuickMessage.Type.OK,
@@ -161,7 +161,7 @@ namespace WinSkattMainClass
                         catch (PrintQueueException pqe)
                         {
                             LoadingDlg.ForceClose();
-                            this.LogException(pqe); //Logga felet
+                            LogException(pqe); //Logga felet
                             QuickMessage.Show("Fel vid kontroll av standardskrivare för programmet, loggfil över felet har skapats. Kontakta programvaruleverantören!",
                                                                     "Fel",
                                                                     QuickMessage.Type.OK,
@@ -219,7 +219,7 @@ namespace WinSkattMainClass
                         }
                         catch (Exception ex)
                         {
-                            this.LogException(ex); //Logga felet
+                            LogException(ex); //Logga felet
                             QuickMessage.Show("Tyvärr har någonting gått fel vid utskriften, loggfil över felet har skapats.\nKontakta programvaruleverantören!",
                                                                    "Fel",
                                                                    QuickMessage.Type.OK,
@@ -319,7 +319,7 @@ namespace WinSkattMainClass
                     }
                     catch (Exception ex)
                     {
-                        this.LogException(ex); //Logga felet
+                        LogException(ex); //Logga felet
                         QuickMessage.Show("Tyvärr har någonting gått fel vid utskriften, loggfil över felet har skapats.\nKontakta programvaruleverantören!",
                                                                    "Fel",
                                                                    QuickMessage.Type.OK,

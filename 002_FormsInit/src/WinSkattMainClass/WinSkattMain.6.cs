@@ -707,7 +707,7 @@ namespace WinSkattMainClass
             registry.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\installningar";
             if (registry.Read("backupFileOnClose") == "1")
             {
-                WinSkattDialogs.InternExternBackupDlg dlg = new WinSkattDialogs.InternExternBackupDlg(true);
+                WinSkattDialogs.InternExternBackupDlg dlg = new WinSkattDialogs.InternExternBackupDlg(true, false);
 
                 if (dlg.unitIsAvaliable)
                     dlg.NewCopyClicked(null, null);
@@ -743,7 +743,7 @@ namespace WinSkattMainClass
                     // copy.
                     if (curInterval != "Ingen kopiering")
                     {
-                        WinSkattDialogs.InternExternBackupDlg dlg = new WinSkattDialogs.InternExternBackupDlg(true);
+                        WinSkattDialogs.InternExternBackupDlg dlg = new WinSkattDialogs.InternExternBackupDlg(true, false);
 
                         if (dlg.unitIsAvaliable)
                             dlg.NewCopyClicked(null, null);
@@ -842,7 +842,7 @@ namespace WinSkattMainClass
                     }
                 }
 
-                KillTimer();
+                KillTimer("");
 
 
                 IsInFile = false;
@@ -907,7 +907,7 @@ namespace WinSkattMainClass
 
                 StatusInitialized(null, null);
 
-                UpdateGUI();
+                UpdateGUI(0, 0);
 
                 InitApplicationGUI();
 

@@ -538,7 +538,7 @@ namespace WinSkattMainClass
                     pageOrientation = System.Printing.PageOrientation.Landscape;
                 }
 
-                System.Printing.PageOrientedPrintCapability orientedCapability = printcapabilities.PageOrientationCapability;
+                System.Collections.ObjectModel.ReadOnlyCollection<PageOrientation> orientedCapability = printcapabilities.PageOrientationCapability;
                 if (orientedCapability.Contains(pageOrientation))
                 {
                     pageTicket.PageOrientation = pageOrientation;
@@ -618,7 +618,7 @@ namespace WinSkattMainClass
                     pageOrientation = System.Printing.PageOrientation.Landscape;
                 }
 
-                System.Printing.PageOrientedPrintCapability orientedCapability = printcapabilities.PageOrientationCapability;
+                System.Collections.ObjectModel.ReadOnlyCollection<PageOrientation> orientedCapability = printcapabilities.PageOrientationCapability;
                 if (orientedCapability.Contains(pageOrientation))
                 {
                     pageTicket.PageOrientation = pageOrientation;

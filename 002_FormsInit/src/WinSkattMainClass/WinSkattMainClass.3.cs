@@ -37,6 +37,8 @@ using CoreImportExport;
 using CoreCommonTypes;
 
 using WinSkattInfo;
+using CoreInfo;
+using Rakenskapsar = CoreInfo.AppData.Rakenskapsar;
 
 namespace WinSkattMainClass
 {

@@ -18,6 +18,7 @@ using System.Data;
 
 
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
+using StackPanel = System.Windows.Controls.StackPanel;
 
 namespace WinSkattWarningManager
 {
