@@ -65,6 +65,12 @@ namespace CoreMain
 				VÄNSTER,
 				HÖGER,				
 	        	INVALID,
+				// Named by the tax calculation window, which closes the left pane while it is
+				// open and restores it on close; None means nothing to restore.
+				None,
+				Normal,
+				LeftPane,
+				WindowsMode,
 				// the names of the main window's four layout buttons (registry values 0-3) and the
 				// layout kept before one is saved
 				Worksheet = BREDD,

@@ -36,7 +36,15 @@ namespace CoreSharedResources.Dialogs
             OKCANCEL = Ok_Cancel,
             Message = Ok,
             Platt = Ok,
-            RETRY = Ok
+            RETRY = Ok,
+            OkOnly = Ok,
+            ok = Ok,
+            Information = Ok,
+            Question = Yes_No,
+            YESNO = Yes_No,
+            yesno = Yes_No,
+            YesNoCancel = Yes_No_Cancel,
+            abortRetryIgnore = Yes_No
         }
 
         public enum Image
@@ -66,7 +74,12 @@ namespace CoreSharedResources.Dialogs
             Stop = Error,
             Inform = Exclamation,
             WARNING = Warning,
-            INFORMATION = Exclamation
+            INFORMATION = Exclamation,
+            Alert = Warning,
+            information = Exclamation,
+            QUESTION = Question,
+            warning = Warning,
+            Yes = Question
         }
 
         public enum ReturnValue
@@ -83,7 +96,11 @@ namespace CoreSharedResources.Dialogs
             NeverShown,
             OK = Ok,
             Avbryt = Cancel,
-            CANCEL = Cancel
+            CANCEL = Cancel,
+            YES = Yes,
+            yes = Yes,
+            abort = Yes,
+            ButtonClick0 = Yes
         }
 
         /// <summary>
