@@ -18,11 +18,8 @@ namespace CoreSharedResources.Dialogs
             Yes_No,
             Yes_No_Cancel,
             // the names the main class, main window, form code and context panel call
-            YESNO = Yes_No,
             YESNOCANCEL = Yes_No_Cancel,
-            YesNoCancel = Yes_No_Cancel,
             ONLYOK = Ok,
-            OkOnly = Ok,
             btn1 = Ok_Cancel,       // "tryck OK, annars tryck Avbryt"
             btn2 = Yes_No,          // "Klicka Ja ..., Nej ..."
             ABORT_RETRY_IGNORE = Yes_No,    // a yes/no question whose yes answers ABORT
@@ -55,7 +52,6 @@ namespace CoreSharedResources.Dialogs
             Warning,
             Exclamation,
             OK,
-            QUESTION = Question,
             ASK = Question,
             Confirm = Question,
             EXCLAMATION = Exclamation,
@@ -63,8 +59,6 @@ namespace CoreSharedResources.Dialogs
             infoOk = Exclamation,
             Asterisk = Exclamation,
             Star = Exclamation,
-            warning = Warning,
-            Alert = Warning,
             CHECK = OK,
             UnSigned = Error,
             ERROR = Error,
@@ -85,7 +79,6 @@ namespace CoreSharedResources.Dialogs
         public enum ReturnValue
         {
             Yes,
-            YES = Yes,
             ABORT = Yes,            // the yes of ABORT_RETRY_IGNORE
             btn1 = Yes,             // the "Ja" of btn2
             No,
