@@ -45,7 +45,9 @@ namespace CoreMain
 			public enum TabItemsSetup
 			{
 				StartScreen,
-				Normal
+				Normal,
+				START = StartScreen,
+				OtherThanSruExchangeOrPrefill = Normal
 			}
 			public enum DatabaseConnectionEnum
 			{
@@ -68,7 +70,14 @@ namespace CoreMain
 				None,
 				Normal,
 				LeftPane,
-				WindowsMode
+				WindowsMode,
+				// the names of the main window's four layout buttons (registry values 0-3) and the
+				// layout kept before one is saved
+				Worksheet = BREDD,
+				Worksheet2 = CENTER,
+				Worksheet3 = VÄNSTER,
+				Worksheet4 = HÖGER,
+				Grid2 = CENTER
 	    	}
 		    public enum OS 
 		    {
@@ -114,7 +123,15 @@ namespace CoreMain
 				ViewBox_Yes,
 				ViewBox_No,
 				Resize_Yes,
-				Resize_No
+				Resize_No,
+				// the names WinSkattMain.ShowDialog passes: (ratioable, scalable, sizeable) and
+				// (none, disableRatio, disableResize), one for each of the three parameters
+				ratioable = ShowDialog,
+				scalable = ViewBox_Yes,
+				sizeable = Resize_Yes,
+				none = ShowDialog,
+				disableRatio = ViewBox_No,
+				disableResize = Resize_No
 			}
 		#endregion
 

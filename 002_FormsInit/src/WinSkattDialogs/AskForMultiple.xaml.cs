@@ -9,19 +9,20 @@ using static WinSkattDialogs.GeneralDialogFunctions;
 namespace WinSkattDialogs
 {
     /// <summary>
-    /// Asks which copy (multiple) of a form to use when the form stands more than once, e.g. which
-    /// NEA an SIE file is read into or which copy to go to. Like ChooseK10 every member callers use
-    /// is static: Open shows the dialog modally, then Cancel and GetMultNo give the answer.
+    /// Lets the user pick one of the copies (multiples) of a form, for instance which NEA to
+    /// import into or fetch from, or which copy to go to. Like ChooseK10 for K10, every member
+    /// the callers use is static: Open(formNo, title) shows the dialog, Cancel tells whether it
+    /// was cancelled and GetMultNo gives the chosen copy.
     /// </summary>
     public partial class AskForMultiple : Window
     {
-        /// The chosen copy's multNo after OK.
+        /// The chosen multNo after the dialog has closed.
         private static long mMultNo = 1;
 
-        /// The copies of the form, in the order they are listed.
+        /// The multNo of each entry in the combo box, in the same order.
         private static List<long> multList = new List<long>();
 
-        /// True when the dialog was closed with Avbryt or the window frame.
+        /// True when the dialog was left with Avbryt or closed without OK.
         public static bool Cancel = false;
 
         public AskForMultiple()
@@ -37,6 +38,7 @@ namespace WinSkattDialogs
 
         private void WindowInitialized(object sender, EventArgs e)
         {
+            // Owned by the newest window of the main window, or the main window itself.
             if (WinSkattMain.Instance.MainWindow.OwnedWindows.Count == 0)
             {
                 this.Owner = WinSkattMain.Instance.MainWindow;
@@ -53,26 +55,24 @@ namespace WinSkattDialogs
         }
 
         /// <summary>
-        /// Lists the copies of formNo, named as their tabs are ("NEA", "NEA - 2", ...), with the
-        /// first one selected, and shows the dialog with title as its heading.
+        /// Shows the copies of formNo, named as their tabs are ("NEA", "NEA - 2", ...), with
+        /// title as the window's title; the first copy is selected.
         /// </summary>
         public static void Open(long formNo, string title)
         {
             AskForMultiple dialog = new AskForMultiple();
             dialog.Title = title;
-            dialog.TextBlock.Text = title + ":";
-
             multList.Clear();
-            // Closing by the window frame counts as cancelling; OK sets it back to false.
+            // Closing the window without OK counts as cancelling.
             Cancel = true;
 
-            string name = ApplicationInfo.FormInfo.GetWorksheetName(formNo).Replace("P_", "");
-            int number = 1;
+            string visualFormName = ApplicationInfo.FormInfo.GetVisualFormName(ApplicationInfo.FormInfo.GetWorksheetName(formNo));
+            int i = 1;
             for (long multNo = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(formNo); multNo != 0; multNo = WinSkattMain.Instance.AnyForm.GetNextMultNoInForm(formNo, multNo))
             {
-                dialog.cBox.Items.Add(number == 1 ? name : name + " - " + number.ToString());
+                dialog.cBox.Items.Add(i > 1 ? visualFormName + " - " + i.ToString() : visualFormName);
                 multList.Add(multNo);
-                number++;
+                i++;
             }
 
             if (dialog.cBox.Items.Count > 0)

@@ -14,7 +14,6 @@ using System.Data;
 using System.Data.OleDb;
 using WinSkattInfo;
 using CoreFormMode;
-using ActiproSoftware.Shared.Input;
 
 namespace WinSkattMainClass
 {
@@ -26,7 +25,7 @@ namespace WinSkattMainClass
         /// </summary>
         public void SetApplicationRoot(RibbonWindow aMainWindow)
         {
-            CSharedResources.ApplicationRoot.MainWindow = aMainWindow;
+            CoreSharedResources.ApplicationRoot.MainWindow = aMainWindow;
             MainWindow = aMainWindow;
 
             InitApplicationTables();

@@ -4,8 +4,6 @@ using System.Linq;
 using CommonWinSkattFunctions;
 using ActiproSoftware.Windows;
 using ActiproSoftware.Windows.Controls;
-using ActiproSoftware.Windows.Controls.Docking;
-using ActiproSoftware.Windows.Controls.Docking.Serialization;
 using CoreMain;
 using CoreUtilities;
 using FormInformation;
@@ -13,9 +11,7 @@ using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using System.Windows;
 using CoreSharedResources.Dialogs;
-using ActiproSoftware.Windows.Media;
 using System.IO;
-using ActiproSoftware.Windows.Extensions;
 using ActiproSoftware.Windows.Controls.Navigation;
 using CoreInfo;
 using CoreMainForm;
@@ -711,7 +707,7 @@ namespace WinSkattMainClass
             registry.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\installningar";
             if (registry.Read("backupFileOnClose") == "1")
             {
-                WinSkattDialogs.InternExternBackupDlg dlg = new WinSkattDialogs.InternExternBackupDlg(true);
+                WinSkattDialogs.InternExternBackupDlg dlg = new WinSkattDialogs.InternExternBackupDlg(true, false);
 
                 if (dlg.unitIsAvaliable)
                     dlg.NewCopyClicked(null, null);
@@ -747,7 +743,7 @@ namespace WinSkattMainClass
                     // copy.
                     if (curInterval != "Ingen kopiering")
                     {
-                        WinSkattDialogs.InternExternBackupDlg dlg = new WinSkattDialogs.InternExternBackupDlg(true);
+                        WinSkattDialogs.InternExternBackupDlg dlg = new WinSkattDialogs.InternExternBackupDlg(true, false);
 
                         if (dlg.unitIsAvaliable)
                             dlg.NewCopyClicked(null, null);
@@ -846,7 +842,7 @@ namespace WinSkattMainClass
                     }
                 }
 
-                KillTimer();
+                KillTimer("");
 
 
                 IsInFile = false;
@@ -911,7 +907,7 @@ namespace WinSkattMainClass
 
                 StatusInitialized(null, null);
 
-                UpdateGUI();
+                UpdateGUI(0, 0);
 
                 InitApplicationGUI();
 
