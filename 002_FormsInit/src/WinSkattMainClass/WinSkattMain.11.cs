@@ -178,7 +178,7 @@ namespace WinSkattMainClass
 
             OpenFileDialog SelvatoFD = new OpenFileDialog();
             ModifyRegistry reg = new ModifyRegistry();
-            reg.BaseRegistryKey = Registry.CurrentUser;
+            reg.BaseRegistryKey = Microsoft.Win32.Registry.CurrentUser;
             reg.SubKey = "Software\\Programgruppen\\winfaab2012\\mappar\\data";
             // Reads the default value of the WinFåab data-folder key and appends the export
             // subfolder to it. The dialog opens there only when that folder exists.

@@ -25,7 +25,7 @@ namespace WinSkattMainClass
             try
             {
                 var modReg = new ModifyRegistry();
-                modReg.BaseRegistryKey = Registry.CurrentUser;
+                modReg.BaseRegistryKey = Microsoft.Win32.Registry.CurrentUser;
                 modReg.SubKey = @"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\data";
                 string path2 = modReg.Read("data");
                 string saveFilePath = path2 + "\\Basuppgifter\\exportList.dek3e";
@@ -272,7 +272,7 @@ namespace WinSkattMainClass
         {
             OpenFileDialog fenraRex = new OpenFileDialog();
             ModifyRegistry modifyRegistry = new ModifyRegistry();
-            modifyRegistry.BaseRegistryKey = Registry.CurrentUser;
+            modifyRegistry.BaseRegistryKey = Microsoft.Win32.Registry.CurrentUser;
             modifyRegistry.SubKey = @"Software\Programgruppen\winskatt2012\mappar\data";
             // The PG export folder is looked up under the older program's registry key, with
             // ExportWinskatt appended.

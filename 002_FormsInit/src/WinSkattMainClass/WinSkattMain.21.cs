@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Text;
+using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Xml;
 
@@ -11,9 +12,11 @@ using CoreMainForm;
 using CoreInfo;
 using CoreFormModel;
 using CoreCommonTypes;
+using CoreDataBase;
 using CoreSharedResources.Dialogs;
 using WinSkatt;
 using WinSkatt.Guides.NyFåab;
+using WinSkattInfo;
 using WinSkattSelvato;
 
 namespace WinSkattMainClass
@@ -31,6 +34,170 @@ namespace WinSkattMainClass
 
         /// Registry key of the program's settings.
         private const string regKeyInstallationsFolder = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\installningar";
+
+        /// <summary>
+        /// Registry keys and value names the dialogs read the program's settings under.
+        /// </summary>
+        public static class Registry
+        {
+            public const string ROOT_INSTALLNINGAR = regKeyInstallationsFolder;
+            public const string SKRIVARE = "Skrivare";      // the printer chosen for the program
+        }
+
+        /// <summary>
+        /// The return's application data as the program's own kind (WinSkattAppData, which
+        /// WinSkattMain always holds), so its fields are reached without a cast.
+        /// </summary>
+        public new WinSkattAppData AppData
+        {
+            get { return (WinSkattAppData)base.AppData; }
+            set { base.AppData = value; }
+        }
+
+        /// <summary>
+        /// The depots of the Depa table as "percentage_name", the form the depot combo boxes split
+        /// on '_' ("25_Aktier", or "_Aktier" with no share given).
+        /// </summary>
+        public List<string> GetDepaer()
+        {
+            List<string> depaer = new List<string>();
+            DataTable dataDepa = Instance.TableModel.GetTable("Depa");
+            if (dataDepa != null)
+            {
+                foreach (DataRow row in dataDepa.Rows)
+                    depaer.Add(row["Procent"].ToString() + "_" + row["Depa"].ToString());
+            }
+            return depaer;
+        }
+
+        /// <summary>
+        /// Adds a security to the Vardepapper table (name, type, ISIN code) when no row has its
+        /// name; an existing security is left as it is.
+        /// </summary>
+        public static void AddToVardepapper(string namn, string typ, string isin)
+        {
+            DataTable vardepapper = Instance.TableModel.GetTable("Vardepapper");
+            foreach (DataRow row in vardepapper.Rows)
+            {
+                if (row["Namn"].ToString() == namn)
+                    return;
+            }
+            DataRow newRow = vardepapper.NewRow();
+            newRow["Namn"] = namn;
+            newRow["Typ"] = typ;
+            newRow["IsInkod"] = isin;
+            vardepapper.Rows.Add(newRow);
+            vardepapper.AcceptChanges();
+        }
+
+        /// <summary>
+        /// The number of shares of a security held in a depot: its buys and splits (a split's
+        /// count may be negative) less its sales, in the Transaktioner table. The transaction with
+        /// the GUID excludeGUID (the one being edited) is left out, and with a moment (date then
+        /// time, in the form the transactions' Datum and Tid are written) only the transactions up
+        /// to that moment count. A depot name may carry its percentage ("Aktier 25%"); "Visa alla depåer"
+        /// counts every depot.
+        /// </summary>
+        public double GetNoOfShares(string namn, string depa, string excludeGUID = "", string dateTime = "")
+        {
+            string depaName = GetDepaWithOutProcentSign(depa);
+            double noOfShares = 0;
+            DataTable transaktioner = Instance.TableModel.GetTable("Transaktioner");
+            foreach (DataRow row in transaktioner.Rows)
+            {
+                if (row["Namn"].ToString() != namn)
+                    continue;
+                if (depaName != "Visa alla depåer" && row["Depa"].ToString() != depaName)
+                    continue;
+                if (excludeGUID != "" && row["GUID"].ToString() == excludeGUID)
+                    continue;
+                if (dateTime != "" && string.CompareOrdinal(row["Datum"].ToString() + row["Tid"].ToString(), dateTime) > 0)
+                    continue;
+
+                double antal = 0;
+                double.TryParse(row["Antal"].ToString(), out antal);
+                string handelse = row["Händelse"].ToString();
+                if (handelse.Contains("Köp") || handelse.Contains("Split"))
+                    noOfShares += antal;
+                else if (handelse.Contains("Sälj"))
+                    noOfShares -= Math.Abs(antal);
+            }
+            return noOfShares;
+        }
+
+        /// <summary>
+        /// Whether a date (YYYY-MM-DD or YYYYMMDD) falls within the return's fiscal year, both
+        /// ends included.
+        /// </summary>
+        public static bool IsWitinRakenYear(string date)
+        {
+            return Date.DateIsWithinRYear(Instance.AppData.RakenAr, date.Replace("-", ""));
+        }
+
+        /// <summary>
+        /// Whether the number is a Swedish personal identity number: ten digits (a hyphen or a plus
+        /// sign between them) with a month digit of 0 or 1, as GetTypeOfDeclaration tells a person
+        /// from a company, and a day that is no coordination number's.
+        /// </summary>
+        public bool GetIsFysiker(string personNo)
+        {
+            string digits = FormatString.GetPersonNumberRawData(personNo);
+            return digits.Length == 10 && (digits[2] == '0' || digits[2] == '1') && !IsSamordningsNr(personNo);
+        }
+
+        /// <summary>
+        /// Whether the number is a coordination number: a personal identity number whose day is
+        /// raised by 60 (61 to 91).
+        /// </summary>
+        public bool IsSamordningsNr(string personNo)
+        {
+            string digits = FormatString.GetPersonNumberRawData(personNo);
+            if (digits.Length != 10 || !(digits[2] == '0' || digits[2] == '1'))
+                return false;
+            int day = int.Parse(digits.Substring(4, 2));
+            return day >= 61 && day <= 91;
+        }
+
+        /// <summary>
+        /// Fills the handler combo box with the initials of the client register's handlers. The
+        /// given initials, or else the box's choice before the refill, are chosen again when they
+        /// are in the list, and handed back in selectedInitialer ("" when none is chosen).
+        /// </summary>
+        public void SetHandlaggare(ref ComboBox comboBox, ref string selectedInitialer, string initialer)
+        {
+            string chosen = initialer;
+            if (chosen == "" && comboBox.SelectedItem != null)
+                chosen = comboBox.SelectedItem.ToString();
+
+            comboBox.Items.Clear();
+            DataTable handlaggare = DataBase.GetHandlaggareList();
+            if (handlaggare != null)
+            {
+                foreach (DataRow row in handlaggare.Rows)
+                    comboBox.Items.Add(row[0].ToString());
+            }
+
+            comboBox.SelectedItem = comboBox.Items.Contains(chosen) ? chosen : null;
+            selectedInitialer = comboBox.SelectedItem != null ? comboBox.SelectedItem.ToString() : "";
+        }
+
+        /// <summary>
+        /// Writes to the client register whether the client's return is noted there
+        /// (NoterasIWinKlient "1") or not ("0"); nothing is written without a register or a row for
+        /// the client.
+        /// </summary>
+        public void SetCommunicationWithKlient(string personalNo, string noteras)
+        {
+            if (DataBase.GetGenericConnection(DataBase.GetDataBaseType()) == null)
+                return;
+
+            DataRow appDataRow = DataBase.GetAppData(personalNo, "winskatt");
+            if (appDataRow == null)
+                return;
+
+            appDataRow["NoterasIWinKlient"] = noteras;
+            DataBase.SetAppData(appDataRow);
+        }
 
         /// <summary>
         /// The percentage of the holdings that belongs to the depot (the Procent column of the

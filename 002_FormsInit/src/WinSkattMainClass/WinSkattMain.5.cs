@@ -246,7 +246,7 @@ namespace WinSkattMainClass
             {
                 #region Saving ask
                 ModifyRegistry MyReg = new ModifyRegistry();
-                MyReg.BaseRegistryKey = Registry.CurrentUser;
+                MyReg.BaseRegistryKey = Microsoft.Win32.Registry.CurrentUser;
                 string initialDir = "";
                 string filterSaveDialog = "Document Files(*.rtf)|*.rtf";
 

@@ -427,7 +427,7 @@ namespace WinSkattMainClass
         {
             succeeded = false;
             ModifyRegistry m = new ModifyRegistry();
-            m.BaseRegistryKey = Registry.CurrentUser;
+            m.BaseRegistryKey = Microsoft.Win32.Registry.CurrentUser;
             m.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\data" + "";
             string filter = "Deklarationsfiler (*.dek3)|*.dek3|Alla filer (*.*)|*.*";
 
@@ -765,7 +765,7 @@ namespace WinSkattMainClass
                 if (d.Read("backupAllFilesOnClose") == "1")
                 {
                     ModifyRegistry x = new ModifyRegistry();
-                    x.BaseRegistryKey = Registry.CurrentUser;
+                    x.BaseRegistryKey = Microsoft.Win32.Registry.CurrentUser;
                     x.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\externinterval" + "";
                     DateTime now = DateTime.Now;
                     string path = x.Read("externinterval");

@@ -314,7 +314,7 @@ namespace WinSkattMainClass
         #region SIE & Guide New
         public bool SIE_FileImport(WinSkatt.Guides.Ny.GuideNy guide)
         {
-            GuideSieImport guideSieImportSelectedRow = guide.GuideSieImportSelectedRow as WinSkatt.Guides.Ny.GuideSieImport;
+            WinSkatt.Guides.Ny.GuideSieImport guideSieImportSelectedRow = guide.GuideSieImportSelectedRow as WinSkatt.Guides.Ny.GuideSieImport;
 
             string filename = guideSieImportSelectedRow.FilePath;
             SieImport sieImport = new SieImport();
