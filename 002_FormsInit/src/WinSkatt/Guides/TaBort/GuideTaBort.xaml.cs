@@ -1,99 +1,175 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.IO;
 using System.Windows;
-
+using System.Windows.Controls;
+using System.Windows.Data;
+using ActiproSoftware.Windows.Controls.Ribbon;
 using CoreSharedResources.Dialogs;
-using CoreUtilities;
 using WinSkattMainClass;
+using WinSkatt.Guides.Oppna;
 
 namespace WinSkatt.Guides.TaBort
 {
     /// <summary>
-    /// "Ta bort" on the file menu: lists the returns (.dek3) of the data folder the open guide
-    /// reads, and deletes the ones the user marks once he has confirmed it. The return that is
-    /// open is not deleted.
+    /// Guide for removing saved declaration files, opened by the main window's "Ta bort". It lists
+    /// the declaration files (.dek3) of the data folder as the open guide does, the user marks the
+    /// ones to remove, and after a confirmation they are deleted. The file that is open is not
+    /// listed.
     /// </summary>
-    public partial class GuideTaBort : ActiproSoftware.Windows.Controls.Ribbon.RibbonWindow
+    public partial class GuideTaBort : RibbonWindow
     {
-        private const string regKeyInne = @"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\data";
-        private const string extensionInne = ".dek3";
+        private const string regKeyDataFolder = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\data";
+        private const string extension = ".dek3";
 
-        /// The folder the listed files are in.
+        private ObservableCollection<FileList> FileCollection = new ObservableCollection<FileList>();
+        private ICollectionView _fileListViewCollection;
         private string dataFolder = "";
+
+        /// <summary>
+        /// The files that were removed, after the guide has closed.
+        /// </summary>
+        public List<string> removedFiles = new List<string>();
 
         public GuideTaBort()
         {
             InitializeComponent();
         }
 
+        private void WindowInitialized(object sender, EventArgs e)
+        {
+            if (WinSkattMain.Instance.MainWindow.OwnedWindows.Count == 0)
+                Owner = WinSkattMain.Instance.MainWindow;
+            else
+                Owner = WinSkattMain.Instance.MainWindow.OwnedWindows[WinSkattMain.Instance.MainWindow.OwnedWindows.Count - 1];
+        }
+
         private void WindowLoaded(object sender, RoutedEventArgs e)
         {
             GeneralGuideFunctions.DialogInitializeManager.Add(this);
-            FillFileList();
+            LoadFiles();
         }
 
         /// <summary>
-        /// The files of the data folder ("data" under the registry key; Documents when none is
-        /// set), by name.
+        /// Reads the data folder (from the registry, else Documents) and lists each declaration
+        /// file with the company, number and customer number saved in it. Files that cannot be
+        /// read as declarations are left out.
         /// </summary>
-        private void FillFileList()
+        private void LoadFiles()
         {
-            ModifyRegistry modRegEdit = new ModifyRegistry();
+            CoreUtilities.ModifyRegistry modRegEdit = new CoreUtilities.ModifyRegistry();
             modRegEdit.BaseRegistryKey = Microsoft.Win32.Registry.CurrentUser;
-            modRegEdit.SubKey = regKeyInne;
+            modRegEdit.SubKey = regKeyDataFolder;
             dataFolder = modRegEdit.Read("data");
-            if (dataFolder == null || dataFolder == "")
+            if (dataFolder == null || dataFolder.Length == 0 || !Directory.Exists(dataFolder))
                 dataFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 
-            FileListBox.Items.Clear();
-            if (!Directory.Exists(dataFolder))
-                return;
-
-            List<string> names = new List<string>();
-            foreach (FileInfo file in new DirectoryInfo(dataFolder).GetFiles("*" + extensionInne))
-                names.Add(file.Name);
-            names.Sort(StringComparer.CurrentCultureIgnoreCase);
-            foreach (string name in names)
-                FileListBox.Items.Add(name);
-        }
-
-        private void TaBort(object sender, RoutedEventArgs e)
-        {
-            if (FileListBox.SelectedItems.Count == 0)
-            {
-                QuickMessage.Show("Markera de filer du vill ta bort.", "Ta bort", QuickMessage.Type.OK, QuickMessage.Image.Information);
-                return;
-            }
-
-            if (QuickMessage.Show("Vill du ta bort " + FileListBox.SelectedItems.Count + " markerade fil(er)?", "Ta bort", QuickMessage.Type.YesNo, QuickMessage.Image.Question) != QuickMessage.ReturnValue.Yes)
-                return;
-
+            FileCollection.Clear();
             string openFile = WinSkattMain.Instance.FileName;
-            foreach (object item in FileListBox.SelectedItems)
+            foreach (FileInfo file in new DirectoryInfo(dataFolder).GetFiles("*" + extension))
             {
-                string path = Path.Combine(dataFolder, item.ToString());
-                if (!string.IsNullOrEmpty(openFile) && string.Equals(Path.GetFullPath(path), Path.GetFullPath(openFile), StringComparison.OrdinalIgnoreCase))
-                {
-                    QuickMessage.Show("Filen " + item + " är öppen och tas inte bort. Stäng den först.", "Ta bort", QuickMessage.Type.OK, QuickMessage.Image.Warning);
+                if (openFile != null && string.Equals(Path.GetFullPath(file.FullName), openFile.Length != 0 ? Path.GetFullPath(openFile) : "", StringComparison.OrdinalIgnoreCase))
                     continue;
-                }
+
                 try
                 {
-                    File.Delete(path);
+                    List<object> fileDocument = CoreFileSerializer.FileSerializer.Deserialize(file.FullName, false, true);
+                    List<object> basInfo = fileDocument != null ? fileDocument[0] as List<object> : null;
+                    if (basInfo == null)
+                        continue;
+
+                    FileCollection.Add(new FileList()
+                    {
+                        Företag = CoreInfo.BasInfo.GetValueByName("_name", basInfo),
+                        Filnamn = file.Name,
+                        Orgnr = CoreInfo.BasInfo.GetValueByName("_personNo", basInfo),
+                        Kundnr = CoreInfo.BasInfo.GetValueByName("_customNo", basInfo),
+                        Fildatum = file.LastWriteTime.Date.ToShortDateString(),
+                        FilePath = file.FullName
+                    });
                 }
                 catch (Exception ex)
                 {
                     WinSkattMain.LogException(ex);
-                    QuickMessage.Show("Filen " + item + " kunde inte tas bort.", "Ta bort", QuickMessage.Type.OK, QuickMessage.Image.Error);
                 }
             }
-            FillFileList();
+
+            FileListView.ItemsSource = FileCollection;
+            _fileListViewCollection = CollectionViewSource.GetDefaultView(FileListView.ItemsSource);
+            tBlockSokvag.Text = dataFolder;
+            tBlockSokvag.ToolTip = dataFolder;
+            tBlockAntal.Text = FileCollection.Count.ToString();
+            wizard.ButtonContainer.FinishButton.IsEnabled = false;
         }
 
-        private void Avbryt(object sender, RoutedEventArgs e)
+        private void FileListView_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            Close();
+            wizard.ButtonContainer.FinishButton.IsEnabled = FileListView.SelectedItems.Count != 0;
+        }
+
+        private void tBoxSokChanged(object sender, TextChangedEventArgs e)
+        {
+            if (_fileListViewCollection == null)
+                return;
+
+            string filter = tBoxSok.Text.ToLower();
+            if (filter.Length == 0)
+            {
+                _fileListViewCollection.Filter = null;
+            }
+            else
+            {
+                _fileListViewCollection.Filter = item =>
+                {
+                    FileList file = item as FileList;
+                    return (file.Företag ?? "").ToLower().Contains(filter) || file.Filnamn.ToLower().Contains(filter) ||
+                        (file.Orgnr ?? "").ToLower().Contains(filter) || (file.Kundnr ?? "").ToLower().Contains(filter);
+                };
+            }
+            _fileListViewCollection.Refresh();
+        }
+
+        private void File_Cancel(object sender, RoutedEventArgs e)
+        {
+            removedFiles.Clear();
+        }
+
+        /// <summary>
+        /// Asks once for all marked files; on Ja they are deleted, on Nej the guide closes with
+        /// nothing removed. A file that cannot be deleted is named in a message and the others are
+        /// still removed.
+        /// </summary>
+        private void File_Finish(object sender, RoutedEventArgs e)
+        {
+            List<FileList> selected = new List<FileList>();
+            foreach (object item in FileListView.SelectedItems)
+                selected.Add(item as FileList);
+            if (selected.Count == 0)
+                return;
+
+            string question = selected.Count == 1
+                ? "Vill du ta bort filen " + selected[0].Filnamn + "?"
+                : "Vill du ta bort de " + selected.Count.ToString() + " markerade filerna?";
+            if (QuickMessage.Show(question, "Ta bort", QuickMessage.Type.YesNo, QuickMessage.Image.Question, false, "") != QuickMessage.ReturnValue.Yes)
+            {
+                return;
+            }
+
+            foreach (FileList file in selected)
+            {
+                try
+                {
+                    File.Delete(file.FilePath);
+                    removedFiles.Add(file.FilePath);
+                }
+                catch (Exception ex)
+                {
+                    WinSkattMain.LogException(ex);
+                    QuickMessage.Show("Filen " + file.Filnamn + " kunde inte tas bort.", "Ta bort", QuickMessage.Type.OK, QuickMessage.Image.Error, false, "");
+                }
+            }
         }
     }
 }
