@@ -718,12 +718,12 @@ public class P_BJA : WinSkattFormWorksheet
     public void SetStartYear(ref long page)
     {
         // When no start year has been stored yet, the dialog is opened so the user can choose one.
-        if (((WinSkattInfo.WinSkattAppData)WinSkattMain.Instance.AppData).StartYearBJA.Length == 0)
+        if (WinSkattMain.Instance.AppData.StartYearBJA.Length == 0)
         {
             WinSkattDialogs.StartAr.Open();
         }
         
-        string dispYear = ((WinSkattInfo.WinSkattAppData)WinSkattMain.Instance.AppData).StartYearBJA;
+        string dispYear = WinSkattMain.Instance.AppData.StartYearBJA;
 
         // If the dialog is left without a year, 1995 is used, which shows every page.
         if (dispYear.Length == 0)

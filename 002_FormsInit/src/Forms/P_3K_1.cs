@@ -19,7 +19,7 @@ namespace Forms
         {
             base.PreProcessForm();
 
-            if (((WinSkattInfo.WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr == null)
+            if (WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr == null)
             {
                 SetField(203000010, null);
                 SetField(203000011, null);
@@ -28,7 +28,7 @@ namespace Forms
             {
                 // The null check after .Value comes too late to guard it; null is already handled
                 // by the outer branch.
-                if ((((WinSkattInfo.WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr.Value == true) && (((WinSkattInfo.WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr != null))
+                if ((WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.Value == true) && (WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr != null))
                 {
                     SetField(203000011, null);
                     SetField(203000010, "X");

@@ -34,12 +34,12 @@ namespace Forms
 		{
 			// Same three-way mapping of the nullable double-taxation flag as on the schedule page.
 			// Null clears both boxes.
-			if (!((WinSkattInfo.WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr.HasValue)
+			if (!WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.HasValue)
 			{
 				SetField(190000020, null);
 				SetField(190000021, null);
 			}
-			else if (((WinSkattInfo.WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr == true)
+			else if (WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr == true)
 			{
 				SetField(190000021, null);
 				SetField(190000020, "X");

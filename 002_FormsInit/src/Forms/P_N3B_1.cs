@@ -30,7 +30,7 @@ namespace Forms
 
             // The two check boxes mirror the double-assessment-year flag: unknown clears both,
             // true ticks 40 only, and false ticks 41 only.
-            if (!((WinSkattInfo.WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr.HasValue)
+            if (!WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.HasValue)
             {
                 SetField(197000040,
                          null);
@@ -39,9 +39,9 @@ namespace Forms
             }
             else
             {
-                if (((WinSkattInfo.WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr.GetValueOrDefault())
+                if (WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.GetValueOrDefault())
                 {
-                    if (((WinSkattInfo.WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr.HasValue)
+                    if (WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.HasValue)
                     {
                         SetField(197000041,
                                  null);

@@ -31,12 +31,12 @@ namespace Forms
 			base.PreProcessForm();
 			// IsDubblaTaxeringsAr is a nullable bool. With no value, both boxes are cleared;
 			// otherwise exactly one box is marked "X" to match it.
-			if (!((WinSkattInfo.WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr.HasValue)
+			if (!WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.HasValue)
 			{
 				SetField(189000012, null);
 				SetField(189000013, null);
 			}
-			else if (((WinSkattInfo.WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr == true)
+			else if (WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr == true)
 			{
 				SetField(189000013, null);
 				SetField(189000012, "X");

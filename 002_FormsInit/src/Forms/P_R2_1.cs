@@ -26,12 +26,12 @@ namespace Forms
 
             // No stored choice clears both boxes. Otherwise exactly one of the pair is set, so the
             // page never shows both marked at once.
-            if (!((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr.HasValue)
+            if (!WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.HasValue)
             {
                 SetField(136000050, null);
                 SetField(136000051, null);
             }
-            else if (((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr == true)
+            else if (WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr == true)
             {
                 SetField(136000051, null);
                 SetField(136000050, "X");

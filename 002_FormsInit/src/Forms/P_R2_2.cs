@@ -26,12 +26,12 @@ namespace Forms
 
             // This follows the same rule as page 1: no stored choice clears both boxes, and a
             // stored choice sets exactly one.
-            if (!((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr.HasValue)
+            if (!WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.HasValue)
             {
                 SetField(136005001, null);
                 SetField(136005002, null);
             }
-            else if (((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr == true)
+            else if (WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr == true)
             {
                 SetField(136005002, null);
                 SetField(136005001, "X");

@@ -28,7 +28,7 @@ namespace Forms
 
             // The two check boxes mirror the double-assessment-year flag: unknown clears both,
             // true ticks 10 only, and false ticks 11 only.
-            if (!((WinSkattInfo.WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr.HasValue)
+            if (!WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.HasValue)
             {
                 SetField(141000010,
                          null);
@@ -37,9 +37,9 @@ namespace Forms
             }
             else
             {
-                if (((WinSkattInfo.WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr.GetValueOrDefault())
+                if (WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.GetValueOrDefault())
                 {
-                    if (((WinSkattInfo.WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr.HasValue)
+                    if (WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.HasValue)
                     {
                         SetField(141000011,
                                  null);
