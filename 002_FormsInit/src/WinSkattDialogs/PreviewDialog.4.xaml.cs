@@ -901,14 +901,19 @@ namespace WinSkattDialogs {
             /// <summary>
             /// Builds the rows of the report named in report and lays them out into fixedDocument.
             /// The "LISTA" report prints the list handed over in printDialogUserData (a
-            /// CorePrintEngine.Report). A report with no rows leaves fixedDocument null, so nothing
-            /// is shown.
+            /// CorePrintEngine.Report), "Specifikation" and "SpecifikationLiggande" the
+            /// transactions of the specification dialog. A report with no rows leaves
+            /// fixedDocument null, so nothing is shown.
             /// </summary>
             private void Initialize()
             {
                 if (report == Report.LISTA)
                 {
                     InitializeLista(printDialogUserData as CorePrintEngine.Report);
+                }
+                else if (report == Report.SPECIFIKATION || report == Report.SPECIFIKATIONLIGGANDE)
+                {
+                    InitializeSpecifikation(printDialogUserData as System.Collections.Generic.List<string>);
                 }
 
                 if (dataList.Count == 0)
@@ -931,22 +936,14 @@ namespace WinSkattDialogs {
                     return;
                 }
 
-                headerColumn = new Column();
-                double posX = PageXOffset;
+                string[] headings = new string[list.Columns.Count];
+                double[] widths = new double[list.Columns.Count];
                 for (int i = 0; i < list.Columns.Count; i++)
                 {
-                    Text heading = new Text();
-                    heading.Content = list.Columns[i].Rubrik;
-                    heading.PosX = posX;
-                    heading.Width = list.Columns[i].Bredd;
-                    heading.FontWeight = System.Windows.FontWeights.Bold;
-                    heading.ForceSetPosY = PageYOffset;
-                    headerColumn.Elements.Add(heading);
-                    posX += list.Columns[i].Bredd;
+                    headings[i] = list.Columns[i].Rubrik;
+                    widths[i] = list.Columns[i].Bredd;
                 }
-                headerDataList.Add(headerColumn);
-                // The rows start one heading row below the top margin.
-                HeaderYOffsetOfElements = 20;
+                SetupListHeadings(headings, widths, PageYOffset);
 
                 if (list.UserData == null)
                 {
@@ -955,21 +952,116 @@ namespace WinSkattDialogs {
 
                 for (int r = 0; r < list.UserData.Count; r++)
                 {
-                    string[] values = list.UserData[r].Split('¤');
-                    string[] cells = new string[list.Columns.Count];
-                    for (int i = 0; i < cells.Length; i++)
+                    AddListRow(list.UserData[r].Split('¤'));
+                }
+            }
+
+            /// <summary>
+            /// The transactions of a security as the specification dialog shows them
+            /// (Specifikation.GetAllSortedTransactions, for the dialog's depå): printDialogUserData
+            /// holds the security's name ("All" for every security of the depå, which adds a name
+            /// column) and, for one marked transaction, its GUID. The title stands above the
+            /// column headings on every page.
+            /// </summary>
+            private void InitializeSpecifikation(System.Collections.Generic.List<string> userData)
+            {
+                string beteckning = userData != null && userData.Count > 0 ? userData[0] : "";
+                string guid = userData != null && userData.Count > 1 ? userData[1] : "";
+                bool allSecurities = beteckning == "All";
+
+                System.Data.DataTable table = Specifikation.GetAllSortedTransactions(allSecurities ? "" : beteckning);
+                if (table == null)
+                {
+                    return;
+                }
+
+                System.Collections.Generic.List<string> columns = new System.Collections.Generic.List<string>(new string[] {
+                    "Datum", "Handelse", "Antalaktier", "Totantalaktier", "Anskaffningspris", "Utnyttjatanskaffningsvarde",
+                    "Totaltoutnyttjatanskaffningsvardeforkvarvarandevardepapper", "Genomsnittligtanskaffningsvarde" });
+                System.Collections.Generic.List<string> headings = new System.Collections.Generic.List<string>(new string[] {
+                    "Datum", "Händelse", "Antal", "Totalt antal", "Anskaffningspris", "Utnyttjat anskaffningsvärde",
+                    "Totalt outnyttjat anskaffningsvärde", "Genomsnittligt anskaffningsvärde" });
+                if (allSecurities)
+                {
+                    columns.Insert(0, "Namn");
+                    headings.Insert(0, "Värdepapper");
+                }
+
+                Text title = new Text();
+                title.Content = "Specifikation för " + (allSecurities ? Specifikation.Depa : beteckning);
+                title.FontSize = 14;
+                title.FontWeight = System.Windows.FontWeights.Bold;
+                title.ForceSetPosY = PageYOffset;
+                title.Width = (HorizontalAlignment ? HorizontalPageSizeX - HorizontalPageXOffset * 2 : PageSizeX - PageXOffset * 2);
+                headerDataList.Add(title);
+
+                // The columns share the page's width between its margins.
+                double width = title.Width / columns.Count;
+                double[] widths = new double[columns.Count];
+                for (int i = 0; i < widths.Length; i++)
+                {
+                    widths[i] = width;
+                }
+                SetupListHeadings(headings.ToArray(), widths, PageYOffset + 25);
+
+                foreach (System.Data.DataRow row in table.Rows)
+                {
+                    if (guid != "" && row["GUID"].ToString() != guid)
                     {
-                        cells[i] = i < values.Length ? values[i] : "";
+                        continue;
                     }
 
-                    Column row = AddRow("", false, null, cells);
+                    string[] cells = new string[columns.Count];
                     for (int i = 0; i < cells.Length; i++)
                     {
-                        Text cell = row.Elements[i] as Text;
-                        Text heading = headerColumn.Elements[i] as Text;
-                        cell.PosX = heading.PosX;
-                        cell.Width = heading.Width;
+                        cells[i] = row[columns[i]].ToString();
                     }
+                    AddListRow(cells);
+                }
+            }
+
+            /// <summary>
+            /// Column headings at posY on every page, each column starting where the one before it
+            /// ends; the rows start one heading row below them.
+            /// </summary>
+            private void SetupListHeadings(string[] headings, double[] widths, double posY)
+            {
+                headerColumn = new Column();
+                double posX = PageXOffset;
+                for (int i = 0; i < headings.Length; i++)
+                {
+                    Text heading = new Text();
+                    heading.Content = headings[i];
+                    heading.PosX = posX;
+                    heading.Width = widths[i];
+                    heading.FontWeight = System.Windows.FontWeights.Bold;
+                    heading.ForceSetPosY = posY;
+                    headerColumn.Elements.Add(heading);
+                    posX += widths[i];
+                }
+                headerDataList.Add(headerColumn);
+                HeaderYOffsetOfElements = posY - PageYOffset + 20;
+            }
+
+            /// <summary>
+            /// One row under the headings: the values go into the columns in order; missing
+            /// values leave their cells empty.
+            /// </summary>
+            private void AddListRow(string[] values)
+            {
+                string[] cells = new string[headerColumn.Elements.Count];
+                for (int i = 0; i < cells.Length; i++)
+                {
+                    cells[i] = i < values.Length ? values[i] : "";
+                }
+
+                Column row = AddRow("", false, null, cells);
+                for (int i = 0; i < cells.Length; i++)
+                {
+                    Text cell = row.Elements[i] as Text;
+                    Text heading = headerColumn.Elements[i] as Text;
+                    cell.PosX = heading.PosX;
+                    cell.Width = heading.Width;
                 }
             }
 
