@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using WorksheetInit;
 using CoreEventManager;
+using EventManager = CoreEventManager.EventManager;
 using CoreInfo;
 using WinSkattMainClass;
 

@@ -6,6 +6,7 @@ using ActiproSoftware.Windows.Controls.Ribbon;
 using CoreTableModel;
 using CoreFormModel;
 using CoreEventManager;
+using EventManager = CoreEventManager.EventManager;
 using CoreInfo;
 using WorksheetInit;
 using Forms;

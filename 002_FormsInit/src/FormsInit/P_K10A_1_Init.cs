@@ -3,6 +3,7 @@ namespace FormsInit
     using WorksheetInit;
     using CoreFormModel;
     using CoreEventManager;
+    using EventManager = CoreEventManager.EventManager;
     using Forms;
     using System.Windows;
     using System.Windows.Controls;

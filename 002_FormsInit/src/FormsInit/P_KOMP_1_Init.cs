@@ -6,6 +6,7 @@ using Forms;
 using WorksheetInit;
 using CoreInfo;
 using CoreEventManager;
+using EventManager = CoreEventManager.EventManager;
 
 namespace FormsInit
 {

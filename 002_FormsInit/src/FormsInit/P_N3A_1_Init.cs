@@ -4,6 +4,7 @@ using WinSkattMainClass;
 using CoreInfo;
 using WorksheetInit;
 using CoreEventManager;
+using EventManager = CoreEventManager.EventManager;
 
 namespace FormsInit
 {
