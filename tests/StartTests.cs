@@ -1,12 +1,17 @@
 using System.Collections.Generic;
 using System.IO;
 using CoreFileSerializer;
+using FormInformation;
 using WinSkattInfo;
+using WinSkattMainClass;
 using Xunit;
 
 namespace GaltaTra.Tests
 {
-    // The start: what a return's own application data keeps through save and open.
+    // The start's logic that runs without WPF: a return's own application data through save and
+    // open, the declaring type told from the person/organisation number (which picks the forms the
+    // new-case guide and the menus offer), the coding of the licence list save and open use, and
+    // the form table the tree, tabs and import read.
     public class StartTests
     {
         static List<object> ThroughFile(List<object> saveList)
@@ -58,6 +63,49 @@ namespace GaltaTra.Tests
             Assert.False(appData.MedlemISvenskaKyrkan);
             Assert.True(appData.LamnasViaSRU);
             Assert.Equal(WinSkattAppData.AnstandStatus.ENLIGTPLAN, appData.StatusAnstand);
+        }
+    
+        [Theory]
+        [InlineData("550101-1234", WinSkattMain.DeclarationType.P1)]     // month digit 0: a person
+        [InlineData("5512345678", WinSkattMain.DeclarationType.P1)]      // third digit 1 wins over the 55 start
+        [InlineData("556677-8899", WinSkattMain.DeclarationType.P2)]     // a limited company
+        [InlineData("7162345678", WinSkattMain.DeclarationType.P2)]      // 7 and a third digit of 2 or more
+        [InlineData("9162345678", WinSkattMain.DeclarationType.P4)]      // a trading partnership
+        [InlineData("8020001234", WinSkattMain.DeclarationType.None)]    // a foundation's 8 is no type of its own
+        [InlineData("55667788", WinSkattMain.DeclarationType.None)]      // too short
+        [InlineData(null, WinSkattMain.DeclarationType.None)]
+        public void DeclaringTypeFollowsTheNumber(string number, WinSkattMain.DeclarationType expected)
+        {
+            Assert.Equal(expected, WinSkattMain.GetTypeOfDeclaration(number));
+        }
+
+        [Fact]
+        public void LicenceListCodingIsUndoneAndWrapsWithinOneByte()
+        {
+            string list = "556677-8899¤-*-¤5501011234¤-*-¤";
+            string coded = WinSkattMain.SimpleEncrypt(list);
+
+            Assert.NotEqual(list, coded);
+            Assert.Equal(list, WinSkattMain.SimpleDecrypt(coded));
+            // The first character moves 170 steps, the second 171, each within 0..255.
+            Assert.Equal(((char)(('5' + 170) % 256)).ToString() + (char)(('5' + 171) % 256), WinSkattMain.SimpleEncrypt("55"));
+        }
+
+        [Fact]
+        public void FormTableNamesNumbersMainFormsAndSeries()
+        {
+            var info = new FormInfo();
+
+            Assert.Equal(187, info.GetWorksheetNo("P_NE"));
+            Assert.Equal("P_NEA", info.GetWorksheetName(188));
+            Assert.Equal(0, info.GetWorksheetNo("P_OKAND"));
+            Assert.Equal("NE", info.GetVisualFormName("P_NE"));
+            Assert.Equal("Checklista", info.GetVisualFormName("P_CHECKLISTAINK2"));
+            Assert.True(info.IsMainForm(102));
+            Assert.False(info.IsMainForm(187));
+            Assert.Equal((long)FormInfo.Serie.FORMS, info.GetSerie(187));
+            Assert.Equal((long)FormInfo.Serie.GENERALFORMS, info.GetSerie(1));
+            Assert.Equal(FormInfo.SubSerie.SERIE_4, FormInfo.GetSubSerie(200));
         }
     }
 }
