@@ -226,22 +226,22 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
 
         Path_DefaultElement = Canvas.FindName("DefaultPath") as Path;
         Inserter_Element = Canvas.FindName("Inserter") as StackPanel;
-        string uriPath_Images_Error = "pack://application:,,,/GaltaTra;component../Resources/Images/fel_64.png";
+        string uriPath_Images_Error = "pack://application:,,,/GaltaTra;component/Resources/Images/fel_64.png";
         ImageSource imgSource_Images_Error = new ImageSourceConverter().ConvertFromString(uriPath_Images_Error) as ImageSource;
         Default_Image_Error.Source = imgSource_Images_Error;
-        string uriPath_Images_Warning = "pack://application:,,,/GaltaTra;component../Resources/Images/varning_64.png";
+        string uriPath_Images_Warning = "pack://application:,,,/GaltaTra;component/Resources/Images/varning_64.png";
         ImageSource imgSource_Images_Warning = new ImageSourceConverter().ConvertFromString(uriPath_Images_Warning) as ImageSource;
         Default_Image_Warning.Source = imgSource_Images_Warning;
 
-        string uriPath_Images_Tip = "pack://application:,,,/GaltaTra;component../Resources/Images/tips_64.png";
+        string uriPath_Images_Tip = "pack://application:,,,/GaltaTra;component/Resources/Images/tips_64.png";
         ImageSource imgSource_Images_Tip = new ImageSourceConverter().ConvertFromString(uriPath_Images_Tip) as ImageSource;
         Default_Image_Hint.Source = imgSource_Images_Tip;
 
-        string uriPath_Images_Finished = "pack://application:,,,/GaltaTra;component../Resources/Images/klar_64.png";
+        string uriPath_Images_Finished = "pack://application:,,,/GaltaTra;component/Resources/Images/klar_64.png";
         ImageSource imgSource_Images_Finished = new ImageSourceConverter().ConvertFromString(uriPath_Images_Finished) as ImageSource;
         Default_Image_Finished.Source = imgSource_Images_Finished;
 
-        string uriPath_Images_Print = "pack://application:,,,/GaltaTra;component../Resources/Images/print64.png";
+        string uriPath_Images_Print = "pack://application:,,,/GaltaTra;component/Resources/Images/print64.png";
         ImageSource imgSource_Images_Print = new ImageSourceConverter().ConvertFromString(uriPath_Images_Print) as ImageSource;
         Default_Image_Print.Source = imgSource_Images_Print;
 
