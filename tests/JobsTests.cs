@@ -5,7 +5,7 @@ using Constants = CoreSharedConstants.Constants;
 namespace GaltaTra.Tests
 {
     // Pieces of the users' jobs that run without WPF and that no other test covers (the rest of
-    // each job is followed through the code, see tools/jobs-trace.md).
+    // each job is followed through the code instead).
     public class JobsTests
     {
         // Backups: the internal and external backup timers take their period from the interval
