@@ -848,6 +848,8 @@ namespace WinSkattDialogs
 			reports.Clear();
 
 			btnPdf.IsEnabled = buttonStatus;
+			btnExcel.IsEnabled = buttonStatus;
+			btnWord.IsEnabled = buttonStatus;
 			btnPreview.IsEnabled = buttonStatus;
 			btnPrint.IsEnabled = buttonStatus;
 		}
@@ -901,7 +903,7 @@ namespace WinSkattDialogs
 
 			try
 			{
-				if (button == btnPreview || button == btnPrint || button == btnPdf)
+				if (button == btnPreview || button == btnPrint || button == btnPdf || button == btnExcel || button == btnWord)
 				{
 					allFixedDocs = GetReportsAsFixedDocument();
 
@@ -926,7 +928,7 @@ namespace WinSkattDialogs
 					// get the print settings, keyed on the button's name.
 					if (button != btnPreview)
 					{
-						allFixedDocs[i] = PreviewDialog.InitializeFixedDocumentForPrint(allFixedDocs[i], "");
+						allFixedDocs[i] = PreviewDialog.InitializeFixedDocumentForPrint(allFixedDocs[i], button == btnWord ? "Word" : "");
 					}
 
 					if (button == btnPreview || button == btnPrint)
@@ -941,6 +943,17 @@ namespace WinSkattDialogs
 					// call. The dialog closes only when that call returns true and the box is
 					// ticked.
 					CorePrintEngine.XpsPrintHelper.printChoice = 0;
+					if (WinSkattMain.Instance.Print(allFixedDocs, true))
+					{
+						if (cbStangEfterUtskrift.IsChecked.Value)
+						{
+							Stang(sender, e);
+						}
+					}
+				}
+				else if (button == btnExcel || button == btnWord)
+				{
+					CorePrintEngine.XpsPrintHelper.printChoice = (int)(button == btnExcel ? CoreSharedConstants.Constants.PrintChoice.excelChoice : CoreSharedConstants.Constants.PrintChoice.wordChoice);
 					if (WinSkattMain.Instance.Print(allFixedDocs, true))
 					{
 						if (cbStangEfterUtskrift.IsChecked.Value)

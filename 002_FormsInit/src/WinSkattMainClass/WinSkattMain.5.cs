@@ -264,6 +264,10 @@ namespace WinSkattMainClass
                 {
                     filterSaveDialog = "XPS Files(*.xps)|*.xps";
                 }
+                if (XpsPrintHelper.printChoice == (int)Constants.PrintChoice.wordChoice)
+                {
+                    filterSaveDialog = "Word Files(*.doc)|*.doc";
+                }
                 MyReg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\filNamn\\filNamnTyp";
                 string fileName = Instance.GetFileName(MyReg.Read("filNamnTyp"));
                 // When no file name can be worked out from the stored name type, "Företag" is used
@@ -314,7 +318,14 @@ namespace WinSkattMainClass
                             if (!filename.EndsWith(".xlsx"))
                                 filename += ".xlsx";
                         }
-                        this.PrintHelper.PrintDocument(DocumentToPrint, (PrintDialog)null, filename);
+                        // Excel and Word files are made by the program's own exports; ExportToWord
+                        // adds ".doc" itself.
+                        if (XpsPrintHelper.printChoice == (int)Constants.PrintChoice.excelChoice)
+                            global::WinSkattExcelExport.WinSkattExcelExport.Instance.Export(DocumentToPrint, filename);
+                        else if (XpsPrintHelper.printChoice == (int)Constants.PrintChoice.wordChoice)
+                            global::WinSkattExcelExport.WinSkattExcelExport.Instance.ExportToWord(DocumentToPrint, filename.EndsWith(".doc") ? filename.Substring(0, filename.Length - 4) : filename);
+                        else
+                            this.PrintHelper.PrintDocument(DocumentToPrint, (PrintDialog)null, filename);
                         printstatus = true;
                     }
                     catch (Exception ex)

@@ -114,9 +114,9 @@ namespace CoreSharedConstants
 
         /// <summary>
         /// Where XpsPrintHelper.printChoice sends the next print: the print dialogs set 0 for a PDF
-        /// file and 3 for the printer.
+        /// file, 3 for the printer, 2 and 4 for the Excel and Word exports.
         /// </summary>
-        public enum PrintChoice { pdfChoice = 0, xpsChoice = 1, excelChoice = 2, printerChoice = 3 };
+        public enum PrintChoice { pdfChoice = 0, xpsChoice = 1, excelChoice = 2, printerChoice = 3, wordChoice = 4 };
     }
 
 }
