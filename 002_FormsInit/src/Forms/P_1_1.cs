@@ -259,12 +259,12 @@ namespace Forms
                     UpdatePage1();
                     break;
 
-                // The two boxes are toggled against each other through ToggleCheckBoxStatus before
+                // The two boxes are toggled against each other through ToggleCheckBoxStatusX (they hold "X", as the rate below and ReseAvdrag read them) before
                 // the recalculation. The travel deduction rate further down depends on which one
                 // is marked.
                 case UT_BLIND:
                 case HEM_BLIND: //Är kryssrutor
-                    ToggleCheckBoxStatus(controlNo, UT_BLIND, HEM_BLIND);
+                    ToggleCheckBoxStatusX(controlNo, UT_BLIND, HEM_BLIND);
                     UpdatePage1();
                     break;
 
