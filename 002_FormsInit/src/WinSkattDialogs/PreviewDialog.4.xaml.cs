@@ -902,7 +902,9 @@ namespace WinSkattDialogs {
             /// Builds the rows of the report named in report and lays them out into fixedDocument.
             /// The "LISTA" report prints the list handed over in printDialogUserData (a
             /// CorePrintEngine.Report), "Specifikation" and "SpecifikationLiggande" the
-            /// transactions of the specification dialog. A report with no rows leaves
+            /// transactions of the specification dialog, "K4"/"K4Total" the K4 table, "Innehav" the
+            /// portfolio's holdings, "Aktielista" the share list file and the tax calculation
+            /// reports the figures of the calculation's tab. A report with no rows leaves
             /// fixedDocument null, so nothing is shown.
             /// </summary>
             private void Initialize()
@@ -914,6 +916,23 @@ namespace WinSkattDialogs {
                 else if (report == Report.SPECIFIKATION || report == Report.SPECIFIKATIONLIGGANDE)
                 {
                     InitializeSpecifikation(printDialogUserData as System.Collections.Generic.List<string>);
+                }
+                else if (report == Report.K4 || report == Report.K4TOTAL)
+                {
+                    InitializeK4();
+                }
+                else if (report == Report.INNEHAV)
+                {
+                    InitializeInnehav();
+                }
+                else if (report == Report.AKTIELISTA)
+                {
+                    // Aktielista.GetAktieLista reads Resources/Textfiles/Aktie12.txt.
+                    InitializeTable("Aktielista", Aktielista.GetAktieLista());
+                }
+                else if (IsSkatteberakingReport())
+                {
+                    InitializeSkatteberakning();
                 }
 
                 if (dataList.Count == 0)
@@ -987,22 +1006,7 @@ namespace WinSkattDialogs {
                     headings.Insert(0, "Värdepapper");
                 }
 
-                Text title = new Text();
-                title.Content = "Specifikation för " + (allSecurities ? Specifikation.Depa : beteckning);
-                title.FontSize = 14;
-                title.FontWeight = System.Windows.FontWeights.Bold;
-                title.ForceSetPosY = PageYOffset;
-                title.Width = (HorizontalAlignment ? HorizontalPageSizeX - HorizontalPageXOffset * 2 : PageSizeX - PageXOffset * 2);
-                headerDataList.Add(title);
-
-                // The columns share the page's width between its margins.
-                double width = title.Width / columns.Count;
-                double[] widths = new double[columns.Count];
-                for (int i = 0; i < widths.Length; i++)
-                {
-                    widths[i] = width;
-                }
-                SetupListHeadings(headings.ToArray(), widths, PageYOffset + 25);
+                SetupTitleAndHeadings("Specifikation för " + (allSecurities ? Specifikation.Depa : beteckning), headings.ToArray());
 
                 foreach (System.Data.DataRow row in table.Rows)
                 {
@@ -1017,6 +1021,141 @@ namespace WinSkattDialogs {
                         cells[i] = row[columns[i]].ToString();
                     }
                     AddListRow(cells);
+                }
+            }
+
+            /// <summary>
+            /// The title and, below it, the column headings on every page; the columns share the
+            /// page's width between its margins.
+            /// </summary>
+            private void SetupTitleAndHeadings(string content, string[] headings)
+            {
+                Text title = new Text();
+                title.Content = content;
+                title.FontSize = 14;
+                title.FontWeight = System.Windows.FontWeights.Bold;
+                title.ForceSetPosY = PageYOffset;
+                title.Width = (HorizontalAlignment ? HorizontalPageSizeX - HorizontalPageXOffset * 2 : PageSizeX - PageXOffset * 2);
+                headerDataList.Add(title);
+
+                double width = title.Width / headings.Length;
+                double[] widths = new double[headings.Length];
+                for (int i = 0; i < widths.Length; i++)
+                {
+                    widths[i] = width;
+                }
+                SetupListHeadings(headings, widths, PageYOffset + 25);
+            }
+
+            /// <summary>
+            /// A table under the title: its column names head the columns, each row one row.
+            /// </summary>
+            private void InitializeTable(string title, System.Data.DataTable table)
+            {
+                if (table == null)
+                {
+                    return;
+                }
+
+                string[] headings = new string[table.Columns.Count];
+                for (int i = 0; i < headings.Length; i++)
+                {
+                    headings[i] = table.Columns[i].ColumnName;
+                }
+                SetupTitleAndHeadings(title, headings);
+
+                foreach (System.Data.DataRow row in table.Rows)
+                {
+                    string[] cells = new string[headings.Length];
+                    for (int i = 0; i < cells.Length; i++)
+                    {
+                        cells[i] = row[i].ToString();
+                    }
+                    AddListRow(cells);
+                }
+            }
+
+            /// <summary>
+            /// The K4 table (WinSkattMain.MakeK4Table, one row per sale): "K4" for the depå the
+            /// context panel set in Specifikation.Depa, "K4Total" for every depå, as the K4 built
+            /// from the transactions is.
+            /// </summary>
+            private void InitializeK4()
+            {
+                if (report == Report.K4TOTAL)
+                {
+                    Specifikation.Depa = "All";
+                }
+                InitializeTable(report == Report.K4TOTAL ? "K4 totalt" : "K4 för " + Specifikation.Depa, WinSkattMainClass.WinSkattMain.MakeK4Table());
+            }
+
+            /// <summary>
+            /// The holdings the portfolio form shows (its GetVardepapperCollection), under the
+            /// headings of its list and the depå chosen on it (field 750000003).
+            /// </summary>
+            private void InitializeInnehav()
+            {
+                CommonWinSkattFunctions.WinSkattFormWorksheet form = WinSkattMainClass.WinSkattMain.Instance.ActiveForm as CommonWinSkattFunctions.WinSkattFormWorksheet;
+                System.Collections.ObjectModel.ObservableCollection<Forms.VardepapperCollectionObject> collection = form != null ? form.GetVardepapperCollection() : null;
+                if (collection == null)
+                {
+                    return;
+                }
+
+                SetupTitleAndHeadings("Innehav " + form.GetXField(750000003, (CoreFormModel.FormModel)null), new string[] {
+                    "Beteckning", "Aktuellt antal", "Anskaffningspris", "Marknadsvärde", "Datum för senaste kurs", "Förändring (kr)", "Förändring (%)" });
+
+                foreach (Forms.VardepapperCollectionObject item in collection)
+                {
+                    AddListRow(new string[] { item.Namn, item.Aktuelltantal, item.Anskaffningspris, item.Marknadsvarde,
+                        item.Datumforsenastekurs, item.Forandringkr, item.Forandringprocent });
+                }
+            }
+
+            /// <summary>
+            /// The tax calculation's printout: the open calculation window's tab that holds the
+            /// button named report, titled by the tab's header (Kund and Komplett print the same
+            /// rows). Each shown text box is one row,
+            /// labelled by the text to its left on its line (or, for a box at the left edge such as
+            /// the comments, the text above it).
+            /// </summary>
+            private void InitializeSkatteberakning()
+            {
+                SkatteberakningMain.Skatteberakning window = SkatteberakningMain.Skatteberakning.Instance;
+                System.Windows.Controls.Button button = window != null ? window.FindName(report) as System.Windows.Controls.Button : null;
+                System.Windows.Controls.Canvas canvas = button != null ? button.Parent as System.Windows.Controls.Canvas : null;
+                if (canvas == null)
+                {
+                    return;
+                }
+
+                System.Windows.Controls.TabItem tab = canvas.Parent as System.Windows.Controls.TabItem;
+                SetupTitleAndHeadings((tab.Header as System.Windows.Controls.TextBlock).Text, new string[] { "", "" });
+
+                foreach (System.Windows.UIElement element in canvas.Children)
+                {
+                    System.Windows.Controls.Primitives.TextBoxBase box = element as System.Windows.Controls.Primitives.TextBoxBase;
+                    if (box == null || box.Visibility != System.Windows.Visibility.Visible)
+                    {
+                        continue;
+                    }
+
+                    System.Windows.Controls.TextBlock label = null;
+                    foreach (System.Windows.UIElement other in canvas.Children)
+                    {
+                        System.Windows.Controls.TextBlock block = other as System.Windows.Controls.TextBlock;
+                        if (block != null && block.Visibility == System.Windows.Visibility.Visible &&
+                            System.Windows.Controls.Canvas.GetLeft(block) <= System.Windows.Controls.Canvas.GetLeft(box) &&
+                            System.Windows.Controls.Canvas.GetTop(block) <= System.Windows.Controls.Canvas.GetTop(box) &&
+                            (label == null || System.Windows.Controls.Canvas.GetTop(block) > System.Windows.Controls.Canvas.GetTop(label)))
+                        {
+                            label = block;
+                        }
+                    }
+                    // The comments of some tabs are a rich text box.
+                    System.Windows.Controls.RichTextBox richTextBox = box as System.Windows.Controls.RichTextBox;
+                    string value = richTextBox != null ? new System.Windows.Documents.TextRange(richTextBox.Document.ContentStart, richTextBox.Document.ContentEnd).Text.Trim() : (box as System.Windows.Controls.TextBox).Text;
+                    AddListRow(new string[] { label != null ? label.Text : "", value });
                 }
             }
 
