@@ -33,9 +33,6 @@ public class P_K4DIALOG : CommonWinSkattFunctions.WinSkattFormWorksheet
 		long mnoK4 = this.GetFirstMultNoInForm(K4FormId);
 		if (mnoK4 != 0)
 		{
-			long controlNo;
-			long endControlNo;
-
 			double no = this.GetField(noFld, null);
 			string id = this.GetXField(idFld, null);
 			string dt = this.GetXField(dateFld, null);
@@ -50,25 +47,11 @@ public class P_K4DIALOG : CommonWinSkattFunctions.WinSkattFormWorksheet
 			{
 				if (FormModel.IsLinkedTo(K4FormId, mnoK4, OwnFormId, this.GetMultNo()))
 				{
-					controlNo = 228000008;
-					endControlNo = 228000176;
-					for (; controlNo <= endControlNo && !found; controlNo += 8)
+					// The rows of page 1, then those of page 2.
+					long[,] rowRanges = { { 228000008, 228000176 }, { 228005008, 228005216 } };
+					for (int range = 0; range < 2 && !found; range++)
 					{
-						cID = this.GetXField(controlNo - 7, mnoK4, null);
-						cDT = this.GetXField(controlNo - 6, mnoK4, null);
-						v = this.GetField(controlNo - 4, mnoK4, null);
-						if ((cID == id) && (cDT == dt) && (v < 0) && (CoreCommonTypes.CTMath.AbsValue(v) == no))
-						{
-							found = true;
-							this.SetField(fieldNoToSet, CoreCommonTypes.CTMath.MaxValue(CoreCommonTypes.CTMath.AbsValue(this.GetField(controlNo - 2, mnoK4, null)), this.GetField(fsgFld, null) * 0.2));
-						}
-					}
-
-					if (!found)
-					{
-						controlNo = 228005008;
-						endControlNo = 228005216;
-						for (; controlNo <= endControlNo && !found; controlNo += 8)
+						for (long controlNo = rowRanges[range, 0]; controlNo <= rowRanges[range, 1] && !found; controlNo += 8)
 						{
 							cID = this.GetXField(controlNo - 7, mnoK4, null);
 							cDT = this.GetXField(controlNo - 6, mnoK4, null);
