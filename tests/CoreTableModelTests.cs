@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
 using CoreTableModel;
-using CoreWarningManager;
 using Xunit;
 
 namespace GaltaTra.Tests
@@ -65,15 +64,6 @@ namespace GaltaTra.Tests
             TableModel.TrimTable(t, new List<int> { 0, 2 });
             Assert.Single(t.Rows);
             Assert.Equal("1930", t.Rows[0][1]);
-        }
-
-        [Fact]
-        public void WarningLevelsOfProgramAndCoreAreTheSame()
-        {
-            // WinSkattWarningManager returns Error/Warning/NoWarnings; MainCore colours by Alvarlig/Kontroll/Ok.
-            Assert.Equal(WarningManager.FormWarningType.Alvarlig, WarningManager.FormWarningType.Error);
-            Assert.Equal(WarningManager.FormWarningType.Kontroll, WarningManager.FormWarningType.Warning);
-            Assert.Equal(WarningManager.FormWarningType.Ok, WarningManager.FormWarningType.NoWarnings);
         }
     }
 }

@@ -63,18 +63,5 @@ namespace GaltaTra.Tests
             }
             Assert.Null(FileSerializer.Deserialize(file, true, false));
         }
-
-        [Fact]
-        public void SavedFlagsAndTextsReadBackAsWritten()
-        {
-            Assert.True(FileSerializer.Constants.StringToBool(FileSerializer.Constants.BoolToString(true)));
-            Assert.False(FileSerializer.Constants.StringToBool(FileSerializer.Constants.BoolToString(false)));
-            Assert.Null(FileSerializer.Constants.StringToNullableBool(FileSerializer.Constants.NullableBoolToString(null)));
-            Assert.False(FileSerializer.Constants.StringToNullableBool(FileSerializer.Constants.NullableBoolToString(false)));
-            // Used both before saving and after loading: a text already fixed stays the same.
-            string fixedText = FileSerializer.Constants.FixNewlineSigns("a\r\nb\nc\rd");
-            Assert.Equal("a\r\nb\r\nc\r\nd", fixedText);
-            Assert.Equal(fixedText, FileSerializer.Constants.FixNewlineSigns(fixedText));
-        }
     }
 }

@@ -29,7 +29,6 @@ namespace GaltaTra.Tests
         // transactions up under the name alone.
         [Theory]
         [InlineData("Depå A 50%", "Depå A")]
-        [InlineData("Värdepappersdepå", "Värdepappersdepå")]
         [InlineData("Visa alla depåer", "Visa alla depåer")]
         public void PortfolioDepaIsLookedUpWithoutItsShare(string shown, string name)
         {

@@ -257,42 +257,6 @@ namespace GaltaTra.Tests
         [Fact]
         public void PreliminaryTaxAndFinalPayment()
         {
-            Fysiker f = Person(out Fysiker_Indata i, out Fysiker_Utdata u);
-            i.inkomstTjanst = 500000;
-            i.preliminarASkatt = 150000;
-            // F-tax of 2000 a month for 12 months.
-            i.Fskatt = 2000;
-            i.SAskatt = 12;
-            // Supplementary payment (kompletteringsbetalning) before 10 February.
-            i.betaltSenastFeb10 = 5000;
-
-            IncomeSteps(f, u);
-            f.Skatter();
-            f.PreliminarSkatt();
-            f.OverskottsRantaEllerKvarSkatteAvgift();
-
-            Assert.Equal(173072, u.slutligSkatt);
-            Assert.Equal(174000, u.preliminarSkatt);
-            Assert.Equal(5000, u.summaFyllnadsinbetalningar);
-            // 173072 - 174000 - 5000: overpaid, to be paid back.
-            Assert.False(u.kvarSkatt);
-            Assert.Equal(5928, u.overskottEllerKvarSkatt);
-            Assert.False(u.attBetala);
-            Assert.Equal(5928, u.attBetalaEllerAttAterfa);
-
-            i.preliminarASkatt = 160000;
-            i.Fskatt = 0;
-            i.preliminarFSkatt = 0;
-            f.PreliminarSkatt();
-            f.OverskottsRantaEllerKvarSkatteAvgift();
-            Assert.True(u.kvarSkatt);
-            Assert.True(u.attBetala);
-            Assert.Equal(8072, u.attBetalaEllerAttAterfa);
-        }
-
-        [Fact]
-        public void InterestOnARefundRunsToTheFirstPayoutDate()
-        {
             Assert.Equal("20131212", Fysiker.GetFirstPayBackDate(2013, 12, 10));
             Assert.Equal("20140117", Fysiker.GetFirstPayBackDate(2013, 12, 28));
             Assert.Equal("20130817", Fysiker.GetFirstPayBackDate(2013, 7, 26));
@@ -300,8 +264,10 @@ namespace GaltaTra.Tests
             Fysiker f = Person(out Fysiker_Indata i, out Fysiker_Utdata u);
             i.inkomstTjanst = 500000;
             i.preliminarASkatt = 150000;
+            // F-tax of 2000 a month for 12 months.
             i.Fskatt = 2000;
             i.SAskatt = 12;
+            // Supplementary payment (kompletteringsbetalning) before 10 February.
             i.betaltSenastFeb10 = 5000;
             i.kiRantaAutoCalculate = true;
 
@@ -311,12 +277,30 @@ namespace GaltaTra.Tests
             f.KIRanta();
             f.OverskottsRantaEllerKvarSkatteAvgift();
 
+            Assert.Equal(173072, u.slutligSkatt);
+            Assert.Equal(174000, u.preliminarSkatt);
+            Assert.Equal(5000, u.summaFyllnadsinbetalningar);
+            // 173072 - 174000 - 5000: overpaid, to be paid back.
+            Assert.False(u.kvarSkatt);
+            Assert.Equal(5928, u.overskottEllerKvarSkatt);
+            Assert.False(u.attBetala);
             // 5928 at 45 % of 1.25 % from 14 February to 2 May and on to the payout on 12
             // December: 77.85 and 224.2 days as Date.XDate2dDate counts them (a year 365.25 days,
             // a month 30.6).
             Assert.True(u.kiRantaIsIntakt);
             Assert.Equal(5928 * 1.25 * 0.45 / 100 * (77.85 + 224.2) / 365, i.kiRantaBeraknad, 6);
             Assert.Equal(5928 + i.kiRantaBeraknad, u.attBetalaEllerAttAterfa, 6);
+
+            i.preliminarASkatt = 160000;
+            i.Fskatt = 0;
+            i.preliminarFSkatt = 0;
+            f.PreliminarSkatt();
+            f.KIRanta();
+            f.OverskottsRantaEllerKvarSkatteAvgift();
+            Assert.True(u.kvarSkatt);
+            Assert.True(u.attBetala);
+            // Interest on tax still to pay is a cost and adds to it.
+            Assert.Equal(8072 + i.kiRantaBeraknad, u.attBetalaEllerAttAterfa, 6);
         }
     }
 }
