@@ -102,7 +102,7 @@ namespace Forms
             {
                 // SubKey is reset on each call because the shared reg instance has its SubKey
                 // assigned elsewhere as well.
-                reg.SubKey = "Software\\BL\\FenraRex\\FenraRex tax 2013\\anvandarinfo";
+                reg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\anvandarinfo";
                 string xID = reg.Read(key);
                 if (xID != null && xID.Length != 0)
                 {
@@ -138,7 +138,7 @@ namespace Forms
         private bool GetifAutoTransfer()
         {
             bool returnValue = false;
-            reg.SubKey = "Software\\BL\\FenraRex\\FenraRex tax 2013\\anvandarinfo";
+            reg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\anvandarinfo";
             string xID = reg.Read("auto_transfer");
             if (xID != null && xID.Length != 0)
             {

@@ -353,8 +353,8 @@ namespace Forms
                     if (WinSkattMain.Instance.FileName != "" &&
                         !WinSkattMain.Instance.FileName.Contains(GetXField(3000004)))
                     {
-                        ModifyRegistry filTypeReader = WinSkattMain.Instance.GetRegistry("Software\\ExampleVendor\\ExampleTax\\ExampleTax tax 2013\\installningar");
-                        filTypeReader.SubKey = "Software\\ExampleVendor\\ExampleTax\\ExampleTax tax 2013\\filNamn\\filNamnTyp";
+                        ModifyRegistry filTypeReader = WinSkattMain.Instance.GetRegistry("Software\\BL\\BL Skatt\\BL Skatt tax 2013\\installningar");
+                        filTypeReader.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\filNamn\\filNamnTyp";
                         if (filTypeReader.Read("filNamnTyp") == "1" || filTypeReader.Read("filNamnTyp") == "2" ||
                             filTypeReader.Read("filNamnTyp") == "4" || filTypeReader.Read("filNamnTyp") == "5")
                         {

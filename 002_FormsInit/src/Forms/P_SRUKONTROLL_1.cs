@@ -246,8 +246,8 @@ namespace Forms
                 answerUpdateForm = QuickMessage.Show("Vill du skriva över befintlig " + ApplicationInfo.FormInfo.GetVisualFormName(ApplicationInfo.FormInfo.GetWorksheetName((long)GetField(800000004, null))) + " nummer " + GetField(800000005, null).ToString() + "? Annars avbryts uppdateringen.", "", QuickMessage.Type.YesNo, QuickMessage.Image.Info, false, "");
             }
             if (answerUpdateForm == QuickMessage.ReturnValue.Yes) {
-                ModifyRegistry generalDataReg = WinSkattMain.Instance.GetRegistry(@"Software\Northwind\Northwind Tax\Northwind Tax 2013\mappar\data");
-                generalDataReg = WinSkattMain.Instance.GetRegistry(@"Software\Northwind\Northwind Tax\Northwind Tax 2013\mappar\sie");
+                ModifyRegistry generalDataReg = WinSkattMain.Instance.GetRegistry(@"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\data");
+                generalDataReg = WinSkattMain.Instance.GetRegistry(@"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\sie");
                 string tmpDir = generalDataReg.Read("sie");
                 // The export file is written with code page 437, which matches the "#FORMAT PC8"
                 // header. The file is overwritten each time, not appended to.

@@ -412,7 +412,7 @@ namespace WinSkattDialogs
             //Startup params
             window.WindowStartupLocation = System.Windows.WindowStartupLocation.Manual;
 
-            CoreUtilities.ModifyRegistry reg = WinSkattMain.Instance.GetRegistry("Software\\ExampleSoft\\ExampleSoft Skatt\\ExampleSoft Skatt tax 2013\\installningar");
+            CoreUtilities.ModifyRegistry reg = WinSkattMain.Instance.GetRegistry("Software\\BL\\BL Skatt\\BL Skatt tax 2013\\installningar");
             // The value name is "DLG" plus the enum's number, so reordering the Registry enum
             // moves saved settings to other dialogs.
             string regdata = reg.Read("DLG" + ((int)registry).ToString());
@@ -508,7 +508,7 @@ namespace WinSkattDialogs
                 portion = portion + "_" + v.ToString();
             }
 
-            CoreUtilities.ModifyRegistry reg = WinSkattMain.Instance.GetRegistry("Software\\ExampleSoft\\ExampleSoft Skatt\\ExampleSoft Skatt tax 2013\\installningar");
+            CoreUtilities.ModifyRegistry reg = WinSkattMain.Instance.GetRegistry("Software\\BL\\BL Skatt\\BL Skatt tax 2013\\installningar");
             reg.Write("DLG" + ((int)registry).ToString(), portion);
         }
     }

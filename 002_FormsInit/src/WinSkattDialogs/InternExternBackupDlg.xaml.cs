@@ -148,16 +148,16 @@ namespace WinSkattDialogs
             string searchPath = "backupintern";
             if (isIntern)
             {
-                setting.SubKey = @"Software\BL\FenraRex\FenraRex tax 2013\mappar\backupintern";
+                setting.SubKey = @"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\backupintern";
             }
             else
             {
                 searchPath = "backupextern";
-                setting.SubKey = @"Software\BL\FenraRex\FenraRex tax 2013\mappar\backupextern";
+                setting.SubKey = @"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\backupextern";
             }
             
             path = setting.Read(searchPath);
-            setting2.SubKey = @"Software\BL\FenraRex\FenraRex tax 2013\mappar\data";
+            setting2.SubKey = @"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\data";
             tempPath = setting2.Read("data");
 
             string driveName = Path.GetPathRoot(path);
@@ -210,7 +210,7 @@ namespace WinSkattDialogs
             if (!path.Contains(tempPath) && path.Length != 0 && path != null)
             
             {
-                if (!path.Contains(@"FenraRex tax 2013 Backup"))
+                if (!path.Contains(@"BL Skatt tax 2013 Backup"))
                 {
                     path += @"\BL Skatt tax 2013 Backup";
                 }
@@ -228,17 +228,17 @@ namespace WinSkattDialogs
 
                     if (isIntern)
                     {
-                        setting.SubKey = @"Software\BL\FenraRex\FenraRex tax 2013\mappar\backupintern";
+                        setting.SubKey = @"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\backupintern";
                         setting.Write("backupintern", path);
                     }
                     else
                     {
-                        setting.SubKey = @"Software\BL\FenraRex\FenraRex tax 2013\mappar\backupextern";
+                        setting.SubKey = @"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\backupextern";
                         setting.Write("backupextern", path);
                     }
                     if (unitIsAvaliable)
                     {
-                        CoreSharedResources.Dialogs.QuickMessage.Show("Mappen FenraRex tax 2013 Backup har skapats i den mapp du angav.");
+                        CoreSharedResources.Dialogs.QuickMessage.Show("Mappen BL Skatt tax 2013 Backup har skapats i den mapp du angav.");
                     }
                 }
             }
@@ -412,13 +412,13 @@ namespace WinSkattDialogs
             string tempPath = "";
             if (isIntern)
             {
-                setting.SubKey = @"Software\BL\FenraRex\FenraRex tax 2013\mappar\backupintern";
+                setting.SubKey = @"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\backupintern";
                 path = setting.Read(searchPath);
                 // Om backupFolder inte är satt måste standardvärde skapas.
                 if (path.Length == 0 && path != null)
                 {
 
-                    setting2.SubKey = @"Software\BL\FenraRex\FenraRex tax 2013\mappar\data";
+                    setting2.SubKey = @"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\data";
                     tempPath = setting2.Read("data");
                     Directory.CreateDirectory(tempPath + "\\Intern Säkerhetskopiering");
                     setting.Write("backupintern", tempPath + "\\Intern Säkerhetskopiering");
@@ -428,11 +428,11 @@ namespace WinSkattDialogs
             }
             else
             {
-                setting.SubKey = @"Software\BL\FenraRex\FenraRex tax 2013\mappar\backupextern";
+                setting.SubKey = @"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\backupextern";
                 path = setting.Read("backupextern");
                 if (path.Length == 0)
                 {
-                    setting2.SubKey = @"Software\BL\FenraRex\FenraRex tax 2013\mappar\data";
+                    setting2.SubKey = @"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\data";
                     tempPath = setting2.Read("data");
                     Directory.CreateDirectory(tempPath + "\\Extern Säkerhetskopiering");
                     setting.Write("backupextern", tempPath + "\\Extern Säkerhetskopiering");
@@ -774,7 +774,7 @@ namespace WinSkattDialogs
         {
 			System.Exception deleteException = null;
             CoreUtilities.ModifyRegistry setting = new CoreUtilities.ModifyRegistry();
-			setting.SubKey = @"Software\BL\FenraRex\FenraRex tax 2013\installningar";
+			setting.SubKey = @"Software\BL\BL Skatt\BL Skatt tax 2013\installningar";
 			// int.Parse throws when a copy limit is missing or not a number. A limit of 0 deletes
 			// every copy.
 			int maxNoOfCopiesIntern = int.Parse(setting.Read("noOfCopiesIntern"));
@@ -848,7 +848,7 @@ namespace WinSkattDialogs
             this.ListBoxFilesExtern.Items.Clear();
 			System.Exception deleteException = null;
             CoreUtilities.ModifyRegistry setting = new CoreUtilities.ModifyRegistry();
-			setting.SubKey = @"Software\BL\FenraRex\FenraRex tax 2013\installningar";
+			setting.SubKey = @"Software\BL\BL Skatt\BL Skatt tax 2013\installningar";
 			int maxNoOfCopiesIntern = int.Parse(setting.Read("noOfCopiesIntern"));
             int maxNoOfCopiesExtern = int.Parse(setting.Read("noOfCopiesExtern"));
 
@@ -1156,7 +1156,7 @@ namespace WinSkattDialogs
         {
             CoreUtilities.ModifyRegistry setting = new CoreUtilities.ModifyRegistry();
             setting.BaseRegistryKey = Microsoft.Win32.Registry.CurrentUser;
-            setting.SubKey = @"Software\BL\FenraRex\FenraRex tax 2013\mappar\backupextern";
+            setting.SubKey = @"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\backupextern";
             string tempPath = setting.Read("backupextern");
 
             Forms.FolderBrowserDialog folderDlg = new Forms.FolderBrowserDialog();

@@ -561,14 +561,14 @@ namespace WinSkattDialogs
                 this.DocumentViewer.Zoom = slider.Value * 100;
             }
 
-            var registry = WinSkattMain.Instance.GetRegistry(@"Software\BL\FenraRex\FenraRex tax 2013\installningar");
+            var registry = WinSkattMain.Instance.GetRegistry(@"Software\BL\BL Skatt\BL Skatt tax 2013\installningar");
             registry.Write("PreviewDlgZoom", slider.Value);
         }
 
         public void PreviewDlgScaleSliderInitialized(object sender, EventArgs e)
         {
             var slider = sender as System.Windows.Controls.Slider;
-            var registry = WinSkattMain.Instance.GetRegistry(@"Software\BL\FenraRex\FenraRex tax 2013\installningar");
+            var registry = WinSkattMain.Instance.GetRegistry(@"Software\BL\BL Skatt\BL Skatt tax 2013\installningar");
             string valueStr = registry.Read("PreviewDlgZoom");
             if (valueStr != null)
             {

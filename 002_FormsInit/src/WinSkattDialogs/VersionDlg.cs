@@ -164,7 +164,7 @@ namespace WinSkattDialogs
 		private void CheckForUpdates_CheckBox_Click(object sender, RoutedEventArgs e)
 		{
 			CoreUtilities.ModifyRegistry registry = new CoreUtilities.ModifyRegistry();
-			registry = WinSkattMainClass.WinSkattMain.Instance.GetRegistry(@"Software\BL\FenraRex\FenraRex tax 2013\installningar");
+			registry = WinSkattMainClass.WinSkattMain.Instance.GetRegistry(@"Software\BL\BL Skatt\BL Skatt tax 2013\installningar");
 			// Stored as the string "1" or "0".
 			registry.Write("checkforupdates", this.CheckForUpdates_CheckBox.IsChecked.Value ? "1" : "0");
 		}
