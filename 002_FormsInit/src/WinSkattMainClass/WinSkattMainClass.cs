@@ -287,6 +287,7 @@ namespace WinSkattMainClass
 			// executable. It is not the current working directory, so it stays the same whatever
 			// folder the program is started from.
 			this.ApplicationPath = System.IO.Path.GetDirectoryName(Application.ResourceAssembly.Location);
+			GetRegistry("Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\program").Write("program", this.ApplicationPath);
 
             // Removing before adding keeps Update_Rendering subscribed exactly once, so it never
             // runs twice per frame. CompositionTarget.Rendering is a static event that fires on
