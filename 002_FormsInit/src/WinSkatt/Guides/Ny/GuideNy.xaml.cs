@@ -427,8 +427,8 @@ namespace WinSkatt.Guides.Ny
         }
 
         /// <summary>
-        /// Writes the guide's basic data into the new declaration: the number, the name, the kind
-        /// of declaration the number gives, and the fiscal year.
+        /// Writes the guide's basic data into the new declaration: the number, the name and the
+        /// fiscal year. The kind of declaration is set when its main form is created (CheckMainForm).
         /// </summary>
         public void SetFTGInfo()
         {
@@ -438,7 +438,6 @@ namespace WinSkatt.Guides.Ny
 
             WinSkattMain.Instance.BasInfo.PersonNo = orgnr;
             WinSkattMain.Instance.BasInfo.Name = this.tBoxNamn.Text.Trim();
-            (WinSkattMain.Instance.AppData as WinSkattInfo.WinSkattAppData).TypeOfDeclaration = (int)WinSkattMain.GetTypeOfDeclaration(orgnr);
             if (this.tBoxRakenAr.Text.Trim().Length != 0)
                 WinSkattMain.Instance.AppData.RakenAr = this.tBoxRakenAr.Text.Trim();
         }
