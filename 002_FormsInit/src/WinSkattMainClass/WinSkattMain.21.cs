@@ -220,19 +220,40 @@ namespace WinSkattMainClass
 
         /// <summary>
         /// Opens the company guide (GuideNyFåab) for aFtg, or for a new company when aFtg is null.
-        /// When the guide is finished its fields are written to the company; a new company gets
-        /// its forms 774, 772 and 775 on the next free multiple of 774, is added to the company
-        /// list and becomes the active company, the way the SELVATO import adds one.
+        /// A new company's forms 774, 772 and 775 are created on the next free multiple of 774
+        /// before the guide opens, so that the guide takes that multiple as the company's, and
+        /// removed again if the guide is cancelled. When the guide is finished its fields are
+        /// written to the company; a new company is added to the company list and becomes the
+        /// active company, the way the SELVATO import adds one.
         /// </summary>
         public void NewRedigeraForetagSELVATO(ForetagSELVATO aFtg)
         {
+            long multNo = Instance.AnyForm.GetLastMultNoInForm(774) + 1;
+            bool dirty = IsDirty;
+            if (aFtg == null)
+            {
+                CreateForm(774, multNo);
+                CreateForm(772, multNo);
+                CreateForm(775, multNo);
+            }
             GuideSelvato = new GuideNyFåab(Instance.MainWindow);
             Instance.ThemeManager.SetTheme(_wgSelvato);
             _wgSelvato.initGuide(aFtg);
             _wgSelvato.ShowDialog();
 
             if (_wgSelvato.finished != true)
+            {
+                if (aFtg == null)
+                {
+                    DeleteFormSELVATO(774, multNo);
+                    DeleteFormSELVATO(772, multNo);
+                    DeleteFormSELVATO(775, multNo);
+                    // The sums and the FÅAB forms go back to the active company.
+                    GuideSelvato = null;
+                    IsDirty = dirty;
+                }
                 return;
+            }
 
             ForetagSELVATO ftg = _wgSelvato.ftg;
             ftg.Namn = _wgSelvato.tb_Name.Text;
@@ -261,12 +282,6 @@ namespace WinSkattMainClass
 
             if (aFtg == null)
             {
-                long multNo = Instance.AnyForm.GetLastMultNoInForm(774) + 1;
-                CreateForm(774, multNo);
-                CreateForm(772, multNo);
-                CreateForm(775, multNo);
-                ftg.MultNo = multNo;
-
                 if (Instance.ActiveForetagSELVATO != null)
                     Instance.ActiveForetagSELVATO.IsActiveftg = false;
                 Instance.ForetagListSELVATO.Add(ftg);
