@@ -157,10 +157,10 @@ namespace WinSkattMainClass
             if ((object)base.FormModel.GetForm(formNo, multNo) != null)
             {
                 // Field 585000055 is read before ClearFields and written back afterwards, so its
-                // value survives the page being cleared. double.Parse throws if the stored value
-                // is not numeric.
+                // value survives the page being cleared. An empty field (null, as every amount
+                // field of a new form is) reads as 0, as GetField reads it.
                 Field f = base.FormModel.GetForm(formNo, multNo).GetPage(585000).GetField(585000055);
-                double tmpYear5Fond = double.Parse(f.GetCurrent().Value.ToString());
+                double tmpYear5Fond = f.GetCurrent().Value.GetValueOrDefault();
                 
                 // Cleared so fields that get no value in this import do not keep figures from an
                 // earlier one.
