@@ -171,7 +171,7 @@ namespace GaltaTra.Tests
         [Fact]
         public void SruIdentityNameAndFormsAreCounted()
         {
-            // #IDENTITET 165560001234, #NAMN Bolaget AB, #BLANKETT INK2S-2012 twice, #UPPGIFT 7201 500
+            // #IDENTITET 165560001234, #NAMN Bolaget AB, #BLANKETT INK2S-2013 twice, #UPPGIFT 7201 500
             var import = new SieImport();
             import.SetPersonNo(556000, 1234);
             import.SetName("Bolaget AB");

@@ -162,7 +162,7 @@ namespace CoreImportExport.SRU
                 if (line.Contains("#BLANKETT") && !line.Contains("#BLANKETTSLUT"))
                 {
                     //Tar bort #SRUversion i SRU-filen
-                    tuple[1] = tuple[1].Replace("-2012","");
+                    tuple[1] = tuple[1].Replace("-2013","");
 
                     formatedUppgFnr = sruImport.GetFormNofromSRU(tuple[1]);
 
