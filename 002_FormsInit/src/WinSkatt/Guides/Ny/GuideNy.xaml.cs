@@ -147,6 +147,11 @@ namespace WinSkatt.Guides.Ny
                 return;
             }
 
+            // Finish is enabled on the last page only (the wizard's FinishButtonEnabled is off),
+            // and only with a valid number: it decides which main form the case gets.
+            if (e.NewSelectedPage.Name == "finishPage")
+                this.finishPage.FinishButtonEnabled = new CommonWinSkattFunctions.WinSkattForm().ValidatePersonNumber(this.tBoxOrgnr.Text);
+
             if (e.NewSelectedPage.Name == "ImportSIE" && !isImportSieLoaded && OkToLoadPageImportSie)
             {
                 OppnaSIE();
@@ -427,8 +432,8 @@ namespace WinSkatt.Guides.Ny
         }
 
         /// <summary>
-        /// Writes the guide's basic data into the new declaration: the number, the name, the kind
-        /// of declaration the number gives, and the fiscal year.
+        /// Writes the guide's basic data into the new declaration: the number, the name and the
+        /// fiscal year. The kind of declaration is set when its main form is created (CheckMainForm).
         /// </summary>
         public void SetFTGInfo()
         {
@@ -438,7 +443,6 @@ namespace WinSkatt.Guides.Ny
 
             WinSkattMain.Instance.BasInfo.PersonNo = orgnr;
             WinSkattMain.Instance.BasInfo.Name = this.tBoxNamn.Text.Trim();
-            (WinSkattMain.Instance.AppData as WinSkattInfo.WinSkattAppData).TypeOfDeclaration = (int)WinSkattMain.GetTypeOfDeclaration(orgnr);
             if (this.tBoxRakenAr.Text.Trim().Length != 0)
                 WinSkattMain.Instance.AppData.RakenAr = this.tBoxRakenAr.Text.Trim();
         }
