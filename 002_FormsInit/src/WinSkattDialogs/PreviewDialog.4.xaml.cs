@@ -1130,7 +1130,7 @@ namespace WinSkattDialogs {
                 }
 
                 System.Windows.Controls.TabItem tab = canvas.Parent as System.Windows.Controls.TabItem;
-                SetupTitleAndHeadings((tab.Header as System.Windows.Controls.TextBlock).Text, new string[] { "", "" });
+                SetupTitleAndHeadings((tab.Header as System.Windows.Controls.TextBlock).Text, new string[] { "Uppgift", "Belopp" });
 
                 foreach (System.Windows.UIElement element in canvas.Children)
                 {
