@@ -254,6 +254,26 @@ namespace SkatteberakningMain
         }
 
         /// <summary>
+        /// Builds the calculation that the print button named printButton prints (as
+        /// Print_Clicked names it) without showing the dialog, as CreateBerakning(long) does: the
+        /// return kind's lists, its type and the tab's sum; the preview reads the tab from it.
+        /// </summary>
+        public static Skatteberakning CreateBerakning(string printButton)
+        {
+            string[] kinds = { "Fysiker", "AktieBolag", "Stiftelse", "HB" };
+            string[] sums = { "SB", "BS", "SS", "SH" };
+            int i = Array.FindIndex(kinds, k => printButton.StartsWith(k, StringComparison.OrdinalIgnoreCase));
+            bool ny = printButton.Contains("NY");
+            var form = new Skatteberakning();
+            form.SetComboBoxItems(kinds[i]);
+            form.typeOfBerakning = (TypeOfBerakning)(2 * i + (ny ? 2 : 1));
+            form.Sum(sums[i] + (ny ? "NY" : ""));
+            // The constructor marks the dialog open (WindowInitialized); no dialog is shown.
+            WinSkattMain.Instance.SkatteberakningDialogOpen = false;
+            return form;
+        }
+
+        /// <summary>
         /// Prepares the dialog for the given form: owner window, preview choice from the registry,
         /// visible tabs and selected tab, then the render hook and radio buttons.
         /// </summary>

@@ -1113,15 +1113,16 @@ namespace WinSkattDialogs {
             }
 
             /// <summary>
-            /// The tax calculation's printout: the open calculation window's tab that holds the
+            /// The tax calculation's printout: the calculation window's tab that holds the
             /// button named report, titled by the tab's header (Kund and Komplett print the same
-            /// rows). Each shown text box is one row,
+            /// rows); with the window closed, a calculation built without showing it
+            /// (Skatteberakning.CreateBerakning). Each shown text box is one row,
             /// labelled by the text to its left on its line (or, for a box at the left edge such as
             /// the comments, the text above it).
             /// </summary>
             private void InitializeSkatteberakning()
             {
-                SkatteberakningMain.Skatteberakning window = SkatteberakningMain.Skatteberakning.Instance;
+                SkatteberakningMain.Skatteberakning window = SkatteberakningMain.Skatteberakning.Instance ?? SkatteberakningMain.Skatteberakning.CreateBerakning(report);
                 System.Windows.Controls.Button button = window != null ? window.FindName(report) as System.Windows.Controls.Button : null;
                 System.Windows.Controls.Canvas canvas = button != null ? button.Parent as System.Windows.Controls.Canvas : null;
                 if (canvas == null)
