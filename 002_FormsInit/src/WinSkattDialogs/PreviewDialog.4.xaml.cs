@@ -903,8 +903,9 @@ namespace WinSkattDialogs {
             /// The "LISTA" report prints the list handed over in printDialogUserData (a
             /// CorePrintEngine.Report), "Specifikation" and "SpecifikationLiggande" the
             /// transactions of the specification dialog, "K4"/"K4Total" the K4 table, "Innehav" the
-            /// portfolio's holdings, "Aktielista" the share list file and the tax calculation
-            /// reports the figures of the calculation's tab. A report with no rows leaves
+            /// portfolio's holdings, "Aktielista" the share list file, the tax calculation
+            /// reports the figures of the calculation's tab and "UTD"/"UTD2" the dividend
+            /// calculation of the form showing it. A report with no rows leaves
             /// fixedDocument null, so nothing is shown.
             /// </summary>
             private void Initialize()
@@ -933,6 +934,10 @@ namespace WinSkattDialogs {
                 else if (IsSkatteberakingReport())
                 {
                     InitializeSkatteberakning();
+                }
+                else if (report == Report.UTD || report == Report.UTD2)
+                {
+                    InitializeUtd();
                 }
 
                 if (dataList.Count == 0)
@@ -1157,6 +1162,42 @@ namespace WinSkattDialogs {
                     System.Windows.Controls.RichTextBox richTextBox = box as System.Windows.Controls.RichTextBox;
                     string value = richTextBox != null ? new System.Windows.Documents.TextRange(richTextBox.Document.ContentStart, richTextBox.Document.ContentEnd).Text.Trim() : (box as System.Windows.Controls.TextBox).Text;
                     AddListRow(new string[] { label != null ? label.Text : "", value });
+                }
+            }
+
+            /// <summary>
+            /// The dividend calculation the active form shows (P_UTD_1 on form 772, P_UTD2_1 on
+            /// 775): the rows of the active company's SelvatoUtdelningsBerakning its grids hold (the
+            /// years from the first holding in SelvatoForandring on), one column a year, and one
+            /// row for each of the table's columns after the year, under the column's name.
+            /// </summary>
+            private void InitializeUtd()
+            {
+                CommonWinSkattFunctions.WinSkattFormWorksheet form = WinSkattMainClass.WinSkattMain.Instance.ActiveForm as CommonWinSkattFunctions.WinSkattFormWorksheet;
+                System.Windows.Controls.DataGrid grid = form != null ? form.Canvas.FindName("DataGrid1") as System.Windows.Controls.DataGrid : null;
+                System.Data.DataTable table = grid != null ? grid.DataContext as System.Data.DataTable : null;
+                if (table == null)
+                {
+                    return;
+                }
+
+                string[] headings = new string[table.Rows.Count + 1];
+                headings[0] = "Uppgift";
+                for (int r = 0; r < table.Rows.Count; r++)
+                {
+                    headings[r + 1] = table.Rows[r]["InkAr"].ToString();
+                }
+                SetupTitleAndHeadings("Utdelningsberäkning " + WinSkattMainClass.WinSkattMain.Instance.ActiveForetagSELVATO.Namn, headings);
+
+                for (int c = table.Columns.IndexOf("InkAr") + 1; c < table.Columns.Count; c++)
+                {
+                    string[] cells = new string[headings.Length];
+                    cells[0] = table.Columns[c].ColumnName;
+                    for (int r = 0; r < table.Rows.Count; r++)
+                    {
+                        cells[r + 1] = table.Rows[r][c].ToString();
+                    }
+                    AddListRow(cells);
                 }
             }
 
