@@ -49,9 +49,6 @@ namespace SkatteberakningDialogs
             GeneralDialogFunctions.DialogZoomManager.Instance.Initialize(this);
         }
 
-        /// <summary>
-        /// Not wired to any event in the XAML shown, so it only runs if something else attaches it.
-        /// </summary>
         private void WindowLoaded(object sender, RoutedEventArgs e)
         {
             GeneralDialogFunctions.DialogInitializeManager.Add(this);

@@ -245,8 +245,8 @@ namespace WinSkattDialogs
         /// <param name="e"></param>
         private void WindowUnLoaded(object sender, RoutedEventArgs e)
         {
-            // Handlers are removed here, yet the matching additions for these buttons do not
-            // appear in this file.
+            // The buttons' Click handlers are added in the XAML, the list's and the tree's in
+            // CanvasLoaded.
             btnNewCopy.Click -= ButtonNewCopyClick;
             btnRecoverCopy.Click -= ButtonRecoverCopyClick;
             btnUpdateFileList.Click -= ButtonUpdateFileListClick;

@@ -43,7 +43,6 @@ namespace CoreSharedResources.Dialogs
 
         public void CanvasLoaded(object sender, RoutedEventArgs e)
         {
-            DialogInitializeManager.Add(this);
             tBoxInitialer.Focus();
         }
 
