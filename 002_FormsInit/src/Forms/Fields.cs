@@ -22,8 +22,8 @@ namespace Forms
 					public const long NF_RAR1V = 187000012;      // NEA 188000012; BRE reads NE's year from 187000012/013
 					public const long NF_RAR2V = 187000013;      // NEA 188000013
 					public const long NF_FRARAV = 187000014;     // NEA 188000014 (CheckDate)
-					public const long NF_DELIGA_A = 187000020;   // free
-					public const long NF_DELIGA_K = 187000021;   // free
+					public const long NF_DELIGA_A = 187000016;   // free (020/021 are the name and number SetHeader writes)
+					public const long NF_DELIGA_K = 187000017;   // free
 					public const long NF_DAGARAV = 187000022;    // free
 					public const long NF_SKALLA = 187000023;     // the passive box P_NE and INK1 read as 187000023
 					public const long NF_TAXID = 187000024;      // NEA 188000024 (CheckPersonNumber)

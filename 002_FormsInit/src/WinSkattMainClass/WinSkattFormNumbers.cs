@@ -82,8 +82,8 @@ namespace WinSkattMainClass
 
     /// <summary>
     /// The fields DoImport sets and compares: the sums of assets and of equity and liabilities of
-    /// R2, NE and NEA (the ones the warning manager compares), and the NE box marked when the file
-    /// is an annual closing (NE's A box of the A/K pair on page 1).
+    /// R2, NE and NEA (the ones the warning manager compares), and the NE page 1 field marked "X"
+    /// when the file is an annual closing, kept apart from the A/K pair NF_DELIGA_A/K.
     /// </summary>
     public enum WinSkattFormIDEnum : long
     {
