@@ -82,8 +82,9 @@ namespace WinSkattMainClass
 
     /// <summary>
     /// The fields DoImport sets and compares: the sums of assets and of equity and liabilities of
-    /// R2, NE and NEA (the ones the warning manager compares), and the NE page 1 field marked "X"
-    /// when the file is an annual closing, kept apart from the A/K pair NF_DELIGA_A/K.
+    /// R2, NE and NEA (the ones the warning manager compares), and the NE page 1 box marked "X"
+    /// when the file is an annual closing (a free number of its own, apart from the header slots
+    /// 020/021 and the A/K pair NF_DELIGA_A/K).
     /// </summary>
     public enum WinSkattFormIDEnum : long
     {
@@ -93,7 +94,7 @@ namespace WinSkattMainClass
         Inkomstdekalaration1_TotaltEgetkapitalSkulder = 187000104,
         NEA_SumTillgangarper31december = 188000044,
         NEA_TotaltEgetkapitalSkulder = 188000104,
-        Inkomstdekaration1_Arsbokslut = 187000020
+        Inkomstdekaration1_Arsbokslut = 187000018
     }
 }
 
