@@ -150,7 +150,7 @@ namespace WinSkatt.Guides.Ny
             // Finish is enabled on the last page only (the wizard's FinishButtonEnabled is off),
             // and only with a valid number: it decides which main form the case gets.
             if (e.NewSelectedPage.Name == "finishPage")
-                this.finishPage.FinishButtonEnabled = new CommonWinSkattFunctions.WinSkattForm().ValidatePersonNumber(this.tBoxOrgnr.Text);
+                this.finishPage.FinishButtonEnabled = WinSkattMain.Instance.AnyForm.ValidatePersonNumber(this.tBoxOrgnr.Text);
 
             if (e.NewSelectedPage.Name == "ImportSIE" && !isImportSieLoaded && OkToLoadPageImportSie)
             {
