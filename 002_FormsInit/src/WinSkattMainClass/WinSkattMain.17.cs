@@ -228,7 +228,7 @@ namespace WinSkattMainClass
       ModifyRegistry mr = new ModifyRegistry();
       mr.BaseRegistryKey = Microsoft.Win32.Registry.CurrentUser;
 
-      mr.SubKey = @"Software\Contoso\Contoso Skatt\Contoso Skatt tax 2013\mappar\data";
+      mr.SubKey = @"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\data";
 
       string rootPath = mr.Read("data");
       // Throws if the registry value is missing or the folder does not exist. This happens before
