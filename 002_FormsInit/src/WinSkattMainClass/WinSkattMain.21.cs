@@ -222,9 +222,10 @@ namespace WinSkattMainClass
         /// Opens the company guide (GuideNyFåab) for aFtg, or for a new company when aFtg is null.
         /// A new company's forms 774, 772 and 775 are created on the next free multiple of 774
         /// before the guide opens, so that the guide takes that multiple as the company's, and
-        /// removed again if the guide is cancelled. When the guide is finished its fields are
-        /// written to the company; a new company is added to the company list and becomes the
-        /// active company, the way the SELVATO import adds one.
+        /// removed again if the guide is cancelled or ends with its "Importera", after which the
+        /// SELVATO import runs as the main window's button runs it. When the guide is finished its
+        /// fields are written to the company; a new company is added to the company list and
+        /// becomes the active company, the way the SELVATO import adds one.
         /// </summary>
         public void NewRedigeraForetagSELVATO(ForetagSELVATO aFtg)
         {
@@ -241,7 +242,8 @@ namespace WinSkattMainClass
             _wgSelvato.initGuide(aFtg);
             _wgSelvato.ShowDialog();
 
-            if (_wgSelvato.finished != true)
+            bool importLastYear = _wgSelvato.isImportLastYear;
+            if (_wgSelvato.finished != true || importLastYear)
             {
                 if (aFtg == null)
                 {
@@ -252,6 +254,8 @@ namespace WinSkattMainClass
                     GuideSelvato = null;
                     IsDirty = dirty;
                 }
+                if (importLastYear)
+                    Instance.ImportSELVATO();
                 return;
             }
 
