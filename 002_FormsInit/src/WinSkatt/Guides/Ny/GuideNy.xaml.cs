@@ -147,10 +147,19 @@ namespace WinSkatt.Guides.Ny
                 return;
             }
 
+            // The number is read trimmed from here on, as SetFTGInfo writes it.
+            this.tBoxOrgnr.Text = this.tBoxOrgnr.Text.Trim();
+
             // Finish is enabled on the last page only (the wizard's FinishButtonEnabled is off),
-            // and only with a valid number: it decides which main form the case gets.
+            // and only with a valid number that GetTypeOfDeclaration places: it decides which main
+            // form the case gets. Otherwise the user is told, as the forms tell of a bad number.
             if (e.NewSelectedPage.Name == "finishPage")
-                this.finishPage.FinishButtonEnabled = WinSkattMain.Instance.AnyForm.ValidatePersonNumber(this.tBoxOrgnr.Text);
+            {
+                this.finishPage.FinishButtonEnabled = WinSkattMain.Instance.AnyForm.ValidatePersonNumber(this.tBoxOrgnr.Text)
+                    && WinSkattMain.GetTypeOfDeclaration(this.tBoxOrgnr.Text) != WinSkattMain.DeclarationType.None;
+                if (this.finishPage.FinishButtonEnabled != true)
+                    QuickMessage.Show("Felaktigt person/organisationsnummer.", QuickMessage.Image.Warning);
+            }
 
             if (e.NewSelectedPage.Name == "ImportSIE" && !isImportSieLoaded && OkToLoadPageImportSie)
             {
