@@ -108,7 +108,9 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
 
     }
 
-    /// <summary>A ribbon button that opens a popup showing its PopupContent (a menu) when clicked.</summary>
+    /// <summary>A ribbon button that opens a popup showing its PopupContent (a menu) when clicked.
+    /// PopupOpening is raised before the popup shows its content, so a handler can set it; the
+    /// content is the button's logical child, so a menu's Parent is the button.</summary>
     [ContentProperty("PopupContent")]
     public class PopupButton : Button
     {
@@ -117,6 +119,8 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
         public static readonly DependencyProperty IsPopupOpenProperty = DependencyProperty.Register(
             "IsPopupOpen", typeof(bool), typeof(PopupButton),
             new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnIsPopupOpenChanged));
+        public static readonly RoutedEvent PopupOpeningEvent = EventManager.RegisterRoutedEvent(
+            "PopupOpening", RoutingStrategy.Direct, typeof(RoutedEventHandler), typeof(PopupButton));
 
         private readonly Popup popup = new Popup { StaysOpen = false, Placement = PlacementMode.Bottom };
 
@@ -140,6 +144,13 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
         /// <summary>Whether the popup is open.</summary>
         public bool IsPopupOpen { get { return (bool)GetValue(IsPopupOpenProperty); } set { SetValue(IsPopupOpenProperty, value); } }
 
+        /// <summary>Raised when the popup is about to open, before it shows PopupContent.</summary>
+        public event RoutedEventHandler PopupOpening
+        {
+            add { AddHandler(PopupOpeningEvent, value); }
+            remove { RemoveHandler(PopupOpeningEvent, value); }
+        }
+
         protected override System.Collections.IEnumerator LogicalChildren
         {
             get
@@ -148,6 +159,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
                 var inner = base.LogicalChildren;
                 while (inner != null && inner.MoveNext()) children.Add(inner.Current);
                 children.Add(popup);
+                if (PopupContent is DependencyObject) children.Add(PopupContent);
                 return children.GetEnumerator();
             }
         }
@@ -161,12 +173,16 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
         private static void OnPopupContentChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var button = (PopupButton)d;
+            if (e.OldValue is DependencyObject) button.RemoveLogicalChild(e.OldValue);
+            if (e.NewValue is DependencyObject) button.AddLogicalChild(e.NewValue);
             ((ContentPresenter)((Border)button.popup.Child).Child).Content = e.NewValue;
         }
 
         private static void OnIsPopupOpenChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            ((PopupButton)d).popup.IsOpen = (bool)e.NewValue;
+            var button = (PopupButton)d;
+            if ((bool)e.NewValue) button.RaiseEvent(new RoutedEventArgs(PopupOpeningEvent, button));
+            button.popup.IsOpen = (bool)e.NewValue;
         }
     }
 }
