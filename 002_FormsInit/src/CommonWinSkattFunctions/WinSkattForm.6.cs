@@ -395,8 +395,8 @@ namespace CommonWinSkattFunctions
                     this.SetField(915000021, CoreCommonTypes.FormatString.StringToDouble(this.GetXField(412000016, 1)));
                     this.SetField(915000020, this.GetField(412005039, 1));//ставка НДФЛ
                 }
-                // 915000021 is filled here from 409000022 as well, but the non-"BSNY" branch does
-                // not set 905000021 for form 409.
+                // 915000021 is filled here from 409000022 as well, and the non-"BSNY" branch sets
+                // 905000021 the same way for form 409.
                 if (this.FormExist(409, 1) && this.GetXField(915010003, 1) == "4313")
                 {
                     this.SetField(915000021, CoreCommonTypes.FormatString.StringToDouble(this.GetXField(409000022, 1)));
@@ -441,10 +441,10 @@ namespace CommonWinSkattFunctions
 
                     this.SetField(905000020, this.GetField(412005039, 1));//ставка НДФЛ
                 }
-                // Form 409 fills the same targets as in the "BSNY" branch, apart from field 21,
-                // which is not written here.
+                // Form 409 fills the same targets as in the "BSNY" branch, including field 21.
                 if (this.FormExist(409, 1) && this.GetXField(905010003, 1) == "4313")
                 {
+                    this.SetField(905000021, CoreCommonTypes.FormatString.StringToDouble(this.GetXField(409000022, 1)));
                     this.SetField(905000001, this.GetField(409000030, 1));//030  Сумма дохода,выплаченного нерезиденту
                     this.SetField(905000002, this.GetField(409000034, 1));//034  Сумма процентов
                     this.SetField(905000003, this.GetField(409000033, 1));//033  В том числе сумма процентов за долгий период
