@@ -384,7 +384,7 @@ namespace CommonWinSkattFunctions {
 		        // This only happens while the user has not typed over the result. Clearing the
 		        // user-changed flag afterwards keeps the value seen as computed, so later
 		        // recalculations can overwrite it.
-		        SetField(resultControlNo, GetField(underlagControlNo,multNo)*GetField(percentControlNo, multNo) / 100);
+		        SetField(resultControlNo, GetField(underlagControlNo,multNo)*GetField(percentControlNo, multNo) / 100, multNo);
 		        SetUserChangedField(resultControlNo, multNo, false);
 	        }
 	        
