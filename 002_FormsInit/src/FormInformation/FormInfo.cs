@@ -755,9 +755,8 @@ namespace FormInformation
                                 return true;
                             }
                             return false;
-                        // Under 135, K5 is not a candidate parent for 2197. Unlike the 102 table,
-                        // this case returns false even when it has found a single parent and set
-                        // refFormNo, because the final return is false on every path.
+                        // Under 135, K5 is not a candidate parent for 2197. As in the 102 table,
+                        // this case returns true only when it has found a single parent.
                         case 181:
                             bool r2 = (WinSkattMainClass.WinSkattMain.Instance.FormModel.GetForm(195, WinSkattMainClass.WinSkattMain.Instance.FormModel.GetFirstMultNo(195)) != null);
                             bool r3 = (WinSkattMainClass.WinSkattMain.Instance.FormModel.GetForm(115, WinSkattMainClass.WinSkattMain.Instance.FormModel.GetFirstMultNo(115)) != null);
@@ -777,7 +776,7 @@ namespace FormInformation
                                                     "");
                             }
 
-                            return false;
+                            return refFormNo != 181;
                         // N4 (250) links to N3B (197) whenever a 604 exists. When neither 197 nor
                         // 604 exists it links to 2S (137). When only 197 exists the user is asked,
                         // and ABORT picks 137.
@@ -1142,7 +1141,7 @@ namespace FormInformation
                                 return false;
                             }
 
-                            return false;
+                            return refFormNo != 181;
                         case 414:
                             bool r12 = (WinSkattMainClass.WinSkattMain.Instance.FormModel.GetForm(410, WinSkattMainClass.WinSkattMain.Instance.FormModel.GetFirstMultNo(410)) != null);
                             bool r13 = (WinSkattMainClass.WinSkattMain.Instance.FormModel.GetForm(412, WinSkattMainClass.WinSkattMain.Instance.FormModel.GetFirstMultNo(412)) != null);
