@@ -538,10 +538,14 @@ namespace Forms
 			SetField(206005031U, CTMath.PosValue(GetField(206005030) - 428000.0));
 			SetField(206005032U, GetField(206005031));
 			// The quotient is only calculated when the divisor is non-zero. When 206005034 is 0,
-			// field 206005036 keeps its earlier value.
+			// field 206005036 is set to 0.
 			if (GetField(206005034) != 0.0)
 			{
 				SetField(206005036U, GetField(206005032) * GetField(206005033) / GetField(206005034));
+			}
+			else
+			{
+				SetField(206005036U, 0);
 			}
 			// Beräkna nu summan
 			SetField(206005012U, GetField(206005036));
