@@ -125,6 +125,7 @@ namespace Forms
                         case 3: //Anskaffningsår
                             CheckDateOrYear(controlNo);
                             SetThisYearsAvskr(controlNo + 2);
+                            SetField(controlNo + 6, CTMath.PosValue(GetField(controlNo + 2) + GetField(controlNo + 3) - GetField(controlNo + 4) - GetField(controlNo + 5)));
                             break;
                         case 4: //Avskrivningsprocent
                             SetThisYearsAvskr(controlNo + 1);
