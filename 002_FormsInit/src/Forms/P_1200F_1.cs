@@ -15,6 +15,9 @@ namespace Forms
     public class P_1200F_1 : WinSkattFormWorksheet // Name of form.
     {
         private long multNoNEA = 0;
+        private double last104 = 0;
+        private double last114 = 0;
+        private double last013 = 0;
 
         /// <summary>
         /// Meta.
@@ -52,6 +55,10 @@ namespace Forms
             }
             SumAll();
 
+            last104 = GetField(526000104);
+            last114 = GetField(526000114);
+            last013 = GetField(526000013);
+
             InitializePopupMenu(526000084);
 
             return 0;
@@ -78,11 +85,11 @@ namespace Forms
             // Enable the use of the base form's processControl method:
             base.ProcessControl(controlNo);
 
-            // These values are captured before the switch so that NE/NEA totals are pushed only
-            // when 526000104, 526000114 or 526000013 actually changed.
-            double old1 = GetField(526000104);
-            double old2 = GetField(526000114);
-            double old3 = GetField(526000013);
+            // These values are the ones recorded after the previous processed change, so that
+            // NE/NEA totals are pushed only when 526000104, 526000114 or 526000013 actually changed.
+            double old1 = last104;
+            double old2 = last114;
+            double old3 = last013;
 
             switch (controlNo)
             {
@@ -244,6 +251,10 @@ namespace Forms
                     SumLinkedForms(188, 526);
                 }
             }
+
+            last104 = GetField(526000104);
+            last114 = GetField(526000114);
+            last013 = GetField(526000013);
             
             return 0;
         }
