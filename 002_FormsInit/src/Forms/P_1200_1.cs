@@ -209,7 +209,8 @@ namespace Forms
             switch (controlNo)
             {
                 case 500000044:
-                	SetField(500000044, GetField(500000043)); break;
+                	SetField(500000044, GetField(500000043));
+                	SetField(500000047, CTMath.PosValue(GetField(500000046) - GetField(500000044))); break;
                 default: break;
 			}
             return ErrCode.OK;
