@@ -27,7 +27,7 @@ namespace Forms
                 SetHyperlinkText(198000900, "50");
 				SetHyperlinkText(198000901, "53");
             } else {
-				EnableControls(false, 205000902,205000903 );
+				EnableControls(false, 198000900, 198000901 );
 			}  
             return 0;
         }
