@@ -198,7 +198,7 @@ namespace Forms
                     }
                 }
                 // Holds the partial gain summed from 352 and 353 and resets the running value, so
-                // the 351 loop below builds its own partial gain for comparison.
+                // the 351 loop below builds its own partial gain, which is added to it later.
                 double temp = delStVinst;
                 delStVinst = 0.0;
                 for (long mult = GetFirstMultNoInForm(351L); mult != 0L; mult = GetNextMultNoInForm(351L, mult))
@@ -250,12 +250,8 @@ namespace Forms
                 {
                     SetField(355000010, totStVinst);
                     SetField(355000011, totStForlust);
-                    // 355000014 is written only when the 351 partial gain equals the 352/353
-                    // partial gain; otherwise it keeps its earlier value.
-                    if (delStVinst == temp)
-                    {
-                        SetField(355000014, delStVinst);
-                    }
+                    // 355000014 is the 351 partial gain plus the 352/353 partial gain.
+                    SetField(355000014, delStVinst + temp);
                     SetField(355000015, delStForlust);
                 }
                 else
