@@ -62,16 +62,18 @@ namespace Forms
                     // accepted.
                     CheckRYear(controlNo, 413000023);
 
-                    // Substring(0, 4) needs at least four characters in the field, or it throws.
-                    if (controlNo == 413000023 && GetXField(controlNo).Substring(0, 4) != "2014" && GetXField(controlNo).Substring(0, 4) != "2013")
+                    // An empty end date is not checked. A value shorter than four characters is
+                    // compared whole and is rejected.
+                    string endYear = GetXField(controlNo).Length >= 4 ? GetXField(controlNo).Substring(0, 4) : GetXField(controlNo);
+                    if (controlNo == 413000023 && endYear.Length != 0 && endYear != "2014" && endYear != "2013")
                     {
                         update = false;
 
                         // An end year of 2015 and one of 2012 each get their own message; any
                         // other rejected year is cleared with no message.
-                        if (FormatString.StringToLong(GetXField(controlNo).Substring(0, 4)) == FormatString.StringToLong("2014") + 1)
+                        if (FormatString.StringToLong(endYear) == FormatString.StringToLong("2014") + 1)
                             QuickMessage.Show("För beskattningsår som avslutats under 2015 så har vi för närvarande inget stöd för detta i nuvarande version");
-                        else if (GetXField(controlNo).Substring(0, 4) == "2012")
+                        else if (endYear == "2012")
                             QuickMessage.Show("För beskattningsår som avslutas under 2012 så ska istället blankett 4313 användas");
 
                         // Clearing the end date leaves the period field as it was, because update
