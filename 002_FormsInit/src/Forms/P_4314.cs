@@ -121,8 +121,8 @@ namespace Forms
                 if (IsLinked(410, 662))
                 {
                     // The 662 branch locks the same fields as 661 plus 070 and 071. If only 661 is
-                    // linked, the else branch here unlocks those same shared fields again, so the
-                    // 662 check has the final say on them.
+                    // linked, the else branch here unlocks only 070 and 071, so the shared fields
+                    // stay locked.
                     SetReadOnlyOnControls(true, true, 410000020, 410000021, 410000022, 410000023, 410000024, 410000025, 410000027, 410000028, 410000070, 410000071);
                     long formNo = 662;
                     long mult = GetFirstMultNoInForm(formNo);
@@ -151,6 +151,10 @@ namespace Forms
                         }
                         mult = GetNextMultNoInForm(formNo, mult);
                     }
+                }
+                else if (IsLinked(410, 661))
+                {
+                    SetReadOnlyOnControls(false, false, 410000070, 410000071);
                 }
                 else
                 {
@@ -187,7 +191,7 @@ namespace Forms
                         mult = GetNextMultNoInForm(formNo, mult);
                     }
                 }
-                else
+                else if (!IsLinked(410, 661) && !IsLinked(410, 662))
                 {
                     SetReadOnlyOnControls(false, false, 410000020, 410000021, 410000022, 410000023, 410000024);
                 }
