@@ -66,8 +66,8 @@ namespace Forms
 				double sumNegKapAvdrKval = 0;
 				double sumNegKapAvdrExkl = 0;
 				double sumNegKapAvdrTot = 0;
-				// Each appendix unlocks the fields when it is absent, so a later absent appendix
-				// can unlock fields an earlier one locked; order of the three blocks matters.
+				// Each appendix unlocks the fields when it is absent, unless an earlier linked
+				// appendix has already locked them; order of the three blocks matters.
 				if (IsLinked(418, 661))
 				{
 					SetReadOnlyOnControls(true, true, 418000020, 418000021, 418000022, 418000023, 418000024, 418000025, 418000027, 418000028);
@@ -151,7 +151,7 @@ namespace Forms
 						nMult = GetNextMultNoInForm(nForm, nMult);
 					}
 				}
-				else
+				else if (!IsLinked(418, 661))
 				{
 					SetReadOnlyOnControls(false, false, 418000020, 418000021, 418000022, 418000023, 418000024, 418000025, 418000027, 418000028);
 				}
@@ -189,7 +189,7 @@ namespace Forms
 						nMult = GetNextMultNoInForm(nForm, nMult);
 					}
 				}
-				else
+				else if (!IsLinked(418, 661) && !IsLinked(418, 662))
 				{
 					SetReadOnlyOnControls(false, false, 418000020, 418000021, 418000022, 418000023, 418000024);
 				}
