@@ -80,12 +80,15 @@ namespace Forms
 				380000013,
 				380000015,
 				380000017});
-                    // Fields 380000012 and 380000016 are emptied unless both 380000011 and
-                    // 380000015 are ticked, so they only keep values while both of those boxes are
-                    // set.
-                    if (!this.IsXSet(380000011) || !this.IsXSet(380000015))
+                    // Field 380000012 is emptied unless 380000011 is ticked, and field 380000016 is
+                    // emptied unless 380000015 is ticked, so each keeps its value while its own box
+                    // is set.
+                    if (!this.IsXSet(380000011))
                     {
                         this.EmptyOneField(380000012, this.GetMultNo());
+                    }
+                    if (!this.IsXSet(380000015))
+                    {
                         this.EmptyOneField(380000016, this.GetMultNo());
                     }
                     break;
