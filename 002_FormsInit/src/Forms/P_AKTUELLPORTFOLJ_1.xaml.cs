@@ -615,7 +615,7 @@ namespace Forms
                             else if (transType.Contains("Sälj"))
                             {
                                 noOfStocks = noOfStocks - Math.Abs(antal);
-                                anskaffningsPris -= returnValue * antal;
+                                anskaffningsPris -= returnValue * Math.Abs(antal);
                             }
                         }
                     }
