@@ -312,7 +312,7 @@ namespace Forms
                 }
                 // The loop stops before the last row (547005216), so that row is handled here when
                 // it still belongs to the group.
-                if ((controlNo == lastControlNo) && (base.GetXField(controlNo - 7L, null) == theAction))
+                if ((controlNo == lastControlNo) && (base.GetXField(controlNo - 7L, null) == theAction) && (base.GetXField(controlNo - 15L, null) == theAction))
                 {
                     lastTotalNo = base.GetField(controlNo - 11);
                     lastTotalKr = base.GetField(controlNo - 9);
