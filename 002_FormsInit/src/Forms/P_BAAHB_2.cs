@@ -279,7 +279,7 @@ namespace Forms {
 					nextSecurityId=GetXField(controlNo-7);
 				}
 			}
-			if( (controlNo==lastRow) && (GetXField(controlNo-7)==oldSecurityId) ){
+			if( (controlNo==lastRow) && (GetXField(controlNo-7)==oldSecurityId) && (GetXField(controlNo-15)==oldSecurityId) ){
 				lastTotalNo=GetField(controlNo-11);
 				lastTotalKr=GetField(controlNo-9);
 				UpdateOneRow(controlNo,lastTotalNo,lastTotalKr);
