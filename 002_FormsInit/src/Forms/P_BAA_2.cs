@@ -381,7 +381,7 @@ namespace Forms
 
                 // table3Row is the last row's final control. The loop above stops before it, so
                 // that row is handled separately.
-                if (controlNo == table3Row && GetXField(controlNo - 7, null) == owner)
+                if (controlNo == table3Row && GetXField(controlNo - 7, null) == owner && GetXField(controlNo - 15, null) == owner)
                 {
                     lastTotalNo = GetField(controlNo - 11, null);
                     lastTotalKr = GetField(controlNo - 9, null);
