@@ -33,7 +33,7 @@ namespace Forms
 		}
 		public override int PostProcessForm()
 		{
-			base.PreProcessForm();
+			base.PostProcessForm();
 			return 0;
 		}
 
