@@ -191,7 +191,7 @@ namespace Forms
             {
                 // The last four characters of the model field are read as the latest model year.
                 // An empty field gives 0.
-                senaste = modellView.Substring(tillskottsLangdAr - 4, 4);
+                senaste = modellView.Substring(Math.Max(0, tillskottsLangdAr - 4));
             }
             long senasteModellAr = FormatString.StringToLong(senaste);
 
