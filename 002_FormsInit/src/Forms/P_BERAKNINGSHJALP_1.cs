@@ -39,6 +39,8 @@ namespace Forms
 				for (int i = 0; i < rowCount; i++)
 				{
 					DataRowView rowView = dialog.dataGrid.Items[i] as DataRowView;
+					if (rowView == null)
+						continue;
 					string text = rowView.Row[0].ToString().Trim();
 					string amount = rowView.Row[1].ToString().Trim();
 
