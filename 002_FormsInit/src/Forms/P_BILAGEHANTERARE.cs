@@ -176,14 +176,14 @@ public partial class P_BILAGEHANTERARE : CommonWinSkattFunctions.WinSkattGeneral
 
             for (int i = 0; i < DragElements.Count; i++)
             {
-                if (GetCanBeChild((TreeViewItem)((DragElements[i].realbutton.Parent as StackPanel).Parent), (TreeViewItem)Inserter_Element.Tag))
+                if (!GetCanBeChild((TreeViewItem)((DragElements[i].realbutton.Parent as StackPanel).Parent), (TreeViewItem)Inserter_Element.Tag))
                 {
                     Inserter_Element.Visibility = System.Windows.Visibility.Hidden;
                     return;
                 }
             }
 
-            Inserter_Element.Visibility = System.Windows.Visibility.Hidden;
+            Inserter_Element.Visibility = System.Windows.Visibility.Visible;
             return;
         }
 
