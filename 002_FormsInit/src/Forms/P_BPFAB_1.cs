@@ -363,10 +363,10 @@ namespace Forms {
     public void SetYrkadPFond (long controlNo) {
       if (controlNo == 830000010) {
         // An entry is replaced by 25 percent of the base when it was not typed by the user, is
-        // negative, or exceeds the computed maximum in 830000019. Unlike 830000019, this value is
-        // not rounded.
+        // negative, or exceeds the computed maximum in 830000019. As in 830000019, this value is
+        // rounded.
         if (!IsUserChangedField (830000010) || (GetField (830000010) < 0) || (GetField (830000010) > CTMath.PosValue (GetField (830000019)))) {
-          SetField (830000010, (CTMath.PosValue (GetField (830000009)) * 0.25));
+          SetField (830000010, CTMath.Round (CTMath.PosValue (GetField (830000009)) * 0.25));
           SetUserChangedField (830000010, false);
         }
       }
