@@ -171,7 +171,7 @@ namespace Forms
 					// in field 009.
 					if(!IsXSet(730000920))
 					{
-						SetField(730000008, GetField(730000007) * 0.3);
+						SetField(730000008, CTMath.Round(CTMath.PosValue(GetField(730000007)) * 0.3));
 						SetField(730000009, CTMath.PosValue(GetField(730000007) - GetField(730000008)));
 						SetField(730000062, GetField(730000008));
 					}
