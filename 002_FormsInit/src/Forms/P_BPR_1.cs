@@ -90,7 +90,7 @@ namespace Forms
 		                // An edit to column 4 is overwritten at once by the recomputed product, so
 		                // column 4 cannot be typed over.
 		                ConstMultiply(controlNo, controlNo - 2, GetField(controlNo - 1)/100.0);
-		                ConstMultiply(controlNo + 1, controlNo, GetField(controlNo + 1)/ 100.0);
+		                ConstMultiply(controlNo + 1, controlNo, GetField(controlNo + 2)/ 100.0);
 
 		                SetField(618000170, GetLoopValues(618000082, 618000162, 10));
 		                SetField(618000175, GetLoopValues(618000084, 618000164, 10));
