@@ -143,7 +143,7 @@ namespace Forms
             long formNo = CoreMainForm.MainForm.ControlNoToFieldNo(controlNo);
 
             //Rad 2009:
-            if (formNo > 3 && formNo < 49 && formNo % 6 >= 0 && formNo % 6 <= 5)
+            if (formNo > 3 && formNo < 50 && formNo % 6 >= 0 && formNo % 6 <= 5)
             {
                 switch (formNo % 6)
                 {
@@ -212,10 +212,10 @@ namespace Forms
 
             // Count fields live 400 fields above their income fields, which is the cap used in
             // ProcessRowAfter2008. Changing one recomputes the row below it. The remainder changes
-            // from 4 to 2 past field 494 to follow the row shift.
+            // from 4 to 0 from field 456 and to 2 past field 494 to follow the row shifts.
             if (formNo >= 406 && 
                 formNo <= 494 && 
-                formNo % 6 == 4)
+                (formNo % 6 == 4 || (formNo >= 456 && formNo % 6 == 0)))
                 this.ProcessRowAfter2008(controlNo - 400);
             if (formNo > 494 &&
                 formNo <= 544 &&
