@@ -524,9 +524,9 @@ namespace Forms
         {
             base.ProcessControl(controlNo);
             long mainFormNo = GetMainFormNo();
-            // The year comes from the end year of the period at index 9; an empty or shorter
-            // period string makes Substring throw.
-            string year = GetXField(846000090).Substring(9, 4);
+            // The year follows the charge type, the same choice PreProcessForm uses to pick the
+            // stored fields it reads back.
+            string year = SkatteberakningMain.Skatteberakning.typeOfdebitering == SkatteberakningMain.Skatteberakning.DebiteringsForteckning.Debitering2012 ? "2012" : "2013";
             switch (controlNo)
             {
                 case 846000027:
@@ -1586,7 +1586,7 @@ namespace Forms
 
             // The VAT label is shown only when the period does not end in 2013 and the field
             // 846000011 is not zero.
-            if (GetXField(846000090).Substring(9, 4) != "2013" && GetField(846000011) != 0)
+            if ((GetXField(846000090).Length < 13 || GetXField(846000090).Substring(9, 4) != "2013") && GetField(846000011) != 0)
             {
                 // GetMainForm is read again here, so the fallback to 140 above does not apply to
                 // this test.
