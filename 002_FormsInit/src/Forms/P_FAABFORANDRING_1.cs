@@ -93,7 +93,7 @@ namespace Forms
 
 		public void Recreate(Data.DataRow dr)
 		{
-			SetField(773000001, dr["Hausendes"].ToString());
+			SetField(773000001, dr["Händelse"].ToString());
 			SetField(773000002, dr["Datum"].ToString());
 
 			// An empty or missing amount shows as 0, so the numeric fields never receive an
@@ -233,7 +233,7 @@ namespace Forms
 
 		public void SetValues(Data.DataRow dr)
 		{
-			dr["Hausendes"]		= GetXField(773000001);
+			dr["Händelse"]		= GetXField(773000001);
 			dr["Datum"]			= CoreCommonTypes.Date.DateWithHyphen(GetXField(773000002));
 			dr["Antal"]			= GetField(773000003);
 			dr["Aktienr"]		= GetXField(773000004);
@@ -335,7 +335,7 @@ namespace Forms
 				for (int i = 0; i < MyMainDataTable.Rows.Count; i++)
 				{
 					Data.DataRow dr = MyMainDataTable.Rows[i];
-					if (dr["Hausendes"].ToString() == "Manuellt värde")
+					if (dr["Händelse"].ToString() == "Manuellt värde")
 					{
 						ManValueExists = true;
 						break;
@@ -345,7 +345,7 @@ namespace Forms
 				{
 					Data.DataRow dr = MyMainDataTable.NewRow();
 					dr[0]			= 1;
-					dr["Hausendes"]		= "Manuellt värde";
+					dr["Händelse"]		= "Manuellt värde";
 					// A bare four-digit year becomes 1 January of that year.
 					dr["Datum"]			= (startYear.Length == 4 ? startYear + "0101" : startYear);
 					dr["Antal"]			= kopArAntalAktier;
@@ -372,7 +372,7 @@ namespace Forms
 				{
 					Data.DataRow dr = MyMainDataTable.NewRow();
 					dr[0]			= 1;
-					dr["Hausendes"]		= "Köp";
+					dr["Händelse"]		= "Köp";
 					dr["Datum"]			= kopDatumAktier;
 					dr["Antal"]			= kopArAntalAktier;
 					dr["Aktienr"]		= "";
@@ -423,7 +423,7 @@ namespace Forms
 					}
 				}
 			}
-			else if (WinSkattMain.Instance.ActiveForetagSELVATO != null && WinSkattMain.Instance.ActiveForetagSELVATO.KopDatumAktier.Length > 4)
+			else if (WinSkattMain.Instance.ActiveForetagSELVATO != null)
 			{
 				if (manuelInmatning)
 				{
@@ -434,7 +434,7 @@ namespace Forms
 				}
 				else
 				{
-					if (int.TryParse(WinSkattMain.Instance.ActiveForetagSELVATO.KopDatumAktier.Substring(0, 4), out year) && year < 1990)
+					if (WinSkattMain.Instance.ActiveForetagSELVATO.KopDatumAktier.Length > 4 && int.TryParse(WinSkattMain.Instance.ActiveForetagSELVATO.KopDatumAktier.Substring(0, 4), out year) && year < 1990)
 					{
 						showColumn = true;
 					}
@@ -567,7 +567,7 @@ namespace Forms
 			{
 				Data.DataRow dr = MyMainDataTable.NewRow();
 				dr[0] = long.Parse(MyMainDataTable.Rows[MyMainDataTable.Rows.Count-1][0].ToString()) + 1;
-				dr["Hausendes"] = "";
+				dr["Händelse"] = "";
 				dr["Datum"] = "";
 				dr["Antal"] = 0;
 				dr["Aktienr"] = "";
@@ -582,7 +582,7 @@ namespace Forms
 			{
 				Data.DataRow dr = MyMainDataTable.NewRow();
 				dr[0] = (int)1;
-				dr["Hausendes"] = "";
+				dr["Händelse"] = "";
 				dr["Datum"] = "";
 				dr["Antal"] = 0;
 				dr["Aktienr"] = "";
