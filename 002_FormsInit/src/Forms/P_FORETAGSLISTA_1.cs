@@ -205,7 +205,7 @@ namespace Forms
 
 					// The active company is cleared when the list is empty or the deleted company
 					// was the active one.
-					if (WinSkattMain.Instance.ForetagListSELVATO.Count == 0 || foretag.IsActiveftg)
+					if (WinSkattMain.Instance.ForetagListSELVATO.Count == 0 || foretag.IsActiveftg || ReferenceEquals(foretag, WinSkattMain.Instance.ActiveForetagSELVATO))
 					{
 						WinSkattMain.Instance.ActiveForetagSELVATO = null;
 						WinSkattMainWindow.InitSelvatoMenuChoices(null);
