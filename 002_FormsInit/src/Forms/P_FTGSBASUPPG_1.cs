@@ -487,14 +487,15 @@ namespace Forms
                 case 3000664:
 
                     string DateCivil = GetXField(controlNo);
+                    int civilYear;
                     // An empty year only recomputes taxes, which then use the full rates.
                     if (DateCivil == "")
                     {
                         SetTaxValues();
                         break;
                     }
-                    else if (int.Parse(DateCivil) < 1900 ||
-                        int.Parse(DateCivil) > 2099)
+                    else if (!int.TryParse(DateCivil, out civilYear) || civilYear < 1900 ||
+                        civilYear > 2099)
                     {
                         QuickMessage.Show("Felaktigt årtal angivet. Godkända år är 1900-2099");
                         SetField(controlNo, null);
@@ -606,10 +607,16 @@ namespace Forms
                                 DisableAllFields(true);
                             }
                         }
-                        else
+                        else if (DataBase.LockClient(GetXField(3000004)))
                         {
                             DisableAllFields(false);
                             GetDifference();
+                        }
+                        else
+                        {
+                            DisableAllFields(true);
+                            WinSkattMain.Instance.ClientLockedExternally = true;
+                            QuickMessage.Show("Klienten är låst för redigering. Försök igen senare.");
                         }
 
                         // While linked, the case handler's name comes from the database and cannot
@@ -2173,14 +2180,14 @@ namespace Forms
             bool babyIsBorn = DodsArBeforeCurrentBeskattningsar();
 
             // With custom rates, the values are read from the text boxes rather than from the
-            // lookup. Double.Parse throws if a box does not hold a number after '.' is replaced
-            // with ','.
+            // lookup. A box that does not hold a number after '.' is replaced with ',' counts as
+            // 0.
             if (GetXField(3000905) == "X")
             {
                 EnableControls(true, new long[] { 3000020, 3000021, 3000022 });
-                kommunskatt = Double.Parse(FormatString.SetNoOfDecimals(KOMMUNALSKATT.Text.Replace('.', ','), 3));
-                kyrkoskatt = Double.Parse(FormatString.SetNoOfDecimals(KYRKOAVGIFT.Text.Replace('.', ','), 3));
-                begravningsavgift = Double.Parse(FormatString.SetNoOfDecimals(BEGRAVNINGSAVGIFT.Text.Replace('.', ','), 3));
+                Double.TryParse(FormatString.SetNoOfDecimals(KOMMUNALSKATT.Text.Replace('.', ','), 3), out kommunskatt);
+                Double.TryParse(FormatString.SetNoOfDecimals(KYRKOAVGIFT.Text.Replace('.', ','), 3), out kyrkoskatt);
+                Double.TryParse(FormatString.SetNoOfDecimals(BEGRAVNINGSAVGIFT.Text.Replace('.', ','), 3), out begravningsavgift);
                 // When the death year is before 2012, only the municipal rate stays editable even
                 // with custom rates.
                 if (babyIsBorn)
@@ -2331,10 +2338,11 @@ namespace Forms
                 noOfTextBoxes = 12;
             }
 
-            // Nothing changes unless the box count differs from the stored count and form 935
-            // exists. The stored count is only updated inside this branch, so a change seen while
-            // form 935 is missing is evaluated again on the next edit.
-            if (noOfTextBoxes != noOfTextBoxesPrev && WinSkattMain.Instance.AnyForm.FormExist(935, 1))
+            // Nothing changes unless the box count differs from the stored count and form 935,
+            // 939 or 370 exists. The stored count is only updated inside this branch, so a change
+            // seen while all of them are missing is evaluated again on the next edit.
+            if (noOfTextBoxes != noOfTextBoxesPrev && (WinSkattMain.Instance.AnyForm.FormExist(935, 1)
+                || WinSkattMain.Instance.AnyForm.FormExist(939, 1) || WinSkattMain.Instance.AnyForm.FormExist(370, 1)))
             {
                 //Hitta och modifiera
                 if (WinSkattMain.Instance.AnyForm.FormExist(935, 1))
