@@ -61,9 +61,8 @@ public class P_K10A : WinSkattFormWorksheet
 
         SetField(207000021, GetField(207000014));
 
-        // When 20 and 21 are equal but non-zero, none of the branches runs and fields 22 and 23
-        // keep their previous values.
-        if ((GetField(207000020) + GetField(207000021)) == 0)
+        // When 20 and 21 are equal, or sum to zero, fields 22 and 23 are both cleared.
+        if ((GetField(207000020) + GetField(207000021)) == 0 || GetField(207000020) == GetField(207000021))
         {
             SetField(207000022, 0);
             SetField(207000023, 0);
