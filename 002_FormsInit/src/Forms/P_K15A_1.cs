@@ -169,9 +169,9 @@ namespace Forms
                         {
                             SetField(120000006L, name);
                             SetField(120000009L, saveAmmount);
-                            // The person number is read without an instance number, unlike the
-                            // name and the amount.
-                            SetField(120000040L, GetXField(196000004L));//Give the personnumber to P_K15A
+                            // The person number is read from the same instance as the name and
+                            // the amount.
+                            SetField(120000040L, GetXField(196000004L, count));//Give the personnumber to P_K15A
                         }
                         count = GetNextMultNoInForm((long)EnumFormCode.FormCode.kN3A, count);
                     }
@@ -194,7 +194,7 @@ namespace Forms
                         {
                             SetField(120000012L, name);
                             SetField(120000015L, saveAmmount);
-                            SetField(120000041L, GetXField(196000004L));//Give the personnumber to P_K15A
+                            SetField(120000041L, GetXField(196000004L, count));//Give the personnumber to P_K15A
                         }
                         count = GetNextMultNoInForm((long)EnumFormCode.FormCode.kN3A, count);
                     }
@@ -215,7 +215,7 @@ namespace Forms
                         {
                             SetField(120000018L, name);
                             SetField(120000021L, saveAmmount);
-                            SetField(120000042L, GetXField(196000004L));//Give the personnumber to P_K15A
+                            SetField(120000042L, GetXField(196000004L, count));//Give the personnumber to P_K15A
                         }
                         count = GetNextMultNoInForm((long)EnumFormCode.FormCode.kN3A, count);
                     }
@@ -238,7 +238,7 @@ namespace Forms
                         {
                             SetField(120000024L, name);
                             SetField(120000027L, saveAmmount);
-                            SetField(120000043L, GetXField(196000004L));//Give the personnumber to P_K15A
+                            SetField(120000043L, GetXField(196000004L, count));//Give the personnumber to P_K15A
                         }
                         count = GetNextMultNoInForm((long)EnumFormCode.FormCode.kN3A, count);
                     }
@@ -262,7 +262,7 @@ namespace Forms
                             // the amount control in numbering, but the roles are the same as in
                             // the other lines.
                             SetField(120000049L, saveAmmount);
-                            SetField(120000046L, GetXField(196000004L));//Give the personnumber to P_K15A
+                            SetField(120000046L, GetXField(196000004L, count));//Give the personnumber to P_K15A
                         }
                         count = GetNextMultNoInForm((long)EnumFormCode.FormCode.kN3A, count);
                     }
@@ -284,7 +284,7 @@ namespace Forms
                         {
                             SetField(120000055L, name);
                             SetField(120000059L, saveAmmount);
-                            SetField(120000056L, GetXField(196000004L));//Give the personnumber to P_K15A
+                            SetField(120000056L, GetXField(196000004L, count));//Give the personnumber to P_K15A
                         }
                         count = GetNextMultNoInForm((long)EnumFormCode.FormCode.kN3A, count);
                     }
