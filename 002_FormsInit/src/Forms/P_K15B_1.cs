@@ -285,9 +285,9 @@ namespace Forms
 						{
 							SetField(210000006L, val);
                             SetField(210000009L, val2);
-                            // The field is read without a mult number, unlike the per-instance
+                            // The field is read with the same mult number as the per-instance
                             // reads above.
-                            SetField(210000040L, GetXField(196000004L));
+                            SetField(210000040L, GetXField(196000004L, firMult));
 						}
 						firMult = GetNextMultNoInForm(196L, firMult);
 					}
@@ -318,7 +318,7 @@ namespace Forms
                         {
                             SetField(210000024L, val);
                             SetField(210000027L, val2);
-                            SetField(210000041L, GetXField(196000004L));                            
+                            SetField(210000041L, GetXField(196000004L, firMult));                            
                         }
 						firMult = GetNextMultNoInForm(196L, firMult);
 					}
