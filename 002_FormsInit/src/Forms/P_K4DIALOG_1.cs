@@ -436,7 +436,7 @@ namespace Forms
                     if (Diff < 0)
                     {
                         SetField(ctrl + 5, 0, mNo); //Försäljningsbelopp, aktier
-                        SetField(ctrl + 6, Diff, mNo); //Förlust, aktier
+                        SetField(ctrl + 6, -Diff, mNo); //Förlust, aktier
                     }
 
                     if (Diff == 0) // annat fall
