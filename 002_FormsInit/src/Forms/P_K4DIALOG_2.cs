@@ -312,9 +312,9 @@ namespace Forms
                     break;
             }
 
-            // UpdatePage1 is called here after editing, while PreProcessForm on this page calls
+            // UpdatePage2 is called here after editing, as PreProcessForm on this page also calls
             // UpdatePage2.
-            UpdatePage1();
+            UpdatePage2();
 
             return 0; // 0=ok, -1=cancel
         }
