@@ -121,6 +121,7 @@ namespace Forms
                     if (!IsUserChangedField(194000003) && !IsUserChangedField(194000004))
                     {
                         this.SetRYearFromBasUppg(194000003, 194000004, this.GetMultNo());
+                        SetIfKalenderAr(194000003, 194000004, GetMultNo());
                     }
                     else
                     {
