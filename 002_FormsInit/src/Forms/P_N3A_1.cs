@@ -316,6 +316,7 @@ namespace Forms
                         break;
                     }
                     SetField(196000033, CTMath.MinValue(GetField(196000031), GetField(196005032)));
+                    ProcessControl(controlNo);
                     break;
                 case 196000026:
                     // Choices 1 to 4 take the whole, half, a third or a quarter of field 650000139
