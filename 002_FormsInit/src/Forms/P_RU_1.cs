@@ -183,17 +183,20 @@ namespace Forms
         {
             long bfuMultNo = GetFirstMultNoInForm(613);
             double kapital = 0, allmän = 0, nasta = 0, sarskild = 0;
-            // The link is checked only on the first 613 multiple. When that link holds, every 613
-            // multiple is summed, whether or not it is linked itself. When it does not hold, the
+            // The link is checked first on the first 613 multiple. When that link holds, each 613
+            // multiple that is linked to this page is summed. When it does not hold, the
             // three fields are zeroed.
             if (FormModel.IsLinkedTo(613, bfuMultNo, 266, GetMultNo()))
             {
                 while (bfuMultNo != 0)
                 {
-                    sarskild += GetLoopValues(613000009, 613000359, 10, bfuMultNo, 0, false);
-                    kapital += GetLoopValues(613000014, 613000364, 10, bfuMultNo, 0, false);
-                    allmän += GetLoopValues(613000012, 613000362, 10, bfuMultNo, 0, false);
-                    nasta += GetLoopValues(613000013, 613000363, 10, bfuMultNo, 0, false);
+                    if (FormModel.IsLinkedTo(613, bfuMultNo, 266, GetMultNo()))
+                    {
+                        sarskild += GetLoopValues(613000009, 613000359, 10, bfuMultNo, 0, false);
+                        kapital += GetLoopValues(613000014, 613000364, 10, bfuMultNo, 0, false);
+                        allmän += GetLoopValues(613000012, 613000362, 10, bfuMultNo, 0, false);
+                        nasta += GetLoopValues(613000013, 613000363, 10, bfuMultNo, 0, false);
+                    }
 
                     bfuMultNo = GetNextMultNoInForm(613, bfuMultNo);
                 }
