@@ -90,7 +90,7 @@ namespace Forms
                     // The percentage field is checked before the share is recomputed from it, so
                     // that SetAndel works on the value after the check.
                     CheckPercent(540000077 - 1, 0);
-                    SetAndel(540000077, 540000075, 540000076, GetMultNo());
+                    SumAll();
                     break;
                 default:
                     break;
