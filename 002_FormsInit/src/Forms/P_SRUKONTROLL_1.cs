@@ -550,10 +550,14 @@ namespace Forms
             var TraverseDirection = new System.Windows.Input.TraversalRequest(System.Windows.Input.FocusNavigationDirection.Next);
 
             // Focus is moved forward until a TextBox bound to the selected row is reached. Text
-            // boxes passed on the way have their text selected. The loop has no exit other than
-            // finding that row.
+            // boxes passed on the way have their text selected. The loop also stops when focus
+            // cannot move or returns to an element it has already visited.
+            var visitedElements = new HashSet<System.Windows.IInputElement>();
             while (true) {
-                ((System.Windows.UIElement)System.Windows.Input.Keyboard.FocusedElement).MoveFocus(TraverseDirection);
+                if (!((System.Windows.UIElement)System.Windows.Input.Keyboard.FocusedElement).MoveFocus(TraverseDirection)
+                    || !visitedElements.Add(System.Windows.Input.Keyboard.FocusedElement)) {
+                    break;
+                }
 
                 if (System.Windows.Input.Keyboard.FocusedElement.GetType() == typeof(TextBox)) {
                     TextBox tb = (TextBox)(System.Windows.Input.Keyboard.FocusedElement as System.Windows.UIElement);
