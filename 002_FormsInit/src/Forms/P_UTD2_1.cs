@@ -122,6 +122,15 @@ namespace Forms
       DataGrid1 = Canvas.FindName("DataGrid1") as DataGrid;
       DataGrid1.UpdateLayout();
 
+      if (WinSkattMain.Instance.ActiveForetagSELVATO == null)
+      {
+        DataGrid1.DataContext = null;
+        DataGrid2 = Canvas.FindName("DataGrid2") as DataGrid;
+        DataGrid2.DataContext = null;
+        UpdateCtrls();
+        return;
+      }
+
       // Rows are sorted by date so the first qualifying row is the earliest one.
       DataTable dt =  WinSkattMain.Instance.ActiveForetagSELVATO.TableModel.GetTable("SelvatoForandring");
       System.Data.DataView defaultView = dt.DefaultView;
