@@ -191,6 +191,12 @@ namespace Forms
             this.DataGrid1.UpdateLayout();
  
 
+            if (WinSkattMain.Instance.ActiveForetagSELVATO == null)
+            {
+                this.DataGrid2 = this.Canvas.FindName("DataGrid2") as DataGrid;
+                return;
+            }
+
             // Sortera faabforandring pŒ datum f—rst
             DataTable selvatoForandringSorted = WinSkattMain.Instance.ActiveForetagSELVATO.TableModel.GetTable("SelvatoForandring");
             // Sorting the DefaultView and calling ToTable gives a sorted copy. The order of the
