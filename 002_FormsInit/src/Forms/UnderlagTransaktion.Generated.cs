@@ -114,7 +114,7 @@ public class P_2198: CommonWinSkattFunctions.WinSkattFormWorksheet
 
             // The loop stops before the last row, so that row is recomputed here if it still has
             // the same name.
-            if (controlNo == maxControlOnNextPage && GetXField(controlNo - 7) == action)
+            if (controlNo == maxControlOnNextPage && GetXField(controlNo - 7) == action && GetXField(controlNo - 15) == action)
             {
                 totalNo = GetField(controlNo - 11);
                 totalKr = GetField(controlNo - 9);
