@@ -497,6 +497,7 @@ namespace Forms {
             if (!IsUserChangedField((long)Fields.BS.EK_NETTO)) { 
                 // Reset to 0 first, so a base of 1000 or less leaves no allocation. A base of
                 // 100000 at 25 % gives 25000.
+                SetDefaultEgenavgiftsProcentOneFieldPassiv((long)Fields.BS.SEKT_2_71_OMS_F_AV_MOMS_1C, (long)Fields.BS.EK_PROCENT, false);
                 SetField((long)Fields.BS.EK_NETTO, 0);
                 if (GetField((long)Fields.BS.SEK_1_16_NETTO) > 1000) {
                     ConstMultiply((long)Fields.BS.EK_NETTO, (long)Fields.BS.SEK_1_16_NETTO, GetField((long)Fields.BS.EK_PROCENT)/100);
