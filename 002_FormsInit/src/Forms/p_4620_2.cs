@@ -31,8 +31,8 @@ namespace Forms
             }
             else
             {
-                // Each unlinked branch makes its fields editable again, which can undo read-only
-                // set by an earlier linked block.
+                // Each unlinked branch makes editable again only those of its fields that no
+                // earlier linked block has set read-only.
                 this.SetReadOnlyOnControl(412005036, false);
             }
 
@@ -44,7 +44,11 @@ namespace Forms
             }
             else
             {
-                this.SetReadOnlyOnControls(false, false, new long[] { 412005036, 412005040 });
+                if (!this.IsLinked(412, 414))
+                {
+                    this.SetReadOnlyOnControls(false, false, new long[] { 412005036 });
+                }
+                this.SetReadOnlyOnControls(false, false, new long[] { 412005040 });
             }
 
             if (this.IsLinked(412, 662))
@@ -57,7 +61,15 @@ namespace Forms
             }
             else
             {
-                this.SetReadOnlyOnControls(false, false, new long[] { 412005036, 412005037, 412005038, 412005040 });
+                this.SetReadOnlyOnControls(false, false, new long[] { 412005037, 412005038 });
+                if (!this.IsLinked(412, 414) && !this.IsLinked(412, 661))
+                {
+                    this.SetReadOnlyOnControls(false, false, new long[] { 412005036 });
+                }
+                if (!this.IsLinked(412, 661))
+                {
+                    this.SetReadOnlyOnControls(false, false, new long[] { 412005040 });
+                }
             }
 
             return 0;
