@@ -48,9 +48,8 @@ namespace Forms
 
     public override int ProcessRightMouseButtonDown(long controlNo, long choice)
     {
-      // The right mouse button is routed to the base button-click handling rather than to a
-      // right-button handler.
-      base.ProcessButtonClicked(controlNo);
+      // The right mouse button is routed to the base right-button handler.
+      base.ProcessRightMouseButtonDown(controlNo, choice);
 
       switch (controlNo)
       {
