@@ -76,6 +76,10 @@ namespace FormsInit
                 while (instance.ActiveForm.MyMainDataGrid.IsKeyboardFocusWithin == true);
             }
 
+            if (e.Key != System.Windows.Input.Key.Tab)
+            {
+                base.OnKeyDown(e);
+            }
         }
         /// <summary>
         /// Moves keyboard focus one step from the element that currently holds it.
