@@ -105,7 +105,8 @@ namespace GeneralFormsInit
 				DataGridCell cell = (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(cellIndex);
 				if (cell == null)
 				{
-					dataGrid.ScrollIntoView((DataGridRow)ItemGen, dataGrid.Columns[cellIndex]);
+					dataGrid.ScrollIntoView(dataGrid.Items[rowNumber - 1], dataGrid.Columns[cellIndex]);
+					dataGrid.UpdateLayout();
 					cell = (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(cellIndex);
 				}
 
@@ -153,20 +154,26 @@ namespace GeneralFormsInit
 			if (ItemGen == null)
 			{
 				dataGrid.ScrollIntoView(dataGrid.Items[rowNumber - 2]);
+				dataGrid.UpdateLayout();
 				ItemGen = dataGrid.ItemContainerGenerator.ContainerFromIndex(rowNumber - 2);
+				if (ItemGen == null)
+					return;
 			}
 
 			DataGridCellsPresenter presenter = GetVisualChild<DataGridCellsPresenter>((DataGridRow)ItemGen);
 
-			// No end bound: the loop runs until a text box whose name contains "_FocusOnInsert"
-			// gets focus, and fails past the last column.
-			for (int cellIndex = 0; ; cellIndex++)
+			// The loop runs until a text box whose name contains "_FocusOnInsert"
+			// gets focus, or the last column has been tried.
+			for (int cellIndex = 0; cellIndex < dataGrid.Columns.Count; cellIndex++)
 			{
 				DataGridCell cell = (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(cellIndex);
 				if (cell == null)
 				{
-					dataGrid.ScrollIntoView((DataGridRow)ItemGen, dataGrid.Columns[cellIndex]);
+					dataGrid.ScrollIntoView(dataGrid.Items[rowNumber - 2], dataGrid.Columns[cellIndex]);
+					dataGrid.UpdateLayout();
 					cell = (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(cellIndex);
+					if (cell == null)
+						continue;
 				}
 
 				cell.Focus();
