@@ -64,6 +64,10 @@ namespace GeneralFormsInit
 					}
 				} while (pInit.ActiveForm.MyMainDataGrid.IsKeyboardFocusWithin == true);
 			}
+			else
+			{
+				base.OnKeyDown(e);
+			}
 		}
 		private void Tab(FocusNavigationDirection direction)
 		{
