@@ -81,6 +81,10 @@ namespace GeneralFormsInit
                 }
                 while (formInit.ActiveForm.MyMainDataGrid.IsKeyboardFocusWithin);
             }
+            else
+            {
+                base.OnKeyDown(e);
+            }
         }
 
         /// <summary>
