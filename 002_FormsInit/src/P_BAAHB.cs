@@ -36,9 +36,8 @@ public class P_BAAHB : WinSkattFormWorksheet
         if (aa == 0 || na.Length == 0 || da.Length == 0)
             return result;
 
-        // Help rows are 8 fields wide; the loop stops before the last row, so the row at 548005216
-        // is never examined.
-        while (firstRow < lastRow)
+        // Help rows are 8 fields wide; the loop runs up to and including the row at 548005216.
+        while (firstRow <= lastRow)
         {
             // A row matches only when its amount is negative and its absolute value equals the
             // asset number field, e.g. -3 matches 3.
