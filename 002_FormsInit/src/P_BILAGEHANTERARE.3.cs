@@ -625,9 +625,8 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
         if (preferedPlace == -1)
             preferedPlace = 0;
 
-        // The loop removes items from parent.Items while walking it forward with i, so the item
-        // that moves into slot i after a removal is skipped. Only every other child is moved in
-        // one call.
+        // The loop removes items from parent.Items while walking it forward with i, so i is
+        // stepped back after each removal to reach the item that moves into slot i.
         for (int i = 0; i < parent.Items.Count; ++i)
         {
             TreeViewItem forms_index = (TreeViewItem)parent.Items[i]; // Vi kollar igenom förräldern och tittar efter barn.
@@ -639,6 +638,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
             // The item has to be taken out of its parent before it is inserted elsewhere, because
             // a WPF item can only have one logical parent at a time.
             parent.Items.Remove(forms_index); // Ta bort pekaren ur TreeViewn.
+            --i;
 
             ElementObject parentObj = GetElementObject(GetButton(forms_index));
             Form parentForm = parentObj.Form;
