@@ -106,9 +106,9 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
         // This is the same instance as element, kept so it can be reinserted after removal.
         TreeViewItem copy = element;
         // When moving down within the same parent, removing the element shifts later indices down
-        // by one. For example, with A,B,C,D, moving A to 3 gives 3-1=2>0, so the position becomes
+        // by one. For example, with A,B,C,D, moving A to 3 gives 3>0, so the position becomes
         // 2. After removal (B,C,D) the order is B,C,A,D.
-        if (parent.Items.Contains(element) && toListPosition - 1 > parent.Items.IndexOf(element))
+        if (parent.Items.Contains(element) && toListPosition > parent.Items.IndexOf(element))
         {
             toListPosition -= 1;
         }
@@ -326,7 +326,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
         {
             Button btn = ((TreeViewItem)currentparent.Parent).Header as Button;
             StackPanel sp = ((TreeViewItem)currentparent.Parent).Header as StackPanel;
-            if (btn == null || btn.Tag == null || (btn == null || btn.Tag.GetType() != typeof(ElementObject)) && (sp == null || ((Button)sp.Children[0]).Tag.GetType() != typeof(ElementObject)))
+            if ((btn == null || btn.Tag == null || btn.Tag.GetType() != typeof(ElementObject)) && (sp == null || ((Button)sp.Children[0]).Tag.GetType() != typeof(ElementObject)))
             {
                 break;
             }
