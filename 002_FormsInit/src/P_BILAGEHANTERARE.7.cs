@@ -45,6 +45,7 @@ public partial class P_BILAGEHANTERARE : CommonWinSkattFunctions.WinSkattGeneral
                         WinSkattMain.Instance.AnyForm.SetField(102000018, null, father.MultNo);
                         WinSkattMain.Instance.AnyForm.SetField(102000709, null, father.MultNo);
                         WinSkattMain.Instance.AnyForm.SetField(102000017, null, father.MultNo);
+                        isValuesSet = true;
                         break;
 
                     case 560:
