@@ -19,13 +19,17 @@ public class P_BK10: WinSkattFormWorksheet
 		SetField(620005050, GetField(620000208));
 		SetField(620005011, GetField(620005010));
 
-		// When the share is invalid or the denominator is zero, 620005014 is not written and keeps
-		// its earlier value. The same holds for 620005034 and 620005074.
+		// When the share is invalid or the denominator is zero, 620005014 is set to zero. The same
+		// holds for 620005034 and 620005074.
 		if (GetField(620005012) <= GetField(620005013) && GetField(620005013) > 0)
 		{
 			// Example: a net of 300000 with a share of 1 of 2 gives 150000. The `* 1.0` forces
 			// floating division.
 			SetField(620005014, GetField(620005011) * (GetField(620005012) * 1.0 / GetField(620005013) * 1.0));
+		}
+		else
+		{
+			SetField(620005014, 0);
 		}
 		SetField(620005051, GetField(620005014));
 		SetField(620005030, GetField(620005021) - GetField(620005022) - GetField(620005023));
@@ -34,6 +38,10 @@ public class P_BK10: WinSkattFormWorksheet
 		{
 			SetField(620005034, GetField(620005031) * (GetField(620005032) * 1.0 / GetField(620005033) * 1.0));
 		}
+		else
+		{
+			SetField(620005034, 0);
+		}
 		SetField(620005052, GetField(620005034));
 		SetField(620005070, GetField(620005061) - GetField(620005062) - GetField(620005063));
 		SetField(620005071, GetField(620005070));
@@ -41,6 +49,10 @@ public class P_BK10: WinSkattFormWorksheet
 		if (GetField(620005072) <= GetField(620005073) && GetField(620005073) > 0)
 		{
 			SetField(620005074, GetField(620005071) * (GetField(620005072) * 1.0 / GetField(620005073) * 1.0));
+		}
+		else
+		{
+			SetField(620005074, 0);
 		}
 		SetField(620005054, GetField(620005074));
 		// 620005050 holds the share from page one (620000208), so this sum spans both pages.
