@@ -360,22 +360,21 @@ public class P_BR : WinSkattFormWorksheet
         {
             year = CoreCommonTypes.Date.GetAccountYearLength(GetXField(586005005));
         }
-        // The threshold test uses the scaled total, but the amount itself is total × 0.1386 with
-        // no scale factor.
+        // The threshold test and the amount both use the scaled total, at a rate of 0.1386.
         if (GetField(586005030) * year >= 50000)
         {
-            SetField(586005031, GetField(586005030) * (0.1386));
+            SetField(586005031, GetField(586005030) * year * (0.1386));
         }
         else
         {
             SetField(586005031, 0);
         }
-        // A total of −50000 or less gives a credit at 032. AbsNegValue is applied to the product,
-        // so the stored credit follows its sign handling. For example, −100000 × 0.1186 gives an
-        // amount of 11860 in size.
+        // A scaled total of −50000 or less gives a credit at 032. AbsNegValue is applied to the
+        // scaled product, so the stored credit follows its sign handling. For example, −100000 × 1
+        // × 0.1186 gives an amount of 11860 in size.
         if (GetField(586005030) * year <= -50000)
         {
-            SetField(586005032, CoreCommonTypes.CTMath.AbsNegValue(GetField(586005030) * (0.1186)));
+            SetField(586005032, CoreCommonTypes.CTMath.AbsNegValue(GetField(586005030) * year * (0.1186)));
         }
         else
         {
