@@ -77,7 +77,7 @@ public partial class P_BRE : WinSkattFormWorksheet
 
 		for (long bn6MultNo = GetFirstMultNoInForm(OF585_BN6); bn6MultNo != 0; bn6MultNo = GetNextMultNoInForm(OF585_BN6, bn6MultNo))
 		{
-			if (FormModel.IsLinkedTo(OF585_BN6, bn6MultNo, OF185_BRE, 1))
+			if (FormModel.IsLinkedTo(OF585_BN6, bn6MultNo, OF185_BRE, GetMultNo()))
 			{
 				BN6isConnected = true;
 			}
@@ -737,9 +737,9 @@ public partial class P_BRE : WinSkattFormWorksheet
 			SetReadOnlyOnControls(false, false, B_185000050, B_185000051);
 		}
 
-		// Fields 16 and 34 are the positive and negative parts of the same sum, so at most one is
-		// non-zero and this difference restores the signed net.
-		double temp = GetField(B_185000016) - GetField(B_185000034);
+		// The signed net weighted by the business share in field 35, as computed above, is the
+		// basis for the allocations.
+		double temp = assetTemp;
 
 		// Only fields the user has not edited, or that hold a negative value, are recomputed; a
 		// user-entered non-negative value is kept across recalculations.
