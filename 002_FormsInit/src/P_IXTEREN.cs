@@ -16,8 +16,8 @@ public class P_IXTEREN : CommonWinSkattFunctions.WinSkattFormWorksheet
     public override void SumAll()
     {
         // Takes the first 8 characters of the fiscal-year field as the start date; a non-empty
-        // value shorter than 8 would throw.
-        string curRar = (GetXField(595000007, null).Length > 0) ? GetXField(595000007, null).Substring(0, 8) : "";
+        // value shorter than 8 is taken whole.
+        string curRar = (GetXField(595000007, null).Length > 0) ? GetXField(595000007, null).Substring(0, System.Math.Min(8, GetXField(595000007, null).Length)) : "";
 
 
         //oldvalues for check if to update linked forms
