@@ -14,7 +14,8 @@ using CoreMain;
 
 /// <summary>
 /// Worksheet over four linked pages; page 3 reads page 1 and page 2 results and page 2 reads the
-/// page 4 result, so SumAll runs page 3 before page 2 and page 4 recomputes page 2 at its end.
+/// page 4 result, so SumAll runs page 3 before page 2, page 4 recomputes page 2 at its end, and
+/// page 3 then runs again on the final page 2 results.
 /// </summary>
 public class P_K10: WinSkattFormWorksheet {
 
@@ -29,6 +30,7 @@ public class P_K10: WinSkattFormWorksheet {
 		UpdatePage3();
 		UpdatePage2();
 		UpdatePage4();
+		UpdatePage3();
 	}
 	
 
