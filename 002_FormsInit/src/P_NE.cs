@@ -21,8 +21,8 @@ using Microsoft.Win32;
 public class P_NE : WinSkattFormWorksheet 
 {
     /// <summary>
-    /// Set true by GetValuesFromBRE when form 185 is linked. It is never reset to false here, so it
-    /// stays true for the life of the instance.
+    /// Set true by GetValuesFromBRE when form 185 is linked. Each call first resets it to false, so
+    /// it reflects the current link state.
     /// </summary>
     private bool BREIsConnected = false;
     /// <summary>
@@ -60,6 +60,7 @@ public class P_NE : WinSkattFormWorksheet
 
         double aDiffOmkMed = 0;
 
+        IsConnected = false;
         aPage = GetFirstMultNoInForm(185);
 
         if (aPage != 0)
