@@ -19,7 +19,7 @@ namespace SkatteberakningDialogs
 	{
 		#region private delegates, member data/methods
 		private List<string> added = new List<string>();
-		double oldValue;
+		Dictionary<TextBox, double> oldValues = new Dictionary<TextBox, double>();
 		Nullable<bool> OldBox1Value;
 		Nullable<bool> OldBox2Value;
 		bool AddDefaultValues = true;
@@ -137,6 +137,7 @@ namespace SkatteberakningDialogs
 		{	
 			SetupEvents();
 			berakning = typeOfBerakning;
+			bool firstInitialize = AddDefaultValues;
 
 			switch (typeOfBerakning)
 			{
@@ -215,7 +216,8 @@ namespace SkatteberakningDialogs
 			//Print-knappen ska disableas i testautoberakning
 			if (SkatteberakningMain.Skatteberakning.Instance == null)
 				Print.IsEnabled = false;
-			Text1.Focus();
+			if (firstInitialize)
+				Text1.Focus();
 		}
 
 		/// <summary>
@@ -320,8 +322,8 @@ namespace SkatteberakningDialogs
 			if (txtSource == null)
 				return;
 			// Skips writing and recalculating when the box still holds the value it had on focus.
-			// oldValue is set in TextBox_GotKeyboardFocus.
-			if (oldValue == FormatString.StringToLong(txtSource.Text))
+			// The box's value on focus is stored in TextBox_GotKeyboardFocus.
+			if (oldValues.TryGetValue(txtSource, out double old) && old == FormatString.StringToLong(txtSource.Text))
 				return;
 			ProcessDialog();
 			if (Skatteberakning.Instance != null)//skatteberšk kanske inte skapats ner, testa med detta per automatik
@@ -339,7 +341,7 @@ namespace SkatteberakningDialogs
 			TextBox txtSource = sender as TextBox;
 			if (txtSource == null)
 				return;
-			oldValue = FormatString.StringToDouble(txtSource.Text);
+			oldValues[txtSource] = FormatString.StringToDouble(txtSource.Text);
 		}
 
 		private void Print_Click(object sender, RoutedEventArgs e)
