@@ -21,7 +21,7 @@ namespace SkatteberakningDialogs
         /// true.
         /// </summary>
         public static bool Cancel;
-        private double oldValue;
+        private Dictionary<TextBox, double> oldValues = new Dictionary<TextBox, double>();
         private bool enableControls;
         /// <summary>
         /// Snapshot of Text1..Text4 as they were when the dialog (or the last Specifikation run)
@@ -34,10 +34,12 @@ namespace SkatteberakningDialogs
         /// added. It is reset to true on close and after a confirmed Specifikation run.
         /// </summary>
         private bool AddDefaultValues = true;
+        private bool refreshAfterEdit;
 
         public Egenavgifter(System.Windows.Window tmpWindow)
         {
             this.InitializeComponent();
+            Cancel = false;
 
             // 133.5 and 197.5 are half of the XAML Height 267 and Width 395. This centres the
             // dialog over tmpWindow, e.g. Top 100 with ActualHeight 600 gives 100 + 300 - 133.5 =
@@ -172,7 +174,13 @@ namespace SkatteberakningDialogs
             this.Text2.IsEnabled = this.enableControls;
             this.Text3.IsEnabled = this.enableControls;
 
-            // Focus goes to the first editable box, or to OK when nothing can be edited.
+            // Focus goes to the first editable box, or to OK when nothing can be edited, except
+            // when re-reading after an edit, where focus stays where the user moved it.
+            if (this.refreshAfterEdit)
+            {
+                return;
+            }
+
             if (this.enableControls)
             {
                 this.Text2.Focus();
@@ -259,9 +267,9 @@ namespace SkatteberakningDialogs
         private void TextBox_LostFocus(object sender, RoutedEventArgs e)
         {
             TextBox textBox = sender as TextBox;
-            // oldValue is the number captured when the box got keyboard focus. If the numeric
+            // oldValues holds the number each box had when it got keyboard focus. If the numeric
             // value is unchanged, nothing is written and no recalculation runs.
-            if (textBox == null || this.oldValue == FormatString.StringToDouble(textBox.Text))
+            if (textBox == null || (this.oldValues.TryGetValue(textBox, out double old) && old == FormatString.StringToDouble(textBox.Text)))
             {
                 return;
             }
@@ -270,7 +278,15 @@ namespace SkatteberakningDialogs
             // shows the recomputed Egenavgifter.
             this.ProcessDialog((int)Skatteberakning.Instance.typeOfBerakning);
             Skatteberakning.Instance.SumCurrentBerakning(false);
-            this.Initialize((int)Skatteberakning.Instance.typeOfBerakning, this.enableControls);
+            this.refreshAfterEdit = true;
+            try
+            {
+                this.Initialize((int)Skatteberakning.Instance.typeOfBerakning, this.enableControls);
+            }
+            finally
+            {
+                this.refreshAfterEdit = false;
+            }
         }
 
         private void TextBox_GotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
@@ -282,7 +298,7 @@ namespace SkatteberakningDialogs
             }
 
             // Stored as a parsed number, so the LostFocus check compares values rather than text.
-            this.oldValue = FormatString.StringToDouble(textBox.Text);
+            this.oldValues[textBox] = FormatString.StringToDouble(textBox.Text);
         }
 
         private void Button_Click(object sender, RoutedEventArgs e)
