@@ -27,6 +27,7 @@ namespace SkatteberakningDialogs
 		public Grunddata(Window tmpWindow)
 		{
 			InitializeComponent();
+			Cancel = true;
 
 			// Centres the dialog on the given window; 158 and 247.5 are about half the declared
 			// 316 by 495 window size.
