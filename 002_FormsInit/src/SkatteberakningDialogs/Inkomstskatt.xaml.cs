@@ -23,6 +23,7 @@ namespace SkatteberakningDialogs
         public Inkomstskatt(Window tmpWindow)
         {
             InitializeComponent();
+            Cancel = true;
             // Centres the 316x130 dialog on the given window: 65 and 158 are half the declared
             // height and width.
             this.Top = tmpWindow.Top + (tmpWindow.ActualHeight / 2) - 65;
