@@ -27,13 +27,14 @@ namespace SkatteberakningDialogs
         /// </summary>
         public static Boolean Cancel = false;
         public Boolean EnableControlsDialog;
-        private Double oldValue;
+        private Dictionary<TextBox, Double> oldValues = new Dictionary<TextBox, Double>();
         private List<String> added = new List<String>();
         Boolean AddDefaultValues = true;
 
         public Inkomstuppgifter(Window tmpWindow)
         {            
             InitializeComponent();
+            Cancel = false;
             // Centres the dialog over the calling window, using the fixed 323 by 315 size set in
             // the XAML; the owner's actual size must already be laid out.
             Top = tmpWindow.Top + (tmpWindow.ActualHeight / 2) - (323.000 / 2);
@@ -176,6 +177,8 @@ namespace SkatteberakningDialogs
             Text4.IsEnabled = EnableControlsDialog;
             Text7.IsEnabled = EnableControlsDialog;
 
+            if (!AddDefaultValues)
+                return;
             if (EnableControlsDialog)
                 Text1.Focus();
             else
@@ -271,7 +274,7 @@ namespace SkatteberakningDialogs
             if (EB == null) return;
             // The value is remembered as a number, so a change in formatting alone, such as a
             // different grouping of digits, does not count as an edit.
-            oldValue = FormatString.StringToDouble(EB.Text);
+            oldValues[EB] = FormatString.StringToDouble(EB.Text);
         }
 
         private void TextBox_LostFocus(object sender, RoutedEventArgs e)
@@ -280,7 +283,7 @@ namespace SkatteberakningDialogs
 
             // Equal numbers skip the write-back and recalculation, which avoids a full resum on
             // every plain focus move.
-            if ((EB == null) || (oldValue == FormatString.StringToDouble(EB.Text))) return;
+            if ((EB == null) || (oldValues.TryGetValue(EB, out Double old) && old == FormatString.StringToDouble(EB.Text))) return;
             ProcessDialog((Int32)Skatteberakning.Instance.typeOfBerakning);
             Skatteberakning.Instance.SumCurrentBerakning(false);
             // Initialize is run again so the boxes show the formatted values from the recalculated
