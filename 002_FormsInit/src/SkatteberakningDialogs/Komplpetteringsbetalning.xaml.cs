@@ -19,7 +19,7 @@ namespace SkatteberakningDialogs
         /// back.
         /// </summary>
         public static bool Cancel = false;
-        private double oldValue;
+        private Dictionary<TextBox, double> oldValues = new Dictionary<TextBox, double>();
 
 
         /// <summary>
@@ -43,6 +43,7 @@ namespace SkatteberakningDialogs
         public Komplpetteringsbetalning(Window tmpWindow)
         {
             InitializeComponent();
+            Cancel = false;
             Top = tmpWindow.Top + tmpWindow.ActualHeight/2 - 83.5;
             Left = tmpWindow.Left + tmpWindow.ActualWidth/2 - 167;
 
@@ -329,10 +330,10 @@ namespace SkatteberakningDialogs
         private void TextBox_LostFocus(object sender, RoutedEventArgs e)
         {
             var tmpBox = sender as TextBox;
-            // oldValue was captured on GotKeyboardFocus. Comparing the parsed numbers means
+            // The box's value was captured on GotKeyboardFocus. Comparing the parsed numbers means
             // reformatting without changing the number, for example "1000" versus "1 000", does
             // not trigger a save and re-sum. The comparison is exact double equality.
-            if (tmpBox == null || oldValue == tmpBox.Text.StringToDouble()) return;
+            if (tmpBox == null || (oldValues.TryGetValue(tmpBox, out double old) && old == tmpBox.Text.StringToDouble())) return;
             ProcessDialog(berakning);
             // Totals are recalculated after each changed field, so the calculation stays current
             // while the dialog is open.
@@ -348,7 +349,7 @@ namespace SkatteberakningDialogs
             }
             // Captured here so LostFocus can tell whether this box's value actually changed while
             // it had focus.
-            oldValue = tmpBox.Text.StringToDouble();
+            oldValues[tmpBox] = tmpBox.Text.StringToDouble();
         }
 
         private void TextBox_KeyDown(object sender, KeyEventArgs e)
@@ -377,8 +378,8 @@ namespace SkatteberakningDialogs
         private void Avbryt(object sender, RoutedEventArgs e)
         {
             // Cancel has no explicit DialogResult. It goes through WindowClosed, which restores
-            // the snapshot. Closing with the title bar button leaves the static flag at its last
-            // value.
+            // the snapshot. Closing with the title bar button leaves the static flag false, as the
+            // constructor set it.
             Cancel = true;
             Close();
         }
