@@ -21,16 +21,17 @@ namespace SkatteberakningDialogs
 		private List<String> added = new List<String>();
 		private bool AddDefaultValues = true;
 		/// <summary>
-		/// Numeric value of the focused box when it gained keyboard focus, compared on LostFocus to
-		/// skip recalculation when nothing changed.
+		/// Numeric value of each box when it gained keyboard focus, compared on LostFocus to skip
+		/// recalculation when nothing changed.
 		/// </summary>
-		private double oldValue;
+		private Dictionary<TextBox, double> oldValues = new Dictionary<TextBox, double>();
 
 		#endregion Fields
 
 		public PreliminarskattINK1(Window tmpWindow)
 		{
 			InitializeComponent();
+			Cancel = false;
 
 			//------------------------------------------------------------
 			// Center window over the calling window
@@ -126,6 +127,7 @@ namespace SkatteberakningDialogs
 		public void Initialize(int typeOfBerakning)
 		{
 			SetupEvents();
+			bool firstInitialize = AddDefaultValues;
 			// 1 selects form 931 (PREN), 2 selects form 933 (PREN_10_12). Any other value leaves
 			// the boxes unchanged. Field ids share their last six digits across both forms, so
 			// each box maps to the same suffix in either form.
@@ -187,7 +189,7 @@ namespace SkatteberakningDialogs
 				AddDefaultValues = false;
 			}
 						
-			DisableEnableControls();
+			DisableEnableControls(firstInitialize);
 		}
 		#endregion
 
@@ -260,7 +262,7 @@ namespace SkatteberakningDialogs
 		}
 		#endregion
 
-		private void DisableEnableControls()
+		private void DisableEnableControls(bool setFocus)
 		{
 			// While the linked attachment supplies the value, Text4 is read-only and the label
 			// names its source; otherwise the figure is typed in from the income statement.
@@ -287,9 +289,10 @@ namespace SkatteberakningDialogs
 				bilaga_2.Text = "Enligt kontrolluppgift";
 			}
 			
-			// Focusing Text1 here also runs GotKeyboardFocus, which resets oldValue to Text1's
-			// value after each refresh.
-			Text1.Focus();
+			// Text1 gets focus only on the first Initialize; after an edit, focus stays where the
+			// user moved it.
+			if (setFocus)
+				Text1.Focus();
 		}
 		
 		/// <summary>
@@ -362,7 +365,7 @@ namespace SkatteberakningDialogs
 			// Values are compared after conversion, so an edit that only changes formatting, such
 			// as "1000" versus "1 000", counts as no change if StringToDouble maps both to the
 			// same number.
-			if (textBox == null || oldValue == textBox.Text.StringToDouble())
+			if (textBox == null || (oldValues.TryGetValue(textBox, out double old) && old == textBox.Text.StringToDouble()))
 				return;
 			
 			// 12 månader
@@ -401,7 +404,7 @@ namespace SkatteberakningDialogs
 			if (textBox == null)
 				return;
 			
-			oldValue = textBox.Text.StringToDouble();
+			oldValues[textBox] = textBox.Text.StringToDouble();
 		}
 
 
