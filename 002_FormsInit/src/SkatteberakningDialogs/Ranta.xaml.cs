@@ -17,8 +17,8 @@ namespace SkatteberakningDialogs
     {
         /// <summary>
         /// This flag is static, so all Ranta instances share it. Callers read it after the dialog
-        /// closes. OK sets it to false and Avbryt to true; closing the window any other way leaves
-        /// the last value.
+        /// closes. The constructor sets it to true and OK to false, so closing the window any
+        /// other way counts as Avbryt.
         /// </summary>
         public static bool Cancel = false;
 
@@ -27,6 +27,7 @@ namespace SkatteberakningDialogs
         public Ranta(Window tmpWindow)
         {
             InitializeComponent();
+            Cancel = true;
 
             // The window is 464 by 285, so subtracting 142.5 (half of 285) and 232 (half of 464)
             // centres this dialog over the passed window. For example, a parent at Top 100 with
@@ -240,7 +241,7 @@ namespace SkatteberakningDialogs
                     if (WinSkattMainClass.WinSkattMain.Instance.AnyForm.FormExist(931))
                     {
                         BeraknasAuto.IsChecked = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(931025112) == 1;
-                        BeraknasManuellt.IsChecked = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(931025111) == 0;
+                        BeraknasManuellt.IsChecked = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(931025111) == 1;
                         BasrantaDatum.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetXField(931025010);
                         if (BasrantaDatum.Text.Length == 8)
                         {
@@ -275,7 +276,7 @@ namespace SkatteberakningDialogs
                     if (WinSkattMainClass.WinSkattMain.Instance.AnyForm.FormExist(933))
                     {
                         BeraknasAuto.IsChecked = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(933025112) == 1;
-                        BeraknasManuellt.IsChecked = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(933025111) == 0;
+                        BeraknasManuellt.IsChecked = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(933025111) == 1;
                         BasrantaDatum.Text = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetXField(933025010);
                         if (BasrantaDatum.Text.Length == 8)
                         {
