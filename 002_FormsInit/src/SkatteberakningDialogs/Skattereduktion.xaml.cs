@@ -11,8 +11,8 @@ namespace SkatteberakningDialogs {
         #region Fields
         
         /// <summary>
-        /// Static and shared by every instance. Callers read it after ShowDialog returns. Only the
-        /// OK and Avbryt handlers set it.
+        /// Static and shared by every instance. Callers read it after ShowDialog returns. The
+        /// constructor sets it to true; only the OK handler sets it to false.
         /// </summary>
         public static bool Cancel;
         private int berakning;
@@ -24,6 +24,7 @@ namespace SkatteberakningDialogs {
             
         public Skattereduktion(System.Windows.Window tmpWindow)
         {
+            Skattereduktion.Cancel = true;
             this.InitializeComponent();
 
             if (tmpWindow != null)
