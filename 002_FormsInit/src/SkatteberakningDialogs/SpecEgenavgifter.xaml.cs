@@ -17,8 +17,8 @@ namespace SkatteberakningDialogs
         private readonly List<string> added = new List<string>();
         /// <summary>
         /// Static, so one flag is shared by every instance. Avbryt sets it and Ok clears it before
-        /// closing, and WindowClosed reads it. Closing the window any other way leaves whatever
-        /// value the last button press stored.
+        /// closing, and WindowClosed reads it. The constructor clears it, so closing the window any
+        /// other way keeps the edits.
         /// </summary>
         public static bool Cancel;
         /// <summary>
@@ -27,10 +27,10 @@ namespace SkatteberakningDialogs
         /// </summary>
         private bool AddDefaultValues = true;
         /// <summary>
-        /// Numeric value of the text box when it gained keyboard focus, so that TextBox_LostFocus
+        /// Numeric value of each text box when it gained keyboard focus, so that TextBox_LostFocus
         /// can skip the recalculation when nothing changed.
         /// </summary>
-        private double oldValue;
+        private Dictionary<global::System.Windows.Controls.TextBox, double> oldValues = new Dictionary<global::System.Windows.Controls.TextBox, double>();
         /// <summary>
         /// 1 selects form 931 and 2 selects form 933. Any other value makes Initialize and
         /// ProcessDialog do nothing.
@@ -40,6 +40,7 @@ namespace SkatteberakningDialogs
         public SpecEgenavgifter()
         {
             InitializeComponent();
+            Cancel = false;
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
         }
 
@@ -145,6 +146,7 @@ namespace SkatteberakningDialogs
         public void Initialize(int typeOfBerakning)
         {
             SetupEvents();
+            bool firstInitialize = AddDefaultValues;
 
             typeBerakning = typeOfBerakning;
 
@@ -325,7 +327,9 @@ namespace SkatteberakningDialogs
             }
 
 
-            Ok_Button.Focus();
+            // After an edit, focus stays where the user moved it.
+            if (firstInitialize)
+                Ok_Button.Focus();
         }
 
         /// <summary>
@@ -343,12 +347,12 @@ namespace SkatteberakningDialogs
                         if (!WinSkattMain.Instance.AnyForm.IsUngdom())
                         {
                             WinSkattMain.Instance.AnyForm.SetField(931005029, CoreCommonTypes.FormatString.StringToDouble(Text1.Text));
-                            WinSkattMain.Instance.AnyForm.SetField(931020008, CoreCommonTypes.FormatString.StringToDouble(Text3.Text));
+                            WinSkattMain.Instance.AnyForm.SetField(931005008, CoreCommonTypes.FormatString.StringToDouble(Text3.Text));
                             WinSkattMain.Instance.AnyForm.SetField(931005006, CoreCommonTypes.FormatString.StringToDouble(Text5.Text));
-                            WinSkattMain.Instance.AnyForm.SetField(931020004, CoreCommonTypes.FormatString.StringToDouble(Text7.Text));
-                            WinSkattMain.Instance.AnyForm.SetField(931020014, CoreCommonTypes.FormatString.StringToDouble(Text9.Text));
-                            WinSkattMain.Instance.AnyForm.SetField(931020010, CoreCommonTypes.FormatString.StringToDouble(Text11.Text));
-                            WinSkattMain.Instance.AnyForm.SetField(931020012, CoreCommonTypes.FormatString.StringToDouble(Text13.Text));
+                            WinSkattMain.Instance.AnyForm.SetField(931005004, CoreCommonTypes.FormatString.StringToDouble(Text7.Text));
+                            WinSkattMain.Instance.AnyForm.SetField(931005014, CoreCommonTypes.FormatString.StringToDouble(Text9.Text));
+                            WinSkattMain.Instance.AnyForm.SetField(931005010, CoreCommonTypes.FormatString.StringToDouble(Text11.Text));
+                            WinSkattMain.Instance.AnyForm.SetField(931005012, CoreCommonTypes.FormatString.StringToDouble(Text13.Text));
                             WinSkattMain.Instance.AnyForm.SetField(931005022, CoreCommonTypes.FormatString.StringToDouble(Text15.Text));
                         }
 
@@ -574,7 +578,7 @@ namespace SkatteberakningDialogs
         {
             var tb = sender as global::System.Windows.Controls.TextBox;
 
-            if (tb == null || oldValue == CoreCommonTypes.FormatString.StringToLong(tb.Text))
+            if (tb == null || (oldValues.TryGetValue(tb, out double old) && old == CoreCommonTypes.FormatString.StringToLong(tb.Text)))
             {
                 return;
             }
@@ -600,7 +604,7 @@ namespace SkatteberakningDialogs
             }
 
             // Stored for the comparison in TextBox_LostFocus.
-            oldValue = CoreCommonTypes.FormatString.StringToDouble(tb.Text);
+            oldValues[tb] = CoreCommonTypes.FormatString.StringToDouble(tb.Text);
         }
 
         /// <summary>
