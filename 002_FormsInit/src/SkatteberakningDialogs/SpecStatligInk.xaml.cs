@@ -80,7 +80,7 @@ namespace SkatteberakningDialogs
                     if (WinSkattMainClass.WinSkattMain.Instance.AnyForm.FormExist(933, 1))
                     {
                         Text1.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(933030001, 1));
-                        Text2.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(933030002, 1));
+                        Text2.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(933030002, 1), true);
                         Text3.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(933030003, 1));
                         Text4.Text = WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(933030004, 1));
                     }
