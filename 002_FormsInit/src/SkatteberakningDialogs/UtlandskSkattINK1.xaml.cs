@@ -15,7 +15,7 @@ namespace SkatteberakningDialogs
 	public partial class UtlandskSkattINK1 : Window
 	{
 		/// <summary>
-		/// Set by the OK and Cancel buttons and read by the caller after ShowDialog. It is static,
+		/// Set to true when the dialog is created, set by the OK and Cancel buttons, and read by the caller after ShowDialog. It is static,
 		/// so it reflects only the last dialog that closed.
 		/// </summary>
 		public static bool Cancel;
@@ -23,6 +23,7 @@ namespace SkatteberakningDialogs
 		public UtlandskSkattINK1(Window tmpWindow)
 		{
 			this.InitializeComponent();
+			Cancel = true;
 
             // Centers the dialog over the calling window. The offsets are half the dialog's
             // 320x210 size from the XAML.
@@ -207,6 +208,7 @@ namespace SkatteberakningDialogs
 			{
 				utlandINK1.ProcessDialog((int)Skatteberakning.Instance.typeOfBerakning, (int)Skatteberakning.typeOfdebitering);
 				Skatteberakning.Instance.SumCurrentBerakning(false);
+				Initialize((int)Skatteberakning.Instance.typeOfBerakning, (int)Skatteberakning.typeOfdebitering, false);
 			}
 			utlandINK1 = null;
 		   	Text1.Focus();
