@@ -22,11 +22,11 @@ namespace SkatteberakningDialogs
   public partial class AckumuleradInkomst
   {
     /// <summary>
-    /// Holds the numeric value a box had when it gained keyboard focus; LostFocus compares against
+    /// Holds the numeric value each box had when it gained keyboard focus; LostFocus compares against
     /// it so the form is only rewritten and recalculated when the number actually changed, not on
     /// every focus move.
     /// </summary>
-    private double oldValue = 0;
+    private Dictionary<TextBox, double> oldValues = new Dictionary<TextBox, double>();
     /// <summary>
     /// Form selector passed to Initialize: 1 reads and writes form 931, 2 reads and writes form
     /// 933; any other value leaves the boxes and form untouched.
@@ -43,8 +43,8 @@ namespace SkatteberakningDialogs
     #endregion
 
     /// <summary>
-    /// Static, so it is shared by every instance; it is set only by the OK and Avbryt buttons, and
-    /// closing the window another way reuses whatever the last button set.
+    /// Static, so it is shared by every instance; it is set by the OK and Avbryt buttons and cleared
+    /// by Initialize, so closing the window another way keeps the edits.
     /// </summary>
     public static bool Cancel = false;
     /// <summary>
@@ -134,6 +134,7 @@ namespace SkatteberakningDialogs
       // Events are hooked only on the first call; calling again before close would otherwise
       // attach the same handlers twice.
       if (AddDefaultValues) SetupEvents();
+      Cancel = false;
       berakning = typeOfBerakning;
       switch (typeOfBerakning)
       {
@@ -322,7 +323,7 @@ namespace SkatteberakningDialogs
       var tmp = sender as TextBox;
       if(tmp == null)
         return;
-      oldValue = FormatString.StringToDouble(tmp.Text);
+      oldValues[tmp] = FormatString.StringToDouble(tmp.Text);
     }
     private void TextBox_LostFocus(object sender, RoutedEventArgs e)
     {
@@ -331,7 +332,7 @@ namespace SkatteberakningDialogs
         return;
       // Exact double comparison is enough here because both sides come from the same parse of the
       // text.
-      if (oldValue != FormatString.StringToDouble(tmp.Text))
+      if (!oldValues.TryGetValue(tmp, out double old) || old != FormatString.StringToDouble(tmp.Text))
       {
         ProcessDialog(berakning);
         Skatteberakning.Instance.SumCurrentBerakning(false);        
