@@ -13,8 +13,8 @@ namespace SkatteberakningDialogs
     {
         /// <summary>
         /// Shared by every instance and read by the caller after the dialog closes: true when
-        /// closed with Avbryt, false with OK. Closing through the window's own close box sets
-        /// neither, so the value left by the previous use of the dialog remains.
+        /// closed with Avbryt, false with OK. Each new dialog starts with true, so closing
+        /// through the window's own close box counts as Avbryt.
         /// </summary>
         public static bool Cancel;
         /// <summary>
@@ -24,6 +24,7 @@ namespace SkatteberakningDialogs
         public Fastighetsskatt(Window tmpWindow)
         {
             InitializeComponent();
+            Cancel = true;
             // Centres the dialog on tmpWindow. The offsets are about half of the XAML size (508 /
             // 2 = 254, 388 / 2 = 194). For example, Top 100 and ActualHeight 800 give 100 + 400 -
             // 254.2 = 245.8.
