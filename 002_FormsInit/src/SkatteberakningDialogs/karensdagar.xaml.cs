@@ -23,10 +23,10 @@ namespace SkatteberakningDialogs
 		/// </summary>
 		public static bool Cancel;
 		/// <summary>
-		/// Value of the focused box when it got keyboard focus, used by TextBox_LostFocus to skip
+		/// Value of each box when it got keyboard focus, used by TextBox_LostFocus to skip
 		/// recalculating when nothing changed.
 		/// </summary>
-		private double oldValue;
+		private System.Collections.Generic.Dictionary<TextBox, double> oldValues = new System.Collections.Generic.Dictionary<TextBox, double>();
 		#endregion
 
 		#region Constructor
@@ -36,6 +36,7 @@ namespace SkatteberakningDialogs
 		public Karensdagar(Window tmpWindow)
 		{
 			InitializeComponent();
+			Cancel = true;
 			// Centres the dialog on the given window; the subtracted numbers are roughly half of
 			// this dialog's height and width (234 / 2 = 117).
 			Top = tmpWindow.Top + (tmpWindow.ActualHeight / 2) - 137.3;
@@ -137,9 +138,9 @@ namespace SkatteberakningDialogs
 					}
 					break;
 			}
-			// Text0 is left out of the opening total even in case 2, where it is filled from field
+			// Text0 is included in the opening total; in case 2 it is filled from field
 			// 933035100.
-			double antalDagar = FormatString.StringToDouble(Text1.Text) + FormatString.StringToDouble(Text2.Text)
+			double antalDagar = FormatString.StringToDouble(Text0.Text) + FormatString.StringToDouble(Text1.Text) + FormatString.StringToDouble(Text2.Text)
 			                    + FormatString.StringToDouble(Text3.Text)
 			                    + FormatString.StringToDouble(Text4.Text) + FormatString.StringToDouble(Text5.Text);
 			Text6.Text = WinSkattForm.FormatInput((antalDagar));
@@ -229,13 +230,13 @@ namespace SkatteberakningDialogs
 		private void TextBox_LostFocus(object sender, RoutedEventArgs e)
 		{
 			TextBox tmpTextBox = sender as TextBox;
-			// oldValue is read with StringToDouble but compared with StringToLong, so a fractional
-			// entry such as 2.5 never equals its own old value and always triggers a
+			// The old value is read with StringToDouble but compared with StringToLong, so a
+			// fractional entry such as 2.5 never equals its own old value and always triggers a
 			// recalculation.
-			if (tmpTextBox == null || oldValue == FormatString.StringToLong(tmpTextBox.Text)) return;
+			if (tmpTextBox == null || (oldValues.TryGetValue(tmpTextBox, out double old) && old == FormatString.StringToLong(tmpTextBox.Text))) return;
 
-			// Unlike Initialize, this sum includes Text0, so the total shown after editing can
-			// differ from the one shown on open when Text0 holds a value.
+			// Like Initialize, this sum includes Text0, so the total shown after editing matches
+			// the one shown on open.
 			double antalDagar = FormatString.StringToDouble(Text0.Text) + FormatString.StringToDouble(Text1.Text) + FormatString.StringToDouble(Text2.Text)
 			                    + FormatString.StringToDouble(Text3.Text)
 			                    + FormatString.StringToDouble(Text4.Text) + FormatString.StringToDouble(Text5.Text);
@@ -252,7 +253,7 @@ namespace SkatteberakningDialogs
 		{
 			TextBox tmpTextBox = sender as TextBox;
 			if (tmpTextBox == null) return;
-			oldValue = FormatString.StringToDouble(tmpTextBox.Text);
+			oldValues[tmpTextBox] = FormatString.StringToDouble(tmpTextBox.Text);
 		}
 		private void Avbryt(object sender, RoutedEventArgs e)
 		{
