@@ -13,10 +13,11 @@ namespace SkatteberakningDialogs
     {
         /// <summary>
         /// Static, so it is shared by all instances and keeps the last button pressed after the
-        /// window has closed.
+        /// window has closed. The constructor clears it, so closing the window without a button
+        /// keeps the edits.
         /// </summary>
         public static bool Cancel;
-        double oldValue;
+        Dictionary<TextBox, double> oldValues = new Dictionary<TextBox, double>();
         bool enableControls;
 
         /// <summary>
@@ -33,6 +34,7 @@ namespace SkatteberakningDialogs
         public LoneskattINK1(Window tmpWindow)
         {
             InitializeComponent();
+            Cancel = false;
 
             /* Get values from parent window */
             /************************************/
@@ -99,6 +101,7 @@ namespace SkatteberakningDialogs
             // Box events are hooked only on the first call, so later refreshes do not attach
             // handlers twice.
             if (AddDefaultValues) SetupEvents();
+            bool firstInitialize = AddDefaultValues;
 
             enableControls = setupControls;
             switch (typeOfBerakning)
@@ -135,16 +138,20 @@ namespace SkatteberakningDialogs
                 AddDefaultValues = false;
             }
 
-            SetupControls();
+            SetupControls(firstInitialize);
         }
 
-        void SetupControls()
+        void SetupControls(bool setFocus)
         {
             // Text1 is never enabled here; only the other three can be edited.
             Text2.IsEnabled = enableControls;
             Text3.IsEnabled = enableControls;
             Text4.IsEnabled = enableControls;
 
+            // Focus is placed only on the first Initialize; after an edit it stays where the user
+            // moved it.
+            if (!setFocus)
+                return;
             if (enableControls)
                 Text2.Focus();
             else
@@ -220,7 +227,7 @@ namespace SkatteberakningDialogs
             TextBox tb = sender as TextBox;
             // Recalculation runs only when the parsed value changed since the box gained focus.
             // Text that differs only in formatting does not trigger it.
-            if (tb == null || oldValue == b.FormatString.StringToDouble(tb.Text)) return;
+            if (tb == null || (oldValues.TryGetValue(tb, out double old) && old == b.FormatString.StringToDouble(tb.Text))) return;
             ProcessDialog((int)SkatteberakningMain.Skatteberakning.Instance.typeOfBerakning);
             SkatteberakningMain.Skatteberakning.Instance.SumCurrentBerakning(false);
             // Reloads the boxes after the totals are recomputed, so they show the stored values.
@@ -232,7 +239,7 @@ namespace SkatteberakningDialogs
             TextBox tb = sender as TextBox;
             if (tb == null) return;
             // Baseline for the change test in TextBox_LostFocus.
-            oldValue = b.FormatString.StringToDouble(tb.Text);
+            oldValues[tb] = b.FormatString.StringToDouble(tb.Text);
         } // TextBox_GotKeyboardFocus
 
         void Grunddata_Click(object sender, RoutedEventArgs e)
@@ -247,9 +254,10 @@ namespace SkatteberakningDialogs
             {
                 DgNyINK.ProcessDialog();
                 SkatteberakningMain.Skatteberakning.Instance.SumCurrentBerakning(false);
-                // The base data was accepted, so the snapshot is cleared. The Initialize call
-                // below will not refill it, because AddDefaultValues is already false.
+                // The base data was accepted, so the snapshot is cleared and AddDefaultValues set,
+                // and the Initialize call below refills it from the reloaded boxes.
                 added.Clear();
+                AddDefaultValues = true;
                 Initialize((int)SkatteberakningMain.Skatteberakning.Instance.typeOfBerakning, enableControls);
             }
             DgNyINK = null;
