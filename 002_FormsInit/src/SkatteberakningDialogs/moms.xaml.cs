@@ -23,6 +23,7 @@ namespace SkatteberakningDialogs
 		public static bool Cancel = false;
 		public Moms(Window tmpWindow)
 		{
+			Cancel = true;
 			InitializeComponent();
 			// Centres the dialog on tmpWindow: 70.5 and 133 are half of the declared height 141
 			// and width 266.
