@@ -21,9 +21,9 @@ namespace SkatteberakningDialogs
         public static bool Cancel;
 
         /// <summary>
-        /// Storing teh old Value
+        /// The value each text box held when it got keyboard focus
         /// </summary>
-        private double oldValue;
+        private Dictionary<TextBox, double> oldValues = new Dictionary<TextBox, double>();
 
         /// <summary>
         /// Saves old Boolvalue
@@ -51,6 +51,7 @@ namespace SkatteberakningDialogs
         public Pensionsavgift(Window tmpWindow)
         {
             this.InitializeComponent();
+            Cancel = false;
             if (tmpWindow != null)
             {
                 // The offsets are half of the dialog's fixed 332 by 650 size, which centres it on
@@ -139,7 +140,7 @@ namespace SkatteberakningDialogs
         /// <summary>
         /// Enable or disable the editable controls
         /// </summary>
-        private void DisableEnableControls()
+        private void DisableEnableControls(bool setFocus)
         {
             // Only Text1, Text2, Text6 and Text7 follow the enable flag, and these are the only
             // boxes with the edit and recalculate handlers in the XAML. The other boxes are never
@@ -148,6 +149,13 @@ namespace SkatteberakningDialogs
             this.Text2.IsEnabled = this.controlsEnabled;
             this.Text6.IsEnabled = this.controlsEnabled;
             this.Text7.IsEnabled = this.controlsEnabled;
+            // Focus is placed only on the first Initialize; after an edit it stays where the user
+            // moved it.
+            if (!setFocus)
+            {
+                return;
+            }
+
             // The OK button takes focus first, so that focus leaves any box before Text1 is
             // focused. This fires LostFocus before Text1 gets it.
             this.Ok_Button.Focus();
@@ -262,6 +270,7 @@ namespace SkatteberakningDialogs
         /// <param name="typeOfBerakning">The type of calculation</param>
         public void Initialize(bool enableControls, int typeOfBerakning)
         {
+            bool firstInitialize = this.AddDefaultValues;
             // SetupEvents runs only while the snapshot flag is still set, so the repeated
             // Initialize calls after each edit do not register the textbox events a second time.
             if (this.AddDefaultValues)
@@ -349,8 +358,9 @@ namespace SkatteberakningDialogs
                 this.AddDefaultValues = false;
             }
 
-            DisableEnableControls();
-            GeneralDialogFunctions.SetFocusOnFirstOpenField(LayoutRoot.Children);
+            DisableEnableControls(firstInitialize);
+            if (firstInitialize)
+                GeneralDialogFunctions.SetFocusOnFirstOpenField(LayoutRoot.Children);
         }
 
         /// <summary>
@@ -367,7 +377,8 @@ namespace SkatteberakningDialogs
                 // one captured on focus. Retyping the same number, or moving through a box,
                 // triggers no recalculation. The comparison is numeric, so "1000" and "1 000"
                 // count as equal if both parse to 1000.
-                if (this.oldValue != FormatString.StringToDouble(tb.Text))
+                double previous;
+                if (!this.oldValues.TryGetValue(tb, out previous) || previous != FormatString.StringToDouble(tb.Text))
                 {
                     this.ProcessDialog();
 
@@ -485,7 +496,7 @@ namespace SkatteberakningDialogs
             TextBox tb = sender as TextBox;
             if (tb != null)
             {
-                this.oldValue = FormatString.StringToDouble(tb.Text);
+                this.oldValues[tb] = FormatString.StringToDouble(tb.Text);
             }
         }
 
@@ -509,8 +520,7 @@ namespace SkatteberakningDialogs
         /// <param name="e">Routed event arguments</param>
         private void Ok(object sender, RoutedEventArgs e)
         {
-            // Closing through the window frame does not set Cancel, so WindowClosed uses whatever
-            // value the last OK or Avbryt left in it.
+            // Closing through the window frame keeps the false set by the constructor.
             Cancel = false;
             this.Close();
         }
