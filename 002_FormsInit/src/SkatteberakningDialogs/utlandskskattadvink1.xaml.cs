@@ -13,9 +13,9 @@ namespace SkatteberakningDialogs
     public partial class UtlandskskattAdvINK1 : Window
     {
         /// <summary>
-        /// Static, so one value is shared by every instance of this dialog. Only the OK and Avbryt
-        /// handlers assign it. Closing the window any other way leaves whatever value the last
-        /// button press stored.
+        /// Static, so one value is shared by every instance of this dialog. The constructor sets it
+        /// to true, and only the OK handler clears it. Closing the window any other way leaves it
+        /// true.
         /// </summary>
         public static bool Cancel;
 
@@ -25,6 +25,7 @@ namespace SkatteberakningDialogs
         /// </summary>
         public UtlandskskattAdvINK1(Window tmpWindow)
         {
+            Cancel = true;
             this.InitializeComponent();
 
             // 246 is half of the Height of 492 in the XAML, so the dialog is centred vertically on
