@@ -25,7 +25,7 @@ namespace SkatteberakningMain
             {
                 string aYear = "19";
                 aYear += this.indata.pNr.Substring(0, 2);
-                return FormatString.StringToDouble(aYear) >= FormatString.StringToDouble(this.indata.PENSIONARSAR);
+                return FormatString.StringToDouble(aYear) > FormatString.StringToDouble(this.indata.PENSIONARSAR_GAMLA_SYSTEMET);
             }
             else
             {
@@ -970,8 +970,9 @@ namespace SkatteberakningMain
 			utdata.overskottEllerKvarSkatt = utdata.slutligSkatt - utdata.preliminarSkatt - utdata.summaFyllnadsinbetalningar + this.indata.forseningsAvgift + this.indata.tillgodofordRedHUS;
 			
             // Auto-calculated interest is income when kiRantaIsIntakt is set and a cost otherwise.
-            // A manual cost entry is negated here. The value is then subtracted from the balance
-            // below.
+            // A manual cost entry is negated for this result only, so the stored entry keeps its
+            // sign on the next run. The value is then subtracted from the balance below.
+            bool aNegeraKiRanta = false;
             if (this.indata.kiRantaAutoCalculate)
 			{
 				// 2011
@@ -986,12 +987,12 @@ namespace SkatteberakningMain
 			}
 			else if (!this.indata.kiRantaAutoCalculate && !utdata.kiRantaIsIntakt)
 			{
-				this.indata.kiRanta = -this.indata.kiRanta;
+				aNegeraKiRanta = true;
 			}
 			// 2011
 			
 			//Om överskott eller kvarskatt
-			utdata.overskottsRantaEllerKvarSkatteAvgift = this.indata.kiRanta;
+			utdata.overskottsRantaEllerKvarSkatteAvgift = aNegeraKiRanta ? -this.indata.kiRanta : this.indata.kiRanta;
 			utdata.attBetalaEllerAttAterfa = utdata.overskottEllerKvarSkatt - utdata.overskottsRantaEllerKvarSkatteAvgift;
     
 			// The direction flags are taken before the absolute values below erase the signs.
