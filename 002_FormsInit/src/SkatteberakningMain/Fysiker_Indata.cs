@@ -127,6 +127,7 @@ namespace SkatteberakningMain
             FORALDRAFORSAKRING_PROCENT_UNG = CoreCommonTypes.CTMath.RoundDecimalsDown(2, FORALDRAFORSAKRING_PROCENT * 0.25);
             // The working youth rates copy the derived constants, so they have to come after the
             // derivation block above. If they ran earlier they would hold 0.
+            sjukforsakringsProcent_Ung_NY = SJUKFORSAKRINGS_PROCENT_UNG_NY;
             sjukforsakringsProcent_Ung = SJUKFORSAKRINGS_PROCENT_UNG;
             arbetsSkadeProcent_Ung = ARBETSSKADE_PROCENT_UNG;
             arbetsmarknadsAvgiftsProcent_Ung = ARBETSMARKNADSAVGIFT_PROCENT_UNG;
