@@ -199,7 +199,7 @@ namespace SkatteberakningMain{
       {
         if (totalInkomst > 0 && totalInkomst <= 0.99 * indataNew.BASBELOPP)
         {
-          grundAvdrag2 = 0.567 * indataNew.BASBELOPP;
+          grundAvdrag2 = 0.587 * indataNew.BASBELOPP;
         }
         else if (totalInkomst > 0.99 * indataNew.BASBELOPP && totalInkomst <= 1.01 * indataNew.BASBELOPP)
         {
