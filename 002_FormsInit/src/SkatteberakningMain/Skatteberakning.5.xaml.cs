@@ -226,10 +226,10 @@ namespace SkatteberakningMain
                 WinSkattMain.Instance.AnyForm.SetField(931005014, WinSkattMain.Instance.AnyForm.GetField(900010033));       // NA1-50
 
                 // Pensionsel/Kapital/Förmögenhet 
-                WinSkattMain.Instance.AnyForm.SetField(931025101, (WinSkattMain.Instance.AnyForm.GetField(900000081) == 1) ? 1 : 0);        // K4-8
+                WinSkattMain.Instance.AnyForm.SetField(931025101, (WinSkattMain.Instance.AnyForm.GetField(900000081) == 0) ? 1 : 0);        // K4-8
                 // Both the current-year and the 2012 layout of the method flag are seeded, because
                 // the read-back picks one of them by typeOfdebitering.
-                WinSkattMain.Instance.AnyForm.SetField(931025401, (WinSkattMain.Instance.AnyForm.GetField(900000081) == 1) ? 1 : 0);        // PE4-7
+                WinSkattMain.Instance.AnyForm.SetField(931025401, (WinSkattMain.Instance.AnyForm.GetField(900000081) == 0) ? 1 : 0);        // PE4-7
 
                 // Slutliga Skatter
                 WinSkattMain.Instance.AnyForm.SetField(931005201, WinSkattMain.Instance.AnyForm.GetField(900000178) == 0 ? 0 : 1);          // NA1-3
