@@ -748,7 +748,7 @@ namespace SkatteberakningMain
                         // Partnerships take the manual flag from field 5 of form 370 or 375.
                         if (WinSkattMain.Instance.AnyForm.FormExist(370))
                         {
-                            HB_ManuelltNY.IsChecked = WinSkattMain.Instance.AnyForm.GetField(370000005) == 1;
+                            HB_Manuellt.IsChecked = WinSkattMain.Instance.AnyForm.GetField(370000005) == 1;
                         }
 
                         Sum("SH");
