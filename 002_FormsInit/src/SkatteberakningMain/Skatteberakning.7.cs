@@ -564,7 +564,7 @@ namespace SkatteberakningMain
                 //last year was not found (for example 2013), fallback to first taxyear (=>2013)
                 if (StiftelseChooseBilaga.Items.Count > 0)
                 {
-                    this.StiftelseNYChooseBilaga.SelectedIndex = 0;
+                    this.StiftelseChooseBilaga.SelectedIndex = 0;
                 }
             }
 
