@@ -85,12 +85,10 @@ namespace SkatteberakningMain {
 
             WinSkattDialogs.GeneralDialogFunctions.UpdateWindowToRegistry(WinSkattDialogs.GeneralDialogFunctions.Registry.SKATTEBERAKNING, (Window)Dialog);
 
-            // With no active form, this returns early, so the worksheet view, IsOtherWindowOpen,
-            // the side panel popup and the Rendering handler are all left as they were.
-            if (WinSkattMain.Instance.ActiveForm == null) return;
+            // With no active form, the form refresh below is skipped.
             // Only form 410 is re-processed and its controls refreshed, so it shows values changed
             // in this dialog.
-            if (WinSkattMain.Instance.ActiveForm.FormNo == 410) {
+            if (WinSkattMain.Instance.ActiveForm != null && WinSkattMain.Instance.ActiveForm.FormNo == 410) {
                 WinSkattMain.Instance.ActiveForm.PreProcessForm();
                 WinSkattMain.Instance.ActiveForm.UpdateCtrls();
             }
