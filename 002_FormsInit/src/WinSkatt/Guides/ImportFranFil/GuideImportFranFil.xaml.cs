@@ -238,7 +238,7 @@ namespace WinSkatt.Guides.ImportFranFil
       string personalFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
       string extension = extensionInne;
 
-      if (dataFolder == "" || dataFolder == null)
+      if (dataFolder == "" || dataFolder == null || !Directory.Exists(dataFolder))
         dataFolder = personalFolder;
       
       if (pathTofiles.Length > 0)
@@ -254,7 +254,8 @@ namespace WinSkatt.Guides.ImportFranFil
       // last matched count, the list is kept as it is. Different files with the same total are not
       // picked up.
       if (infoFiles.Length == fileCountFolderInnevarande &&
-          fileCountBokslutsFilerInnevarande == FileCollection.Count)
+          fileCountBokslutsFilerInnevarande == FileCollection.Count &&
+          (tBlockSokvag.ToolTip as string) == dataFolder)
       {
         tBlockSokvag.Visibility = Visibility.Visible;
         tBlockAntal.Visibility = Visibility.Visible;
@@ -411,6 +412,8 @@ namespace WinSkatt.Guides.ImportFranFil
         // The stored value is "Column-Direction", e.g. "Orgnr-Descending"; any second part other
         // than "Descending" gives ascending.
         string colToSave = reg.Read("OpenFileSavedColumn");
+        if (colToSave == null || !colToSave.Contains("-"))
+          colToSave = "Företag-Ascending";
         string col2Sort = colToSave.Split('-')[0];
         ListSortDirection wayToSort = ListSortDirection.Ascending;
         if (colToSave.Split('-')[1] == "Descending")
