@@ -40,6 +40,8 @@ namespace WinSkatt.Guides.Oppna
         private int fileCountBokslutsFilerForegaende = 0;   // används till filslussning av korrekt fil 
 
         private string dataFolder = "";                     // används till filslussning av korrekt fil 
+        private string loadedFolderInnevarande = "";        // katalogen som senast lästes in för innevarande år
+        private string loadedFolderForegaende = "";         // katalogen som senast lästes in för föregående år
 
         public string regKeyInne = "";                      // registerKeyn till den katalogen som kolades kommer ifrån till filerna avseende innevarande år.
         public string regKeyFore = "";                      // registerKeyn till den katalogen som kolades kommer ifrån till filerna avseende föregående år.
@@ -320,6 +322,10 @@ namespace WinSkatt.Guides.Oppna
             }
 
 
+            if (!Directory.Exists(dataFolder))
+            {
+                dataFolder = defaultPath;
+            }
             DirectoryInfo MyDir = new DirectoryInfo(dataFolder);
             FileInfo[] fileInfo = MyDir.GetFiles();
             List<object> FileDocument = null;
@@ -331,7 +337,7 @@ namespace WinSkatt.Guides.Oppna
                 // files in the folder and the number of listed files match the last load, the
                 // existing list is kept and only the path and count labels for this year are made
                 // visible.
-                if ((fileInfo.Length == this.fileCountFolderInnevarande) && (this.fileCountBokslutsFilerInnevarande == FileCollection.Count))
+                if ((dataFolder == this.loadedFolderInnevarande) && (fileInfo.Length == this.fileCountFolderInnevarande) && (this.fileCountBokslutsFilerInnevarande == FileCollection.Count))
                 {
                     tBlockSokvag.Visibility = System.Windows.Visibility.Visible;
                     tBlockSokvagForegaende.Visibility = System.Windows.Visibility.Collapsed;
@@ -345,7 +351,7 @@ namespace WinSkatt.Guides.Oppna
             {
                 // Same check for the previous year, using that year's own counters, so switching
                 // tabs back and forth does not reread an unchanged folder.
-                if ((fileInfo.Length == this.fileCountFolderForegaende) && (this.fileCountBokslutsFilerForegaende == FileCollectionForegaende.Count))
+                if ((dataFolder == this.loadedFolderForegaende) && (fileInfo.Length == this.fileCountFolderForegaende) && (this.fileCountBokslutsFilerForegaende == FileCollectionForegaende.Count))
                 {
                     tBlockSokvagForegaende.Visibility = System.Windows.Visibility.Visible;
                     tBlockSokvag.Visibility = System.Windows.Visibility.Collapsed;
@@ -618,6 +624,7 @@ namespace WinSkatt.Guides.Oppna
                     // again.
                     this.fileCountFolderInnevarande = fileInfo.Length;
                     this.fileCountBokslutsFilerInnevarande = FileCollection.Count;
+                    this.loadedFolderInnevarande = dataFolder;
                 }
                 else
                 {
@@ -627,6 +634,7 @@ namespace WinSkatt.Guides.Oppna
                     this.FileListViewForegaende.SelectedIndex = 0;
                     this.fileCountFolderForegaende = fileInfo.Length;
                     this.fileCountBokslutsFilerForegaende = FileCollectionForegaende.Count;
+                    this.loadedFolderForegaende = dataFolder;
                 }
                 // Both Företag columns get the up arrow because Företag ascending is the fallback
                 // sort. Sort removes it again if another column is used.
@@ -705,6 +713,10 @@ namespace WinSkatt.Guides.Oppna
             }
             // The sender's name decides which year's view is filtered, since both search boxes
             // share this handler.
+            if ((TextBox.Name == "tBoxSok" ? _fileListViewCollection : _fileListViewCollectionForegaende) == null)
+            {
+                return;
+            }
             if (TextBox.Name=="tBoxSok")
             {
 
@@ -767,7 +779,7 @@ namespace WinSkatt.Guides.Oppna
             if (null != ListView.SelectedItem)
             {
                 // Double-clicks on a column header are used for sorting and must not open a file.
-                if (e.MouseDevice.DirectlyOver.GetType() != typeof(GridViewColumnHeader))
+                if (!IsInColumnHeader(e.MouseDevice.DirectlyOver as DependencyObject))
                 {
                     FileListSelectedRow = (FileList) ListView.SelectedItem;
                     // openPath is set only when the Finish button reads "Öppna". It is the only
@@ -784,6 +796,15 @@ namespace WinSkatt.Guides.Oppna
                     this.wizard.ExecuteFinish();
                }
             }
+        }
+
+        private static bool IsInColumnHeader(DependencyObject element)
+        {
+            while (element != null && !(element is GridViewColumnHeader))
+            {
+                element = element is System.Windows.Media.Visual ? System.Windows.Media.VisualTreeHelper.GetParent(element) : LogicalTreeHelper.GetParent(element);
+            }
+            return element != null;
         }
 
         private void File_Cancel(object sender, RoutedEventArgs e)
@@ -886,9 +907,9 @@ namespace WinSkatt.Guides.Oppna
             {
                 return;
             }
-            // Columns are looked up by header text in FileGridView. Both grids use the same header
-            // texts.
-            GridView gridView = FindName("FileGridView") as GridView;
+            // Columns are looked up by header text in the grid of the list being shown. Both grids
+            // use the same header texts.
+            GridView gridView = ListView.View as GridView;
             for (int i = 0; i < gridView.Columns.Count; i++)
             {
                 GridViewColumn column = gridView.Columns[i];           
