@@ -403,10 +403,10 @@ namespace WinSkatt.Guides.VerktygInstallningar
 
             reg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\filNamn\\filNamnTyp";
             fileNameType = (string)reg.Read("filNamnTyp");
-            // A null value throws here. "0" or an empty value selects the 8-digit name, "1"
+            // A missing value, "0" or an empty value selects the 8-digit name, "1"
             // through "4" select their own buttons, and any other value falls to the last button,
             // the one that is saved as "5".
-            if (fileNameType.Length == 0 || fileNameType == "0")
+            if (fileNameType == null || fileNameType.Length == 0 || fileNameType == "0")
             {
                 checkBoxPersonnummer8.IsChecked = true;
                 checkBoxPersonnummer10.IsChecked = false;
@@ -474,7 +474,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
                 {
                     PrintServer localPrintServer = new PrintServer();
                     PrintQueue defPrintQueue = new LocalPrintServer().DefaultPrintQueue; // hämta windows standardskrivare
-                    String stdSkrivare = (defPrintQueue.FullName != null) ? defPrintQueue.FullName : "";
+                    String stdSkrivare = (defPrintQueue != null && defPrintQueue.FullName != null) ? defPrintQueue.FullName : "";
 
                     String skrivare = "";
                     ModifyRegistry reg = WinSkattMainClass.WinSkattMain.Instance.GetRegistry("Software\\BL\\BL Skatt\\BL Skatt tax 2013\\installningar");
@@ -852,6 +852,10 @@ namespace WinSkatt.Guides.VerktygInstallningar
             // and the result is the drive root, then "...", then everything from the first
             // backslash at or after index 30.
             int indexLast = path.IndexOf("\\", path.Length / 3);
+            if (indexLast < 0)
+            {
+                indexLast = Math.Max(path.LastIndexOf("\\"), 0);
+            }
             String shortPath = path.Substring(0, indexFirst + 1) + "..." + path.Remove(0, indexLast);
             return shortPath;
         }
@@ -923,7 +927,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
             this.pathToFiles = (string)this.reg.Read("data");
             // This check reads the data path from the registry, so a data folder chosen on the
             // folder page but not yet saved is not taken into account.
-            if (!temp.Contains(pathToFiles))
+            if (pathToFiles == null || !temp.Contains(pathToFiles))
             {
                 if (temp != "")
                 {
@@ -963,7 +967,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
             string temp = OpenFileDlg(this.pathToExternFolder);
             reg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\data";
             this.pathToFiles = (string)this.reg.Read("data");
-            if (!temp.Contains(pathToFiles))
+            if (pathToFiles == null || !temp.Contains(pathToFiles))
             {
                 if (temp != "")
                 {
