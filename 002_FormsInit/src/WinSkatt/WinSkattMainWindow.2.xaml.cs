@@ -92,7 +92,7 @@ namespace WinSkatt
                     LocalPrintServer p = new LocalPrintServer();
                     // An empty string stands for "no default printer" in the checks below; only
                     // then is neither the registry nor the user told about a new printer.
-                    string StandardPrinter = p.DefaultPrintQueue.FullName != null ? p.DefaultPrintQueue.FullName : "";
+                    string StandardPrinter = p.DefaultPrintQueue != null && p.DefaultPrintQueue.FullName != null ? p.DefaultPrintQueue.FullName : "";
                     string PrinterRegistry = "";
 
                     Reg = WinSkattMain.Instance.GetRegistry("Software\\BL\\BL Skatt\\BL Skatt tax 2013\\installningar");
