@@ -51,8 +51,8 @@ namespace WinSkattConversionManager
         {
         }
         /// <summary>
-        /// Sums every page instance of the named worksheet. The template form is always built from
-        /// the first page's number, and SumAll is only called for the two worksheet types.
+        /// Sums every page instance of the named worksheet. The template form is built from each
+        /// page's number, and SumAll is only called for the two worksheet types.
         /// </summary>
         public override void SumWorksheetByName(string worksheetName, FormModel formModel, bool openToApplication = true)
         {
@@ -65,7 +65,7 @@ namespace WinSkattConversionManager
                 {
                     for (int j = 0; j < form.PageList.Count; j++)
                     {
-                        WinSkattForm summaForm = WinSkattMain.Instance.CreateTemplateForm((form.PageList[0] as Page).PageNo, form.MultNo);
+                        WinSkattForm summaForm = WinSkattMain.Instance.CreateTemplateForm((form.PageList[j] as Page).PageNo, form.MultNo);
                         if (summaForm is WinSkattFormWorksheet)
                         {
                             (summaForm as WinSkattFormWorksheet).SumAll();
@@ -420,6 +420,7 @@ namespace WinSkattConversionManager
                             for (int j = 0; j < loadedFormModel.Formlist.Count; j++)
                             {
                                 Form loadedForm = loadedFormModel.Formlist[j] as Form;
+                                if (loadedForm.MultNo != 1) continue;
                                 switch (loadedForm.FormNo)
                                 {
                                     case 1:
