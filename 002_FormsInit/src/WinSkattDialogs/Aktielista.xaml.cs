@@ -137,9 +137,8 @@ namespace WinSkattDialogs
             // costs a full file read.
             String filename = "Aktie12";
             Boolean again = true;
-            // Fields are separated by "¤". RemoveEmptyEntries drops empty fields, so an empty
-            // field shifts the later ones left, and a line with fewer than five fields throws
-            // IndexOutOfRangeException, which the IOException catch does not handle.
+            // Fields are separated by "¤". Empty fields are kept in place, and a line with fewer
+            // than five fields is skipped.
             String[] delimeters = { "¤" };
             String textfile = WinSkattMainClass.WinSkattMain.Instance.ApplicationPath;
             textfile = textfile + "\\" + "Resources" + "\\" + "Textfiles" + "\\" + filename + ".txt";
@@ -175,12 +174,15 @@ namespace WinSkattDialogs
                     {
                         // Each line must give name, closing price, dividend, type and ISIN in that
                         // order; all values are stored as untrimmed-free strings, not numbers.
-                        String[] tempoutputs = str.Split(delimeters, StringSplitOptions.RemoveEmptyEntries);
-                        namn.Add(tempoutputs[0].Trim());
-                        kurs.Add(tempoutputs[1].Trim());
-                        utdelning.Add(tempoutputs[2].Trim());
-                        typ.Add(tempoutputs[3].Trim());
-                        isin.Add(tempoutputs[4].Trim());
+                        String[] tempoutputs = str.Split(delimeters, StringSplitOptions.None);
+                        if (tempoutputs.Length >= 5)
+                        {
+                            namn.Add(tempoutputs[0].Trim());
+                            kurs.Add(tempoutputs[1].Trim());
+                            utdelning.Add(tempoutputs[2].Trim());
+                            typ.Add(tempoutputs[3].Trim());
+                            isin.Add(tempoutputs[4].Trim());
+                        }
                     }
                     else
                     {
@@ -241,10 +243,9 @@ namespace WinSkattDialogs
         public static Boolean SearchDataTable(String namn)
         {
             DataTable dt = GetAktieLista();
-            // Single quotes are doubled to keep the value inside the DataTable expression literal.
-            // The match is a prefix match; a null name becomes empty and matches every row.
-            // Wildcard characters in the input still act as wildcards.
-            string expression = "Beteckning LIKE '" + (namn ?? String.Empty).Replace("'", "''") + "%'";
+            // The name is matched literally, as in the search box. The match is a prefix match; a
+            // null name becomes empty and matches every row.
+            string expression = "Beteckning LIKE '" + DepaDlg.EscapeLikeValue(namn ?? String.Empty) + "%'";
 
             // With an empty sort string the first matching row is the first in file order.
             DataRow[] res = dt.Select(expression, "");
@@ -288,7 +289,7 @@ namespace WinSkattDialogs
             // An empty search box clears the filter so all rows show again.
             if (newtext.Length > 0)
             {
-                String filterText = "Beteckning LIKE '" + newtext.Replace("'", "''") + "%'";
+                String filterText = "Beteckning LIKE '" + DepaDlg.EscapeLikeValue(newtext) + "%'";
                 // Assumes DataContext is still the DataTable set in InitAktieLista; a null or
                 // other type throws here.
                 DataTable dtb = (DataTable)AktieList.DataContext;

@@ -183,7 +183,7 @@ namespace WinSkattDialogs
         /// <summary>
         /// Gör ett värde säkert att använda i ett LIKE-filter.
         /// </summary>
-        private static string EscapeLikeValue(string value)
+        internal static string EscapeLikeValue(string value)
         {
             if (value == null)
             {
