@@ -44,6 +44,10 @@ namespace WinSkattDialogs
                 // a second time.
                 e.Handled = true;
             }
+            else
+            {
+                base.OnKeyDown(e);
+            }
         }
 
         public void Tab(FocusNavigationDirection direction)
