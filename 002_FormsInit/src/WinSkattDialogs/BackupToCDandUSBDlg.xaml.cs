@@ -614,7 +614,15 @@ namespace WinSkattDialogs
                                 AgentsItem.Expanded += ChildExpanded;
                                 tvi.Items.Add(AgentsItem);
                                 string dir1 = dirs[i].ToString();
-                                string[] dirs1 = Directory.GetDirectories(dir1);
+                                string[] dirs1 = new string[0];
+                                try
+                                {
+                                    dirs1 = Directory.GetDirectories(dir1);
+                                }
+                                catch (UnauthorizedAccessException)
+                                {
+                                    // Folder cannot be read; show it without children
+                                }
                                 // One empty placeholder child is added for each subfolder, which
                                 // makes an expander arrow appear. UpdateTreeView treats a first
                                 // child without a header as a sign that the real children have not
