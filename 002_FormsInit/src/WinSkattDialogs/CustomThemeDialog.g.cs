@@ -608,6 +608,15 @@ namespace WinSkattDialogs {
             this.RadialColor2.Value = null;
             this.SolidColor.Value = null;
 
+            System.Windows.Media.RadialGradientBrush defaultRadial = new System.Windows.Media.RadialGradientBrush(System.Windows.Media.Colors.Black, System.Windows.Media.Colors.White);
+            this.RadialColor_GradientOriginX = defaultRadial.GradientOrigin.X;
+            this.RadialColor_GradientOriginY = defaultRadial.GradientOrigin.Y;
+            this.RadialColor_Opacity = defaultRadial.Opacity;
+            this.RadialColor_RadiusX = defaultRadial.RadiusX;
+            this.RadialColor_RadiusY = defaultRadial.RadiusY;
+            this.RadialColor1_Offset = defaultRadial.GradientStops[0].Offset;
+            this.RadialColor2_Offset = defaultRadial.GradientStops[1].Offset;
+
             object value = null;
             if (this.currentFocus.Type == "Ribbon")
             {
@@ -642,7 +651,7 @@ namespace WinSkattDialogs {
                 LinearColor_Opacity = brush.Opacity;
                 if (brush.GradientStops.Count == 2)
                 {
-                    System.Windows.Vector vectorEnd = new System.Windows.Vector(brush.EndPoint.X, brush.EndPoint.Y);
+                    System.Windows.Vector vectorEnd = new System.Windows.Vector(brush.EndPoint.X - brush.StartPoint.X, brush.EndPoint.Y - brush.StartPoint.Y);
                     System.Windows.Vector vectorRightHorizontal = new System.Windows.Vector(1, 0);
                     double angle = System.Windows.Vector.AngleBetween(vectorRightHorizontal, vectorEnd);
                     this.LinearColorAngle.Text = angle.ToString();
@@ -653,7 +662,7 @@ namespace WinSkattDialogs {
                 }
                 else if (brush.GradientStops.Count == 3)
                 {
-                    System.Windows.Vector vectorEnd = new System.Windows.Vector(brush.EndPoint.X, brush.EndPoint.Y);
+                    System.Windows.Vector vectorEnd = new System.Windows.Vector(brush.EndPoint.X - brush.StartPoint.X, brush.EndPoint.Y - brush.StartPoint.Y);
                     System.Windows.Vector vectorRightHorizontal = new System.Windows.Vector(1, 0);
                     double angle = System.Windows.Vector.AngleBetween(vectorRightHorizontal, vectorEnd);
                     this.LinearColorAngle.Text = angle.ToString();
@@ -666,7 +675,7 @@ namespace WinSkattDialogs {
                 }
                 else
                 {
-                    System.Windows.Vector vectorEnd = new System.Windows.Vector(brush.EndPoint.X, brush.EndPoint.Y);
+                    System.Windows.Vector vectorEnd = new System.Windows.Vector(brush.EndPoint.X - brush.StartPoint.X, brush.EndPoint.Y - brush.StartPoint.Y);
                     System.Windows.Vector vectorRightHorizontal = new System.Windows.Vector(1, 0);
                     double angle = System.Windows.Vector.AngleBetween(vectorRightHorizontal, vectorEnd);
                     this.LinearColorAngle.Text = angle.ToString();
