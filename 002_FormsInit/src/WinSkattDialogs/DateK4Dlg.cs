@@ -77,6 +77,7 @@ namespace WinSkattDialogs
             // Pressing D fills in today's date in the current culture's short format.
             if (e.Key.ToString().ToLower() == "d") {
                 this.tBoxDate.Text = System.DateTime.Today.ToShortDateString();
+                e.Handled = true;
                 return;
             }
 			else if ((int) e.Key >= (int) Key.NumPad0 && (int) e.Key <= (int) Key.NumPad9 || ((int) e.Key >= (int) Key.D0 && (int) e.Key <= (int) Key.D9 || e.Key == Key.Left || e.Key == Key.Right || e.Key == Key.Tab || e.Key == Key.Delete || e.Key == Key.Back))
@@ -85,9 +86,8 @@ namespace WinSkattDialogs
 			}
 			else if (e.Key == Key.Return && CoreCommonTypes.Date.IsValidDate(CoreCommonTypes.Date.DateWithHyphen(this.tBoxDate.Text)))
 			{
-                Date = this.tBoxDate.Text;
                 e.Handled = true;
-                Close();
+                OK_Clicked(sender, e);
             }
 			else
 			{
