@@ -446,11 +446,11 @@ namespace WinSkattDialogs
 
         private void FordelaSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // SelectedValue is the ComboBoxItem itself, so ToString may hold more than the bare
-            // depot text.
+            // SelectedValue is the ComboBoxItem itself, so the depot text is taken from the
+            // item's Content.
             if (CBOXFORDELADEPA.SelectedValue != null)
             {
-                TXTFORDELADEPA.Text = WinSkattMain.Instance.GetProcFordelning(WinSkattMain.GetDepaWithOutProcentSign(CBOXFORDELADEPA.SelectedValue.ToString()));
+                TXTFORDELADEPA.Text = WinSkattMain.Instance.GetProcFordelning(WinSkattMain.GetDepaWithOutProcentSign(Convert.ToString(((ComboBoxItem)CBOXFORDELADEPA.SelectedItem).Content)));
             }
         }
 
