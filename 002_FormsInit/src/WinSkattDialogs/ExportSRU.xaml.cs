@@ -734,10 +734,9 @@ namespace WinSkattDialogs
                         // skapa nu filerna i önskat på enheten
                         try
                         {
-                            // Unlike the file-transfer branch, no encoding is given here, so
-                            // StreamWriter's default UTF-8 is used for BLANKETTER.SRU on removable
-                            // media.
-                            writer = new StreamWriter(enhet + @"\BLANKETTER.SRU", false);
+                            // As in the file-transfer branch, BLANKETTER.SRU on removable media
+                            // is written with ISO8859-1.
+                            writer = new StreamWriter(enhet + @"\BLANKETTER.SRU", false, System.Text.Encoding.GetEncoding("ISO8859-1"));
                         }
                         catch (Exception ex)
                         {
@@ -842,7 +841,7 @@ namespace WinSkattDialogs
                     try
                     {
                         // INFO.SRU is written with windows-1252, while BLANKETTER.SRU uses
-                        // ISO8859-1 or UTF-8 depending on the route.
+                        // ISO8859-1 on both routes.
                         writer = new StreamWriter(enhet + @"\INFO.SRU", false, System.Text.Encoding.GetEncoding("windows-1252"));
                     }
                     catch (Exception ex2)
@@ -891,7 +890,7 @@ namespace WinSkattDialogs
             // The value is read with an empty value name, so it is the key's default value.
             // GetRegValue returns "" rather than null when the value is missing.
             string adress = GetRegValue(@"Software\BL\winsystem\internet\skatteverketAdress", "");
-            if (adress != null)
+            if (!string.IsNullOrEmpty(adress))
             {
                 System.Diagnostics.Process.Start(adress);
             }
