@@ -126,7 +126,7 @@ namespace WinSkattDialogs
 
             //Hämta focus på nästa controll
             bool mustContainTextboxes = false;
-            // Without at least one TextBox, the endless wrap-around loops below would never find a
+            // Without at least one TextBox, the wrap-around loops below would never find a
             // target.
             for (int j = 0; j < elements.Count; j++) if (elements[j].GetType() == typeof(TextBox)) { mustContainTextboxes = true; break; }
             if (!mustContainTextboxes) return;
@@ -140,8 +140,9 @@ namespace WinSkattDialogs
             if (direction == FocusNavigationDirection.Next)
             {
                 // This wraps around past the end. It ends when it finds a focusable, enabled,
-                // hit-testable TextBox. If every TextBox fails those checks, the loop never ends.
-                for (int i = currentIndex + 1; ; i++)
+                // hit-testable TextBox. If every TextBox fails those checks, nothing is done after
+                // one full pass.
+                for (int i = currentIndex + 1, n = 0; n < elements.Count; i++, n++)
                 {
                     if (i >= elements.Count) i = 0;
                     if (elements[i].GetType() == typeof(TextBox) && (elements[i] as TextBox).Focusable && (elements[i] as TextBox).IsEnabled && (elements[i] as TextBox).IsHitTestVisible)
@@ -156,7 +157,7 @@ namespace WinSkattDialogs
             {
                 // This is the same wrap-around search as above, moving backwards from the current
                 // element.
-                for (int i = currentIndex - 1; ; i--)
+                for (int i = currentIndex - 1, n = 0; n < elements.Count; i--, n++)
                 {
                     if (i < 0) i = elements.Count - 1;
                     if (elements[i].GetType() == typeof(TextBox) && (elements[i] as TextBox).Focusable && (elements[i] as TextBox).IsEnabled && (elements[i] as TextBox).IsHitTestVisible)
