@@ -206,7 +206,7 @@ namespace WinSkattDialogs
             dataFolder = rkImportSRU.Read("importsrupath");
             string defaultPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 
-            if (dataFolder == "" || dataFolder == null)
+            if (dataFolder == "" || dataFolder == null || !Directory.Exists(dataFolder))
             {
                 dataFolder = defaultPath;
             }
@@ -467,9 +467,9 @@ namespace WinSkattDialogs
             if (headerClick != null)
             {
                 // Clicks on the padding header to the right of the last column have no Column, so
-                // the header text is read before the null check below can catch it.
+                // the header text is only read when a column is present.
                 headerClicked = headerClick.Column;
-                string header = headerClicked.Header.ToString();
+                string header = headerClicked != null ? headerClicked.Header.ToString() : null;
 
                 // Only the two known columns can be sorted; headerArray holds their header texts,
                 // which also match the bound property names.
@@ -645,7 +645,7 @@ namespace WinSkattDialogs
 
             // A double click on a column header would otherwise open the selected row instead of
             // sorting.
-            if (e.MouseDevice.DirectlyOver.GetType() != typeof(GridViewColumnHeader))
+            if (!IsInColumnHeader(e.MouseDevice.DirectlyOver as DependencyObject))
             {
                 FileListSelectedRow = (Foretag)lv.SelectedItem;
 
@@ -666,6 +666,15 @@ namespace WinSkattDialogs
                 ActiproSoftware.Windows.Controls.Wizard.WizardCommands.GoToPage.Execute("finishPage2", wizard);
                 wizard.ExecuteFinish();
             }
+        }
+
+        private static bool IsInColumnHeader(DependencyObject element)
+        {
+            while (element != null && !(element is GridViewColumnHeader))
+            {
+                element = element is System.Windows.Media.Visual ? System.Windows.Media.VisualTreeHelper.GetParent(element) : LogicalTreeHelper.GetParent(element);
+            }
+            return element != null;
         }
         #endregion FileEvents
 
