@@ -169,9 +169,9 @@ namespace WinSkattDialogs
 
       switch (txtbox.Name)
       {
-        // Text3 is not listed, so editing it alone does not refresh the total until another listed
-        // box changes.
+        // Each listed box refreshes the total when its value changes.
         case "Text2": // 952
+        case "Text3": // 953
         case "Text4": // 954
         case "Text5": // 956
         case "Text6": // 957
