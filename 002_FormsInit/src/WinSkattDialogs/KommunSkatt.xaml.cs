@@ -94,6 +94,7 @@ namespace WinSkattDialogs
         {
             // The results are static fields, so callers read them after ShowDialog returns; only
             // one pick is held at a time.
+            Cancel = true;
             KommunSkatt d = new KommunSkatt();            
             d.Initialize(isNextYear, filter);
             d.ShowDialog();
