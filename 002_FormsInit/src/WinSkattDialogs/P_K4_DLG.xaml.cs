@@ -339,11 +339,13 @@ namespace WinSkattDialogs
         public void Reload()
         {
             // Removes every tab except the first, and the matching initiated entries from the end.
-            // This assumes initiated holds one entry per tab, in tab order, with "1" first.
+            // initiated may hold fewer entries than tabs, since a placeholder tab is only added to
+            // it when focused, but "1" is always first.
             for (int i = K4MainTabCtrl.Items.Count; i > 1; i--)
             {
                 K4MainTabCtrl.Items.RemoveAt(i-1);
-                initiated.RemoveAt(i-1);
+                if (i - 1 < initiated.Count)
+                    initiated.RemoveAt(i-1);
             }
             Forms.P_K4DIALOG_1 frm = new P_K4DIALOG_1(226000, 1);
             WinSkattMain.Instance.CreateForm(226, 1);
@@ -413,6 +415,7 @@ namespace WinSkattDialogs
                     if (row[4].ToString().Contains("Köp"))
                     {
                         acum = acum + antal;
+                        forspris = 0;
                         vinst = omkostbelopp + omkost;
                         omkostbelopp = omkostbelopp + omkost;
 
@@ -431,6 +434,7 @@ namespace WinSkattDialogs
                         // amount are then shown as negatives.
                         forspris = antal * forlust;
                         vinst = vinst - forspris;
+                        omkostbelopp = omkostbelopp - forspris;
                         forspris = -forspris;
                         antal = -antal;
                     }
