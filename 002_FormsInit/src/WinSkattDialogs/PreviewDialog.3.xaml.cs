@@ -158,10 +158,9 @@ namespace WinSkattDialogs {
                     text.ForceSetPosY = pageNumberInfo.ForceSetPosY;
                     text.UserData = "IgnoreForHeaderStyle";
                     text.TextAlignment = TextAlignment.Right;
-                    // The version is right-aligned to the right margin and shares the page
-                    // number's row. With a width of 130 it covers the page number, which is 50
-                    // wide at the same right edge.
-                    text.PosX = PageSizeX - PageXOffset - text.Width;
+                    // The version is right-aligned and shares the page number's row. It ends
+                    // where the page number begins, so the two do not overlap.
+                    text.PosX = PageSizeX - PageXOffset - pageNumberInfo.Width - text.Width;
                     headerDataList.Add(text);
                 }
                 if (footNoteVariables.showDate || footNoteVariables.showClock) {
