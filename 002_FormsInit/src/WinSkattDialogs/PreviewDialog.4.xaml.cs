@@ -213,9 +213,14 @@ namespace WinSkattDialogs {
                             System.Windows.Size size = GetElementSize(element, dummyCanvas);
                             dh = size.Height;
 
-                            // Continue becomes false while the last dataList row is being laid
-                            // out. The caller then stops asking for pages after this one.
-                            if (CurrentRow == dataList.Count - 1)
+                            if (element != null && yOffset != PageYOffset + HeaderYOffsetOfElements && IsElementOutsidePage(yOffset, dh))
+                            {
+                                return canvas;
+                            }
+
+                            // Continue becomes false while the last element of the last dataList
+                            // row is being laid out. The caller then stops asking for pages after this one.
+                            if (CurrentRow == dataList.Count - 1 && CurrentCarrierRow == carrier.Elements.Count - 1)
                             {
                                 Continue = false;
                             }
@@ -240,7 +245,7 @@ namespace WinSkattDialogs {
                                 // the page. Any carrier elements after the break are skipped,
                                 // because CurrentRow moves on and CurrentCarrierRow resets to 0.
                                 CurrentRow++;
-                                if (CurrentRow == dataList.Count - 1)
+                                if (CurrentRow >= dataList.Count)
                                 {
                                     Continue = false;
                                 }
@@ -248,15 +253,13 @@ namespace WinSkattDialogs {
                                 return canvas;
                             }
 
-                            // The element that crossed the page bottom has already been drawn on
-                            // this page. CurrentCarrierRow is not advanced, so that same element
-                            // is drawn again at the top of the next page.
+                            // An element that reaches the page bottom has already been placed on
+                            // this page, so CurrentCarrierRow is advanced before the page ends.
+                            CurrentCarrierRow++;
                             if (IsElementOutsidePage(yOffset, 0))
                             {
                                 return canvas;
                             }
-                            
-                            CurrentCarrierRow++;
                         }
                         // Reset only after the whole carrier has been placed. An early return
                         // leaves the index in place so the next page resumes mid-carrier.
@@ -294,7 +297,7 @@ namespace WinSkattDialogs {
                         // Only rows that take up space can push the layout to a new page.
                         if (!ignoreHeightOnCalculations)
                         {
-                            if (IsElementOutsidePage(yOffset, height))
+                            if (IsElementOutsidePage(yOffset, height) && yOffset != PageYOffset + HeaderYOffsetOfElements)
                             {
                                 return canvas;
                             }
@@ -373,7 +376,7 @@ namespace WinSkattDialogs {
                         else if (data.GetType() == typeof(Pagebreak))
                         {
                             CurrentRow++;
-                            if (CurrentRow == dataList.Count - 1)
+                            if (CurrentRow >= dataList.Count)
                             {
                                 Continue = false;
                             }
@@ -465,7 +468,7 @@ namespace WinSkattDialogs {
                 System.Windows.Documents.FixedDocument myFixedDoc = CreateFixedDocument();
                 System.Collections.Generic.List<System.Windows.Documents.PageContent> pageList = new System.Collections.Generic.List<System.Windows.Documents.PageContent>();
                 // Pages are requested until CreateVisual reports that the last row is done. A null
-                // page is skipped and the loop asks again with Continue reset to true.
+                // page is skipped and, unless it was the last, the loop asks again with Continue reset to true.
                 while (true)
                 {
                     bool Continue = true;
@@ -475,6 +478,10 @@ namespace WinSkattDialogs {
                     if (pageContent == null)
                     {
                         pageContent = null;
+                        if (!Continue)
+                        {
+                            break;
+                        }
                         continue; 
                     }
                     pageList.Add(pageContent);
