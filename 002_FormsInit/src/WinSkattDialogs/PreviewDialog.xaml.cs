@@ -166,13 +166,12 @@ namespace WinSkattDialogs
 
                 PageContent pageContent = new PageContent();
                 FixedPage returnFixedPage = new FixedPage();
-                // Worksheet canvases are moved rather than copied; clearing the old page first is
-                // required because the canvas may have only one parent, so the source document
-                // loses that page's content.
+                // Worksheet canvases are copied whole through XAML serialisation, because the
+                // canvas may have only one parent and the source document must keep its page.
                 if (canvas.Tag != null && canvas.Tag.ToString().Contains("Worksheet"))
                 {
-                    fp.Children.Clear();
-                    returnFixedPage.Children.Add(canvas);                    
+                    returnFixedPage.Children.Add((Canvas)System.Windows.Markup.XamlReader.Parse(
+                        System.Windows.Markup.XamlWriter.Save(canvas)));
                     ((System.Windows.Markup.IAddChild)pageContent).AddChild(returnFixedPage);
                     returnDocument.Pages.Add(pageContent);
                 }
