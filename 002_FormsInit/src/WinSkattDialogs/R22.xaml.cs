@@ -133,6 +133,7 @@ namespace WinSkattDialogs
             }
             else
             {
+                Text3.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(WinSkattMain.Instance.ActiveForm.GetField(187005920, null));                                                                                                                                          // period i ar
                 Text3.IsEnabled = true;
                 Text3.Focusable = true;
             }
