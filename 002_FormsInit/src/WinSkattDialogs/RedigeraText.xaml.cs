@@ -80,6 +80,7 @@ namespace WinSkattDialogs
             RedigeraText rt = new RedigeraText();
             rt.Initialize(controlNo);
 
+            Cancel = true;
             rt.ShowDialog();
             rt = null;
             return;
