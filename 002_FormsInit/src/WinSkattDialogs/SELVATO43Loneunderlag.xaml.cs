@@ -236,7 +236,7 @@ namespace WinSkattDialogs
                 // L4
                 setField(Text24, 774060003);
                 // L5
-                setField(Text4, 774055012);
+                setField(Text4, 774060012);
                 // L6 (vanlig skatteplikt)
                 setField(Text5, 774060013);
                 // F-skatt
