@@ -169,14 +169,14 @@ namespace WinSkattDialogs
 		
 		private void Ok(object sender, RoutedEventArgs e)
 		{
-			// Share counts are required only when a base amount is given; the warning's Cancel
-			// button keeps the dialog open for correction, while Ok saves anyway.
+			// Share counts are required only when a base amount is given; the warning's Ok
+			// button keeps the dialog open for correction, while Cancel saves anyway.
 			if (SELVATOManuellRegistreringOmkostnadsbelopp.Text != "")
 			{
 				if (SELVATOManuellRegistreringDittAntalAktier.Text == "" || SELVATOManuellRegistreringTotaltAntalAktier.Text == "")
 				{
 					QuickMessage.ReturnValue qmMessage = QuickMessage.Show("Det saknas Antal aktier. För att beräkningen ska bli korrekt krävs detta.\nTryck Ok för att korrigera eller tryck Avbryt för att lämna utan att fylla i antal", String.Empty, QuickMessage.Type.OK_CANCEL, QuickMessage.Image.WARNING, false, String.Empty);
-					if(qmMessage == QuickMessage.ReturnValue.CANCEL)
+					if(qmMessage != QuickMessage.ReturnValue.CANCEL)
 					{	e.Handled = true; return;}
 				}
 			}
