@@ -60,6 +60,7 @@ namespace WinSkattDialogs
             SokKommunSkatt dialog = new SokKommunSkatt();
 
             dialog.Initialize();
+            Cancel = true;
             dialog.ShowDialog();
 
             dialog = null;
