@@ -251,12 +251,12 @@ namespace WinSkattDialogs
                     }
                     else
                     {
-                        Text4.Text = WinSkattForm.FormatInput(Text3.Text.StringToDouble() * 0.7, true);
+                        Text4.Text = WinSkattForm.FormatInput(Text3.Text.StringToDouble() * 0.7);
                     }
                     Text7.Text = WinSkattForm.FormatInput((Text6.Text.StringToDouble() * 22) / 30.0, true);
                     Text9.Text = WinSkattForm.FormatInput(Text8.Text.StringToDouble() * 0.9, true);
                     Text10.Text = WinSkattForm.FormatInput((Text4.Text).StringToDouble().PosValue());
-                    Text11.Text = WinSkattForm.FormatInput(Text5.Text.StringToDouble() + Text7.Text.StringToDouble() + Text9.Text.StringToDouble() + Text10.Text.StringToDouble());
+                    Text11.Text = WinSkattForm.FormatInput(Text5.Text.StringToDouble() + Text7.Text.StringToDouble() + Text9.Text.StringToDouble() + Text10.Text.StringToDouble(), true);
                     Text13.Text = WinSkattForm.FormatInput(Text12.Text.StringToDouble() * 0.7, true);
                     Text15.Text = WinSkattForm.FormatInput(Text14.Text.StringToDouble() * 0.5, true);
                     Text17.Text = WinSkattForm.FormatInput(Text16.Text.StringToDouble() * 0.63, true);
