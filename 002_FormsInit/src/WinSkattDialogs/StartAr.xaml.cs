@@ -13,7 +13,7 @@ namespace WinSkattDialogs {
     public partial class StartAr : Window {
         /// <summary>
         /// Shared static flag that the caller reads after the modal dialog closes. It is true when
-        /// the dialog was closed with Avbryt.
+        /// the dialog was closed without OK.
         /// </summary>
         public static bool Cancel;
         long oldValue;
@@ -43,6 +43,7 @@ namespace WinSkattDialogs {
 
         public static void Open() {
             StartAr dlg = new StartAr();
+            Cancel = true;
             dlg.Initialize();
             dlg.ShowDialog();
             dlg = null;
