@@ -205,6 +205,8 @@ namespace WinSkattDialogs
 				// In settings mode only the printer row stays visible, so the window is narrowed
 				// to the left-hand part.
 				Width = 552;
+
+				InitializeSkrivareCombo();
 			}
 			else
 			{
@@ -357,7 +359,7 @@ namespace WinSkattDialogs
 
 				//Check default printer
 				PrintQueue standardPrintQueue = lps.DefaultPrintQueue;
-				String defaultPrintqueueName = (standardPrintQueue.FullName != null) ? standardPrintQueue.FullName : "";
+				String defaultPrintqueueName = (standardPrintQueue != null && standardPrintQueue.FullName != null) ? standardPrintQueue.FullName : "";
 
 				String printQueueName = "";
 				ModifyRegistry winSkattRegistry = WinSkattMain.Instance.GetRegistry(WinSkattMain.Registry.ROOT_INSTALLNINGAR);
@@ -1286,10 +1288,9 @@ namespace WinSkattDialogs
 									#region page or form
 									if (onlyThisSpecificPage != -1)
 									{
-										// The page number is 1-based and is checked against the
-										// first matching form only. Later instances with fewer
-										// pages are indexed without a check below.
-										if ((onlyThisSpecificPage - 1) >= forms[0].PageList.Count || onlyThisSpecificPage == 0)
+										// The page number is 1-based and is checked against
+										// every matching form.
+										if (forms.Any(f => (onlyThisSpecificPage - 1) >= f.PageList.Count) || onlyThisSpecificPage == 0)
 										{
 											QuickMessage.Show(formIdentify + ", sidan för bilagan finns ej.", "Sidan för bilagan finns ej", QuickMessage.Type.OK, QuickMessage.Image.ERROR);
 											// Skips this part only; the remaining comma-separated
@@ -1538,7 +1539,7 @@ namespace WinSkattDialogs
 									#region page or form
 									if (onlyThisSpecificPage != -1)
 									{
-										if ((onlyThisSpecificPage - 1) >= forms[0].PageList.Count || onlyThisSpecificPage == 0)
+										if (forms.Any(f => (onlyThisSpecificPage - 1) >= f.PageList.Count) || onlyThisSpecificPage == 0)
 										{
 											QuickMessage.Show(formIdentify + ", sidan för bilagan finns ej.", "Sidan för bilagan finns ej", QuickMessage.Type.OK, QuickMessage.Image.ERROR);
 											continue;
@@ -1693,10 +1694,9 @@ namespace WinSkattDialogs
 				List<Form> forms = report.userData as List<Form>;
 				for (int i = 0; i < forms.Count; i++)
 				{
-					// && binds tighter than ||, so this reads as (form 102 and not pre-printed) or
-					// "Förtryckt" ticked. While the Förtryckt box is ticked, the first form of any
-					// added entry is replaced by a newly created form 103, whatever its number.
-					if (forms[i].FormNo == 102 && report.text.Contains("Förtryckt") == false || (bool)CheckBoxInsertSKVBlankett.IsChecked)
+					// Form 102 is replaced by a newly created form 103 when the entry is not
+					// pre-printed or the "Förtryckt" box is ticked.
+					if (forms[i].FormNo == 102 && (report.text.Contains("Förtryckt") == false || (bool)CheckBoxInsertSKVBlankett.IsChecked))
 					{
 						// Replaces the form in the entry's list with a newly created form, which
 						// is run once through a temporary worksheet (PreProcessForm, UpdateCtrls)
@@ -1943,12 +1943,12 @@ namespace WinSkattDialogs
 				long pageAt = 1;
 				if (text.Contains("-"))
 				{
-					// Takes the two characters that follow "- " in the display text as the page
-					// index. For "R2 - 3 sida 1" the substring is "3 " and pageAt becomes 3. The
+					// Takes the number that follows "- " in the display text as the page
+					// index. For "R2 - 3 sida 1" the substring is "3" and pageAt becomes 3. The
 					// "-" only appears when the form has more than one instance (see
 					// GetFullVisualFormName), so the number here is the instance count, not the
 					// number after "sida".
-					String substr = text.Substring(text.IndexOf("-")+2, 2);
+					String substr = text.Substring(text.IndexOf("-")+2).Split(' ')[0];
 
 					pageAt = long.Parse(substr.Trim());
 				}
