@@ -358,7 +358,7 @@ namespace WinSkattDialogs
                     // Leaving split mode strips any minus sign, because negative counts are only
                     // allowed for splits.
                     Antal = Antal.Replace("-", "");
-                    ANTAL.Text = Antal;
+                    ANTAL.Text = ANTAL.Text.Replace("-", "");
                     PRISST.Visibility = Visibility.Visible;
                     LABELPRISST.Visibility = Visibility.Visible;
                     COURTAGE.Visibility = Visibility.Visible;
@@ -590,10 +590,10 @@ namespace WinSkattDialogs
                 }
                 else
                 {
-                    // Every other new transaction subtracts Antal as it stands, and that includes
-                    // Köp. The Köp case cannot trigger the warning below, because the warning only
-                    // fires for Sälj and Split.
-                    antalAktierIAktuellaAbt = antalAktierIAktuellaAbt - (double.Parse(Antal));
+                    // A split increase is added. Every other new transaction subtracts Antal as it
+                    // stands, and that includes Köp. The Köp case cannot trigger the warning below,
+                    // because the warning only fires for Sälj and Split.
+                    antalAktierIAktuellaAbt = antalAktierIAktuellaAbt - (TransaktionsTyp.Contains("Split") ? -double.Parse(Antal) : double.Parse(Antal));
                 }
             }
 
