@@ -92,8 +92,8 @@ namespace WinSkattDialogs {
 			Text4.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.ActiveForm.GetField(102000904));
 			Text5.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.ActiveForm.GetField(102000902));
 			Text6.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.ActiveForm.GetField(102000906));
-			// Text1 is loaded from field 102000040, but PostProcessDialog never writes it back. In
-			// the FR/RU branch it is then overwritten with "0".
+			// Text1 is loaded from field 102000040. In the FR/RU branch it is then overwritten
+			// with "0".
 			Text1.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.ActiveForm.GetField(102000040));
 			Text8.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.ActiveForm.GetField(102000909));
 			Text9.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.ActiveForm.GetField(102000730));
@@ -193,6 +193,7 @@ namespace WinSkattDialogs {
 			WinSkattMain.Instance.ActiveForm.SetField(102000904, FormatString.StringToDouble(Text4.Text));
 			WinSkattMain.Instance.ActiveForm.SetField(102000902, FormatString.StringToDouble(Text5.Text));
 			WinSkattMain.Instance.ActiveForm.SetField(102000906, FormatString.StringToDouble(Text6.Text));
+			WinSkattMain.Instance.ActiveForm.SetField(102000040, FormatString.StringToDouble(Text1.Text));
 			WinSkattMain.Instance.ActiveForm.SetField(102000940, FormatString.StringToDouble(Text2.Text));
 			WinSkattMain.Instance.ActiveForm.SetField(102000909, FormatString.StringToDouble(Text8.Text));
 			WinSkattMain.Instance.ActiveForm.SetField(102000730, FormatString.StringToDouble(Text9.Text));
