@@ -189,10 +189,9 @@ namespace WinSkattEventManager
 
                     if (WinSkattMain.Instance.AnyForm.GetIsFieldValid(MainForm.MakeControlNo(form.GetFirstPageNo(), (long)SpecialControlNumber.PageSortationNo), form.MultNo))
                     {
-                      // The sort number comes from new_value at the same index while the other
-                      // fields come from previous_value, so this relies on both lists sharing the
-                      // same order and length.
-                      WinSkattMain.Instance.AnyForm.SetField(MainForm.MakeControlNo(form.GetFirstPageNo(), (long)SpecialControlNumber.PageSortationNo), ((List<FormTree_Object>)realValue.new_value)[index].sortNumber, form.MultNo);
+                      // The sort number comes from previous_value at the same index, like the
+                      // other fields.
+                      WinSkattMain.Instance.AnyForm.SetField(MainForm.MakeControlNo(form.GetFirstPageNo(), (long)SpecialControlNumber.PageSortationNo), ((List<FormTree_Object>)realValue.previous_value)[index].sortNumber, form.MultNo);
                     }
 
                     if (WinSkattMain.Instance.AnyForm.GetIsFieldValid(MainForm.MakeControlNo(form.GetFirstPageNo(), (long)SpecialControlNumber.PageSave), form.MultNo))
