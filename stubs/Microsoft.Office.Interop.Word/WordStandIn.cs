@@ -29,6 +29,12 @@ namespace WordStandIn
         public Window ActiveWindow { get { return ActiveDocument != null ? ActiveDocument.ActiveWindow : null; } }
 
         public bool Visible { get; set; }
+
+        // Quitting closes the documents unsaved, whatever SaveChanges says: the export quits only to discard.
+        public void Quit(ref object SaveChanges, ref object OriginalFormat, ref object RouteDocument)
+        {
+            ActiveDocument = null;
+        }
     }
 
     internal class WordDocuments : Documents

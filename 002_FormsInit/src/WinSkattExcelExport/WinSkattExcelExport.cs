@@ -778,7 +778,7 @@ namespace WinSkattExcelExport
         /// <summary>
         /// Builds one paragraph per text line. An element in column 1 starts a new line, and
         /// elements in later columns are appended after tabs. A line is written to the document
-        /// only when the next column-1 element arrives.
+        /// when the next column-1 element arrives or the page ends.
         /// </summary>
         public void ExportToWord(FixedDocument fixedDocument, string fileName)
         {
@@ -830,7 +830,11 @@ namespace WinSkattExcelExport
                 LoadingDlg.SetText("Konverterar sida " + (i + 1).ToString());
 
                 if (LoadingDlg.Cancel)
+                {
+                    object doNotSave = Microsoft.Office.Interop.Word.WdSaveOptions.wdDoNotSaveChanges;
+                    oWord.Quit(ref doNotSave, ref missing, ref missing);
                     return;
+                }
 
                 FixedPage pageChild = fixedDocument.Pages[i].Child;
                 Canvas canvas = pageChild.Children[0] as Canvas;
@@ -976,6 +980,15 @@ namespace WinSkattExcelExport
                     currentItalic = tb_isItalic;
                     currentColumn = foundCol;
                     wrdRng.Paragraphs.LineSpacing = 12;
+                }
+                if (currentText != "" && currentText != "noAdd")
+                {
+                    wrdRng.InsertParagraphAfter();
+                    wrdRng.SetRange(wrdRng.End, wrdRng.End);
+                    wrdRng.Text = currentText;
+                    wrdRng.Font.Size = currentFontSize;
+                    wrdRng.Font.Bold = currentBold ? 1 : 0;
+                    wrdRng.Italic = currentItalic ? 1 : 0;
                 }
                 currentText = "";
 

@@ -23,5 +23,8 @@ namespace Microsoft.Office.Interop.Word
     /// Set to true to show the running Word instance; it stays hidden when left false.
     /// </summary>
     bool Visible { [DispId(23)] [param: In] set; [DispId(23)] get; }
+
+    [DispId(1105)]
+    void Quit([MarshalAs(UnmanagedType.Struct), In, Optional] ref object SaveChanges, [MarshalAs(UnmanagedType.Struct), In, Optional] ref object OriginalFormat, [MarshalAs(UnmanagedType.Struct), In, Optional] ref object RouteDocument);
   }
 }
