@@ -49,7 +49,7 @@ namespace WinSkattExportSRU
       private StreamWriter fileStream;
       private CoreImportExport.SIE.SieImport sieImport;
       private long formNoSru;
-      private bool noSRUValues;
+      private bool noSRUValues = true;
       private bool sucess = true;
 
       private bool RSchema = false;
@@ -496,12 +496,23 @@ namespace WinSkattExportSRU
 
             /// <summary>
             /// Runs the same load and data-list steps as ExportForm but only fills noSRUValues. The
-            /// 205 worksheet choice made in ExportForm is not applied here.
+            /// 205 worksheet choice is made the same way as in ExportForm.
             /// </summary>
             private void CheckExportForm(long aFormNo, long aMultNo)
             {
                 formNoSru = aFormNo;
                 string fName = GetSruFileName(aFormNo);
+                if (aFormNo == 205)
+                {
+                    if (GetXValue(205000007, aMultNo) == "X")
+                    {
+                        fName = "K10_1";
+                    }
+                    else if (GetXValue(205000008, aMultNo) == "X")
+                    {
+                        fName = "K10_2";
+                    }
+                }
                        
                 if (CreateExportArray(fName))
                 {
