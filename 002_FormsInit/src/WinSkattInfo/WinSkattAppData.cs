@@ -1,5 +1,6 @@
 using System ;
 using System.Collections.Generic ;
+using System.Globalization ;
 using CoreInfo;
 using System.Xml.Serialization ;
 using CoreFileSerializer ;
@@ -156,16 +157,16 @@ namespace WinSkattInfo
                     LkfKod = value ;
                     break ;
                 case "AppData.KommunSkatt":
-                    // Dots are replaced by commas before parsing with the current culture. An
-                    // imported "32.12" becomes "32,12", which reads as 32.12 where the comma is
-                    // the decimal separator.
-                    KommunSkatt = double.Parse(value.Replace('.', ','));
+                    // Commas are replaced by dots before parsing with the invariant culture. An
+                    // imported "32.12" or "32,12" reads as 32.12 whatever the current culture's
+                    // decimal separator is.
+                    KommunSkatt = double.Parse(value.Replace(',', '.'), CultureInfo.InvariantCulture);
                     break ;
                 case "AppData.ForsamlingsSkatt":
-                    ForsamlingsSkatt = double.Parse(value.Replace('.', ','));                    
+                    ForsamlingsSkatt = double.Parse(value.Replace(',', '.'), CultureInfo.InvariantCulture);                    
                     break ;
                 case "AppData.BegravSkatt":
-                    BegravningsSkatt = double.Parse(value.Replace('.', ','));                    
+                    BegravningsSkatt = double.Parse(value.Replace(',', '.'), CultureInfo.InvariantCulture);                    
                     break ;
                 case "AppData.EgenKommunalSkatt":
                     UseEgenKommunalSkatt = (value == "1") ? true : false;                    
