@@ -253,9 +253,9 @@ namespace WinSkattMainClass
                     double DpiScaleX = m.M11;
                     double DpiScaleY = m.M22;
 
-                    // Convert from default DPI to actual DPI
-                    DpiScaleX = (DpiScaleX * 96) / 25.4;
-                    DpiScaleY = (DpiScaleY * 96) / 25.4;
+                    // Convert from millimetres to device-independent units
+                    DpiScaleX = 96 / 25.4;
+                    DpiScaleY = 96 / 25.4;
 
                     if (item.Tag != null && item.Tag.ToString().Contains("SKV") ) isSKVForm = true;
                     
@@ -410,9 +410,9 @@ namespace WinSkattMainClass
                         double DpiScaleX = m.M11;
                         double DpiScaleY = m.M22;
 
-                        // Convert from default DPI to actual DPI
-                        DpiScaleX = (DpiScaleX * 96) / 25.4;
-                        DpiScaleY = (DpiScaleY * 96) / 25.4;
+                        // Convert from millimetres to device-independent units
+                        DpiScaleX = 96 / 25.4;
+                        DpiScaleY = 96 / 25.4;
                         
                         fixedPageA3.Tag = printPageInfo;
                         
