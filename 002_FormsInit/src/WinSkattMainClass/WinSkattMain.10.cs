@@ -578,7 +578,7 @@ namespace WinSkattMainClass
             bool IsCompletePG = true;
             try
             {
-                if (!path.EndsWith(".pg"))
+                if (!path.EndsWith(".pg", StringComparison.OrdinalIgnoreCase))
                     IsCompletePG = false;
 
                 #region decrypt
@@ -819,13 +819,12 @@ namespace WinSkattMainClass
                                                                                                 {
                                                                                                     if (tempFieldValue_type == "D" || tempFieldValue_type == "F")
                                                                                                     {
-                                                                                                        // A '.' is replaced with ',' before the parse. This
-                                                                                                        // expects a culture with a comma decimal separator,
-                                                                                                        // and a text without '.' is parsed in the current
-                                                                                                        // culture.
+                                                                                                        // A '.' is replaced with the current culture's decimal
+                                                                                                        // separator before the parse, and a text without '.'
+                                                                                                        // is parsed in the current culture.
                                                                                                         if (fieldObjects[fieldObject].InnerText.Contains("."))
                                                                                                         {
-                                                                                                            string TempStr = fieldObjects[fieldObject].InnerText.Replace(".", ",");
+                                                                                                            string TempStr = fieldObjects[fieldObject].InnerText.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
                                                                                                             tempFieldValue_value = double.Parse(TempStr);
                                                                                                         }
                                                                                                         else
