@@ -111,6 +111,8 @@ namespace WinSkattMainClass
                                             DeleteForm(blanketten.formNo, blanketten.multNo);
                                             DeleteTabItemToWorksheet(blanketten.formNo, blanketten.multNo);
                                         }
+                                        else
+                                            continue;
                                     }
                                 }
                                 // The copy gets the next internal enclosure number in its series;
@@ -452,7 +454,7 @@ namespace WinSkattMainClass
                     #region Manuell ingång
 
                     // A year in field 8 of form 779 marks a manual start entry. When form 779
-                    // exists but that field is empty, the change table is neither cleared nor
+                    // is missing or that field is empty, the change table is cleared and
                     // rebuilt.
                     if (instance.AnyForm.FormExist(779, aktivMultNo))
                     {
@@ -465,7 +467,7 @@ namespace WinSkattMainClass
                             instance.ActiveForetagSELVATO.ManuellIngangUtdelningsutrymme = WinSkattForm.FormatInput(instance.AnyForm.GetField(779000006, aktivMultNo, null));
                         }
                     }
-                    else if (tempPG == "")
+                    if (tempPG == "")
                     {
                         #region Anskaffning/Förändring
                         dt = Instance.ActiveForetagSELVATO.TableModel.GetTable("SelvatoForandring");
