@@ -69,7 +69,7 @@ namespace WinSkattMainClass
             {
                 // Any other extension skips both decoding and import, and the method returns
                 // false.
-                if (path.EndsWith(".pg") == false)
+                if (path.EndsWith(".pg", StringComparison.OrdinalIgnoreCase) == false)
                 {
                     okToBeginImport = false;
                 }
@@ -351,13 +351,12 @@ namespace WinSkattMainClass
                                                                                                     {
                                                                                                         if (type == "D" || type == "F")
                                                                                                         {
-                                                                                                            // double.Parse uses the current culture, and this
-                                                                                                            // converts a decimal point to a comma before
-                                                                                                            // parsing. For example, "1234.50" becomes "1234,50".
+                                                                                                            // A value with a decimal point is parsed with the
+                                                                                                            // invariant culture, whatever the current culture is.
+                                                                                                            // For example, "1234.50" gives 1234.5.
                                                                                                             if (childnodes8[p].InnerText.Contains("."))
                                                                                                             {
-                                                                                                                string parseValue = childnodes8[p].InnerText.Replace(".", ",");
-                                                                                                                doubleValue = double.Parse(parseValue);
+                                                                                                                doubleValue = double.Parse(childnodes8[p].InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                                                             }
                                                                                                             else
                                                                                                             {
@@ -532,7 +531,7 @@ namespace WinSkattMainClass
                                 string keyValue = childnodes9[q].InnerText;
 
                                 SetImportedPGInfoFromSELVATO(key, keyValue);
-                                if (key == "AppData.OrgNummer" && key != keyValue)
+                                if (key == "AppData.OrgNummer" && key != keyValue && !string.IsNullOrEmpty(keyValue))
                                 {
                                     hasOrgNoVal = true;
                                 }
@@ -569,6 +568,7 @@ namespace WinSkattMainClass
             }
             catch (Exception ex)
             {
+                okToBeginImport = false;
                 LogException(ex);
                 LoadingDlg.ForceClose();
                 QuickMessage.Show("Fel vid import av WinFåabfil, loggfil över felet har skapats. Kontakta programvaruleverantören!");
