@@ -49,14 +49,14 @@ namespace WinSkattMainClass
                     if (item.EndsWith(".dek3"))
                     {
                         // The saved list holds BasInfo at index 0 and the app data at index 2, and
-                        // both are read before the null check below.
+                        // both are read after the check below.
                         List<object> list = FileSerializer.Deserialize(item, true);
-                        BasInfo basInfo = new BasInfo();
-                        basInfo.FromSaveList(list[0] as List<object>);
-                        WinSkattAppData winSkattAppData = new WinSkattAppData();
-                        winSkattAppData.FromSaveList(list[2] as List<object>);
-                        if (list != null)
+                        if (list != null && list.Count > 2)
                         {
+                            BasInfo basInfo = new BasInfo();
+                            basInfo.FromSaveList(list[0] as List<object>);
+                            WinSkattAppData winSkattAppData = new WinSkattAppData();
+                            winSkattAppData.FromSaveList(list[2] as List<object>);
                             bool flag = true;
                             if (basInfo != null && winSkattAppData != null)
                             {
@@ -156,6 +156,7 @@ namespace WinSkattMainClass
                 string str = "";
                 if (filNamn == "")
                 {
+                    str = Path.GetDirectoryName(FileName);
                     if (!Directory.Exists(str + "\\Basuppgifter"))
                     {
                         Directory.CreateDirectory(str + "\\Basuppgifter");
