@@ -338,7 +338,7 @@ namespace WinSkattMainClass
         List<object> foretagSelvatoObjectList = dataList[5] as List<object>;
 
         // Each entry is passed to FromSaveList as a List<object>. The "~<~"/"~>~" marker strings
-        // written by SaveObjectsToFile therefore reach FromSaveList as null.
+        // written by SaveObjectsToFile are read back as list bounds, not as entries.
         for (int i = 0; i < foretagSelvatoObjectList.Count; i++)
         {
           ForetagSELVATO tmpForetagSelvato = new ForetagSELVATO();
@@ -386,8 +386,8 @@ namespace WinSkattMainClass
       List<object> foretagSelvatoObjectList = new List<object>();
 
       // With no SELVATO companies, the markers and an empty list are added as three separate
-      // top-level items. With companies, the markers go inside the one list, so the top-level
-      // layout differs between the two cases.
+      // top-level items. With companies, the markers go inside the one list. The serializer
+      // writes a list by its markers only, so both cases are read back as one list at index 5.
       if (tmpForetagSelvatoList.Count == 0)
       {
         tmpData.Add("~<~");
@@ -620,9 +620,8 @@ namespace WinSkattMainClass
             }
           }
 
-          // Fields from the calculation are set only when a 2013 row exists, and this block also
-          // reads row1.
-          if (hasRow2)
+          // Fields from the calculation are set only when both a 2012 and a 2013 row exist.
+          if (hasRow2 && row1 != null)
           {
             Instance.ActiveForm.SetCheckBoxStatus(205000917, true);
             Instance.ActiveForm.SetCheckBoxStatus(205005918, true);
