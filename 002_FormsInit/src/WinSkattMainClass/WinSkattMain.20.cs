@@ -262,7 +262,7 @@ namespace WinSkattMainClass
             /// </summary>
             private object StringToBrush(string str)
             {
-                string[] args = str.Split('-');
+                string[] args = SplitBrushFields(str);
                 if (args[0] == "SolidColorBrush")
                 {
                     SolidColorBrush scb = new SolidColorBrush();
@@ -331,6 +331,30 @@ namespace WinSkattMainClass
                 }
 
                 return null;
+            }
+
+            /// <summary>
+            /// Splits on '-' but keeps a '-' that belongs to a number, that is one after another
+            /// '-', after an exponent mark or after the '#' before a stop offset.
+            /// </summary>
+            private static string[] SplitBrushFields(string str)
+            {
+                string[] parts = str.Split('-');
+                List<string> fields = new List<string>();
+                fields.Add(parts[0]);
+                for (int i = 1; i < parts.Length; i++)
+                {
+                    string last = fields.Count > 1 ? fields[fields.Count - 1] : null;
+                    if (last != null && (last.Length == 0 || "Ee#".IndexOf(last[last.Length - 1]) >= 0))
+                    {
+                        fields[fields.Count - 1] = last + "-" + parts[i];
+                    }
+                    else
+                    {
+                        fields.Add(parts[i]);
+                    }
+                }
+                return fields.ToArray();
             }
 
             /// <summary>
