@@ -792,9 +792,9 @@ namespace WinSkattMainClass
                             SetNewExternalTime();
                         }
                     }
-                    // The next external time is moved forward even when the backup was not due,
-                    // which pushes the schedule on at every tick.
-                    SetNewExternalTime();
+                    // When no external time is stored yet, the first one is set here.
+                    else
+                        SetNewExternalTime();
                 }
                 StartTimer();
                 saveExternBackup = false;
