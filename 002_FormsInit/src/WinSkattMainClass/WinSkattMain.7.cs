@@ -937,6 +937,10 @@ namespace WinSkattMainClass
                         while (true)
                         {
                             xmlNode = nodes.Item(rowCounter);
+                            if (xmlNode == null)
+                            {
+                                break;
+                            }
                             xmlColumnNodeLst = xmlNode.ChildNodes;
 
                             if (xmlColumnNodeLst.Count > 0)
