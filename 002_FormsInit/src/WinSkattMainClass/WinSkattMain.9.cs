@@ -618,6 +618,9 @@ namespace WinSkattMainClass
                 {
                     IBkonto2870_2879 += -IB;
                     UBkonto2870_2879 += -UB;
+                    // No form field takes this range, so nonzero balances are listed on the check form.
+                    if (IB != 0 || UB != 0)
+                        WriteMsgToForm(KontoNo, KontoName, UB, IB);
                 }
                 else if (KontoNo > 2799 && KontoNo < 2820 || KontoNo > 2839 && KontoNo < 2850 || KontoNo > 2859 && KontoNo < 2870 || KontoNo > 2879 && KontoNo < 2890)
                 {
