@@ -338,6 +338,7 @@ namespace WinSkattMainClass
 				// Create import array
 
 				string visualFormName = ApplicationInfo.FormInfo.GetVisualFormName(ApplicationInfo.FormInfo.GetWorksheetName(formNo));
+				success = false;
 
 				// Values are only written when both the import array and the data list could be
 				// built; otherwise the cleared form is left as is.
