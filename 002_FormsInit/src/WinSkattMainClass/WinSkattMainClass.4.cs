@@ -311,12 +311,11 @@ namespace WinSkattMainClass {
                     tmpMultNo = FormatString.StringToLong(POST[1]);
                     tmpPrimKeyLink = FormatString.StringToLong(POST[3]);
 
-                    var tmpSerie = (FormInformation.FormInfo.Serie)ApplicationInfo.FormInfo.GetSerie(FormNo);
+                    var tmpSerie = (FormInformation.FormInfo.Serie)ApplicationInfo.FormInfo.GetSerie(tmpFormno);
                     CoreFormModel.Form tmpFormN = Instance.FormModel.GetForm(tmpFormno, tmpMultNo);
 
                     // Only forms in the FORMS series that exist in the model and carry a non-zero
-                    // link key are relinked. The series is looked up from FormNo, not tmpFormno,
-                    // so this test is the same for every entry in the loop.
+                    // link key are relinked. The series is looked up from each entry's tmpFormno.
                     if (tmpSerie == FormInformation.FormInfo.Serie.FORMS	&&	tmpFormN != null && tmpPrimKeyLink != 0) {
                         // Vi behöver ta bort existerande länkar som skapats i XML-import.
                         // Detta eftersom medföljande länkar sedan ska sparas ner.
