@@ -748,7 +748,7 @@ namespace WinSkattSelvato
                                             {
                                                 if (lDU[lst] <= idateref)
                                                 {
-                                                    totutt += list[lst];
+                                                    totutt = list[lst];
                                                 }
                                             }
                                             UtnyttjatSparatUtrymme = CTMath.PosValue((double)drIn[2] + (double)drIn[6] + selvato37 - totutt);
@@ -1014,15 +1014,20 @@ namespace WinSkattSelvato
 
         }
         /// <summary>
-        /// Uses the salary-basis result of the previous year. The existence check uses multiple 1,
-        /// not the company's own multiple.
+        /// Uses the salary-basis result of the previous year. The existence check uses the
+        /// company's own multiple.
         /// </summary>
         private static double GetLonebaseratUtrymme(int loopYear)
         {
             if (loopYear < 1994)
                 return 0;
+            long mult = 0;
+            if (WinSkattMain.Instance.GuideSelvato != null)
+                mult = WinSkattMain.Instance.GuideSelvato.ftgMultNo;
+            else if (WinSkattMain.Instance.ActiveForetagSELVATO != null)
+                mult = WinSkattMain.Instance.ActiveForetagSELVATO.MultNo;
             GetFieldNoLoneunderlagMittUtrymme(loopYear - 1);
-            if (WinSkattMain.Instance.AnyForm.FormExist(774, 1))
+            if (WinSkattMain.Instance.AnyForm.FormExist(774, mult))
             {
                 return GetValueMittUtrymmeAsDouble(loopYear - 1);
             }
