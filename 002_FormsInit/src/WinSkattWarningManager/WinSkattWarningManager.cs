@@ -2081,7 +2081,7 @@ namespace WinSkattWarningManager
           WinSkattMain.Instance.AnyForm.GetField(102000017, 1, null) +
           WinSkattMain.Instance.AnyForm.GetField(102000018, 1, null)) <= (4400 * 100))
         {
-          long maxAvdrPP = 0;
+          long maxAvdrPP = pensionsPremier;
           maxAvdrPP = (long)CTMath.MinValue((double)dagsTiondel, (double)maxAvdrPP);
 
           caseString = "Varning";
@@ -2852,7 +2852,7 @@ namespace WinSkattWarningManager
             hasMoreThan50TSEK = true;
             temp1_Rantefordelningsmedel = temp1_Rantefordelningsmedel + WinSkattMain.Instance.AnyForm.GetField(185000016, 1, null);
           }
-          if (WinSkattMain.Instance.AnyForm.GetField(185000034, 1, null) > -50000)
+          if (WinSkattMain.Instance.AnyForm.GetField(185000034, 1, null) > 50000)
           {
             hasMoreThan50TSEK = true;
             temp1_Rantefordelningsmedel = temp1_Rantefordelningsmedel - WinSkattMain.Instance.AnyForm.GetField(185000034, 1, null);
