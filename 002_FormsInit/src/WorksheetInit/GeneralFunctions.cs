@@ -171,6 +171,11 @@ namespace WorksheetInit
                     // Restoring canvas
                     activeForm.Canvas = temp;
                     FormsToUnload.RemoveAt(i);
+                    if (LastFormOnLoaded != null && LastFormOnLoaded.FormNo == activeForm.FormNo &&
+                        LastFormOnLoaded.MultNo == activeForm.MultNo && LastFormOnLoaded.PageNo == activeForm.PageNo)
+                    {
+                        LastFormOnLoaded = null;
+                    }
                     break;
                 }
             }
