@@ -183,12 +183,12 @@ public class P_FR : WinSkattFormWorksheet
         string yearEnd;
         string datePart;
         result = false;
-        // Only a 17 character value is read. Characters 9 to 15 are compared as a number with the
+        // Only a 17 character value is read. Characters 9 to 16 are compared as a number with the
         // year end value, and any other length counts as not sold.
         if (date.Length == 17)
         {
             yearEnd = "20121231";
-            datePart = date.Substring(9, 7);
+            datePart = date.Substring(9, 8);
             result = FormatString.StringToLong(datePart) < FormatString.StringToLong(yearEnd);
         }
 
@@ -283,9 +283,8 @@ public class P_FR : WinSkattFormWorksheet
                 ProcessControl(control);
             }
             ProcessControl(265000132L);
-            // 265000123 is made read only in the branch above but is missing from this list, so it
-            // is not made editable here.
-            SetReadOnlyOnControls(false, false, 265000073, 265000078, 265000083, 265000088, 265000093, 265000098, 265000103, 265000108, 265000113, 265000118);
+            // The controls made read only in the branch above are made editable again here.
+            SetReadOnlyOnControls(false, false, 265000073, 265000078, 265000083, 265000088, 265000093, 265000098, 265000103, 265000108, 265000113, 265000118, 265000123);
         }
     }
 
