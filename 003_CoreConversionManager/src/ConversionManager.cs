@@ -315,7 +315,7 @@ namespace CoreConversionManager
                     {
                         line = line.Remove(startIx);
                     }
-                    line.Replace(" ", "");
+                    line = line.Replace(" ", "");
                 }
                 while (line == "");
 
@@ -698,8 +698,9 @@ namespace CoreConversionManager
                 }
             }
             /// <summary>
-            /// Collects every "P_" control name in the text, using the same end characters as
-            /// ReplaceAllControlsWithValues. A control that appears twice is listed twice.
+            /// Collects every "P_" control name in the text, using the end characters of
+            /// ReplaceAllControlsWithValues and also '-', because this text is not first split at
+            /// operators. A control that appears twice is listed twice.
             /// </summary>
             public void GetAllControlsFromString(string str, ref List<string> list)
             {
@@ -709,7 +710,7 @@ namespace CoreConversionManager
                     int length = -1;
                     for (int ix = tmp + 2; ix < str.Length; ix++)
                     {
-                        if (str[ix] == ' ' || str[ix] == '(' || str[ix] == ')' || str[ix] == '*' || str[ix] == '/' || str[ix] == '+')
+                        if (str[ix] == ' ' || str[ix] == '(' || str[ix] == ')' || str[ix] == '*' || str[ix] == '/' || str[ix] == '+' || str[ix] == '-')
                         {
                             break;
                         }
@@ -792,10 +793,11 @@ namespace CoreConversionManager
                 object value = null;
                 List<string> calculations = new List<string>();
                 FillStringListFromText(text, ref calculations);
-                // Any comparison token makes the whole expression boolean. Otherwise the result is
-                // numeric or text, depending on the first control.
+                // Any comparison token or existence check makes the whole expression boolean.
+                // Otherwise the result is numeric or text, depending on the first control.
                 if (calculations.Contains(">") || calculations.Contains("<") || calculations.Contains("==") ||
-                    calculations.Contains("!=") || calculations.Contains(">=") || calculations.Contains("<="))
+                    calculations.Contains("!=") || calculations.Contains(">=") || calculations.Contains("<=") ||
+                    text.Contains("FormExists(") || text.Contains("ControlExists("))
                 {
                     value = CalculateValue(multNo, calculations, true);
                 }
@@ -1275,9 +1277,14 @@ namespace CoreConversionManager
                 Form formX = ConversionManager.Instance.conversion.formModel.GetForm(formNo, multNo);
                 if (form == null)
                 {
+                    if (formX == null)
+                    {
+                        Error("Syntaxen är inkorrekt eller så finns inte fältet");
+                    }
                     form = new Form(formX.FormNo, formX.MultNo, formX.EnclNoInternal, formX.EnclNoExternal, formX.Link, formX.SerieNo, formX.Type);
                     form.Status = formX.Status;
                     form.Finished = formX.Finished;
+                    ConversionManager.Instance.conversion.newFormModel.Formlist.Add(form);
                 }
                 Page page = form.GetPage(pageNo);
                 if (page == null)
