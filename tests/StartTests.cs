@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using CoreFileSerializer;
 using FormInformation;
@@ -63,6 +64,22 @@ namespace GaltaTra.Tests
             Assert.False(appData.MedlemISvenskaKyrkan);
             Assert.True(appData.LamnasViaSRU);
             Assert.Equal(WinSkattAppData.AnstandStatus.ENLIGTPLAN, appData.StatusAnstand);
+        }
+
+        // An imported tax rate keeps its decimals under a culture whose decimal separator is a
+        // point (the comma is then a group separator).
+        [Fact]
+        public void ImportedTaxRateKeepsItsDecimalsUnderAPointCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            try
+            {
+                var appData = new WinSkattAppData();
+                appData.SetWinSkattAppDataFromImport("AppData.KommunSkatt", "32.12");
+                Assert.Equal(32.12, appData.KommunSkatt);
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
         }
     
         [Theory]
