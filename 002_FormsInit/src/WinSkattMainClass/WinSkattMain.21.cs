@@ -348,7 +348,7 @@ namespace WinSkattMainClass
         {
             gen1_FormInformation = new List<string>();
 
-            if (!path.EndsWith(".pg"))
+            if (!path.EndsWith(".pg", StringComparison.OrdinalIgnoreCase))
                 return false;
 
             Stream stream = File.Open(path, FileMode.Open);
@@ -534,7 +534,7 @@ namespace WinSkattMainClass
                     {
                         double value = 0;
                         if (type == "D" || type == "F")
-                            value = double.Parse(part.InnerText.Replace(".", ","));
+                            value = double.Parse(part.InnerText.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator));
                         if (type == "L")
                             value = long.Parse(part.InnerText);
                         if (value != 0)
