@@ -174,20 +174,27 @@ namespace WinSkattDialogs
                 // Rows outside the view have no container until they are scrolled in, so the
                 // lookup is tried again after scrolling.
                 dataGrid.ScrollIntoView(dataGrid.Items[rowIndex - 1]);
+                dataGrid.UpdateLayout();
                 DataGridRowContainer = dataGrid.ItemContainerGenerator.ContainerFromIndex(rowIndex - 1);
+                if (DataGridRowContainer == null)
+                    return;
             }
 
             DataGridCellsPresenter DataGridCellsPresenter = GetVisualChild<DataGridCellsPresenter>(DataGridRowContainer as DataGridRow);
             int columnIndex = 0;
-            // Goes through the columns until focus lands on a marked text box. Focusing a cell
-            // focuses the cell itself, so focus is then moved on to the editor inside it.
-            while (true)
+            // Goes through the columns until focus lands on a marked text box, or the last column
+            // has been tried. Focusing a cell focuses the cell itself, so focus is then moved on to
+            // the editor inside it.
+            for (; columnIndex < dataGrid.Columns.Count; columnIndex++)
             {
                 DataGridCell DataGridCellContainer = (DataGridCell)(DataGridCellsPresenter.ItemContainerGenerator.ContainerFromIndex(columnIndex));
                 if (DataGridCellContainer == null)
                 {
-                    dataGrid.ScrollIntoView((DataGridRow)DataGridRowContainer, dataGrid.Columns[columnIndex]);
+                    dataGrid.ScrollIntoView(dataGrid.Items[rowIndex - 1], dataGrid.Columns[columnIndex]);
+                    dataGrid.UpdateLayout();
                     DataGridCellContainer = (DataGridCell)(DataGridCellsPresenter.ItemContainerGenerator.ContainerFromIndex(columnIndex));
+                    if (DataGridCellContainer == null)
+                        continue;
                 }
                 DataGridCellContainer.Focus();
                 if (Keyboard.FocusedElement.GetType() == typeof(DataGridCell))
@@ -203,7 +210,6 @@ namespace WinSkattDialogs
                         break;
                     }
                 }
-                columnIndex++;
             }
 
             // Selects the inserted row, one above the row that was selected before.
@@ -319,6 +325,7 @@ namespace WinSkattDialogs
                 if (dataGridRow == null && dataGrid.Items.Count > 0)
                 {
                     dataGrid.ScrollIntoView(dataGrid.Items[0]);
+                    dataGrid.UpdateLayout();
                     dataGridRow = dataGrid.ItemContainerGenerator.ContainerFromIndex(0);
                 }
 
@@ -328,7 +335,8 @@ namespace WinSkattDialogs
                     DataGridCell dataGridCell = (DataGridCell)(dataGridCellsPresenter.ItemContainerGenerator.ContainerFromIndex(0));
                     if (dataGridCell == null)
                     {
-                        dataGrid.ScrollIntoView((DataGridRow)dataGridRow, dataGrid.Columns[0]);
+                        dataGrid.ScrollIntoView(dataGrid.Items[0], dataGrid.Columns[0]);
+                        dataGrid.UpdateLayout();
                         dataGridCell = (DataGridCell)(dataGridCellsPresenter.ItemContainerGenerator.ContainerFromIndex(0));
                     }
                     dataGridCell.Focus();
