@@ -302,5 +302,24 @@ namespace GaltaTra.Tests
             // Interest on tax still to pay is a cost and adds to it.
             Assert.Equal(8072 + i.kiRantaBeraknad, u.attBetalaEllerAttAterfa, 6);
         }
+
+        [Fact]
+        public void ManualInterestCostKeepsItsSignWhenTheCalculationRunsAgain()
+        {
+            Fysiker f = Person(out Fysiker_Indata i, out Fysiker_Utdata u);
+            u.slutligSkatt = 10000;
+            u.preliminarSkatt = 8000;
+            // Interest typed in by hand and charged as a cost on the 2000 still to pay.
+            i.kiRantaAutoCalculate = false;
+            i.kiRanta = 300;
+
+            f.OverskottsRantaEllerKvarSkatteAvgift();
+            Assert.Equal(2300, u.attBetalaEllerAttAterfa);
+            // A second run (the marginal-tax run does one) charges the same cost again.
+            f.OverskottsRantaEllerKvarSkatteAvgift();
+            Assert.True(u.attBetala);
+            Assert.Equal(2300, u.attBetalaEllerAttAterfa);
+            Assert.Equal(300, i.kiRanta);
+        }
     }
 }
