@@ -227,10 +227,10 @@ namespace SkatteberakningMain
                 WinSkattMain.Instance.AnyForm.SetField(933005014, WinSkattMain.Instance.AnyForm.GetField(910010033));       // NA1-50
 
                 // Pensionsel/Kapital/Förmögenhet 
-                WinSkattMain.Instance.AnyForm.SetField(933025101, (WinSkattMain.Instance.AnyForm.GetField(910000081) == 1) ? 1 : 0);        // K4-8
+                WinSkattMain.Instance.AnyForm.SetField(933025101, (WinSkattMain.Instance.AnyForm.GetField(910000081) == 0) ? 1 : 0);        // K4-8
                 // Both the current-year and the 2012 layout of the method flag are seeded, because
                 // the read-back picks one of them by typeOfdebitering.
-                WinSkattMain.Instance.AnyForm.SetField(933025401, (WinSkattMain.Instance.AnyForm.GetField(910000081) == 1) ? 1 : 0);        // PE4-7
+                WinSkattMain.Instance.AnyForm.SetField(933025401, (WinSkattMain.Instance.AnyForm.GetField(910000081) == 0) ? 1 : 0);        // PE4-7
 
                 // Slutliga Skatter
                 WinSkattMain.Instance.AnyForm.SetField(933005201, WinSkattMain.Instance.AnyForm.GetField(910000178) == 0 ? 0 : 1);          // NA1-3
