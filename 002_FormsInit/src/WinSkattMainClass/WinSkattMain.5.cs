@@ -94,7 +94,7 @@ namespace WinSkattMainClass
             if (XpsPrintHelper.printChoice == (int)Constants.PrintChoice.printerChoice)
             {
                 PrintQueue queue = new LocalPrintServer().DefaultPrintQueue;
-                string defaultQueue = queue.FullName != null ? queue.FullName : "";
+                string defaultQueue = queue != null && queue.FullName != null ? queue.FullName : "";
                 string winSkattQueue = "";
 
                 //Kolla om en skrivare finns sparad i registret
