@@ -32,5 +32,15 @@ namespace GaltaTra.Tests
             Assert.Equal(5.04, P_2110B_1.GetIndex(3, 1965));
             Assert.Equal(1, P_2110B_1.GetIndex(3, 1995));
         }
+
+        // FR: a holding period (YYYYMMDD-YYYYMMDD) counts as sold this year only when its end date
+        // comes before the year end; the whole end date is compared. The form's constructor needs
+        // WPF, the check itself does not.
+        [Fact]
+        public void FrHoldingPeriodToYearEndIsNotSold()
+        {
+            var fr = (P_FR)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(P_FR));
+            Assert.False(fr.IsSoldDuringThisYear("20120101-20121231"));
+        }
     }
 }
