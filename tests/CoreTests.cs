@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using CoreConversionManager;
 using CoreEventManager;
 using CoreFileSerializer;
 using CoreFormMode;
@@ -197,6 +198,23 @@ namespace GaltaTra.Tests
             import.CreateControlNoSRU("12001", 7, "7");
             Assert.Equal(525, import.FindControlNo("12001", 1).value);
             Assert.Equal(7, import.FindControlNo("12001", 2).value);
+        }
+
+        class Conversions : ConversionManager
+        {
+            public Conversions() { instance = this; }
+            public override long GetFormNo(string form) { return form == "P_K10" ? 12 : 0; }
+        }
+
+        [Fact]
+        public void ConversionIfOnFormExistsAloneIsACondition()
+        {
+            // if(FormExists(P_K10)) with form 12 (K10) in the old model; the file itself is not read.
+            var manager = new Conversions();
+            manager.conversion = (ConversionManager.Conversion)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(ConversionManager.Conversion));
+            manager.conversion.formModel = new FormModel();
+            manager.conversion.formModel.Formlist.Add(new Form { FormNo = 12, MultNo = 1 });
+            Assert.Equal(true, manager.conversion.GetCalculatedValue("FormExists(P_K10)", 1));
         }
     }
 }
