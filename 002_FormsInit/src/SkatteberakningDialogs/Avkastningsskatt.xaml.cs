@@ -30,6 +30,7 @@ namespace SkatteberakningDialogs {
 
 		public Avkastningsskatt(Window tmpWindow) {
             this.InitializeComponent();
+			Cancel = true;
 
 			// Centres the dialog over the given window; 71.3 and 150.143 are half of the fixed
 			// height and width set in the XAML, so they must change with them.

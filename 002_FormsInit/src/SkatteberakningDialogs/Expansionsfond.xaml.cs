@@ -17,8 +17,8 @@ namespace SkatteberakningDialogs
 	public partial class Expansionsfond
 	{
 		/// <summary>
-		/// Static, so the flag is shared by every instance and holds whichever button closed a
-		/// dialog last.
+		/// Static, so the flag is shared by every instance. The constructor clears it, so closing
+		/// the window any other way than Avbryt keeps the edits.
 		/// </summary>
 		public static bool Cancel = false;
 		private double oldValue;
@@ -29,6 +29,7 @@ namespace SkatteberakningDialogs
 		public Expansionsfond(Window tmpWindow)
 		{
 			InitializeComponent();
+			Cancel = false;
 			// Centers the dialog on the given window using half the dialog's designed size, 135 by
 			// 331.
 			Top = (tmpWindow.Top + (tmpWindow.ActualHeight / 2)) - 67.5;

@@ -44,6 +44,7 @@ namespace SkatteberakningDialogs
         public PreliminarSkatt(Window tmpWindow)
         {
             InitializeComponent();
+            Cancel = true;
             
             if (tmpWindow == null)
             {

@@ -31,6 +31,7 @@ namespace SkatteberakningDialogs
 		public SjoInkomst(Window tmpWindow)
 		{
 			this.InitializeComponent();
+			Cancel = false;
 
 			if (tmpWindow != null)
 			{

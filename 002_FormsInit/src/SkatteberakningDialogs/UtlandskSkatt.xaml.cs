@@ -25,6 +25,7 @@ namespace SkatteberakningDialogs
 		public UtlandskSkatt(Window tmpWindow)
 		{
 			InitializeComponent();
+			Cancel = true;
 			// Centres the dialog on tmpWindow: 296 and 195 are half of the declared height 592
 			// and width 390.
 			Top = tmpWindow.Top + tmpWindow.ActualHeight / 2 - 296;

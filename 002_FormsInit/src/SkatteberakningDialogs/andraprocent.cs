@@ -33,6 +33,7 @@ namespace SkatteberakningDialogs
         public AndraProcent( Window tmpWindow )
         {
             this.InitializeComponent();
+            AndraProcent.Cancel = true;
             
             // Insert code required on object creation below this point.
             this.Top = tmpWindow.Top + tmpWindow.ActualHeight / 2 - 142;

@@ -39,6 +39,7 @@ namespace SkatteberakningDialogs
     // --------------------
     public GrunddataNextYear(Window tmpWindow) {
       InitializeComponent();
+      Cancel = true;
 
       // Centrera dialogen i förhållande till huvudfönstret (WinSkatt)
       Top = tmpWindow.Top + tmpWindow.ActualHeight / 2 - 350 / 2;

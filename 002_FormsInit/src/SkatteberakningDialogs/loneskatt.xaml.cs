@@ -24,6 +24,7 @@ namespace SkatteberakningDialogs
 		public Loneskatt(Window tmpWindow)
 		{
 			InitializeComponent();
+			Cancel = true;
 			// Centres the dialog on tmpWindow: 67.5 and 149 are half of the declared height 135
 			// and width 298.
 			Top = tmpWindow.Top + tmpWindow.ActualHeight / 2 - 67.5;

@@ -18,14 +18,15 @@ namespace SkatteberakningDialogs
     {
         /// <summary>
         /// This is static, so it is shared by every instance. The caller reads it after ShowDialog
-        /// returns, the same way Skattereduktion.Cancel is read below. Only the OK and Avbryt
-        /// buttons set it. Closing the window any other way leaves the value it last held.
+        /// returns, the same way Skattereduktion.Cancel is read below. The constructor sets it to
+        /// true and OK to false, so closing the window any other way counts as Avbryt.
         /// </summary>
         public static Boolean Cancel;
 
         public SpecfranINK1Kapital()
         {
             this.InitializeComponent();
+            Cancel = true;
             // This must come after InitializeComponent so the zoom manager sees the built window.
             // WindowClosed deinitializes it.
             DialogZoomManager.Instance.Initialize(this);
