@@ -110,6 +110,7 @@ namespace SkatteberakningDialogs
 		{
 			SetupEvents();
 			berakningstype = typeOfBerakning;
+			bool firstInitialize = AddDefaultValues;
 
 			switch (typeOfBerakning)
 			{
@@ -169,7 +170,9 @@ namespace SkatteberakningDialogs
 				AddDefaultValues = false;
 			}
 
-			Text1.Focus();
+			// After an edit, focus stays where the user moved it.
+			if (firstInitialize)
+				Text1.Focus();
 		}
 
 		/// <summary>
