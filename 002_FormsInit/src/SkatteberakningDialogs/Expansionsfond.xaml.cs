@@ -21,7 +21,7 @@ namespace SkatteberakningDialogs
 		/// the window any other way than Avbryt keeps the edits.
 		/// </summary>
 		public static bool Cancel = false;
-		private double oldValue;
+		private Dictionary<TextBox, double> oldValues = new Dictionary<TextBox, double>();
         List<string> added = new List<string>();
         bool AddDefaultValues = true;
 		bool enableControls;
@@ -190,9 +190,9 @@ namespace SkatteberakningDialogs
 			ctrl = sender as TextBox;
 			if (ctrl == null)
 				return;
-			// Only a changed value is written to the form and triggers a recalculation; oldValue
-			// is taken when the box gains keyboard focus.
-			if (oldValue != FormatString.StringToDouble(ctrl.Text))
+			// Only a changed value is written to the form and triggers a recalculation; each
+			// box's old value is taken when it gains keyboard focus.
+			if (!oldValues.TryGetValue(ctrl, out double old) || old != FormatString.StringToDouble(ctrl.Text))
 			{
 				ProcessDialog((int)Skatteberakning.Instance.typeOfBerakning);
 				Skatteberakning.Instance.SumCurrentBerakning(false);
@@ -205,7 +205,7 @@ namespace SkatteberakningDialogs
 			ctrl = sender as TextBox;
 			if (ctrl == null)
 				return;
-			oldValue = FormatString.StringToDouble(ctrl.Text);
+			oldValues[ctrl] = FormatString.StringToDouble(ctrl.Text);
 		}
 
 		void Avbryt(object sender, RoutedEventArgs e)

@@ -19,10 +19,10 @@ namespace SkatteberakningDialogs
     public partial class PreliminarSkatt : Window
     {
         /// <summary>
-        /// This holds the value of the box that last got keyboard focus, parsed as a long.
+        /// This holds the value of each box when it got keyboard focus, parsed as a long.
         /// TextBox_LostFocus compares against it to decide whether the box was edited.
         /// </summary>
-        private long oldValue = 0;
+        private System.Collections.Generic.Dictionary<TextBox, long> oldValues = new System.Collections.Generic.Dictionary<TextBox, long>();
 
         /// <summary>
         /// This is static so that the caller can read it after the dialog closes. Avbryt sets it to
@@ -671,7 +671,7 @@ namespace SkatteberakningDialogs
 
         /// <summary>
         /// This spreads an edited month to the later months, then updates Summa. It relies on
-        /// oldValue having been captured in TextBox_GotKeyboardFocus for the same box.
+        /// the box's old value having been captured in TextBox_GotKeyboardFocus.
         /// </summary>
         private void TextBox_LostFocus(Object sender, RoutedEventArgs e)
         {
@@ -683,7 +683,7 @@ namespace SkatteberakningDialogs
 
             // An unchanged value returns at once. Tabbing through boxes therefore neither
             // overwrites later months nor re-sums.
-            if (this.oldValue == FormatString.StringToLong(tb.Text))
+            if (this.oldValues.TryGetValue(tb, out long old) && old == FormatString.StringToLong(tb.Text))
             {
                 return;
             }
@@ -984,7 +984,7 @@ namespace SkatteberakningDialogs
 
             // This captures the value at focus time, so that LostFocus can tell a real edit from a
             // pass-through.
-            this.oldValue = FormatString.StringToLong(tb.Text);
+            this.oldValues[tb] = FormatString.StringToLong(tb.Text);
         }
     }
 }

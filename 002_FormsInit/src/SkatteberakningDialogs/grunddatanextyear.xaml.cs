@@ -24,10 +24,10 @@ namespace SkatteberakningDialogs
 
     private int berakning;
     /// <summary>
-    /// The value a tax box held when it got keyboard focus. TextBox_LostFocus compares against it
-    /// to decide whether to reformat and recalculate.
+    /// The value each tax box held when it got keyboard focus. TextBox_LostFocus compares against
+    /// it to decide whether to reformat and recalculate.
     /// </summary>
-    private double oldValue;
+    private System.Collections.Generic.Dictionary<TextBox, double> oldValues = new System.Collections.Generic.Dictionary<TextBox, double>();
     /// <summary>
     /// Church fee rate, kept apart from the Kyrkoavgift box. The box is blank for non-members, but
     /// this value is still loaded, shown again on re-tick and written back in ProcessDialog.
@@ -380,6 +380,7 @@ namespace SkatteberakningDialogs
       TextBox textbox = sender as TextBox;
       if (textbox == null)
         return;
+      oldValues.TryGetValue(textbox, out double oldValue);
 
       // A value that is unchanged and non-zero needs no work, so the method returns early. A zero
       // or blank value always goes on, so it gets reformatted through FormatValue and shows as
@@ -418,7 +419,7 @@ namespace SkatteberakningDialogs
       if (textbox == null)
         return;
 
-      oldValue = FormatString.StringToDouble(textbox.Text);
+      oldValues[textbox] = FormatString.StringToDouble(textbox.Text);
     }
 
     // Klick på kryssrutorna i dialogen
