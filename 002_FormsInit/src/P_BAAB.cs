@@ -87,7 +87,7 @@ public class P_BAAB : WinSkattFormWorksheet
         }
         // The transaction rows are 8 fields apart; each match overwrites fieldNoToSet, so the last
         // matching return wins.
-        while (transRow < maxRow)
+        while (transRow <= maxRow)
         {
             // Retur
             if (GetXField(transRow - 7) == gvTillgangsId && GetXField(transRow - 6) == gvAnskaffningsdatumFst
