@@ -84,10 +84,14 @@ namespace Forms
           // PosValue stops a negative net here from feeding into the share.
           SetField(620000204, CTMath.PosValue(GetField(620000200) - GetField(620000201) - GetField(620000202)));
           SetField(620000205, GetField(620000204));
-          // When the share is invalid, 620000208 keeps its previous value.
+          // When the share is invalid, 620000208 is set to zero.
           if (GetField(620000206) <= GetField(620000207) && GetField(620000207) > 0)
           {
             SetField(620000208, GetField(620000205) * (GetField(620000206) * 1.0 / GetField(620000207) * 1.0));
+          }
+          else
+          {
+            SetField(620000208, 0);
           }
           // Run last so that page two picks up the new 620000208.
           SumAll();
@@ -129,6 +133,10 @@ namespace Forms
       if (GetField(620000206) <= GetField(620000207) && GetField(620000207) > 0)
       {
         SetField(620000208, GetField(620000205) * (GetField(620000206) * 1.0 / GetField(620000207) * 1.0));
+      }
+      else
+      {
+        SetField(620000208, 0);
       }
 
       // Page-two fields depend on 620000208 and 620000170, so they are recomputed after this page.
