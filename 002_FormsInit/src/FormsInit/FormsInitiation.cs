@@ -42,8 +42,9 @@ namespace FormsInit
             TabItem RootTabItem = WinSkattMain.Instance.GetRootTabItem();
 
             TabItem subTabItem = WinSkattMain.Instance.GetSubTabItem();
-            // The sub-tab Tag must be set. A null Tag throws NullReferenceException here, and a
-            // non-numeric Tag makes long.Parse throw FormatException.
+            // A missing sub tab or Tag skips the load. A non-numeric Tag makes long.Parse throw
+            // FormatException.
+            if (subTabItem == null || subTabItem.Tag == null) return;
             string tag = subTabItem.Tag.ToString();
             long currentSubTabId = long.Parse(tag);
             // Every page template may raise Loaded. Only the page whose sub-tab id (here 779000)
@@ -182,7 +183,8 @@ namespace FormsInit
             TabItem RootTabItem = WinSkattMain.Instance.GetRootTabItem();
 
             TabItem subTabItem = WinSkattMain.Instance.GetSubTabItem();
-            // The sub-tab Tag must be set and numeric, or this line and the parse below throw.
+            // A missing sub tab or Tag skips the load; a non-numeric Tag makes the parse throw.
+            if (subTabItem == null || subTabItem.Tag == null) return;
             string tag = subTabItem.Tag.ToString();
             long currentSubTabId = long.Parse(tag);
             // The sub-tab id 781000 pairs with offset 0 in the document object id. Page 2 uses
@@ -239,7 +241,8 @@ namespace FormsInit
             TabItem RootTabItem = WinSkattMain.Instance.GetRootTabItem();
 
             TabItem subTabItem = WinSkattMain.Instance.GetSubTabItem();
-            // The sub-tab Tag must be set and numeric, or this line and the parse below throw.
+            // A missing sub tab or Tag skips the load; a non-numeric Tag makes the parse throw.
+            if (subTabItem == null || subTabItem.Tag == null) return;
             string tag = subTabItem.Tag.ToString();
             long currentSubTabId = long.Parse(tag);
             if (RootTabItem != null && currentSubTabId == 781005)
@@ -296,7 +299,8 @@ namespace FormsInit
             TabItem RootTabItem = WinSkattMain.Instance.GetRootTabItem();
 
             TabItem subTabItem = WinSkattMain.Instance.GetSubTabItem();
-            // The sub-tab Tag must be set and numeric, or this line and the parse below throw.
+            // A missing sub tab or Tag skips the load; a non-numeric Tag makes the parse throw.
+            if (subTabItem == null || subTabItem.Tag == null) return;
             string tag = subTabItem.Tag.ToString();
             long currentSubTabId = long.Parse(tag);
             if (RootTabItem != null && currentSubTabId == 781010)
@@ -350,7 +354,8 @@ namespace FormsInit
             TabItem RootTabItem = WinSkattMain.Instance.GetRootTabItem();
 
             TabItem subTabItem = WinSkattMain.Instance.GetSubTabItem();
-            // The sub-tab Tag must be set and numeric, or this line and the parse below throw.
+            // A missing sub tab or Tag skips the load; a non-numeric Tag makes the parse throw.
+            if (subTabItem == null || subTabItem.Tag == null) return;
             string tag = subTabItem.Tag.ToString();
             long currentSubTabId = long.Parse(tag);
             // The sub-tab id 783000 pairs with offset 0. Pages 2 to 4 of this worksheet use
@@ -407,7 +412,8 @@ namespace FormsInit
             TabItem RootTabItem = WinSkattMain.Instance.GetRootTabItem();
 
             TabItem subTabItem = WinSkattMain.Instance.GetSubTabItem();
-            // The sub-tab Tag must be set and numeric, or this line and the parse below throw.
+            // A missing sub tab or Tag skips the load; a non-numeric Tag makes the parse throw.
+            if (subTabItem == null || subTabItem.Tag == null) return;
             string tag = subTabItem.Tag.ToString();
             long currentSubTabId = long.Parse(tag);
             if (RootTabItem != null && currentSubTabId == 783005)
@@ -461,7 +467,8 @@ namespace FormsInit
             TabItem RootTabItem = WinSkattMain.Instance.GetRootTabItem();
 
             TabItem subTabItem = WinSkattMain.Instance.GetSubTabItem();
-            // The sub-tab Tag must be set and numeric, or this line and the parse below throw.
+            // A missing sub tab or Tag skips the load; a non-numeric Tag makes the parse throw.
+            if (subTabItem == null || subTabItem.Tag == null) return;
             string tag = subTabItem.Tag.ToString();
             long currentSubTabId = long.Parse(tag);
             if (RootTabItem != null && currentSubTabId == 783010)
@@ -515,7 +522,8 @@ namespace FormsInit
             TabItem RootTabItem = WinSkattMain.Instance.GetRootTabItem();
 
             TabItem subTabItem = WinSkattMain.Instance.GetSubTabItem();
-            // The sub-tab Tag must be set and numeric, or this line and the parse below throw.
+            // A missing sub tab or Tag skips the load; a non-numeric Tag makes the parse throw.
+            if (subTabItem == null || subTabItem.Tag == null) return;
             string tag = subTabItem.Tag.ToString();
             long currentSubTabId = long.Parse(tag);
             if (RootTabItem != null && currentSubTabId == 783015)

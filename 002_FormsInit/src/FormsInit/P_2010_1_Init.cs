@@ -33,7 +33,7 @@ namespace FormsInit
 
             // Runs only when the sub tab's tag reads as 350000. long.Parse throws if the tag text
             // is not a whole number.
-            if (rootTabItem != null && long.Parse(subTabItem.Tag.ToString()) == 350000)
+            if (rootTabItem != null && subTabItem != null && subTabItem.Tag != null && long.Parse(subTabItem.Tag.ToString()) == 350000)
             {
                 //Get the worksheet number from the rootTab
                 long worksheetNumber = ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);

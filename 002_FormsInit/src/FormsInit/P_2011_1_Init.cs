@@ -32,7 +32,7 @@ namespace FormsInit
 
             // Runs only when the sub tab's tag reads as 360000. long.Parse throws if the text is
             // not a whole number.
-            if (rootTabItem != null && long.Parse(subTabItem.Tag.ToString()) == 360000)
+            if (rootTabItem != null && subTabItem != null && subTabItem.Tag != null && long.Parse(subTabItem.Tag.ToString()) == 360000)
             {
                 //Get the worksheet number from the rootTab
                 long worksheetNumber = ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);

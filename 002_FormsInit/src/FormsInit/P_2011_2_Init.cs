@@ -32,7 +32,7 @@ namespace FormsInit
 
             // Runs only when the sub tab's tag reads as 360005. long.Parse throws on non-numeric
             // text.
-            if (rootTabItem != null && long.Parse(subTabItem.Tag.ToString()) == 360005)
+            if (rootTabItem != null && subTabItem != null && subTabItem.Tag != null && long.Parse(subTabItem.Tag.ToString()) == 360005)
             {
                 //Get the worksheet number from the rootTab
                 long worksheetNumber = ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);

@@ -49,7 +49,7 @@ namespace FormsInit
 
             // Only the sub tab tagged 411000 loads page 1. For any other tab the method returns
             // before the form is created.
-            if (tabItem == null || Int64.Parse(subTabItem.Tag.ToString()) != 411000)
+            if (tabItem == null || subTabItem == null || subTabItem.Tag == null || Int64.Parse(subTabItem.Tag.ToString()) != 411000)
                 return;  // Fel blankett
             // Säker, form bör vara en Blankett
 

@@ -49,7 +49,7 @@ namespace FormsInit
 
             // Only the sub tab tagged 411005 loads this page. Its 005 suffix mirrors the +5 offset
             // used for the instance id.
-            if (tabItem == null || Int64.Parse(subTabItem.Tag.ToString()) != 411005)
+            if (tabItem == null || subTabItem == null || subTabItem.Tag == null || Int64.Parse(subTabItem.Tag.ToString()) != 411005)
                 return;  // Fel blankett
             // Säker, form bör vara en Blankett
 

@@ -49,7 +49,7 @@ namespace FormsInit
 
             // Only the sub tab tagged 410000 loads page 1. For other tabs the method returns
             // before any form is created or focus is restored.
-            if (tabItem == null || Int64.Parse(subTabItem.Tag.ToString()) != 410000)
+            if (tabItem == null || subTabItem == null || subTabItem.Tag == null || Int64.Parse(subTabItem.Tag.ToString()) != 410000)
                 return;  // Fel blankett
             // Säker, form bör vara en Blankett
 

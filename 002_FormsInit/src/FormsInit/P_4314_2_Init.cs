@@ -49,7 +49,7 @@ namespace FormsInit
 
             // Only the sub tab tagged 410005 loads this page. The 005 suffix lines up with the +5
             // added to the instance id.
-            if (tabItem == null || Int64.Parse(subTabItem.Tag.ToString()) != 410005)
+            if (tabItem == null || subTabItem == null || subTabItem.Tag == null || Int64.Parse(subTabItem.Tag.ToString()) != 410005)
                 return;  // Fel blankett
             // Säker, form bör vara en Blankett
 

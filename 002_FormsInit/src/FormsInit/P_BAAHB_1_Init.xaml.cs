@@ -31,9 +31,9 @@ namespace FormsInit
             TabItem selectedItem = WinSkattMain.Instance.GetRootTabItem();
             TabItem subTabItem = WinSkattMain.Instance.GetSubTabItem();
 
-            // Loads only when the sub tab tag parses to 548000; a null sub tab or tag throws, and
-            // a non-numeric tag makes the parse throw.
-            if (selectedItem != null && long.Parse(subTabItem.Tag.ToString()) == 548000L)
+            // Loads only when the sub tab tag parses to 548000; a missing sub tab or tag skips
+            // the load, and a non-numeric tag makes the parse throw.
+            if (selectedItem != null && subTabItem != null && subTabItem.Tag != null && long.Parse(subTabItem.Tag.ToString()) == 548000L)
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(selectedItem.Name);
                 // No offset for the first page, so worksheet 548 gives 548000, matching the sub

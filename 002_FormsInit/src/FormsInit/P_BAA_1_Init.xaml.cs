@@ -32,8 +32,8 @@ namespace FormsInit
             TabItem subTabItem = WinSkattMain.Instance.GetSubTabItem();
 
             // Loads only when the sub tab tag parses to 545000, the base form of this worksheet; a
-            // null sub tab or tag throws, and a non-numeric tag makes the parse throw.
-            if (selectedItem != null && long.Parse(subTabItem.Tag.ToString()) == 545000L)
+            // missing sub tab or tag skips the load, and a non-numeric tag makes the parse throw.
+            if (selectedItem != null && subTabItem != null && subTabItem.Tag != null && long.Parse(subTabItem.Tag.ToString()) == 545000L)
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(selectedItem.Name);
                 // Base form number is worksheet number times 1000 with no offset, matching the sub

@@ -31,9 +31,9 @@ namespace FormsInit
             System.Windows.Controls.TabItem subTabItem = WinSkattMainClass.WinSkattMain.Instance.GetSubTabItem();
 
             // Acts only when the sub tab's Tag parses to 211000. Other sub tabs leave form
-            // untouched. Once a root tab exists, the sub tab and its Tag must be non-null and
-            // numeric.
-            if (rootTabItem != null && Int64.Parse(subTabItem.Tag.ToString()) == 211000)
+            // untouched, as does a missing sub tab or Tag. Once a root tab exists, a set Tag must
+            // be numeric.
+            if (rootTabItem != null && subTabItem != null && subTabItem.Tag != null && Int64.Parse(subTabItem.Tag.ToString()) == 211000)
             {
                 long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
 

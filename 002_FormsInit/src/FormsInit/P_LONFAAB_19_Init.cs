@@ -33,7 +33,7 @@ namespace FormsInit {
 		public void CanvasLoaded(object sender, RoutedEventArgs e) {
 			TabItem tabItem = WinSkattMain.Instance.GetRootTabItem();
 			TabItem subTabItem = WinSkattMain.Instance.GetSubTabItem();
-			if (tabItem != null && long.Parse(subTabItem.Tag.ToString()) == 782090)
+			if (tabItem != null && subTabItem != null && subTabItem.Tag != null && long.Parse(subTabItem.Tag.ToString()) == 782090)
 			{
 				long formNumber = ApplicationInfo.FormInfo.GetWorksheetNo(tabItem.Name);
 				long componentCanvasNo = formNumber * 1000 + 90;

@@ -49,7 +49,7 @@ namespace FormsInit
 
             // Loads only when the sub tab's tag reads 188000, this page's number. Any other sub
             // tab returns without touching the form.
-            if (tabItem == null || Int64.Parse(subTabItem.Tag.ToString()) != 188000)
+            if (tabItem == null || subTabItem == null || subTabItem.Tag == null || Int64.Parse(subTabItem.Tag.ToString()) != 188000)
                 return;
             // Säker, form bör vara en Blankett
 

@@ -48,7 +48,7 @@ namespace FormsInit
 
             // Runs only when the sub tab's tag is 188005. The last three digits, 005, match the +5
             // offset used for the instance id below.
-            if (tabItem == null || Int64.Parse(subTabItem.Tag.ToString()) != 188005)
+            if (tabItem == null || subTabItem == null || subTabItem.Tag == null || Int64.Parse(subTabItem.Tag.ToString()) != 188005)
                 return;
             // Säker, form bör vara en Blankett
 

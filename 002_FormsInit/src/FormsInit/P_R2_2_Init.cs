@@ -26,7 +26,7 @@ namespace FormsInit
 
 			// Runs only when the sub tab is tagged 136005; on any other tab the page is left as it
 			// is.
-			if (rootTabItem != null && long.Parse(subTabItem.Tag.ToString()) == 136005)
+			if (rootTabItem != null && subTabItem != null && subTabItem.Tag != null && long.Parse(subTabItem.Tag.ToString()) == 136005)
 			{
                long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
 

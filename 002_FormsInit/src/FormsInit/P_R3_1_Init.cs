@@ -26,7 +26,7 @@ namespace FormsInit
 
 			// Runs only when the sub tab is tagged 191000; on any other tab the page is left as it
 			// is.
-			if (rootTabItem != null && long.Parse(subTabItem.Tag.ToString()) == 191000)
+			if (rootTabItem != null && subTabItem != null && subTabItem.Tag != null && long.Parse(subTabItem.Tag.ToString()) == 191000)
 			{
                long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
 

@@ -24,9 +24,9 @@ namespace FormsInit
         {
             TabItem rootTabItem = (WinSkattMain.Instance.GetRootTabItem());
             TabItem subTabItem = (WinSkattMain.Instance.GetSubTabItem());
-            // Only loads when the sub-tab's Tag parses to 220005. The Tag must be a numeric
+            // Only loads when the sub-tab's Tag parses to 220005. A set Tag must be a numeric
             // string, otherwise long.Parse throws.
-            if (rootTabItem != null && long.Parse(subTabItem.Tag.ToString()) == 220005)
+            if (rootTabItem != null && subTabItem != null && subTabItem.Tag != null && long.Parse(subTabItem.Tag.ToString()) == 220005)
             {
                 long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
                 // The form number is the worksheet number times 1000, plus 5. For example,

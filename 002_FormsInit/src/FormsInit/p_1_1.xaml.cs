@@ -24,7 +24,7 @@ namespace FormsInit
 
 			// The page is set up only while the sub tab tagged 102000 is selected; any other sub
 			// tab leaves the form as it is.
-			if (rootTabItem != null && Int64.Parse(subTabItem.Tag.ToString()) == 102000)
+			if (rootTabItem != null && subTabItem != null && subTabItem.Tag != null && Int64.Parse(subTabItem.Tag.ToString()) == 102000)
 			{
 				long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
 				// The form number is the worksheet number times 1000; worksheet 102 gives form

@@ -23,7 +23,7 @@ namespace FormsInit
 			TabItem subTabItem = WinSkattMainClass.WinSkattMain.Instance.GetSubTabItem();
 
 			// The page is set up only while the sub tab tagged 102005 is selected.
-			if (rootTabItem != null && Int64.Parse(subTabItem.Tag.ToString()) == 102005)
+			if (rootTabItem != null && subTabItem != null && subTabItem.Tag != null && Int64.Parse(subTabItem.Tag.ToString()) == 102005)
 			{
 				long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
 				// This page adds 5 to the base form number; worksheet 102 gives form 102005, which

@@ -24,7 +24,7 @@ namespace FormsInit
 			TabItem subTabItem = WinSkattMainClass.WinSkattMain.Instance.GetSubTabItem();
 
 			// The page is set up only while the sub tab tagged 135000 is selected.
-			if (rootTabItem != null && Int64.Parse(subTabItem.Tag.ToString()) == 135000)
+			if (rootTabItem != null && subTabItem != null && subTabItem.Tag != null && Int64.Parse(subTabItem.Tag.ToString()) == 135000)
 			{
 				long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
 				// The form number is the worksheet number times 1000; worksheet 135 gives 135000.

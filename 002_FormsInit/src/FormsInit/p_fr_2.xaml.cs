@@ -31,7 +31,7 @@ namespace FormsInit
             
             // Loads only under the sub-tab tagged 265005; elsewhere the form field keeps its
             // previous value.
-            if (rootTabItem != null && long.Parse(subTabItem.Tag.ToString()) == 265005)
+            if (rootTabItem != null && subTabItem != null && subTabItem.Tag != null && long.Parse(subTabItem.Tag.ToString()) == 265005)
             {
                 long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
                 // The +5 offset sets this template apart from the worksheet's base one: worksheet

@@ -32,7 +32,7 @@ namespace FormsInit
             
             // Loads only under the sub-tab tagged 266000; on any other sub-tab the form field
             // keeps its previous value.
-            if (rootTabItem != null && long.Parse(subTabItem.Tag.ToString()) == 266000)
+            if (rootTabItem != null && subTabItem != null && subTabItem.Tag != null && long.Parse(subTabItem.Tag.ToString()) == 266000)
             {
                 long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
                 // Worksheet 12, for example, gives template 12000.

@@ -34,7 +34,7 @@ namespace FormsInit
             
             // Loads only under the sub-tab tagged 266005; on any other sub-tab the form field
             // keeps its previous value.
-            if (rootTabItem != null && long.Parse(subTabItem.Tag.ToString()) == 266005)
+            if (rootTabItem != null && subTabItem != null && subTabItem.Tag != null && long.Parse(subTabItem.Tag.ToString()) == 266005)
             {
                 long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
                 // The +5 offset sets this template apart from the worksheet's base one: worksheet

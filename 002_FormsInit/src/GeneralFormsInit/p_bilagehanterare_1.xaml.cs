@@ -113,9 +113,9 @@ namespace GeneralFormsInit
 			TabItem rootTabItem = WinSkattMain.Instance.GetRootTabItem();
 			TabItem subTabItem = WinSkattMain.Instance.GetSubTabItem();
 
-			// Only the sub tab tagged 1000 owns this page; a null sub tab or a non-numeric tag
-			// throws here.
-			if (rootTabItem != null && Int64.Parse(subTabItem.Tag.ToString()) == 1000)
+			// Only the sub tab tagged 1000 owns this page; a missing sub tab or tag skips the load,
+			// and a non-numeric tag throws here.
+			if (rootTabItem != null && subTabItem != null && subTabItem.Tag != null && Int64.Parse(subTabItem.Tag.ToString()) == 1000)
 			{
 				Int64 worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
 
