@@ -115,6 +115,18 @@ namespace WinSkattDialogs
             }
         }
 
+        /// <summary>
+        /// True when the element, or one of its parents, is a list view's column header.
+        /// </summary>
+        public static bool IsInColumnHeader(DependencyObject element)
+        {
+            while (element != null && !(element is GridViewColumnHeader))
+            {
+                element = element is System.Windows.Media.Visual ? System.Windows.Media.VisualTreeHelper.GetParent(element) : LogicalTreeHelper.GetParent(element);
+            }
+            return element != null;
+        }
+
         public static void FocusNextCtrl_Limited(UIElementCollection elements)
         {
             FocusNextCtrl_Limited(elements, FocusNavigationDirection.Next);

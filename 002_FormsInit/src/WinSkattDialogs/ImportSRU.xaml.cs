@@ -645,7 +645,7 @@ namespace WinSkattDialogs
 
             // A double click on a column header would otherwise open the selected row instead of
             // sorting.
-            if (!IsInColumnHeader(e.MouseDevice.DirectlyOver as DependencyObject))
+            if (!GeneralDialogFunctions.IsInColumnHeader(e.MouseDevice.DirectlyOver as DependencyObject))
             {
                 FileListSelectedRow = (Foretag)lv.SelectedItem;
 
@@ -666,15 +666,6 @@ namespace WinSkattDialogs
                 ActiproSoftware.Windows.Controls.Wizard.WizardCommands.GoToPage.Execute("finishPage2", wizard);
                 wizard.ExecuteFinish();
             }
-        }
-
-        private static bool IsInColumnHeader(DependencyObject element)
-        {
-            while (element != null && !(element is GridViewColumnHeader))
-            {
-                element = element is System.Windows.Media.Visual ? System.Windows.Media.VisualTreeHelper.GetParent(element) : LogicalTreeHelper.GetParent(element);
-            }
-            return element != null;
         }
         #endregion FileEvents
 

@@ -779,7 +779,7 @@ namespace WinSkatt.Guides.Oppna
             if (null != ListView.SelectedItem)
             {
                 // Double-clicks on a column header are used for sorting and must not open a file.
-                if (!IsInColumnHeader(e.MouseDevice.DirectlyOver as DependencyObject))
+                if (!WinSkattDialogs.GeneralDialogFunctions.IsInColumnHeader(e.MouseDevice.DirectlyOver as DependencyObject))
                 {
                     FileListSelectedRow = (FileList) ListView.SelectedItem;
                     // openPath is set only when the Finish button reads "Öppna". It is the only
@@ -796,15 +796,6 @@ namespace WinSkatt.Guides.Oppna
                     this.wizard.ExecuteFinish();
                }
             }
-        }
-
-        private static bool IsInColumnHeader(DependencyObject element)
-        {
-            while (element != null && !(element is GridViewColumnHeader))
-            {
-                element = element is System.Windows.Media.Visual ? System.Windows.Media.VisualTreeHelper.GetParent(element) : LogicalTreeHelper.GetParent(element);
-            }
-            return element != null;
         }
 
         private void File_Cancel(object sender, RoutedEventArgs e)
