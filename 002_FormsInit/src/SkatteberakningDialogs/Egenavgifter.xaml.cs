@@ -34,7 +34,6 @@ namespace SkatteberakningDialogs
         /// added. It is reset to true on close and after a confirmed Specifikation run.
         /// </summary>
         private bool AddDefaultValues = true;
-        private bool refreshAfterEdit;
 
         public Egenavgifter(System.Windows.Window tmpWindow)
         {
@@ -106,6 +105,7 @@ namespace SkatteberakningDialogs
         /// </summary>
         public void Initialize(int typeOfBerakning, bool controlsToEnable)
         {
+            bool firstInitialize = this.AddDefaultValues;
             // Events are set up only while AddDefaultValues is true. A repeat call from LostFocus
             // therefore does not set them up again.
             if (this.AddDefaultValues)
@@ -164,10 +164,10 @@ namespace SkatteberakningDialogs
                 this.AddDefaultValues = false;
             }
 
-            this.SetupControls();
+            this.SetupControls(firstInitialize);
         }
 
-        private void SetupControls()
+        private void SetupControls(bool setFocus)
         {
             // Text1 and Text4 are disabled in XAML and never enabled here. Only Justering and
             // Nedsättning can be edited.
@@ -176,7 +176,7 @@ namespace SkatteberakningDialogs
 
             // Focus goes to the first editable box, or to OK when nothing can be edited, except
             // when re-reading after an edit, where focus stays where the user moved it.
-            if (this.refreshAfterEdit)
+            if (!setFocus)
             {
                 return;
             }
@@ -278,15 +278,7 @@ namespace SkatteberakningDialogs
             // shows the recomputed Egenavgifter.
             this.ProcessDialog((int)Skatteberakning.Instance.typeOfBerakning);
             Skatteberakning.Instance.SumCurrentBerakning(false);
-            this.refreshAfterEdit = true;
-            try
-            {
-                this.Initialize((int)Skatteberakning.Instance.typeOfBerakning, this.enableControls);
-            }
-            finally
-            {
-                this.refreshAfterEdit = false;
-            }
+            this.Initialize((int)Skatteberakning.Instance.typeOfBerakning, this.enableControls);
         }
 
         private void TextBox_GotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
