@@ -252,12 +252,12 @@ namespace CoreDataBase
                 // NewRow creates a detached row and is not added to the table, so it has no effect
                 // on the row count checked below.
                 dt.NewRow();
-                // When there is no row this returns before Close, and the connection is left open.
+                // The connection is closed before the row check, so a missing row also releases it.
+                conn.Close();
                 if (dataSet.Tables["Table"].Rows.Count == 0)
                 {
                     return false;
                 }
-                conn.Close();
 
                 return dataSet.Tables["Table"].Rows[0]["NoterasIWinKlient"].ToString() == "1";
             }
@@ -289,11 +289,11 @@ namespace CoreDataBase
                 dataAdapter.Fill(dataSet);
                 DataTable dt = dataSet.Tables["Table"];
                 dt.NewRow();
+                conn.Close();
                 if (dataSet.Tables["Table"].Rows.Count == 0)
                 {
                     return "";
                 }
-                conn.Close();
 
                 return dataSet.Tables["Table"].Rows[0]["Date"].ToString() != "" ? dataSet.Tables["Table"].Rows[0]["Date"].ToString() : "";
             }
@@ -652,10 +652,13 @@ namespace CoreDataBase
                 // om primary key fanns tidigare fanns det sambandsproblem med genererade dataset, bytta tabellstruktur gjorde skillnad
                 if (dataTable.PrimaryKey.Length == 0)
                 {
-                    if ((bool)GetDataBaseType())
-                        new OleDbCommand(GetAlterTableString(true), GetGenericConnection((bool)GetDataBaseType()) as OleDbConnection).ExecuteNonQuery();
-                    else
-                        new SqlCommand(GetAlterTableString(true), GetGenericConnection((bool)GetDataBaseType()) as SqlConnection).ExecuteNonQuery();
+                    using (IDbConnection alterConn = GetGenericConnection((bool)GetDataBaseType()))
+                    {
+                        if ((bool)GetDataBaseType())
+                            new OleDbCommand(GetAlterTableString(true), alterConn as OleDbConnection).ExecuteNonQuery();
+                        else
+                            new SqlCommand(GetAlterTableString(true), alterConn as SqlConnection).ExecuteNonQuery();
+                    }
 
                     // This closes the adapter connection. Update later reopens it itself, and the
                     // adapter restores the closed state afterwards.
@@ -712,10 +715,13 @@ namespace CoreDataBase
                 // om primary key fanns tidigare fanns det sambandsproblem med genererade dataset, bytta tabellstruktur gjorde skillnad
                 if (dataTable.PrimaryKey.Length > 0)
                 {
-                    if ((bool)GetDataBaseType())
-                        new OleDbCommand(GetAlterTableString(false), GetGenericConnection((bool)GetDataBaseType()) as OleDbConnection).ExecuteNonQuery();
-                    else
-                        new SqlCommand(GetAlterTableString(false), GetGenericConnection((bool)GetDataBaseType()) as SqlConnection).ExecuteNonQuery();
+                    using (IDbConnection alterConn = GetGenericConnection((bool)GetDataBaseType()))
+                    {
+                        if ((bool)GetDataBaseType())
+                            new OleDbCommand(GetAlterTableString(false), alterConn as OleDbConnection).ExecuteNonQuery();
+                        else
+                            new SqlCommand(GetAlterTableString(false), alterConn as SqlConnection).ExecuteNonQuery();
+                    }
 
                     conn.Close();
                 }
@@ -1175,9 +1181,10 @@ namespace CoreDataBase
                 return false;
             }
 
+            OleDbConnection conn = null;
             try
             {
-                OleDbConnection conn = GetOleDbConnection(GetDataBaseType());
+                conn = GetOleDbConnection(GetDataBaseType());
                 if (conn == null)
                 {
                     throw new Exception();
@@ -1189,6 +1196,13 @@ namespace CoreDataBase
             {
                 QuickMessage.Show("Fel i funktionen ExecuteQuestion.  Kontrollera att Klient är korrekt installerad!");
                 return false;
+            }
+            finally
+            {
+                if (conn != null)
+                {
+                    conn.Close();
+                }
             }
             return true;
         }
