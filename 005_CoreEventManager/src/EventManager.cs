@@ -202,11 +202,11 @@ namespace CoreEventManager
               // After any removal the cursor moves to the trail's end, not to the neighbour of the
               // removed form.
               currentFormInFormsEntered = formsEntered.Count - 1;
-              if (i > 0)
+              if (i > 0 && currentFormAction == i)
               {
                 currentFormAction = i - 1;
               }
-              else
+              else if (currentFormAction == i)
               {
                 currentFormAction = 0;
               }
