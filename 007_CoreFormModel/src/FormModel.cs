@@ -685,7 +685,7 @@ namespace CoreFormModel
             Form form = GetForm( aFormNo, aMultNo );
             if( form != null && form.Link != "" )
             {
-                string[] link = form.Link.Split( new char[]{'-'} );
+                string[] link = form.Link.Split( new char[]{'-', ','} );
                 return long.Parse( link[1] );
             }
             return -1;
