@@ -239,7 +239,8 @@ namespace CoreFormModel
                 {
                     while (true)
                     {
-                        text += ((Run)((Paragraph)iter.Current).Inlines.FirstInline).Text;
+                        Inline firstInline = ((Paragraph)iter.Current).Inlines.FirstInline;
+                        if (firstInline != null) text += ((Run)firstInline).Text;
                         if (iter.MoveNext() == false) break;
                         text += '\n';
                     }                    
@@ -436,7 +437,8 @@ namespace CoreFormModel
                 {
                     while (true)
                     {
-                        text += ((Run)((Paragraph)iter.Current).Inlines.FirstInline).Text;
+                        Inline firstInline = ((Paragraph)iter.Current).Inlines.FirstInline;
+                        if (firstInline != null) text += ((Run)firstInline).Text;
                         if (iter.MoveNext() == false) break;
                         text += '\n';
                     }
