@@ -82,6 +82,7 @@ namespace CoreImportExport.SIE
                     verList.Add(ver);
                 }
             }
+            lastVer = ver;
             return ver;
         }
 
@@ -341,7 +342,7 @@ namespace CoreImportExport.SIE
         }
 
         /// <summary>
-        /// A line always goes onto the most recently added voucher, so it must follow its voucher
+        /// A line always goes onto the voucher of the most recently read header, so it must follow its voucher
         /// header. A line with no voucher before it returns null and is dropped.
         /// </summary>
         public Trans CreateTrans(long aKontoNo, double aValue, string aTransText)
@@ -355,7 +356,7 @@ namespace CoreImportExport.SIE
                 if (verList.Count > 0)
                 {
                     i = verList.Count;
-                    ver = verList[i - 1] as Ver;
+                    ver = lastVer != null ? lastVer : verList[i - 1] as Ver;
                 }
                 if (ver != null)
                 {
@@ -391,6 +392,7 @@ namespace CoreImportExport.SIE
             return null;
         }
 
+        private Ver lastVer;
         public ArrayList kontoList { get; set; }
         public ArrayList budgetKontoList { get; set; }
         public ArrayList budgetDataList { get; set; }
