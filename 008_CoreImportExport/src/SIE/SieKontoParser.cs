@@ -464,7 +464,7 @@ namespace CoreImportExport.SIE
                             description = words[2];
                             description  = description.Replace("\"", "");
                         }
-                        if (words.Length >= 6)
+                        if (words.Length >= 5)
                         {
                             if (words[4] != "" && words[4] != "\"\"" && words[4] != "\" \"" && !(long.TryParse(words[4], out projectNumber)))
                                 projectNumber = 0;
@@ -663,7 +663,7 @@ namespace CoreImportExport.SIE
                     // the constructor was given.
                     full = true;
                 }
-                else if (line.Contains("#DIM") && line.Contains("1"))
+                else if (line.Contains("#DIM") && line.Contains("1") && words[1] == "1")
                 {
                     sieKontoImport.CreateKstalle(words[1], words[2].Replace("\"", ""));
                 }
@@ -671,7 +671,7 @@ namespace CoreImportExport.SIE
                 {
                     sieKontoImport.CreateKstalleObject(words[1], words[2].Replace("\"", ""), words[3].Replace("\"", ""));    
                 }
-                else if (line.Contains("#DIM") && line.Contains("2"))
+                else if (line.Contains("#DIM") && line.Contains("2") && words[1] == "2")
                 {
                     sieKontoImport.CreateKbar(words[1], words[2].Replace("\"", ""));
                 }
