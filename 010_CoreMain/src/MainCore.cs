@@ -575,6 +575,7 @@ namespace CoreMain
                 tabCtrl.SelectionChanged += new SelectionChangedEventHandler(DLG_Form_Selection_Changed);
                 viewbox.Child = tabCtrl;
                 scrollViewer.Content = viewbox;
+                dialog.Content = scrollViewer;
 
                 // With a single mult, its tab header is collapsed.
                 if (tabCtrl.Items.Count == 1)
@@ -1118,13 +1119,15 @@ namespace CoreMain
 	                        tmpDataGrid.Tag = debugInfoObj;
 	                        tmpDataGrid.Visibility = Visibility.Collapsed;
 	                    }
-	                    else if (tmpDataGrid.Tag.GetType() == typeof(DebugInfoObject))
+	                    else if (tmpDataGrid.Tag != null && tmpDataGrid.Tag.GetType() == typeof(DebugInfoObject))
 	                    {
 	                        DebugInfoObject debugInfoObj = (DebugInfoObject)tmpDataGrid.Tag;
 	                        tmpDataGrid.Tag = debugInfoObj.Values[0];
 	                        tmpDataGrid.Visibility = (System.Windows.Visibility)debugInfoObj.Values[1];
 	                        debugInfoObjectName = "DebugObject" + tmpDataGrid.Name;
 	                    }
+	                    else
+	                        return;
 	                #endregion
 	            }
 	            else if (obj.GetType() == typeof(DateTimePicker))
@@ -1139,7 +1142,7 @@ namespace CoreMain
 	                    if (showDebugInfo)
 	                    {
 	                        string[] parts = dateTimePicker.Name.Split('_');
-							infoText = parts[parts.Length - 1] + " " + dateTimePicker.Tag.ToString() + " " + dateTimePicker.Uid;
+							infoText = parts[parts.Length - 1] + " " + (dateTimePicker.Tag == null ? "" : dateTimePicker.Tag.ToString()) + " " + dateTimePicker.Uid;
 	                        debugInfoObjectName = "DebugObject" + dateTimePicker.Name;
 	                        debugInfoObjectFontSize = textBox.FontSize;
 	                        DebugInfoObject debugInfoObj = new DebugInfoObject(textBox.Tag, textBox.Visibility);
@@ -3285,7 +3288,7 @@ namespace CoreMain
             tmpTabItemToFormMult.Header = tmpGrid;
             tmpTabItemToFormMult.Name = worksheetName;
 
-            tmpTabItemToFormMult.Tag = isDialog ? multNo : FormModel.GetLastMultNo(formNo);
+            tmpTabItemToFormMult.Tag = multNo;
             tmpTabItemToFormMult.Content = CreateGUIPage(formNo, pageNo, fieldNo, multNo);
 
             // Hidden tabs are still inserted, only collapsed; DeleteMult and
