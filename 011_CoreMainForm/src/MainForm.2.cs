@@ -293,7 +293,7 @@ namespace CoreMainForm
                     {
                         int textLength = txtBox.Text.Length;
                         int caretIndex = txtBox.CaretIndex;
-                        if (txtBox.Text[1] != '0' && textLength == 2 && caretIndex == 2)
+                        if (textLength == 2 && caretIndex == 2 && txtBox.Text[1] != '0')
                         {
                             String text = txtBox.Text;
                             text = text.Remove(1, 1);
@@ -305,7 +305,7 @@ namespace CoreMainForm
                             e.Handled = true;
                             return;
                         }
-                        else if (txtBox.Text[1] == '0' && textLength == 2 && caretIndex == 2)
+                        else if (textLength == 2 && caretIndex == 2 && txtBox.Text[1] == '0')
                         {
                             // "-0" with the caret at the end: the caret moves onto the 0 instead
                             // of deleting it.
@@ -358,12 +358,12 @@ namespace CoreMainForm
                         String text = txtBox.Text;
                         try
                         {
-                            // Tags containing "D" clear 2 decimals and the others clear 4. "DS" is
+                            // Tags starting with "D" clear 2 decimals and the others clear 4. "DS" is
                             // a subset of "D", so the second test never changes the outcome. The
                             // catch also covers Remove running past the end when the caret is near
                             // it.
-                            string replaceTxt = tag.Contains("D") || tag.Contains("DS") ? "00" : "0000";
-                            int minus = tag.Contains("D") || tag.Contains("DS") ? 2 : 4;
+                            string replaceTxt = tag.StartsWith("D") || tag.StartsWith("DS") ? "00" : "0000";
+                            int minus = tag.StartsWith("D") || tag.StartsWith("DS") ? 2 : 4;
 
                             // Removes a fixed count of characters from the caret and pads with
                             // zeros at the end, so the length and the comma position stay the
@@ -506,8 +506,8 @@ namespace CoreMainForm
                         String text = txtBox.Text;
                         try
                         {
-                            string replaceTxt = tag.Contains("D") || tag.Contains("DS") ? "00" : "0000";
-                            int minus = tag.Contains("D") || tag.Contains("DS") ? 2 : 4;
+                            string replaceTxt = tag.StartsWith("D") || tag.StartsWith("DS") ? "00" : "0000";
+                            int minus = tag.StartsWith("D") || tag.StartsWith("DS") ? 2 : 4;
 
                             text = text.Remove(caretIndex, minus);
                             text = text + replaceTxt;
