@@ -89,7 +89,7 @@ namespace CoreMainForm
 								decimalLength = decimalLength == 1 ? 2 : decimalLength;
 								// For a D field with fraction 0,5 the count becomes 2, then 2 - 2
 								// = 0, and the text keeps its full length.
-								decimalLength = (tag == "D" || tag == "DS") ? 2 - decimalLength : 4 - decimalLength;
+								decimalLength = Math.Max(0, Math.Min((tag == "D" || tag == "DS") ? 2 - decimalLength : 4 - decimalLength, txtBox.Text.Length - txtBox.Text.IndexOf(',') - 1 - decimalLength));
 								// The cut must never exceed the text length; the number of
 								// characters removed comes only from the count worked out above.
 								string withOutLeading0S = txtBox.Text.Substring(0, txtBox.Text.Length - decimalLength);
