@@ -138,7 +138,7 @@ namespace CoreMainForm
                                 // The picker's text is read from its inner TextBox, not from the
                                 // picker itself.
                                 TextBox textboxFromDtPicker = MainCore.DateTimePicker_GetTextBox(dtPicker); 
-                                if (textboxFromDtPicker.Text != field.GetCurrent().Text)
+                                if (textboxFromDtPicker.Text.Replace("-", "") != field.GetCurrent().Text)
                                 {
                                     EventManager.Instance.Add(new Action(ActionType.SET_FIELD, new SetField_Value(field.GetCurrent().Text, textboxFromDtPicker.Text, GetControlNo(ControlNo), FormModel.GetForm(formNo, multNo))));
                                     field.GetCurrent().Text = textboxFromDtPicker.Text.Replace("-", "");
@@ -791,7 +791,8 @@ namespace CoreMainForm
                         }
               
                         // obj may still be null here when neither name exists on the canvas.
-                        UpdateCtrl(obj, ref page, false);
+                        if (obj != null)
+                            UpdateCtrl(obj, ref page, false);
                     }
                 }
             }
@@ -983,7 +984,7 @@ namespace CoreMainForm
         /// <summary>
         /// Moves keyboard focus in the given direction until a TextBox has it, then selects all of
         /// its text so typing replaces it. It stops early on a ContentControl, on focus leaving the
-        /// canvas, or on a RichTextBox.
+        /// canvas, on a RichTextBox, or when focus cannot move on from a non-TextBox.
         /// </summary>
         public void FocusNextCtrl(System.Windows.Input.FocusNavigationDirection direction)
         {
@@ -1000,7 +1001,12 @@ namespace CoreMainForm
                 // Each pass moves focus from the element that has it now, so controls that are not
                 // TextBoxes are stepped over one at a time.
                 elementWithFocus = System.Windows.Input.Keyboard.FocusedElement as System.Windows.UIElement;
-                elementWithFocus.MoveFocus(focusRequest);
+                if (!elementWithFocus.MoveFocus(focusRequest) &&
+                    System.Windows.Input.Keyboard.FocusedElement.GetType() != typeof(System.Windows.Controls.TextBox))
+                {
+                    focusTextBox = false;
+                    break;
+                }
 
                 if (System.Windows.Input.Keyboard.FocusedElement.GetType() == typeof(System.Windows.Controls.ContentControl) ||
                      (canvas != null && (!canvas.IsAncestorOf(System.Windows.Input.Keyboard.FocusedElement as System.Windows.UIElement)))
