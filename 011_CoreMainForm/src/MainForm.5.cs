@@ -95,7 +95,8 @@ public partial class MainForm : FormControlEvent
                 string strTxt = txtBox.Text;
                 // Overwrite mode: the character under the caret is replaced by the typed digit. A
                 // non-digit key leaves strNumber empty, so it deletes that character instead. If
-                // the caret is at the end, Remove throws and the catch below swallows the key.
+                // the caret is at the end, Remove throws; the catch below lets the key through when
+                // the text has no comma and swallows it otherwise.
                 try
                 {
                     //Ersätt aktuell siffra med ny.
@@ -108,7 +109,7 @@ public partial class MainForm : FormControlEvent
                     txtBox.CaretIndex = iPosComma;
                 }
                 catch {
-                    return true;
+                    return iPosComma >= 0;
                 }
                 // True marks the key as handled, so the TextBox does not insert the digit a second
                 // time.
@@ -517,12 +518,14 @@ public partial class MainForm : FormControlEvent
     public bool IsEnabledControl(long controlNo)
     {
         object theControl = this.GetControlObject(controlNo, null);
+        if (theControl == null) return false;
         return IsEnabledControl(theControl);
     }
 
     public bool IsControlEnabled(long controlNo)
     {
       object theControl = this.GetControlObject(controlNo, null);
+      if (theControl == null) return false;
       return IsControlEnabled(theControl);
     }
 
@@ -726,11 +729,15 @@ public partial class MainForm : FormControlEvent
                         if (data != null)
                         {
                             currentField.GetCurrent().Value = Convert.ToDouble(data);
-                            // Text is set to "X" only for the value 1. Any other value leaves the
-                            // earlier Text unchanged.
+                            // Text is set to "X" only for the value 1. Any other value clears
+                            // Text.
                             if (currentField.GetCurrent().Value == 1)
                             {
                                 currentField.GetCurrent().Text = "X";
+                            }
+                            else
+                            {
+                                currentField.GetCurrent().Text = "";
                             }
                         }
                         else
