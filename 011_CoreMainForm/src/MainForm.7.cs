@@ -527,10 +527,11 @@ namespace CoreMainForm
 
         private void OpenPopupMenu(Object sender, MouseButtonEventArgs e)
         {
-            // The cast assumes the sender is a TextBlock. A TextBox sender would give null here.
-            if (e.ChangedButton == MouseButton.Left)
+            // The sender may be a TextBlock or a TextBox, so it is handled as a FrameworkElement.
+            FrameworkElement element = sender as FrameworkElement;
+            if (e.ChangedButton == MouseButton.Left && element != null && element.ContextMenu != null)
             {
-                (sender as TextBlock).ContextMenu.IsOpen = true;
+                element.ContextMenu.IsOpen = true;
             }
         }
         /// <summary>
