@@ -68,7 +68,7 @@ namespace CoreMainForm
                     }
                 }
 
-                if (textBox != null && (
+                if (textBox != null && textBox.Tag != null && (
                     textBox.Tag.ToString() == "A" ||
                     textBox.Tag.ToString() == "P" || 
                     textBox.Tag.ToString() == "ORG" ||
