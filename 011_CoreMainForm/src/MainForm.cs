@@ -392,17 +392,17 @@ namespace CoreMainForm
                     txtBox.AllowDrop = false;
 
                 txtBox.Style = MainCore.GetDefaultTextBoxStyle();
-                // From here on Tag is dereferenced directly, so an editable box without a Tag
-                // throws.
-                if (txtBox.Tag.ToString() == "P")
+                // From here on the Tag text read above is used, so an editable box without a Tag
+                // gets the default handler.
+                if (t1 == "P")
                 {
                     txtBox.TextChanged += new TextChangedEventHandler(Period_TextChanged);
                 }
-                else if (txtBox.Tag.ToString() == "ORG" || txtBox.Tag.ToString() == "ORG2")
+                else if (t1 == "ORG" || t1 == "ORG2")
                 {
                     txtBox.TextChanged += new TextChangedEventHandler(OrgNr_TextChanged);
                 }
-                else if (txtBox.Tag.ToString() == "CX" || txtBox.Tag.ToString() == "CXS" || txtBox.Tag.ToString() == "CXN" || txtBox.Tag.ToString() == "CXF")
+                else if (t1 == "CX" || t1 == "CXS" || t1 == "CXN" || t1 == "CXF")
                 {
                     txtBox.TextChanged += CX_TextChanged;
                     txtBox.MouseDoubleClick += CX_MouseDoubleClick;
@@ -412,7 +412,7 @@ namespace CoreMainForm
                     txtBox.TextChanged += new TextChangedEventHandler(TextChanged);
                 }
                 // Z1 boxes are capped at eight characters after the style is applied.
-                if (txtBox.Tag.ToString() == "Z1")
+                if (t1 == "Z1")
                     txtBox.MaxLength = 8;
             }
             else
