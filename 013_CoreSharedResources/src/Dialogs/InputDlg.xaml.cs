@@ -47,11 +47,14 @@ namespace CoreSharedResources.Dialogs
         private void WindowClosed(object sender, System.EventArgs e)
         {
             CoreDialogFunctions.DialogZoomManager.Instance.Deinitialize(this);
+            if (!accepted)
+                FileName = "";
         }
         //---------------------------------------------------------------------------
         //---------------------------------------------------------------------------
 
         private string fileName = "";
+        private bool accepted = false;
         //---------------------------------------------------------------------------
         /// <summary>
         /// Handles the Loaded event
@@ -86,6 +89,7 @@ namespace CoreSharedResources.Dialogs
             // OK accepts the text as typed, including an empty string; callers cannot tell an
             // empty OK from Cancel.
             FileName = fileName = tBoxFilename.Text;
+            accepted = true;
             Close();
         }
         //---------------------------------------------------------------------------
@@ -101,6 +105,7 @@ namespace CoreSharedResources.Dialogs
             if (e.Key == Key.Return)
             {
                 FileName = fileName = tBoxFilename.Text;
+                accepted = true;
                 Close();
             }
 
