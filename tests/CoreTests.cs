@@ -58,6 +58,21 @@ namespace GaltaTra.Tests
         }
 
         [Fact]
+        public void RemovingAnotherFormFromTheTrailKeepsTheCurrentFormsHistory()
+        {
+            var events = new Events();
+            var first = new Form { FormNo = 1, MultNo = 1 };
+            var second = new Form { FormNo = 12, MultNo = 1 };
+            events.SetCurrentForm(first);
+            events.SetCurrentForm(second);
+            events.RemoveFromFormEntered(first);
+            events.Add(new CoreEventManager.Action(ActionType.SET_FIELD, new SetField_Value(1, 2, 12001, second)));
+
+            Assert.Empty(events.formActions[0].actions);
+            Assert.Single(events.formActions[1].actions);
+        }
+
+        [Fact]
         public void FormModelIsSavedToFileAndReadBack()
         {
             new FormMode();
