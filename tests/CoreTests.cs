@@ -165,6 +165,23 @@ namespace GaltaTra.Tests
         }
 
         [Fact]
+        public void SieLinesFollowARepeatedVoucherHeader()
+        {
+            // #VER A 1 ..., #TRANS 1910, #VER A 2 ..., #TRANS 1930, #VER A 1 ... again, #TRANS 3010
+            var import = new SieKontoImport();
+            import.CreateVerNo("A", 1, 20130105, "Kassa", 0);
+            import.CreateTrans(1910, 100, "");
+            import.CreateVerNo("A", 2, 20130106, "Bank", 0);
+            import.CreateTrans(1930, 50, "");
+            import.CreateVerNo("A", 1, 20130105, "Kassa", 0);
+            import.CreateTrans(3010, -100, "");
+
+            Assert.Equal(2, import.verList.Count);
+            Assert.Equal(2, ((Ver)import.verList[0]).transList.Count);
+            Assert.Single(((Ver)import.verList[1]).transList);
+        }
+
+        [Fact]
         public void SieAmountsReachFormFieldsThroughTheSruMapping()
         {
             // #UB 0 1910 ... comes before #SRU 1910 7201: the amount stays on the same entry.
