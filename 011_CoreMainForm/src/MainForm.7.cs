@@ -691,7 +691,7 @@ namespace CoreMainForm
                 lastFocusedTextBox = textBox;
                 // The Tag holds the value type code. These codes decide both how spaces are
                 // removed and how decimals are formatted.
-                string valueType = textBox.Tag.ToString();
+                string valueType = textBox.Tag != null ? textBox.Tag.ToString() : "";
 
                 
                 //Remove white spaces
