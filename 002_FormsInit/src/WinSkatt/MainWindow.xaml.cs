@@ -376,17 +376,18 @@ namespace WinSkatt
             do
             {
                 elementWithFocus = Keyboard.FocusedElement as UIElement;
+                bool moved = false;
                 if (elementWithFocus == null)
                 {
                     // A Hyperlink is not a UIElement, so it has to be moved through its own
                     // MoveFocus.
                     if (Keyboard.FocusedElement.GetType() == typeof(Hyperlink))
-                        ((Hyperlink)Keyboard.FocusedElement).MoveFocus(request);
+                        moved = ((Hyperlink)Keyboard.FocusedElement).MoveFocus(request);
                 }
                 else
                 {
                     // Change keyboard focus.
-                    elementWithFocus.MoveFocus(request);
+                    moved = elementWithFocus.MoveFocus(request);
                 }
 
 
@@ -407,6 +408,9 @@ namespace WinSkatt
                     myrt.Focus();
                     return;
                 }
+                // Focus that cannot move on from a control other than a TextBox ends the loop.
+                if (!moved && Keyboard.FocusedElement.GetType() != typeof(TextBox))
+                    return;
             } while (Keyboard.FocusedElement.GetType() != typeof(TextBox) || !((Keyboard.FocusedElement) as System.Windows.Controls.TextBox).Focusable);
             TextBox mytx = (TextBox)((Keyboard.FocusedElement) as UIElement);
             mytx.Focus();
