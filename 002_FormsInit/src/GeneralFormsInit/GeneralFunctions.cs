@@ -204,7 +204,8 @@ namespace GeneralFormsInit
 			{
 				request = new TraversalRequest(FocusNavigationDirection.Next);
 				elementWithFocus = Keyboard.FocusedElement as UIElement;
-				elementWithFocus.MoveFocus(request);
+				if (!elementWithFocus.MoveFocus(request) && Keyboard.FocusedElement.GetType() != typeof(TextBox))
+					return;
 			} while (Keyboard.FocusedElement.GetType() != typeof(TextBox));
 
 			TextBox txtBox = (TextBox)(Keyboard.FocusedElement as UIElement);
@@ -221,7 +222,8 @@ namespace GeneralFormsInit
 			{
 				request = new TraversalRequest(FocusNavigationDirection.Previous);
 				elementWithFocus = Keyboard.FocusedElement as UIElement;
-				elementWithFocus.MoveFocus(request);
+				if (!elementWithFocus.MoveFocus(request) && Keyboard.FocusedElement.GetType() != typeof(TextBox))
+					return;
 			} while (Keyboard.FocusedElement.GetType() != typeof(TextBox));
 
 			TextBox txtBox = (TextBox)(Keyboard.FocusedElement as UIElement);
