@@ -18,6 +18,9 @@ namespace CoreMainForm
         public void PreviewKeyDown(object sender, KeyEventArgs e)
         {
             TextBox txtBox = sender as TextBox;
+            // A box without a Tag has no field type, so no key rule applies to it.
+            if (txtBox.Tag == null)
+                return;
             string tag = txtBox.Tag.ToString();
 
             //If Berakningshjalp is available
@@ -861,7 +864,7 @@ namespace CoreMainForm
                 // must follow the format that method expects.
                 CoreEventManager.EventManager.Instance.SetLastFocusedElement(FormNo, MultNo, PageNo, ControlNoToFieldNo(textBox.Name));
 
-                String itemTag = textBox.Tag.ToString();
+                String itemTag = textBox.Tag != null ? textBox.Tag.ToString() : "";
                 if (itemTag == "L" || itemTag == "LF" || itemTag == "LS" || itemTag == "D" || itemTag == "DD" ||
                     itemTag == "DS" || itemTag == "DDS" || itemTag == "F" || itemTag == "FD" || itemTag == "FS")
                 {
@@ -1106,7 +1109,7 @@ namespace CoreMainForm
             // The follow-up work runs only when StoreCtrlData returns true. In order: dependent
             // controls are processed, warnings refreshed, controls redrawn and the form marked
             // dirty.
-            if (textBox.Name != "" && StoreCtrlData(textBox))
+            if (textBox.Name != "" && textBox.Tag != null && StoreCtrlData(textBox))
             {
                 if (!hasProcessedBerakningshjälp)
                     CoreMain.MainCore.Instance.TextBox_ValueChanged(textBox);

@@ -31,8 +31,8 @@ public partial class MainForm : FormControlEvent
             return true;
         }
 
-        // Tag must hold the field type code; a null Tag throws here.
-        string fieldType = txtBox.Tag.ToString();
+        // A box without a Tag has no field type, so no key is blocked.
+        string fieldType = txtBox.Tag != null ? txtBox.Tag.ToString() : "";
         // Numerisk tillåts i numeriska fält endast, även med Keyboard.IsKeyToggled(Key.NumLock);
         if (fieldType == "L" || fieldType == "LF" || fieldType == "LS" || fieldType == "D" || fieldType == "DD"
             || fieldType == "DS" || fieldType == "DDS" || fieldType == "F" || fieldType == "FD" || fieldType == "FS")
@@ -66,7 +66,7 @@ public partial class MainForm : FormControlEvent
             return false;
         }
 
-        string fieldType = txtBox.Tag.ToString();
+        string fieldType = txtBox.Tag != null ? txtBox.Tag.ToString() : "";
         //Om valutafält
         if (fieldType == "D" || fieldType == "DD" || fieldType == "DS" || fieldType == "DDS" || fieldType == "F" || fieldType == "FD")
         {
