@@ -153,6 +153,7 @@ namespace CoreMainForm
                 return;
 
             TextBlock indikator = GetControlObject(controlNo) as TextBlock;
+            if (indikator == null) return;
             Hyperlink link = indikator.Inlines.FirstInline as Hyperlink;
 
             link.Inlines.Clear();
@@ -167,6 +168,7 @@ namespace CoreMainForm
         public string GetHyperlinkText(long controlNo)
         {
             TextBlock idicator = GetControlObject(controlNo) as TextBlock;
+            if (idicator == null) return "";
 
             return idicator.Text;
         }

@@ -585,6 +585,7 @@ namespace CoreMainForm
             contextMenu.Tag = controlNo;
 
             TextBox textBox = GetControlObject(controlNo, null) as TextBox;
+            if (textBox == null) return;
 
             // Removing the handler before adding it prevents duplicate handlers when this method
             // is called more than once for the same box.
@@ -601,6 +602,7 @@ namespace CoreMainForm
             }
 
             TextBox textBox = GetControlObject(controlNo, null) as TextBox;
+            if (textBox == null) return;
 
             textBox.PreviewMouseRightButtonUp -= DynamicPopUpContextMenuOpened;
             textBox.ContextMenu = null;

@@ -751,6 +751,7 @@ namespace CoreMainForm
         public void SetFocusOnField(long controlNo)
         {
             object control = GetControlObject(controlNo, null);
+            if (control == null) return;
 
             if (control.GetType() == typeof(TextBox))
             {
