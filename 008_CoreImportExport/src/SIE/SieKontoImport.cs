@@ -348,15 +348,13 @@ namespace CoreImportExport.SIE
         public Trans CreateTrans(long aKontoNo, double aValue, string aTransText)
         {
             Trans trans = null;
-            int i = 0;
 
             if (verList != null)
             {
                 Ver ver = null;
                 if (verList.Count > 0)
                 {
-                    i = verList.Count;
-                    ver = lastVer != null ? lastVer : verList[i - 1] as Ver;
+                    ver = lastVer;
                 }
                 if (ver != null)
                 {
