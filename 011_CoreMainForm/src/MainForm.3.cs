@@ -89,9 +89,10 @@ namespace CoreMainForm
 								decimalLength = decimalLength == 1 ? 2 : decimalLength;
 								// For a D field with fraction 0,5 the count becomes 2, then 2 - 2
 								// = 0, and the text keeps its full length.
-								decimalLength = Math.Max(0, Math.Min((tag == "D" || tag == "DS") ? 2 - decimalLength : 4 - decimalLength, txtBox.Text.Length - txtBox.Text.IndexOf(',') - 1 - decimalLength));
-								// The cut must never exceed the text length; the number of
-								// characters removed comes only from the count worked out above.
+								// Only decimals typed beyond that count are cut, so a shorter
+								// typed fraction keeps all its digits.
+								int typedDecimals = txtBox.Text.Length - txtBox.Text.IndexOf(',') - 1;
+								decimalLength = Math.Max(0, Math.Min((tag == "D" || tag == "DS") ? 2 - decimalLength : 4 - decimalLength, typedDecimals - decimalLength));
 								string withOutLeading0S = txtBox.Text.Substring(0, txtBox.Text.Length - decimalLength);
 								txtBox.Text = FormatString.ThousandSeparator(withOutLeading0S);
 							}
