@@ -145,7 +145,7 @@ namespace ActiproSoftware.Windows.Controls.Editors.Primitives
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value is Color ? new SolidColorBrush((Color)value) : (Brush)Brushes.Transparent;
+            return value is Color ? new SolidColorBrush((Color)value) : Brushes.Transparent;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
