@@ -259,7 +259,7 @@ namespace WinSkattInfo
             // in the same order, so their positions in _rakenArList stay the same after reload.
             for (int i = 0; i < _rakenArList.Count; i++)
             {                
-                rakArSaveList.Add((List<Object>)_rakenArList[i].GetAsSaveList());
+                rakArSaveList.Add(_rakenArList[i].GetAsSaveList());
             }
 
             saveList.Add(rakArSaveList);
@@ -290,15 +290,15 @@ namespace WinSkattInfo
                 string text = (string)list[ 2 ] ;     // aktuell text i Cellen
                 bool pChecked = (bool)list[ 3 ] ;       // aktuellt flagga isBold, hemligBack, Italic, ej moms, Check, Specialrad
 
-                elementSaveList.Add(((long)type).ToString());
-                elementSaveList.Add(((long)index).ToString());
-                elementSaveList.Add((string)text);
+                elementSaveList.Add(type.ToString());
+                elementSaveList.Add(index.ToString());
+                elementSaveList.Add(text);
                 elementSaveList.Add(FileSerializer.Constants.BoolToString(pChecked));
                 
                 elementSaveList.Add("~>~");
                 rakArSaveList.Add(elementSaveList);
             }
-            saveList.Add((List<Object>)rakArSaveList);
+            saveList.Add(rakArSaveList);
             saveList.Add("~>~");
 
             // buttonStatus popup
@@ -322,16 +322,16 @@ namespace WinSkattInfo
                 long rakArIndex = (long)list[3] ;               // aktuellt rakenskapsar. 
                 bool pChecked = (bool)list[4];                 // aktuellt flagga isBold, hemligBack, Italic, ej moms, Check, hideTable
 
-                elementSaveList.Add(((long)h_row).ToString());
-                elementSaveList.Add(((long)v_col).ToString());
-                elementSaveList.Add((string)text);
-                elementSaveList.Add(((long)rakArIndex).ToString());                
+                elementSaveList.Add(h_row.ToString());
+                elementSaveList.Add(v_col.ToString());
+                elementSaveList.Add(text);
+                elementSaveList.Add(rakArIndex.ToString());                
                 elementSaveList.Add(FileSerializer.Constants.BoolToString(pChecked));
 
                 elementSaveList.Add("~>~");
                 rakArSaveList.Add(elementSaveList);
             }
-            saveList.Add((List<Object>)rakArSaveList);
+            saveList.Add(rakArSaveList);
             saveList.Add("~>~");
 
             saveList.Add("~>~") ;
@@ -553,12 +553,12 @@ namespace WinSkattInfo
             {
                 List<Object> list = rakArSaveList[i] as List<Object> ;
 
-                long type = (long)long.Parse((string)list[0]);     // h/v rad i tblModel
-                long index = (long)long.Parse((string)list[1]);                    // aktuell rad/kolumn (i vissa lägen används beteckningen size eller actID som index)
+                long type = long.Parse((string)list[0]);     // h/v rad i tblModel
+                long index = long.Parse((string)list[1]);                    // aktuell rad/kolumn (i vissa lägen används beteckningen size eller actID som index)
                 string text = (string)list[2];     // aktuell text i Cellen
                 // The flag is converted with StringToBool, the counterpart of the BoolToString
                 // call used when saving.
-                bool pChecked = (bool)FileSerializer.Constants.StringToBool( (string)list[3] );
+                bool pChecked = FileSerializer.Constants.StringToBool( (string)list[3] );
 
                 Object[] valueArray = new Object[] { type, index, text, pChecked };
                 _contextButtonStatusList.Add(valueArray);                
@@ -574,11 +574,11 @@ namespace WinSkattInfo
             {
                 List<Object> list = rakArSaveList[i] as List<Object>;
 
-                long h_row = (long)long.Parse((string)list[0]);     // h/v rad i tblModel
-                long v_col = (long)long.Parse((string)list[1]);        // aktuell kolumn  (h_row bör vara -1 här )
+                long h_row = long.Parse((string)list[0]);     // h/v rad i tblModel
+                long v_col = long.Parse((string)list[1]);        // aktuell kolumn  (h_row bör vara -1 här )
                 string text = (string)list[2];     // aktuell text i Cellen
-                long rakArIndex = (long)long.Parse((string)list[3]);                    // aktuellt rakenskapsar.
-                bool pChecked = (bool)FileSerializer.Constants.StringToBool( (string)list[4] );
+                long rakArIndex = long.Parse((string)list[3]);                    // aktuellt rakenskapsar.
+                bool pChecked = FileSerializer.Constants.StringToBool( (string)list[4] );
 
                 Object[] valueArray = new Object[] { h_row, v_col, text, rakArIndex, pChecked };
                 _contextPopupButtonStatusList.Add(valueArray);
