@@ -123,7 +123,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
             reg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\data";
             // A missing value leaves pathToFiles null. The backup checks below call Contains with
             // it and rely on their try blocks to go on.
-            pathToFiles = (String)reg.Read("data");
+            pathToFiles = reg.Read("data");
             if (pathToFiles != null && pathToFiles.Length > 0)
             {
                 if (pathToFiles.Length > 65)
@@ -139,7 +139,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
                 tBoxPathBokslutsfiler.ToolTip = st;
             }
             reg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\sie";
-            pathToSIE = (string)reg.Read("sie");
+            pathToSIE = reg.Read("sie");
             if (pathToSIE != null && pathToSIE.Length > 0)
             {
                 if (pathToSIE.Length > 65)
@@ -155,7 +155,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
                 tBoxPathSiefiler.ToolTip = st;
             }
             reg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\pdf";
-            pathToPDF = (string)reg.Read("pdf");
+            pathToPDF = reg.Read("pdf");
             if (pathToPDF != null && pathToPDF.Length > 0)
             {
                 if (pathToPDF.Length > 65)
@@ -175,7 +175,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
             try // gör detta försök ifall User ändrar registrat så att programmet kan fortsätta:
             {
                 reg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\backupintern";
-                pathToInternFolder = (string)reg.Read("backupintern");
+                pathToInternFolder = reg.Read("backupintern");
                 // Folders inside the data folder are left as they are. Any other folder gets a "BL
                 // Skatt tax 2013 Backup" subfolder, which is created and written back to the
                 // registry the first time it is missing.
@@ -220,7 +220,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
             try // gör detta försök ifall User ändrar registrat så att programmet kan fortsätta:
             {
                 reg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\backupextern";
-                pathToExternFolder = (string)reg.Read("backupextern");
+                pathToExternFolder = reg.Read("backupextern");
                 // Unlike the internal check, a path that already contains the backup folder name
                 // skips this block entirely.
                 if (!pathToExternFolder.Contains("BL Skatt tax 2013 Backup") && !pathToExternFolder.Contains(pathToFiles))
@@ -258,7 +258,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
             catch (System.Exception) { }
             // This read uses the subkey left by the extern block above, so the order of the reads
             // matters.
-            pathToExternFolderAll = (string)reg.Read("backupexternall");
+            pathToExternFolderAll = reg.Read("backupexternall");
             if (pathToExternFolderAll != null && pathToExternFolderAll.Length > 0)
             {
                 pathToExternFolderAll = pathToExternFolderAll.Replace("\\\\", "\\");
@@ -276,7 +276,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
             }
             // This value is overwritten further down by backupAllFilesOnClose under the
             // installningar key, so only that later value reaches the checkbox.
-            checkBoxBackupAll.IsChecked = ((string)reg.Read("backupexternallonexit") == "1");
+            checkBoxBackupAll.IsChecked = (reg.Read("backupexternallonexit") == "1");
             ScreenTip st4 = new ScreenTip();
             st4.Description = "Säkerhetskopieringen av alla filer dagligen kommer att ske när programmet avslutas.";
             checkBoxBackupAll.ToolTip = st4;
@@ -331,7 +331,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
             }
             else
             {
-                chBox_Copy.IsChecked = (String)reg.Read("backupFileOnClose") == "1";
+                chBox_Copy.IsChecked = reg.Read("backupFileOnClose") == "1";
             }
             if (reg.Read("backupAllFilesOnClose") == null)
             { // finns inte nyckeln skapas den med inställningen 0
@@ -340,7 +340,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
             }
             else
             {
-                checkBoxBackupAll.IsChecked = (String)reg.Read("backupAllFilesOnClose") == "1";
+                checkBoxBackupAll.IsChecked = reg.Read("backupAllFilesOnClose") == "1";
             }
             if (reg.Read("timeIntervalIntern") == null)
             { // finns inte nyckeln skapas den med index 0
@@ -353,7 +353,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
             {
                 // Setting Text selects the item whose caption matches. A stored value with no
                 // matching caption leaves the combo box with no selection.
-                coBoxTimeIntervalIntern.Text = (String)reg.Read("timeIntervalIntern");
+                coBoxTimeIntervalIntern.Text = reg.Read("timeIntervalIntern");
             }
             if (reg.Read("timeIntervalExtern") == null)
             { // finns inte nyckeln skapas den med index 0
@@ -362,7 +362,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
             }
             else
             {
-                coBoxTimeIntervalExtern.Text = (String)reg.Read("timeIntervalExtern");
+                coBoxTimeIntervalExtern.Text = reg.Read("timeIntervalExtern");
             }
             if (reg.Read("noOfCopiesIntern") == null)
             { // finns inte nyckeln skapas den med antal 0 i index
@@ -371,7 +371,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
             }
             else
             {
-                coBoxNoOfCopiesIntern.Text = (String)reg.Read("noOfCopiesIntern");
+                coBoxNoOfCopiesIntern.Text = reg.Read("noOfCopiesIntern");
             }
             if (reg.Read("noOfCopiesExtern") == null)
             { // finns inte nyckeln skapas den med antal 0 i index
@@ -380,12 +380,12 @@ namespace WinSkatt.Guides.VerktygInstallningar
             }
             else
             {
-                coBoxNoOfCopiesExtern.Text = (String)reg.Read("noOfCopiesExtern");
+                coBoxNoOfCopiesExtern.Text = reg.Read("noOfCopiesExtern");
             }
 
             reg.SubKey = "Software\\BL\\BL Klient\\BL Klient 2013\\mappar\\data";
             // The client database path is stored as the default (unnamed) value of its key.
-            pathToDatabase = (string)reg.Read("");
+            pathToDatabase = reg.Read("");
             if (pathToDatabase != null && pathToDatabase.Length > 0)
             {
                 if (pathToDatabase.Length > 65)
@@ -402,7 +402,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
             }
 
             reg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\filNamn\\filNamnTyp";
-            fileNameType = (string)reg.Read("filNamnTyp");
+            fileNameType = reg.Read("filNamnTyp");
             // A missing value, "0" or an empty value selects the 8-digit name, "1"
             // through "4" select their own buttons, and any other value falls to the last button,
             // the one that is saved as "5".
@@ -782,7 +782,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
             if (e.SelectionFlags.ToString() == "ForwardProgress, NextPageCommand")
             {
                 reg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\data";
-                string checkIfSameFile = (String)this.reg.Read("data");
+                string checkIfSameFile = this.reg.Read("data");
                 if (checkIfSameFile != pathToFiles)
                 {
                     if (WinSkattMain.Instance != null && WinSkattMain.Instance.FileName.Length > 0)
@@ -819,7 +819,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
             this.reg.SubKey = "Software\\BL\\winsystem\\2013\\isAdmin\\enableDataMappWS";
             // When the isAdmin key holds "0", the change is refused. A missing key allows the
             // change. The same check is used in the other folder buttons.
-            if ((string)this.reg.Read("") == "0")
+            if (this.reg.Read("") == "0")
             {
                 CoreSharedResources.Dialogs.QuickMessage.Show("Du har inte rättigheter att genomföra denna ändring!");
                 return;
@@ -877,7 +877,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
         private void btnPathToSIE_Click(object sender, RoutedEventArgs e)
         {
             this.reg.SubKey = "Software\\BL\\winsystem\\2013\\isAdmin\\enableSIEMappWS";
-            if ((string)this.reg.Read("") == "0")
+            if (this.reg.Read("") == "0")
             {
                 CoreSharedResources.Dialogs.QuickMessage.Show("Du har inte rättigheter att genomföra denna ändring!");
                 return;
@@ -896,7 +896,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
         private void btnPathToPDF_Click(object sender, RoutedEventArgs e)
         {
             this.reg.SubKey = "Software\\BL\\winsystem\\2013\\isAdmin\\enablePDFPrintWS";
-            if ((string)this.reg.Read("") == "0")
+            if (this.reg.Read("") == "0")
             {
                 CoreSharedResources.Dialogs.QuickMessage.Show("Du har inte rättigheter att genomföra denna ändring!");
                 return;
@@ -915,7 +915,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
         private void btnPathInternFolder_Click(object sender, RoutedEventArgs e)
         {
             this.reg.SubKey = "Software\\BL\\winsystem\\2013\\isAdmin\\enableBackupMapparWS";
-            if ((string)this.reg.Read("") == "0")
+            if (this.reg.Read("") == "0")
             {
                 CoreSharedResources.Dialogs.QuickMessage.Show("Du har inte rättigheter att genomföra denna ändring!");
                 return;
@@ -924,7 +924,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
             // is written.
             string temp = OpenFileDlg(this.pathToInternFolder);
             reg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\data";
-            this.pathToFiles = (string)this.reg.Read("data");
+            this.pathToFiles = this.reg.Read("data");
             // This check reads the data path from the registry, so a data folder chosen on the
             // folder page but not yet saved is not taken into account.
             if (pathToFiles == null || !temp.Contains(pathToFiles))
@@ -959,14 +959,14 @@ namespace WinSkatt.Guides.VerktygInstallningar
         private void btnPathExternFolder_Click(object sender, RoutedEventArgs e)
         {
             this.reg.SubKey = "Software\\BL\\winsystem\\2013\\isAdmin\\enableBackupMapparWS";
-            if ((string)this.reg.Read("") == "0")
+            if (this.reg.Read("") == "0")
             {
                 CoreSharedResources.Dialogs.QuickMessage.Show("Du har inte rättigheter att genomföra denna ändring!");
                 return;
             }
             string temp = OpenFileDlg(this.pathToExternFolder);
             reg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\data";
-            this.pathToFiles = (string)this.reg.Read("data");
+            this.pathToFiles = this.reg.Read("data");
             if (pathToFiles == null || !temp.Contains(pathToFiles))
             {
                 if (temp != "")
@@ -996,7 +996,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
         private void btnPathExternFolderAll_Click(object sender, RoutedEventArgs e)
         {
             this.reg.SubKey = "Software\\BL\\winsystem\\2013\\isAdmin\\enableBackupMapparWS";
-            if ((string)this.reg.Read("") == "0")
+            if (this.reg.Read("") == "0")
             {
                 CoreSharedResources.Dialogs.QuickMessage.Show("Du har inte rättigheter att genomföra denna ändring!");
                 return;
@@ -1015,7 +1015,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
         private void btnPathDataBase_Click(object sender, RoutedEventArgs e)
         {
             this.reg.SubKey = "Software\\BL\\winsystem\\2013\\isAdmin\\enableDataMappWS";
-            if ((string)this.reg.Read("") == "0")
+            if (this.reg.Read("") == "0")
             {
                 CoreSharedResources.Dialogs.QuickMessage.Show("Du har inte rättigheter att genomföra denna ändring!");
                 return;
@@ -1174,7 +1174,7 @@ namespace WinSkatt.Guides.VerktygInstallningar
             // Without the right, the buttons are turned off but the page stays open, and Next
             // still saves the button that is checked.
             this.reg.SubKey = "Software\\BL\\winsystem\\2013\\isAdmin\\enableChangeFilnamnAndTypWS";
-            if ((string)this.reg.Read("") == "0")
+            if (this.reg.Read("") == "0")
             {
                 CoreSharedResources.Dialogs.QuickMessage.Show("Du har inte rättigheter att ändra filnamnsinställning!");
                 checkBoxPersonnummer8.IsEnabled = false;
