@@ -413,7 +413,7 @@ namespace WinSkatt
             WinSkattMain.Instance.updateExpander = false;
 
             // Close win
-            ((Window)WinSkattMain.Instance.MainWindow).Close();
+            WinSkattMain.Instance.MainWindow.Close();
         }
 
         private void SaveAs(object sender, RoutedEventArgs e)
@@ -508,7 +508,7 @@ namespace WinSkatt
                 if (e.AddedItems[0].GetType() == typeof(TabItem))
                 {
                     TabItem item = e.AddedItems[0] as TabItem;
-                    if (item.Name.ToUpper() == ((string)"FORM").ToUpper())
+                    if (item.Name.ToUpper() == "FORM".ToUpper())
                     {
                         correctItem = true;
                     }

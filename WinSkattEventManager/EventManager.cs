@@ -380,7 +380,7 @@ namespace WinSkattEventManager
       SetBusy(true);
       Form form = formsEntered[currentFormInFormsEntered] as Form;
 
-      System.Windows.Controls.TabItem FormTab = ((Window)WinSkattMain.Instance.MainWindow).FindName((string)"FORM") as System.Windows.Controls.TabItem;
+      System.Windows.Controls.TabItem FormTab = WinSkattMain.Instance.MainWindow.FindName("FORM") as System.Windows.Controls.TabItem;
       int tabIndex = ((System.Windows.Controls.TabControl)FormTab.Parent).Items.IndexOf(FormTab);
       // The balance sheet tab is represented in formsEntered by a pseudo form number of
       // long.MaxValue minus its tab index. For tab index 2 that is 9223372036854775805, and
@@ -411,7 +411,7 @@ namespace WinSkattEventManager
       SetBusy(true);
       Form form = formsEntered[currentFormInFormsEntered] as Form;
    
-      System.Windows.Controls.TabItem FormTab = ((Window)WinSkattMain.Instance.MainWindow).FindName((string)"FORM") as System.Windows.Controls.TabItem;
+      System.Windows.Controls.TabItem FormTab = WinSkattMain.Instance.MainWindow.FindName("FORM") as System.Windows.Controls.TabItem;
       int tabIndex = ((System.Windows.Controls.TabControl)FormTab.Parent).Items.IndexOf(FormTab);
       long formNoBalansrakning = (long.MaxValue) - tabIndex;
       bool showForm = true;
@@ -439,8 +439,8 @@ namespace WinSkattEventManager
     /// </summary>
     public void UpdateNextPreviousButtons()
     {
-      Button previousButton = ((Window)WinSkattMain.Instance.MainWindow).FindName("rbPrevious") as Button;
-      Button nextButton = ((Window)WinSkattMain.Instance.MainWindow).FindName("rbNext") as Button;
+      Button previousButton = WinSkattMain.Instance.MainWindow.FindName("rbPrevious") as Button;
+      Button nextButton = WinSkattMain.Instance.MainWindow.FindName("rbNext") as Button;
 
       if (Preview_NextForm() == null)
       {

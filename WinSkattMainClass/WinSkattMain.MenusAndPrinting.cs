@@ -440,7 +440,7 @@ namespace WinSkattMainClass
                 List<Form> formsToPrint = new List<Form>();
                 formsToPrint.Add(forms[i]);
 
-                FixedDocument doc = CorePrintEngine.WPFContent.CreateDocumentWithPages(FormModel, (Window)MainWindow, formsToPrint, colorFormat, isDebugInfoRequired, false, false, teckenVar.isFetStil, teckenVar.isKursiv, teckenVar.textSize, logoPath);
+                FixedDocument doc = CorePrintEngine.WPFContent.CreateDocumentWithPages(FormModel, MainWindow, formsToPrint, colorFormat, isDebugInfoRequired, false, false, teckenVar.isFetStil, teckenVar.isKursiv, teckenVar.textSize, logoPath);
                 tmpFixedDocumentList.Add(doc);
 
                 // Reordering has to come before the demo text and print settings so that these act
