@@ -433,7 +433,7 @@ namespace ContextPanel
         {
             Button current_button = sender as Button;
             string val = current_button.Tag.ToString();
-            long formno = (long)CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo((val as String));
+            long formno = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo((val as String));
             WinSkattMain.Instance.ShowForm(formno, 1);
         }
 

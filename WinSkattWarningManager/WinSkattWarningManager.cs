@@ -1720,7 +1720,7 @@ namespace WinSkattWarningManager
           if (WinSkattMain.Instance.AnyForm.FormModel.IsLinkedTo(590, FN6multNo, 185, 1))
           {
             caseString = "Varning";
-            msgString = "FN6 (Bilaga: " + CoreCommonTypes.FormatString.LongToString((long)WinSkattMain.Instance.AnyForm.FormModel.GetEnclNo(590, FN6multNo)) + ") ligger direkt kopplad till BRE.";
+            msgString = "FN6 (Bilaga: " + CoreCommonTypes.FormatString.LongToString(WinSkattMain.Instance.AnyForm.FormModel.GetEnclNo(590, FN6multNo)) + ") ligger direkt kopplad till BRE.";
             descString = ("Eftersom BN6 finns skapad, koppla FN6 till BN6.");
             messageList.Add(new FormMessage(caseString, msgString, descString, WinSkattMain.Instance.AnyForm.FormModel.GetForm(590, FN6multNo), 0));
           }
