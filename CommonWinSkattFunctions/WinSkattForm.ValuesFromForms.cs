@@ -243,7 +243,7 @@ namespace CommonWinSkattFunctions
                                 }
 
 
-                                this.SetField(900000024, GetOneOfTwoValues((long)(Tp.F102F000027), (long)(Tp.F102F000028), 1));
+                                this.SetField(900000024, GetOneOfTwoValues(Tp.F102F000027, Tp.F102F000028, 1));
                                 this.SetField(900000026, this.GetField(102005041, 1));
 
                                 this.SetField(900000060, this.GetOneOfTwoValues(102000091, 102000063, 1) + this.GetField(102005059, 1));
@@ -527,7 +527,7 @@ namespace CommonWinSkattFunctions
                                     }
                                 }
 
-                                this.SetField(910000024, GetOneOfTwoValues((long)(Tp.F102F000027), (long)(Tp.F102F000028), 1));
+                                this.SetField(910000024, GetOneOfTwoValues(Tp.F102F000027, Tp.F102F000028, 1));
                                 this.SetField(910000026, this.GetField(102005041, 1));
 
                                 this.SetField(910000060, this.GetOneOfTwoValues(102000091, 102000063, 1) + this.GetField(102005059, 1));
