@@ -130,7 +130,7 @@ namespace CommonWinSkattFunctions
                                 l4301fmb += this.GetOneOfTwoValues(102000020, 102000021, 1);
                                 l4301fmb += this.GetOneOfTwoValues(102000022, 102000023, 1);
                                 l4301fmb += this.GetOneOfTwoValues(102000024, 102000025, 1);
-                                l4301fmb += this.GetOneOfTwoValues(102000027, 102000028, 1);
+                                l4301fmb += this.GetOneOfTwoValues(Tp.F102F000027, Tp.F102F000028, 1);
                                 l4301fmb += this.GetField(102000029, 1);
 
                                 this.SetField(900000135, l4301fmb);
@@ -150,7 +150,7 @@ namespace CommonWinSkattFunctions
                                 this.SetField(900010103, GetOneOfTwoValues(102000020, 102000021, 1));
                                 this.SetField(900010104, GetOneOfTwoValues(102000022, 102000023, 1));
                                 this.SetField(900010105, GetOneOfTwoValues(102000024, 102000025, 1));
-                                this.SetField(900010106, GetOneOfTwoValues(102000027, 102000028, 1));
+                                this.SetField(900010106, GetOneOfTwoValues(Tp.F102F000027, Tp.F102F000028, 1));
                                 this.SetField(900010107, this.GetField(102000029, 1));
 
                                 // Only 0.7333333333333333 of field 102000049 is added. For
