@@ -928,8 +928,7 @@ namespace CommonWinSkattFunctions
             double birthYear = FormatString.StringToDouble(birthYY);
             double tilldelningsAr = FormatString.StringToDouble("1947");
 
-            bool retval = (birthYear < tilldelningsAr && birthYear > FormatString.StringToDouble("1937"));
-            return retval;
+            return (birthYear < tilldelningsAr && birthYear > FormatString.StringToDouble("1937"));
 		}
 
 		/// <summary>
@@ -1007,8 +1006,7 @@ namespace CommonWinSkattFunctions
 			double birthYear = FormatString.StringToDouble(birthYY);
 			double tilldelningsAr = FormatString.StringToDouble("1948");
 
-			bool retval = (birthYear < tilldelningsAr && birthYear > FormatString.StringToDouble("1937"));
-			return retval;
+			return (birthYear < tilldelningsAr && birthYear > FormatString.StringToDouble("1937"));
 		}
 
 		/// <summary>

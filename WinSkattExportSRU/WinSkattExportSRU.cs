@@ -1055,8 +1055,7 @@ namespace WinSkattExportSRU
           d = CTMath.RoundDecimals(4, CTMath.PosValue(d));
           if (d != 0)
           {
-              string str = FormatString.ComToDec(FormatString.Double2String(d, 4));
-              return str;
+              return FormatString.ComToDec(FormatString.Double2String(d, 4));
           }
           else
               return "0.0000";

@@ -538,8 +538,7 @@ namespace WinSkattMainClass
 
                     });
                     
-                    bool res = l[1] == accountToTest;
-                    return res;
+                    return l[1] == accountToTest;
                 }
                 if (accounts == accountToTest)
                 {
