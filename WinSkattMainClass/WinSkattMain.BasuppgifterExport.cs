@@ -27,23 +27,23 @@ namespace WinSkattMainClass
                 var modReg = new ModifyRegistry();
                 modReg.BaseRegistryKey = Microsoft.Win32.Registry.CurrentUser;
                 modReg.SubKey = @"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\data";
-                string path2 = modReg.Read("data");
-                string saveFilePath = path2 + "\\Basuppgifter\\exportList.dek3e";
+                string dataFolder = modReg.Read("data");
+                string saveFilePath = dataFolder + "\\Basuppgifter\\exportList.dek3e";
                 // The Basuppgifter folder is deleted and recreated first because
                 // ExportBasUppgifter appends, and leftover lines from an earlier export would
                 // otherwise remain in the file.
-                if (Directory.Exists(path2 + "\\Basuppgifter"))
+                if (Directory.Exists(dataFolder + "\\Basuppgifter"))
                 {
-                    Directory.Delete(path2 + "\\Basuppgifter", true);
+                    Directory.Delete(dataFolder + "\\Basuppgifter", true);
                 }
 
-                Directory.CreateDirectory(path2 + "\\Basuppgifter");
-                string[] filer = Directory.GetFiles(path2);
+                Directory.CreateDirectory(dataFolder + "\\Basuppgifter");
+                string[] filer = Directory.GetFiles(dataFolder);
                 LoadingDlg.Open(100, false, "Exporterar...");
                 // The progress total counts every file in the folder, but only .dek3 files advance
                 // it, so the bar may not reach the end.
                 LoadingDlg.NumberOfElements = filer.Length;
-                int num = 0;
+                int exportedCount = 0;
                 foreach (string item in filer)
                 {
                     if (item.EndsWith(".dek3"))
@@ -57,17 +57,17 @@ namespace WinSkattMainClass
                             basInfo.FromSaveList(list[0] as List<object>);
                             WinSkattAppData winSkattAppData = new WinSkattAppData();
                             winSkattAppData.FromSaveList(list[2] as List<object>);
-                            bool flag = true;
+                            bool written = true;
                             if (basInfo != null && winSkattAppData != null)
                             {
-                                LoadingDlg.SetCurrentElement(num++);
-                                flag = ExportBasUppgifter(saveFilePath, basInfo, winSkattAppData);
+                                LoadingDlg.SetCurrentElement(exportedCount++);
+                                written = ExportBasUppgifter(saveFilePath, basInfo, winSkattAppData);
                             }
 
                             // A failed write stops the whole export without showing the summary
                             // message; ExportBasUppgifter has already shown its own error and
                             // closed the dialog.
-                            if (!flag)
+                            if (!written)
                             {
                                 return;
                             }
@@ -77,7 +77,7 @@ namespace WinSkattMainClass
 
                 // With no .dek3 files the export file was never created, so the method stops here
                 // before trying to read it.
-                if (num == 0)
+                if (exportedCount == 0)
                 {
                     LoadingDlg.ForceClose();
                     Mouse.SetCursor(Cursors.Arrow);
@@ -88,25 +88,25 @@ namespace WinSkattMainClass
                 // The export file is read back whole only after every return has been appended, so
                 // the scrambling runs once over all lines.
                 StreamReader streamReader = new StreamReader(saveFilePath, System.Text.Encoding.GetEncoding("ISO-8859-15"));
-                string text = streamReader.ReadToEnd();
+                string content = streamReader.ReadToEnd();
                 streamReader.Close();
                 System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
                 // The key is one character long, so the position counter below always wraps to
                 // zero and every scrambled character is XORed with the same value.
-                string text2 = "k";
-                int length = text2.Length;
-                int num3 = 0;
-                for (int j = 0; j < text.Length; j++)
+                string key = "k";
+                int length = key.Length;
+                int keyIndex = 0;
+                for (int j = 0; j < content.Length; j++)
                 {
-                    char c = text[j];
-                    char c2 = (char)(text[j] ^ text2[num3]);
+                    char c = content[j];
+                    char c2 = (char)(content[j] ^ key[keyIndex]);
                     // These letters, the space, the quote and every character above 127 are copied
                     // unchanged, so the reader must skip the same set before reversing the XOR.
-                    if (text[j] == 'f' || text[j] == 'k' || text[j] == 'K' || text[j] == ' ' || text[j] == 'a' || text[j] == '"' || text[j] == 'q' || text[j] == 'w' || text[j] == 'I' || text[j] > 127)
+                    if (content[j] == 'f' || content[j] == 'k' || content[j] == 'K' || content[j] == ' ' || content[j] == 'a' || content[j] == '"' || content[j] == 'q' || content[j] == 'w' || content[j] == 'I' || content[j] > 127)
                     {
                         stringBuilder.Append(c);
                     }
-                    else if (text[j] == '\r' || text[j] == '\n')
+                    else if (content[j] == '\r' || content[j] == '\n')
                     {
                         stringBuilder.Append(c);
                     }
@@ -117,7 +117,7 @@ namespace WinSkattMainClass
 
                     // The key index advances for every character, including those copied
                     // unchanged, so a reader must count skipped characters as well.
-                    num3 = ((++num3 >= length) ? 0 : num3);
+                    keyIndex = ((++keyIndex >= length) ? 0 : keyIndex);
                 }
 
                 // The file is read as ISO-8859-15 but written back as windows-1252, so characters
@@ -128,7 +128,7 @@ namespace WinSkattMainClass
                 LoadingDlg.ForceClose();
                 Mouse.SetCursor(Cursors.Arrow);
                 // The data folder path is written under the empty value name of the same key.
-                modReg.Write("", path2);
+                modReg.Write("", dataFolder);
                 QuickMessage.Show("Exporten av basuppgifter är klar!", "Export", QuickMessage.Type.OK);
             }
             catch (Exception)
@@ -153,13 +153,13 @@ namespace WinSkattMainClass
             try
             {
                 new ModifyRegistry();
-                string str = "";
+                string returnFolder = "";
                 if (filNamn == "")
                 {
-                    str = Path.GetDirectoryName(FileName);
-                    if (!Directory.Exists(str + "\\Basuppgifter"))
+                    returnFolder = Path.GetDirectoryName(FileName);
+                    if (!Directory.Exists(returnFolder + "\\Basuppgifter"))
                     {
-                        Directory.CreateDirectory(str + "\\Basuppgifter");
+                        Directory.CreateDirectory(returnFolder + "\\Basuppgifter");
                     }
 
                     // With no file name given, the file goes in a Basuppgifter folder next to the
@@ -182,26 +182,26 @@ namespace WinSkattMainClass
 
                 // Each field ends with a semicolon, and an empty text or a zero number is written
                 // as "Null;" so the field order stays fixed for the reader.
-                string text = ";";
-                string text2 = "Null;";
+                string fieldEnd = ";";
+                string emptyField = "Null;";
                 if (filNamn != "")
                 {
                     Mouse.SetCursor(Cursors.Wait);
                     // The writer appends, so each call adds exactly one line for one return.
                     StreamWriter streamWriter = new StreamWriter(filNamn, true, System.Text.Encoding.GetEncoding("ISO-8859-15"));
-                    streamWriter.Write((BasInfo.Name != "") ? (BasInfo.Name + text) : text2);
-                    streamWriter.Write((BasInfo.PersonNo != "") ? (BasInfo.PersonNo + text) : text2);
-                    streamWriter.Write((BasInfo.StreetAdress != "") ? (BasInfo.StreetAdress + text) : text2);
-                    streamWriter.Write((BasInfo.COadress != "") ? (BasInfo.COadress + text) : text2);
-                    streamWriter.Write((BasInfo.ZipCode != "") ? (BasInfo.ZipCode + text) : text2);
-                    streamWriter.Write((BasInfo.City != "") ? (BasInfo.City + text) : text2);
-                    streamWriter.Write((BasInfo.TelephoneNo != "") ? (BasInfo.TelephoneNo + text) : text2);
-                    streamWriter.Write((BasInfo.TelephoneNoArb != "") ? (BasInfo.TelephoneNoArb + text) : text2);
-                    streamWriter.Write((BasInfo.CustomNo != "") ? (BasInfo.CustomNo + text) : text2);
-                    streamWriter.Write((BasInfo.Country != "") ? (BasInfo.Country + text) : text2);
-                    streamWriter.Write((BasInfo.Sate != "") ? (BasInfo.Sate + text) : text2);
-                    streamWriter.Write((BasInfo.Signatory != "") ? (BasInfo.Signatory + text) : text2);
-                    streamWriter.Write((BasInfo.DodsAr != 0.0) ? (BasInfo.DodsAr + text) : text2);
+                    streamWriter.Write((BasInfo.Name != "") ? (BasInfo.Name + fieldEnd) : emptyField);
+                    streamWriter.Write((BasInfo.PersonNo != "") ? (BasInfo.PersonNo + fieldEnd) : emptyField);
+                    streamWriter.Write((BasInfo.StreetAdress != "") ? (BasInfo.StreetAdress + fieldEnd) : emptyField);
+                    streamWriter.Write((BasInfo.COadress != "") ? (BasInfo.COadress + fieldEnd) : emptyField);
+                    streamWriter.Write((BasInfo.ZipCode != "") ? (BasInfo.ZipCode + fieldEnd) : emptyField);
+                    streamWriter.Write((BasInfo.City != "") ? (BasInfo.City + fieldEnd) : emptyField);
+                    streamWriter.Write((BasInfo.TelephoneNo != "") ? (BasInfo.TelephoneNo + fieldEnd) : emptyField);
+                    streamWriter.Write((BasInfo.TelephoneNoArb != "") ? (BasInfo.TelephoneNoArb + fieldEnd) : emptyField);
+                    streamWriter.Write((BasInfo.CustomNo != "") ? (BasInfo.CustomNo + fieldEnd) : emptyField);
+                    streamWriter.Write((BasInfo.Country != "") ? (BasInfo.Country + fieldEnd) : emptyField);
+                    streamWriter.Write((BasInfo.Sate != "") ? (BasInfo.Sate + fieldEnd) : emptyField);
+                    streamWriter.Write((BasInfo.Signatory != "") ? (BasInfo.Signatory + fieldEnd) : emptyField);
+                    streamWriter.Write((BasInfo.DodsAr != 0.0) ? (BasInfo.DodsAr + fieldEnd) : emptyField);
                     // Newlines in the comment are replaced with ¤ so that a multi-line comment
                     // cannot break the one-line-per-return format.
                     if (BasInfo.Comments.Contains("\n"))
@@ -209,18 +209,18 @@ namespace WinSkattMainClass
                         BasInfo.Comments = BasInfo.Comments.Replace('\n', '¤');
                     }
 
-                    streamWriter.Write((BasInfo.Comments != "") ? (BasInfo.Comments + text) : text2);
+                    streamWriter.Write((BasInfo.Comments != "") ? (BasInfo.Comments + fieldEnd) : emptyField);
                     // The cast assumes the app data is a WinSkattAppData; any other type throws
                     // and ends in the catch block.
                     WinSkattAppData winSkattAppData = (WinSkattAppData)AppData;
-                    streamWriter.Write(winSkattAppData.MedlemISvenskaKyrkan ? ("1" + text) : ("0" + text));
-                    streamWriter.Write(winSkattAppData.UseEgenKommunalSkatt ? ("1" + text) : ("0" + text));
-                    streamWriter.Write((winSkattAppData.LkfKod != "") ? (winSkattAppData.LkfKod + text) : text2);
-                    streamWriter.Write((winSkattAppData.Forsamling != "") ? (winSkattAppData.Forsamling + text) : text2);
-                    streamWriter.Write((winSkattAppData.Kommun != "") ? (winSkattAppData.Kommun + text) : text2);
-                    streamWriter.Write((winSkattAppData.KommunSkatt != 0.0) ? (winSkattAppData.KommunSkatt + text) : text2);
-                    streamWriter.Write((winSkattAppData.ForsamlingsSkatt != 0.0) ? (winSkattAppData.ForsamlingsSkatt + text) : text2);
-                    streamWriter.Write((winSkattAppData.BegravningsSkatt != 0.0) ? (winSkattAppData.BegravningsSkatt + text) : text2);
+                    streamWriter.Write(winSkattAppData.MedlemISvenskaKyrkan ? ("1" + fieldEnd) : ("0" + fieldEnd));
+                    streamWriter.Write(winSkattAppData.UseEgenKommunalSkatt ? ("1" + fieldEnd) : ("0" + fieldEnd));
+                    streamWriter.Write((winSkattAppData.LkfKod != "") ? (winSkattAppData.LkfKod + fieldEnd) : emptyField);
+                    streamWriter.Write((winSkattAppData.Forsamling != "") ? (winSkattAppData.Forsamling + fieldEnd) : emptyField);
+                    streamWriter.Write((winSkattAppData.Kommun != "") ? (winSkattAppData.Kommun + fieldEnd) : emptyField);
+                    streamWriter.Write((winSkattAppData.KommunSkatt != 0.0) ? (winSkattAppData.KommunSkatt + fieldEnd) : emptyField);
+                    streamWriter.Write((winSkattAppData.ForsamlingsSkatt != 0.0) ? (winSkattAppData.ForsamlingsSkatt + fieldEnd) : emptyField);
+                    streamWriter.Write((winSkattAppData.BegravningsSkatt != 0.0) ? (winSkattAppData.BegravningsSkatt + fieldEnd) : emptyField);
                     // The deferral status is written as 0, 1 for ENLIGTPLAN or 2 for INDIVIDUELLT;
                     // any other status also becomes 0.
                     string value = "0";
@@ -233,24 +233,24 @@ namespace WinSkattMainClass
                         value = "2";
                     }
 
-                    streamWriter.Write(value + text);
-                    streamWriter.Write((winSkattAppData.DatumAnstandEnligtPlan != "") ? (winSkattAppData.DatumAnstandEnligtPlan + text) : text2);
-                    streamWriter.Write((winSkattAppData.DatumAnstandIndividuellt != "") ? (winSkattAppData.DatumAnstandIndividuellt + text) : text2);
-                    streamWriter.Write(winSkattAppData.LamnasViaSRU ? ("1" + text) : ("0" + text));
-                    streamWriter.Write(winSkattAppData.SRULamnad ? ("1" + text) : ("0" + text));
-                    streamWriter.Write((winSkattAppData.DatumSRULamnad != "") ? (winSkattAppData.DatumSRULamnad + text) : text2);
-                    streamWriter.Write((AppData.Status != "") ? (AppData.Status + text) : text2);
-                    streamWriter.Write((AppData.DatumPoborjad != "") ? (AppData.DatumPoborjad + text) : text2);
-                    streamWriter.Write((AppData.DatumFardig != "") ? (AppData.DatumFardig + text) : text2);
-                    streamWriter.Write((winSkattAppData.DatumHosKlient != "") ? (winSkattAppData.DatumHosKlient + text) : text2);
-                    streamWriter.Write((winSkattAppData.DatumUnderskriven != "") ? (winSkattAppData.DatumUnderskriven + text) : text2);
-                    streamWriter.Write((AppData.DatumTillSKM != "") ? (AppData.DatumTillSKM + text) : text2);
-                    streamWriter.Write((AppData.RakenAr != "") ? (AppData.RakenAr + text) : text2);
-                    streamWriter.Write((AppData.FRakenAr != "") ? (AppData.FRakenAr + text) : text2);
-                    streamWriter.Write((AppData.Handlaggare != "") ? (AppData.Handlaggare + text) : text2);
-                    streamWriter.Write((AppData.HandlaggareNamn != "") ? (AppData.HandlaggareNamn + text) : text2);
-                    streamWriter.Write((AppData.FilNamn != "") ? (AppData.FilNamn + text) : text2);
-                    streamWriter.Write(AppData.NotWK ? ("1" + text) : ("0" + text));
+                    streamWriter.Write(value + fieldEnd);
+                    streamWriter.Write((winSkattAppData.DatumAnstandEnligtPlan != "") ? (winSkattAppData.DatumAnstandEnligtPlan + fieldEnd) : emptyField);
+                    streamWriter.Write((winSkattAppData.DatumAnstandIndividuellt != "") ? (winSkattAppData.DatumAnstandIndividuellt + fieldEnd) : emptyField);
+                    streamWriter.Write(winSkattAppData.LamnasViaSRU ? ("1" + fieldEnd) : ("0" + fieldEnd));
+                    streamWriter.Write(winSkattAppData.SRULamnad ? ("1" + fieldEnd) : ("0" + fieldEnd));
+                    streamWriter.Write((winSkattAppData.DatumSRULamnad != "") ? (winSkattAppData.DatumSRULamnad + fieldEnd) : emptyField);
+                    streamWriter.Write((AppData.Status != "") ? (AppData.Status + fieldEnd) : emptyField);
+                    streamWriter.Write((AppData.DatumPoborjad != "") ? (AppData.DatumPoborjad + fieldEnd) : emptyField);
+                    streamWriter.Write((AppData.DatumFardig != "") ? (AppData.DatumFardig + fieldEnd) : emptyField);
+                    streamWriter.Write((winSkattAppData.DatumHosKlient != "") ? (winSkattAppData.DatumHosKlient + fieldEnd) : emptyField);
+                    streamWriter.Write((winSkattAppData.DatumUnderskriven != "") ? (winSkattAppData.DatumUnderskriven + fieldEnd) : emptyField);
+                    streamWriter.Write((AppData.DatumTillSKM != "") ? (AppData.DatumTillSKM + fieldEnd) : emptyField);
+                    streamWriter.Write((AppData.RakenAr != "") ? (AppData.RakenAr + fieldEnd) : emptyField);
+                    streamWriter.Write((AppData.FRakenAr != "") ? (AppData.FRakenAr + fieldEnd) : emptyField);
+                    streamWriter.Write((AppData.Handlaggare != "") ? (AppData.Handlaggare + fieldEnd) : emptyField);
+                    streamWriter.Write((AppData.HandlaggareNamn != "") ? (AppData.HandlaggareNamn + fieldEnd) : emptyField);
+                    streamWriter.Write((AppData.FilNamn != "") ? (AppData.FilNamn + fieldEnd) : emptyField);
+                    streamWriter.Write(AppData.NotWK ? ("1" + fieldEnd) : ("0" + fieldEnd));
                     // The line break ends the record for this return.
                     streamWriter.Write(Environment.NewLine);
                     streamWriter.Close();
@@ -277,33 +277,33 @@ namespace WinSkattMainClass
             modifyRegistry.SubKey = @"Software\Programgruppen\winskatt2012\mappar\data";
             // The PG export folder is looked up under the older program's registry key, with
             // ExportWinskatt appended.
-            string text = modifyRegistry.Read("");
-            text += "\\ExportWinskatt\\";
-            if (Directory.Exists(text))
+            string exportFolder = modifyRegistry.Read("");
+            exportFolder += "\\ExportWinskatt\\";
+            if (Directory.Exists(exportFolder))
             {
-                DirectoryInfo directoryInfo = new DirectoryInfo(text);
+                DirectoryInfo directoryInfo = new DirectoryInfo(exportFolder);
                 FileInfo[] files = directoryInfo.GetFiles();
                 // An empty export folder is treated as missing, so the dialog falls back to the
                 // Programgruppen folder in Documents.
                 if (files.Length != 0)
                 {
-                    fenraRex.InitialDirectory = text;
+                    fenraRex.InitialDirectory = exportFolder;
                 }
                 else
                 {
-                    text = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\Programgruppen\\ExportWinskatt\\";
-                    if (Directory.Exists(text))
+                    exportFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\Programgruppen\\ExportWinskatt\\";
+                    if (Directory.Exists(exportFolder))
                     {
-                        fenraRex.InitialDirectory = text;
+                        fenraRex.InitialDirectory = exportFolder;
                     }
                 }
             }
             else
             {
-                text = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\Programgruppen\\ExportWinskatt\\";
-                if (Directory.Exists(text))
+                exportFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\Programgruppen\\ExportWinskatt\\";
+                if (Directory.Exists(exportFolder))
                 {
-                    fenraRex.InitialDirectory = text; 
+                    fenraRex.InitialDirectory = exportFolder; 
                 }
             }
 
