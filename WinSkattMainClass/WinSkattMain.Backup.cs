@@ -287,7 +287,7 @@ namespace WinSkattMainClass
         public void Restore(Form tmpForm)
         {
             string canvasName = (ApplicationInfo.FormInfo.GetWorksheetName(tmpForm.FormNo) + "_1");
-            ControlTemplate worksheet = (ControlTemplate)(this.MainWindow as Window).FindResource(canvasName);
+            ControlTemplate worksheet = (ControlTemplate)this.MainWindow.FindResource(canvasName);
             Canvas viewContent = worksheet.LoadContent() as Canvas;
 
             List<int> ctrlNo = new List<int>();
@@ -321,7 +321,7 @@ namespace WinSkattMainClass
             // A missing value and an empty value both count as no path configured.
             if (reg.Read(bakInternKey) == null || reg.Read(bakInternKey).Length == 0)
             {
-                (this.MainWindow as Window).Dispatcher.Invoke((System.Windows.Forms.MethodInvoker)delegate()
+                this.MainWindow.Dispatcher.Invoke((System.Windows.Forms.MethodInvoker)delegate()
                 {
                     QuickMessage.Show("Det finns ingen sökväg till mappen för Intern Säkerhetskopiering. \nGå till Verktyg / Mappinställningar och registrera en sökväg.", "Säkerhetskopiering", QuickMessage.Type.OK, QuickMessage.Image.WARNING, false);
                 });
@@ -329,7 +329,7 @@ namespace WinSkattMainClass
             }
             else if (!Directory.Exists(reg.Read(bakInternKey)))
             {
-                (this.MainWindow as Window).Dispatcher.Invoke((System.Windows.Forms.MethodInvoker)delegate()
+                this.MainWindow.Dispatcher.Invoke((System.Windows.Forms.MethodInvoker)delegate()
                 {
                     QuickMessage.Show("Mappen som är angiven för Intern Säkerhetskopiering går ej att nå. Kontrollera dina inställningar genom att \ngå till Verktyg / Mappinställningar och registrera/kontrollera sökvägen.", "Säkerhetskopiering", QuickMessage.Type.OK, QuickMessage.Image.WARNING, false);
                 });
