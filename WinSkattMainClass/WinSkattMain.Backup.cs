@@ -292,8 +292,7 @@ namespace WinSkattMainClass
 
             List<int> ctrlNo = new List<int>();
 
-            string text = "";
-            QuickMessage.ReturnValue result = QuickMessage.Show(text, "", QuickMessage.Type.YesNo, QuickMessage.Image.QUESTION, false);
+            QuickMessage.ReturnValue result = QuickMessage.Show("", "", QuickMessage.Type.YesNo, QuickMessage.Image.QUESTION, false);
             if (result == QuickMessage.ReturnValue.No)
             {
                 ctrlNo.Clear();

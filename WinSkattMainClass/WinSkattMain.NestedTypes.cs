@@ -108,8 +108,7 @@ namespace WinSkattMainClass
                                         // ones never overwrite it.
                                         if (resourceKeyValueList[keyIndex] == null)
                                         {
-                                            object obj2 = rd[obj];
-                                            resourceKeyValueList[keyIndex] = obj2;
+                                            resourceKeyValueList[keyIndex] = rd[obj];
                                         }
                                     }
                                 }
