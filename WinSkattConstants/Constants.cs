@@ -198,11 +198,7 @@ namespace WinSkattConstants
         /// </summary>
         public const long BASBELOPP_PREV_YEAR = BASBELOPP_2011; // Basbelopp för aktuellt beskattningsår, året innan aktuellt taxeringsår.
         public const long BASBELOPP_THIS_YEAR = BASBELOPP_2012; // Basbelopp för aktuellt taxeringsår, satt manuellt löpande under året
-        /// <summary>
-        /// This is a literal rather than a reference to BASBELOPP_2013, although the two values are
-        /// currently equal.
-        /// </summary>
-        public const long BASBELOPP_NEXT_YEAR = 44500;
+        public const long BASBELOPP_NEXT_YEAR = BASBELOPP_2013;
 
         public const double BILAVDRAG_KR_MIL = 18.5;
         
