@@ -2869,30 +2869,30 @@ namespace WinSkattExportSRU
                     double v;
                     string text = "";
 
-                    String str2;
+                    String line;
                     int I;
                     long controlNo;
 
                     long count = sieImport.sruArray.Count;
                     for (I = 0; I < count; I++)
                     {
-                        str2 = sieImport.sruArray[I].ToString();
-                        if ( str2.Contains("="))
+                        line = sieImport.sruArray[I].ToString();
+                        if ( line.Contains("="))
                         {
                             // Only lines that contain "=" and "SRUKOD", and not "SIEONLY", produce
                             // export entries. Every other line of the mapping is ignored.
-                            if (str2.Contains("SRUKOD"))
+                            if (line.Contains("SRUKOD"))
                             {
-                                if (!str2.Contains("SIEONLY"))
+                                if (!line.Contains("SIEONLY"))
                                 {
                                     // Takes the text between the first "D" and the first "=" as
                                     // the SRU code. In a line such as "SRUKOD 7011=...", the first
                                     // "D" is the one ending "SRUKOD", so " 7011" is cut out and
                                     // trimmed to "7011". long.Parse throws if anything other than
                                     // digits and surrounding spaces is left.
-                                    str2 = str2.Substring(str2.IndexOf("D") + 1, str2.IndexOf("=") - (str2.IndexOf("D") + 1));
-                                    str2 = str2.Trim();
-                                    controlNo = sieImport.SruNoToConrolNo(long.Parse(str2));
+                                    line = line.Substring(line.IndexOf("D") + 1, line.IndexOf("=") - (line.IndexOf("D") + 1));
+                                    line = line.Trim();
+                                    controlNo = sieImport.SruNoToConrolNo(long.Parse(line));
                                     // A code that maps to control number 0 has no field behind it
                                     // and adds nothing to the list.
                                     if (controlNo != 0)
