@@ -77,25 +77,25 @@ namespace WinSkattMainClass
                 if (okToBeginImport)
                 {
                     StreamReader kf = new StreamReader(fs1, System.Text.Encoding.UTF8, false);
-                    string t = "k";
+                    string xorKey = "k";
                     // The key index advances for every input character, including the 'f' and '\r'
                     // characters that are not decoded. Skipping that step for those characters
                     // would shift the key against the text.
                     int keyIndex = 0;
-                    int length = t.Length;
+                    int length = xorKey.Length;
 
-                    String temp = kf.ReadToEnd();
-                    for (int j = 0; j < temp.Length; j++)
+                    String content = kf.ReadToEnd();
+                    for (int j = 0; j < content.Length; j++)
                     {
-                        char c = temp[j];
-                        char c3 = (char)(temp[j] ^ t[keyIndex]);
+                        char c = content[j];
+                        char c3 = (char)(content[j] ^ xorKey[keyIndex]);
                         // An 'f' is copied as it is, a '\r' is dropped, and every other character
                         // is XORed with the current key character.
-                        if (temp[j] == 'f')
+                        if (content[j] == 'f')
                         {
                             sb.Append(c);
                         }
-                        else if (temp[j] == '\r')
+                        else if (content[j] == '\r')
                         {
 
                         }
