@@ -329,9 +329,9 @@ namespace CoreMainForm
 
                     // Enabled and read-only state are copied from the field before the text, and
                     // only when they differ, so the control is not refreshed needlessly.
-                    if (textBox.IsEnabled != (bool)field.GetCurrent().IsEnabled)
+                    if (textBox.IsEnabled != field.GetCurrent().IsEnabled)
                     {
-                        textBox.IsEnabled = (bool)field.GetCurrent().IsEnabled;
+                        textBox.IsEnabled = field.GetCurrent().IsEnabled;
                         EnableControl(obj, textBox.IsEnabled);
                     }
 
@@ -444,7 +444,7 @@ namespace CoreMainForm
                                 // default string. Other tags show four decimals, so 2.5 becomes
                                 // "2.5000".
                                 if (textBox.Tag.ToString() == MainCore.TYPE_FULLNUMBER)
-                                    str = (field.GetCurrent().Value.HasValue && (int)CoreCommonTypes.FormatString.NoOfDecimals(field.GetCurrent().Value.ToString()) == 1) ? String.Format("{0:0.00}", field.GetCurrent().Value) : field.GetCurrent().Value.ToString(); 
+                                    str = (field.GetCurrent().Value.HasValue && CoreCommonTypes.FormatString.NoOfDecimals(field.GetCurrent().Value.ToString()) == 1) ? String.Format("{0:0.00}", field.GetCurrent().Value) : field.GetCurrent().Value.ToString(); 
                                 else
                                     str = string.Format("{0:0.0000}", field.GetCurrent().Value);
                                 textBox.Text = CoreCommonTypes.FormatString.ThousandSeparator(str);
@@ -455,7 +455,7 @@ namespace CoreMainForm
                             if (value1 != field.GetCurrent().Value)
                             {
                                 if (textBox.Tag.ToString() == MainCore.TYPE_FULLNUMBER)
-                                    str = (field.GetCurrent().Value.HasValue && (int)CoreCommonTypes.FormatString.NoOfDecimals(field.GetCurrent().Value.ToString()) == 1) ? String.Format("{0:0.00}", field.GetCurrent().Value) : field.GetCurrent().Value.ToString();
+                                    str = (field.GetCurrent().Value.HasValue && CoreCommonTypes.FormatString.NoOfDecimals(field.GetCurrent().Value.ToString()) == 1) ? String.Format("{0:0.00}", field.GetCurrent().Value) : field.GetCurrent().Value.ToString();
                                 else
                                     str = string.Format("{0:0.0000}", field.GetCurrent().Value);
 

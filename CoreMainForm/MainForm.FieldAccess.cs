@@ -283,14 +283,14 @@ public partial class MainForm : FormControlEvent
     public void EnableControlInModel(long controlNo, bool isEnabled)
     {
         long pageNo = MainForm.ControlNoToPageNo(controlNo);
-        Form currentForm = (Form)this.FormModel.GetForm(this.FormNo, this.MultNo);
+        Form currentForm = this.FormModel.GetForm(this.FormNo, this.MultNo);
         if (currentForm != null)
         {
-            Page currentPage = (Page)currentForm.GetPage(pageNo);
+            Page currentPage = currentForm.GetPage(pageNo);
             if (currentPage != null)
             {
                 long fieldNo = MainForm.ControlNoToFieldNo(controlNo);
-                Field fieldSet = (Field)currentPage.GetField(fieldNo);
+                Field fieldSet = currentPage.GetField(fieldNo);
                 if (fieldSet != null)
                 {
                     // Obs! Enablar alla fälten i Formdata oavsett om de har kontroller i vyn.
@@ -304,14 +304,14 @@ public partial class MainForm : FormControlEvent
     public void SetReadOnlyOnControlInModel(long controlNo, bool readOnly)
     {
         long pageNo = MainForm.ControlNoToPageNo(controlNo);
-        Form currentForm = (Form)this.FormModel.GetForm(this.FormNo, this.MultNo);
+        Form currentForm = this.FormModel.GetForm(this.FormNo, this.MultNo);
         if (currentForm != null)
         {
-            Page currentPage = (Page)currentForm.GetPage(pageNo);
+            Page currentPage = currentForm.GetPage(pageNo);
             if (currentPage != null)
             {
                 long fieldNo = MainForm.ControlNoToFieldNo(controlNo);
-                Field fieldSet = (Field)currentPage.GetField(fieldNo);
+                Field fieldSet = currentPage.GetField(fieldNo);
                 if (fieldSet != null)
                 {
                     fieldSet.GetCurrent().IsReadOnly = readOnly;
@@ -570,10 +570,10 @@ public partial class MainForm : FormControlEvent
         long multNo = MultNo;
         long control = 0;
 
-        Form currentForm = (Form)FormModel.GetForm(formNo, multNo);
+        Form currentForm = FormModel.GetForm(formNo, multNo);
         if (currentForm != null)
         {
-            Page currentPage = (Page)currentForm.GetPage(pageNo);
+            Page currentPage = currentForm.GetPage(pageNo);
             if (currentPage != null)
             {
                 long fieldNo = 0;
@@ -588,7 +588,7 @@ public partial class MainForm : FormControlEvent
                 {
                   fieldNo = long.Parse(ctrlNo);
                 }
-                Field currentField = (Field)currentPage.GetField(fieldNo);
+                Field currentField = currentPage.GetField(fieldNo);
                 if (currentField != null)
                 {
                     control = currentField.ControlNo;
@@ -651,10 +651,10 @@ public partial class MainForm : FormControlEvent
         Form currentForm = FormModel.GetForm(formNo, multNo) as Form;
         if (currentForm != null)
         {
-            Page currentPage = (Page)currentForm.GetPage(pageNo);
+            Page currentPage = currentForm.GetPage(pageNo);
             if (currentPage != null)
             {
-                Field currentField = (Field)currentPage.GetField(fieldNo);
+                Field currentField = currentPage.GetField(fieldNo);
                 if (currentField != null)
                 {
                     if (currentField.Type == "X" || currentField.Type == "CX" || currentField.Type == "CXF" ||
@@ -807,10 +807,10 @@ public partial class MainForm : FormControlEvent
         Form currentForm = FormModel.GetForm(formNo, multNo) as Form;
         if (currentForm != null)
         {
-            Page currentPage = (Page)currentForm.GetPage(pageNo);
+            Page currentPage = currentForm.GetPage(pageNo);
             if (currentPage != null)
             {
-                Field currentField = (Field)currentPage.GetField(fieldNo);
+                Field currentField = currentPage.GetField(fieldNo);
                 if (currentField != null)
                 {
                     // A field with a null Value gives "" even when Text holds something. Text-only
@@ -859,10 +859,10 @@ public partial class MainForm : FormControlEvent
       Form currentForm = FormModel.GetForm(formNo, multNo) as Form;
       if (currentForm != null)
       {
-        Page currentPage = (Page)currentForm.GetPage(pageNo);
+        Page currentPage = currentForm.GetPage(pageNo);
         if (currentPage != null)
         {
-          Field currentField = (Field)currentPage.GetField(fieldNo);
+          Field currentField = currentPage.GetField(fieldNo);
           if (currentField != null)
           {
             return currentField;
@@ -911,10 +911,10 @@ public partial class MainForm : FormControlEvent
         
         if (currentForm != null)
         {
-            Page currentPage = (Page)currentForm.GetPage(pageNo);
+            Page currentPage = currentForm.GetPage(pageNo);
             if (currentPage != null)
             {
-                Field currentField = (Field)currentPage.GetField(fieldNo);
+                Field currentField = currentPage.GetField(fieldNo);
                 if (currentField != null)
                 {
                     if (currentField.GetCurrent().Value != null)
@@ -971,11 +971,11 @@ public partial class MainForm : FormControlEvent
         if (currentForm != null)
         {
             long pageNo = MainForm.ControlNoToPageNo(ControlNo);
-            Page currentPage = (Page)currentForm.GetPage(pageNo);
+            Page currentPage = currentForm.GetPage(pageNo);
             if (currentPage != null)
             {
                 long fieldNo = MainForm.ControlNoToFieldNo(ControlNo);
-                Field currentField = (Field)currentPage.GetField(fieldNo);
+                Field currentField = currentPage.GetField(fieldNo);
 
                 if (currentField != null && currentField.GetCurrent().IsUserChangedField)
                 {
@@ -1003,11 +1003,11 @@ public partial class MainForm : FormControlEvent
         if (currentForm != null)
         {
             long pageNo = MainForm.ControlNoToPageNo(ControlNo);
-            Page currentPage = (Page)currentForm.GetPage(pageNo);
+            Page currentPage = currentForm.GetPage(pageNo);
             if (currentPage != null)
             {
                 long fieldNo = MainForm.ControlNoToFieldNo(ControlNo);
-                Field currentField = (Field)currentPage.GetField(fieldNo);
+                Field currentField = currentPage.GetField(fieldNo);
 
                 if (currentField != null)
                 {
@@ -1034,10 +1034,10 @@ public partial class MainForm : FormControlEvent
             Form currentForm = FormModel.GetForm(formNo, multNo) as Form;
             if (currentForm != null)
             {
-                Page currentPage = (Page)currentForm.GetPage(pageNo);
+                Page currentPage = currentForm.GetPage(pageNo);
                 if (currentPage != null)
                 {
-                    Field currentField = (Field)currentPage.GetField(fieldNo);
+                    Field currentField = currentPage.GetField(fieldNo);
                     if (currentField != null)
                     {
                         currentField.GetCurrent().ShowZero = show;
@@ -1068,10 +1068,10 @@ public partial class MainForm : FormControlEvent
 
         if (currentForm != null)
         {
-            Page currentPage = (Page)currentForm.GetPage(pageNo);
+            Page currentPage = currentForm.GetPage(pageNo);
             if (currentPage != null)
             {
-                Field currentField = (Field)currentPage.GetField(fieldNo);
+                Field currentField = currentPage.GetField(fieldNo);
                 if (currentField != null && currentField.GetCurrent().ShowZero)
                 {
                     return true;
@@ -1101,10 +1101,10 @@ public partial class MainForm : FormControlEvent
       Form currentForm = FormModel.GetForm(formNo, multNo) as Form;
       if (currentForm != null)
       {
-          Page currentPage = (Page)currentForm.GetPage(pageNo);
+          Page currentPage = currentForm.GetPage(pageNo);
           if (currentPage != null)
           {
-              Field currentField = (Field)currentPage.GetField(fieldNo);
+              Field currentField = currentPage.GetField(fieldNo);
               if (currentField != null)
               {
                 return true;
@@ -1141,10 +1141,10 @@ public partial class MainForm : FormControlEvent
 
         if (currentForm != null)
         {
-            Page currentPage = (Page)currentForm.GetPage(pageNo);
+            Page currentPage = currentForm.GetPage(pageNo);
             if (currentPage != null)
             {
-                Field currentField = (Field)currentPage.GetField(fieldNo);
+                Field currentField = currentPage.GetField(fieldNo);
                 if (currentField != null)
                 {
                   return currentField.GetCurrent().Text;
