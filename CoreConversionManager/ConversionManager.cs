@@ -971,8 +971,8 @@ namespace CoreConversionManager
                 }
 
                 // Find the first start and end parentheseses.
-                int tmpIndex0 = -1;
-                int tmpIndex1 = -1;
+                int openIndex = -1;
+                int closeIndex = -1;
                 string str = "";
                 for (int ix = 0; ix < calculations.Count; ix++)
                 {
@@ -986,34 +986,34 @@ namespace CoreConversionManager
                     string s = str[ix].ToString();
                     if (s.Contains("("))
                     {
-                        tmpIndex0 = ix;
+                        openIndex = ix;
                     }
                     if (s.Contains(")"))
                     {
-                        tmpIndex1 = ix;
+                        closeIndex = ix;
                         break;
                     }
                 }
                 // If there are no parentheseses, just continue with the arithmetic operation.
-                if (tmpIndex0 != -1 && tmpIndex1 != -1)
+                if (openIndex != -1 && closeIndex != -1)
                 {
-                    int start = GetIndexStringFromIndexChar(calculations, tmpIndex0);
-                    int end = GetIndexStringFromIndexChar(calculations, tmpIndex1);
+                    int start = GetIndexStringFromIndexChar(calculations, openIndex);
+                    int end = GetIndexStringFromIndexChar(calculations, closeIndex);
 
                     // If there are parentheseses in the same string, remove the parentheses.
                     if (start == end)
                     {
-                        RemoveIndexStringFromIndexChars(ref calculations, tmpIndex0, tmpIndex0);
+                        RemoveIndexStringFromIndexChars(ref calculations, openIndex, openIndex);
                         // The closing index is taken minus one because removing the '(' one line
                         // earlier shifted every later character left by one.
-                        RemoveIndexStringFromIndexChars(ref calculations, tmpIndex1 - 1, tmpIndex1 - 1);
+                        RemoveIndexStringFromIndexChars(ref calculations, closeIndex - 1, closeIndex - 1);
                     }
                     // If the parentheseses are split between different elements, calculate the calculations
                     // between the parentheses and replace all the elements between the parentheses with the new value.
                     else
                     {
-                        RemoveIndexStringFromIndexChars(ref calculations, tmpIndex0, tmpIndex0);
-                        RemoveIndexStringFromIndexChars(ref calculations, tmpIndex1 - 1, tmpIndex1 - 1);
+                        RemoveIndexStringFromIndexChars(ref calculations, openIndex, openIndex);
+                        RemoveIndexStringFromIndexChars(ref calculations, closeIndex - 1, closeIndex - 1);
                         string value = "";
                         for (int iter = start; iter <= end - 2; iter++)
                         {
@@ -1033,37 +1033,37 @@ namespace CoreConversionManager
                                 value = HandleOperator(value0, value1, operatorInBetween).ToString();
                             }
                         }
-                        // The reduced group spans chars tmpIndex0..tmpIndex1-2 once both
+                        // The reduced group spans chars openIndex..closeIndex-2 once both
                         // parentheses are gone. The whole span is replaced by the single computed
                         // value.
-                        ReplaceIndexStringFromIndexChars(ref calculations, tmpIndex0, tmpIndex1 - 2, value);
+                        ReplaceIndexStringFromIndexChars(ref calculations, openIndex, closeIndex - 2, value);
                     }
                     return Calculate(calculations);
                 }
 
                 // Calculate all the operands in the calculations.
-                string tmpi = "";
+                string result = "";
                 for (int iter = 0; iter <= calculations.Count - 2; iter++)
                 {
                     if (isOperator(calculations[iter]) == false)
                     {
                         string value0 = "";
-                        if (tmpi == "")
+                        if (result == "")
                         {
                             value0 = calculations[iter];
                         }
                         else
                         {
-                            value0 = tmpi;
+                            value0 = result;
                         }
                         string operatorInBetween = calculations[iter + 1];
                         string value1 = calculations[iter + 2];
-                        tmpi = HandleOperator(value0, value1, operatorInBetween).ToString();
+                        result = HandleOperator(value0, value1, operatorInBetween).ToString();
                     }
                 }
                 // Simplify calculations to one string containing the resultant value.
                 calculations.Clear();
-                calculations.Add(tmpi);
+                calculations.Add(result);
                 return calculations[0];
             }
             /// <summary>
