@@ -685,9 +685,9 @@ namespace CoreMainForm
 
                 // Char 10 is a line feed. Stored text containing one is split into one paragraph
                 // per line, so the lines show as separate rows.
-                string test = "";
-                test += (char)(10);
-                if (field.GetCurrent().Text.Contains(test))
+                string lineFeed = "";
+                lineFeed += (char)(10);
+                if (field.GetCurrent().Text.Contains(lineFeed))
                 {
                     richTextbox.Document.Blocks.Clear();
                     string[] textRows = field.GetCurrent().Text.Split((char)(10));

@@ -458,9 +458,9 @@ namespace CoreMainForm
                     // the page within the form, then the field number. Each page number step of 5
                     // inside the form counts as one page. For example, with form 1, page number
                     // 1010 gives (1010 - 1000) / 5 + 1 = 3.
-                    string test = formName.Substring(0, formName.LastIndexOf('_'));
+                    string formPrefix = formName.Substring(0, formName.LastIndexOf('_'));
                     string str = (((ControlNoToPageNo(controlNoListCopy[j]) - ControlNoToFormNo(controlNoListCopy[j]) * 1000) / 5) + 1).ToString();
-                    string name = test + "_" + str + "_" + ControlNoToFieldNo(controlNoListCopy[j]);
+                    string name = formPrefix + "_" + str + "_" + ControlNoToFieldNo(controlNoListCopy[j]);
                     TextBox textBox = null;
                     TextBlock textBlock = null;
 

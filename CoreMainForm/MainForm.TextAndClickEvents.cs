@@ -66,14 +66,14 @@ namespace CoreMainForm
 					{
 						if (tag == "D" || tag == "DS" || tag == "F")
 						{
-							double temp1 = double.Parse(txtBox.Text);
+							double number = double.Parse(txtBox.Text);
 							// Subtracting the truncated whole part leaves only the fractional
 							// part; for 12,50 this gives 0,5, for 7,00 it gives 0.
-							temp1 -= (long) temp1;
+							number -= (long) number;
 
 							// A comma with only zeros after it, such as 7,00, is cut back to the
 							// whole number before the thousand separator is applied.
-							if (temp1 == 0)
+							if (number == 0)
 							{
 								var without0S = txtBox.Text.Substring(0, txtBox.Text.IndexOf(','));
 								txtBox.Text = FormatString.ThousandSeparator(without0S);
@@ -83,7 +83,7 @@ namespace CoreMainForm
 								// D and DS fields allow two decimals and F fields allow four; the
 								// helper's result is then turned into the number of trailing
 								// characters to drop.
-								var decimalLength = FormatString.NoOfDecimals(tag == "D" || tag == "DS" ? 2 : 4,temp1);
+								var decimalLength = FormatString.NoOfDecimals(tag == "D" || tag == "DS" ? 2 : 4,number);
 								// A count of 1 is raised to 2, so with two allowed decimals
 								// nothing is cut from the end.
 								decimalLength = decimalLength == 1 ? 2 : decimalLength;
