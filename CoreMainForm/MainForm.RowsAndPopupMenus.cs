@@ -1184,7 +1184,7 @@ namespace CoreMainForm
             {
                 if (i % 2 == 0)
                 {
-                    tmp = sumsum(Int32.Parse(pnr[i].ToString()) * 2);
+                    tmp = DigitSum(Int32.Parse(pnr[i].ToString()) * 2);
                 }
                 else
                 {
@@ -1215,7 +1215,7 @@ namespace CoreMainForm
         /// </summary>
         /// <param name="sum"></param>
         /// <returns></returns>
-        private int sumsum(int sum)
+        private int DigitSum(int sum)
         {
             // Adds up the decimal digits. For example, 14 gives 1 + 4 = 5.
             string temp = sum.ToString();
