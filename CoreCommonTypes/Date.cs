@@ -803,8 +803,7 @@ namespace CoreCommonTypes
             // This throws on input shorter than 8 characters after the hyphens are removed, or on
             // a date that does not exist.
             date = date.Replace("-", "");
-            DateTime dt = new DateTime(int.Parse(date.Substring(0, 4)), int.Parse(date.Substring(4, 2)), int.Parse(date.Substring(6, 2)));
-            return dt;
+            return new DateTime(int.Parse(date.Substring(0, 4)), int.Parse(date.Substring(4, 2)), int.Parse(date.Substring(6, 2)));
         }
 
         public static bool ValidateDate(string date)

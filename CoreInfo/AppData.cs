@@ -349,8 +349,7 @@ namespace CoreInfo
                     string myName = vals[0];
                     if (myName == name)
                     {
-                        string value = saveList[i].ToString().Substring(myName.Length + 1);
-                        return value;
+                        return saveList[i].ToString().Substring(myName.Length + 1);
                     }
                 }
             }
@@ -372,8 +371,7 @@ namespace CoreInfo
                     string myName = vals[0];
                     if (myName == name)
                     {
-                        List<object> list = saveList[i + 1] as List<object>;
-                        return list;
+                        return saveList[i + 1] as List<object>;
                     }
                 }
             }

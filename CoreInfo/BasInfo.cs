@@ -421,8 +421,7 @@ namespace CoreInfo
 					string tempName = saveList[i].ToString().Split('=')[0];
 					if (tempName == name)
 					{
-						string tempValue = saveList[i].ToString().Substring(tempName.Length + 1);
-						return tempValue;
+						return saveList[i].ToString().Substring(tempName.Length + 1);
 					}
 				}
 			}
@@ -444,8 +443,7 @@ namespace CoreInfo
 					string tempName = saveList[i].ToString().Split('=')[0];
 					if (tempName == name)
 					{
-						List<Object> tempList = saveList[i + 1] as List<Object>;
-						return tempList;
+						return saveList[i + 1] as List<Object>;
 					}
 				}
 			}

@@ -326,8 +326,7 @@ namespace CoreMain
         /// </summary>
         public String GetTemporaryFileDirectory()
         {
-            String path = Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create) + @"\Sollebex\" + @"" + "Temp" + @"\" + "Temp" + System.Diagnostics.Process.GetCurrentProcess().Id.ToString();
-            return path;
+            return Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create) + @"\Sollebex\" + @"" + "Temp" + @"\" + "Temp" + System.Diagnostics.Process.GetCurrentProcess().Id.ToString();
         }
         public ModifyRegistry GetRegistry(string settingsPath)
         {

@@ -1025,8 +1025,7 @@ namespace CorePrintEngine
 
         private static TextBox DateTimePicker_GetTextBox(DateTimePicker dateTimePicker)
         {
-            TextBox outTextBox = dateTimePicker.Template.FindName("PART_EditableTextBox", dateTimePicker) as TextBox;
-            return outTextBox;
+            return dateTimePicker.Template.FindName("PART_EditableTextBox", dateTimePicker) as TextBox;
         }
 
         /// <summary>
