@@ -322,20 +322,20 @@ namespace CoreConversionManager
 
                 // Every line after the header is script. rows keeps the raw text, in step with
                 // currentRow, so that Error can quote line currentRow-1.
-                string tmp = reader.ReadLine();
+                string scriptLine = reader.ReadLine();
                 List<string> worksheetNames = ApplicationInfo.FormInfo.GetWorksheetNameList();
-                while (tmp != null)
+                while (scriptLine != null)
                 {
                     currentRow = ++iterator;
-                    rows.Add(tmp);
-                    Add(tmp);
+                    rows.Add(scriptLine);
+                    Add(scriptLine);
 
                     // Populate the WorksheetsUsed list. This is used to optimize ConvertOnly.
-                    if (tmp != "")
+                    if (scriptLine != "")
                     {
                         for (int ix = 0; ix < worksheetNames.Count; ix++)
                         {
-                            if (tmp.Contains(worksheetNames[ix]))
+                            if (scriptLine.Contains(worksheetNames[ix]))
                             {
                                 if (!WorksheetsUsed.Contains(worksheetNames[ix]))
                                 {
@@ -344,7 +344,7 @@ namespace CoreConversionManager
                             }
                         }
                     }
-                    tmp = reader.ReadLine();
+                    scriptLine = reader.ReadLine();
                 }
                 worksheetNames.Clear();
 
@@ -568,27 +568,27 @@ namespace CoreConversionManager
             /// </summary>
             private void FillStringListFromText(string text, ref List<string> calculations)
             {
-                string tmp = "";
+                string operand = "";
                 for (int i = 0; i < text.Length; i++)
                 {
                     string cur = text[i].ToString();
                     if (isOperator(cur))
                     {
-                        if (tmp != "")
+                        if (operand != "")
                         {
-                            calculations.Add(tmp);
-                            tmp = "";
+                            calculations.Add(operand);
+                            operand = "";
                         }
                         calculations.Add(cur.ToString());
                     }
                     else
                     {
-                        tmp += cur;
+                        operand += cur;
                     }
                 }
-                if (tmp != "")
+                if (operand != "")
                 {
-                    calculations.Add(tmp);
+                    calculations.Add(operand);
                 }
 
                 // Check and see if some operators are next to each other. If they are, combine them to one.
@@ -613,9 +613,9 @@ namespace CoreConversionManager
             {
                 if (str.Contains("P_"))
                 {
-                    int tmp = str.IndexOf("P_");
+                    int start = str.IndexOf("P_");
                     int length = -1;
-                    for (int ix = tmp + 2; ix < str.Length; ix++)
+                    for (int ix = start + 2; ix < str.Length; ix++)
                     {
                         if (str[ix] == ' ' || str[ix] == '(' || str[ix] == ')' || str[ix] == '*' || str[ix] == '/' || str[ix] == '+')
                         {
@@ -628,7 +628,7 @@ namespace CoreConversionManager
                     // "FormExists(P_A)" becomes "true".
                     if (str.Contains("FormExists("))
                     {
-                        string control = str.Substring(tmp, length + 1 - tmp);
+                        string control = str.Substring(start, length + 1 - start);
                         long formNo = ConversionManager.Instance.GetFormNo(control);
                         if (formNo == 0)
                         {
@@ -651,7 +651,7 @@ namespace CoreConversionManager
                     }
                     else if (str.Contains("ControlExists("))
                     {
-                        string control = str.Substring(tmp, length + 1 - tmp);
+                        string control = str.Substring(start, length + 1 - start);
                         string[] controls = control.Split('_');
                         long fieldNo = long.Parse(controls[3]);
                         long formNo = ConversionManager.Instance.GetFormNo(controls[0] + "_" + controls[1]);
@@ -689,10 +689,10 @@ namespace CoreConversionManager
                     }
                     else
                     {
-                        String tmpControl = str.Substring(tmp, length + 1 - tmp);
-                        str = str.Remove(tmp, length + 1 - tmp);
+                        String tmpControl = str.Substring(start, length + 1 - start);
+                        str = str.Remove(start, length + 1 - start);
                         String controlStr = GetField(tmpControl, multNo);
-                        str = str.Insert(tmp, controlStr);
+                        str = str.Insert(start, controlStr);
                         ReplaceAllControlsWithValues(ref str, multNo);
                     }
                 }
@@ -706,9 +706,9 @@ namespace CoreConversionManager
             {
                 if (str.Contains("P_"))
                 {
-                    int tmp = str.IndexOf("P_");
+                    int start = str.IndexOf("P_");
                     int length = -1;
-                    for (int ix = tmp + 2; ix < str.Length; ix++)
+                    for (int ix = start + 2; ix < str.Length; ix++)
                     {
                         if (str[ix] == ' ' || str[ix] == '(' || str[ix] == ')' || str[ix] == '*' || str[ix] == '/' || str[ix] == '+' || str[ix] == '-')
                         {
@@ -716,9 +716,9 @@ namespace CoreConversionManager
                         }
                         length = ix;
                     }
-                    String tmpControl = str.Substring(tmp, length + 1 - tmp);
+                    String tmpControl = str.Substring(start, length + 1 - start);
                     list.Add(tmpControl);
-                    str = str.Remove(tmp, length + 1 - tmp);
+                    str = str.Remove(start, length + 1 - start);
                     GetAllControlsFromString(str, ref list);
                 }
             }
