@@ -2699,28 +2699,28 @@ namespace CoreMain
 					{
 						value0 = value0.Replace(".", ",");
 						value1 = value1.Replace(".", ",");
-						double tmpSum1 = double.Parse(value0);
-						double tmpSum2 = double.Parse(value1);
+						double number0 = double.Parse(value0);
+						double number1 = double.Parse(value1);
 
 						if (operatorInBetween == "+")
 						{
-							return tmpSum1 + tmpSum2;
+							return number0 + number1;
 						}
 						else if (operatorInBetween == "-")
 						{
-							return tmpSum1 - tmpSum2;
+							return number0 - number1;
 						}
 						else if (operatorInBetween == "/")
 						{
-							return tmpSum1 / tmpSum2;
+							return number0 / number1;
 						}
 						else if (operatorInBetween == "*")
 						{
-							return tmpSum1 * tmpSum2;
+							return number0 * number1;
 						}
 						else if (operatorInBetween == "^")
 						{
-							return Math.Pow(tmpSum1, tmpSum2);
+							return Math.Pow(number0, number1);
 						}
 					}
 					Error("Operatorn är felaktig");
@@ -2756,8 +2756,8 @@ namespace CoreMain
 			private List<Interval> intervals = new List<Interval>();
 			public MultipleInterval(string multipleInterval)
 			{
-				string[] part0s = multipleInterval.Split(',');
-				foreach (string s in part0s)
+				string[] parts = multipleInterval.Split(',');
+				foreach (string s in parts)
 				{
 					string tmp = s.Replace(" ", "");
 					if (tmp.Contains("-"))
