@@ -579,7 +579,7 @@ namespace CoreConversionManager
                             calculations.Add(operand);
                             operand = "";
                         }
-                        calculations.Add(cur.ToString());
+                        calculations.Add(cur);
                     }
                     else
                     {

@@ -2359,7 +2359,7 @@ namespace CoreMain
 								calculations.Add(tmpString);
 								tmpString = "";
 							}
-							calculations.Add(tmpChar.ToString());
+							calculations.Add(tmpChar);
 						}
 						else
 						{
