@@ -1022,8 +1022,8 @@ namespace SkatteberakningMain
 			double aProcent;
 			bool aPensionsAvgiftAnstallningReached = false;
             
-            indata.underlagPensionAnstallning = CTMath.MinValue(CTMath.PosValue(indata.inkomstAnstallning + indata.kod120 - indata.avgarAnstallning), (double)8.07 * indata.INKOMSTBASBELOPP);
-            indata.underlagPensionAnnatForvarv = CTMath.MinValue(CTMath.PosValue(indata.inkomstAnnatForvarv - indata.avgarAnnatForvarv), (double)8.07 * indata.INKOMSTBASBELOPP);
+            indata.underlagPensionAnstallning = CTMath.MinValue(CTMath.PosValue(indata.inkomstAnstallning + indata.kod120 - indata.avgarAnstallning), 8.07 * indata.INKOMSTBASBELOPP);
+            indata.underlagPensionAnnatForvarv = CTMath.MinValue(CTMath.PosValue(indata.inkomstAnnatForvarv - indata.avgarAnnatForvarv), 8.07 * indata.INKOMSTBASBELOPP);
 
             aCheck2 = CTMath.PosValue(indata.inkomstAnstallning + indata.kod120 - indata.avgarAnstallning);
 			aCheck3 = CTMath.RoundDown(100, CTMath.PosValue(indata.inkomstAnnatForvarv - indata.avgarAnnatForvarv));
@@ -1553,33 +1553,33 @@ namespace SkatteberakningMain
 				{
 					// Only the lowest bracket is capped by the taxes left after the pension-fee
 					// credit.
-					if (checkVal <= (double)0.91 * indata.BASBELOPP)
+					if (checkVal <= 0.91 * indata.BASBELOPP)
 					{
 						reduct = CTMath.PosValue(checkVal - utdata.grundAvdrag);
-						ret = reduct * (indata.kommunalSkatteSats / 100 * ((double)indata.manaderISverige / 12));
+						ret = reduct * (indata.kommunalSkatteSats / 100 * (indata.manaderISverige / 12));
 						double momsBeloppPension = CTMath.PosValue(CTMath.RoundDown(100, utdata.pensionsAvgift));
 						utnyttjad = utdata.statligInkomstSkatt
 							+ indata.kommunalInkomstSkatt + utdata.FastighetsSkatt + utdata.StatligSkattKap;
-						ret = CTMath.MinValue(ret, CTMath.PosValue((double)utnyttjad - (double)momsBeloppPension));
+						ret = CTMath.MinValue(ret, CTMath.PosValue(utnyttjad - momsBeloppPension));
 					}
-					else if (checkVal > (double)0.91 * indata.BASBELOPP
-						&& checkVal <= (double)2.72 * indata.BASBELOPP)
+					else if (checkVal > 0.91 * indata.BASBELOPP
+						&& checkVal <= 2.72 * indata.BASBELOPP)
 					{
 						// Example with BASBELOPP 44000 and base 100000: 40040 + 0.304 × 59960 =
 						// 58268, minus the basic deduction, then times the municipal rate.
-						reduct = CTMath.PosValue((double)0.91 * indata.BASBELOPP + (double)0.304 * CTMath.PosValue(checkVal - (double)0.91 * indata.BASBELOPP) - utdata.grundAvdrag);
-						ret = reduct * (indata.kommunalSkatteSats / 100 * ((double)indata.manaderISverige / 12));
+						reduct = CTMath.PosValue(0.91 * indata.BASBELOPP + 0.304 * CTMath.PosValue(checkVal - 0.91 * indata.BASBELOPP) - utdata.grundAvdrag);
+						ret = reduct * (indata.kommunalSkatteSats / 100 * (indata.manaderISverige / 12));
 					}
-					else if (checkVal > (double)2.72 * indata.BASBELOPP
+					else if (checkVal > 2.72 * indata.BASBELOPP
 						&& checkVal <= (double)7 * indata.BASBELOPP)
 					{
-						reduct = CTMath.PosValue((double)1.461 * indata.BASBELOPP + (double)0.095 * CTMath.PosValue(checkVal - (double)2.72 * indata.BASBELOPP) - utdata.grundAvdrag);
-						ret = reduct * (indata.kommunalSkatteSats / 100 * ((double)indata.manaderISverige / 12));
+						reduct = CTMath.PosValue(1.461 * indata.BASBELOPP + 0.095 * CTMath.PosValue(checkVal - 2.72 * indata.BASBELOPP) - utdata.grundAvdrag);
+						ret = reduct * (indata.kommunalSkatteSats / 100 * (indata.manaderISverige / 12));
 					}
 					else if (checkVal > (double)7 * indata.BASBELOPP) 
 					{
-						reduct = CTMath.PosValue((double)1.868 * indata.BASBELOPP - utdata.grundAvdrag);
-						ret = reduct * (indata.kommunalSkatteSats / 100 * ((double)indata.manaderISverige / 12));
+						reduct = CTMath.PosValue(1.868 * indata.BASBELOPP - utdata.grundAvdrag);
+						ret = reduct * (indata.kommunalSkatteSats / 100 * (indata.manaderISverige / 12));
 					}
 				}
 
@@ -1589,7 +1589,7 @@ namespace SkatteberakningMain
 					if (checkVal <= 100000)
 					{
 						reduct = checkVal;
-						ret = reduct * 0.20 * ((double)indata.manaderISverige / 12);
+						ret = reduct * 0.20 * (indata.manaderISverige / 12);
 						double momsBeloppPension = CTMath.PosValue(CTMath.RoundDown(100, utdata.pensionsAvgift));
 						utnyttjad = utdata.statligInkomstSkatt
 							+ indata.kommunalInkomstSkatt + utdata.FastighetsSkatt + utdata.StatligSkattKap;
@@ -1602,7 +1602,7 @@ namespace SkatteberakningMain
 					{
 						reduct = checkVal;
 						// Example: 200000 gives 200000 × 0.05 + 15000 = 25000 for a full year.
-						ret = ((double)reduct * 0.05 + 15000) * ((double)indata.manaderISverige / 12);
+						ret = (reduct * 0.05 + 15000) * (indata.manaderISverige / 12);
 						double momsBeloppPension = CTMath.PosValue(CTMath.RoundDown(100, utdata.pensionsAvgift));
 						utnyttjad = utdata.statligInkomstSkatt
 							+ indata.kommunalInkomstSkatt + utdata.FastighetsSkatt + utdata.StatligSkattKap;
@@ -1613,7 +1613,7 @@ namespace SkatteberakningMain
 					}
 					else if (checkVal > 300000)
 					{
-						ret = 30000 * ((double)indata.manaderISverige / 12);
+						ret = 30000 * (indata.manaderISverige / 12);
 						double momsBeloppPension = CTMath.PosValue(CTMath.RoundDown(100, utdata.pensionsAvgift));
 						utnyttjad = utdata.statligInkomstSkatt
 							+ indata.kommunalInkomstSkatt + utdata.FastighetsSkatt + utdata.StatligSkattKap;
@@ -1888,9 +1888,9 @@ namespace SkatteberakningMain
 					// limit 330000, other income 100000, NVH 300000 gives 230000 at the chosen
 					// rate and 70000 at the maximum.
 					if (indata.MAX_SJUKFORSAKRINGS_PROCENT_NY != indata.sjukforsakringsProcent_NY &&
-						indata.aktivNVH + indata.annatForvarvsArbete + indata.inkomstUtanSjukpenning > (double)7.5 * indata.BASBELOPP)
+						indata.aktivNVH + indata.annatForvarvsArbete + indata.inkomstUtanSjukpenning > 7.5 * indata.BASBELOPP)
 					{
-						aMaxProcent = CTMath.PosValue((double)7.5 * indata.BASBELOPP - indata.inkomstUtanSjukpenning);
+						aMaxProcent = CTMath.PosValue(7.5 * indata.BASBELOPP - indata.inkomstUtanSjukpenning);
 						aSeventyProcent = indata.aktivNVH + indata.annatForvarvsArbete - aMaxProcent;
 					}
 					else
@@ -1920,9 +1920,9 @@ namespace SkatteberakningMain
 					double aSeventyProcent;
 					double aMaxProcent;
 					if (indata.MAX_SJUKFORSAKRINGS_PROCENT_NY != indata.sjukforsakringsProcent_NY &&
-						indata.aktivNVH + indata.annatForvarvsArbete + indata.inkomstUtanSjukpenning > (double)7.5 * indata.BASBELOPP)
+						indata.aktivNVH + indata.annatForvarvsArbete + indata.inkomstUtanSjukpenning > 7.5 * indata.BASBELOPP)
 					{
-						aMaxProcent = CTMath.PosValue((double)7.5 * indata.BASBELOPP - indata.inkomstUtanSjukpenning);
+						aMaxProcent = CTMath.PosValue(7.5 * indata.BASBELOPP - indata.inkomstUtanSjukpenning);
 						aSeventyProcent = indata.aktivNVH + indata.annatForvarvsArbete - aMaxProcent;
 					}
 					else
@@ -2522,14 +2522,14 @@ namespace SkatteberakningMain
 				{
 					// Capital deficits over 100000 count at 70 percent. Example: 150000 counts as
 					// 100000 + 35000 = 135000.
-					kapInkomst = CTMath.AbsValue(utdata.InkomstKap) > 100000 ? 100000 + (CTMath.AbsValue(utdata.InkomstKap) - 100000) * (double)0.7 : CTMath.AbsValue(utdata.InkomstKap);
+					kapInkomst = CTMath.AbsValue(utdata.InkomstKap) > 100000 ? 100000 + (CTMath.AbsValue(utdata.InkomstKap) - 100000) * 0.7 : CTMath.AbsValue(utdata.InkomstKap);
 					utdata.reduktionKapital = CTMath.RoundDown(1, indata.KAPSKATT * kapInkomst);
 				}
 				// 2012
 				if (indata.underlagRiskKapital > 9999)
 				{
 					// Requires at least 10000, and the base is capped at 100000.
-					utdata.reduktionRiskKapital = CTMath.PosValue(CTMath.RoundDown(1, (double)0.3 * CTMath.MinValue(100000, indata.underlagRiskKapital)));
+					utdata.reduktionRiskKapital = CTMath.PosValue(CTMath.RoundDown(1, 0.3 * CTMath.MinValue(100000, indata.underlagRiskKapital)));
 				}
 				//Ny funktion Jobbskatteavdraget
 				utdata.reduktionJobbSkatteAvdrag = CalcJobbSkattReduction();
@@ -2666,75 +2666,75 @@ namespace SkatteberakningMain
 			// Basic-deduction brackets by base amount, with full-year income. Example with
 			// BASBELOPP 44000 and income 60000: 9900 + 12000 = 21900, rounded up to 22000, then
 			// capped by the cap. Zero or negative income gives nothing.
-			if (totalInkomst > 0 && totalInkomst <= (double)0.99 * indata.BASBELOPP)
+			if (totalInkomst > 0 && totalInkomst <= 0.99 * indata.BASBELOPP)
 			{
-				aRetVal = (double)0.423 * indata.BASBELOPP;
+				aRetVal = 0.423 * indata.BASBELOPP;
 			}
-			else if (totalInkomst > (double)0.99 * indata.BASBELOPP && 
-				totalInkomst <= (double)2.72 * indata.BASBELOPP)
+			else if (totalInkomst > 0.99 * indata.BASBELOPP && 
+				totalInkomst <= 2.72 * indata.BASBELOPP)
 			{
-				aRetVal = (double)0.225 * indata.BASBELOPP + (double)totalInkomst * 0.2;
+				aRetVal = 0.225 * indata.BASBELOPP + totalInkomst * 0.2;
 			}
-			else if (totalInkomst > (double)2.72 * indata.BASBELOPP && 
-				totalInkomst <= (double)3.11 * indata.BASBELOPP)
+			else if (totalInkomst > 2.72 * indata.BASBELOPP && 
+				totalInkomst <= 3.11 * indata.BASBELOPP)
 			{
-				aRetVal = (double)0.77 * indata.BASBELOPP;
+				aRetVal = 0.77 * indata.BASBELOPP;
 			}
-			else if (totalInkomst > (double)3.11 * indata.BASBELOPP && 
-				totalInkomst <= (double)7.88 * indata.BASBELOPP)
+			else if (totalInkomst > 3.11 * indata.BASBELOPP && 
+				totalInkomst <= 7.88 * indata.BASBELOPP)
 			{
-				aRetVal = (double)1.081 * indata.BASBELOPP - (double)totalInkomst * 0.1;
+				aRetVal = 1.081 * indata.BASBELOPP - totalInkomst * 0.1;
 			}
-			else if (totalInkomst > (double)7.88 * indata.BASBELOPP)
+			else if (totalInkomst > 7.88 * indata.BASBELOPP)
 			{
-				aRetVal = (double)0.293 * indata.BASBELOPP;
+				aRetVal = 0.293 * indata.BASBELOPP;
 			}
 
             // The extra pensioner amount is added only for full-year residents. Its second range
             // catches incomes from 0.98 to 0.99 base amounts, and also zero or negative incomes.
             if (IsPensionar())
             {
-                if (totalInkomst > 0 && totalInkomst < (double)0.98 * indata.BASBELOPP)
+                if (totalInkomst > 0 && totalInkomst < 0.98 * indata.BASBELOPP)
                 {
-                    aRetVal2 = (double)0.557 * indata.BASBELOPP;
+                    aRetVal2 = 0.557 * indata.BASBELOPP;
                 }
-                else if (totalInkomst <= (double)0.99 * indata.BASBELOPP)
+                else if (totalInkomst <= 0.99 * indata.BASBELOPP)
                 {
-                    aRetVal2 = (double)0.459 * indata.BASBELOPP + totalInkomst * 0.1;
+                    aRetVal2 = 0.459 * indata.BASBELOPP + totalInkomst * 0.1;
                 }
-                else if (totalInkomst > (double)0.99 * indata.BASBELOPP &&
-                    totalInkomst <= (double)2.72 * indata.BASBELOPP)
+                else if (totalInkomst > 0.99 * indata.BASBELOPP &&
+                    totalInkomst <= 2.72 * indata.BASBELOPP)
                 {
-                    aRetVal2 = (double)0.657 * indata.BASBELOPP - totalInkomst * 0.1;
+                    aRetVal2 = 0.657 * indata.BASBELOPP - totalInkomst * 0.1;
                 }
-                else if (totalInkomst > (double)2.72 * indata.BASBELOPP &&
-                    totalInkomst <= (double)3.11 * indata.BASBELOPP)
+                else if (totalInkomst > 2.72 * indata.BASBELOPP &&
+                    totalInkomst <= 3.11 * indata.BASBELOPP)
                 {
-                    aRetVal2 = (double)0.112 * indata.BASBELOPP + totalInkomst * 0.1;
+                    aRetVal2 = 0.112 * indata.BASBELOPP + totalInkomst * 0.1;
                 }
-                else if (totalInkomst > (double)3.11 * indata.BASBELOPP &&
-                    totalInkomst <= (double)3.85 * indata.BASBELOPP)
+                else if (totalInkomst > 3.11 * indata.BASBELOPP &&
+                    totalInkomst <= 3.85 * indata.BASBELOPP)
                 {
-                    aRetVal2 = (double)totalInkomst * 0.2 - (double)0.199 * indata.BASBELOPP;
+                    aRetVal2 = totalInkomst * 0.2 - 0.199 * indata.BASBELOPP;
                 }
-                else if (totalInkomst > (double)3.85 * indata.BASBELOPP &&
-                    totalInkomst <= (double)4.8 * indata.BASBELOPP)
+                else if (totalInkomst > 3.85 * indata.BASBELOPP &&
+                    totalInkomst <= 4.8 * indata.BASBELOPP)
                 {
-                    aRetVal2 = (double)0.186 * indata.BASBELOPP + totalInkomst * 0.1;
+                    aRetVal2 = 0.186 * indata.BASBELOPP + totalInkomst * 0.1;
                 }
-                else if (totalInkomst > (double)4.8 * indata.BASBELOPP &&
-                  totalInkomst <= (double)7.88 * indata.BASBELOPP)
+                else if (totalInkomst > 4.8 * indata.BASBELOPP &&
+                  totalInkomst <= 7.88 * indata.BASBELOPP)
                 {
-                    aRetVal2 = (double)0.619 * indata.BASBELOPP + totalInkomst * 0.01;
+                    aRetVal2 = 0.619 * indata.BASBELOPP + totalInkomst * 0.01;
                 }
-                else if (totalInkomst > (double)7.88 * indata.BASBELOPP &&
-                totalInkomst <= (double)12.21 * indata.BASBELOPP)
+                else if (totalInkomst > 7.88 * indata.BASBELOPP &&
+                totalInkomst <= 12.21 * indata.BASBELOPP)
                 {
-                    aRetVal2 = (double)1.407 * indata.BASBELOPP - (double)totalInkomst * 0.09;
+                    aRetVal2 = 1.407 * indata.BASBELOPP - totalInkomst * 0.09;
                 }
-                else if (totalInkomst > (double)12.21 * indata.BASBELOPP)
+                else if (totalInkomst > 12.21 * indata.BASBELOPP)
                 {
-                    aRetVal2 = (double)0.307 * indata.BASBELOPP;
+                    aRetVal2 = 0.307 * indata.BASBELOPP;
                 }
             }
 
@@ -2742,14 +2742,14 @@ namespace SkatteberakningMain
 			// och i så fall räkna ut grundavdraget för detta.
 			if (manaderISverige != 12)
 			{
-				aRetVal = (double)0.293 * indata.BASBELOPP * manaderISverige / 12;
-				aRetVal = (double)CTMath.MinValue(grundAvdragsTak, CTMath.RoundUp(100, aRetVal));
+				aRetVal = 0.293 * indata.BASBELOPP * manaderISverige / 12;
+				aRetVal = CTMath.MinValue(grundAvdragsTak, CTMath.RoundUp(100, aRetVal));
 			}
 			else
 			{
-				aRetVal = (double)CTMath.PosValue(aRetVal);
-				aRetVal2 = (double)CTMath.PosValue(aRetVal2);
-				aRetVal = (double)CTMath.MinValue(grundAvdragsTak, CTMath.RoundUp(100, aRetVal + aRetVal2));
+				aRetVal = CTMath.PosValue(aRetVal);
+				aRetVal2 = CTMath.PosValue(aRetVal2);
+				aRetVal = CTMath.MinValue(grundAvdragsTak, CTMath.RoundUp(100, aRetVal + aRetVal2));
 			}
 
 			return CTMath.PosValue(aRetVal);
