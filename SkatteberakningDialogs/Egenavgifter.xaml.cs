@@ -60,7 +60,7 @@ namespace SkatteberakningDialogs
             // if it owns none, so the dialog stacks above any dialog already open.
             if (WinSkattMain.Instance.TestSkatteBerakning.OwnedWindows.Count == 0)
             {
-                this.Owner = (Window)WinSkattMain.Instance.TestSkatteBerakning;
+                this.Owner = WinSkattMain.Instance.TestSkatteBerakning;
             }
             else
             {

@@ -109,7 +109,7 @@ namespace SkatteberakningDialogs
             {
                 if (WinSkattMain.Instance.MainWindow.OwnedWindows.Count == 0)
                 {
-                    this.Owner = (Window)WinSkattMain.Instance.MainWindow;
+                    this.Owner = WinSkattMain.Instance.MainWindow;
                 }
                 else
                 {
@@ -164,7 +164,7 @@ namespace SkatteberakningDialogs
             switch (typeOfBerakning)
             {
                 case 3:
-                    if ((bool)WinSkattMain.Instance.AnyForm.FormExist(935))
+                    if (WinSkattMain.Instance.AnyForm.FormExist(935))
                     {
                         // Fält för blankettens svarsrutor ska anges i år som tex:DLR020013. Detta gör man enligt följande:
                         // ett yyy001 betyder år yyy, och bara ruta 001. 
@@ -188,7 +188,7 @@ namespace SkatteberakningDialogs
                     }
                     break;
                 case 4:
-                    if ((bool)WinSkattMain.Instance.AnyForm.FormExist(937))
+                    if (WinSkattMain.Instance.AnyForm.FormExist(937))
                     {
                         //Fält för blankettens svarsrutor ska anges i år som tex:DLR020013. Detta gör man enligt följande:
                         //ett yyy001 betyder år yyy, och bara ruta 001. 
@@ -210,7 +210,7 @@ namespace SkatteberakningDialogs
                     }
                     break;
                 case 5:
-                    if ((bool)WinSkattMain.Instance.AnyForm.FormExist(939))
+                    if (WinSkattMain.Instance.AnyForm.FormExist(939))
                     {
                         //Fält för blankettens svarsrutor ska anges i år som tex:DLR020013. Detta gör man enligt följande:
                         //ett yyy001 betyder år yyy, och bara ruta 001. 
@@ -232,7 +232,7 @@ namespace SkatteberakningDialogs
                     }
                     break;
                 case 6:
-                    if ((bool)WinSkattMain.Instance.AnyForm.FormExist(941))
+                    if (WinSkattMain.Instance.AnyForm.FormExist(941))
                     {
                         //Fält för blankettens svarsrutor ska anges i år som tex:DLR020013. Detta gör man enligt följande:
                         //ett yyy001 betyder år yyy, och bara ruta 001. 
@@ -254,7 +254,7 @@ namespace SkatteberakningDialogs
                     }
                     break;
                 case 7:
-                    if ((bool)WinSkattMain.Instance.AnyForm.FormExist(370))
+                    if (WinSkattMain.Instance.AnyForm.FormExist(370))
                     {
                         this.Februari.Text = WinSkattForm.FormatInput((Double)WinSkattMain.Instance.AnyForm.GetField(370000101));
                         this.Mars.Text = WinSkattForm.FormatInput((Double)WinSkattMain.Instance.AnyForm.GetField(370000102));
@@ -276,7 +276,7 @@ namespace SkatteberakningDialogs
                     }
                     break;
                 case 8:
-                    if ((bool)WinSkattMain.Instance.AnyForm.FormExist(375))
+                    if (WinSkattMain.Instance.AnyForm.FormExist(375))
                     {
                         this.Februari.Text = WinSkattForm.FormatInput((Double)WinSkattMain.Instance.AnyForm.GetField(375000101));
                         this.Mars.Text = WinSkattForm.FormatInput((Double)WinSkattMain.Instance.AnyForm.GetField(375000102));
@@ -316,7 +316,7 @@ namespace SkatteberakningDialogs
                     //Fält för blankettens svarsrutor ska anges i år som tex:DLR020013. Detta gör man enligt följande:
                     //ett yyy001 betyder år yyy, och bara ruta 001. 
 
-                    if ((bool)WinSkattMain.Instance.AnyForm.FormExist(935))
+                    if (WinSkattMain.Instance.AnyForm.FormExist(935))
                     {
                         
                         // Each box is converted with StringToDouble here, while Sum parses the
@@ -339,7 +339,7 @@ namespace SkatteberakningDialogs
                     break;
 
                 case 4:
-                    if ((bool)WinSkattMain.Instance.AnyForm.FormExist(937))
+                    if (WinSkattMain.Instance.AnyForm.FormExist(937))
                     {
                         //Fält för blankettens svarsrutor ska anges i år som tex:DLR020013. Detta gör man enligt följande:
                         //ett yyy001 betyder år yyy, och bara ruta 001. 
@@ -362,7 +362,7 @@ namespace SkatteberakningDialogs
                     break;
 
                 case 5:
-                    if ((bool)WinSkattMain.Instance.AnyForm.FormExist(939))
+                    if (WinSkattMain.Instance.AnyForm.FormExist(939))
                     {
                         //Fält för blankettens svarsrutor ska anges i år som tex:DLR020013. Detta gör man enligt följande:
                         //ett yyy001 betyder år yyy, och bara ruta 001. 
@@ -385,7 +385,7 @@ namespace SkatteberakningDialogs
                     break;
 
                 case 6:
-                    if ((bool)WinSkattMain.Instance.AnyForm.FormExist(941))
+                    if (WinSkattMain.Instance.AnyForm.FormExist(941))
                     {
                         //Fält för blankettens svarsrutor ska anges i år som tex:DLR020013. Detta gör man enligt följande:
                         //ett yyy001 betyder år yyy, och bara ruta 001. 
@@ -407,7 +407,7 @@ namespace SkatteberakningDialogs
                     }
                     break;
                 case 7:
-                    if ((bool)WinSkattMain.Instance.AnyForm.FormExist(370))
+                    if (WinSkattMain.Instance.AnyForm.FormExist(370))
                     {
                         WinSkattMain.Instance.AnyForm.SetField(370000101, FormatString.StringToDouble(this.Februari.Text));
                         WinSkattMain.Instance.AnyForm.SetField(370000102, FormatString.StringToDouble(this.Mars.Text));
@@ -427,7 +427,7 @@ namespace SkatteberakningDialogs
                     }
                     break;
                 case 8:
-                    if ((bool)WinSkattMain.Instance.AnyForm.FormExist(375))
+                    if (WinSkattMain.Instance.AnyForm.FormExist(375))
                     {
                         WinSkattMain.Instance.AnyForm.SetField(375000101, FormatString.StringToDouble(this.Februari.Text));
                         WinSkattMain.Instance.AnyForm.SetField(375000102, FormatString.StringToDouble(this.Mars.Text));

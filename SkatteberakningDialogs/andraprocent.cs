@@ -61,15 +61,15 @@ namespace SkatteberakningDialogs
             if (WinSkattMain.Instance.TestSkatteBerakning == null)
             {
                 // With no owned windows yet, the main window itself becomes the owner.
-                if (((Window) WinSkattMain.Instance.MainWindow).OwnedWindows.Count == 0)
-                    this.Owner = (Window) WinSkattMain.Instance.MainWindow;
+                if (WinSkattMain.Instance.MainWindow.OwnedWindows.Count == 0)
+                    this.Owner = WinSkattMain.Instance.MainWindow;
                 else
-                    this.Owner = ((Window) WinSkattMain.Instance.MainWindow).OwnedWindows[((Window) WinSkattMain.Instance.MainWindow).OwnedWindows.Count - 1];
+                    this.Owner = WinSkattMain.Instance.MainWindow.OwnedWindows[WinSkattMain.Instance.MainWindow.OwnedWindows.Count - 1];
             }
             else
             {
                 if (WinSkattMain.Instance.TestSkatteBerakning.OwnedWindows.Count == 0)
-                    this.Owner = (Window) WinSkattMain.Instance.TestSkatteBerakning;
+                    this.Owner = WinSkattMain.Instance.TestSkatteBerakning;
                 else
                     this.Owner = WinSkattMain.Instance.TestSkatteBerakning.OwnedWindows[WinSkattMain.Instance.TestSkatteBerakning.OwnedWindows.Count - 1];
             }

@@ -83,7 +83,7 @@ namespace SkatteberakningMain {
 
             Window Dialog = sender as Window;
 
-            WinSkattDialogs.GeneralDialogFunctions.UpdateWindowToRegistry(WinSkattDialogs.GeneralDialogFunctions.Registry.SKATTEBERAKNING, (Window)Dialog);
+            WinSkattDialogs.GeneralDialogFunctions.UpdateWindowToRegistry(WinSkattDialogs.GeneralDialogFunctions.Registry.SKATTEBERAKNING, Dialog);
 
             // With no active form, the form refresh below is skipped.
             // Only form 410 is re-processed and its controls refreshed, so it shows values changed

@@ -682,7 +682,7 @@ namespace WinSkattDialogs
         /// </summary>
         private void File_Finish(object sender, RoutedEventArgs e)
         {
-            if ((object)FileListSelectedRow != null)
+            if (FileListSelectedRow != null)
             {
                 // The row is reread from the list view so the value returned matches what is
                 // selected now.

@@ -54,10 +54,10 @@ namespace WinSkattDialogs
         void WindowInitialized(object sender, EventArgs e)
         {
             // Om det inte finns fler fönster är vi MainWindow annars tar vi fönstret som ligger överst
-            if (((Window)WinSkattMain.Instance.MainWindow).OwnedWindows.Count == 0)
-                this.Owner = (Window)WinSkattMain.Instance.MainWindow;                   
+            if (WinSkattMain.Instance.MainWindow.OwnedWindows.Count == 0)
+                this.Owner = WinSkattMain.Instance.MainWindow;                   
             else
-                this.Owner = ((Window)WinSkattMain.Instance.MainWindow).OwnedWindows[((Window)WinSkattMain.Instance.MainWindow).OwnedWindows.Count - 1]; 
+                this.Owner = WinSkattMain.Instance.MainWindow.OwnedWindows[WinSkattMain.Instance.MainWindow.OwnedWindows.Count - 1]; 
         }
 
         void WindowClosed(object sender, EventArgs e)

@@ -34,13 +34,13 @@ namespace WinSkattDialogs
         /// </summary>
         private void WindowInitialized(object sender, EventArgs e)
         {
-            if (((Window)WinSkattMainClass.WinSkattMain.Instance.MainWindow).OwnedWindows.Count == 0)
+            if (WinSkattMainClass.WinSkattMain.Instance.MainWindow.OwnedWindows.Count == 0)
             {
-                this.Owner = (Window)WinSkattMainClass.WinSkattMain.Instance.MainWindow;
+                this.Owner = WinSkattMainClass.WinSkattMain.Instance.MainWindow;
             }
             else
             {
-                this.Owner = ((Window)WinSkattMainClass.WinSkattMain.Instance.MainWindow).OwnedWindows[((Window)WinSkattMainClass.WinSkattMain.Instance.MainWindow).OwnedWindows.Count - 1];
+                this.Owner = WinSkattMainClass.WinSkattMain.Instance.MainWindow.OwnedWindows[WinSkattMainClass.WinSkattMain.Instance.MainWindow.OwnedWindows.Count - 1];
             }
 
             // Sizing waits for the grid's Loaded event because UpdateCanvas needs measured

@@ -41,10 +41,10 @@ namespace WinSkattDialogs
     {
       // The dialog is owned by the newest window the main window owns, or by the main window
       // itself, so it centres on and stays above whatever dialog opened it.
-      if (((Window) WinSkattMain.Instance.MainWindow).OwnedWindows.Count == 0)
-        this.Owner = (Window) WinSkattMain.Instance.MainWindow;
+      if (WinSkattMain.Instance.MainWindow.OwnedWindows.Count == 0)
+        this.Owner = WinSkattMain.Instance.MainWindow;
       else
-        this.Owner = ((Window) WinSkattMain.Instance.MainWindow).OwnedWindows [((Window) WinSkattMain.Instance.MainWindow).OwnedWindows.Count - 1];
+        this.Owner = WinSkattMain.Instance.MainWindow.OwnedWindows [WinSkattMain.Instance.MainWindow.OwnedWindows.Count - 1];
     }
 
     private void WindowClosed (object sender, EventArgs e)

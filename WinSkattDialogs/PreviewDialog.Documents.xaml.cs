@@ -286,7 +286,7 @@ namespace WinSkattDialogs
 
             bool dataOnly = SKV || IsFörtryckt;
 
-            FixedDocument fixedDocument = WPFContent.CreateDocumentWithPages(WinSkattMain.Instance.FormModel, (Window)WinSkattMain.Instance.MainWindow, pages, multNo, WinSkattMain.CPrintSettingsManager.GetColorFormat(), false, false, dataOnly, teckenSnitt.isFetStil, teckenSnitt.isKursiv, teckenSnitt.textSize, logoPath);
+            FixedDocument fixedDocument = WPFContent.CreateDocumentWithPages(WinSkattMain.Instance.FormModel, WinSkattMain.Instance.MainWindow, pages, multNo, WinSkattMain.CPrintSettingsManager.GetColorFormat(), false, false, dataOnly, teckenSnitt.isFetStil, teckenSnitt.isKursiv, teckenSnitt.textSize, logoPath);
 
             // The loading dialog is closed only if this call opened it, which is when
             // skipLoadingDlg is false.

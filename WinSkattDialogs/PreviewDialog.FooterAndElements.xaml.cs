@@ -544,7 +544,7 @@ namespace WinSkattDialogs {
                             list.Add(uiElement);
                         }
 
-                        return (object)list;
+                        return list;
 
                     } else if (element.GetType() == typeof(Separator)) {
                         Separator separator = element as Separator;
@@ -570,7 +570,7 @@ namespace WinSkattDialogs {
                             }
                         }
 
-                        return (object)list;
+                        return list;
 
                     }
                     return null;

@@ -55,11 +55,11 @@ namespace WinSkattDialogs
             // centred over whichever dialog opened it, or over the main window when none is open.
             if (WinSkattMain.Instance.MainWindow.OwnedWindows.Count == 0)
             {
-                Owner = (Window)WinSkattMain.Instance.MainWindow;
+                Owner = WinSkattMain.Instance.MainWindow;
                 return;
             }
 
-            Owner = (Window)WinSkattMain.Instance.MainWindow.OwnedWindows[WinSkattMain.Instance.MainWindow.OwnedWindows.Count - 1];
+            Owner = WinSkattMain.Instance.MainWindow.OwnedWindows[WinSkattMain.Instance.MainWindow.OwnedWindows.Count - 1];
         }
 
         private void WindowClosed(object sender, EventArgs e)

@@ -50,11 +50,11 @@ namespace WinSkattDialogs
         {
             if (WinSkattMain.Instance.MainWindow.OwnedWindows.Count == 0)
             {
-                Owner = (Window)WinSkattMain.Instance.MainWindow;
+                Owner = WinSkattMain.Instance.MainWindow;
                 return;
             }
 
-            Owner = (Window)WinSkattMain.Instance.MainWindow.OwnedWindows[WinSkattMain.Instance.MainWindow.OwnedWindows.Count - 1];
+            Owner = WinSkattMain.Instance.MainWindow.OwnedWindows[WinSkattMain.Instance.MainWindow.OwnedWindows.Count - 1];
         }
         private void WindowClosed(object sender, EventArgs e)
         {

@@ -78,7 +78,7 @@ namespace WinSkattDialogs
             // placed over the top dialog instead of over the main window.
             if (WinSkattMain.Instance.MainWindow.OwnedWindows.Count == 0)
             {
-                this.Owner = (Window)WinSkattMain.Instance.MainWindow;
+                this.Owner = WinSkattMain.Instance.MainWindow;
             }
             else
             {

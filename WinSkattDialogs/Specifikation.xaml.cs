@@ -43,7 +43,7 @@ namespace WinSkattDialogs
         /// </summary>
         private void WindowLoaded(object sender, RoutedEventArgs e)
         {
-            GeneralDialogFunctions.DialogInitializeManager.Add((Window)this);
+            GeneralDialogFunctions.DialogInitializeManager.Add(this);
         }
 
         /// <summary>

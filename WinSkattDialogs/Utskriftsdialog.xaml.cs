@@ -430,7 +430,7 @@ namespace WinSkattDialogs
 				WinSkattMain.CPrintSettingsManager.PageDetailsObject details = WinSkattMain.CPrintSettingsManager.GetPageDetails();
 
 				WinSkattMain.CPrintSettingsManager.SetPageDetails(new WinSkattMain.CPrintSettingsManager.PageDetailsObject(
-					(int)details.A4_Orientering, (int)details.A4_Duplex, (int)0, (int)details.A3_Orientering, (int)details.A3_Duplex, (int)0
+					(int)details.A4_Orientering, (int)details.A4_Duplex, 0, (int)details.A3_Orientering, (int)details.A3_Duplex, 0
 					));
 			}
 		}
