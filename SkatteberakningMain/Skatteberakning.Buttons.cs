@@ -745,7 +745,7 @@ namespace SkatteberakningMain
 			{
 				// printChoice is set on the shared XpsPrintHelper immediately before Print, so it
 				// must stay directly ahead of that call.
-				XpsPrintHelper.printChoice = 3;
+				XpsPrintHelper.printChoice = (int)CoreSharedConstants.Constants.PrintChoice.printerChoice;
 				WinSkattMain.Instance.Print(fixedDocuments, true);
 			}
 		}

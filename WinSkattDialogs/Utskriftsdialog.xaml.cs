@@ -941,10 +941,10 @@ namespace WinSkattDialogs
 
 				if (button == btnPdf)
 				{
-					// printChoice 0 is set for PDF and 3 for printing before the shared print
-					// call. The dialog closes only when that call returns true and the box is
+					// printChoice is set to pdfChoice for PDF and printerChoice for printing
+					// before the shared print call. The dialog closes only when that call returns true and the box is
 					// ticked.
-					CorePrintEngine.XpsPrintHelper.printChoice = 0;
+					CorePrintEngine.XpsPrintHelper.printChoice = (int)CoreSharedConstants.Constants.PrintChoice.pdfChoice;
 					if (WinSkattMain.Instance.Print(allFixedDocs, true))
 					{
 						if (cbStangEfterUtskrift.IsChecked.Value)
@@ -970,7 +970,7 @@ namespace WinSkattDialogs
 				}
 				else if (button == btnPrint)
 				{
-					CorePrintEngine.XpsPrintHelper.printChoice = 3;
+					CorePrintEngine.XpsPrintHelper.printChoice = (int)CoreSharedConstants.Constants.PrintChoice.printerChoice;
 					if (WinSkattMain.Instance.Print(allFixedDocs, true))
 					{
 						if (cbStangEfterUtskrift.IsChecked.Value)
