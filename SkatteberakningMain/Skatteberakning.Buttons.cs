@@ -52,13 +52,11 @@ namespace SkatteberakningMain
 						// otherwise the choice lives only in the radio buttons.
 						if (WinSkattMain.Instance.AnyForm.FormExist((long)905, (long)1))
 						{
-							CommonWinSkattFunctions.WinSkattFormWorksheet anyForm = WinSkattMain.Instance.AnyForm;
-							long num = (long)905000026;
-							bool? nullable = this.Aktiebolag_Manuellt.IsChecked;
+							bool? manuellt = this.Aktiebolag_Manuellt.IsChecked;
 							// Stores 1 when Manuellt is checked and 0 otherwise. Manuellt is read
 							// here rather than radioButton, so the field holds the mode even
 							// though the Auto button raised the event.
-							anyForm.SetField(num, (nullable.GetValueOrDefault() && nullable.HasValue ? 1 : 0), 1);
+							WinSkattMain.Instance.AnyForm.SetField((long)905000026, (manuellt.GetValueOrDefault() && manuellt.HasValue ? 1 : 0), 1);
 						}
 						this.Sum("BS", (long)2);
 						// Leaving the switch here skips the Manuellt name test for the same click.
@@ -67,16 +65,14 @@ namespace SkatteberakningMain
 				}
 				if (radioButton.Name == this.Aktiebolag_Manuellt.Name)
 				{
-					bool? nullable1 = radioButton.IsChecked;
-					if (((nullable1.GetValueOrDefault() ? 0 : (nullable1.HasValue ? 1 : 0)) == 0) && nullable1.HasValue)
+					bool? isChecked = radioButton.IsChecked;
+					if (((isChecked.GetValueOrDefault() ? 0 : (isChecked.HasValue ? 1 : 0)) == 0) && isChecked.HasValue)
 					{
 						this.Aktiebolag_Transfer.Visibility = Visibility.Visible;
 						if (WinSkattMain.Instance.AnyForm.FormExist((long)905, (long)1))
 						{
-							CommonWinSkattFunctions.WinSkattFormWorksheet winSkattFormWorksheet = WinSkattMain.Instance.AnyForm;
-							long num1 = (long)905000026;
-							bool? nullable2 = this.Aktiebolag_Manuellt.IsChecked;
-							winSkattFormWorksheet.SetField(num1, (nullable2.GetValueOrDefault() && nullable2.HasValue ? 1 : 0), 1);
+							bool? manuellt = this.Aktiebolag_Manuellt.IsChecked;
+							WinSkattMain.Instance.AnyForm.SetField((long)905000026, (manuellt.GetValueOrDefault() && manuellt.HasValue ? 1 : 0), 1);
 						}
 					}
 				}
@@ -85,17 +81,15 @@ namespace SkatteberakningMain
 			case Skatteberakning.TypeOfBerakning.AktiebolagNY:
 				if (radioButton.Name == this.Aktiebolag_AutoNY.Name)
 				{
-					bool? nullable3 = radioButton.IsChecked;
-					if (((nullable3.GetValueOrDefault() ? 0 : (nullable3.HasValue ? 1 : 0)) == 0) && nullable3.HasValue)
+					bool? isChecked = radioButton.IsChecked;
+					if (((isChecked.GetValueOrDefault() ? 0 : (isChecked.HasValue ? 1 : 0)) == 0) && isChecked.HasValue)
 					{
 						this.Aktiebolag_TransferNY.Visibility = Visibility.Collapsed;
 						WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)4);
 						if (WinSkattMain.Instance.AnyForm.FormExist((long)915, (long)1))
 						{
-							CommonWinSkattFunctions.WinSkattFormWorksheet anyForm1 = WinSkattMain.Instance.AnyForm;
-							long num2 = (long)915000026;
-							bool? nullable4 = this.Aktiebolag_ManuelltNY.IsChecked;
-							anyForm1.SetField(num2, (nullable4.GetValueOrDefault() && nullable4.HasValue ? 1 : 0), 1);
+							bool? manuellt = this.Aktiebolag_ManuelltNY.IsChecked;
+							WinSkattMain.Instance.AnyForm.SetField((long)915000026, (manuellt.GetValueOrDefault() && manuellt.HasValue ? 1 : 0), 1);
 						}
 						this.Sum("BSNY", (long)2);
 						break;
@@ -103,16 +97,14 @@ namespace SkatteberakningMain
 				}
 				if (radioButton.Name == this.Aktiebolag_ManuelltNY.Name)
 				{
-					bool? nullable5 = radioButton.IsChecked;
-					if (((nullable5.GetValueOrDefault() ? 0 : (nullable5.HasValue ? 1 : 0)) == 0) && nullable5.HasValue)
+					bool? isChecked = radioButton.IsChecked;
+					if (((isChecked.GetValueOrDefault() ? 0 : (isChecked.HasValue ? 1 : 0)) == 0) && isChecked.HasValue)
 					{
 						this.Aktiebolag_TransferNY.Visibility = Visibility.Visible;
 						if (WinSkattMain.Instance.AnyForm.FormExist((long)915, (long)1))
 						{
-							CommonWinSkattFunctions.WinSkattFormWorksheet winSkattFormWorksheet1 = WinSkattMain.Instance.AnyForm;
-							long num3 = (long)915000026;
-							bool? nullable6 = this.Aktiebolag_ManuelltNY.IsChecked;
-							winSkattFormWorksheet1.SetField(num3, (nullable6.GetValueOrDefault() && nullable6.HasValue ? 1 : 0), 1);
+							bool? manuellt = this.Aktiebolag_ManuelltNY.IsChecked;
+							WinSkattMain.Instance.AnyForm.SetField((long)915000026, (manuellt.GetValueOrDefault() && manuellt.HasValue ? 1 : 0), 1);
 						}
 					}
 				}
@@ -121,17 +113,15 @@ namespace SkatteberakningMain
 			case Skatteberakning.TypeOfBerakning.Stiftelse:
 				if (radioButton.Name == this.Stiftelse_Auto.Name)
 				{
-					bool? nullable7 = radioButton.IsChecked;
-					if (((nullable7.GetValueOrDefault() ? 0 : (nullable7.HasValue ? 1 : 0)) == 0) && nullable7.HasValue)
+					bool? isChecked = radioButton.IsChecked;
+					if (((isChecked.GetValueOrDefault() ? 0 : (isChecked.HasValue ? 1 : 0)) == 0) && isChecked.HasValue)
 					{
 						this.Stiftelse_Transfer.Visibility = Visibility.Collapsed;
 						WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)5);
 						if (WinSkattMain.Instance.AnyForm.FormExist((long)920, (long)1))
 						{
-							CommonWinSkattFunctions.WinSkattFormWorksheet anyForm2 = WinSkattMain.Instance.AnyForm;
-							long num4 = (long)920000026;
-							bool? nullable8 = this.Stiftelse_Manuellt.IsChecked;
-							anyForm2.SetField(num4, (nullable8.GetValueOrDefault() && nullable8.HasValue ? 1 : 0), 1);
+							bool? manuellt = this.Stiftelse_Manuellt.IsChecked;
+							WinSkattMain.Instance.AnyForm.SetField((long)920000026, (manuellt.GetValueOrDefault() && manuellt.HasValue ? 1 : 0), 1);
 						}
 						this.Sum("SS", (long)2);
 						break;
@@ -139,16 +129,14 @@ namespace SkatteberakningMain
 				}
 				if (radioButton.Name == this.Stiftelse_Manuellt.Name)
 				{
-					bool? nullable9 = radioButton.IsChecked;
-					if (((nullable9.GetValueOrDefault() ? 0 : (nullable9.HasValue ? 1 : 0)) == 0) && nullable9.HasValue)
+					bool? isChecked = radioButton.IsChecked;
+					if (((isChecked.GetValueOrDefault() ? 0 : (isChecked.HasValue ? 1 : 0)) == 0) && isChecked.HasValue)
 					{
 						this.Stiftelse_Transfer.Visibility = Visibility.Visible;
 						if (WinSkattMain.Instance.AnyForm.FormExist((long)920, (long)1))
 						{
-							CommonWinSkattFunctions.WinSkattFormWorksheet winSkattFormWorksheet2 = WinSkattMain.Instance.AnyForm;
-							long num5 = (long)920000026;
-							bool? nullable10 = this.Stiftelse_Manuellt.IsChecked;
-							winSkattFormWorksheet2.SetField(num5, (nullable10.GetValueOrDefault() && nullable10.HasValue ? 1 : 0), 1);
+							bool? manuellt = this.Stiftelse_Manuellt.IsChecked;
+							WinSkattMain.Instance.AnyForm.SetField((long)920000026, (manuellt.GetValueOrDefault() && manuellt.HasValue ? 1 : 0), 1);
 						}
 					}
 				}
@@ -157,17 +145,15 @@ namespace SkatteberakningMain
 			case Skatteberakning.TypeOfBerakning.StiftelseNY:
 				if (radioButton.Name == this.Stiftelse_AutoNY.Name)
 				{
-					bool? nullable11 = radioButton.IsChecked;
-					if (((nullable11.GetValueOrDefault() ? 0 : (nullable11.HasValue ? 1 : 0)) == 0) && nullable11.HasValue)
+					bool? isChecked = radioButton.IsChecked;
+					if (((isChecked.GetValueOrDefault() ? 0 : (isChecked.HasValue ? 1 : 0)) == 0) && isChecked.HasValue)
 					{
 						this.Stiftelse_TransferNY.Visibility = Visibility.Collapsed;
 						WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)6);
 						if (WinSkattMain.Instance.AnyForm.FormExist((long)925, (long)1))
 						{
-							CommonWinSkattFunctions.WinSkattFormWorksheet anyForm3 = WinSkattMain.Instance.AnyForm;
-							long num6 = (long)925000026;
-							bool? nullable12 = this.Stiftelse_ManuelltNY.IsChecked;
-							anyForm3.SetField(num6, (nullable12.GetValueOrDefault() && nullable12.HasValue ? 1 : 0), 1);
+							bool? manuellt = this.Stiftelse_ManuelltNY.IsChecked;
+							WinSkattMain.Instance.AnyForm.SetField((long)925000026, (manuellt.GetValueOrDefault() && manuellt.HasValue ? 1 : 0), 1);
 						}
 						this.Sum("SSNY", (long)2);
 						break;
@@ -175,16 +161,14 @@ namespace SkatteberakningMain
 				}
 				if (radioButton.Name == this.Stiftelse_ManuelltNY.Name)
 				{
-					bool? nullable13 = radioButton.IsChecked;
-					if (((nullable13.GetValueOrDefault() ? 0 : (nullable13.HasValue ? 1 : 0)) == 0) && nullable13.HasValue)
+					bool? isChecked = radioButton.IsChecked;
+					if (((isChecked.GetValueOrDefault() ? 0 : (isChecked.HasValue ? 1 : 0)) == 0) && isChecked.HasValue)
 					{
 						this.Stiftelse_TransferNY.Visibility = Visibility.Visible;
 						if (WinSkattMain.Instance.AnyForm.FormExist((long)925, (long)1))
 						{
-							CommonWinSkattFunctions.WinSkattFormWorksheet winSkattFormWorksheet3 = WinSkattMain.Instance.AnyForm;
-							long num7 = (long)925000026;
-							bool? nullable14 = this.Stiftelse_ManuelltNY.IsChecked;
-							winSkattFormWorksheet3.SetField(num7, (nullable14.GetValueOrDefault() && nullable14.HasValue ? 1 : 0), 1);
+							bool? manuellt = this.Stiftelse_ManuelltNY.IsChecked;
+							WinSkattMain.Instance.AnyForm.SetField((long)925000026, (manuellt.GetValueOrDefault() && manuellt.HasValue ? 1 : 0), 1);
 						}
 					}
 				}
@@ -193,17 +177,15 @@ namespace SkatteberakningMain
 			case Skatteberakning.TypeOfBerakning.Fysiker:
 				if (radioButton.Name == this.Fysiker_Auto.Name)
 				{
-					bool? nullable15 = radioButton.IsChecked;
-					if (((nullable15.GetValueOrDefault() ? 0 : (nullable15.HasValue ? 1 : 0)) == 0) && nullable15.HasValue)
+					bool? isChecked = radioButton.IsChecked;
+					if (((isChecked.GetValueOrDefault() ? 0 : (isChecked.HasValue ? 1 : 0)) == 0) && isChecked.HasValue)
 					{
 						this.Fysiker_Transfer.Visibility = Visibility.Collapsed;
 						WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)1);
 						if (WinSkattMain.Instance.AnyForm.FormExist((long)900, (long)1))
 						{
-							CommonWinSkattFunctions.WinSkattFormWorksheet anyForm4 = WinSkattMain.Instance.AnyForm;
-							long num8 = (long)900010111;
-							bool? nullable16 = this.Fysiker_Manuellt.IsChecked;
-							anyForm4.SetField(num8, (nullable16.GetValueOrDefault() && nullable16.HasValue ? 1 : 0), 1);
+							bool? manuellt = this.Fysiker_Manuellt.IsChecked;
+							WinSkattMain.Instance.AnyForm.SetField((long)900010111, (manuellt.GetValueOrDefault() && manuellt.HasValue ? 1 : 0), 1);
 						}
 						this.Sum("SB", (long)2);
 						break;
@@ -211,16 +193,14 @@ namespace SkatteberakningMain
 				}
 				if (radioButton.Name == this.Fysiker_Manuellt.Name)
 				{
-					bool? nullable17 = radioButton.IsChecked;
-					if (((nullable17.GetValueOrDefault() ? 0 : (nullable17.HasValue ? 1 : 0)) == 0) && nullable17.HasValue)
+					bool? isChecked = radioButton.IsChecked;
+					if (((isChecked.GetValueOrDefault() ? 0 : (isChecked.HasValue ? 1 : 0)) == 0) && isChecked.HasValue)
 					{
 						this.Fysiker_Transfer.Visibility = Visibility.Visible;
 						if (WinSkattMain.Instance.AnyForm.FormExist((long)900, (long)1))
 						{
-							CommonWinSkattFunctions.WinSkattFormWorksheet winSkattFormWorksheet4 = WinSkattMain.Instance.AnyForm;
-							long num9 = (long)900010111;
-							bool? nullable18 = this.Fysiker_Manuellt.IsChecked;
-							winSkattFormWorksheet4.SetField(num9, (nullable18.GetValueOrDefault() && nullable18.HasValue ? 1 : 0), 1);
+							bool? manuellt = this.Fysiker_Manuellt.IsChecked;
+							WinSkattMain.Instance.AnyForm.SetField((long)900010111, (manuellt.GetValueOrDefault() && manuellt.HasValue ? 1 : 0), 1);
 						}
 					}
 				}
@@ -229,17 +209,15 @@ namespace SkatteberakningMain
 			case Skatteberakning.TypeOfBerakning.FysikerNY:
 				if (radioButton.Name == this.FysikerNY_Auto.Name)
 				{
-					bool? nullable19 = radioButton.IsChecked;
-					if (((nullable19.GetValueOrDefault() ? 0 : (nullable19.HasValue ? 1 : 0)) == 0) && nullable19.HasValue)
+					bool? isChecked = radioButton.IsChecked;
+					if (((isChecked.GetValueOrDefault() ? 0 : (isChecked.HasValue ? 1 : 0)) == 0) && isChecked.HasValue)
 					{
 						this.FysikerNY_Transfer.Visibility = Visibility.Collapsed;
 						WinSkattMain.Instance.AnyForm.GetValuesFromForms((long)2);
 						if (WinSkattMain.Instance.AnyForm.FormExist((long)910, (long)1))
 						{
-							CommonWinSkattFunctions.WinSkattFormWorksheet anyForm5 = WinSkattMain.Instance.AnyForm;
-							long num10 = (long)910010111;
-							bool? nullable20 = this.FysikerNY_Manuellt.IsChecked;
-							anyForm5.SetField(num10, (nullable20.GetValueOrDefault() && nullable20.HasValue ? 1 : 0), 1);
+							bool? manuellt = this.FysikerNY_Manuellt.IsChecked;
+							WinSkattMain.Instance.AnyForm.SetField((long)910010111, (manuellt.GetValueOrDefault() && manuellt.HasValue ? 1 : 0), 1);
 						}
 						this.Sum("SBNY", (long)2);
 						break;
@@ -247,16 +225,14 @@ namespace SkatteberakningMain
 				}
 				if (radioButton.Name == this.FysikerNY_Manuellt.Name)
 				{
-					bool? nullable21 = radioButton.IsChecked;
-					if (((nullable21.GetValueOrDefault() ? 0 : (nullable21.HasValue ? 1 : 0)) == 0) && nullable21.HasValue)
+					bool? isChecked = radioButton.IsChecked;
+					if (((isChecked.GetValueOrDefault() ? 0 : (isChecked.HasValue ? 1 : 0)) == 0) && isChecked.HasValue)
 					{
 						this.FysikerNY_Transfer.Visibility = Visibility.Visible;
 						if (WinSkattMain.Instance.AnyForm.FormExist((long)910, (long)1))
 						{
-							CommonWinSkattFunctions.WinSkattFormWorksheet winSkattFormWorksheet5 = WinSkattMain.Instance.AnyForm;
-							long num11 = (long)910010111;
-							bool? nullable22 = this.FysikerNY_Manuellt.IsChecked;
-							winSkattFormWorksheet5.SetField(num11, (nullable22.GetValueOrDefault() && nullable22.HasValue ? 1 : 0), 1);
+							bool? manuellt = this.FysikerNY_Manuellt.IsChecked;
+							WinSkattMain.Instance.AnyForm.SetField((long)910010111, (manuellt.GetValueOrDefault() && manuellt.HasValue ? 1 : 0), 1);
 						}
 					}
 				}
@@ -265,18 +241,16 @@ namespace SkatteberakningMain
 			case Skatteberakning.TypeOfBerakning.Handelsbolag:
 				if (radioButton.Name == this.HB_Auto.Name)
 				{
-					bool? nullable23 = radioButton.IsChecked;
+					bool? isChecked = radioButton.IsChecked;
 					// Handelsbolag switches to automatic without GetValuesFromForms, and it
 					// recalculates with Sum mode 0 instead of 2, unlike the other types.
-					if (((nullable23.GetValueOrDefault() ? 0 : (nullable23.HasValue ? 1 : 0)) == 0) && nullable23.HasValue)
+					if (((isChecked.GetValueOrDefault() ? 0 : (isChecked.HasValue ? 1 : 0)) == 0) && isChecked.HasValue)
 					{
 						this.HB_Transfer.Visibility = Visibility.Collapsed;
 						if (WinSkattMain.Instance.AnyForm.FormExist((long)370, (long)1))
 						{
-							CommonWinSkattFunctions.WinSkattFormWorksheet anyForm6 = WinSkattMain.Instance.AnyForm;
-							long num12 = (long)370000005;
-							bool? nullable24 = this.HB_Manuellt.IsChecked;
-							anyForm6.SetField(num12, (nullable24.GetValueOrDefault() && nullable24.HasValue ? 1 : 0), 1);
+							bool? manuellt = this.HB_Manuellt.IsChecked;
+							WinSkattMain.Instance.AnyForm.SetField((long)370000005, (manuellt.GetValueOrDefault() && manuellt.HasValue ? 1 : 0), 1);
 						}
 						this.Sum("SH", (long)0);
 						break;
@@ -284,16 +258,14 @@ namespace SkatteberakningMain
 				}
 				if (radioButton.Name == this.HB_Manuellt.Name)
 				{
-					bool? nullable25 = radioButton.IsChecked;
-					if (((nullable25.GetValueOrDefault() ? 0 : (nullable25.HasValue ? 1 : 0)) == 0) && nullable25.HasValue)
+					bool? isChecked = radioButton.IsChecked;
+					if (((isChecked.GetValueOrDefault() ? 0 : (isChecked.HasValue ? 1 : 0)) == 0) && isChecked.HasValue)
 					{
 						this.HB_Transfer.Visibility = Visibility.Visible;
 						if (WinSkattMain.Instance.AnyForm.FormExist((long)370, (long)1))
 						{
-							CommonWinSkattFunctions.WinSkattFormWorksheet winSkattFormWorksheet6 = WinSkattMain.Instance.AnyForm;
-							long num13 = (long)370000005;
-							bool? nullable26 = this.HB_Manuellt.IsChecked;
-							winSkattFormWorksheet6.SetField(num13, (nullable26.GetValueOrDefault() && nullable26.HasValue ? 1 : 0), 1);
+							bool? manuellt = this.HB_Manuellt.IsChecked;
+							WinSkattMain.Instance.AnyForm.SetField((long)370000005, (manuellt.GetValueOrDefault() && manuellt.HasValue ? 1 : 0), 1);
 						}
 					}
 				}
@@ -302,16 +274,14 @@ namespace SkatteberakningMain
 			case Skatteberakning.TypeOfBerakning.HandelsbolagNY:
 				if (radioButton.Name == this.HB_AutoNY.Name)
 				{
-					bool? nullable27 = radioButton.IsChecked;
-					if (((nullable27.GetValueOrDefault() ? 0 : (nullable27.HasValue ? 1 : 0)) == 0) && nullable27.HasValue)
+					bool? isChecked = radioButton.IsChecked;
+					if (((isChecked.GetValueOrDefault() ? 0 : (isChecked.HasValue ? 1 : 0)) == 0) && isChecked.HasValue)
 					{
 						this.HB_TransferNY.Visibility = Visibility.Collapsed;
 						if (WinSkattMain.Instance.AnyForm.FormExist((long)375, (long)1))
 						{
-							CommonWinSkattFunctions.WinSkattFormWorksheet anyForm7 = WinSkattMain.Instance.AnyForm;
-							long num14 = (long)375000005;
-							bool? nullable28 = this.HB_ManuelltNY.IsChecked;
-							anyForm7.SetField(num14, (nullable28.GetValueOrDefault() && nullable28.HasValue ? 1 : 0), 1);
+							bool? manuellt = this.HB_ManuelltNY.IsChecked;
+							WinSkattMain.Instance.AnyForm.SetField((long)375000005, (manuellt.GetValueOrDefault() && manuellt.HasValue ? 1 : 0), 1);
 						}
 						this.Sum("SHNY", (long)0);
 						break;
@@ -319,16 +289,14 @@ namespace SkatteberakningMain
 				}
 				if (radioButton.Name == this.HB_ManuelltNY.Name)
 				{
-					bool? nullable29 = radioButton.IsChecked;
-					if (((nullable29.GetValueOrDefault() ? 0 : (nullable29.HasValue ? 1 : 0)) == 0) && nullable29.HasValue)
+					bool? isChecked = radioButton.IsChecked;
+					if (((isChecked.GetValueOrDefault() ? 0 : (isChecked.HasValue ? 1 : 0)) == 0) && isChecked.HasValue)
 					{
 						this.HB_TransferNY.Visibility = Visibility.Visible;
 						if (WinSkattMain.Instance.AnyForm.FormExist((long)375, (long)1))
 						{
-							CommonWinSkattFunctions.WinSkattFormWorksheet winSkattFormWorksheet7 = WinSkattMain.Instance.AnyForm;
-							long num15 = (long)375000005;
-							bool? nullable30 = this.HB_ManuelltNY.IsChecked;
-							winSkattFormWorksheet7.SetField(num15, (nullable30.GetValueOrDefault() && nullable30.HasValue ? 1 : 0), 1);
+							bool? manuellt = this.HB_ManuelltNY.IsChecked;
+							WinSkattMain.Instance.AnyForm.SetField((long)375000005, (manuellt.GetValueOrDefault() && manuellt.HasValue ? 1 : 0), 1);
 						}
 					}
 				}
