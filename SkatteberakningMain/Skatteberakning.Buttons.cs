@@ -27,9 +27,7 @@ namespace SkatteberakningMain
 			{
 				return;
 			}
-			Skatteberakning.TypeOfBerakning type
-			 = this.typeOfBerakning;
-			switch (type)
+			switch (this.typeOfBerakning)
 			{
 			case Skatteberakning.TypeOfBerakning.Aktiebolag:
 				if (radioButton.Name == this.Aktiebolag_Auto.Name)
@@ -411,15 +409,14 @@ namespace SkatteberakningMain
 		/// </summary>
 		private void Debiteringsforteckning_Click(object sender, RoutedEventArgs e)
 		{
-			bool num;
+			bool opensForm;
 			Button button = sender as Button;
 			if (button == null)
 			{
 				return;
 			}
-			num = (this.typeOfBerakning == Skatteberakning.TypeOfBerakning.Aktiebolag || this.typeOfBerakning == Skatteberakning.TypeOfBerakning.AktiebolagNY || this.typeOfBerakning == Skatteberakning.TypeOfBerakning.Stiftelse || this.typeOfBerakning == Skatteberakning.TypeOfBerakning.StiftelseNY || this.typeOfBerakning == Skatteberakning.TypeOfBerakning.Handelsbolag ? true : this.typeOfBerakning == Skatteberakning.TypeOfBerakning.HandelsbolagNY);
-			bool flag = num;
-			if (flag)
+			opensForm = (this.typeOfBerakning == Skatteberakning.TypeOfBerakning.Aktiebolag || this.typeOfBerakning == Skatteberakning.TypeOfBerakning.AktiebolagNY || this.typeOfBerakning == Skatteberakning.TypeOfBerakning.Stiftelse || this.typeOfBerakning == Skatteberakning.TypeOfBerakning.StiftelseNY || this.typeOfBerakning == Skatteberakning.TypeOfBerakning.Handelsbolag ? true : this.typeOfBerakning == Skatteberakning.TypeOfBerakning.HandelsbolagNY);
+			if (opensForm)
 			{
 				// When form 846 is already the active form, it is preprocessed and its controls
 				// refreshed in place instead of being shown again. This depends on the active form
@@ -436,9 +433,8 @@ namespace SkatteberakningMain
 			} else
 			{
 				// Any other calculation type opens no form.
-				num = (this.typeOfBerakning == Skatteberakning.TypeOfBerakning.Fysiker ? true : this.typeOfBerakning == Skatteberakning.TypeOfBerakning.FysikerNY);
-				bool flag1 = num;
-				if (flag1)
+				opensForm = (this.typeOfBerakning == Skatteberakning.TypeOfBerakning.Fysiker ? true : this.typeOfBerakning == Skatteberakning.TypeOfBerakning.FysikerNY);
+				if (opensForm)
 				{
 					WinSkattMain.Instance.ShowForm((long)840, (long)1);
 				}
@@ -452,8 +448,7 @@ namespace SkatteberakningMain
 		/// </summary>
 		public void SumCurrentBerakning(bool skipDialogs = false)
 		{
-			Skatteberakning.TypeOfBerakning type = this.typeOfBerakning;
-			switch (type)
+			switch (this.typeOfBerakning)
 			{
 			case Skatteberakning.TypeOfBerakning.Aktiebolag:
 				if (!skipDialogs)
@@ -544,55 +539,54 @@ namespace SkatteberakningMain
 		/// </summary>
 		public bool GetIfEnableControls()
 		{
-			bool flag;
-			Skatteberakning.TypeOfBerakning type = this.typeOfBerakning;
-			switch (type)
+			bool enableControls;
+			switch (this.typeOfBerakning)
 			{
 			case Skatteberakning.TypeOfBerakning.Aktiebolag:
 				bool? isChecked = this.Aktiebolag_Auto.IsChecked;
-				flag = (isChecked.GetValueOrDefault() ? false : isChecked.HasValue);
+				enableControls = (isChecked.GetValueOrDefault() ? false : isChecked.HasValue);
 				break;
 
 			case Skatteberakning.TypeOfBerakning.AktiebolagNY:
 				bool? nullable = this.Aktiebolag_AutoNY.IsChecked;
-				flag = (nullable.GetValueOrDefault() ? false : nullable.HasValue);
+				enableControls = (nullable.GetValueOrDefault() ? false : nullable.HasValue);
 				break;
 
 			case Skatteberakning.TypeOfBerakning.Stiftelse:
 				bool? isChecked1 = this.Stiftelse_Auto.IsChecked;
-				flag = (isChecked1.GetValueOrDefault() ? false : isChecked1.HasValue);
+				enableControls = (isChecked1.GetValueOrDefault() ? false : isChecked1.HasValue);
 				break;
 
 			case Skatteberakning.TypeOfBerakning.StiftelseNY:
 				bool? nullable1 = this.Stiftelse_AutoNY.IsChecked;
-				flag = (nullable1.GetValueOrDefault() ? false : nullable1.HasValue);
+				enableControls = (nullable1.GetValueOrDefault() ? false : nullable1.HasValue);
 				break;
 
 			case Skatteberakning.TypeOfBerakning.Fysiker:
 				bool? isChecked2 = this.Fysiker_Auto.IsChecked;
-				flag = (isChecked2.GetValueOrDefault() ? false : isChecked2.HasValue);
+				enableControls = (isChecked2.GetValueOrDefault() ? false : isChecked2.HasValue);
 				break;
 
 			case Skatteberakning.TypeOfBerakning.FysikerNY:
 				bool? nullable2 = this.FysikerNY_Auto.IsChecked;
-				flag = (nullable2.GetValueOrDefault() ? false : nullable2.HasValue);
+				enableControls = (nullable2.GetValueOrDefault() ? false : nullable2.HasValue);
 				break;
 
 			case Skatteberakning.TypeOfBerakning.Handelsbolag:
 				bool? isChecked3 = this.HB_Auto.IsChecked;
-				flag = (isChecked3.GetValueOrDefault() ? false : isChecked3.HasValue);
+				enableControls = (isChecked3.GetValueOrDefault() ? false : isChecked3.HasValue);
 				break;
 
 			case Skatteberakning.TypeOfBerakning.HandelsbolagNY:
 				bool? nullable3 = this.HB_AutoNY.IsChecked;
-				flag = (nullable3.GetValueOrDefault() ? false : nullable3.HasValue);
+				enableControls = (nullable3.GetValueOrDefault() ? false : nullable3.HasValue);
 				break;
 
 			default:
-				flag = false;
+				enableControls = false;
 				break;
 			}
-			return flag;
+			return enableControls;
 		}
 
 		private void Forhandsgranska_Click(object sender, RoutedEventArgs e)
@@ -630,12 +624,12 @@ namespace SkatteberakningMain
 		/// </summary>
 		public void Print_Clicked(object sender, RoutedEventArgs e)
 		{
-			Button name = sender as Button;
-			if (name == null)
+			Button button = sender as Button;
+			if (button == null)
 			{
 				return;
 			}
-			string str = name.Name;
+			string str = button.Name;
 			if (str != null)
 			{
 				switch (str)
@@ -695,17 +689,17 @@ namespace SkatteberakningMain
 			{
 				registry.Write("ForhandsgranskaUtskriftSB", "0");
 			}
-			string str1 = registry.Read("ForhandsgranskaUtskriftSB");
+			string previewSetting = registry.Read("ForhandsgranskaUtskriftSB");
 			List<FixedDocument> fixedDocuments = new List<FixedDocument>();
-			FixedDocument uIElement = WinSkattDialogs.PreviewDialog.GetFixedDocument(name.Name);
+			FixedDocument fixedDocument = WinSkattDialogs.PreviewDialog.GetFixedDocument(button.Name);
 			// If no document exists for this button name, the list stays empty and that empty list
 			// is still passed to preview or print.
-			if (uIElement != null)
+			if (fixedDocument != null)
 			{
-				fixedDocuments.Add(uIElement);
+				fixedDocuments.Add(fixedDocument);
 			}
 			// Only the exact string "1" opens the preview. Every other value prints.
-			if (str1 == "1")
+			if (previewSetting == "1")
 			{
 				WinSkattDialogs.PreviewDialog.Show(fixedDocuments);
 			}
