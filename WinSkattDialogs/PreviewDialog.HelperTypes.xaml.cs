@@ -472,13 +472,13 @@ namespace WinSkattDialogs
             if ((Elements[i].GetType() == typeof(Text))
               && (Elements[i + 1].GetType() == typeof(Text)))
             {
-              Text tmp1 = Elements[i] as Text;
-              Text tmp2 = Elements[i + 1] as Text;
+              Text text = Elements[i] as Text;
+              Text nextText = Elements[i + 1] as Text;
 
-              if (tmp1.TextAlignment != TextAlignment.Right)
+              if (text.TextAlignment != TextAlignment.Right)
               {
-                tmp1.Width = tmp2.PosX - tmp1.PosX;
-                tmp1.Width = tmp1.Width + AutoWidthOffset;
+                text.Width = nextText.PosX - text.PosX;
+                text.Width = text.Width + AutoWidthOffset;
               }
             }
           }
@@ -486,22 +486,22 @@ namespace WinSkattDialogs
           {
             if ((Elements[i].GetType() == typeof(Text)))
             {
-              Text tmp1 = Elements[i] as Text;
+              Text text = Elements[i] as Text;
 
-              if (tmp1.TextAlignment != TextAlignment.Right)
+              if (text.TextAlignment != TextAlignment.Right)
               {
                 if (DataInformation.HorizontalAlignment == true)
                 {
                   // Width up to the right margin of a landscape page. For example, PosX 200 gives
                   // 1122.56 - 150 - 125 = 847.56, and then 844.56 after the offset below.
-                  tmp1.Width = DataInformation.HorizontalPageSizeX - (DataInformation.HorizontalPageXOffset * 2.0) - (tmp1.PosX - DataInformation.HorizontalPageXOffset);
+                  text.Width = DataInformation.HorizontalPageSizeX - (DataInformation.HorizontalPageXOffset * 2.0) - (text.PosX - DataInformation.HorizontalPageXOffset);
                 }
                 else
                 {
-                  tmp1.Width = DataInformation.PageSizeX - (DataInformation.PageXOffset * 2.0) - (tmp1.PosX - DataInformation.PageXOffset);
+                  text.Width = DataInformation.PageSizeX - (DataInformation.PageXOffset * 2.0) - (text.PosX - DataInformation.PageXOffset);
                 }
                 
-                tmp1.Width = tmp1.Width + AutoWidthOffset;
+                text.Width = text.Width + AutoWidthOffset;
               }
             }
           }

@@ -401,12 +401,12 @@ namespace WinSkattDialogs
             // The total is computed again from the text boxes rather than taken from Text17, so it
             // reflects the current inputs even if the displayed total is stale. It is floored at
             // zero when written.
-            var temp6 = CoreCommonTypes.FormatString.StringToDouble(Text3.Text) + CoreCommonTypes.FormatString.StringToDouble(Text8.Text) + CoreCommonTypes.FormatString.StringToDouble(Text9.Text) + CoreCommonTypes.FormatString.StringToDouble(Text10.Text) + CoreCommonTypes.FormatString.StringToDouble(Text12.Text) + CoreCommonTypes.FormatString.StringToDouble(Text14.Text) + CoreCommonTypes.FormatString.StringToDouble(Text16.Text);
-            WinSkattMain.Instance.ActiveForm.SetField(187005938, CoreCommonTypes.CTMath.PosValue(temp6), 1);                                                                                                      // A. Totalt under blanketten
+            var total = CoreCommonTypes.FormatString.StringToDouble(Text3.Text) + CoreCommonTypes.FormatString.StringToDouble(Text8.Text) + CoreCommonTypes.FormatString.StringToDouble(Text9.Text) + CoreCommonTypes.FormatString.StringToDouble(Text10.Text) + CoreCommonTypes.FormatString.StringToDouble(Text12.Text) + CoreCommonTypes.FormatString.StringToDouble(Text14.Text) + CoreCommonTypes.FormatString.StringToDouble(Text16.Text);
+            WinSkattMain.Instance.ActiveForm.SetField(187005938, CoreCommonTypes.CTMath.PosValue(total), 1);                                                                                                      // A. Totalt under blanketten
 
             // The same total is also written to a field on another form so the result carries over
             // to the return.
-            WinSkattMain.Instance.ActiveForm.SetField(187005030, CoreCommonTypes.CTMath.PosValue(temp6), 1);                                                                                                      // A. Totalt under blanketten (Ska skrivas till slutlig motruta i blankett)
+            WinSkattMain.Instance.ActiveForm.SetField(187005030, CoreCommonTypes.CTMath.PosValue(total), 1);                                                                                                      // A. Totalt under blanketten (Ska skrivas till slutlig motruta i blankett)
         }
 
         // Hanterar navigeringen i dialogrutan

@@ -2026,8 +2026,7 @@ namespace WinSkattDialogs
 
 			public static bool Is(Form form, Flag flag)
 			{
-				Flag command = flag;
-				switch (command)
+				switch (flag)
 				{
 					case Flag.Beräkningsblankett:
 						{

@@ -228,12 +228,12 @@ namespace WinSkattDialogs
       {
         setFieldValue( Text33, getField( Text31 ) + getField( Text32 ) );
 
-        double s1 = 25, s2 = 25;
+        double sats1 = 25, sats2 = 25;
         Value_5.Text = Text33.Text;
         Value_6.Text = Text33.Text;
         Value_7.Text = "3126000";
 
-        double s = CTMath.RoundDecimals( 0, getField( Value_5 ) * ( s1 / 100 ) + s2 / 100 * CTMath.PosValue( getField( Value_6 ) - getField( Value_7 ) ) );
+        double s = CTMath.RoundDecimals( 0, getField( Value_5 ) * ( sats1 / 100 ) + sats2 / 100 * CTMath.PosValue( getField( Value_6 ) - getField( Value_7 ) ) );
         Text34.Text = s == 0 ? "" : s.ToString().ThousandSeparator();
         // Text35 is copied from Text34, so any manual entry in Text35 is replaced on every
         // recalculation.
@@ -253,12 +253,12 @@ namespace WinSkattDialogs
       {
         setFieldValue( Text33, getField( Text31 ) + getField( Text32 ) );
 
-        double s1 = 25, s2 = 25;
+        double sats1 = 25, sats2 = 25;
         Value_5.Text = Text33.Text;
         Value_6.Text = Text33.Text;
         Value_7.Text = "3276000";
 
-        double s = CTMath.RoundDecimals( 0, getField( Value_5 ) * ( s1 / 100 ) + s2 / 100 * CTMath.PosValue( getField( Value_6 ) - getField( Value_7 ) ) );
+        double s = CTMath.RoundDecimals( 0, getField( Value_5 ) * ( sats1 / 100 ) + sats2 / 100 * CTMath.PosValue( getField( Value_6 ) - getField( Value_7 ) ) );
         Text34.Text = s == 0 ? "" : s.ToString().ThousandSeparator();
         setField( Text35, Text34 );
 
