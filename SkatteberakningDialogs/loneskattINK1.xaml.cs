@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using WinSkattMainClass;
-using b = CoreCommonTypes;
 using WinSkattForm = CommonWinSkattFunctions.WinSkattForm;
 
 namespace SkatteberakningDialogs
@@ -169,20 +168,20 @@ namespace SkatteberakningDialogs
                 case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.Fysiker:
                     if (WinSkattMain.Instance.AnyForm.FormExist(931, 1))
                     {
-                        WinSkattMain.Instance.AnyForm.SetField(931010005, b.FormatString.StringToDouble(Text1.Text), 1);
-                        WinSkattMain.Instance.AnyForm.SetField(931010006, b.FormatString.StringToDouble(Text2.Text), 1);
-                        WinSkattMain.Instance.AnyForm.SetField(931010007, b.FormatString.StringToDouble(Text3.Text), 1);
-                        WinSkattMain.Instance.AnyForm.SetField(931010011, b.FormatString.StringToDouble(Text4.Text), 1);
+                        WinSkattMain.Instance.AnyForm.SetField(931010005, CoreCommonTypes.FormatString.StringToDouble(Text1.Text), 1);
+                        WinSkattMain.Instance.AnyForm.SetField(931010006, CoreCommonTypes.FormatString.StringToDouble(Text2.Text), 1);
+                        WinSkattMain.Instance.AnyForm.SetField(931010007, CoreCommonTypes.FormatString.StringToDouble(Text3.Text), 1);
+                        WinSkattMain.Instance.AnyForm.SetField(931010011, CoreCommonTypes.FormatString.StringToDouble(Text4.Text), 1);
                     }
                     break;
 
                 case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.FysikerNY:
                     if (WinSkattMain.Instance.AnyForm.FormExist(933, 1))
                     {
-                        WinSkattMain.Instance.AnyForm.SetField(933010005, b.FormatString.StringToDouble(Text1.Text), 1);
-                        WinSkattMain.Instance.AnyForm.SetField(933010006, b.FormatString.StringToDouble(Text2.Text), 1);
-                        WinSkattMain.Instance.AnyForm.SetField(933010007, b.FormatString.StringToDouble(Text3.Text), 1);
-                        WinSkattMain.Instance.AnyForm.SetField(933010011, b.FormatString.StringToDouble(Text4.Text), 1);
+                        WinSkattMain.Instance.AnyForm.SetField(933010005, CoreCommonTypes.FormatString.StringToDouble(Text1.Text), 1);
+                        WinSkattMain.Instance.AnyForm.SetField(933010006, CoreCommonTypes.FormatString.StringToDouble(Text2.Text), 1);
+                        WinSkattMain.Instance.AnyForm.SetField(933010007, CoreCommonTypes.FormatString.StringToDouble(Text3.Text), 1);
+                        WinSkattMain.Instance.AnyForm.SetField(933010011, CoreCommonTypes.FormatString.StringToDouble(Text4.Text), 1);
                     }
                     break;
             }
@@ -227,7 +226,7 @@ namespace SkatteberakningDialogs
             TextBox tb = sender as TextBox;
             // Recalculation runs only when the parsed value changed since the box gained focus.
             // Text that differs only in formatting does not trigger it.
-            if (tb == null || (oldValues.TryGetValue(tb, out double old) && old == b.FormatString.StringToDouble(tb.Text))) return;
+            if (tb == null || (oldValues.TryGetValue(tb, out double old) && old == CoreCommonTypes.FormatString.StringToDouble(tb.Text))) return;
             ProcessDialog((int)SkatteberakningMain.Skatteberakning.Instance.typeOfBerakning);
             SkatteberakningMain.Skatteberakning.Instance.SumCurrentBerakning(false);
             // Reloads the boxes after the totals are recomputed, so they show the stored values.
@@ -239,7 +238,7 @@ namespace SkatteberakningDialogs
             TextBox tb = sender as TextBox;
             if (tb == null) return;
             // Baseline for the change test in TextBox_LostFocus.
-            oldValues[tb] = b.FormatString.StringToDouble(tb.Text);
+            oldValues[tb] = CoreCommonTypes.FormatString.StringToDouble(tb.Text);
         } // TextBox_GotKeyboardFocus
 
         void Grunddata_Click(object sender, RoutedEventArgs e)
