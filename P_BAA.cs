@@ -62,7 +62,7 @@ public class P_BAA : WinSkattFormWorksheet {
 					found=true;
 					// The target gets at least 20 percent of fsgFld, e.g. fsgFld 1000 with a
 					// matched value of 150 sets 200.
-					SetField(fieldNoToSet, CTMath.MaxValue(CTMath.AbsValue(GetField(blockFirstFldNo-2)),GetField(fsgFld)*(double)0.2));
+					SetField(fieldNoToSet, CTMath.MaxValue(CTMath.AbsValue(GetField(blockFirstFldNo-2)),GetField(fsgFld)*0.2));
 				}
 				blockFirstFldNo=(long)((long)blockFirstFldNo+8);
 			}
@@ -138,7 +138,7 @@ public class P_BAA : WinSkattFormWorksheet {
 			     
 		if ( !IsUserChangedField( controlNo - 3 ) ) {
 			// The floor is 20 percent of the field at -4, e.g. 5000 gives at least 1000.
-			SetField( controlNo - 3, CTMath.MaxValue( GetField( controlNo - 3 ), GetField( controlNo - 4 ) * (double)0.2 ) );
+			SetField( controlNo - 3, CTMath.MaxValue( GetField( controlNo - 3 ), GetField( controlNo - 4 ) * 0.2 ) );
 		}
      
 		// The positive part of the difference goes to -1 and the negative part to 0, each rounded
@@ -229,17 +229,17 @@ public class P_BAA : WinSkattFormWorksheet {
 				// Only "FÖRS" rows, compared without case, whose absolute amount, id and date
 				// match this row are used.
 				if (varde.ToUpper(CultureInfo.InvariantCulture)=="FÖRS" && anskaffVarde==CTMath.AbsValue(anskaffPeriod) && id==originalID && date==originalDatum) {
-					SetField(first_Row_BAA+3,CTMath.MaxValue(CTMath.AbsValue(GetField(first_Row_BAAC+5)), GetField(first_Row_BAA+2)*(double)0.2));					
+					SetField(first_Row_BAA+3,CTMath.MaxValue(CTMath.AbsValue(GetField(first_Row_BAAC+5)), GetField(first_Row_BAA+2)*0.2));					
 				}
-				first_Row_BAAC+=(long)8;
+				first_Row_BAAC+=8;
 			}
 			
 			first_Row_BAAAvsk++;
 			if (first_Row_BAA<545000141) {
-				first_Row_BAA+=(long)7;
+				first_Row_BAA+=7;
 			}
 			else {
-				first_Row_BAA+=(long)43;
+				first_Row_BAA+=43;
 			}
 		}
 		// The row differences and totals must follow the changed values.
@@ -251,7 +251,7 @@ public class P_BAA : WinSkattFormWorksheet {
 	public void UpdateSumFields() {
 		double diff=0;
 
-		for (long i=545000010;i<=545000143;i+=(long)7 ) {
+		for (long i=545000010;i<=545000143;i+=7 ) {
 			diff=0;
 			// Rows with a zero first field keep their old difference fields.
 			if (GetField(i)!=0) {
@@ -304,9 +304,9 @@ public class P_BAA : WinSkattFormWorksheet {
 				if (GetXField(ibfldno,prevmultno).Length!=0) {
 					ibmultfound=true;
 				}
-				ibfldno-=(long)8;				
+				ibfldno-=8;				
 			}
-			ibfldno+=(long)8;
+			ibfldno+=8;
 			// An opening balance is carried over only when that id equals this copy's first id;
 			// the first row is then overwritten and marked "IB".
 			if (FormatString.DoubleToBool(CTMath.PosValue(ibfldno))&&GetXField(ibfldno,prevmultno).Length!=0&&

@@ -552,20 +552,20 @@ public partial class P_BILAGEHANTERARE : CommonWinSkattFunctions.WinSkattGeneral
                             // Each source value must be read before it is cleared further down. If
                             // the clearing came first, the subtraction would use the cleared value
                             // and leave the total unchanged.
-                            valueForField = (double)WinSkattMain.Instance.AnyForm.GetField(225005155, father.MultNo);
-                            valueForParent = (double)WinSkattMain.Instance.AnyForm.GetField(225005172, father.MultNo);
+                            valueForField = WinSkattMain.Instance.AnyForm.GetField(225005155, father.MultNo);
+                            valueForParent = WinSkattMain.Instance.AnyForm.GetField(225005172, father.MultNo);
                             WinSkattMain.Instance.AnyForm.SetField(225005172, valueForParent - valueForField, father.MultNo);
 
-                            valueForField = (double)WinSkattMain.Instance.AnyForm.GetField(225005156, father.MultNo);
-                            valueForParent = (double)WinSkattMain.Instance.AnyForm.GetField(225005173, father.MultNo);
+                            valueForField = WinSkattMain.Instance.AnyForm.GetField(225005156, father.MultNo);
+                            valueForParent = WinSkattMain.Instance.AnyForm.GetField(225005173, father.MultNo);
                             WinSkattMain.Instance.AnyForm.SetField(225005173, valueForParent - valueForField, father.MultNo);
 
-                            valueForField = (double)WinSkattMain.Instance.AnyForm.GetField(225005157, father.MultNo);
-                            valueForParent = (double)WinSkattMain.Instance.AnyForm.GetField(225005174, father.MultNo);
+                            valueForField = WinSkattMain.Instance.AnyForm.GetField(225005157, father.MultNo);
+                            valueForParent = WinSkattMain.Instance.AnyForm.GetField(225005174, father.MultNo);
                             WinSkattMain.Instance.AnyForm.SetField(225005174, valueForParent - valueForField, father.MultNo);
 
-                            valueForField = (double)WinSkattMain.Instance.AnyForm.GetField(225005158, father.MultNo);
-                            valueForParent = (double)WinSkattMain.Instance.AnyForm.GetField(225005175, father.MultNo);
+                            valueForField = WinSkattMain.Instance.AnyForm.GetField(225005158, father.MultNo);
+                            valueForParent = WinSkattMain.Instance.AnyForm.GetField(225005175, father.MultNo);
                             WinSkattMain.Instance.AnyForm.SetField(225005175, valueForParent - valueForField, father.MultNo);
 
                             // The source fields are cleared only after all four subtractions, so

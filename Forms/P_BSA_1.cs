@@ -46,7 +46,7 @@ namespace Forms
             //Uppdatera summor vid variabel omstart
             SumAll();
             //Dokumentation
-            SetHyperlinkText((long)270000900L, "Bilaga för löpande transaktioner");
+            SetHyperlinkText(270000900L, "Bilaga för löpande transaktioner");
             return 0;
         }
 
@@ -68,7 +68,7 @@ namespace Forms
                 // The attachment to open: use the copy already linked to this page if one exists.
                 // Otherwise use the first free copy, or for a multiple form the first existing
                 // copy once the first free number is above 1.
-                case (long)270000900L: //Länk till bilaga
+                case 270000900L: //Länk till bilaga
                     // varje bilaga har ett fält för sig
                     long fieldNo = 272000001; //(fältet som en användare kan ändra som ligger på sidan där denna länk ska visas)
                     long idBilaga = 272;

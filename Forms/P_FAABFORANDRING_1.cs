@@ -581,7 +581,7 @@ namespace Forms
 			else
 			{
 				Data.DataRow dr = MyMainDataTable.NewRow();
-				dr[0] = (int)1;
+				dr[0] = 1;
 				dr["Händelse"] = "";
 				dr["Datum"] = "";
 				dr["Antal"] = 0;

@@ -24,7 +24,7 @@ namespace Forms
             base.PreProcessForm();
 
 
-            return (int)0;
+            return 0;
         }
 
         public override int PostProcessForm()
@@ -32,7 +32,7 @@ namespace Forms
             // I slutet på PostProcessForm
             base.PostProcessForm();
 
-            return (int)0;
+            return 0;
         }
 
         public override int ProcessControl(long controlNo)
@@ -41,7 +41,7 @@ namespace Forms
             base.ProcessControl(controlNo);
 
 
-            return (int)0;
+            return 0;
         }
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace Forms
             base.ProcessButtonClicked(controlNo);
 
             //:S:END
-            return (int)0;
+            return 0;
         }
     }
 }

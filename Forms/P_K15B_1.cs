@@ -268,7 +268,7 @@ namespace Forms
 					// the last such instance in iteration order wins.
 					while (firMult != 0)
 					{
-						string val = (string)GetXField(196000003L, firMult);
+						string val = GetXField(196000003L, firMult);
 						double val2 = 0;
 						// A non-zero value in 196010036 takes precedence and is entered as a
 						// negative; otherwise 196010035 is used as it stands.
@@ -304,7 +304,7 @@ namespace Forms
 					firMult = GetFirstMultNoInForm(196L);
 					while (firMult != 0)
 					{
-						string val = (string)GetXField(196000003L, firMult);
+						string val = GetXField(196000003L, firMult);
 						double val2 = 0;
 						if (GetField(196010036L, firMult) != 0)
 						{
@@ -351,7 +351,7 @@ namespace Forms
 					firMult = GetFirstMultNoInForm(196L);
 					while (firMult != 0)
 					{
-						value1 = (string)GetXField(196000003L, firMult);
+						value1 = GetXField(196000003L, firMult);
 						if (GetField(196010036L, firMult) != 0)
 						{
 							value2 = FormatString.DoubleToString(-GetField(196010036L, firMult));
@@ -386,7 +386,7 @@ namespace Forms
 					firMult = GetFirstMultNoInForm(196L);
 					while (firMult != 0)
 					{
-						value1 = (string)GetXField(196000003L, firMult);
+						value1 = GetXField(196000003L, firMult);
 						if (GetField(196010036L, firMult) != 0)
 						{
 							value2 = FormatString.DoubleToString(-GetField(196010036L, firMult));

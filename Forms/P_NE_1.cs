@@ -31,7 +31,7 @@ namespace Forms
 
             #region Preprocess
             // Put in your preprocess code here
-            if ((string)GetXField(Fields.Info.R.P_NE_1.NF_PASSIV)== "X")
+            if (GetXField(Fields.Info.R.P_NE_1.NF_PASSIV)== "X")
                 SetReadOnlyOnControls(false, false, Fields.Info.R.P_NE_1.NF_VARAV, Fields.Info.R.P_NE_1.NF_FORARAV);
 
             else
@@ -163,7 +163,7 @@ namespace Forms
                 // Same rule as in preprocessing: the dependent amounts are editable only when the
                 // box is marked, and zeroed and locked otherwise.
                 case Fields.Info.R.P_NE_1.NF_PASSIV:
-                    if ((string)GetXField(controlNo) == "X")
+                    if (GetXField(controlNo) == "X")
                         SetReadOnlyOnControls(false, false, Fields.Info.R.P_NE_1.NF_VARAV, Fields.Info.R.P_NE_1.NF_FORARAV);
                     else
                     {
@@ -335,7 +335,7 @@ namespace Forms
                                 case 6:
                                     // Choice 6 follows the passive box the same way the menu text
                                     // does, so the label and the opened form agree.
-                                    if ((string)GetXField(Fields.Info.R.P_NE_1.NF_PASSIV) == "X")
+                                    if (GetXField(Fields.Info.R.P_NE_1.NF_PASSIV) == "X")
                                     {
                                         formName = "1200";
                                         multno = 500000010;
@@ -410,7 +410,7 @@ namespace Forms
                 menuText12X2 = "Gå till bilaga 1212";
             }
             // The sixth entry depends on the passive box: 1200 when marked, 1200F otherwise.
-            if ((string)GetXField(Fields.Info.R.P_NE_1.NF_PASSIV) == "X")
+            if (GetXField(Fields.Info.R.P_NE_1.NF_PASSIV) == "X")
             {
                 if (!FormExist(ControlValue.R_FORM_1200))
                 {
