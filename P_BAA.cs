@@ -83,8 +83,8 @@ public class P_BAA : WinSkattFormWorksheet {
 			// Only copies linked to this copy of form 545 are summed.
 			if (FormModel.IsLinkedTo(547,multNo,545,GetMultNo())) {
 				valueFound=true;				
-				summa=(double)((double)summa+GetField(547000153, multNo));
-				netUt=(double)((double)netUt+GetField(547000154, multNo));
+				summa=summa+GetField(547000153, multNo);
+				netUt=netUt+GetField(547000154, multNo);
 			}
 			multNo=GetNextMultNoInForm(547,multNo);
 		}

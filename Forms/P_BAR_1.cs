@@ -470,7 +470,7 @@ namespace Forms
                         FirstMultNo = GetFirstMultNoInForm(NewFormNo);
                     }
                 }
-                WinSkattMain.Instance.ShowForm(NewFormNo, 0, (long)MainForm.ControlNoToFieldNo(NewControlNo), FirstMultNo);
+                WinSkattMain.Instance.ShowForm(NewFormNo, 0, MainForm.ControlNoToFieldNo(NewControlNo), FirstMultNo);
             }
             return 0;
         }

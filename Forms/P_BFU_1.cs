@@ -115,7 +115,7 @@ namespace Forms
                     }
                 }
 
-                WinSkattMain.Instance.ShowForm(NewFormNo, 0, (long)MainForm.ControlNoToFieldNo(NewControlNo), FirstMultNo);
+                WinSkattMain.Instance.ShowForm(NewFormNo, 0, MainForm.ControlNoToFieldNo(NewControlNo), FirstMultNo);
                 //Koppla formuläret som öppnats till detta formulär                
                 Form form = FormModel.GetForm((uint)FormNo, MultNo);
                 // After the form is shown, this form is linked only to the instance that was

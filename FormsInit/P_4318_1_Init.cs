@@ -28,7 +28,7 @@ namespace FormsInit
                 // A tab without a Tag is treated as instance 0; a non-null Tag must be a boxed
                 // long or the cast throws.
                 long instance = tab.Tag != null ? (long)tab.Tag : 0;
-                long activElem = EventManager.Instance.GetLastFocusedElement(wsnr, instance, (long)formNo);
+                long activElem = EventManager.Instance.GetLastFocusedElement(wsnr, instance, formNo);
                 // OnLoaded runs only when OnLoadedCreateInstance returns this page type; otherwise
                 // form stays null and no focus is restored.
                 if ((form = GeneralFunctions.OnLoadedCreateInstance(formNo, instance, form, sender) as P_4318_1) != null)

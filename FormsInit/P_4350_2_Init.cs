@@ -28,7 +28,7 @@ namespace FormsInit
                     // which matches the sub tab check above.
                     long formNo = wsnr * 1000 + 5;
                     long instance = tab.Tag != null ? (long)tab.Tag : 0;
-                    long activElem = EventManager.Instance.GetLastFocusedElement(wsnr, instance, (long)formNo);
+                    long activElem = EventManager.Instance.GetLastFocusedElement(wsnr, instance, formNo);
                     // OnLoaded runs only when OnLoadedCreateInstance returns this page type.
                     if ((form = GeneralFunctions.OnLoadedCreateInstance(formNo, instance, form, sender) as P_4350_2) != null)
                         form = GeneralFunctions.OnLoaded(formNo, instance, activElem, form, sender, e) as P_4350_2;

@@ -27,7 +27,7 @@ namespace FormsInit
                 long formNo = wsnr * 1000;
                 // A missing Tag means instance 0; a non-null Tag must be a boxed long.
                 long instance = tab.Tag != null ? (long)tab.Tag : 0;
-                long activElem = EventManager.Instance.GetLastFocusedElement(wsnr, instance, (long)formNo);
+                long activElem = EventManager.Instance.GetLastFocusedElement(wsnr, instance, formNo);
                 // Focus is restored only when OnLoadedCreateInstance returns this page type.
                 if ((form = GeneralFunctions.OnLoadedCreateInstance(formNo, instance, form, sender) as P_EGEN_1) != null)
                     form = GeneralFunctions.OnLoaded(formNo, instance, activElem, form, sender, e) as P_EGEN_1;

@@ -47,7 +47,7 @@ namespace FormsInit
                     // A missing root tab tag falls back to paragraph 0; a tag that is not a boxed
                     // long makes the cast throw.
                     long paragraph_no = rt.Tag != null ? (long)rt.Tag : 0;
-                    long control_no = (long)CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetno, paragraph_no, form_no);
+                    long control_no = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetno, paragraph_no, form_no);
 
                     // The current form is passed in so it can be reused or replaced; OnLoaded runs
                     // only when a form of this type comes back.
