@@ -64,12 +64,12 @@ public class P_BR : WinSkattFormWorksheet
     {
         // If no start year is stored yet, the user is asked for one before it is read back on the
         // next lines.
-        if (((WinSkattAppData)WinSkattMain.Instance.AppData).StartYearBR.Length == 0)
+        if (WinSkattMain.Instance.AppData.StartYearBR.Length == 0)
         {
             WinSkattDialogs.StartAr.Open();
         }
         string startyearBRStr;
-        startyearBRStr = ((WinSkattAppData)WinSkattMain.Instance.AppData).StartYearBR;
+        startyearBRStr = WinSkattMain.Instance.AppData.StartYearBR;
         // If the dialog still leaves the year empty, the sheets start at 1995, the first year this
         // worksheet covers.
         if (startyearBRStr.Length == 0)

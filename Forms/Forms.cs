@@ -624,12 +624,12 @@ namespace Forms
 			SumAll();
 			
 			// Dubbla taxeringsår = normalår (X på normalår och detta kalkylvärde blir 0).
-			if(((WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr == null)
+			if(WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr == null)
 			{
 				SetField(140000020L, null);
 				SetField(140000021L, null);
 			}
-			else if(((WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr == true)
+			else if(WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr == true)
 			{
 				SetField(140000021L, null);
 				SetField(140000020L, "X");

@@ -94,7 +94,7 @@ namespace Forms
             // fee field is set to zero, overriding whatever the page held.
             if (WinSkattMain.Instance.GetCivilStand(true).Contains(WinSkattMain.Instance.GetN("WinSkattMain.Skattskyldighet.Dodsbo")))
             {
-                SetField(KOMMUNSKATT, ((WinSkattAppData)WinSkattMain.Instance.AppData).KommunSkatt);
+                SetField(KOMMUNSKATT, WinSkattMain.Instance.AppData.KommunSkatt);
                 SetZeroField(BEGKYRKO);
             }
 

@@ -26,12 +26,12 @@ namespace Forms
 
             // The nullable flag drives the checkbox pair 050/051. Null clears both boxes, true
             // ticks 050 and false ticks 051, so at most one is ever set.
-            if (((WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr == null)
+            if (WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr == null)
             {
                 SetField(137000050, null);
                 SetField(137000051, null);
             }
-            else if (((WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr == true)
+            else if (WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr == true)
             {
                 SetField(137000051, null);
                 SetField(137000050, "X");
@@ -395,8 +395,8 @@ namespace Forms
                 SetReadOnlyOnControl(137000006, false);
 
             //Dubbeltaxeringsår:
-            string recInstTaxDate = ((WinSkattAppData)WinSkattMain.Instance.AppData).RakenAr;
-            string period = ((WinSkattAppData)WinSkattMain.Instance.AppData).RakenAr;
+            string recInstTaxDate = WinSkattMain.Instance.AppData.RakenAr;
+            string period = WinSkattMain.Instance.AppData.RakenAr;
             // A RakenAr of length 17 is treated as a date range whose first 8 characters give the
             // year.
             if (recInstTaxDate.Length == 17)

@@ -35,14 +35,14 @@ namespace Forms
             
             // The double assessment year setting decides which checkbox is marked. When the
             // setting is unknown, both are cleared; otherwise exactly one is "X".
-            if (!((WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr.HasValue)
+            if (!WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.HasValue)
             {
                 SetField(135000032, null);
                 SetField(135000033, null);
             }
             else
             {
-                if (((WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr == true)
+                if (WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr == true)
                 {
                     SetField(135000033, null);
                     SetField(135000032, "X");

@@ -22,14 +22,14 @@ namespace Forms
 
             // A null IsDubblaTaxeringsAr clears both year checkboxes, so neither answer is shown
             // until one has been given.
-            if (!((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr.HasValue)
+            if (!WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.HasValue)
             {
                 this.SetField(204000010, (object)null);
                 this.SetField(204000011, (object)null);
             }
             else
             {
-                bool? taxeringsAr = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr;
+                bool? taxeringsAr = WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr;
                 // Only an explicit true marks 204000010; false marks 204000011, keeping exactly
                 // one box set whenever a value exists.
                 if (taxeringsAr.GetValueOrDefault() && taxeringsAr.HasValue)

@@ -22,14 +22,14 @@ namespace Forms
             // pages.
             SetField(204005020, WinSkattMainClass.WinSkattMain.Instance.BasInfo.PersonNo);
 
-            if (!((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr.HasValue)
+            if (!WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.HasValue)
             {
                 this.SetField(204005010, (object)null);
                 this.SetField(204005011, (object)null);
             }
             else
             {
-                bool? taxeringsAr = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr;
+                bool? taxeringsAr = WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr;
                 // Same mapping as the first page: true marks 204005010, false marks 204005011,
                 // null clears both.
                 if (taxeringsAr.GetValueOrDefault() && taxeringsAr.HasValue)

@@ -34,14 +34,14 @@ namespace Forms
             base.PreProcessForm();
 
             //Set Double tax year according to selection in Beskrivning
-            if (((WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr == null)
+            if (WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr == null)
             {
                 // No choice made in Beskrivning, so neither box is ticked; the two boxes are
                 // mutually exclusive and at most one ever holds "X".
                 SetField(202000011, null);
                 SetField(202000012, null);
             }
-            else if (((WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr == true)
+            else if (WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr == true)
             {
                 SetField(202000012, null);
                 SetField(202000011, "X");

@@ -41,7 +41,7 @@ namespace Forms
             // SumAll runs before the boxes are set; it does not read 145000013 or 145000014, so
             // the order of these two steps has no effect on the totals.
             SumAll();
-            if (!((WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr.HasValue)
+            if (!WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.HasValue)
             {
                 // With no value known for IsDubblaTaxeringsAr, both boxes are cleared so that
                 // neither choice is shown as made.
@@ -52,7 +52,7 @@ namespace Forms
             {
                 // Both operands test the same property, so this is true only when
                 // IsDubblaTaxeringsAr is true.
-                if ((((WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr == true) && (((WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr == true))
+                if ((WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr == true) && (WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr == true))
                 {
                     SetField(145000014, null);
                     SetField(145000013, "X");

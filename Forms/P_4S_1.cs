@@ -29,12 +29,12 @@ namespace Forms
 
 			// No value leaves both double-year boxes empty; true checks 209000010; false checks
 			// 209000011.
-			if (!((WinSkattInfo.WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr.HasValue)
+			if (!WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.HasValue)
 			{
 				SetField(209000010, null);
 				SetField(209000011, null);
 			}
-			else if (((WinSkattInfo.WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr == true)
+			else if (WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr == true)
 			{
 				SetField(209000011, null);
 				SetField(209000010, "X");

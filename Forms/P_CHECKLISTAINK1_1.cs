@@ -33,7 +33,7 @@ namespace Forms
             // Same rule as the date: the handler name is filled only when the field is empty and
             // untouched by the user.
             if (!IsUserChangedField(143000020) && EmptyField(143000020, 0))
-                SetField(143000020, ((WinSkattAppData)WinSkattMain.Instance.AppData).HandlaggareNamn);
+                SetField(143000020, WinSkattMain.Instance.AppData.HandlaggareNamn);
             return 0;
         }
         public override int PostProcessForm()

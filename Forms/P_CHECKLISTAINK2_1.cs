@@ -34,7 +34,7 @@ namespace Forms
       // The handler name follows the same rule as the date: it fills a blank, untouched field once
       // and is never overwritten afterwards.
       if (!IsUserChangedField(144000020L) && EmptyField(144000020L, 0L))
-        SetField(144000020L, ((WinSkattAppData)WinSkattMain.Instance.AppData).HandlaggareNamn);
+        SetField(144000020L, WinSkattMain.Instance.AppData.HandlaggareNamn);
       return 0;
     }
 

@@ -43,7 +43,7 @@ namespace Forms
 			 // The handler name comes from the application data at the time the form is first
 			 // prepared.
 			 if(!IsUserChangedField(146000020) && EmptyField(146000020, 0))
-				SetField(146000020, ((WinSkattInfo.WinSkattAppData)WinSkattMain.Instance.AppData).HandlaggareNamn);
+				SetField(146000020, WinSkattMain.Instance.AppData.HandlaggareNamn);
 
 			 return(0);
 		  }

@@ -40,7 +40,7 @@ namespace Forms
             {
                 // The case handler name comes from the application data, so the worksheet takes
                 // whoever is set up in the program when it is first processed.
-                SetField(147000020, ((WinSkattAppData)WinSkattMain.Instance.AppData).HandlaggareNamn);
+                SetField(147000020, WinSkattMain.Instance.AppData.HandlaggareNamn);
             }           
             return 0;
         }

@@ -38,16 +38,16 @@ namespace Forms {
             SetField(840000004,WinSkattMain.Instance.BasInfo.ZipCode + " " + WinSkattMain.Instance.BasInfo.City);
 
             //SKV 19.2	Kommun som ska uppbära kommunal inkomstskatt och förordnade statliga inkomstskatter
-            SetField(840000006,((WinSkattAppData)WinSkattMain.Instance.AppData).Kommun);
+            SetField(840000006,WinSkattMain.Instance.AppData.Kommun);
             //SKV 19.3	Kyrklig kommun som upp­bär kyrklig avgift under 2010 (SEK)
-            SetField(840000007,((WinSkattAppData)WinSkattMain.Instance.AppData).Forsamling);
+            SetField(840000007,WinSkattMain.Instance.AppData.Forsamling);
             // The municipal and parish rates go into their own fields next to the names set above,
             // and they also feed the tax calculation in Set4314Values and Set4314NYValues.
-            SetField(840000008,((WinSkattAppData)WinSkattMain.Instance.AppData).KommunSkatt);
-            SetField(840000009,((WinSkattAppData)WinSkattMain.Instance.AppData).ForsamlingsSkatt);
+            SetField(840000008,WinSkattMain.Instance.AppData.KommunSkatt);
+            SetField(840000009,WinSkattMain.Instance.AppData.ForsamlingsSkatt);
 
             //SKV 21.4	Begravningsavgiftssats (procent)	
-            SetField(840000005,((WinSkattAppData)WinSkattMain.Instance.AppData).BegravningsSkatt);
+            SetField(840000005,WinSkattMain.Instance.AppData.BegravningsSkatt);
 
             // debForm stays empty when typeOfdebitering is neither Debitering2012 nor
             // Debitering2013, or when the stored form code matches neither value below. In both
@@ -412,16 +412,16 @@ namespace Forms {
                     indata.streetAdress = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).StreetAdress;
                     indata.postAdress = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).ZipCode;
 
-                    indata.lkfKod = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).LkfKod;
-                    indata.medlemISvenskaKyrkan = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).MedlemISvenskaKyrkan;
-                    indata.kommunalSkatteSats = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).KommunSkatt;
-                    indata.forsamlingsSkatteSats = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).ForsamlingsSkatt;
-                    indata.begravningsSkatteSats = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).BegravningsSkatt;
+                    indata.lkfKod = WinSkattMainClass.WinSkattMain.Instance.AppData.LkfKod;
+                    indata.medlemISvenskaKyrkan = WinSkattMainClass.WinSkattMain.Instance.AppData.MedlemISvenskaKyrkan;
+                    indata.kommunalSkatteSats = WinSkattMainClass.WinSkattMain.Instance.AppData.KommunSkatt;
+                    indata.forsamlingsSkatteSats = WinSkattMainClass.WinSkattMain.Instance.AppData.ForsamlingsSkatt;
+                    indata.begravningsSkatteSats = WinSkattMainClass.WinSkattMain.Instance.AppData.BegravningsSkatt;
                     indata.singel = singel;
                     indata.dodsbo = dodsbo;
                     indata.dodsbo1991EllerTidigare = dodsboForeAr;
-                    indata.kommun = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).Kommun;
-                    indata.forsamling = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).Forsamling;
+                    indata.kommun = WinSkattMainClass.WinSkattMain.Instance.AppData.Kommun;
+                    indata.forsamling = WinSkattMainClass.WinSkattMain.Instance.AppData.Forsamling;
 
 
 
@@ -563,16 +563,16 @@ namespace Forms {
                     indata.streetAdress = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).StreetAdress;
                     indata.postAdress = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).ZipCode;
 
-                    indata.lkfKod = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).LkfKod;
-                    indata.medlemISvenskaKyrkan = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).MedlemISvenskaKyrkan;
-                    indata.kommunalSkatteSats = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).KommunSkatt;
-                    indata.forsamlingsSkatteSats = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).ForsamlingsSkatt;
-                    indata.begravningsSkatteSats = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).BegravningsSkatt;
+                    indata.lkfKod = WinSkattMainClass.WinSkattMain.Instance.AppData.LkfKod;
+                    indata.medlemISvenskaKyrkan = WinSkattMainClass.WinSkattMain.Instance.AppData.MedlemISvenskaKyrkan;
+                    indata.kommunalSkatteSats = WinSkattMainClass.WinSkattMain.Instance.AppData.KommunSkatt;
+                    indata.forsamlingsSkatteSats = WinSkattMainClass.WinSkattMain.Instance.AppData.ForsamlingsSkatt;
+                    indata.begravningsSkatteSats = WinSkattMainClass.WinSkattMain.Instance.AppData.BegravningsSkatt;
                     indata.singel = singel;
                     indata.dodsbo = dodsbo;
                     indata.dodsbo1991EllerTidigare = dodsboForeAr;
-                    indata.kommun = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).Kommun;
-                    indata.forsamling = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).Forsamling;
+                    indata.kommun = WinSkattMainClass.WinSkattMain.Instance.AppData.Kommun;
+                    indata.forsamling = WinSkattMainClass.WinSkattMain.Instance.AppData.Forsamling;
 
                     
 
@@ -722,16 +722,16 @@ namespace Forms {
                     indata.streetAdress = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).StreetAdress;
                     indata.postAdress = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).ZipCode;
 
-                    indata.lkfKod = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).LkfKod;
-                    indata.medlemISvenskaKyrkan = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).MedlemISvenskaKyrkan;
-                    indata.kommunalSkatteSats = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).KommunSkatt;
-                    indata.forsamlingsSkatteSats = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).ForsamlingsSkatt;
-                    indata.begravningsSkatteSats = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).BegravningsSkatt;
+                    indata.lkfKod = WinSkattMainClass.WinSkattMain.Instance.AppData.LkfKod;
+                    indata.medlemISvenskaKyrkan = WinSkattMainClass.WinSkattMain.Instance.AppData.MedlemISvenskaKyrkan;
+                    indata.kommunalSkatteSats = WinSkattMainClass.WinSkattMain.Instance.AppData.KommunSkatt;
+                    indata.forsamlingsSkatteSats = WinSkattMainClass.WinSkattMain.Instance.AppData.ForsamlingsSkatt;
+                    indata.begravningsSkatteSats = WinSkattMainClass.WinSkattMain.Instance.AppData.BegravningsSkatt;
                     indata.singel = singel;
                     indata.dodsbo = dodsbo;
                     indata.dodsbo1991EllerTidigare = dodsboForeAr;
-                    indata.kommun = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).Kommun;
-                    indata.forsamling = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).Forsamling;
+                    indata.kommun = WinSkattMainClass.WinSkattMain.Instance.AppData.Kommun;
+                    indata.forsamling = WinSkattMainClass.WinSkattMain.Instance.AppData.Forsamling;
 
 
 
@@ -858,16 +858,16 @@ namespace Forms {
                     indata.streetAdress = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).StreetAdress;
                     indata.postAdress = ((BasInfo)WinSkattMainClass.WinSkattMain.Instance.BasInfo).ZipCode;
 
-                    indata.lkfKod = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).LkfKod;
-                    indata.medlemISvenskaKyrkan = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).MedlemISvenskaKyrkan;
-                    indata.kommunalSkatteSats = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).KommunSkatt;
-                    indata.forsamlingsSkatteSats = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).ForsamlingsSkatt;
-                    indata.begravningsSkatteSats = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).BegravningsSkatt;
+                    indata.lkfKod = WinSkattMainClass.WinSkattMain.Instance.AppData.LkfKod;
+                    indata.medlemISvenskaKyrkan = WinSkattMainClass.WinSkattMain.Instance.AppData.MedlemISvenskaKyrkan;
+                    indata.kommunalSkatteSats = WinSkattMainClass.WinSkattMain.Instance.AppData.KommunSkatt;
+                    indata.forsamlingsSkatteSats = WinSkattMainClass.WinSkattMain.Instance.AppData.ForsamlingsSkatt;
+                    indata.begravningsSkatteSats = WinSkattMainClass.WinSkattMain.Instance.AppData.BegravningsSkatt;
                     indata.singel = singel;
                     indata.dodsbo = dodsbo;
                     indata.dodsbo1991EllerTidigare = dodsboForeAr;
-                    indata.kommun = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).Kommun;
-                    indata.forsamling = ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).Forsamling;
+                    indata.kommun = WinSkattMainClass.WinSkattMain.Instance.AppData.Kommun;
+                    indata.forsamling = WinSkattMainClass.WinSkattMain.Instance.AppData.Forsamling;
 
                     
 

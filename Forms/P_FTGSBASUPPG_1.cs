@@ -1505,21 +1505,21 @@ namespace Forms
                 // TryParse leaves 0 in Val if the field is not a number, so an unreadable rate is
                 // stored as 0.
                 double.TryParse(GetXField(3000020), out Val);
-                (WinSkattMain.Instance.AppData).KommunSkatt = Val;
+                WinSkattMain.Instance.AppData.KommunSkatt = Val;
 
                 Val = 0;
                 double.TryParse(GetXField(3000021), out Val);
-                (WinSkattMain.Instance.AppData).BegravningsSkatt = Val;
+                WinSkattMain.Instance.AppData.BegravningsSkatt = Val;
 
                 Val = 0;
                 double.TryParse(GetXField(3000022), out Val);
-                (WinSkattMain.Instance.AppData).ForsamlingsSkatt = Val;
+                WinSkattMain.Instance.AppData.ForsamlingsSkatt = Val;
 
                 // The church fee takes its value from ForsamlingsSkatt, which is the same pairing
                 // SetFTGInfoToDataBase uses when saving.
-                KommmunSkatt = (WinSkattMain.Instance.AppData).KommunSkatt;
-                BegravningsSkatt = (WinSkattMain.Instance.AppData).BegravningsSkatt;
-                Kyrkoavgift = (WinSkattMain.Instance.AppData).ForsamlingsSkatt;
+                KommmunSkatt = WinSkattMain.Instance.AppData.KommunSkatt;
+                BegravningsSkatt = WinSkattMain.Instance.AppData.BegravningsSkatt;
+                Kyrkoavgift = WinSkattMain.Instance.AppData.ForsamlingsSkatt;
 
                 string strippedComments = AppData["Comments"].ToString().Replace("\r", "").Replace("\n", "");
                 Comments = AppData["Comments"].ToString();
@@ -1699,21 +1699,21 @@ namespace Forms
             }
 
             AppData["FilNamn"] = WinSkattMain.Instance.FileName;
-            AppData["MedlemISvenskaKyrkan"] = (WinSkattMain.Instance.AppData).MedlemISvenskaKyrkan; //3000908 X medl svenska kyrkan
-            AppData["EgenKommunalSkatt"] = (WinSkattMain.Instance.AppData).UseEgenKommunalSkatt; //3000905 X egenkommunalskatt
+            AppData["MedlemISvenskaKyrkan"] = WinSkattMain.Instance.AppData.MedlemISvenskaKyrkan; //3000908 X medl svenska kyrkan
+            AppData["EgenKommunalSkatt"] = WinSkattMain.Instance.AppData.UseEgenKommunalSkatt; //3000905 X egenkommunalskatt
 
-            AppData["LfkKod"] = (WinSkattMain.Instance.AppData).LkfKod; //3000017
-            AppData["Forsamling"] = (WinSkattMain.Instance.AppData).Forsamling; //3000018
-            AppData["Kommun"] = (WinSkattMain.Instance.AppData).Kommun; //3000019
+            AppData["LfkKod"] = WinSkattMain.Instance.AppData.LkfKod; //3000017
+            AppData["Forsamling"] = WinSkattMain.Instance.AppData.Forsamling; //3000018
+            AppData["Kommun"] = WinSkattMain.Instance.AppData.Kommun; //3000019
             AppData["KommunSkatt"] = KommmunSkatt;
             AppData["BegravSkatt"] = BegravningsSkatt;
             AppData["ForsamlSkatt"] = Kyrkoavgift;
-            AppData["Anstand"] = (WinSkattMain.Instance.AppData).StatusAnstand; //..ANSTAND
-            AppData["AnstandsDatumEnligtPlan"] = (WinSkattMain.Instance.AppData).DatumAnstandEnligtPlan; //..ANST_EP_DATUM
-            AppData["AnstandsDatumIndividuellt"] = (WinSkattMain.Instance.AppData).DatumAnstandIndividuellt; //..ANST_IN_DATUM
-            AppData["LamnasViaSRU"] = (WinSkattMain.Instance.AppData).LamnasViaSRU; //..LAMNAS_SRU
-            AppData["SRULamnad"] = (WinSkattMain.Instance.AppData).SRULamnad; //..SRU_LAMNAD 
-            AppData["DatumSRULamnad"] = (WinSkattMain.Instance.AppData).DatumSRULamnad; //..SRU_DATUM
+            AppData["Anstand"] = WinSkattMain.Instance.AppData.StatusAnstand; //..ANSTAND
+            AppData["AnstandsDatumEnligtPlan"] = WinSkattMain.Instance.AppData.DatumAnstandEnligtPlan; //..ANST_EP_DATUM
+            AppData["AnstandsDatumIndividuellt"] = WinSkattMain.Instance.AppData.DatumAnstandIndividuellt; //..ANST_IN_DATUM
+            AppData["LamnasViaSRU"] = WinSkattMain.Instance.AppData.LamnasViaSRU; //..LAMNAS_SRU
+            AppData["SRULamnad"] = WinSkattMain.Instance.AppData.SRULamnad; //..SRU_LAMNAD 
+            AppData["DatumSRULamnad"] = WinSkattMain.Instance.AppData.DatumSRULamnad; //..SRU_DATUM
             AppData["Status"] = GetStatus(); //..STATUS
 
             AppData["DatumPaborjad"] = GetXField(3000028); //..DATUM_PAB B? 
@@ -1883,24 +1883,24 @@ namespace Forms
             // Set default LKF, forsamling och kommun i grunddialogen globalvariabeldata
             if ((WinSkattMain.Instance.AppData.LkfKod).Length != 0)
             {
-                SetField(3000017, (WinSkattMain.Instance.AppData).LkfKod);
+                SetField(3000017, WinSkattMain.Instance.AppData.LkfKod);
             }
             if ((WinSkattMain.Instance.AppData.Forsamling).Length != 0)
             {
-                SetField(3000018, (WinSkattMain.Instance.AppData).Forsamling);
+                SetField(3000018, WinSkattMain.Instance.AppData.Forsamling);
             }
             if ((WinSkattMain.Instance.AppData.Kommun).Length != 0)
             {
-                SetField(3000019, (WinSkattMain.Instance.AppData).Kommun);
+                SetField(3000019, WinSkattMain.Instance.AppData.Kommun);
             }
 
             // With custom rates, the values saved in AppData are used as they are, and the
             // municipality table is not searched.
             if (IsXSet(3000905))
             {
-                KommmunSkatt = (WinSkattMain.Instance.AppData).KommunSkatt;
-                Kyrkoavgift = (WinSkattMain.Instance.AppData).ForsamlingsSkatt;
-                BegravningsSkatt = (WinSkattMain.Instance.AppData).BegravningsSkatt;
+                KommmunSkatt = WinSkattMain.Instance.AppData.KommunSkatt;
+                Kyrkoavgift = WinSkattMain.Instance.AppData.ForsamlingsSkatt;
+                BegravningsSkatt = WinSkattMain.Instance.AppData.BegravningsSkatt;
             }
             else
             {
@@ -1926,11 +1926,11 @@ namespace Forms
 
             if (WinSkattMain.Instance.AppData.NotWK)
             {
-                SetField(3000002, (WinSkattMain.Instance.AppData).Handlaggare);
+                SetField(3000002, WinSkattMain.Instance.AppData.Handlaggare);
             }
 
-            SetField(3000001, (WinSkattMain.Instance.AppData).Handlaggare);
-            SetField(3000003, (WinSkattMain.Instance.AppData).HandlaggareNamn);
+            SetField(3000001, WinSkattMain.Instance.AppData.Handlaggare);
+            SetField(3000003, WinSkattMain.Instance.AppData.HandlaggareNamn);
             SetField(3000664, ((int)WinSkattMain.Instance.BasInfo.DodsAr != 0) ? WinSkattMain.Instance.BasInfo.DodsAr.ToString() : "");
 
             // The text boxes exist only after SetupControls, and the far process never runs it.
@@ -1942,75 +1942,75 @@ namespace Forms
             }
 
             SetTaxValues();
-            SetAnstand((WinSkattMain.Instance.AppData).StatusAnstand);
+            SetAnstand(WinSkattMain.Instance.AppData.StatusAnstand);
             SetStatus(WinSkattMain.Instance.AppData.Status);
 
-            SetField(3000906, ((WinSkattMain.Instance.AppData).LamnasViaSRU) ? 1 : 0);
-            SetField(3000907, ((WinSkattMain.Instance.AppData).SRULamnad) ? 1 : 0);
+            SetField(3000906, (WinSkattMain.Instance.AppData.LamnasViaSRU) ? 1 : 0);
+            SetField(3000907, (WinSkattMain.Instance.AppData.SRULamnad) ? 1 : 0);
 
             // Dates stored as YYYYMMDD are shown as YYYY-MM-DD, for example 20120315 becomes
             // 2012-03-15. Dates of any other length are shown as stored.
             string yearToSet = "", monthToSet = "", dayToSet = "";
-            SetField(3000024, (WinSkattMain.Instance.AppData).DatumAnstandEnligtPlan);
-            if ((WinSkattMain.Instance.AppData).DatumAnstandEnligtPlan.Length == 8)
+            SetField(3000024, WinSkattMain.Instance.AppData.DatumAnstandEnligtPlan);
+            if (WinSkattMain.Instance.AppData.DatumAnstandEnligtPlan.Length == 8)
             {
-                Date.SplitDates((WinSkattMain.Instance.AppData).DatumAnstandEnligtPlan, ref yearToSet, ref monthToSet, ref dayToSet);
+                Date.SplitDates(WinSkattMain.Instance.AppData.DatumAnstandEnligtPlan, ref yearToSet, ref monthToSet, ref dayToSet);
                 SetField(3000024, yearToSet + "-" + monthToSet + "-" + dayToSet);
             }
 
-            SetField(3000025, (WinSkattMain.Instance.AppData).DatumAnstandIndividuellt);
-            if ((WinSkattMain.Instance.AppData).DatumAnstandIndividuellt.Length == 8)
+            SetField(3000025, WinSkattMain.Instance.AppData.DatumAnstandIndividuellt);
+            if (WinSkattMain.Instance.AppData.DatumAnstandIndividuellt.Length == 8)
             {
-                Date.SplitDates((WinSkattMain.Instance.AppData).DatumAnstandIndividuellt, ref yearToSet, ref monthToSet, ref dayToSet);
+                Date.SplitDates(WinSkattMain.Instance.AppData.DatumAnstandIndividuellt, ref yearToSet, ref monthToSet, ref dayToSet);
                 SetField(3000025, yearToSet + "-" + monthToSet + "-" + dayToSet);
             }
 
-            SetField(3000026, (WinSkattMain.Instance.AppData).DatumAnstandSokt);
-            if ((WinSkattMain.Instance.AppData).DatumAnstandSokt.Length == 8)
+            SetField(3000026, WinSkattMain.Instance.AppData.DatumAnstandSokt);
+            if (WinSkattMain.Instance.AppData.DatumAnstandSokt.Length == 8)
             {
-                Date.SplitDates((WinSkattMain.Instance.AppData).DatumAnstandSokt, ref yearToSet, ref monthToSet, ref dayToSet);
+                Date.SplitDates(WinSkattMain.Instance.AppData.DatumAnstandSokt, ref yearToSet, ref monthToSet, ref dayToSet);
                 SetField(3000026, yearToSet + "-" + monthToSet + "-" + dayToSet);
             }
 
-            SetField(3000027, (WinSkattMain.Instance.AppData).DatumSRULamnad);
-            if ((WinSkattMain.Instance.AppData).DatumSRULamnad.Length == 8)
+            SetField(3000027, WinSkattMain.Instance.AppData.DatumSRULamnad);
+            if (WinSkattMain.Instance.AppData.DatumSRULamnad.Length == 8)
             {
-                Date.SplitDates((WinSkattMain.Instance.AppData).DatumSRULamnad, ref yearToSet, ref monthToSet, ref dayToSet);
+                Date.SplitDates(WinSkattMain.Instance.AppData.DatumSRULamnad, ref yearToSet, ref monthToSet, ref dayToSet);
                 SetField(3000027, yearToSet + "-" + monthToSet + "-" + dayToSet);
             }
 
-            SetField(3000028, (WinSkattMain.Instance.AppData).DatumPoborjad);
-            if ((WinSkattMain.Instance.AppData).DatumPoborjad.Length == 8)
+            SetField(3000028, WinSkattMain.Instance.AppData.DatumPoborjad);
+            if (WinSkattMain.Instance.AppData.DatumPoborjad.Length == 8)
             {
-                Date.SplitDates((WinSkattMain.Instance.AppData).DatumPoborjad, ref yearToSet, ref monthToSet, ref dayToSet);
+                Date.SplitDates(WinSkattMain.Instance.AppData.DatumPoborjad, ref yearToSet, ref monthToSet, ref dayToSet);
                 SetField(3000028, yearToSet + "-" + monthToSet + "-" + dayToSet);
             }
 
-            SetField(3000029, (WinSkattMain.Instance.AppData).DatumFardig);
-            if ((WinSkattMain.Instance.AppData).DatumFardig.Length == 8)
+            SetField(3000029, WinSkattMain.Instance.AppData.DatumFardig);
+            if (WinSkattMain.Instance.AppData.DatumFardig.Length == 8)
             {
-                Date.SplitDates((WinSkattMain.Instance.AppData).DatumFardig, ref yearToSet, ref monthToSet, ref dayToSet);
+                Date.SplitDates(WinSkattMain.Instance.AppData.DatumFardig, ref yearToSet, ref monthToSet, ref dayToSet);
                 SetField(3000029, yearToSet + "-" + monthToSet + "-" + dayToSet);
             }
 
-            SetField(3000030, (WinSkattMain.Instance.AppData).DatumHosKlient);
-            if ((WinSkattMain.Instance.AppData).DatumHosKlient.Length == 8)
+            SetField(3000030, WinSkattMain.Instance.AppData.DatumHosKlient);
+            if (WinSkattMain.Instance.AppData.DatumHosKlient.Length == 8)
             {
-                Date.SplitDates((WinSkattMain.Instance.AppData).DatumHosKlient, ref yearToSet, ref monthToSet, ref dayToSet);
+                Date.SplitDates(WinSkattMain.Instance.AppData.DatumHosKlient, ref yearToSet, ref monthToSet, ref dayToSet);
                 SetField(3000030, yearToSet + "-" + monthToSet + "-" + dayToSet);
             }
 
-            SetField(3000031, (WinSkattMain.Instance.AppData).DatumUnderskriven);
-            if ((WinSkattMain.Instance.AppData).DatumUnderskriven.Length == 8)
+            SetField(3000031, WinSkattMain.Instance.AppData.DatumUnderskriven);
+            if (WinSkattMain.Instance.AppData.DatumUnderskriven.Length == 8)
             {
-                Date.SplitDates((WinSkattMain.Instance.AppData).DatumUnderskriven, ref yearToSet, ref monthToSet, ref dayToSet);
+                Date.SplitDates(WinSkattMain.Instance.AppData.DatumUnderskriven, ref yearToSet, ref monthToSet, ref dayToSet);
                 SetField(3000031, yearToSet + "-" + monthToSet + "-" + dayToSet);
             }
 
-            SetField(3000032, (WinSkattMain.Instance.AppData).DatumTillSKM);
-            if ((WinSkattMain.Instance.AppData).DatumTillSKM.Length == 8)
+            SetField(3000032, WinSkattMain.Instance.AppData.DatumTillSKM);
+            if (WinSkattMain.Instance.AppData.DatumTillSKM.Length == 8)
             {
-                Date.SplitDates((WinSkattMain.Instance.AppData).DatumTillSKM, ref yearToSet, ref monthToSet, ref dayToSet);
+                Date.SplitDates(WinSkattMain.Instance.AppData.DatumTillSKM, ref yearToSet, ref monthToSet, ref dayToSet);
                 SetField(3000032, yearToSet + "-" + monthToSet + "-" + dayToSet);
             }
         }
@@ -2052,48 +2052,48 @@ namespace Forms
             WinSkattMain.Instance.AppData.RakenAr = GetXField(3000014);
             // int.Parse throws if the year field is not a number. Empty gives 0.
             WinSkattMain.Instance.BasInfo.DodsAr = (GetXField(3000664) != "") ? int.Parse(GetXField(3000664)) : 0;
-            (WinSkattMain.Instance.AppData).MedlemISvenskaKyrkan = GetXField(3000908) == "X" ? true : false;
-            (WinSkattMain.Instance.AppData).UseEgenKommunalSkatt = GetXField(3000905) == "X" ? true : false;
-            (WinSkattMain.Instance.AppData).LkfKod = GetXField(3000017);
-            (WinSkattMain.Instance.AppData).Forsamling = GetXField(3000018);
-            (WinSkattMain.Instance.AppData).Kommun = GetXField(3000019);
+            WinSkattMain.Instance.AppData.MedlemISvenskaKyrkan = GetXField(3000908) == "X" ? true : false;
+            WinSkattMain.Instance.AppData.UseEgenKommunalSkatt = GetXField(3000905) == "X" ? true : false;
+            WinSkattMain.Instance.AppData.LkfKod = GetXField(3000017);
+            WinSkattMain.Instance.AppData.Forsamling = GetXField(3000018);
+            WinSkattMain.Instance.AppData.Kommun = GetXField(3000019);
 
-            (WinSkattMain.Instance.AppData).KommunSkatt = Double.Parse(FormatString.SetNoOfDecimals(KOMMUNALSKATT.Text.Replace('.', ','), 3));
-            (WinSkattMain.Instance.AppData).ForsamlingsSkatt = Double.Parse(FormatString.SetNoOfDecimals(KYRKOAVGIFT.Text.Replace('.', ','), 3));
-            (WinSkattMain.Instance.AppData).BegravningsSkatt = Double.Parse(FormatString.SetNoOfDecimals(BEGRAVNINGSAVGIFT.Text.Replace('.', ','), 3));
+            WinSkattMain.Instance.AppData.KommunSkatt = Double.Parse(FormatString.SetNoOfDecimals(KOMMUNALSKATT.Text.Replace('.', ','), 3));
+            WinSkattMain.Instance.AppData.ForsamlingsSkatt = Double.Parse(FormatString.SetNoOfDecimals(KYRKOAVGIFT.Text.Replace('.', ','), 3));
+            WinSkattMain.Instance.AppData.BegravningsSkatt = Double.Parse(FormatString.SetNoOfDecimals(BEGRAVNINGSAVGIFT.Text.Replace('.', ','), 3));
 
             // Linked clients take the initials from the combo box (3000002). Unlinked clients take
             // them from the text field (3000001).
             if (WinSkattMain.Instance.AppData.NotWK)
             {
-                (WinSkattMain.Instance.AppData).Handlaggare = GetXField(3000002);
+                WinSkattMain.Instance.AppData.Handlaggare = GetXField(3000002);
             }
             else
             {
-                (WinSkattMain.Instance.AppData).Handlaggare = GetXField(3000001);
+                WinSkattMain.Instance.AppData.Handlaggare = GetXField(3000001);
             }
 
-            (WinSkattMain.Instance.AppData).HandlaggareNamn = GetXField(3000003);
+            WinSkattMain.Instance.AppData.HandlaggareNamn = GetXField(3000003);
 
-            (WinSkattMain.Instance.AppData).FilNamn = WinSkattMain.Instance.FileName;
+            WinSkattMain.Instance.AppData.FilNamn = WinSkattMain.Instance.FileName;
             WinSkattMain.Instance.BasInfo.Comments = GetXField(3000500);
 
-            (WinSkattMain.Instance.AppData).StatusAnstand = GetAnstand();
-            (WinSkattMain.Instance.AppData).LamnasViaSRU = GetXField(3000906) == "X" ? true : false;
-            (WinSkattMain.Instance.AppData).SRULamnad = GetXField(3000907) == "X" ? true : false;
+            WinSkattMain.Instance.AppData.StatusAnstand = GetAnstand();
+            WinSkattMain.Instance.AppData.LamnasViaSRU = GetXField(3000906) == "X" ? true : false;
+            WinSkattMain.Instance.AppData.SRULamnad = GetXField(3000907) == "X" ? true : false;
 
-            (WinSkattMain.Instance.AppData).DatumAnstandEnligtPlan = GetXField(3000024);
-            (WinSkattMain.Instance.AppData).DatumAnstandIndividuellt = GetXField(3000025);
-            (WinSkattMain.Instance.AppData).DatumAnstandSokt = GetXField(3000026);
-            (WinSkattMain.Instance.AppData).DatumSRULamnad = GetXField(3000027);
-            (WinSkattMain.Instance.AppData).DatumAnstandSokt = GetXField(3000026);
+            WinSkattMain.Instance.AppData.DatumAnstandEnligtPlan = GetXField(3000024);
+            WinSkattMain.Instance.AppData.DatumAnstandIndividuellt = GetXField(3000025);
+            WinSkattMain.Instance.AppData.DatumAnstandSokt = GetXField(3000026);
+            WinSkattMain.Instance.AppData.DatumSRULamnad = GetXField(3000027);
+            WinSkattMain.Instance.AppData.DatumAnstandSokt = GetXField(3000026);
 
             WinSkattMain.Instance.AppData.Status = GetStatus();
-            (WinSkattMain.Instance.AppData).DatumPoborjad = GetXField(3000028);
-            (WinSkattMain.Instance.AppData).DatumFardig = GetXField(3000029);
-            (WinSkattMain.Instance.AppData).DatumHosKlient = GetXField(3000030);
-            (WinSkattMain.Instance.AppData).DatumUnderskriven = GetXField(3000031);
-            (WinSkattMain.Instance.AppData).DatumTillSKM = GetXField(3000032);
+            WinSkattMain.Instance.AppData.DatumPoborjad = GetXField(3000028);
+            WinSkattMain.Instance.AppData.DatumFardig = GetXField(3000029);
+            WinSkattMain.Instance.AppData.DatumHosKlient = GetXField(3000030);
+            WinSkattMain.Instance.AppData.DatumUnderskriven = GetXField(3000031);
+            WinSkattMain.Instance.AppData.DatumTillSKM = GetXField(3000032);
 
             WinSkattMain.GetTypeOfDeclaration(GetXField(3000004));
 

@@ -35,12 +35,12 @@ namespace Forms
 
             // IsDubblaTaxeringsAr has three states. Null clears both boxes, true marks 194000006
             // and false marks 194000007, so the two boxes never both hold X after this block.
-            if (!((WinSkattInfo.WinSkattAppData)(object)WinSkattMainClass.WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr.HasValue)
+            if (!WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.HasValue)
             {
                 SetField(194000006, null);
                 SetField(194000007, null);
             }
-            else if (((WinSkattInfo.WinSkattAppData)(object)WinSkattMainClass.WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr.Value && ((WinSkattInfo.WinSkattAppData)(object)WinSkattMainClass.WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr.HasValue)
+            else if (WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.Value && WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.HasValue)
             {
                 SetField(194000007, null);
                 SetField(194000006, "X");

@@ -22,14 +22,14 @@ namespace Forms
 
             // With no stored choice both boxes are cleared; otherwise exactly one box is ticked to
             // match the app data.
-            if (!((WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr.HasValue)
+            if (!WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.HasValue)
             {
                 SetField(191000013, null);
                 SetField(191000014, null);
             }
             else
             {
-                if (((WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr == true)
+                if (WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr == true)
                 {
                     SetField(191000014, null);
                     SetField(191000013, "X");
