@@ -64,7 +64,7 @@ public class P_BAA : WinSkattFormWorksheet {
 					// matched value of 150 sets 200.
 					SetField(fieldNoToSet, CTMath.MaxValue(CTMath.AbsValue(GetField(blockFirstFldNo-2)),GetField(fsgFld)*0.2));
 				}
-				blockFirstFldNo=(long)((long)blockFirstFldNo+8);
+				blockFirstFldNo=blockFirstFldNo+8;
 			}
 		}
 		// False when no row matched, or when the value, id or date was empty, and then nothing is
@@ -88,8 +88,8 @@ public class P_BAA : WinSkattFormWorksheet {
 			}
 			multNo=GetNextMultNoInForm(547,multNo);
 		}
-		SetField(545000310, (object)summa);
-		SetField(545000311, (object)netUt);
+		SetField(545000310, summa);
+		SetField(545000311, netUt);
 		// With no linked copy, the sums are written as zero and then flagged as zero fields.
 		if (!valueFound) {
 			SetZeroField(545000310, 545000311);
@@ -106,13 +106,13 @@ public class P_BAA : WinSkattFormWorksheet {
 		while (multNo!=0) {
 			if (FormModel.IsLinkedTo(546,multNo,545,GetMultNo())) {
 				valueFound=true;				
-				summa=(double)((double)summa+GetField(546000265, multNo));
-				netUt=(double)((double)netUt+GetField(546000266, multNo));
+				summa=summa+GetField(546000265, multNo);
+				netUt=netUt+GetField(546000266, multNo);
 			}
 			multNo=GetNextMultNoInForm(546,multNo);
 		}
-		SetField(545000312, (object)summa);
-		SetField(545000313, (object)netUt);
+		SetField(545000312, summa);
+		SetField(545000313, netUt);
 		if (!valueFound) {
 			SetZeroField(545000312, 545000313);
 		}

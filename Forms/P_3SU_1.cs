@@ -24,8 +24,8 @@ namespace Forms
             // until one has been given.
             if (!WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.HasValue)
             {
-                this.SetField(204000010, (object)null);
-                this.SetField(204000011, (object)null);
+                this.SetField(204000010, null);
+                this.SetField(204000011, null);
             }
             else
             {
@@ -34,13 +34,13 @@ namespace Forms
                 // one box set whenever a value exists.
                 if (taxeringsAr.GetValueOrDefault() && taxeringsAr.HasValue)
                 {
-                    this.SetField(204000011, (object)null);
-                    this.SetField(204000010, (object)"X");
+                    this.SetField(204000011, null);
+                    this.SetField(204000010, "X");
                 }
                 else
                 {
-                    this.SetField(204000011, (object)"X");
-                    this.SetField(204000010, (object)null);
+                    this.SetField(204000011, "X");
+                    this.SetField(204000010, null);
                 }
             }
             return 0;

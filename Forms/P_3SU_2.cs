@@ -24,8 +24,8 @@ namespace Forms
 
             if (!WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr.HasValue)
             {
-                this.SetField(204005010, (object)null);
-                this.SetField(204005011, (object)null);
+                this.SetField(204005010, null);
+                this.SetField(204005011, null);
             }
             else
             {
@@ -34,13 +34,13 @@ namespace Forms
                 // null clears both.
                 if (taxeringsAr.GetValueOrDefault() && taxeringsAr.HasValue)
                 {
-                    this.SetField(204005011, (object)null);
-                    this.SetField(204005010, (object)"X");
+                    this.SetField(204005011, null);
+                    this.SetField(204005010, "X");
                 }
                 else
                 {
-                    this.SetField(204005011, (object)"X");
-                    this.SetField(204005010, (object)null);
+                    this.SetField(204005011, "X");
+                    this.SetField(204005010, null);
                 }
             }
             return 0;
