@@ -290,16 +290,14 @@ namespace Forms
                     {
                         if (isKalY && anAY == refYear)
                         {
-                            double retval = Date.GetExactAccountYearLength(fromDate, toDate, false);
-                            return retval;
+                            return Date.GetExactAccountYearLength(fromDate, toDate, false);
                         }
 
                         // A date inside a broken fiscal year is prorated from that date to the
                         // period end.
                         if (!isKalY && FormatString.StringToDouble(an) >= FormatString.StringToDouble(GetXField(510000006).Substring(0, 8)) && FormatString.StringToDouble(an) <= FormatString.StringToDouble(GetXField(510000006).Substring(9, 8)))
                         {
-                            double retval = Date.GetExactAccountYearLength(an, GetXField(510000006).Substring(9, 8), false);
-                            return retval;
+                            return Date.GetExactAccountYearLength(an, GetXField(510000006).Substring(9, 8), false);
                         }
                     }
                 }

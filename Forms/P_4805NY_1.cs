@@ -164,8 +164,7 @@ namespace Forms
             // Unlike the 4805 form this uses 1948 as the limit, so birth years 1938 to 1947 get
             // the reduced rate.
             Double res2 = FormatString.StringToDouble("1948");
-            Boolean ok = (res < res2) && (res > FormatString.StringToDouble("1937"));
-            return ok;
+            return (res < res2) && (res > FormatString.StringToDouble("1937"));
         }
         public bool IsUnderArton()
         {
