@@ -16,11 +16,11 @@ namespace Forms
             {
                 // Zero is only the starting value; SetStartYear overwrites it through ref before
                 // the comparison.
-                long d = 0L;
-                SetStartYear(ref d);
+                long startYear = 0L;
+                SetStartYear(ref startYear);
                 // On the starting-year page the checkbox is cleared before being disabled, so a
                 // locked control never keeps a ticked state.
-                if (d == base.PageNo)
+                if (startYear == base.PageNo)
                 {
                     base.SetCheckBoxStatus(586085925L, false);
                     base.EnableControl(586085925L, false);
