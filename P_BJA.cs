@@ -118,16 +118,16 @@ public class P_BJA : WinSkattFormWorksheet
             // field and a negative one into the 011 field as a positive number. For example, -1500
             // gives 0 and 1500. The sum on line 105 subtracts 011, so the original sign comes
             // back.
-            long temp = (long)GetField(630000027);
-            if (temp >= 0)
+            long previousResult = (long)GetField(630000027);
+            if (previousResult >= 0)
             {
-                SetField(630005010, temp);
+                SetField(630005010, previousResult);
                 SetField(630005011, 0);
             }
             else
             {
                 SetField(630005010, 0);
-                SetField(630005011, -temp);
+                SetField(630005011, -previousResult);
             }
         }
         
@@ -158,16 +158,16 @@ public class P_BJA : WinSkattFormWorksheet
 
         if (up)
         {
-            long temp = (long)GetField(630005027);
-            if (temp >= 0)
+            long previousResult = (long)GetField(630005027);
+            if (previousResult >= 0)
             {
-                SetField(630010010, temp);
+                SetField(630010010, previousResult);
                 SetField(630010011, 0);
             }
             else
             {
                 SetField(630010010, 0);
-                SetField(630010011, -temp);
+                SetField(630010011, -previousResult);
             }
         }
 
@@ -193,16 +193,16 @@ public class P_BJA : WinSkattFormWorksheet
 
         if (up)
         {
-            long temp = (long)GetField(630010027);
-            if (temp >= 0)
+            long previousResult = (long)GetField(630010027);
+            if (previousResult >= 0)
             {
-                SetField(630015010, temp);
+                SetField(630015010, previousResult);
                 SetField(630015011, 0);
             }
             else
             {
                 SetField(630015010, 0);
-                SetField(630015011, -temp);
+                SetField(630015011, -previousResult);
             }
         }
 
@@ -228,16 +228,16 @@ public class P_BJA : WinSkattFormWorksheet
 
         if (up)
         {
-            long temp = (long)GetField(630015027);
-            if (temp >= 0)
+            long previousResult = (long)GetField(630015027);
+            if (previousResult >= 0)
             {
-                SetField(630020010, temp);
+                SetField(630020010, previousResult);
                 SetField(630020011, 0);
             }
             else
             {
                 SetField(630020010, 0);
-                SetField(630020011, -temp);
+                SetField(630020011, -previousResult);
             }
         }
 
@@ -262,16 +262,16 @@ public class P_BJA : WinSkattFormWorksheet
 
         if (up)
         {
-            long temp = (long)GetField(630020027);
-            if (temp >= 0)
+            long previousResult = (long)GetField(630020027);
+            if (previousResult >= 0)
             {
-                SetField(630025010, temp);
+                SetField(630025010, previousResult);
                 SetField(630025011, 0);
             }
             else
             {
                 SetField(630025010, 0);
-                SetField(630025011, -temp);
+                SetField(630025011, -previousResult);
             }
         }
 
@@ -297,16 +297,16 @@ public class P_BJA : WinSkattFormWorksheet
 
         if (up)
         {
-            long temp = (long)GetField(630025027);
-            if (temp >= 0)
+            long previousResult = (long)GetField(630025027);
+            if (previousResult >= 0)
             {
-                SetField(630030010, temp);
+                SetField(630030010, previousResult);
                 SetField(630030011, 0);
             }
             else
             {
                 SetField(630030010, 0);
-                SetField(630030011, -temp);
+                SetField(630030011, -previousResult);
             }
         }
 
@@ -332,16 +332,16 @@ public class P_BJA : WinSkattFormWorksheet
 
         if (up)
         {
-            long temp = (long)GetField(630030027);
-            if (temp >= 0)
+            long previousResult = (long)GetField(630030027);
+            if (previousResult >= 0)
             {
-                SetField(630035010, temp);
+                SetField(630035010, previousResult);
                 SetField(630035011, 0);
             }
             else
             {
                 SetField(630035010, 0);
-                SetField(630035011, -temp);
+                SetField(630035011, -previousResult);
             }
         }
 
@@ -366,16 +366,16 @@ public class P_BJA : WinSkattFormWorksheet
 
         if (up)
         {
-            long temp = (long)GetField(630035027);
-            if (temp >= 0)
+            long previousResult = (long)GetField(630035027);
+            if (previousResult >= 0)
             {
-                SetField(630040010, temp);
+                SetField(630040010, previousResult);
                 SetField(630040011, 0);
             }
             else
             {
                 SetField(630040010, 0);
-                SetField(630040011, -temp);
+                SetField(630040011, -previousResult);
             }
         }
 
@@ -401,16 +401,16 @@ public class P_BJA : WinSkattFormWorksheet
 
         if (up)
         {
-            long temp = (long)GetField(630040027);
-            if (temp >= 0)
+            long previousResult = (long)GetField(630040027);
+            if (previousResult >= 0)
             {
-                SetField(630045010, temp);
+                SetField(630045010, previousResult);
                 SetField(630045011, 0);
             }
             else
             {
                 SetField(630045010, 0);
-                SetField(630045011, -temp);
+                SetField(630045011, -previousResult);
             }
         }
 
@@ -435,16 +435,16 @@ public class P_BJA : WinSkattFormWorksheet
 
         if (up)
         {
-            long temp = (long)GetField(630045027);
-            if (temp >= 0)
+            long previousResult = (long)GetField(630045027);
+            if (previousResult >= 0)
             {
-                SetField(630050010, temp);
+                SetField(630050010, previousResult);
                 SetField(630050011, 0);
             }
             else
             {
                 SetField(630050010, 0);
-                SetField(630050011, -temp);
+                SetField(630050011, -previousResult);
             }
         }
 
@@ -470,16 +470,16 @@ public class P_BJA : WinSkattFormWorksheet
 
         if (up)
         {
-            long temp = (long)GetField(630050027);
-            if (temp >= 0)
+            long previousResult = (long)GetField(630050027);
+            if (previousResult >= 0)
             {
-                SetField(630055010, temp);
+                SetField(630055010, previousResult);
                 SetField(630055011, 0);
             }
             else
             {
                 SetField(630055010, 0);
-                SetField(630055011, -temp);
+                SetField(630055011, -previousResult);
             }
         }
 
@@ -504,16 +504,16 @@ public class P_BJA : WinSkattFormWorksheet
 
         if (up)
         {
-            long temp = (long)GetField(630055027);
-            if (temp >= 0)
+            long previousResult = (long)GetField(630055027);
+            if (previousResult >= 0)
             {
-                SetField(630060010, temp);
+                SetField(630060010, previousResult);
                 SetField(630060011, 0);
             }
             else
             {
                 SetField(630060010, 0);
-                SetField(630060011, -temp);
+                SetField(630060011, -previousResult);
             }
         }
 
@@ -538,16 +538,16 @@ public class P_BJA : WinSkattFormWorksheet
 
         if (up)
         {
-            long temp = (long)GetField(630060027);
-            if (temp >= 0)
+            long previousResult = (long)GetField(630060027);
+            if (previousResult >= 0)
             {
-                SetField(630065010, temp);
+                SetField(630065010, previousResult);
                 SetField(630065011, 0);
             }
             else
             {
                 SetField(630065010, 0);
-                SetField(630065011, -temp);
+                SetField(630065011, -previousResult);
             }
         }
 
@@ -572,16 +572,16 @@ public class P_BJA : WinSkattFormWorksheet
 
         if (up)
         {
-            long temp = (long)GetField(630065027);
-            if (temp >= 0)
+            long previousResult = (long)GetField(630065027);
+            if (previousResult >= 0)
             {
-                SetField(630070010, temp);
+                SetField(630070010, previousResult);
                 SetField(630070011, 0);
             }
             else
             {
                 SetField(630070010, 0);
-                SetField(630070011, -temp);
+                SetField(630070011, -previousResult);
             }
         }
 
@@ -607,16 +607,16 @@ public class P_BJA : WinSkattFormWorksheet
 
         if (up)
         {
-            long temp = (long)GetField(630070027);
-            if (temp >= 0)
+            long previousResult = (long)GetField(630070027);
+            if (previousResult >= 0)
             {
-                SetField(630075010, temp);
+                SetField(630075010, previousResult);
                 SetField(630075011, 0);
             }
             else
             {
                 SetField(630075010, 0);
-                SetField(630075011, -temp);
+                SetField(630075011, -previousResult);
             }
         }
 
@@ -644,16 +644,16 @@ public class P_BJA : WinSkattFormWorksheet
 
         if (up)
         {
-            long temp = (long)GetField(630075027);
-            if (temp >= 0)
+            long previousResult = (long)GetField(630075027);
+            if (previousResult >= 0)
             {
-                SetField(630080010, temp);
+                SetField(630080010, previousResult);
                 SetField(630080011, 0);
             }
             else
             {
                 SetField(630080010, 0);
-                SetField(630080011, -temp);
+                SetField(630080011, -previousResult);
             }
         }
 
@@ -684,16 +684,16 @@ public class P_BJA : WinSkattFormWorksheet
 
         if (up)
         {
-            long temp = (long)GetField(630080027);
-            if (temp >= 0)
+            long previousResult = (long)GetField(630080027);
+            if (previousResult >= 0)
             {
-                SetField(630085010, temp);
+                SetField(630085010, previousResult);
                 SetField(630085011, 0);
             }
             else
             {
                 SetField(630085010, 0);
-                SetField(630085011, -temp);
+                SetField(630085011, -previousResult);
             }
         }
 
