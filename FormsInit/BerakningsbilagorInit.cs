@@ -33,15 +33,15 @@ namespace FormsInit
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
                 long worksheetNoNextLevel = worksheetNo * 1000;
-                long temp = _root.Tag != null ? (long)_root.Tag : 0;
-                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, temp, worksheetNoNextLevel);
+                long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
+                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, temp, form, sender) as P_BBF_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BBF_1;
                 if (form != null)
                 {
                     form = GeneralFunctions.OnLoaded(
                         worksheetNoNextLevel,
-                        temp,
+                        instanceId,
                         currId,
                         form,
                         sender,
@@ -129,15 +129,15 @@ namespace FormsInit
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
                 long worksheetNoNextLevel = worksheetNo * 1000;
-                long temp = _root.Tag != null ? (long)_root.Tag : 0;
-                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, temp, worksheetNoNextLevel);
+                long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
+                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, temp, form, sender) as P_BBLS_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BBLS_1;
                 if (form != null)
                 {
                     form = GeneralFunctions.OnLoaded(
                         worksheetNoNextLevel,
-                        temp,
+                        instanceId,
                         currId,
                         form,
                         sender,
@@ -225,15 +225,15 @@ namespace FormsInit
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
                 long worksheetNoNextLevel = worksheetNo * 1000 + 5;
-                long temp = _root.Tag != null ? (long)_root.Tag : 0;
-                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, temp, worksheetNoNextLevel);
+                long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
+                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, temp, form, sender) as P_BBLS_2;
+                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BBLS_2;
                 if (form != null)
                 {
                     form = GeneralFunctions.OnLoaded(
                         worksheetNoNextLevel,
-                        temp,
+                        instanceId,
                         currId,
                         form,
                         sender,
@@ -320,15 +320,15 @@ namespace FormsInit
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
                 long worksheetNoNextLevel = worksheetNo * 1000;
-                long temp = _root.Tag != null ? (long)_root.Tag : 0;
-                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, temp, worksheetNoNextLevel);
+                long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
+                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, temp, form, sender) as P_BPR_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BPR_1;
                 if (form != null)
                 {
                     form = GeneralFunctions.OnLoaded(
                         worksheetNoNextLevel,
-                        temp,
+                        instanceId,
                         currId,
                         form,
                         sender,
@@ -416,15 +416,15 @@ namespace FormsInit
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
                 long worksheetNoNextLevel = worksheetNo * 1000;
-                long temp = _root.Tag != null ? (long)_root.Tag : 0;
-                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, temp, worksheetNoNextLevel);
+                long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
+                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, temp, form, sender) as P_BDF_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BDF_1;
                 if (form != null)
                 {
                     form = GeneralFunctions.OnLoaded(
                         worksheetNoNextLevel,
-                        temp,
+                        instanceId,
                         currId,
                         form,
                         sender,
@@ -511,15 +511,15 @@ namespace FormsInit
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
                 long worksheetNoNextLevel = worksheetNo * 1000;
-                long temp = _root.Tag != null ? (long)_root.Tag : 0;
-                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, temp, worksheetNoNextLevel);
+                long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
+                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, temp, form, sender) as P_BFU_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BFU_1;
                 if (form != null)
                 {
                     form = GeneralFunctions.OnLoaded(
                         worksheetNoNextLevel,
-                        temp,
+                        instanceId,
                         currId,
                         form,
                         sender,
@@ -607,15 +607,15 @@ namespace FormsInit
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
                 long worksheetNoNextLevel = worksheetNo * 1000;
-                long temp = _root.Tag != null ? (long)_root.Tag : 0;
-                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, temp, worksheetNoNextLevel);
+                long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
+                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, temp, form, sender) as P_BJB_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BJB_1;
                 if (form != null)
                 {
                     form = GeneralFunctions.OnLoaded(
                         worksheetNoNextLevel,
-                        temp,
+                        instanceId,
                         currId,
                         form,
                         sender,
@@ -703,15 +703,15 @@ namespace FormsInit
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
                 long worksheetNoNextLevel = worksheetNo * 1000 + 5;
-                long temp = _root.Tag != null ? (long)_root.Tag : 0;
-                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, temp, worksheetNoNextLevel);
+                long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
+                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, temp, form, sender) as P_BJB_2;
+                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BJB_2;
                 if (form != null)
                 {
                     form = GeneralFunctions.OnLoaded(
                         worksheetNoNextLevel,
-                        temp,
+                        instanceId,
                         currId,
                         form,
                         sender,
@@ -799,15 +799,15 @@ namespace FormsInit
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
                 long worksheetNoNextLevel = worksheetNo * 1000;
-                long temp = _root.Tag != null ? (long)_root.Tag : 0;
-                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, temp, worksheetNoNextLevel);
+                long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
+                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, temp, form, sender) as P_BK10_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BK10_1;
                 if (form != null)
                 {
                     form = GeneralFunctions.OnLoaded(
                         worksheetNoNextLevel,
-                        temp,
+                        instanceId,
                         currId,
                         form,
                         sender,
@@ -895,15 +895,15 @@ namespace FormsInit
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
                 long worksheetNoNextLevel = worksheetNo * 1000 + 5;
-                long temp = _root.Tag != null ? (long)_root.Tag : 0;
-                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, temp, worksheetNoNextLevel);
+                long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
+                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, temp, form, sender) as P_BK10_2;
+                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BK10_2;
                 if (form != null)
                 {
                     form = GeneralFunctions.OnLoaded(
                         worksheetNoNextLevel,
-                        temp,
+                        instanceId,
                         currId,
                         form,
                         sender,
