@@ -34,15 +34,15 @@ namespace FormsInit
 				long LWorksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
 				// The offset 5 matches the 525005 sub tab, so worksheet 7 gives 7005.
 				long LObjectID = LWorksheetNo * 1000 + 5;
-				// A missing Tag means client 0; a non-long Tag makes the cast throw.
-				long LClientID = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0;
-				long LastActiveElement = EventManager.Instance.GetLastFocusedElement(LWorksheetNo, LClientID, LObjectID);
+				// A missing Tag means instance 0; a non-long Tag makes the cast throw.
+				long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0;
+				long LastActiveElement = EventManager.Instance.GetLastFocusedElement(LWorksheetNo, instanceId, LObjectID);
 
-				form = GeneralFunctions.OnLoadedCreateInstance(LObjectID, LClientID, form, sender) as Forms.P_1150_2;
+				form = GeneralFunctions.OnLoadedCreateInstance(LObjectID, instanceId, form, sender) as Forms.P_1150_2;
 				if (form != null)
 				{
 					// Focus restore runs only when an instance was created or reused.
-					form = GeneralFunctions.OnLoaded(LObjectID, LClientID, LastActiveElement, form, sender, e) as Forms.P_1150_2;
+					form = GeneralFunctions.OnLoaded(LObjectID, instanceId, LastActiveElement, form, sender, e) as Forms.P_1150_2;
 				}
 			}
 		}

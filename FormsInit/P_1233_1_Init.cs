@@ -31,16 +31,16 @@ namespace FormsInit
 				long LWorksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
 				// Object ID is the worksheet number times 1000, so worksheet 7 gives 7000.
 				long LObjectID = LWorksheetNo * 1000;
-				// A missing Tag means client 0; a Tag that is not a boxed long makes this cast
+				// A missing Tag means instance 0; a Tag that is not a boxed long makes this cast
 				// throw.
-				long LClientID = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0;
-				long LastActiveElement = EventManager.Instance.GetLastFocusedElement(LWorksheetNo, LClientID, LObjectID);
+				long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0;
+				long LastActiveElement = EventManager.Instance.GetLastFocusedElement(LWorksheetNo, instanceId, LObjectID);
 
-				form = GeneralFunctions.OnLoadedCreateInstance(LObjectID, LClientID, form, sender) as Forms.P_1233_1;
+				form = GeneralFunctions.OnLoadedCreateInstance(LObjectID, instanceId, form, sender) as Forms.P_1233_1;
 				if (form != null)
 				{
 					// Focus restore runs only when an instance was created or reused.
-					form = GeneralFunctions.OnLoaded(LObjectID, LClientID, LastActiveElement, form, sender, e) as Forms.P_1233_1;
+					form = GeneralFunctions.OnLoaded(LObjectID, instanceId, LastActiveElement, form, sender, e) as Forms.P_1233_1;
 				}
 			}
 		}
