@@ -28,14 +28,14 @@ namespace FormsInit
                 // The form number is the worksheet number times 1000. For example, worksheet 7
                 // gives 7000.
                 long formNo = worksheetNo * 1000;
-                // An untagged root tab falls back to blankett 0. A Tag that is not a boxed long
+                // An untagged root tab falls back to instance 0. A Tag that is not a boxed long
                 // throws on the cast.
-                long blankettNo = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
-                long elementNo = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, blankettNo, formNo);
+                long instanceId = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
+                long elementNo = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formNo);
 				// The current form goes back in so an existing instance can be reused. A null
 				// result skips OnLoaded.
-				form = GeneralFunctions.OnLoadedCreateInstance(formNo, blankettNo, form, sender) as Forms.P_2320_1;
-				if (form != null) { form = GeneralFunctions.OnLoaded(formNo, blankettNo, elementNo, form, sender, e) as Forms.P_2320_1; }
+				form = GeneralFunctions.OnLoadedCreateInstance(formNo, instanceId, form, sender) as Forms.P_2320_1;
+				if (form != null) { form = GeneralFunctions.OnLoaded(formNo, instanceId, elementNo, form, sender, e) as Forms.P_2320_1; }
 			}
 		}
 
