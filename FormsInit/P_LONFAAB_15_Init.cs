@@ -37,12 +37,12 @@ namespace FormsInit {
 			{
 				long formNumber = ApplicationInfo.FormInfo.GetWorksheetNo(tabItem.Name);
 				long componentCanvasNo = formNumber * 1000 + 70;
-				long componentStartIndex = tabItem.Tag != null ? (long)tabItem.Tag : 0;
-				long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(formNumber, componentStartIndex, componentCanvasNo);
+				long instanceId = tabItem.Tag != null ? (long)tabItem.Tag : 0;
+				long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(formNumber, instanceId, componentCanvasNo);
 
-				form = GeneralFunctions.OnLoadedCreateInstance(componentCanvasNo, componentStartIndex, form, sender) as Forms.P_LONFAAB_15;
+				form = GeneralFunctions.OnLoadedCreateInstance(componentCanvasNo, instanceId, form, sender) as Forms.P_LONFAAB_15;
 				if (form != null)
-					form = GeneralFunctions.OnLoaded(componentCanvasNo, componentStartIndex, lastFocusedElement, form, sender, e) as Forms.P_LONFAAB_15;
+					form = GeneralFunctions.OnLoaded(componentCanvasNo, instanceId, lastFocusedElement, form, sender, e) as Forms.P_LONFAAB_15;
 			}
 		}
 
