@@ -44,17 +44,17 @@ namespace FormsInit
                     // The form number is the worksheet number times 1000 plus 85; for example,
                     // worksheet 12 gives 12085.
                     long form_no = (worksheetno * 1000) + 85;
-                    // A missing root tab tag falls back to paragraph 0; a tag that is not a boxed
+                    // A missing root tab tag falls back to instance 0; a tag that is not a boxed
                     // long makes the cast throw.
-                    long paragraph_no = rt.Tag != null ? (long)rt.Tag : 0;
-                    long control_no = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetno, paragraph_no, form_no);
+                    long instanceId = rt.Tag != null ? (long)rt.Tag : 0;
+                    long control_no = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetno, instanceId, form_no);
 
                     // The current form is passed in so it can be reused or replaced; OnLoaded runs
                     // only when a form of this type comes back.
-                    form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(form_no, paragraph_no, form, sender) as Forms.P_LON_18;
+                    form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(form_no, instanceId, form, sender) as Forms.P_LON_18;
                     if (form != null)
                     {
-                        form = WorksheetInit.GeneralFunctions.OnLoaded(form_no, paragraph_no, control_no, form, sender, e) as Forms.P_LON_18;
+                        form = WorksheetInit.GeneralFunctions.OnLoaded(form_no, instanceId, control_no, form, sender, e) as Forms.P_LON_18;
                     }
                 }
             }
