@@ -45,19 +45,19 @@ namespace FormsInit
                 // 185005, matching the sub tab check above.
                 long currentBlankettNo = currentWS * 1000 + 5;
                 // The tag is unboxed as long, so it must hold a boxed long. A null tag gives
-                // period 0.
-                long period = currentTabItem.Tag != null ? (long)currentTabItem.Tag : 0;
+                // instance 0.
+                long instanceId = currentTabItem.Tag != null ? (long)currentTabItem.Tag : 0;
 
                 // Looked up before the form is created so the stored focus for this worksheet,
-                // period and form number can be restored afterwards.
-                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(currentWS, period, currentBlankettNo);
+                // instance and form number can be restored afterwards.
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(currentWS, instanceId, currentBlankettNo);
                 // The stored static form is passed in so it can be reused. The result is kept even
                 // when the cast yields null.
-                form = GeneralFunctions.OnLoadedCreateInstance(currentBlankettNo, period, form, sender) as P_BRE_2;
-                // Restoring focus and the period needs a form instance, so this step is skipped
+                form = GeneralFunctions.OnLoadedCreateInstance(currentBlankettNo, instanceId, form, sender) as P_BRE_2;
+                // Restoring focus needs a form instance, so this step is skipped
                 // when none came back.
                 if (form != null)
-                    form = GeneralFunctions.OnLoaded(currentBlankettNo, period, lastFocusedElement, form, sender, e) as P_BRE_2;
+                    form = GeneralFunctions.OnLoaded(currentBlankettNo, instanceId, lastFocusedElement, form, sender, e) as P_BRE_2;
             }
         }
 
