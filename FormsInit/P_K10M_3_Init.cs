@@ -42,14 +42,14 @@ namespace FormsInit
                 // Worksheet 211 gives 211010, matching the tag checked above.
                 long subsheetnumber = worksheetnumber * 1000 + 10;
                 // The root Tag must box a long; no tag gives 0.
-                long skatteplikttype = tiCurFormTemp.Tag != null ? (long)tiCurFormTemp.Tag : 0;
-                long elementNo = EventManager.Instance.GetLastFocusedElement(worksheetnumber, skatteplikttype, subsheetnumber);
+                long instanceId = tiCurFormTemp.Tag != null ? (long)tiCurFormTemp.Tag : 0;
+                long elementNo = EventManager.Instance.GetLastFocusedElement(worksheetnumber, instanceId, subsheetnumber);
 
 
                 // A result of any other type becomes null, so OnLoaded is skipped.
-                form = GeneralFunctions.OnLoadedCreateInstance(subsheetnumber, skatteplikttype, form, sender) as Forms.P_K10M_3;
+                form = GeneralFunctions.OnLoadedCreateInstance(subsheetnumber, instanceId, form, sender) as Forms.P_K10M_3;
                 if (form != null)
-                    form = GeneralFunctions.OnLoaded(subsheetnumber, skatteplikttype, elementNo, form, sender, e) as Forms.P_K10M_3;
+                    form = GeneralFunctions.OnLoaded(subsheetnumber, instanceId, elementNo, form, sender, e) as Forms.P_K10M_3;
             }
         }
 

@@ -41,14 +41,14 @@ namespace FormsInit
                 // No offset here: worksheet 206 gives 206000, matching the tag checked above.
                 long subsheetnumber = worksheetnumber * 1000;
                 // The root Tag must box a long; no tag gives 0.
-                long skatteplikttype = tiCurFormTemp.Tag != null ? (long)tiCurFormTemp.Tag : 0;
-                long elementNo = EventManager.Instance.GetLastFocusedElement(worksheetnumber, skatteplikttype, subsheetnumber);
+                long instanceId = tiCurFormTemp.Tag != null ? (long)tiCurFormTemp.Tag : 0;
+                long elementNo = EventManager.Instance.GetLastFocusedElement(worksheetnumber, instanceId, subsheetnumber);
 
 
                 // A result of any other type becomes null, so OnLoaded is skipped.
-                form = GeneralFunctions.OnLoadedCreateInstance(subsheetnumber, skatteplikttype, form, sender) as Forms.P_K12_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(subsheetnumber, instanceId, form, sender) as Forms.P_K12_1;
                 if (form != null)
-                    form = GeneralFunctions.OnLoaded(subsheetnumber, skatteplikttype, elementNo, form, sender, e) as Forms.P_K12_1;
+                    form = GeneralFunctions.OnLoaded(subsheetnumber, instanceId, elementNo, form, sender, e) as Forms.P_K12_1;
             }
         }
 
