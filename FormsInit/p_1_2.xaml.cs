@@ -29,16 +29,16 @@ namespace FormsInit
 				// This page adds 5 to the base form number; worksheet 102 gives form 102005, which
 				// matches the sub tab tag.
 				long formNo = worksheetNo * 1000 + 5;
-				// A root tab without a tag gives system number 0.
-				long systemNo = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
-				long lastFocus = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, systemNo, formNo);
+				// A root tab without a tag gives instance 0.
+				long instanceId = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
+				long lastFocus = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formNo);
 
 				// The stored form is passed in so it can be reused; focus is restored only if a
 				// form came back.
-				form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formNo, systemNo, form, sender) as Forms.P_1_2;
+				form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formNo, instanceId, form, sender) as Forms.P_1_2;
 				if (form != null)
 				{
-					form = WorksheetInit.GeneralFunctions.OnLoaded(formNo, systemNo, lastFocus, form, sender, e) as Forms.P_1_2;
+					form = WorksheetInit.GeneralFunctions.OnLoaded(formNo, instanceId, lastFocus, form, sender, e) as Forms.P_1_2;
 				}
 			}
 		}

@@ -26,21 +26,21 @@ namespace FormsInit
 				long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
 				// The form number is the worksheet number times 1000; worksheet 40 gives 40000.
 				long formNo = worksheetNo * 1000;
-				// A root tab without a tag gives system number 0.
-				long systemNo = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
+				// A root tab without a tag gives instance 0.
+				long instanceId = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
 				long lastFocus =
 					CoreEventManager.EventManager.Instance.GetLastFocusedElement(
 						worksheetNo,
-						systemNo,
+						instanceId,
 						formNo);
 
 				// The stored form is passed in so it can be reused; focus is restored only if a
 				// form came back.
 				form =
-					WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formNo, systemNo, form, sender) as Forms.P_2S_1;
+					WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formNo, instanceId, form, sender) as Forms.P_2S_1;
 				if (form != null)
 				{
-					form = WorksheetInit.GeneralFunctions.OnLoaded(formNo, systemNo, lastFocus, form,
+					form = WorksheetInit.GeneralFunctions.OnLoaded(formNo, instanceId, lastFocus, form,
 					                                               sender, e) as Forms.P_2S_1;
 				}
 			}

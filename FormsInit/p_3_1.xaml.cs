@@ -28,16 +28,16 @@ namespace FormsInit
 				long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
 				// The form number is the worksheet number times 1000; worksheet 190 gives 190000.
 				long formNo = worksheetNo * 1000;
-				// A root tab without a tag gives system number 0.
-				long systemNo = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
-				long lastFocus = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, systemNo, formNo);
+				// A root tab without a tag gives instance 0.
+				long instanceId = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
+				long lastFocus = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formNo);
 
 				// The stored form is passed in so it can be reused; OnLoaded runs only if a form
 				// came back.
-				form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formNo, systemNo, form, sender) as Forms.P_3_1;
+				form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formNo, instanceId, form, sender) as Forms.P_3_1;
 				if (form != null)
 				{
-					form = WorksheetInit.GeneralFunctions.OnLoaded(formNo, systemNo, lastFocus, form, sender, e) as Forms.P_3_1;
+					form = WorksheetInit.GeneralFunctions.OnLoaded(formNo, instanceId, lastFocus, form, sender, e) as Forms.P_3_1;
 				}
 			}
 		}
