@@ -57,23 +57,23 @@ namespace FormsInit
                 // which is 0 here. For example, sheet 3 gives 3000. Other pages of the same sheet
                 // add 5, 10 or 15, so up to 1000 ids per sheet stay distinct.
                 long docObjId = sheetIndex * 1000;
-                // A missing root Tag falls back to a global id of 0. A Tag that is not a boxed
+                // A missing root Tag falls back to instance 0. A Tag that is not a boxed
                 // long throws InvalidCastException at this cast.
-                long globalId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0 ;
-                // The last focused control is looked up with the same sheet, global and document
+                long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0 ;
+                // The last focused control is looked up with the same sheet, instance and document
                 // ids that the form is bound to. A different id set would restore focus in another
                 // page.
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, globalId, docObjId);
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, docObjId);
 
                 // The static form is passed in and replaced by the result. Each page class
                 // therefore holds at most one live form, shared by all instances of this
                 // dictionary.
-                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, globalId, form, sender) as Forms.P_INGAENDEVARDENFAAB_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, instanceId, form, sender) as Forms.P_INGAENDEVARDENFAAB_1;
                 // OnLoaded runs only when the create step yielded a form of this page's type. The
                 // "as" cast gives null for any other type, and then no focus is restored.
                 if (form != null)
                 {
-                    form = GeneralFunctions.OnLoaded(docObjId, globalId, lastFocusedControlId, form, sender, e) as Forms.P_INGAENDEVARDENFAAB_1;
+                    form = GeneralFunctions.OnLoaded(docObjId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_INGAENDEVARDENFAAB_1;
                 }   
             }
         }
@@ -132,17 +132,17 @@ namespace FormsInit
                 long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // For sheet 3 this gives 3000.
                 long docObjId = sheetIndex * 1000;
-                // A missing root Tag falls back to a global id of 0. A Tag that is not a boxed
+                // A missing root Tag falls back to instance 0. A Tag that is not a boxed
                 // long throws InvalidCastException at this cast.
-                long globalId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0 ;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, globalId, docObjId);
+                long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0 ;
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, docObjId);
 
                 // The static form is passed in and replaced by the result. This class therefore
                 // holds at most one live form.
-                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, globalId, form, sender) as Forms.P_CHKWINFAAB_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, instanceId, form, sender) as Forms.P_CHKWINFAAB_1;
                 if (form != null)
                 {
-                    form = GeneralFunctions.OnLoaded(docObjId, globalId, lastFocusedControlId, form, sender, e) as Forms.P_CHKWINFAAB_1;
+                    form = GeneralFunctions.OnLoaded(docObjId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_CHKWINFAAB_1;
                 }   
             }
         }
@@ -195,13 +195,13 @@ namespace FormsInit
                 long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // For sheet 3 this gives 3000.
                 long docObjId = sheetIndex * 1000;
-                long globalId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, globalId, docObjId);
+                long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0;
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, docObjId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, globalId, form, sender) as Forms.P_KAPVINSTFAAB_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, instanceId, form, sender) as Forms.P_KAPVINSTFAAB_1;
                 if (form != null)
                 {
-                    form = GeneralFunctions.OnLoaded(docObjId, globalId, lastFocusedControlId, form, sender, e) as Forms.P_KAPVINSTFAAB_1;
+                    form = GeneralFunctions.OnLoaded(docObjId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_KAPVINSTFAAB_1;
                 }   
             }
         }
@@ -252,13 +252,13 @@ namespace FormsInit
                 // 3005, which keeps this page apart from page 1 (3000) and page 3 (3010) of the
                 // same sheet.
                 long docObjId = sheetIndex * 1000 + 5;
-                long globalId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, globalId, docObjId);
+                long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0;
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, docObjId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, globalId, form, sender) as Forms.P_KAPVINSTFAAB_2;
+                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, instanceId, form, sender) as Forms.P_KAPVINSTFAAB_2;
                 if (form != null)
                 {
-                    form = GeneralFunctions.OnLoaded(docObjId, globalId, lastFocusedControlId, form, sender, e) as Forms.P_KAPVINSTFAAB_2;
+                    form = GeneralFunctions.OnLoaded(docObjId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_KAPVINSTFAAB_2;
                 }   
             }
         }
@@ -308,13 +308,13 @@ namespace FormsInit
                 long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // For sheet 3 this gives 3010, matching the +10 in sub-tab 781010.
                 long docObjId = sheetIndex * 1000 + 10;
-                long globalId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0 ;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, globalId, docObjId);
+                long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0 ;
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, docObjId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, globalId, form, sender) as Forms.P_KAPVINSTFAAB_3;
+                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, instanceId, form, sender) as Forms.P_KAPVINSTFAAB_3;
                 if (form != null)
                 {
-                    form = GeneralFunctions.OnLoaded(docObjId, globalId, lastFocusedControlId, form, sender, e) as Forms.P_KAPVINSTFAAB_3;
+                    form = GeneralFunctions.OnLoaded(docObjId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_KAPVINSTFAAB_3;
                 }   
             }
         }
@@ -365,13 +365,13 @@ namespace FormsInit
                 long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // For sheet 3 this gives 3000.
                 long docObjId = sheetIndex * 1000;
-                long globalId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, globalId, docObjId);
+                long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0;
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, docObjId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, globalId, form, sender) as Forms.P_NORMALUTDFAAB_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, instanceId, form, sender) as Forms.P_NORMALUTDFAAB_1;
                 if (form != null)
                 {
-                    form = GeneralFunctions.OnLoaded(docObjId, globalId, lastFocusedControlId, form, sender, e) as Forms.P_NORMALUTDFAAB_1;
+                    form = GeneralFunctions.OnLoaded(docObjId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_NORMALUTDFAAB_1;
                 }   
             }
         }
@@ -421,13 +421,13 @@ namespace FormsInit
                 long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // For sheet 3 this gives 3005, matching the +5 in sub-tab 783005.
                 long docObjId = sheetIndex * 1000 + 5;
-                long globalId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, globalId, docObjId);
+                long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0;
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, docObjId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, globalId, form, sender) as Forms.P_NORMALUTDFAAB_2;
+                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, instanceId, form, sender) as Forms.P_NORMALUTDFAAB_2;
                 if (form != null)
                 {
-                    form = GeneralFunctions.OnLoaded(docObjId, globalId, lastFocusedControlId, form, sender, e) as Forms.P_NORMALUTDFAAB_2;
+                    form = GeneralFunctions.OnLoaded(docObjId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_NORMALUTDFAAB_2;
                 }   
             }
         }
@@ -476,13 +476,13 @@ namespace FormsInit
                 long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // For sheet 3 this gives 3010, matching the +10 in sub-tab 783010.
                 long docObjId = sheetIndex * 1000 + 10;
-                long globalId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0 ;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, globalId, docObjId);
+                long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0 ;
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, docObjId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, globalId, form, sender) as Forms.P_NORMALUTDFAAB_3;
+                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, instanceId, form, sender) as Forms.P_NORMALUTDFAAB_3;
                 if (form != null)
                 {
-                    form = GeneralFunctions.OnLoaded(docObjId, globalId, lastFocusedControlId, form, sender, e) as Forms.P_NORMALUTDFAAB_3;
+                    form = GeneralFunctions.OnLoaded(docObjId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_NORMALUTDFAAB_3;
                 }   
             }
         }
@@ -531,13 +531,13 @@ namespace FormsInit
                 long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // For sheet 3 this gives 3015, matching the +15 in sub-tab 783015.
                 long docObjId = sheetIndex * 1000 + 15;
-                long globalId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0 ;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, globalId, docObjId);
+                long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0 ;
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, docObjId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, globalId, form, sender) as Forms.P_NORMALUTDFAAB_4;
+                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, instanceId, form, sender) as Forms.P_NORMALUTDFAAB_4;
                 if (form != null)
                 {
-                    form = GeneralFunctions.OnLoaded(docObjId, globalId, lastFocusedControlId, form, sender, e) as Forms.P_NORMALUTDFAAB_4;
+                    form = GeneralFunctions.OnLoaded(docObjId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_NORMALUTDFAAB_4;
                 }   
             }
         }
