@@ -29,12 +29,12 @@ namespace GeneralFormsInit
 				// Form number is the worksheet number times 1000, e.g. worksheet 3 gives form
 				// 3000.
 				long formNo = worksheetNo * 1000;
-				long pageNo = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
-				long lastLongFocusableElementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, pageNo, formNo);
-				this.ActiveForm = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formNo, pageNo, this.ActiveForm, sender) as Forms.P_ANTECKNINGAR_1;
+				long instanceId = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
+				long lastLongFocusableElementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formNo);
+				this.ActiveForm = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formNo, instanceId, this.ActiveForm, sender) as Forms.P_ANTECKNINGAR_1;
 				if (this.ActiveForm != null)
 				{
-					this.ActiveForm = WorksheetInit.GeneralFunctions.OnLoaded(formNo, pageNo, lastLongFocusableElementId, this.ActiveForm, sender, e) as Forms.P_ANTECKNINGAR_1;
+					this.ActiveForm = WorksheetInit.GeneralFunctions.OnLoaded(formNo, instanceId, lastLongFocusableElementId, this.ActiveForm, sender, e) as Forms.P_ANTECKNINGAR_1;
 				}
 				// The root tab is fetched again after loading, and the page's ScrollViewer is
 				// scrolled to the top so the notes always open at their start; this expects the

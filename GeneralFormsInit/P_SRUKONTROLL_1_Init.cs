@@ -151,16 +151,16 @@ namespace GeneralFormsInit
 				// Form number is the worksheet number times 1000, e.g. worksheet 7 gives form
 				// 7000.
 				long formNo = worksheetNo * 1000;
-				// The tab's Tag holds the page number as a boxed long; with no Tag, page 0 is
+				// The tab's Tag holds the instance number as a boxed long; with no Tag, instance 0 is
 				// used.
-				long pageNo = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
-				long lastLongFocusableElementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, pageNo, formNo);
+				long instanceId = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
+				long lastLongFocusableElementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formNo);
 				// The instance is created first and only passed to OnLoaded when creation gave a
 				// form.
-				this.ActiveForm = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formNo, pageNo, this.ActiveForm, sender) as Forms.P_SRUKONTROLL_1;
+				this.ActiveForm = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formNo, instanceId, this.ActiveForm, sender) as Forms.P_SRUKONTROLL_1;
 				if (this.ActiveForm != null)
 				{
-					this.ActiveForm = WorksheetInit.GeneralFunctions.OnLoaded(formNo, pageNo, lastLongFocusableElementId, this.ActiveForm, sender, e) as Forms.P_SRUKONTROLL_1;
+					this.ActiveForm = WorksheetInit.GeneralFunctions.OnLoaded(formNo, instanceId, lastLongFocusableElementId, this.ActiveForm, sender, e) as Forms.P_SRUKONTROLL_1;
 				}
 				skipNextFocusInGridChangedEvent = false;
 			}
