@@ -21,11 +21,11 @@ public class P_BAAHB : WinSkattFormWorksheet
         bool result = false;
         long firstRow = 548005008;
         long lastRow = 548005216;
-        double aa = GetField(noFld);
+        double value = GetField(noFld);
         // Values are compared as strings, so an identifier or date only matches when its text is
         // exactly equal.
-        string na = GetXField(idFld);
-        string da = GetXField(dateFld);
+        string id = GetXField(idFld);
+        string date = GetXField(dateFld);
 
         // With no target given, the result goes in the field right after fsgFld.
         if (fieldNoToSet == 0)
@@ -33,7 +33,7 @@ public class P_BAAHB : WinSkattFormWorksheet
 
         // A zero amount or an empty identifier or date cannot match any row, so the method returns
         // false without writing anything.
-        if (aa == 0 || na.Length == 0 || da.Length == 0)
+        if (value == 0 || id.Length == 0 || date.Length == 0)
             return result;
 
         // Help rows are 8 fields wide; the loop runs up to and including the row at 548005216.
@@ -41,8 +41,8 @@ public class P_BAAHB : WinSkattFormWorksheet
         {
             // A row matches only when its amount is negative and its absolute value equals the
             // asset number field, e.g. -3 matches 3.
-            if (GetXField(firstRow - 7) == na && GetXField(firstRow - 6) == da &&
-                GetField(firstRow - 4) < 0 && CTMath.AbsValue(GetField(firstRow - 4)) == aa)
+            if (GetXField(firstRow - 7) == id && GetXField(firstRow - 6) == date &&
+                GetField(firstRow - 4) < 0 && CTMath.AbsValue(GetField(firstRow - 4)) == value)
             {
                 result = true;
                 // Every matching row overwrites the target, so the last match wins. The write-down
@@ -120,11 +120,11 @@ public class P_BAAHB : WinSkattFormWorksheet
             SetField(controlNo - 3, (CTMath.MaxValue(GetField(controlNo - 3),
                       (GetField(controlNo - 4) * 0.20))));
         }
-        double aa = GetField(controlNo - 4) - GetField(controlNo - 3);
+        double difference = GetField(controlNo - 4) - GetField(controlNo - 3);
         // A positive difference goes to controlNo - 1 and a negative one, as its absolute value,
         // to controlNo, both rounded down, so only one of them is non-zero.
-        SetField(controlNo - 1, (CTMath.RoundDown(CTMath.PosValue(aa))));
-        SetField(controlNo, (CTMath.RoundDown(CTMath.AbsNegValue(aa))));
+        SetField(controlNo - 1, (CTMath.RoundDown(CTMath.PosValue(difference))));
+        SetField(controlNo, (CTMath.RoundDown(CTMath.AbsNegValue(difference))));
 
         //Summera 
         SetField(548000200,

@@ -278,30 +278,30 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet {
         double maxWidth = 0;
         double height1 = 0;
 
-        bool b1 = true;
-        bool b2 = true;
+        bool noneVisibleInTreeView4 = true;
+        bool noneVisibleInTreeView5 = true;
 
         Grid grid = Canvas.FindName("DekGrid") as Grid;
         Rectangle rect = Canvas.FindName("DekRect") as Rectangle;
         Canvas.SetLeft(grid, MainScreen_Canvas.ActualWidth / 2);
 
-        // b1 turns false at the first visible item, and only items from there on count toward
+        // noneVisibleInTreeView4 turns false at the first visible item, and only items from there on count toward
         // maxWidth, so collapsed items before it are ignored. Collapsed items after a visible one
         // can still count.
         for (int i = 0; i < TreeView4.Items.Count; i++) {
             if ((TreeView4.Items[i] as TreeViewItem).Visibility != Visibility.Collapsed) {
-                b1 = false;
+                noneVisibleInTreeView4 = false;
             }
-            if ((TreeView4.Items[i] as TreeViewItem).ActualWidth > maxWidth && !b1) {
+            if ((TreeView4.Items[i] as TreeViewItem).ActualWidth > maxWidth && !noneVisibleInTreeView4) {
                 maxWidth = (TreeView4.Items[i] as TreeViewItem).ActualWidth;
             }
         }
 
         for (int i = 0; i < TreeView5.Items.Count; i++) {
             if ((TreeView5.Items[i] as TreeViewItem).Visibility != Visibility.Collapsed) {
-                b2 = false;
+                noneVisibleInTreeView5 = false;
             }
-            if ((TreeView5.Items[i] as TreeViewItem).ActualWidth > maxWidth && !b2) {
+            if ((TreeView5.Items[i] as TreeViewItem).ActualWidth > maxWidth && !noneVisibleInTreeView5) {
                 maxWidth = (TreeView5.Items[i] as TreeViewItem).ActualWidth;
             }
         }
@@ -314,7 +314,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet {
         
         // No messages, or all collapsed, shrinks the panel to just the scroller area, with at
         // least 70 px of height, and leaves the width unchanged.
-        if ((TreeView5.Items.Count == 0 && TreeView4.Items.Count == 0) || (b1 && b2 != false)) {
+        if ((TreeView5.Items.Count == 0 && TreeView4.Items.Count == 0) || (noneVisibleInTreeView4 && noneVisibleInTreeView5 != false)) {
             GeneralTransform positionAdDeMain = DeklarationScroller.TransformToAncestor(Deklaration_Canvas);
             var relativePosAdDeMain = positionAdDeMain.Transform(new Point(0, 0));
             Deklaration_Canvas.Height = (Math.Max(relativePosAdDeMain.Y + DeklarationScroller.ActualHeight + 4, 70));

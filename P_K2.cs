@@ -50,7 +50,7 @@ public class P_K2 : WinSkattFormWorksheet
     {
         // The old booked value is saved first so that linked forms are recalculated only when it
         // actually changes.
-        double temp = GetField(240005025);
+        double oldBookedValue = GetField(240005025);
 
         UpdatePage1();
         // Field 240005002 takes the largest of the three taxable gains, not their sum.
@@ -113,7 +113,7 @@ public class P_K2 : WinSkattFormWorksheet
         }
 
         // Linked form 102 is recalculated only when the booked amount has changed.
-        if (temp != GetField(240005025))
+        if (oldBookedValue != GetField(240005025))
         {
             SumLinkedForms(102L, 240, false);
         }

@@ -316,7 +316,7 @@ public class P_NE : WinSkattFormWorksheet
 
         // The cursor over form 188 is reset at the start of each schedule page, so every schedule
         // page is checked against every 188 page.
-        long dummy = GetFirstMultNoInForm(188);
+        long multNoNEA = GetFirstMultNoInForm(188);
 
         // The schedules are read only when checkbox 187000027 is set. Otherwise all the related
         // fields are unlocked.
@@ -326,7 +326,7 @@ public class P_NE : WinSkattFormWorksheet
             long aPage = GetFirstMultNoInForm(330);
             while (aPage != 0)
             {
-                dummy = GetFirstMultNoInForm(188);
+                multNoNEA = GetFirstMultNoInForm(188);
 
                 if (FormModel.IsLinkedTo(330, aPage, 187, 1)) // K4 (409) kopplad till N2
                 {
@@ -342,19 +342,19 @@ public class P_NE : WinSkattFormWorksheet
 
                 }
                 //Gemensamt
-                if (dummy != 0)
+                if (multNoNEA != 0)
                 {
-                    while (dummy != 0)
+                    while (multNoNEA != 0)
                     {
                         // A schedule page linked both directly and through a linked 188 page adds
                         // its depreciation twice to aNegAvskrMask.
-                        if (FormModel.IsLinkedTo(188, dummy, 187, 1) && FormModel.IsLinkedTo(330, aPage, 188, dummy))
+                        if (FormModel.IsLinkedTo(188, multNoNEA, 187, 1) && FormModel.IsLinkedTo(330, aPage, 188, multNoNEA))
                         {
                             aGemensamtInte = true;
                             aNegAvskrMask += GetField(330000173, aPage) * (GetField(330000183, aPage) / 100);
 
                         }
-                        dummy = GetNextMultNoInForm(188, dummy);//NEAbl28_
+                        multNoNEA = GetNextMultNoInForm(188, multNoNEA);//NEAbl28_
                     }
 
                 }
@@ -366,7 +366,7 @@ public class P_NE : WinSkattFormWorksheet
             aPage = GetFirstMultNoInForm(525);
             while (aPage != 0)
             {
-                dummy = GetFirstMultNoInForm(188);
+                multNoNEA = GetFirstMultNoInForm(188);
 
                 if (FormModel.IsLinkedTo(525, aPage, 187, 1)) // K6p11 (815) kopplad till N2
                 {
@@ -378,17 +378,17 @@ public class P_NE : WinSkattFormWorksheet
 
                 }
                 //Gemensamt
-                if (dummy != 0)
+                if (multNoNEA != 0)
                 {
-                    while (dummy != 0)
+                    while (multNoNEA != 0)
                     {
-                        if (FormModel.IsLinkedTo(188, dummy, 187, 1) && FormModel.IsLinkedTo(525, aPage, 188, dummy))
+                        if (FormModel.IsLinkedTo(188, multNoNEA, 187, 1) && FormModel.IsLinkedTo(525, aPage, 188, multNoNEA))
                         {
                             aGemensamtFanguppg25 = true;
                             aNegAvskrFast += GetField(525000327, aPage) * (GetField(525000010, aPage) / 100) + GetField(525005230, aPage) * (GetField(525000010, aPage) / 100);
 
                         }
-                        dummy = GetNextMultNoInForm(188, dummy);//NEAbl28_
+                        multNoNEA = GetNextMultNoInForm(188, multNoNEA);//NEAbl28_
                     }
                 }
                 aPage = GetNextMultNoInForm(525, aPage);//Abl6p11_
@@ -398,7 +398,7 @@ public class P_NE : WinSkattFormWorksheet
             aPage = GetFirstMultNoInForm(515);
             while (aPage != 0)
             {
-                dummy = GetFirstMultNoInForm(188);
+                multNoNEA = GetFirstMultNoInForm(188);
 
                 if (FormModel.IsLinkedTo(515, aPage, 187, 1)) // K6p2 (807) kopplad till N2
                 {
@@ -412,18 +412,18 @@ public class P_NE : WinSkattFormWorksheet
 
 
                 }
-                if (dummy != 0)
+                if (multNoNEA != 0)
                 {
-                    while (dummy != 0)
+                    while (multNoNEA != 0)
                     {
                         //Gemensamt
-                        if (FormModel.IsLinkedTo(188, dummy, 187, 1) && FormModel.IsLinkedTo(515, aPage, 188, dummy))
+                        if (FormModel.IsLinkedTo(188, multNoNEA, 187, 1) && FormModel.IsLinkedTo(515, aPage, 188, multNoNEA))
                         {
                             aGemensamtMaskiner = true;
                             aNegAvskrMask += GetField(515000173, aPage) * (GetField(515000183, aPage) / 100);
 
                         }
-                        dummy = GetNextMultNoInForm(188, dummy);//NEAbl28_
+                        multNoNEA = GetNextMultNoInForm(188, multNoNEA);//NEAbl28_
 
                     }
                 }
@@ -435,7 +435,7 @@ public class P_NE : WinSkattFormWorksheet
             aPage = GetFirstMultNoInForm(510);
             while (aPage != 0)
             {
-                dummy = GetFirstMultNoInForm(188);
+                multNoNEA = GetFirstMultNoInForm(188);
 
                 if (FormModel.IsLinkedTo(510, aPage, 187, 1)) // K6p3 (812) kopplad till N2
                 {
@@ -447,21 +447,21 @@ public class P_NE : WinSkattFormWorksheet
 
 
                 }
-                if (dummy != 0)
+                if (multNoNEA != 0)
                 {
-                    while (dummy != 0)
+                    while (multNoNEA != 0)
                     {
 
                         //Gemensamt
 
-                        if (FormModel.IsLinkedTo(188, dummy, 187, 1) && FormModel.IsLinkedTo(510, aPage, 188, dummy))
+                        if (FormModel.IsLinkedTo(188, multNoNEA, 187, 1) && FormModel.IsLinkedTo(510, aPage, 188, multNoNEA))
                         {
                             aGemensamtTgbyggn = true;
                             aNegAvskrMask += GetField(510000181, aPage) * (GetField(510000183, aPage) / 100);
 
                         }
 
-                        dummy = GetNextMultNoInForm(188, dummy);//NEAbl28_
+                        multNoNEA = GetNextMultNoInForm(188, multNoNEA);//NEAbl28_
                     }
                 }
                 aPage = GetNextMultNoInForm(510, aPage);//Abl6p3_
@@ -471,7 +471,7 @@ public class P_NE : WinSkattFormWorksheet
             aPage = GetFirstMultNoInForm(505);
             while (aPage != 0)
             {
-                dummy = GetFirstMultNoInForm(188);
+                multNoNEA = GetFirstMultNoInForm(188);
 
                 if (FormModel.IsLinkedTo(505, aPage, 187, 1)) // K6p30 (797) kopplad till N2
                 {
@@ -482,18 +482,18 @@ public class P_NE : WinSkattFormWorksheet
 
 
                 }
-                if (dummy != 0)
+                if (multNoNEA != 0)
                 {
-                    while (dummy != 0)
+                    while (multNoNEA != 0)
                     {
                         //Gemensamt
-                        if (FormModel.IsLinkedTo(188, dummy, 187, 1) && FormModel.IsLinkedTo(505, aPage, 188, dummy))
+                        if (FormModel.IsLinkedTo(188, multNoNEA, 187, 1) && FormModel.IsLinkedTo(505, aPage, 188, multNoNEA))
                         {
                             aGemensamtInve = true;
                             aNegAvskrMask += GetField(505000179, aPage) * (GetField(505000183, aPage) / 100);
 
                         }
-                        dummy = GetNextMultNoInForm(188, dummy);//NEAbl28_
+                        multNoNEA = GetNextMultNoInForm(188, multNoNEA);//NEAbl28_
                     }
                 }
                 aPage = GetNextMultNoInForm(505, aPage);//Abl6p30_

@@ -414,14 +414,14 @@ namespace Forms
 
                 if (isConnectedToNE || isConnectedToNEA)
                 {
-                    string temp = "20120101-20121231";
+                    string period = "20120101-20121231";
                     if (isConnectedToNE
                         && !IsXSet(187000010, GetFirstMultNoInForm(187L)))
                     {
                         long multNoNE = GetFirstMultNoInForm(187L);
                         string nefrender = GetXField(187000012, multNoNE).Replace("-", "");
                         string netomd = GetXField(187000013, multNoNE).Replace("-", "");
-                        temp = nefrender + "-" + netomd;
+                        period = nefrender + "-" + netomd;
                     }
                     // When linked to both, form 188's period overrides form 187's.
                     if (isConnectedToNEA
@@ -429,11 +429,11 @@ namespace Forms
                     {
                         string neafrender = GetXField(188000012, multNoNEA).Replace("-", "");
                         string neatomd = GetXField(188000013, multNoNEA).Replace("-", "");
-                        temp = neafrender + "-" + neatomd;
+                        period = neafrender + "-" + neatomd;
                     }
-                    if (temp.Length != 1)
+                    if (period.Length != 1)
                     {
-                        SetField(510000006, temp);
+                        SetField(510000006, period);
                     }
                 }
                 else

@@ -247,13 +247,13 @@ namespace Forms
         public void SetLowestValue()
         {
             double tmpAbsValue = 0.00;
-            double tmp1        = GetField(500000015);
-            double tmp2        = GetField(500000042);
+            double mainRuleValue = GetField(500000015);
+            double supplementaryRuleValue = GetField(500000042);
 			// When box 16 is ticked, the main-rule value is used alone.
 			if (IsXSet(500000016))
 			{
-            	tmpAbsValue = tmp1;
-            	if (tmp1 == 0.00 && GetField(500000010) != 0)
+            	tmpAbsValue = mainRuleValue;
+            	if (mainRuleValue == 0.00 && GetField(500000010) != 0)
 				{
 					tmpAbsValue = 0;
 					SetShowZero(true, 500000043);
@@ -263,11 +263,11 @@ namespace Forms
 			{
 				// Otherwise the lower of the two rule values is the minimum. If either is zero,
 				// the result is forced to 0 and shown as zero rather than blank.
-				if (tmp1 >= 0 && tmp2 >= 0)
+				if (mainRuleValue >= 0 && supplementaryRuleValue >= 0)
 				{
-	            	tmpAbsValue = CTMath.MinValue(tmp1, tmp2);
+	            	tmpAbsValue = CTMath.MinValue(mainRuleValue, supplementaryRuleValue);
 	            }
-	            if (tmp1 == 0 || tmp2 == 0)
+	            if (mainRuleValue == 0 || supplementaryRuleValue == 0)
 				{
 					tmpAbsValue = 0;
 					SetShowZero(true, 500000043);

@@ -263,10 +263,10 @@ namespace Forms
             // 50 takes the positive part of the net amount and 51 the size of a negative one, so
             // at most one of them is non-zero.
             double tempAktieratt = SumFields(new long[] { 203000030, 203000032, 203000033, 203000038, 203000040, 203000041, 203000042, 203000052 });
-            double temp = tempAktieratt - SumFields(new long[] { 203000031, 203000034, 203000035, 203000036, 203000037, 203000039, 203000043, 203000044 });
+            double netAmount = tempAktieratt - SumFields(new long[] { 203000031, 203000034, 203000035, 203000036, 203000037, 203000039, 203000043, 203000044 });
 
-            SetField(203000050, CTMath.PosValue(temp));//(re) AB Resultat av avyttring av kapitalvinst > 0 kr överföring EG1102-181, rad A27
-            SetField(203000051, CTMath.AbsNegValue(temp));//(re) AB Resultat av avyttring av kapitalvinst kt 0 kr överföring EG1102-181, rad A50
+            SetField(203000050, CTMath.PosValue(netAmount));//(re) AB Resultat av avyttring av kapitalvinst > 0 kr överföring EG1102-181, rad A27
+            SetField(203000051, CTMath.AbsNegValue(netAmount));//(re) AB Resultat av avyttring av kapitalvinst kt 0 kr överföring EG1102-181, rad A50
 
             if (GetField(203000040) != 0 || GetField(203000910) != 0)
             {

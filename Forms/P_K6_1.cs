@@ -104,25 +104,25 @@ namespace Forms
         {
             base.ProcessLeftButtonClicked(controlNo);
 
-            long tmp;
+            long targetControlNo;
             switch (controlNo)
             {
                 // Each link opens form 102 at a different field: 921 goes to control 102000049 and
                 // 920 goes to 102000066.
                 case 195000920:
                 case 195000921:
-					tmp = 0;
+					targetControlNo = 0;
 
                     if (controlNo == 195000921)
                     {
-						tmp = 102000049;
+						targetControlNo = 102000049;
 					}
                     else
                     {
-						tmp = 102000066;
+						targetControlNo = 102000066;
 					}
                     
-                    WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(tmp), 1);
+                    WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(targetControlNo), 1);
                     break;
             }
 			return ErrCode.OK;

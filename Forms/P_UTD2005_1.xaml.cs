@@ -169,18 +169,18 @@ namespace Forms
                 for (int i = 1; i < filtered.Rows.Count; i++)
                 {
                     System.Data.DataRow row = filtered.Rows[i];
-                    int x1 = 0;
-                    if ((row[1] != null) && (int.TryParse(row[1].ToString(), out x1)))
+                    int year = 0;
+                    if ((row[1] != null) && (int.TryParse(row[1].ToString(), out year)))
                     {
                         row[4] = (double)row[2] + (double)row[4];
 
                         // Column 23 is zeroed for years before 1994. For 1994 to 1996 it is also
                         // zeroed when column 3 plus column 23 is below column 20.
-                        if (x1 == 1991)
+                        if (year == 1991)
                             row[23] = 0;
-                        else if (x1 < 1994)
+                        else if (year < 1994)
                             row[23] = 0;
-                        else if ((x1 < 1997) && ((double)row[3] + (double)row[23] < (double)row[20]))
+                        else if ((year < 1997) && ((double)row[3] + (double)row[23] < (double)row[20]))
                             row[23] = 0;
                     }
                     // Accepting after each row leaves the grid rows in the unchanged state.
