@@ -410,15 +410,15 @@ namespace CoreConversionManager
             }
             public static void Error(string details)
              {
-                string tmp = "Fel i filen \"" + currentFile + "\"";
-                string text = "";
+                string caption = "Fel i filen \"" + currentFile + "\"";
+                string rowText = "";
                 if (currentRow != null)
                 {
-                    tmp += " på rad " + currentRow.ToString();
-                    text = "\n\n\"" + rows[(int)currentRow - 1] + "\"";
+                    caption += " på rad " + currentRow.ToString();
+                    rowText = "\n\n\"" + rows[(int)currentRow - 1] + "\"";
                 }
-                tmp += ": ";
-                QuickMessage.Show(tmp + details + "." + text, tmp, QuickMessage.Type.OK, QuickMessage.Image.ERROR);
+                caption += ": ";
+                QuickMessage.Show(caption + details + "." + rowText, caption, QuickMessage.Type.OK, QuickMessage.Image.ERROR);
                 while (true)
                 {
                     ConversionManager.Instance.GetMainWindow().Close();
@@ -524,15 +524,15 @@ namespace CoreConversionManager
             {
                 for (int i = 0; i < objectsToProcess.Count; i++)
                 {
-                    object obj = objectsToProcess[i];
-                    if (obj.GetType() == typeof(Row))
+                    object item = objectsToProcess[i];
+                    if (item.GetType() == typeof(Row))
                     {
-                        Row row = obj as Row;
+                        Row row = item as Row;
                         row.Use();
                     }
-                    else if (obj.GetType() == typeof(IfCase))
+                    else if (item.GetType() == typeof(IfCase))
                     {
-                        IfCase ifCase = obj as IfCase;
+                        IfCase ifCase = item as IfCase;
                         ifCase.Use();
                     }
                 }
@@ -729,9 +729,9 @@ namespace CoreConversionManager
                     tmpList.Add(calculations[i]);
                 for (int i = 0; i < tmpList.Count; i++)
                 {
-                    string str = tmpList[i];
-                    ReplaceAllControlsWithValues(ref str, multNo);
-                    tmpList[i] = str;
+                    string token = tmpList[i];
+                    ReplaceAllControlsWithValues(ref token, multNo);
+                    tmpList[i] = token;
                 }
                 #region isBool
                 if (isBool)
@@ -973,17 +973,17 @@ namespace CoreConversionManager
                 // Find the first start and end parentheseses.
                 int openIndex = -1;
                 int closeIndex = -1;
-                string str = "";
+                string joined = "";
                 for (int ix = 0; ix < calculations.Count; ix++)
                 {
-                    str += calculations[ix];
+                    joined += calculations[ix];
                 }
                 // Records the last '(' before the first ')', so the innermost leftmost group is
                 // reduced first. Each pass removes one pair, and Calculate then recurses on the
                 // shorter list.
-                for (int ix = 0; ix < str.Length; ix++)
+                for (int ix = 0; ix < joined.Length; ix++)
                 {
-                    string s = str[ix].ToString();
+                    string s = joined[ix].ToString();
                     if (s.Contains("("))
                     {
                         openIndex = ix;
@@ -1457,18 +1457,18 @@ namespace CoreConversionManager
                         // The target form is taken from the left side of the first '=', '>' or
                         // '<'. For a call such as "FormExists(P_A)", the text inside the
                         // parentheses is used. A name with two parts leaves targetPageNo at 0.
-                        string tmp = this.whatToCheck.Split(symbols)[0];
+                        string target = this.whatToCheck.Split(symbols)[0];
                         // If the condition is a simple bool-type check, extract the correct variable from it.
-                        if (tmp.Contains("(") && tmp.Contains(")"))
+                        if (target.Contains("(") && target.Contains(")"))
                         {
-                            tmp = tmp.Substring(tmp.IndexOf("(") + 1, tmp.IndexOf(")") - tmp.IndexOf("(") - 1);
+                            target = target.Substring(target.IndexOf("(") + 1, target.IndexOf(")") - target.IndexOf("(") - 1);
                         }
                         // Check for empty strings.
-                        if (tmp == "")
+                        if (target == "")
                         {
                             throw new NotSupportedException();
                         }
-                        string[] controls = tmp.Split('_');
+                        string[] controls = target.Split('_');
                         this.targetFormNo = ConversionManager.Instance.GetFormNo(controls[0] + "_" + controls[1]);
                         if (this.targetFormNo != 0 && controls.Length > 2)
                         {
