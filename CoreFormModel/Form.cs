@@ -516,8 +516,7 @@ namespace CoreFormModel
 
         public bool IsLinkedTo(Form form)
         {
-            string _link = form.FormNo + "-" + form.EnclNoInternal;
-            return this.IsLinkedTo(_link);
+            return this.IsLinkedTo(form.FormNo + "-" + form.EnclNoInternal);
         }
 
         /// <summary>

@@ -383,18 +383,18 @@ namespace CoreFormModel
             if (canvas == null) return;
 
             int numberOfChildren = canvas.Children.Count;
-            object obj = null;
+            object child = null;
 
             for (int i = 0; i < numberOfChildren; i++)
             {
-                obj = canvas.Children[i];
+                child = canvas.Children[i];
                 // Shapes, glyphs and list views hold no input and are passed over.
-                if (obj.GetType() != typeof(System.Windows.Shapes.Rectangle) &&
-                    obj.GetType() != typeof(System.Windows.Shapes.Path) &&
-                    obj.GetType() != typeof(Glyphs) &&
-                    obj.GetType() != typeof(ListView))
+                if (child.GetType() != typeof(System.Windows.Shapes.Rectangle) &&
+                    child.GetType() != typeof(System.Windows.Shapes.Path) &&
+                    child.GetType() != typeof(Glyphs) &&
+                    child.GetType() != typeof(ListView))
                 {
-                    CreateField(obj, formNo);
+                    CreateField(child, formNo);
                 }
             }            
 
@@ -459,7 +459,7 @@ namespace CoreFormModel
             long formStartPageNo = aFormNo * 1000;
             long pageNo = aPageNo - formStartPageNo;
             if (pageNo > 0)
-                pageNo = ((long)(pageNo / 5)) + 1;
+                pageNo = (pageNo / 5) + 1;
             else
                 pageNo = pageNo + 1;
 
