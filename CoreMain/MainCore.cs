@@ -985,9 +985,7 @@ namespace CoreMain
 	            }
 	            else if (obj.GetType() == typeof(ScrollViewer))
 	            {
-	                ScrollViewer tmpScrollViewer = obj as ScrollViewer;
-
-	                GetAllDebugInfoControls(tmpScrollViewer.Content, ref objList);
+	                GetAllDebugInfoControls((obj as ScrollViewer).Content, ref objList);
 	            }
 	        }
 
@@ -1771,9 +1769,7 @@ namespace CoreMain
 		    }
 		    else if (obj.GetType() == typeof(ScrollViewer))
 		    {
-		        ScrollViewer tmpScrollViewer = obj as ScrollViewer;
-
-		        GetAllControls(tmpScrollViewer.Content, ref objList);
+		        GetAllControls((obj as ScrollViewer).Content, ref objList);
 		    }
 
 			
@@ -2986,15 +2982,11 @@ namespace CoreMain
         /// </summary>
         public static TextBox DateTimePicker_GetTextBox(DateTimePicker dateTimePicker)
         {
-            TextBox tmpTextBox = dateTimePicker.Template.FindName("PART_EditableTextBox", dateTimePicker) as TextBox;
-
-            return tmpTextBox;
+            return dateTimePicker.Template.FindName("PART_EditableTextBox", dateTimePicker) as TextBox;
         }
         public static MonthCalendar DateTimePicker_GetMonthCalendar(DateTimePicker dateTimePicker)
         {
-            MonthCalendar tmpMonthCalendar = dateTimePicker.Template.FindName("PART_MonthCalendar", dateTimePicker) as MonthCalendar;
-
-            return tmpMonthCalendar;
+            return dateTimePicker.Template.FindName("PART_MonthCalendar", dateTimePicker) as MonthCalendar;
         }
         #endregion
 
@@ -3909,8 +3901,8 @@ namespace CoreMain
             {
                 WebClient wc = new WebClient();
 
-                Stream str = wc.OpenRead(urlVersion);
-                StreamReader sr = new StreamReader(str);
+                Stream stream = wc.OpenRead(urlVersion);
+                StreamReader sr = new StreamReader(stream);
                 string webVersion = sr.ReadToEnd();
                 return long.Parse(webVersion.Replace(".", ""));
             }

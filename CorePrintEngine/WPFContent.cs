@@ -133,11 +133,11 @@ namespace CorePrintEngine
         public static Canvas CreateVisual(long formNo, Page page, long pageNo, ColorFormat colorFormat, bool isDebugInfoRequired = false, bool isFetstil = false, bool isKursiv = false, int textSize = 0, string logotyp = "")
         {
             String resName = ApplicationInfo.FormInfo.GetWorksheetName(formNo) + "_" + pageNo;
-            ControlTemplate tmp = mainWindow.FindResource(resName) as ControlTemplate;
+            ControlTemplate template = mainWindow.FindResource(resName) as ControlTemplate;
             long FieldNo = page.GetFirstFieldNo();
             Field f = page.GetField(FieldNo);
 
-            Canvas c = tmp.LoadContent() as Canvas;
+            Canvas c = template.LoadContent() as Canvas;
 
 
             if (instance != null)
@@ -999,8 +999,7 @@ namespace CorePrintEngine
             // The template is loaded a second time only to read its declared width and height,
             // because the copy used by CreateVisual was emptied when its children were moved out.
             String resName = ApplicationInfo.FormInfo.GetWorksheetName(formNo) + "_" + pageNo;
-            ControlTemplate tmp = mainWindow.FindResource(resName) as ControlTemplate;
-            c = tmp.LoadContent() as Canvas;
+            c = (mainWindow.FindResource(resName) as ControlTemplate).LoadContent() as Canvas;
 
             double width = c.Width;
             double height = c.Height;
@@ -1081,8 +1080,7 @@ namespace CorePrintEngine
             }
             else if (obj.GetType() == typeof(ScrollViewer))
             {
-                ScrollViewer scrDwnCtrl = obj as ScrollViewer;
-                GetAllDebugInfoControls(scrDwnCtrl.Content, ref objList);
+                GetAllDebugInfoControls((obj as ScrollViewer).Content, ref objList);
             }
         }
         /// <summary>
