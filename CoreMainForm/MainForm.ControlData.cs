@@ -366,100 +366,100 @@ namespace CoreMainForm
                     }
                     else if (type == MainCore.NUMBER)
                     {
-                        string str = null;
-                        Nullable<double> value1 = null;
+                        string valueText = null;
+                        Nullable<double> boxValue = null;
 
                         if (textBox.Text != "")
                         {
-                            value1 = double.Parse(textBox.Text.Replace(" ", ""));
+                            boxValue = double.Parse(textBox.Text.Replace(" ", ""));
                             // The box is rewritten only when its parsed number differs from the
                             // stored value, so text that already matches keeps its user
                             // formatting. The value is rounded with CTMath.Round before thousand
                             // separators are added.
-                            if (value1 != field.GetCurrent().Value)
+                            if (boxValue != field.GetCurrent().Value)
                             {
-                                str = field.GetCurrent().Value != null ? CoreCommonTypes.CTMath.Round((double)field.GetCurrent().Value).ToString() : "";
-                                textBox.Text = CoreCommonTypes.FormatString.ThousandSeparator(str);
+                                valueText = field.GetCurrent().Value != null ? CoreCommonTypes.CTMath.Round((double)field.GetCurrent().Value).ToString() : "";
+                                textBox.Text = CoreCommonTypes.FormatString.ThousandSeparator(valueText);
                             }
                         }
                         else
                         {
                             // An empty box counts as null here. A stored null therefore leaves it
                             // empty, and a stored number fills it.
-                            if (value1 != field.GetCurrent().Value)
+                            if (boxValue != field.GetCurrent().Value)
                             {
-                                str = field.GetCurrent().Value != null ? CoreCommonTypes.CTMath.Round((double)field.GetCurrent().Value).ToString() : "";
-                                textBox.Text = CoreCommonTypes.FormatString.ThousandSeparator(str);
+                                valueText = field.GetCurrent().Value != null ? CoreCommonTypes.CTMath.Round((double)field.GetCurrent().Value).ToString() : "";
+                                textBox.Text = CoreCommonTypes.FormatString.ThousandSeparator(valueText);
                             }
                         }
 
                     }
                     else if (type == MainCore.FLOTING)
                     {
-                        string str = null;
-                        Nullable<double> value1 = null;
+                        string valueText = null;
+                        Nullable<double> boxValue = null;
 
                         if (textBox.Text != "")
                         {
-                            value1 = double.Parse(textBox.Text.Replace(" ", ""));
-                            if (value1 != field.GetCurrent().Value)
+                            boxValue = double.Parse(textBox.Text.Replace(" ", ""));
+                            if (boxValue != field.GetCurrent().Value)
                             {
                                 // Decimal tags round to two decimals. Other floating fields use
                                 // the "0.00" format, so 3.5 shows as "3.50" and a null value gives
                                 // an empty string.
                                 if (textBox.Tag.ToString() == MainCore.TYPE_DECIMAL || textBox.Tag.ToString() == MainCore.TYPE_DECIMAL_SPECIAL)
 
-                                    str = field.GetCurrent().Value != null ? CoreCommonTypes.CTMath.RoundDecimals(2, (double)field.GetCurrent().Value).ToString() : "";
+                                    valueText = field.GetCurrent().Value != null ? CoreCommonTypes.CTMath.RoundDecimals(2, (double)field.GetCurrent().Value).ToString() : "";
                                 else
-                                    str = String.Format("{0:0.00}", field.GetCurrent().Value);
+                                    valueText = String.Format("{0:0.00}", field.GetCurrent().Value);
 
-                                textBox.Text = CoreCommonTypes.FormatString.ThousandSeparator(str);
+                                textBox.Text = CoreCommonTypes.FormatString.ThousandSeparator(valueText);
                             }
                         }
                         else
                         {
-                            if (value1 != field.GetCurrent().Value)
+                            if (boxValue != field.GetCurrent().Value)
                             {
                                 if (textBox.Tag.ToString() == MainCore.TYPE_DECIMAL || textBox.Tag.ToString() == MainCore.TYPE_DECIMAL_SPECIAL)
-                                    str = field.GetCurrent().Value != null ? CoreCommonTypes.CTMath.RoundDecimals(2, (double)field.GetCurrent().Value).ToString() : "";
+                                    valueText = field.GetCurrent().Value != null ? CoreCommonTypes.CTMath.RoundDecimals(2, (double)field.GetCurrent().Value).ToString() : "";
                                 else
-                                    str = String.Format("{0:0.00}", field.GetCurrent().Value);
-                                textBox.Text = CoreCommonTypes.FormatString.ThousandSeparator(str);
+                                    valueText = String.Format("{0:0.00}", field.GetCurrent().Value);
+                                textBox.Text = CoreCommonTypes.FormatString.ThousandSeparator(valueText);
                             }
                         }
 
                     }
                     else if (type == MainCore.FULLSUM)
                     {
-                        string str = null;
-                        Nullable<double> value1 = null;
+                        string valueText = null;
+                        Nullable<double> boxValue = null;
 
                         if (textBox.Text != "")
                         {
-                            value1 = double.Parse(textBox.Text.Replace(" ", ""));
-                            if (value1 != field.GetCurrent().Value)
+                            boxValue = double.Parse(textBox.Text.Replace(" ", ""));
+                            if (boxValue != field.GetCurrent().Value)
                             {
                                 // For full-number tags, a value with exactly one decimal is padded
                                 // to two, so 2.5 becomes "2.50", and other values keep their
                                 // default string. Other tags show four decimals, so 2.5 becomes
                                 // "2.5000".
                                 if (textBox.Tag.ToString() == MainCore.TYPE_FULLNUMBER)
-                                    str = (field.GetCurrent().Value.HasValue && CoreCommonTypes.FormatString.NoOfDecimals(field.GetCurrent().Value.ToString()) == 1) ? String.Format("{0:0.00}", field.GetCurrent().Value) : field.GetCurrent().Value.ToString(); 
+                                    valueText = (field.GetCurrent().Value.HasValue && CoreCommonTypes.FormatString.NoOfDecimals(field.GetCurrent().Value.ToString()) == 1) ? String.Format("{0:0.00}", field.GetCurrent().Value) : field.GetCurrent().Value.ToString(); 
                                 else
-                                    str = string.Format("{0:0.0000}", field.GetCurrent().Value);
-                                textBox.Text = CoreCommonTypes.FormatString.ThousandSeparator(str);
+                                    valueText = string.Format("{0:0.0000}", field.GetCurrent().Value);
+                                textBox.Text = CoreCommonTypes.FormatString.ThousandSeparator(valueText);
                             }
                         }
                         else
                         {
-                            if (value1 != field.GetCurrent().Value)
+                            if (boxValue != field.GetCurrent().Value)
                             {
                                 if (textBox.Tag.ToString() == MainCore.TYPE_FULLNUMBER)
-                                    str = (field.GetCurrent().Value.HasValue && CoreCommonTypes.FormatString.NoOfDecimals(field.GetCurrent().Value.ToString()) == 1) ? String.Format("{0:0.00}", field.GetCurrent().Value) : field.GetCurrent().Value.ToString();
+                                    valueText = (field.GetCurrent().Value.HasValue && CoreCommonTypes.FormatString.NoOfDecimals(field.GetCurrent().Value.ToString()) == 1) ? String.Format("{0:0.00}", field.GetCurrent().Value) : field.GetCurrent().Value.ToString();
                                 else
-                                    str = string.Format("{0:0.0000}", field.GetCurrent().Value);
+                                    valueText = string.Format("{0:0.0000}", field.GetCurrent().Value);
 
-                                textBox.Text = CoreCommonTypes.FormatString.ThousandSeparator(str);
+                                textBox.Text = CoreCommonTypes.FormatString.ThousandSeparator(valueText);
                             }
                         }
                     }
@@ -525,19 +525,19 @@ namespace CoreMainForm
                 {
                     // The stored picker text is expected to be "YYYYMMDD" when it is not empty, so
                     // it has at least six characters.
-                    string str = field.GetCurrent().Text;
-                    if (str != "")
+                    string dateText = field.GetCurrent().Text;
+                    if (dateText != "")
                     {
                         // The hyphen at 6 is inserted before the one at 4, so both positions still
                         // refer to the original digits. "YYYYMMDD" becomes "YYYYMM-DD" and then
                         // "YYYY-MM-DD".
-                        str = str.Insert(6, "-");
-                        str = str.Insert(4, "-");
+                        dateText = dateText.Insert(6, "-");
+                        dateText = dateText.Insert(4, "-");
                     }
 
-                    if (textBox.Text != str)
+                    if (textBox.Text != dateText)
                     {
-                        textBox.Text = str;
+                        textBox.Text = dateText;
 
                         for (int i = 0; i < MainCore.hintTextList.Count; i++)
                         {
@@ -782,17 +782,17 @@ namespace CoreMainForm
                             name = name + "_" + CoreFormMode.FormMode.StaticInstance.CurrentFormMode; 
                         }
 
-                        object obj = canvas.FindName(name);
+                        object control = canvas.FindName(name);
 
-                        if (obj == null)
+                        if (control == null)
                         {
                             name = canvas.Name + "_" + CtrlList[i].name.ToString();
-                            obj = canvas.FindName(name);
+                            control = canvas.FindName(name);
                         }
               
-                        // obj may still be null here when neither name exists on the canvas.
-                        if (obj != null)
-                            UpdateCtrl(obj, ref page, false);
+                        // control may still be null here when neither name exists on the canvas.
+                        if (control != null)
+                            UpdateCtrl(control, ref page, false);
                     }
                 }
             }
@@ -1033,9 +1033,7 @@ namespace CoreMainForm
             if (focusTextBox)
             {
                 // The loop ended on a TextBox, so this cast holds.
-                System.Windows.Controls.TextBox _textBox3 = (System.Windows.Controls.TextBox)(System.Windows.Input.Keyboard.FocusedElement as System.Windows.UIElement);
-
-                _textBox3.SelectAll();
+                ((System.Windows.Controls.TextBox)(System.Windows.Input.Keyboard.FocusedElement as System.Windows.UIElement)).SelectAll();
             }
 
 
