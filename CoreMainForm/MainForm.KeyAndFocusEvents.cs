@@ -412,7 +412,7 @@ namespace CoreMainForm
                     else if (txtBox.SelectedText != "" && !txtBox.SelectedText.Contains(","))
                     {
                         String text = null;
-                        String txtt2 = null;
+                        String selectedText = null;
 
                         // When the selection covers the whole integer part, that part is replaced
                         // by a single 0 and any minus is dropped. Comparing both sides through
@@ -422,15 +422,15 @@ namespace CoreMainForm
                         // is present, the length is shortened by one to make up for the removed
                         // sign.
                         text = txtBox.Text.Contains("-") ? text.Substring(0, indexOfComma - 1) : text.Substring(0, indexOfComma);
-                        txtt2 = txtBox.SelectedText.Replace("-", "");
+                        selectedText = txtBox.SelectedText.Replace("-", "");
 
-                        string num1 = CoreCommonTypes.FormatString.StringToLong(text).ToString();
-                        string num2 = CoreCommonTypes.FormatString.StringToLong(txtt2).ToString();
+                        string integerPartNumber = CoreCommonTypes.FormatString.StringToLong(text).ToString();
+                        string selectedNumber = CoreCommonTypes.FormatString.StringToLong(selectedText).ToString();
 
-                        if (num1.Equals(num2))
+                        if (integerPartNumber.Equals(selectedNumber))
                         {
                             text = txtBox.Text.Replace("-", "");
-                            text = text.Remove(0, txtt2.Length);
+                            text = text.Remove(0, selectedText.Length);
                             text = "0" + text;
                             txtBox.Text = text;
                             e.Handled = true;
@@ -536,19 +536,19 @@ namespace CoreMainForm
                     else if (txtBox.SelectedText != "" && !txtBox.SelectedText.Contains(","))
                     {
                         String text = null;
-                        String txtt2 = null;
+                        String selectedText = null;
 
                         text = txtBox.Text.Replace("-", "");
                         text = txtBox.Text.Contains("-") ? text.Substring(0, indexOfComma - 1) : text.Substring(0, indexOfComma);
-                        txtt2 = txtBox.SelectedText.Replace("-", "");
+                        selectedText = txtBox.SelectedText.Replace("-", "");
 
-                        string num1 = CoreCommonTypes.FormatString.StringToLong(text).ToString();
-                        string num2 = CoreCommonTypes.FormatString.StringToLong(txtt2).ToString();
+                        string integerPartNumber = CoreCommonTypes.FormatString.StringToLong(text).ToString();
+                        string selectedNumber = CoreCommonTypes.FormatString.StringToLong(selectedText).ToString();
 
-                        if (num1.Equals(num2))
+                        if (integerPartNumber.Equals(selectedNumber))
                         {
                             text = txtBox.Text.Replace("-", "");
-                            text = text.Remove(0, txtt2.Length);
+                            text = text.Remove(0, selectedText.Length);
                             text = "0" + text;
                             txtBox.Text = text;
                             e.Handled = true;
@@ -881,13 +881,11 @@ namespace CoreMainForm
                     // double.Parse uses the current culture, which must accept "," as the decimal
                     // sign because that is what these fields contain. Text that cannot be parsed
                     // throws here. Only "D", "DS" and "F" are padded back to full decimals.
-                    double deci = double.Parse(textBox.Text);
-                    textBox.Text = string.Format("{0:0.00}", deci);
+                    textBox.Text = string.Format("{0:0.00}", double.Parse(textBox.Text));
                 }
                 else if (itemTag == "F" && textBox.Text != "")
                 {
-                    double deci = double.Parse(textBox.Text);
-                    textBox.Text = string.Format("{0:0.0000}", deci);
+                    textBox.Text = string.Format("{0:0.0000}", double.Parse(textBox.Text));
                 }
                 
                 // Text is selected only when focus came from Tab, so a click keeps the caret where
