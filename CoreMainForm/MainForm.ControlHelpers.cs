@@ -100,8 +100,8 @@ namespace CoreMainForm
                 colorExtract.G = rawColor.G;
                 colorExtract.B = rawColor.B;
                 colorExtract.A = rawColor.A;
-                string offsetucsr = current.Split(' ')[2];
-                double offset = double.Parse(offsetucsr.Split('"')[1].Replace('.', ','));
+                string offsetStr = current.Split(' ')[2];
+                double offset = double.Parse(offsetStr.Split('"')[1].Replace('.', ','));
                 gradientStops.Add(new GradientStop(colorExtract, offset));
                 xamlCode = xamlCode.Replace(current, "");
             }
@@ -955,11 +955,11 @@ namespace CoreMainForm
         /// <returns>RadioButton</returns>
         public System.Windows.Controls.RadioButton GetRadioButton(long controlNo)
         {
-            object obj = GetControlObject(controlNo);
-            if (obj != null)
-                return (System.Windows.Controls.RadioButton)obj;
+            object control = GetControlObject(controlNo);
+            if (control != null)
+                return (System.Windows.Controls.RadioButton)control;
 
-            return (System.Windows.Controls.RadioButton)null;
+            return null;
         }
 
         public void ConstMultiply(long targetControlNo, long sourceControlNo, double constant)
@@ -1058,11 +1058,11 @@ namespace CoreMainForm
 
         public CheckBox GetCheckBox(long controlNo)
         {
-            object obj = GetControlObject(controlNo);
-            if (obj != null)
-                return (CheckBox)obj;
+            object control = GetControlObject(controlNo);
+            if (control != null)
+                return (CheckBox)control;
 
-            return (CheckBox)null;
+            return null;
         }
 
         #endregion

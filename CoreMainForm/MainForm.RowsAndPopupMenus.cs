@@ -459,8 +459,8 @@ namespace CoreMainForm
                     // inside the form counts as one page. For example, with form 1, page number
                     // 1010 gives (1010 - 1000) / 5 + 1 = 3.
                     string formPrefix = formName.Substring(0, formName.LastIndexOf('_'));
-                    string str = (((ControlNoToPageNo(controlNoListCopy[j]) - ControlNoToFormNo(controlNoListCopy[j]) * 1000) / 5) + 1).ToString();
-                    string name = formPrefix + "_" + str + "_" + ControlNoToFieldNo(controlNoListCopy[j]);
+                    string pageInForm = (((ControlNoToPageNo(controlNoListCopy[j]) - ControlNoToFormNo(controlNoListCopy[j]) * 1000) / 5) + 1).ToString();
+                    string name = formPrefix + "_" + pageInForm + "_" + ControlNoToFieldNo(controlNoListCopy[j]);
                     TextBox textBox = null;
                     TextBlock textBlock = null;
 

@@ -206,15 +206,15 @@ namespace CoreMainForm
 
         public void RemoveCtrlEvents()
         {
-            object obj = null;
+            object child = null;
             for (int i = 0; i < Canvas.Children.Count; i++)
             {
                 // The count is read through the Canvas property but the child through the canvas
                 // field; both refer to the same canvas set in InitControls.
-                obj = canvas.Children[i];
-                if (obj.GetType() != typeof(Rectangle) && obj.GetType() != typeof(System.Windows.Shapes.Path) && obj.GetType() != typeof(Glyphs) &&
-                    obj.GetType() != typeof(ListView)) // Ignore shapes
-                    RemoveCtrlEvent(obj);
+                child = canvas.Children[i];
+                if (child.GetType() != typeof(Rectangle) && child.GetType() != typeof(System.Windows.Shapes.Path) && child.GetType() != typeof(Glyphs) &&
+                    child.GetType() != typeof(ListView)) // Ignore shapes
+                    RemoveCtrlEvent(child);
             }
         }
 
