@@ -67,21 +67,21 @@ namespace CoreMainForm
 
             bool LoadFormControlData = false;
 
-            object o;
+            object child;
             List<object> placeholderElements = new List<object>();
 
             for (int j = 0; j < count; j++)
             {
-                o = s.Children[j];
+                child = s.Children[j];
                 // Shapes, paths, glyphs and list views are skipped here and in RemoveCtrlEvents;
                 // the two filters must stay identical or handlers get attached that are never
                 // detached.
-                if (o.GetType() != typeof(Rectangle) && o.GetType() != typeof(System.Windows.Shapes.Path) && o.GetType() != typeof(System.Windows.Documents.Glyphs) &&
-                    o.GetType() != typeof(ListView))
+                if (child.GetType() != typeof(Rectangle) && child.GetType() != typeof(System.Windows.Shapes.Path) && child.GetType() != typeof(System.Windows.Documents.Glyphs) &&
+                    child.GetType() != typeof(ListView))
                 { // Ignore shapes
                     // The loop index j is passed as the child position; i, the lists, the load
                     // flag and the hint list are filled by reference and read once the loop ends.
-                    InitControl(o, s, ref i, ref ctrlList, ref hyperlinkCtrlList, ref buttonCtrlList, ref LoadFormControlData, j, false, -1, ref placeholderElements);
+                    InitControl(child, s, ref i, ref ctrlList, ref hyperlinkCtrlList, ref buttonCtrlList, ref LoadFormControlData, j, false, -1, ref placeholderElements);
                 }
             }
 
@@ -113,22 +113,21 @@ namespace CoreMainForm
             {
                 if (placeholderElements[i2].GetType() == typeof(TextBox))
                 {
-                    TextBox t1 = placeholderElements[i2] as TextBox;
+                    TextBox textBox = placeholderElements[i2] as TextBox;
                     // Tag is dereferenced without a null check; every text box collected as a
                     // placeholder element is expected to carry a Tag.
-                    if (t1.Tag.ToString() == "P")
-                        SetHintText(t1, "ÅÅMM-ÅÅMM");
+                    if (textBox.Tag.ToString() == "P")
+                        SetHintText(textBox, "ÅÅMM-ÅÅMM");
                     else
-                        if (t1.Tag.ToString() == "A")
-                            SetHintText(t1, "ÅÅÅÅMMDD", 9);
+                        if (textBox.Tag.ToString() == "A")
+                            SetHintText(textBox, "ÅÅÅÅMMDD", 9);
                         else
-                            if (t1.Tag.ToString() == "ORG" || t1.Tag.ToString() == "ORG2")
-                                SetHintText(t1, "XXXXXX-XXXX");
+                            if (textBox.Tag.ToString() == "ORG" || textBox.Tag.ToString() == "ORG2")
+                                SetHintText(textBox, "XXXXXX-XXXX");
                 }
                 else if (placeholderElements[i2].GetType() == typeof(ActiproSoftware.Windows.Controls.Calendar.DateTimePicker))
                 {
-                    ActiproSoftware.Windows.Controls.Calendar.DateTimePicker t2 = placeholderElements[i2] as ActiproSoftware.Windows.Controls.Calendar.DateTimePicker;
-                    SetHintText(t2, "ÅÅÅÅMMDD");
+                    SetHintText(placeholderElements[i2] as ActiproSoftware.Windows.Controls.Calendar.DateTimePicker, "ÅÅÅÅMMDD");
                 }
             }
 
@@ -385,24 +384,24 @@ namespace CoreMainForm
 
                 txtBox.MouseRightButtonUp += TxtBoxContextMenu;
                 // Tag may be null at this point, so it is read defensively for the drop check.
-                string t1 = txtBox.Tag != null ? txtBox.Tag.ToString() : "";
+                string tag = txtBox.Tag != null ? txtBox.Tag.ToString() : "";
                 // Drag and drop is blocked for these tags so dropped text cannot bypass the key
                 // handling.
-                if (t1 == "L" || t1 == "LF" || t1 == "LS" || t1 == "D" || t1 == "DS" || t1 == "DDS" || t1 == "DD" || t1 == "F" || t1 == "FD" || t1 == "FS")
+                if (tag == "L" || tag == "LF" || tag == "LS" || tag == "D" || tag == "DS" || tag == "DDS" || tag == "DD" || tag == "F" || tag == "FD" || tag == "FS")
                     txtBox.AllowDrop = false;
 
                 txtBox.Style = MainCore.GetDefaultTextBoxStyle();
                 // From here on the Tag text read above is used, so an editable box without a Tag
                 // gets the default handler.
-                if (t1 == "P")
+                if (tag == "P")
                 {
                     txtBox.TextChanged += new TextChangedEventHandler(Period_TextChanged);
                 }
-                else if (t1 == "ORG" || t1 == "ORG2")
+                else if (tag == "ORG" || tag == "ORG2")
                 {
                     txtBox.TextChanged += new TextChangedEventHandler(OrgNr_TextChanged);
                 }
-                else if (t1 == "CX" || t1 == "CXS" || t1 == "CXN" || t1 == "CXF")
+                else if (tag == "CX" || tag == "CXS" || tag == "CXN" || tag == "CXF")
                 {
                     txtBox.TextChanged += CX_TextChanged;
                     txtBox.MouseDoubleClick += CX_MouseDoubleClick;
@@ -412,7 +411,7 @@ namespace CoreMainForm
                     txtBox.TextChanged += new TextChangedEventHandler(TextChanged);
                 }
                 // Z1 boxes are capped at eight characters after the style is applied.
-                if (t1 == "Z1")
+                if (tag == "Z1")
                     txtBox.MaxLength = 8;
             }
             else
