@@ -550,10 +550,10 @@ public partial class MainForm : FormControlEvent
 
         string strWs = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetName(formNo);
         // Reverses the page encoding, where each visual page adds 5000 to the control number (5 to
-        // the page number). For example, formNo 2 and pageNo 2005 give tmp 5000, so sida is 2;
-        // pageNo 2000 gives tmp 0, so sida is 1.
-        long tmp = (pageNo * 1000) - (formNo * 1000000);
-        long sida = (tmp == 0 ? 1 : (tmp / 5000) + 1);
+        // the page number). For example, formNo 2 and pageNo 2005 give pageOffset 5000, so sida is 2;
+        // pageNo 2000 gives pageOffset 0, so sida is 1.
+        long pageOffset = (pageNo * 1000) - (formNo * 1000000);
+        long sida = (pageOffset == 0 ? 1 : (pageOffset / 5000) + 1);
         return strWs + "_" + sida.ToString() + "_" + fieldNo.ToString();
     }
 
@@ -678,9 +678,9 @@ public partial class MainForm : FormControlEvent
                       currentField.Type == "LS" || currentField.Type == "LN" || currentField.Type == "F" 
                       || currentField.Type == "FD" || currentField.Type == "FS")                            //Database: num 15
                     {
-                        double value1 = Convert.ToDouble(data);
-                        if (data != null && value1 != 0 && !Double.IsInfinity(value1) && !Double.IsNaN(value1) &&
-                          !Double.IsNegativeInfinity(value1) && !Double.IsPositiveInfinity(value1))
+                        double numericValue = Convert.ToDouble(data);
+                        if (data != null && numericValue != 0 && !Double.IsInfinity(numericValue) && !Double.IsNaN(numericValue) &&
+                          !Double.IsNegativeInfinity(numericValue) && !Double.IsPositiveInfinity(numericValue))
                         {
                             // Avrunda fält som är av typen L, LF, LS eller LN.
                             if (currentField.Type == "L" || currentField.Type == "LF" || currentField.Type == "LS" ||

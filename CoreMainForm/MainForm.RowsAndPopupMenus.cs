@@ -716,8 +716,7 @@ namespace CoreMainForm
                     {
                         // Double.Parse throws on text that cannot be parsed.
                         // TextChanged_NoStoreCtrlData normally empties such text first.
-                        double valueToDouble = Double.Parse(textBox.Text);
-                        textBox.Text = string.Format("{0:0.00}", valueToDouble);
+                        textBox.Text = string.Format("{0:0.00}", Double.Parse(textBox.Text));
                     }
 
                 }
@@ -726,8 +725,7 @@ namespace CoreMainForm
                 {
                     if (textBox.Text != "")
                     {
-                        double valueToDouble = Double.Parse(textBox.Text);
-                        textBox.Text = string.Format("{0:0.0000}", valueToDouble);
+                        textBox.Text = string.Format("{0:0.0000}", Double.Parse(textBox.Text));
                     }
                 }
 
@@ -1156,7 +1154,7 @@ namespace CoreMainForm
         /// <returns></returns>
         public bool ValidatePersonNumber(string pnr)
         {
-            int tmp = 0;
+            int digit = 0;
             int sum = 0;
             // Removes the separators before parsing. A '+' in the number therefore has no effect
             // on the check.
@@ -1184,27 +1182,27 @@ namespace CoreMainForm
             {
                 if (i % 2 == 0)
                 {
-                    tmp = DigitSum(Int32.Parse(pnr[i].ToString()) * 2);
+                    digit = DigitSum(Int32.Parse(pnr[i].ToString()) * 2);
                 }
                 else
                 {
-                    tmp = Int32.Parse(pnr[i].ToString());
+                    digit = Int32.Parse(pnr[i].ToString());
                 }
-                sum += tmp;
+                sum += digit;
             }
             int remainder;
             Math.DivRem(sum, 10, out remainder);
-            tmp = Int32.Parse(pnr[9].ToString());
+            digit = Int32.Parse(pnr[9].ToString());
             // The tenth digit must equal (10 - sum % 10) % 10. For example, a sum of 37 requires
             // check digit 3, and a sum of 40 requires 0.
             if (remainder == 0)
             {
-                if (remainder != tmp)
+                if (remainder != digit)
                 {
                     return false;
                 }
             }
-            else if ((10 - remainder) != tmp)
+            else if ((10 - remainder) != digit)
             {
                 return false;
             }
@@ -1218,11 +1216,11 @@ namespace CoreMainForm
         private int DigitSum(int sum)
         {
             // Adds up the decimal digits. For example, 14 gives 1 + 4 = 5.
-            string temp = sum.ToString();
+            string digits = sum.ToString();
             int second = 0;
-            for (int i = 0; i < temp.Length; i++)
+            for (int i = 0; i < digits.Length; i++)
             {
-                second += Int32.Parse(temp[i].ToString());
+                second += Int32.Parse(digits[i].ToString());
             }
             return second;
         }
