@@ -1563,10 +1563,10 @@ namespace CoreConversionManager
                     // computing the condition cite this if-line.
                     currentRow = row;
 
-                    object o = ConversionManager.Instance.conversion.GetCalculatedValue(whatToCheck, multNo);
-                    if (o.GetType() == typeof(Boolean))
+                    object value = ConversionManager.Instance.conversion.GetCalculatedValue(whatToCheck, multNo);
+                    if (value.GetType() == typeof(Boolean))
                     {
-                        return (Boolean)o;
+                        return (Boolean)value;
                     }
                     else
                     {

@@ -194,17 +194,17 @@ namespace CoreFormModel
                 Mode = (string)saveList[saveListPos++];
                 ShowZero = Constants.StringToBool((string)saveList[saveListPos++]);
                 Text = Constants.FixNewlineSigns((string)saveList[saveListPos++]); // Text can include some '\r' and '\n' chars.
-                string tmpStr = (string)saveList[saveListPos++];
+                string valueText = (string)saveList[saveListPos++];
 
-                if (tmpStr == "")
+                if (valueText == "")
                 {
                     Value = null;
                 }
                 else
                 {
-                    double tmpDouble = 0.0;
-                    if (double.TryParse(tmpStr, out tmpDouble))
-                        Value = tmpDouble;
+                    double parsedValue = 0.0;
+                    if (double.TryParse(valueText, out parsedValue))
+                        Value = parsedValue;
                     else
                         Value = null;
                 }

@@ -479,8 +479,7 @@ namespace CoreFormModel
         }
         public void AddLink(Form form)
         {
-            string _link = form.FormNo + "-" + form.EnclNoInternal;
-            this.AddLink(_link);
+            this.AddLink(form.FormNo + "-" + form.EnclNoInternal);
         }
 
         /// <summary>

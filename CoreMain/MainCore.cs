@@ -2755,14 +2755,14 @@ namespace CoreMain
 				string[] parts = multipleInterval.Split(',');
 				foreach (string s in parts)
 				{
-					string tmp = s.Replace(" ", "");
-					if (tmp.Contains("-"))
+					string range = s.Replace(" ", "");
+					if (range.Contains("-"))
 					{
-						string[] tmps = tmp.Split('-');
-						intervals.Add(new Interval(tmps[0], tmps[1]));
+						string[] bounds = range.Split('-');
+						intervals.Add(new Interval(bounds[0], bounds[1]));
 					}
 					else
-						intervals.Add(new Interval(tmp, tmp));
+						intervals.Add(new Interval(range, range));
 				}
 			}
 			public bool IsValid()
