@@ -707,21 +707,21 @@ namespace CoreImportExport.SIE
         {
             if (sruArray != null)
             {
-                string s1 = "";
-                string s2 = "";
+                string line = "";
+                string sruNo = "";
 
                 for(int i = 0; i < sruArray.Count; i++)
                 {
-                    s1 = sruArray[i].ToString();
-                    if (s1.Contains("=") && s1.Contains("SRUKOD") && !s1.Contains("SIEONLY"))
+                    line = sruArray[i].ToString();
+                    if (line.Contains("=") && line.Contains("SRUKOD") && !line.Contains("SIEONLY"))
                     {
-                        if (s1.Contains(ControlNo))
+                        if (line.Contains(ControlNo))
                         {
                             // The SRU number is the text between the first "D" and the "=". For
                             // example, "SRUKOD 7201 = 1234" gives 7201.
-                            s2 = s1.Substring(s1.IndexOf("D") + 1, s1.IndexOf("=") - (s1.IndexOf("D") + 1));
-                            s2 = s2.Trim();
-                            return long.Parse(s2);
+                            sruNo = line.Substring(line.IndexOf("D") + 1, line.IndexOf("=") - (line.IndexOf("D") + 1));
+                            sruNo = sruNo.Trim();
+                            return long.Parse(sruNo);
 
                         }
                     }
@@ -737,27 +737,27 @@ namespace CoreImportExport.SIE
         {
             if (sruArray != null)
             {
-                string s1 = "";
-                string s2 = "";
+                string line = "";
+                string sruNo = "";
 
                 for (int i = 0; i < sruArray.Count; i++)
                 {
-                    s1 = sruArray[i].ToString();
-                    if (s1.Contains("=") && s1.Contains("SRUKOD"))
+                    line = sruArray[i].ToString();
+                    if (line.Contains("=") && line.Contains("SRUKOD"))
                     {
-                        s2 = s1.Substring(s1.IndexOf("D") + 1, s1.IndexOf("=") - (s1.IndexOf("D") + 1));
-                        s2 = s2.Trim();
-                        if (s2 == aSruNo.ToString())
+                        sruNo = line.Substring(line.IndexOf("D") + 1, line.IndexOf("=") - (line.IndexOf("D") + 1));
+                        sruNo = sruNo.Trim();
+                        if (sruNo == aSruNo.ToString())
                         {
                             // The text after "=" is taken with ";" removed and cut at the first
                             // ":". For example, "SRUKOD 7201 = 1234:x;" gives 1234.
-                            s1 = s1.Replace(";", "");
-                            s1 = s1.Substring(s1.IndexOf("=") + 1);
-                            if (s1.Contains(":"))
+                            line = line.Replace(";", "");
+                            line = line.Substring(line.IndexOf("=") + 1);
+                            if (line.Contains(":"))
                             {
-                                s1 = s1.Substring(0, s1.IndexOf(":"));
+                                line = line.Substring(0, line.IndexOf(":"));
                             }
-                            return long.Parse(s1.Trim());
+                            return long.Parse(line.Trim());
                         }
                     }
                 }
@@ -772,25 +772,25 @@ namespace CoreImportExport.SIE
         {
             if (sruArray != null)
             {
-                string s1 = "";
-                string s2 = "";
+                string line = "";
+                string sruNo = "";
 
                 for (int i = 0; i < sruArray.Count; i++)
                 {
-                    s1 = sruArray[i].ToString();
-                    if (s1.Contains("=") && s1.Contains("SRUKOD"))
+                    line = sruArray[i].ToString();
+                    if (line.Contains("=") && line.Contains("SRUKOD"))
                     {
-                        s2 = s1.Substring(s1.IndexOf("D") + 1, s1.IndexOf("=") - (s1.IndexOf("D") + 1));
-                        s2 = s2.Trim();
-                        if (s2 == aSruNo.ToString())
+                        sruNo = line.Substring(line.IndexOf("D") + 1, line.IndexOf("=") - (line.IndexOf("D") + 1));
+                        sruNo = sruNo.Trim();
+                        if (sruNo == aSruNo.ToString())
                         {
-                            s1 = s1.Replace(";", "");
-                            s1 = s1.Substring(s1.IndexOf("=") + 1);
-                            if (s1.Contains(":"))
+                            line = line.Replace(";", "");
+                            line = line.Substring(line.IndexOf("=") + 1);
+                            if (line.Contains(":"))
                             {
-                                s1 = s1.Substring(0, s1.IndexOf(":"));
+                                line = line.Substring(0, line.IndexOf(":"));
                             }
-                            return s1.Trim();
+                            return line.Trim();
                         }
                     }
                 }
