@@ -553,8 +553,8 @@ namespace CoreMainForm
             }
             else if (obj.GetType() == typeof(Expander))
             {
-                Expander textBox = obj as Expander;
-                string[] nameArray = textBox.Name.Split('_');
+                Expander expander = obj as Expander;
+                string[] nameArray = expander.Name.Split('_');
 
                 field = page.GetField(long.Parse(nameArray[nameArray.Length - 1]));
 
@@ -562,30 +562,30 @@ namespace CoreMainForm
                 // value closes it.
                 if (field.GetCurrent().Value == 1)
                 {
-                    textBox.IsExpanded = true;
+                    expander.IsExpanded = true;
 
                 }
                 else
                 {
-                    textBox.IsExpanded = false;
+                    expander.IsExpanded = false;
                 }
 
                 // Only Grid content is walked. Other content types inside an expander are not
                 // refreshed.
-                if (textBox.Content.GetType() == typeof(System.Windows.Controls.Grid))
+                if (expander.Content.GetType() == typeof(System.Windows.Controls.Grid))
                 {
-                    UpdateCtrl(textBox.Content, ref page, true);
+                    UpdateCtrl(expander.Content, ref page, true);
                 }
 
             }
             else if (obj.GetType() == typeof(TabControl))
             {
-                TabControl textBox = obj as TabControl;
+                TabControl tabControl = obj as TabControl;
 
-                for (int i = 0; i < textBox.Items.Count; i++)
+                for (int i = 0; i < tabControl.Items.Count; i++)
                 {
 
-                    UpdateCtrl(textBox.Items[i], ref page, true);
+                    UpdateCtrl(tabControl.Items[i], ref page, true);
                 }
 
 
@@ -593,11 +593,11 @@ namespace CoreMainForm
             }
             else if (obj.GetType() == typeof(TabItem))
             {
-                TabItem textBox = obj as TabItem;
+                TabItem tabItem = obj as TabItem;
 
-                if (textBox.Content != null)
+                if (tabItem.Content != null)
                 {
-                    UpdateCtrl(textBox.Content, ref page, true);
+                    UpdateCtrl(tabItem.Content, ref page, true);
                 }
 
 
@@ -605,12 +605,12 @@ namespace CoreMainForm
             }
             else if (obj.GetType() == typeof(System.Windows.Controls.Canvas))
             {
-                System.Windows.Controls.Canvas textBox = obj as System.Windows.Controls.Canvas;
+                System.Windows.Controls.Canvas innerCanvas = obj as System.Windows.Controls.Canvas;
                 
-                for (int i = 0; i < textBox.Children.Count; i++)
+                for (int i = 0; i < innerCanvas.Children.Count; i++)
                 {
 
-                    UpdateCtrl(textBox.Children[i], ref page, true);
+                    UpdateCtrl(innerCanvas.Children[i], ref page, true);
                 }
 
 
@@ -618,12 +618,12 @@ namespace CoreMainForm
             }
             else if (obj.GetType() == typeof(System.Windows.Controls.Grid))
             {
-                System.Windows.Controls.Grid textBox = obj as System.Windows.Controls.Grid;
+                System.Windows.Controls.Grid grid = obj as System.Windows.Controls.Grid;
 
-                for (int i = 0; i < textBox.Children.Count; i++)
+                for (int i = 0; i < grid.Children.Count; i++)
                 {
 
-                    UpdateCtrl(textBox.Children[i], ref page, true);
+                    UpdateCtrl(grid.Children[i], ref page, true);
                 }
 
 
@@ -631,12 +631,12 @@ namespace CoreMainForm
             }
             else if (obj.GetType() == typeof(System.Windows.Controls.StackPanel))
             {
-                System.Windows.Controls.StackPanel textBox = obj as System.Windows.Controls.StackPanel;
+                System.Windows.Controls.StackPanel stackPanel = obj as System.Windows.Controls.StackPanel;
 
-                for (int i = 0; i < textBox.Children.Count; i++)
+                for (int i = 0; i < stackPanel.Children.Count; i++)
                 {
 
-                    UpdateCtrl(textBox.Children[i], ref page, true);
+                    UpdateCtrl(stackPanel.Children[i], ref page, true);
                 }
 
 
@@ -644,36 +644,36 @@ namespace CoreMainForm
             }
             else if (obj.GetType() == typeof(CheckBox))
             {
-                CheckBox textBox = obj as CheckBox;
-                string[] nameArray = textBox.Name.Split('_');
+                CheckBox checkBox = obj as CheckBox;
+                string[] nameArray = checkBox.Name.Split('_');
 
                 field = page.GetField(long.Parse(nameArray[nameArray.Length - 1]));
                 // Checkboxes and radio buttons are ticked only for value 1, which matches the
                 // encoding StoreCtrlData writes.
                 if (field.GetCurrent().Value == 1)
                 {
-                    textBox.IsChecked = true;
+                    checkBox.IsChecked = true;
 
                 }
                 else
                 {
-                    textBox.IsChecked = false;
+                    checkBox.IsChecked = false;
                 }
             }
             else if (obj.GetType() == typeof(RadioButton))
             {
-                RadioButton textBox = obj as RadioButton;
-                string[] nameArray = textBox.Name.Split('_');
+                RadioButton radioButton = obj as RadioButton;
+                string[] nameArray = radioButton.Name.Split('_');
 
                 field = page.GetField(long.Parse(nameArray[nameArray.Length - 1]));
                 if (field.GetCurrent().Value == 1)
                 {
-                    textBox.IsChecked = true;
+                    radioButton.IsChecked = true;
 
                 }
                 else
                 {
-                    textBox.IsChecked = false;
+                    radioButton.IsChecked = false;
                 }
             }
             else if (obj.GetType() == typeof(RichTextBox))
@@ -710,8 +710,8 @@ namespace CoreMainForm
             }
             else if (obj.GetType() == typeof(ComboBox))
             {
-                ComboBox textBox = obj as ComboBox;
-                string[] nameArray = textBox.Name.Split('_');
+                ComboBox comboBox = obj as ComboBox;
+                string[] nameArray = comboBox.Name.Split('_');
 
                 field = page.GetField(long.Parse(nameArray[nameArray.Length - 1]));
 
@@ -719,14 +719,14 @@ namespace CoreMainForm
                 {
                     // The text is set first. Then every item whose content equals it is selected,
                     // and the last match wins.
-                    textBox.Text = field.GetCurrent().Text;
+                    comboBox.Text = field.GetCurrent().Text;
 
-                    for (int i = 0; i < textBox.Items.Count; i++)
+                    for (int i = 0; i < comboBox.Items.Count; i++)
                     {
-                        ComboBoxItem comboBoxItem = textBox.Items[i] as ComboBoxItem;
-                        if (comboBoxItem.Content.ToString() == textBox.Text)
+                        ComboBoxItem comboBoxItem = comboBox.Items[i] as ComboBoxItem;
+                        if (comboBoxItem.Content.ToString() == comboBox.Text)
                         {
-                            textBox.SelectedItem = comboBoxItem;
+                            comboBox.SelectedItem = comboBoxItem;
 
                         }
 
@@ -815,38 +815,38 @@ namespace CoreMainForm
             }
             else if (obj.GetType() == typeof(ActiproSoftware.Windows.Controls.Calendar.DateTimePicker))
             {
-                ActiproSoftware.Windows.Controls.Calendar.DateTimePicker textBox = obj as ActiproSoftware.Windows.Controls.Calendar.DateTimePicker;
-                ControlNo = textBox.Name;
-                FieldType = GetFieldType(textBox.Tag.ToString());
+                ActiproSoftware.Windows.Controls.Calendar.DateTimePicker dateTimePicker = obj as ActiproSoftware.Windows.Controls.Calendar.DateTimePicker;
+                ControlNo = dateTimePicker.Name;
+                FieldType = GetFieldType(dateTimePicker.Tag.ToString());
             }
             else if (obj.GetType() == typeof(CheckBox))
             {
-                CheckBox textBox = obj as CheckBox;
-                ControlNo = textBox.Name;
-                FieldType = GetFieldType(textBox.Tag.ToString());
+                CheckBox checkBox = obj as CheckBox;
+                ControlNo = checkBox.Name;
+                FieldType = GetFieldType(checkBox.Tag.ToString());
             }
             else if (obj.GetType() == typeof(RadioButton))
             {
-                RadioButton textBox = obj as RadioButton;
-                ControlNo = textBox.Name;
-                FieldType = GetFieldType(textBox.Tag.ToString());
+                RadioButton radioButton = obj as RadioButton;
+                ControlNo = radioButton.Name;
+                FieldType = GetFieldType(radioButton.Tag.ToString());
             }
             else if (obj.GetType() == typeof(RichTextBox))
             {
-                RichTextBox textBox = obj as RichTextBox;
-                ControlNo = textBox.Name;
+                RichTextBox richTextBox = obj as RichTextBox;
+                ControlNo = richTextBox.Name;
                 FieldType = MainCore.REACHTEXTBOX;
             }
             else if (obj.GetType() == typeof(Expander))
             {
-                Expander textBox = obj as Expander;
-                ControlNo = textBox.Name;
+                Expander expander = obj as Expander;
+                ControlNo = expander.Name;
                 FieldType = MainCore.EXPANDER;
             }
             else if (obj.GetType() == typeof(ComboBox))
             {
-                ComboBox textBox = obj as ComboBox;
-                ControlNo = textBox.Name;
+                ComboBox comboBox = obj as ComboBox;
+                ControlNo = comboBox.Name;
                 FieldType = MainCore.COMBOBOX;
             }
 
