@@ -37,7 +37,7 @@ namespace WinSkattDialogs
         {
             // The dialog is owned by the most recently opened window of the main window, or by the
             // main window if none is open, so it stays on top of the current dialog.
-            System.Windows.Window mainWindow = (System.Windows.Window)WinSkattMain.Instance.MainWindow;
+            System.Windows.Window mainWindow = WinSkattMain.Instance.MainWindow;
             if (mainWindow.OwnedWindows.Count == 0)
             {
                 Owner = mainWindow;

@@ -36,13 +36,13 @@ namespace WinSkattDialogs
 
         private void WindowInitialized(object sender, EventArgs e)
         {
-            if (((System.Windows.Window)WinSkattMain.Instance.MainWindow).OwnedWindows.Count == 0)
+            if (WinSkattMain.Instance.MainWindow.OwnedWindows.Count == 0)
             {
-                 this.Owner = (System.Windows.Window)WinSkattMain.Instance.MainWindow;
+                 this.Owner = WinSkattMain.Instance.MainWindow;
             }
             else
             {
-                 this.Owner = ((System.Windows.Window)WinSkattMain.Instance.MainWindow).OwnedWindows[((System.Windows.Window)WinSkattMain.Instance.MainWindow).OwnedWindows.Count - 1];
+                 this.Owner = WinSkattMain.Instance.MainWindow.OwnedWindows[WinSkattMain.Instance.MainWindow.OwnedWindows.Count - 1];
             }
         }
 

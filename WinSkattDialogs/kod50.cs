@@ -37,10 +37,10 @@ namespace WinSkattDialogs {
             // The owner is the most recently opened window owned by the main window, or the main
             // window itself if it owns none. This keeps the dialog above any dialog that opened
             // it, and CenterOwner centres on that window.
-            if (((System.Windows.Window)WinSkattMain.Instance.MainWindow).OwnedWindows.Count == 0)
-                this.Owner = (System.Windows.Window)WinSkattMain.Instance.MainWindow;
+            if (WinSkattMain.Instance.MainWindow.OwnedWindows.Count == 0)
+                this.Owner = WinSkattMain.Instance.MainWindow;
             else
-                this.Owner = ((System.Windows.Window)WinSkattMain.Instance.MainWindow).OwnedWindows[((System.Windows.Window)WinSkattMain.Instance.MainWindow).OwnedWindows.Count - 1];
+                this.Owner = WinSkattMain.Instance.MainWindow.OwnedWindows[WinSkattMain.Instance.MainWindow.OwnedWindows.Count - 1];
             // The height is fitted after the grid has loaded, once ActualHeight is known.
             // WindowClosed removes this handler again.
             LayoutRoot.Loaded += GridInitialized;
