@@ -822,7 +822,7 @@ namespace SkatteberakningMain
         /// </summary>
         public static string GetFirstPayBackDate(long year, long month, long day)
         {
-            string aString;
+            string monthText;
 
             switch (month)
             {
@@ -886,12 +886,11 @@ namespace SkatteberakningMain
             }
 
             if (month < 10)
-                aString = "0" + CoreCommonTypes.FormatString.LongToString(month);
+                monthText = "0" + CoreCommonTypes.FormatString.LongToString(month);
             else
-                aString = CoreCommonTypes.FormatString.LongToString(month);
+                monthText = CoreCommonTypes.FormatString.LongToString(month);
 
-            string all = CoreCommonTypes.FormatString.LongToString(year) + aString + CoreCommonTypes.FormatString.LongToString(day);
-            return all;
+            return CoreCommonTypes.FormatString.LongToString(year) + monthText + CoreCommonTypes.FormatString.LongToString(day);
         }
 
 		public void KommunalSkatt()

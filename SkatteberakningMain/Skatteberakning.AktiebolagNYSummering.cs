@@ -436,21 +436,21 @@ namespace SkatteberakningMain
             this.Aktiebolag_RantaNY.IsEnabled = WinSkattMain.Instance.AnyForm.GetField(937005111L, 1L, null) == 1.0;
             // The combo box is matched against the stored text by each item's Content string. This
             // relies on every item being a ComboBoxItem, or the cast throws.
-            string aString = WinSkattMain.Instance.AnyForm.GetXField(915010003L, 1L, null);
-            bool flag = false;
+            string storedBilaga = WinSkattMain.Instance.AnyForm.GetXField(915010003L, 1L, null);
+            bool matchFound = false;
             for (int i = 0; i < ABNYChooseBilaga.Items.Count; i++)
             {
                 // The first exact, case-sensitive match wins, and the loop stops there.
-                if (aString == ((ComboBoxItem) ABNYChooseBilaga.Items[i]).Content.ToString())
+                if (storedBilaga == ((ComboBoxItem) ABNYChooseBilaga.Items[i]).Content.ToString())
                 {
                     ABNYChooseBilaga.SelectedIndex = i;
-                    flag = true;
+                    matchFound = true;
                     break;
                 }
             }
             // If no item matches, the first item is selected, but only when the list is not empty.
             // An empty list leaves the selection untouched.
-            if (!flag && (ABNYChooseBilaga.Items.Count > 0))
+            if (!matchFound && (ABNYChooseBilaga.Items.Count > 0))
             {
                 ABNYChooseBilaga.SelectedIndex = 0;
             }
@@ -539,11 +539,11 @@ namespace SkatteberakningMain
             g = null;
             // The attachment text is read again after the combo box handling above, so it reflects
             // the value now stored in field 915010003.
-            string str2 = WinSkattMain.Instance.AnyForm.GetXField(915010003L, 1L, null);
+            string bilagaText = WinSkattMain.Instance.AnyForm.GetXField(915010003L, 1L, null);
             // The active form is refreshed only when it is form 846 and the stored attachment text
             // does not contain "INK2". Under those conditions it is cast to FormControlEvent,
             // which assumes form 846 implements it.
-            if ((WinSkattMain.Instance.ActiveForm != null) && ((WinSkattMain.Instance.ActiveForm.FormNo == 846L) && !str2.Contains("INK2")))
+            if ((WinSkattMain.Instance.ActiveForm != null) && ((WinSkattMain.Instance.ActiveForm.FormNo == 846L) && !bilagaText.Contains("INK2")))
             {
                 ((FormControlEvent) WinSkattMain.Instance.ActiveForm).PreProcessForm();
                 // UpdateCtrls runs after PreProcessForm, so the controls show the values just

@@ -543,43 +543,43 @@ namespace SkatteberakningMain
 			switch (this.typeOfBerakning)
 			{
 			case Skatteberakning.TypeOfBerakning.Aktiebolag:
-				bool? isChecked = this.Aktiebolag_Auto.IsChecked;
-				enableControls = (isChecked.GetValueOrDefault() ? false : isChecked.HasValue);
+				bool? aktiebolagAuto = this.Aktiebolag_Auto.IsChecked;
+				enableControls = (aktiebolagAuto.GetValueOrDefault() ? false : aktiebolagAuto.HasValue);
 				break;
 
 			case Skatteberakning.TypeOfBerakning.AktiebolagNY:
-				bool? nullable = this.Aktiebolag_AutoNY.IsChecked;
-				enableControls = (nullable.GetValueOrDefault() ? false : nullable.HasValue);
+				bool? aktiebolagAutoNY = this.Aktiebolag_AutoNY.IsChecked;
+				enableControls = (aktiebolagAutoNY.GetValueOrDefault() ? false : aktiebolagAutoNY.HasValue);
 				break;
 
 			case Skatteberakning.TypeOfBerakning.Stiftelse:
-				bool? isChecked1 = this.Stiftelse_Auto.IsChecked;
-				enableControls = (isChecked1.GetValueOrDefault() ? false : isChecked1.HasValue);
+				bool? stiftelseAuto = this.Stiftelse_Auto.IsChecked;
+				enableControls = (stiftelseAuto.GetValueOrDefault() ? false : stiftelseAuto.HasValue);
 				break;
 
 			case Skatteberakning.TypeOfBerakning.StiftelseNY:
-				bool? nullable1 = this.Stiftelse_AutoNY.IsChecked;
-				enableControls = (nullable1.GetValueOrDefault() ? false : nullable1.HasValue);
+				bool? stiftelseAutoNY = this.Stiftelse_AutoNY.IsChecked;
+				enableControls = (stiftelseAutoNY.GetValueOrDefault() ? false : stiftelseAutoNY.HasValue);
 				break;
 
 			case Skatteberakning.TypeOfBerakning.Fysiker:
-				bool? isChecked2 = this.Fysiker_Auto.IsChecked;
-				enableControls = (isChecked2.GetValueOrDefault() ? false : isChecked2.HasValue);
+				bool? fysikerAuto = this.Fysiker_Auto.IsChecked;
+				enableControls = (fysikerAuto.GetValueOrDefault() ? false : fysikerAuto.HasValue);
 				break;
 
 			case Skatteberakning.TypeOfBerakning.FysikerNY:
-				bool? nullable2 = this.FysikerNY_Auto.IsChecked;
-				enableControls = (nullable2.GetValueOrDefault() ? false : nullable2.HasValue);
+				bool? fysikerNYAuto = this.FysikerNY_Auto.IsChecked;
+				enableControls = (fysikerNYAuto.GetValueOrDefault() ? false : fysikerNYAuto.HasValue);
 				break;
 
 			case Skatteberakning.TypeOfBerakning.Handelsbolag:
-				bool? isChecked3 = this.HB_Auto.IsChecked;
-				enableControls = (isChecked3.GetValueOrDefault() ? false : isChecked3.HasValue);
+				bool? hbAuto = this.HB_Auto.IsChecked;
+				enableControls = (hbAuto.GetValueOrDefault() ? false : hbAuto.HasValue);
 				break;
 
 			case Skatteberakning.TypeOfBerakning.HandelsbolagNY:
-				bool? nullable3 = this.HB_AutoNY.IsChecked;
-				enableControls = (nullable3.GetValueOrDefault() ? false : nullable3.HasValue);
+				bool? hbAutoNY = this.HB_AutoNY.IsChecked;
+				enableControls = (hbAutoNY.GetValueOrDefault() ? false : hbAutoNY.HasValue);
 				break;
 
 			default:
@@ -606,15 +606,15 @@ namespace SkatteberakningMain
 			// The value is read back after writing and pushed to all eight preview checkboxes, so
 			// every tab shows the same stored setting. Any value other than "0", including a
 			// missing one, shows as checked.
-			string str = registry.Read("ForhandsgranskaUtskriftSB");
-			this.Fysiker_forhandsgranska.IsChecked = new bool?(str == "0" != true);
-			this.FysikerNY_forhandsgranska.IsChecked = new bool?(str == "0" != true);
-			this.AB_forhandsgranska.IsChecked = new bool?(str == "0" != true);
-			this.AktiebolagNY_forhandsgranska.IsChecked = new bool?(str == "0" != true);
-			this.HB_forhandsgranska.IsChecked = new bool?(str == "0" != true);
-			this.HBNY_forhandsgranska.IsChecked = new bool?(str == "0" != true);
-			this.Stiftelse_forhandsgranska.IsChecked = new bool?(str == "0" != true);
-			this.StiftelseNY_forhandsgranska.IsChecked = new bool?(str == "0" != true);
+			string previewSetting = registry.Read("ForhandsgranskaUtskriftSB");
+			this.Fysiker_forhandsgranska.IsChecked = new bool?(previewSetting == "0" != true);
+			this.FysikerNY_forhandsgranska.IsChecked = new bool?(previewSetting == "0" != true);
+			this.AB_forhandsgranska.IsChecked = new bool?(previewSetting == "0" != true);
+			this.AktiebolagNY_forhandsgranska.IsChecked = new bool?(previewSetting == "0" != true);
+			this.HB_forhandsgranska.IsChecked = new bool?(previewSetting == "0" != true);
+			this.HBNY_forhandsgranska.IsChecked = new bool?(previewSetting == "0" != true);
+			this.Stiftelse_forhandsgranska.IsChecked = new bool?(previewSetting == "0" != true);
+			this.StiftelseNY_forhandsgranska.IsChecked = new bool?(previewSetting == "0" != true);
 		}
 
 		/// <summary>
@@ -629,10 +629,10 @@ namespace SkatteberakningMain
 			{
 				return;
 			}
-			string str = button.Name;
-			if (str != null)
+			string buttonName = button.Name;
+			if (buttonName != null)
 			{
-				switch (str)
+				switch (buttonName)
 				{
 				case "Aktiebolag_skriv_ut":
 				{
