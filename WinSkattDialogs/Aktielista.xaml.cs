@@ -161,7 +161,7 @@ namespace WinSkattDialogs
            
             try
             {
-                String str = null;
+                String line = null;
 
                 System.IO.TextReader txt;
                 // The second argument makes the reader detect the encoding from a byte order mark.
@@ -169,12 +169,12 @@ namespace WinSkattDialogs
 
                 while (again)
                 {
-                    str = txt.ReadLine();
-                    if(str != null)
+                    line = txt.ReadLine();
+                    if(line != null)
                     {
                         // Each line must give name, closing price, dividend, type and ISIN in that
                         // order; all values are stored as untrimmed-free strings, not numbers.
-                        String[] tempoutputs = str.Split(delimeters, StringSplitOptions.None);
+                        String[] tempoutputs = line.Split(delimeters, StringSplitOptions.None);
                         if (tempoutputs.Length >= 5)
                         {
                             namn.Add(tempoutputs[0].Trim());

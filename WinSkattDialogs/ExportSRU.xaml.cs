@@ -527,9 +527,9 @@ namespace WinSkattDialogs
 
             // Uppdatera raderna
             int radnummer = 1;
-            foreach (object obj in dataView.SourceCollection)
+            foreach (object item in dataView.SourceCollection)
             {
-                DataRowView drView = obj as DataRowView;
+                DataRowView drView = item as DataRowView;
                 DataRow dr_temp = drView.Row;
 
                 for (int i = 0; i < currentTable.Rows.Count; i++)

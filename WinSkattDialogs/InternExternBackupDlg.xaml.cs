@@ -690,9 +690,9 @@ namespace WinSkattDialogs
 					}
 				}
 				//Compare the timestamp between the latest created file and the first created file.(use Get last write time instead of getcreationtime)
-				fileNames.Sort((obj0, obj1) => {
-					DateTime f = System.IO.File.GetLastWriteTime(backupFolder + @"\" + obj0);
-					DateTime f2 = System.IO.File.GetLastWriteTime(backupFolder + @"\" + obj1);
+				fileNames.Sort((fileName0, fileName1) => {
+					DateTime f = System.IO.File.GetLastWriteTime(backupFolder + @"\" + fileName0);
+					DateTime f2 = System.IO.File.GetLastWriteTime(backupFolder + @"\" + fileName1);
 					
 					// Each timestamp is flattened to digits by dropping ':' and '-' from the short
 					// date plus the long time, then parsed as a long. This only yields a number

@@ -98,10 +98,10 @@ namespace WinSkattDialogs
         {
             // ShowDialog blocks until the dialog closes; the caller then reads the static Cancel
             // to learn how it was closed.
-            Kod64 obj = new Kod64();
-            obj.Initialize(K12IsConnected, Is2192Connected);
-            obj.ShowDialog();
-            obj = null;
+            Kod64 dialog = new Kod64();
+            dialog.Initialize(K12IsConnected, Is2192Connected);
+            dialog.ShowDialog();
+            dialog = null;
         }
 
         /// <summary>

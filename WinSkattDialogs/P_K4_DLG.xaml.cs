@@ -209,12 +209,12 @@ namespace WinSkattDialogs
             }
             // Headers look like "K4-3" or "K4 - 3". Trim handles the spaces in the second form.
             // The header of the first tab, "K4", has no dash and means copy 1.
-            string str = header.Split('-')[1].Trim();
-            multNo = long.Parse(str);
+            string multNoText = header.Split('-')[1].Trim();
+            multNo = long.Parse(multNoText);
             
             // A placeholder tab made by Reload or CreateNewTab gets its real page content the
             // first time it is focused.
-            if (!initiated.Contains(str))
+            if (!initiated.Contains(multNoText))
             {
                 initiated.Add(multNo.ToString());
                 CreateTabMult(226, 226000, 0, multNo, K4MainTabCtrl);

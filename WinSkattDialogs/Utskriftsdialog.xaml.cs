@@ -571,9 +571,9 @@ namespace WinSkattDialogs
 			}
 			else
 			{
-				double num = 0;
-				Double.TryParse(TextBoxAntal.Text, out num);
-				if (num == 0)
+				double antal = 0;
+				Double.TryParse(TextBoxAntal.Text, out antal);
+				if (antal == 0)
 				{
 					TextBoxAntal.Text = "1";
 				}
