@@ -274,8 +274,8 @@ namespace SkatteberakningDialogs
     }
     private void TextBox_KeyDown(object sender, KeyEventArgs e)
     {
-      var tmp = sender as TextBox;
-      if (tmp == null)
+      var textBox = sender as TextBox;
+      if (textBox == null)
         return;
 
       switch (e.Key)
@@ -299,8 +299,8 @@ namespace SkatteberakningDialogs
 
     private void Button_Click(object sender, RoutedEventArgs e)
     {
-      var tmp = sender as Button;
-      if (tmp == null)
+      var button = sender as Button;
+      if (button == null)
         return;
       // Chooses the detail dialog from the global calculation type, not from the berakning value
       // this dialog was initialised with.
@@ -320,19 +320,19 @@ namespace SkatteberakningDialogs
     #endregion
     private void TextBox_GotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
     {
-      var tmp = sender as TextBox;
-      if(tmp == null)
+      var textBox = sender as TextBox;
+      if(textBox == null)
         return;
-      oldValues[tmp] = FormatString.StringToDouble(tmp.Text);
+      oldValues[textBox] = FormatString.StringToDouble(textBox.Text);
     }
     private void TextBox_LostFocus(object sender, RoutedEventArgs e)
     {
-      var tmp = sender as TextBox;
-      if (tmp == null)
+      var textBox = sender as TextBox;
+      if (textBox == null)
         return;
       // Exact double comparison is enough here because both sides come from the same parse of the
       // text.
-      if (!oldValues.TryGetValue(tmp, out double old) || old != FormatString.StringToDouble(tmp.Text))
+      if (!oldValues.TryGetValue(textBox, out double old) || old != FormatString.StringToDouble(textBox.Text))
       {
         ProcessDialog(berakning);
         Skatteberakning.Instance.SumCurrentBerakning(false);        

@@ -175,19 +175,19 @@ namespace WinSkattDialogs
                     {
                         if (winSkattAppData.NotWK)
                         {
-                            DataRow temp = null;
-                            temp = DataBase.GetAppData(basInfo.PersonNo, "winskatt");
-                            if (temp != null)
+                            DataRow appDataRow = null;
+                            appDataRow = DataBase.GetAppData(basInfo.PersonNo, "winskatt");
+                            if (appDataRow != null)
                             {
                                 if (setTillSKM)
                                 {
-                                    temp["Status"] = "8"; // lämnad till SKM
-                                    temp["DatumLamnadTillSKM"] = DateTime.Today.Date.ToShortDateString();
+                                    appDataRow["Status"] = "8"; // lämnad till SKM
+                                    appDataRow["DatumLamnadTillSKM"] = DateTime.Today.Date.ToShortDateString();
                                 }
-                                temp["SRULamnad"] = true;
-                                temp["DatumSRULamnad"] = DateTime.Today.Date.ToShortDateString();
+                                appDataRow["SRULamnad"] = true;
+                                appDataRow["DatumSRULamnad"] = DateTime.Today.Date.ToShortDateString();
 
-                                DataBase.SetAppData(temp);
+                                DataBase.SetAppData(appDataRow);
                             }
                         }
                     }
@@ -288,21 +288,21 @@ namespace WinSkattDialogs
                         {
                             if (winSkattAppData.NotWK && DataBase.AppDataExist(basInfo.PersonNo, "winskatt"))
                             {
-                                DataRow temp = DataBase.GetAppData(basInfo.PersonNo, "winskatt");
-                                if (temp != null)
+                                DataRow appDataRow = DataBase.GetAppData(basInfo.PersonNo, "winskatt");
+                                if (appDataRow != null)
                                 {
                                     // Update data
-                                    myStatus = GetStatus(temp["Status"].ToString());
-                                    winSkattAppData.Status = temp["Status"].ToString();
-                                    dateExported = temp["DatumSRULamnad"].ToString();
+                                    myStatus = GetStatus(appDataRow["Status"].ToString());
+                                    winSkattAppData.Status = appDataRow["Status"].ToString();
+                                    dateExported = appDataRow["DatumSRULamnad"].ToString();
                                     winSkattAppData.DatumSRULamnad = dateExported;
-                                    winSkattAppData.DatumPoborjad = temp["DatumPaborjad"].ToString();
-                                    winSkattAppData.DatumFardig = temp["DatumFardig"].ToString();
-                                    winSkattAppData.DatumHosKlient = temp["DatumHosKlient"].ToString();
-                                    winSkattAppData.DatumUnderskriven = temp["DatumUnderskriven"].ToString();
-                                    winSkattAppData.DatumTillSKM = temp["DatumLamnadTillSKM"].ToString();
-                                    winSkattAppData.DatumAnstandEnligtPlan = temp["AnstandsDatumEnligtPlan"].ToString();
-                                    winSkattAppData.DatumAnstandIndividuellt = temp["AnstandsDatumIndividuellt"].ToString();
+                                    winSkattAppData.DatumPoborjad = appDataRow["DatumPaborjad"].ToString();
+                                    winSkattAppData.DatumFardig = appDataRow["DatumFardig"].ToString();
+                                    winSkattAppData.DatumHosKlient = appDataRow["DatumHosKlient"].ToString();
+                                    winSkattAppData.DatumUnderskriven = appDataRow["DatumUnderskriven"].ToString();
+                                    winSkattAppData.DatumTillSKM = appDataRow["DatumLamnadTillSKM"].ToString();
+                                    winSkattAppData.DatumAnstandEnligtPlan = appDataRow["AnstandsDatumEnligtPlan"].ToString();
+                                    winSkattAppData.DatumAnstandIndividuellt = appDataRow["AnstandsDatumIndividuellt"].ToString();
 
                                     // Save file
                                     DateTime lastedited = fi.LastWriteTime;
@@ -590,12 +590,12 @@ namespace WinSkattDialogs
             int radnummer = 0;
             foreach (DataRowView drView in dataView)
             {
-                string temp = "";
+                string rowText = "";
                 // Fields are joined with "¤", which the "LISTA" print layout splits on. Numbering
                 // follows the view's current sort and filter order, not the Rad column.
-                temp = ((radnummer + 1).ToString() + "¤" + drView[0].ToString() + "¤" + drView[1].ToString() + "¤" + drView[2].ToString() + "¤" + drView[4].ToString());
+                rowText = ((radnummer + 1).ToString() + "¤" + drView[0].ToString() + "¤" + drView[1].ToString() + "¤" + drView[2].ToString() + "¤" + drView[4].ToString());
 
-                report.UserData.Add(temp);
+                report.UserData.Add(rowText);
                 radnummer += 1;
             }
             PreviewDialog.printDialogUserData = report;

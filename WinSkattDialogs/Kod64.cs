@@ -228,8 +228,8 @@ namespace WinSkattDialogs
                     // Same eight fields as the sum in PreProcessDialog; a field added to one sum
                     // must be added to the other. Example: 100 + 50 + 0 + 0 + 0 + 0 + 0 + 25 gives
                     // 175.
-                    long temp = FormatString.StringToLong(Text1.Text) + FormatString.StringToLong(Text2.Text) + FormatString.StringToLong(Text3.Text) + FormatString.StringToLong(Text4.Text) + FormatString.StringToLong(Text5.Text) + FormatString.StringToLong(Text6.Text) + FormatString.StringToLong(Text7.Text) + FormatString.StringToLong(Text9.Text);
-                    Text8.Text = WinSkattForm.FormatInput(temp);
+                    long sum = FormatString.StringToLong(Text1.Text) + FormatString.StringToLong(Text2.Text) + FormatString.StringToLong(Text3.Text) + FormatString.StringToLong(Text4.Text) + FormatString.StringToLong(Text5.Text) + FormatString.StringToLong(Text6.Text) + FormatString.StringToLong(Text7.Text) + FormatString.StringToLong(Text9.Text);
+                    Text8.Text = WinSkattForm.FormatInput(sum);
 
                     break;
             }

@@ -37,10 +37,10 @@ namespace WinSkattDialogs {
                     
                     if (printDialogUserData is System.Collections.Generic.List<string>) 
                     {
-                        var temp = printDialogUserData as System.Collections.Generic.List<string>;
-                        for (int i = 0; i < temp.Count; i++) 
+                        var userDataList = printDialogUserData as System.Collections.Generic.List<string>;
+                        for (int i = 0; i < userDataList.Count; i++) 
                         {
-                            tagValue += temp[i];
+                            tagValue += userDataList[i];
                         }
                     }
                 }
