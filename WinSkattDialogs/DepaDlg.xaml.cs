@@ -102,30 +102,30 @@ namespace WinSkattDialogs
                 // Each box gets its own blank first item, since one ComboBoxItem can only sit in
                 // one ItemsControl. With the ascending sort the blank sorts first, so
                 // SelectedIndex 0 below selects it.
-                ComboBoxItem item = new ComboBoxItem();
-                item.Content = "";
-                CBOXANDRADEPA.Items.Add(item);
-                ComboBoxItem item1 = new ComboBoxItem();
-                item1.Content = "";
-                CBOXTABORTDEPA.Items.Add(item1);
-                ComboBoxItem item2 = new ComboBoxItem();
-                item2.Content = "";
-                CBOXFORDELADEPA.Items.Add(item2);
-                ComboBoxItem item3 = new ComboBoxItem();
-                item3.Content = "";
-                CBOXFLYTTAFRANDEPA.Items.Add(item3);
-                ComboBoxItem item4 = new ComboBoxItem();
-                item4.Content = "";
-                CBOXFLYTTATILLDEPA.Items.Add(item4);
+                ComboBoxItem andraItem = new ComboBoxItem();
+                andraItem.Content = "";
+                CBOXANDRADEPA.Items.Add(andraItem);
+                ComboBoxItem taBortItem = new ComboBoxItem();
+                taBortItem.Content = "";
+                CBOXTABORTDEPA.Items.Add(taBortItem);
+                ComboBoxItem fordelaItem = new ComboBoxItem();
+                fordelaItem.Content = "";
+                CBOXFORDELADEPA.Items.Add(fordelaItem);
+                ComboBoxItem flyttaFranItem = new ComboBoxItem();
+                flyttaFranItem.Content = "";
+                CBOXFLYTTAFRANDEPA.Items.Add(flyttaFranItem);
+                ComboBoxItem flyttaTillItem = new ComboBoxItem();
+                flyttaTillItem.Content = "";
+                CBOXFLYTTATILLDEPA.Items.Add(flyttaTillItem);
                 
                 System.Collections.Generic.List<String> DeparList = WinSkattMain.Instance.GetDepaer();
                 for (int i = 0; i < DeparList.Count; i++)
                 {
-                    item = new ComboBoxItem();
-                    item1 = new ComboBoxItem();
-                    item2 = new ComboBoxItem();
-                    item3 = new ComboBoxItem();
-                    item4 = new ComboBoxItem();
+                    andraItem = new ComboBoxItem();
+                    taBortItem = new ComboBoxItem();
+                    fordelaItem = new ComboBoxItem();
+                    flyttaFranItem = new ComboBoxItem();
+                    flyttaTillItem = new ComboBoxItem();
 
                     string DepaSamling = "";
                     String[] NamnOchProc = DeparList[i].Split('_');
@@ -146,17 +146,17 @@ namespace WinSkattDialogs
                             DepaSamling = NamnOchProc[1];
                         }
                     }
-                    item.Content = DepaSamling;
-                    item1.Content = DepaSamling;
-                    item2.Content = DepaSamling;
-                    item3.Content = DepaSamling;
-                    item4.Content = DepaSamling;
+                    andraItem.Content = DepaSamling;
+                    taBortItem.Content = DepaSamling;
+                    fordelaItem.Content = DepaSamling;
+                    flyttaFranItem.Content = DepaSamling;
+                    flyttaTillItem.Content = DepaSamling;
                     
-                    CBOXANDRADEPA.Items.Add(item);
-                    CBOXTABORTDEPA.Items.Add(item1);
-                    CBOXFORDELADEPA.Items.Add(item2);
-                    CBOXFLYTTAFRANDEPA.Items.Add(item3);
-                    CBOXFLYTTATILLDEPA.Items.Add(item4);
+                    CBOXANDRADEPA.Items.Add(andraItem);
+                    CBOXTABORTDEPA.Items.Add(taBortItem);
+                    CBOXFORDELADEPA.Items.Add(fordelaItem);
+                    CBOXFLYTTAFRANDEPA.Items.Add(flyttaFranItem);
+                    CBOXFLYTTATILLDEPA.Items.Add(flyttaTillItem);
                 }
 
                 // The sort is added again on every call, and each call clears the items first, so
