@@ -570,7 +570,7 @@ namespace WinSkattDialogs
             obj.Rubrik = TextBox_Rubrik.Text;
             MainCore.HintText ht = MainCore.GetHintText(TextBox_Rubrik);
             // A heading that still equals the hint text is saved as empty.
-            if (ht != null && obj.Rubrik == (String)ht.hintText)
+            if (ht != null && obj.Rubrik == ht.hintText)
             {
                 obj.Rubrik = "";
             }

@@ -480,8 +480,8 @@ namespace WinSkattDialogs
                     window.WindowState = (WindowState)int.Parse(parts[4]);
                     if (setWidthandHeight)
                     {
-                        window.Width = double.Parse(parts[2]) * (double)srW;
-                        window.Height = double.Parse(parts[3]) * (double)srH;
+                        window.Width = double.Parse(parts[2]) * srW;
+                        window.Height = double.Parse(parts[3]) * srH;
                     }
                 }
             }

@@ -1234,7 +1234,7 @@ namespace WinSkattDialogs
 
 							// Tax agency forms are looked up by worksheet name with a "P_" prefix.
 							// A result of 0 means the name does not exist.
-							long formNo = (long)ApplicationInfo.FormInfo.GetWorksheetNo("P_" + formIdentify.ToUpper());
+							long formNo = ApplicationInfo.FormInfo.GetWorksheetNo("P_" + formIdentify.ToUpper());
 
 							if (formNo == 0)
 							{
