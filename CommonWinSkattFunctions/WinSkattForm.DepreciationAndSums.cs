@@ -494,15 +494,15 @@ namespace CommonWinSkattFunctions
         {
             if (XFirst.Length == 0 && XSecond.Length == 0)
             {
-                ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr = null;
+                WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr = null;
             }
             else if (XFirst == "X" && XSecond.Length == 0)
             {
-                ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr = true;
+                WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr = true;
             }
             else if (XFirst.Length == 0 && XSecond == "X")
             {
-                ((WinSkattInfo.WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr = false;
+                WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr = false;
             }
         }
         /// <summary>

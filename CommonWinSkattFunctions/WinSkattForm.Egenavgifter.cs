@@ -653,7 +653,7 @@ namespace CommonWinSkattFunctions
             double fEgenKommunalSkatt = 0;
             bool bMedlemISvenskaKyrkan = true;
             string rakenár;
-            WinSkattAppData appData = (WinSkattAppData)WinSkattMain.Instance.AppData;
+            WinSkattAppData appData = WinSkattMain.Instance.AppData;
 
             Namn = WinSkattMain.Instance.BasInfo.Name;
             PNR = WinSkattMain.Instance.BasInfo.PersonNo;

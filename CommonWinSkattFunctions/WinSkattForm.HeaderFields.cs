@@ -140,10 +140,10 @@ namespace CommonWinSkattFunctions
                 WinSkattMain.Instance.AnyForm.SetField(MakeControlNo(form.FormNo * 1000, 2), WinSkattMain.Instance.BasInfo.Name, form.MultNo);
                 WinSkattMain.Instance.AnyForm.SetField(MakeControlNo(form.FormNo * 1000, 1), WinSkattMain.Instance.BasInfo.PersonNo, form.MultNo);
                 WinSkattMain.Instance.AnyForm.SetField(MakeControlNo(form.FormNo * 1000, 5), WinSkattMain.Instance.AppData.RakenAr, form.MultNo);
-                WinSkattMain.Instance.AnyForm.SetField(MakeControlNo(form.FormNo * 1000, 3), ((WinSkattAppData)WinSkattMain.Instance.AppData).Kommun, form.MultNo);
+                WinSkattMain.Instance.AnyForm.SetField(MakeControlNo(form.FormNo * 1000, 3), WinSkattMain.Instance.AppData.Kommun, form.MultNo);
                 // Slot 4 receives KommunSkatt, ForsamlingsSkatt and BegravningsSkatt combined with
                 // +. Form 102 instead splits them into slot 950 and slot 951.
-                WinSkattMain.Instance.AnyForm.SetField(MakeControlNo(form.FormNo * 1000, 4), ((WinSkattAppData)WinSkattMain.Instance.AppData).KommunSkatt + ((WinSkattAppData)WinSkattMain.Instance.AppData).ForsamlingsSkatt + ((WinSkattAppData)WinSkattMain.Instance.AppData).BegravningsSkatt, form.MultNo);
+                WinSkattMain.Instance.AnyForm.SetField(MakeControlNo(form.FormNo * 1000, 4), WinSkattMain.Instance.AppData.KommunSkatt + WinSkattMain.Instance.AppData.ForsamlingsSkatt + WinSkattMain.Instance.AppData.BegravningsSkatt, form.MultNo);
                 break;
             case 846:
               WinSkattMain.Instance.AnyForm.SetField(MakeControlNo(form.FormNo * 1000, 1), WinSkattMain.Instance.BasInfo.PersonNo, form.MultNo);
@@ -182,7 +182,7 @@ namespace CommonWinSkattFunctions
             // Form 102 is the only case that fills municipality, both address lines, country, c/o
             // and the rates together. It relies on the same WinSkattAppData cast as form 660.
             case 102:
-                WinSkattMain.Instance.AnyForm.SetField(MakeControlNo(form.FormNo * 1000, 5), ((WinSkattAppData)WinSkattMain.Instance.AppData).Kommun, form.MultNo);
+                WinSkattMain.Instance.AnyForm.SetField(MakeControlNo(form.FormNo * 1000, 5), WinSkattMain.Instance.AppData.Kommun, form.MultNo);
                 WinSkattMain.Instance.AnyForm.SetField(MakeControlNo(form.FormNo * 1000, 6), WinSkattMain.Instance.BasInfo.PersonNo, form.MultNo);
                 WinSkattMain.Instance.AnyForm.SetField(MakeControlNo(form.FormNo * 1000, 7), WinSkattMain.Instance.BasInfo.Name, form.MultNo);
                 WinSkattMain.Instance.AnyForm.SetField(MakeControlNo(form.FormNo * 1000, 8), WinSkattMain.Instance.BasInfo.StreetAdress, form.MultNo);
@@ -191,8 +191,8 @@ namespace CommonWinSkattFunctions
                 WinSkattMain.Instance.AnyForm.SetField(MakeControlNo(form.FormNo * 1000, 200), WinSkattMain.Instance.BasInfo.COadress, form.MultNo);
                 // Municipal tax goes alone in slot 950. Slot 951 holds the church and burial rates
                 // combined with +.
-                WinSkattMain.Instance.AnyForm.SetField(MakeControlNo(form.FormNo * 1000, 950), ((WinSkattAppData)WinSkattMain.Instance.AppData).KommunSkatt, form.MultNo);
-                WinSkattMain.Instance.AnyForm.SetField(MakeControlNo(form.FormNo * 1000, 951), ((WinSkattAppData)WinSkattMain.Instance.AppData).ForsamlingsSkatt + ((WinSkattAppData)WinSkattMain.Instance.AppData).BegravningsSkatt, form.MultNo);
+                WinSkattMain.Instance.AnyForm.SetField(MakeControlNo(form.FormNo * 1000, 950), WinSkattMain.Instance.AppData.KommunSkatt, form.MultNo);
+                WinSkattMain.Instance.AnyForm.SetField(MakeControlNo(form.FormNo * 1000, 951), WinSkattMain.Instance.AppData.ForsamlingsSkatt + WinSkattMain.Instance.AppData.BegravningsSkatt, form.MultNo);
                 break;
           // Forms 420 to 426, excluding 425, share one layout with the address in slots 2 and 3.
           case 420:

@@ -48,8 +48,8 @@ namespace CommonWinSkattFunctions
 			CoreFormModel.Form aForm = WinSkattMainClass.WinSkattMain.Instance.FormModel.GetForm(FormNo, MultNo);
 			string tempInit = aForm.FormNo + "-" + aForm.EnclNoInternal;
 			// The Contains check keeps the key from being added twice when Initialize runs again.
-			if (!((WinSkattAppData)WinSkattMain.Instance.AppData).FormsInitialized.Contains(tempInit))
-				((WinSkattAppData)WinSkattMain.Instance.AppData).FormsInitialized.Add(tempInit);
+			if (!WinSkattMain.Instance.AppData.FormsInitialized.Contains(tempInit))
+				WinSkattMain.Instance.AppData.FormsInitialized.Add(tempInit);
 		}
 		/// <summary>
 		/// SumAll and GetBasuppgifter do nothing here. Worksheets override them, and other forms

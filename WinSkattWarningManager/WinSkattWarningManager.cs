@@ -3247,8 +3247,8 @@ namespace WinSkattWarningManager
       string descString;
 
       // Gör en varning ifall kommun/församling inte är angiven i någon form
-      string kommun = ((WinSkattAppData)WinSkattMain.Instance.AppData).Kommun.ToUpper(System.Globalization.CultureInfo.InvariantCulture);
-      string forsamling = ((WinSkattAppData)WinSkattMain.Instance.AppData).Forsamling.ToUpper(System.Globalization.CultureInfo.CurrentCulture);
+      string kommun = WinSkattMain.Instance.AppData.Kommun.ToUpper(System.Globalization.CultureInfo.InvariantCulture);
+      string forsamling = WinSkattMain.Instance.AppData.Forsamling.ToUpper(System.Globalization.CultureInfo.CurrentCulture);
 
       if (WinSkattMain.Instance.AnyForm.GetMainForm() != 0)
       {
