@@ -91,7 +91,7 @@ namespace ContextPanel
 
         private void RestoreWorksheet(object sender, RoutedEventArgs e)
         {
-            WinSkattMain.Instance.Restore(WinSkattMain.Instance.FormModel.GetForm(WinSkattMain.Instance.ActiveForm.FormNo, ((FormControlEvent)WinSkattMain.Instance.ActiveForm).MultNo));
+            WinSkattMain.Instance.Restore(WinSkattMain.Instance.FormModel.GetForm(WinSkattMain.Instance.ActiveForm.FormNo, WinSkattMain.Instance.ActiveForm.MultNo));
         }
 
         private void PrintCurrentForm(object sender, RoutedEventArgs e)
@@ -187,7 +187,7 @@ namespace ContextPanel
            if (GetAktieKurserFromSIX)
            {
                WinSkattMain.Instance.GetAktieKurser();
-               (WinSkattMain.Instance.ActiveForm as FormControlEvent).PreProcessForm();               
+               WinSkattMain.Instance.ActiveForm.PreProcessForm();               
            }
            GetAktieKurserFromSIX = false;
         }
@@ -211,7 +211,7 @@ namespace ContextPanel
 
 
             WinSkattDialogs.MarknadsvardeDlg.Open();
-            (WinSkattMain.Instance.ActiveForm as FormControlEvent).PreProcessForm();
+            WinSkattMain.Instance.ActiveForm.PreProcessForm();
         }
 
         private void Print(object sender, RoutedEventArgs e)
@@ -252,7 +252,7 @@ namespace ContextPanel
         private void Depaer(object sender, RoutedEventArgs e)
         {
             WinSkattDialogs.DepaDlg.Open();
-            (WinSkattMain.Instance.ActiveForm as FormControlEvent).PreProcessForm();
+            WinSkattMain.Instance.ActiveForm.PreProcessForm();
         }
 
         private void KopSaljAktier(object sender, RoutedEventArgs e)
@@ -264,7 +264,7 @@ namespace ContextPanel
             WinSkattDialogs.AktierKopSaljDlg.Depa = "Värdepappersdepå";
 
             WinSkattDialogs.AktierKopSaljDlg.Open();
-            (WinSkattMain.Instance.ActiveForm as FormControlEvent).PreProcessForm();
+            WinSkattMain.Instance.ActiveForm.PreProcessForm();
         }
 
         private void K4Totalt_Clicked(object sender, RoutedEventArgs e)
@@ -407,7 +407,7 @@ namespace ContextPanel
             if (!WinSkattDialogs.JobbSkatteAvdrag.Cancel)
             {
                 WinSkattMain.Instance.ActiveForm.UpdateCtrls();
-                (WinSkattMain.Instance.ActiveForm as FormControlEvent).PreProcessForm();
+                WinSkattMain.Instance.ActiveForm.PreProcessForm();
             }
         }
 
@@ -422,7 +422,7 @@ namespace ContextPanel
         {
             WinSkattMain.Instance.ActiveForm.GetValuesFromNENEA();
 
-            (WinSkattMain.Instance.ActiveForm as FormControlEvent).PreProcessForm();
+            WinSkattMain.Instance.ActiveForm.PreProcessForm();
 
             WinSkattMain.Instance.ActiveForm.UpdateCtrls();
         }
@@ -433,7 +433,7 @@ namespace ContextPanel
         {
             Button current_button = sender as Button;
             string val = current_button.Tag.ToString();
-            long formno = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo((val as String));
+            long formno = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(val);
             WinSkattMain.Instance.ShowForm(formno, 1);
         }
 
@@ -600,13 +600,13 @@ namespace ContextPanel
             // The copy number is read before importing, because the import may change the active
             // form. On copy 1 the form is refreshed in place; otherwise copy 1 of form 225 is
             // shown.
-            long multno = (WinSkattMain.Instance.ActiveForm as FormControlEvent).MultNo;
+            long multno = WinSkattMain.Instance.ActiveForm.MultNo;
 
             WinSkattMain.Instance.ImportK4Gen1(path);
 
             if (multno == 1)
             {
-                (WinSkattMain.Instance.ActiveForm as FormControlEvent).PreProcessForm();
+                WinSkattMain.Instance.ActiveForm.PreProcessForm();
                 WinSkattMain.Instance.ActiveForm.UpdateCtrls();
             }
             else
@@ -632,12 +632,12 @@ namespace ContextPanel
             // Delete warnings are switched off while the form is rebuilt and switched back on at
             // the end. If an exception is thrown in between, they stay off.
             WinSkattMain.Instance.ShowDeleteWarningK4 = false;
-            long multno_active_form = (WinSkattMain.Instance.ActiveForm as FormControlEvent).MultNo;
+            long multno_active_form = WinSkattMain.Instance.ActiveForm.MultNo;
             WinSkattFormWorksheet form_K4 = WinSkattMain.Instance.CreateTemplateForm(225000, multno_active_form) as WinSkattFormWorksheet;
             form_K4.MakeK4FromTransactions();
             if (multno_active_form == 1)
             {
-                (WinSkattMain.Instance.ActiveForm as FormControlEvent).PreProcessForm();
+                WinSkattMain.Instance.ActiveForm.PreProcessForm();
                 WinSkattMain.Instance.ActiveForm.UpdateCtrls();
             }
             else
@@ -671,7 +671,7 @@ namespace ContextPanel
 
             WinSkattMain.Instance.ShowDeleteWarningK4 = false;
 
-            long multno_active_form = (WinSkattMain.Instance.ActiveForm as FormControlEvent).MultNo;
+            long multno_active_form = WinSkattMain.Instance.ActiveForm.MultNo;
 
             // The template is created from the first copy of form 272, not from the active copy.
             // The active copy is used only to decide whether to refresh or to switch forms.
@@ -680,7 +680,7 @@ namespace ContextPanel
 
             if (multno_active_form == 1)
             {
-                (WinSkattMain.Instance.ActiveForm as FormControlEvent).PreProcessForm();
+                WinSkattMain.Instance.ActiveForm.PreProcessForm();
                 WinSkattMain.Instance.ActiveForm.UpdateCtrls();
             }
             else
@@ -722,7 +722,7 @@ namespace ContextPanel
             Button fromCtrl=(sender as Button);
 
             long form = WinSkattMain.Instance.ActiveForm.FormNo;
-            long mult = (WinSkattMain.Instance.ActiveForm as FormControlEvent).MultNo;
+            long mult = WinSkattMain.Instance.ActiveForm.MultNo;
 
             bool read_value = WinSkattMain.Instance.AppData.GetContextButtonStatus(form,mult,"rbK4Datum");
 
@@ -1195,7 +1195,7 @@ namespace ContextPanel
 
             // Page 1000 belongs to the first attachment-manager form and every other page to the
             // second. Each one keeps its own active form and last clicked element.
-            if ((WinSkattMain.Instance.ActiveForm as FormControlEvent).PageNo == 1000)
+            if (WinSkattMain.Instance.ActiveForm.PageNo == 1000)
             {
                 // The last clicked tree element's header must be a StackPanel whose first child is
                 // a Button. That button is passed along as the target of the menu action.
@@ -1225,7 +1225,7 @@ namespace ContextPanel
                 isXps=false;
             }
 
-            if ((WinSkattMain.Instance.ActiveForm as FormControlEvent).PageNo == 1000)
+            if (WinSkattMain.Instance.ActiveForm.PageNo == 1000)
             {
                 GeneralFormsInit.P_BILAGEHANTERARE_1_Init.GetActiveForm().PrintMarkedForms(isXps);
             }
@@ -1246,7 +1246,7 @@ namespace ContextPanel
                 isXps = false;
             }
 
-            if ((WinSkattMain.Instance.ActiveForm as FormControlEvent).PageNo == 1000)
+            if (WinSkattMain.Instance.ActiveForm.PageNo == 1000)
             {
                 GeneralFormsInit.P_BILAGEHANTERARE_1_Init.GetActiveForm().PrintAllForms(isXps);
             }
@@ -1267,7 +1267,7 @@ namespace ContextPanel
                 isXps = false;
             }
 
-            if ((WinSkattMain.Instance.ActiveForm as FormControlEvent).PageNo == 1000)
+            if (WinSkattMain.Instance.ActiveForm.PageNo == 1000)
             {
                 GeneralFormsInit.P_BILAGEHANTERARE_1_Init.GetActiveForm().PrintSelectedForms(isXps);
             }
@@ -1452,7 +1452,7 @@ namespace ContextPanel
             Menu menu = new Menu();
 
             long current_form = WinSkattMain.Instance.ActiveForm.FormNo;
-            long current_mult = (WinSkattMain.Instance.ActiveForm as FormControlEvent).MultNo;
+            long current_mult = WinSkattMain.Instance.ActiveForm.MultNo;
 
             long item_no = 1;
 
@@ -1462,7 +1462,7 @@ namespace ContextPanel
             {
                 CheckBox cb = new CheckBox();
 
-                cb.Content = item as string;
+                cb.Content = item;
                 cb.Tag = item_no;
                 cb.IsChecked = WinSkattMain.Instance.AppData.GetContextPopupButtonStatus(current_form, current_mult, "rbHamtaVardenFranBilaga", item_no);
                 cb.Click+=new RoutedEventHandler(ContextPopupButtonGetValueFromFormItemClicked);
@@ -1481,7 +1481,7 @@ namespace ContextPanel
             PopupButton pb_parent =(((clicked_item.Parent as Menu).Parent as PopupButton));
 
             long current_form = WinSkattMain.Instance.ActiveForm.FormNo;
-            long current_mult = (WinSkattMain.Instance.ActiveForm as FormControlEvent).MultNo;
+            long current_mult = WinSkattMain.Instance.ActiveForm.MultNo;
 
             // The tag is the 1-based position assigned when the menu was built. It is both the
             // stored-status key and the argument passed to GetValueFromForm.
@@ -1548,7 +1548,7 @@ namespace ContextPanel
         {
             WinSkattMain.Instance.ActiveForm.GetValuesFromINK2();
             WinSkattMain.Instance.ActiveForm.UpdateCtrls();
-            (WinSkattMain.Instance.ActiveForm as FormControlEvent).PreProcessForm();
+            WinSkattMain.Instance.ActiveForm.PreProcessForm();
             e.Handled = true;
         }
 
@@ -1556,7 +1556,7 @@ namespace ContextPanel
         {
             WinSkattMain.Instance.ActiveForm.GetValuesFromINK1();
             WinSkattMain.Instance.ActiveForm.UpdateCtrls();
-            (WinSkattMain.Instance.ActiveForm as FormControlEvent).PreProcessForm();
+            WinSkattMain.Instance.ActiveForm.PreProcessForm();
             e.Handled = true;
         }
 
@@ -1565,7 +1565,7 @@ namespace ContextPanel
             // The form is recalculated and redrawn only when the fetch from K10 reports success.
             if ((WinSkattMain.Instance.ActiveForm).GetValuesFromK10())
             {
-                (WinSkattMain.Instance.ActiveForm as FormControlEvent).PreProcessForm();
+                WinSkattMain.Instance.ActiveForm.PreProcessForm();
                 WinSkattMain.Instance.ActiveForm.UpdateCtrls();
             }
             
@@ -1589,7 +1589,7 @@ namespace ContextPanel
                     {
                         fretag = WinSkattMain.Instance.ForetagListSELVATO[i];
 
-                        if (fretag.MultNo != (WinSkattMain.Instance.ActiveForm as FormControlEvent).MultNo)
+                        if (fretag.MultNo != WinSkattMain.Instance.ActiveForm.MultNo)
                         {
                             fretag.IsActiveftg = false;
                         }

@@ -212,8 +212,8 @@ namespace WinSkattEventManager
             // startupVerticalOffset so the view keeps its position. The cast assumes the active
             // form is the attachment manager.
             double scrollbarOffset = P_BILAGEHANTERARE_1_Init.GetActiveForm().MainScreen_Scroller.VerticalOffset;
-            ((FormControlEvent)((Forms.P_BILAGEHANTERARE_1)WinSkattMain.Instance.ActiveForm)).PostProcessForm();
-            ((FormControlEvent)((Forms.P_BILAGEHANTERARE_1)WinSkattMain.Instance.ActiveForm)).PreProcessForm();
+            ((Forms.P_BILAGEHANTERARE_1)WinSkattMain.Instance.ActiveForm).PostProcessForm();
+            ((Forms.P_BILAGEHANTERARE_1)WinSkattMain.Instance.ActiveForm).PreProcessForm();
             P_BILAGEHANTERARE.startupVerticalOffset = scrollbarOffset;
           }
           break;
@@ -252,8 +252,8 @@ namespace WinSkattEventManager
             }
 
             double scrollbarOffset = P_BILAGEHANTERARE_1_Init.GetActiveForm().MainScreen_Scroller.VerticalOffset;
-            ((FormControlEvent)((Forms.P_BILAGEHANTERARE_1)WinSkattMain.Instance.ActiveForm)).PostProcessForm();
-            ((FormControlEvent)((Forms.P_BILAGEHANTERARE_1)WinSkattMain.Instance.ActiveForm)).PreProcessForm();
+            ((Forms.P_BILAGEHANTERARE_1)WinSkattMain.Instance.ActiveForm).PostProcessForm();
+            ((Forms.P_BILAGEHANTERARE_1)WinSkattMain.Instance.ActiveForm).PreProcessForm();
             P_BILAGEHANTERARE.startupVerticalOffset = scrollbarOffset;
             break;
           }        
@@ -321,8 +321,8 @@ namespace WinSkattEventManager
               }
             }
             double scrollbarOffset = P_BILAGEHANTERARE_1_Init.GetActiveForm().MainScreen_Scroller.VerticalOffset;
-            ((FormControlEvent)((Forms.P_BILAGEHANTERARE_1)WinSkattMain.Instance.ActiveForm)).PostProcessForm();
-            ((FormControlEvent)((Forms.P_BILAGEHANTERARE_1)WinSkattMain.Instance.ActiveForm)).PreProcessForm();
+            ((Forms.P_BILAGEHANTERARE_1)WinSkattMain.Instance.ActiveForm).PostProcessForm();
+            ((Forms.P_BILAGEHANTERARE_1)WinSkattMain.Instance.ActiveForm).PreProcessForm();
             P_BILAGEHANTERARE.startupVerticalOffset = scrollbarOffset;
           }
           break;
@@ -341,8 +341,8 @@ namespace WinSkattEventManager
             WinSkattMain.Instance.DeleteForm(realObject.formNo, realObject.multNo);
 
             double scrollbarOffset = P_BILAGEHANTERARE_1_Init.GetActiveForm().MainScreen_Scroller.VerticalOffset;
-            ((FormControlEvent)((Forms.P_BILAGEHANTERARE_1)WinSkattMain.Instance.ActiveForm)).PostProcessForm();
-            ((FormControlEvent)((Forms.P_BILAGEHANTERARE_1)WinSkattMain.Instance.ActiveForm)).PreProcessForm();
+            ((Forms.P_BILAGEHANTERARE_1)WinSkattMain.Instance.ActiveForm).PostProcessForm();
+            ((Forms.P_BILAGEHANTERARE_1)WinSkattMain.Instance.ActiveForm).PreProcessForm();
             P_BILAGEHANTERARE.startupVerticalOffset = scrollbarOffset;
             break;
           }
