@@ -233,9 +233,7 @@ namespace CommonWinSkattFunctions
             // Worksheet names are looked up with a P_ prefix; names already containing it anywhere
             // are left as they are.
             if (!formName.Contains("P_")) { formName = formName.Insert(0, "P_"); }
-            long formNo = 0;
-            formNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(formName);
-            return formNo;
+            return CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(formName);
         }
 
 
@@ -243,8 +241,7 @@ namespace CommonWinSkattFunctions
         {
             CoreFormModel.Form form = FormModel.GetForm(FormNo, MultNo);
             // The tick box reads 1 when ticked; any other value marks the form as not finished.
-            double value = GetField(controlNo);
-            if (value == 1)
+            if (GetField(controlNo) == 1)
             {
                 form.Finished = true;
             }
@@ -286,15 +283,15 @@ namespace CommonWinSkattFunctions
             }
 
             //fix so it finds the textbox (if/while)
-            DependencyObject obj = element;
+            DependencyObject node = element;
             // Walks up the visual tree to a page field, so a click on a text box's inner parts
             // still finds the box; only a plain TextBox goes on from here.
-            while (obj != null && !(obj is TextBox && ((TextBox)obj).Name.Contains("P_")) && !(obj is RichTextBox) && !(obj is DataGrid))
-                obj = VisualTreeHelper.GetParent(obj);
+            while (node != null && !(node is TextBox && ((TextBox)node).Name.Contains("P_")) && !(node is RichTextBox) && !(node is DataGrid))
+                node = VisualTreeHelper.GetParent(node);
 
-            if (obj != null)
+            if (node != null)
             {
-                element = obj as FrameworkElement;
+                element = node as FrameworkElement;
             }
 
             if (element != null && element.GetType() == typeof(TextBox))
@@ -364,24 +361,24 @@ namespace CommonWinSkattFunctions
 
             // Step is the numeric suffix of the counter name minus that of the first selected
             // element, e.g. P_X_16 and P_X_9 give 7; both suffixes must parse as numbers.
-            string[] t1 = firstElement.Split('_');
-            string[] t2 = popupMenuString_CounterElement_Name.Split('_');
-            long step = long.Parse(t2[t2.Length - 1]) - long.Parse(t1[t1.Length - 1]);
+            string[] firstNameParts = firstElement.Split('_');
+            string[] counterNameParts = popupMenuString_CounterElement_Name.Split('_');
+            long step = long.Parse(counterNameParts[counterNameParts.Length - 1]) - long.Parse(firstNameParts[firstNameParts.Length - 1]);
 
-            string array = "";
+            string caseCode = "";
 
             // Produces one switch case calling InitializePopupMenu(step, end, texts, elements...)
             // in the same form as SetupInfogaTaBortPopupMenu uses.
-            array += "case C." + CoreInfo.ApplicationInfo.FormInfo.GetWorksheetName(FormNo) + ":\n";
-            array += "WinSkattMain.Instance.InitializePopupMenu(" + step + ", C." + popupMenuString_EndElement_Name + ", tmpDefaultArray";
+            caseCode += "case C." + CoreInfo.ApplicationInfo.FormInfo.GetWorksheetName(FormNo) + ":\n";
+            caseCode += "WinSkattMain.Instance.InitializePopupMenu(" + step + ", C." + popupMenuString_EndElement_Name + ", tmpDefaultArray";
 
             for (int i = 0; i < popupMenuString_ElementList_Names.Count; i++)
             {
-                array += ", ";
-                array += "C." + popupMenuString_ElementList_Names[i];
+                caseCode += ", ";
+                caseCode += "C." + popupMenuString_ElementList_Names[i];
             }
 
-            array += ");\nbreak;";
+            caseCode += ");\nbreak;";
 
             popupMenuString_ElementList_Names.Clear();
 
@@ -392,7 +389,7 @@ namespace CommonWinSkattFunctions
             Directory.CreateDirectory(folderPathTemplate);
             StreamWriter writer = new StreamWriter(path);
 
-            writer.Write(array);
+            writer.Write(caseCode);
 
             writer.Close();
 
