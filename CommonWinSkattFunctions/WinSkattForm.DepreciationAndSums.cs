@@ -157,8 +157,7 @@ namespace CommonWinSkattFunctions
         {
             long multno = GetMultNo();
             long formno = GetFormNo();
-            bool btnStatus = WinSkattMainClass.WinSkattMain.Instance.AppData.GetContextPopupButtonStatus(formno, multno, contextPanelCtrl, index);
-            return btnStatus;
+            return WinSkattMainClass.WinSkattMain.Instance.AppData.GetContextPopupButtonStatus(formno, multno, contextPanelCtrl, index);
 
         }
           

@@ -184,36 +184,36 @@ namespace CommonWinSkattFunctions
 
 			// Överföring klar
 			// Kontrollera positivt kapital på sid 11 KL2R, hämta i så fall beloppet.
-			long m11 = GetFirstMultNoInForm(187);
+			long multNo = GetFirstMultNoInForm(187);
 			// kapslut starts from the first instance of form 187 only and is then added to for
 			// every instance of form 196. An instance is counted only when its X field is unset
 			// and its check field is non-zero.
 			double kapslut = 0.0;
-			if(FormExist(187, m11))
+			if(FormExist(187, multNo))
 			{
-				if(!IsXSet(187000023, m11))
+				if(!IsXSet(187000023, multNo))
 				{
-					if(GetField(187005075, m11) != 0.0)
+					if(GetField(187005075, multNo) != 0.0)
 					{
-						kapslut = GetField(187005072, m11);
+						kapslut = GetField(187005072, multNo);
 					}
 				}
 			}
-			m11 = GetFirstMultNoInForm(196);
+			multNo = GetFirstMultNoInForm(196);
 			// GetNextMultNoInForm returning 0 ends the walk over the instances of form 196.
-			while(m11 != 0)
+			while(multNo != 0)
 			{
-				if(FormExist(196, m11))
+				if(FormExist(196, multNo))
 				{
-					if(!IsXSet(196000011, m11))
+					if(!IsXSet(196000011, multNo))
 					{
-						if(GetField(196000049, m11) != 0.0)
+						if(GetField(196000049, multNo) != 0.0)
 						{
-							kapslut += GetField(196000048, m11);
+							kapslut += GetField(196000048, multNo);
 						}
 					}
 				}
-				m11 = GetNextMultNoInForm(196, m11);
+				multNo = GetNextMultNoInForm(196, multNo);
 			}
 			SetField(410000022, kapslut);
 			// Överföring av underskott från närings- och periodiseringsfonder
@@ -536,8 +536,7 @@ namespace CommonWinSkattFunctions
 		public override List<long> SaveTabItem_GetFormNosToIgnore()
 		{
 			// No form numbers are excluded at present, so the list is always empty.
-			List<long> formNos = new List<long>();
-			return formNos;
+			return new List<long>();
 		}
 
 		/// <summary>
@@ -636,14 +635,14 @@ namespace CommonWinSkattFunctions
 		{
 			get
 			{
-				string str;
+				string year;
 				string yearString = "";
-				str = FormatString.LongToString(DateTime.Today.Year);
+				year = FormatString.LongToString(DateTime.Today.Year);
 				// Takes the last two characters of a four-digit year. Any other length gives an
 				// empty string.
-				if(str.Length == 4)
+				if(year.Length == 4)
 				{
-					yearString = str.Substring(2, 2);
+					yearString = year.Substring(2, 2);
 				}
 				return yearString;
 			}

@@ -41,11 +41,11 @@ namespace CommonWinSkattFunctions
             if (!OverHundredYearsOld(pnr))
             {
                 // Pensionärerna borde inte ports in...
-                string xx = pnr.Substring(0, 2); // fick inte att fungera med FormattString.Substring(pnr,0,2)
+                string birthYY = pnr.Substring(0, 2); // fick inte att fungera med FormattString.Substring(pnr,0,2)
                 // The upper bound of 99 only fails for values that are not two plain digits.
                 // Inside 00 to 99, only the comparison with the current year + 1 decides the
                 // century.
-                if (FormatString.StringToLong(xx) >= FormatString.StringToLong(GetTwoDigitYearString) + 1 && FormatString.StringToLong(xx) <= 99)
+                if (FormatString.StringToLong(birthYY) >= FormatString.StringToLong(GetTwoDigitYearString) + 1 && FormatString.StringToLong(birthYY) <= 99)
                 {
                     return false;
                 }

@@ -46,10 +46,10 @@ namespace CommonWinSkattFunctions
 		public virtual void Initialize()
 		{
 			CoreFormModel.Form aForm = WinSkattMainClass.WinSkattMain.Instance.FormModel.GetForm(FormNo, MultNo);
-			string tempInit = aForm.FormNo + "-" + aForm.EnclNoInternal;
+			string initializedKey = aForm.FormNo + "-" + aForm.EnclNoInternal;
 			// The Contains check keeps the key from being added twice when Initialize runs again.
-			if (!WinSkattMain.Instance.AppData.FormsInitialized.Contains(tempInit))
-				WinSkattMain.Instance.AppData.FormsInitialized.Add(tempInit);
+			if (!WinSkattMain.Instance.AppData.FormsInitialized.Contains(initializedKey))
+				WinSkattMain.Instance.AppData.FormsInitialized.Add(initializedKey);
 		}
 		/// <summary>
 		/// SumAll and GetBasuppgifter do nothing here. Worksheets override them, and other forms
