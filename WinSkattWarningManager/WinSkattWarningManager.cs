@@ -446,64 +446,64 @@ namespace WinSkattWarningManager
     /// so subclasses of these containers are not descended into. An Expander is followed only when
     /// its content is a Grid.
     /// </summary>
-    private static void GetTextBoxes_Recursive(Object obj, ref List<TextBox> objList)
+    private static void GetTextBoxes_Recursive(Object node, ref List<TextBox> textBoxes)
     {
       // A null node, such as an empty tab, simply ends that branch.
-      if (obj == null)
+      if (node == null)
       {
         return;
       }
 
-      if (obj.GetType() == typeof(TextBox))
+      if (node.GetType() == typeof(TextBox))
       {
-        objList.Add(obj as TextBox);
+        textBoxes.Add(node as TextBox);
       }
-      else if (obj.GetType() == typeof(Expander))
+      else if (node.GetType() == typeof(Expander))
       {
-        Expander element = obj as Expander;
+        Expander element = node as Expander;
         if (element.Content.GetType() == typeof(Grid))
         {
-          GetTextBoxes_Recursive(element.Content, ref objList);
+          GetTextBoxes_Recursive(element.Content, ref textBoxes);
         }
       }
-      else if (obj.GetType() == typeof(TabControl))
+      else if (node.GetType() == typeof(TabControl))
       {
-        TabControl element = obj as TabControl;
+        TabControl element = node as TabControl;
         for (int i = 0; i < element.Items.Count; i++)
         {
-          GetTextBoxes_Recursive(element.Items[i], ref objList);
+          GetTextBoxes_Recursive(element.Items[i], ref textBoxes);
         }
       }
-      else if (obj.GetType() == typeof(TabItem))
+      else if (node.GetType() == typeof(TabItem))
       {
-        TabItem element = obj as TabItem;
+        TabItem element = node as TabItem;
         if (element.Content != null)
         {
-          GetTextBoxes_Recursive(element.Content, ref objList);
+          GetTextBoxes_Recursive(element.Content, ref textBoxes);
         }
       }
-      else if (obj.GetType() == typeof(Canvas))
+      else if (node.GetType() == typeof(Canvas))
       {
-        Canvas element = obj as Canvas;
+        Canvas element = node as Canvas;
         for (int i = 0; i < element.Children.Count; i++)
         {
-          GetTextBoxes_Recursive(element.Children[i], ref objList);
+          GetTextBoxes_Recursive(element.Children[i], ref textBoxes);
         }
       }
-      else if (obj.GetType() == typeof(Grid))
+      else if (node.GetType() == typeof(Grid))
       {
-        Grid element = obj as Grid;
+        Grid element = node as Grid;
         for (int i = 0; i < element.Children.Count; i++)
         {
-          GetTextBoxes_Recursive(element.Children[i], ref objList);
+          GetTextBoxes_Recursive(element.Children[i], ref textBoxes);
         }
       }
-      else if (obj.GetType() == typeof(StackPanel))
+      else if (node.GetType() == typeof(StackPanel))
       {
-        StackPanel element = obj as StackPanel;
+        StackPanel element = node as StackPanel;
         for (int i = 0; i < element.Children.Count; i++)
         {
-          GetTextBoxes_Recursive(element.Children[i], ref objList);
+          GetTextBoxes_Recursive(element.Children[i], ref textBoxes);
         }
       }
     }
@@ -742,10 +742,10 @@ namespace WinSkattWarningManager
               double MaxPeriodEfterPension = 1.0731707317073171;
               MaxPeriodEfterPension = CTMath.RoundDecimals(4, MaxPeriodEfterPension);
               double MaxAvdrag = 2800 * MaxPeriodEfterPension;
-              double x1 = CTMath.RoundDecimalsDown(4, 1.1375);
+              double favFactor = CTMath.RoundDecimalsDown(4, 1.1375);
               // The factor 1.1375 already has four decimals. MaxFAV is therefore round(1.1375 ×
               // 6000) = 6825, and formularAFast is round(6825 / 0.0075) = 910 000.
-              double MaxFAV = CTMath.Round(x1 * 6000);
+              double MaxFAV = CTMath.Round(favFactor * 6000);
               double formularAFast = CTMath.Round(MaxFAV / 0.0075);
               double avdraget = 0;
 
@@ -2427,22 +2427,22 @@ namespace WinSkattWarningManager
         //kolla 3K mot N4 om uppskov
         formNO = 203;
         multNO = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(formNO);
-        long multNoN4 = 250;
-        long multNoN4second = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(multNoN4);
+        long formNoN4 = 250;
+        long multNoN4 = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(formNoN4);
 
-        if ((multNO != 0) && (multNoN4second != 0))
+        if ((multNO != 0) && (multNoN4 != 0))
         {
           double aterforingsbeloppInk3 = WinSkattMain.Instance.AnyForm.GetField(203000038, multNO, null);
 
           double aterforingsbeloppN4 = 0;
-          while (multNoN4second != 0)
+          while (multNoN4 != 0)
           {
             // Both reversal fields on every N4 are summed and compared with 3K 2.8. For example,
             // 3K 5 000 against N4 3 000 + 4 000 warns.
-            aterforingsbeloppN4 += WinSkattMain.Instance.AnyForm.GetField(250000112, multNoN4second, null);
-            aterforingsbeloppN4 += WinSkattMain.Instance.AnyForm.GetField(250000152, multNoN4second, null);
+            aterforingsbeloppN4 += WinSkattMain.Instance.AnyForm.GetField(250000112, multNoN4, null);
+            aterforingsbeloppN4 += WinSkattMain.Instance.AnyForm.GetField(250000152, multNoN4, null);
 
-            multNoN4second = WinSkattMain.Instance.AnyForm.GetNextMultNoInForm(multNoN4, multNoN4second);
+            multNoN4 = WinSkattMain.Instance.AnyForm.GetNextMultNoInForm(formNoN4, multNoN4);
           }
 
           if ((aterforingsbeloppInk3 < aterforingsbeloppN4) && aterforingsbeloppN4 != 0)
