@@ -132,9 +132,9 @@ namespace WinSkattInfo
         /// treat only the exact string "1" as true. Any other text, including an empty string, sets
         /// false.
         /// </summary>
-        public void SetWinSkattAppDataFromImport(string obj, string value)
+        public void SetWinSkattAppDataFromImport(string tag, string value)
         {           
-            switch (obj)
+            switch (tag)
             {
                 case "AppData.SveKyrkan":
                     MedlemISvenskaKyrkan = (value == "1") ? true : false ;

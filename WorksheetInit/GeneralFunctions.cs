@@ -153,7 +153,7 @@ namespace WorksheetInit
             {
                 if (activeForm.FormNo == FormsToUnload[i].FormNo && activeForm.PageNo == FormsToUnload[i].PageNo)
                 {
-                    var temp = activeForm.Canvas;
+                    var savedCanvas = activeForm.Canvas;
                     // Clear canvas of current form to avoid old form Controlevents to receive call
                     activeForm.Canvas = FormsToUnload[i].RootUIElement as System.Windows.Controls.Canvas;
 
@@ -169,7 +169,7 @@ namespace WorksheetInit
                     activeForm.RemoveCtrlEvents();
 
                     // Restoring canvas
-                    activeForm.Canvas = temp;
+                    activeForm.Canvas = savedCanvas;
                     FormsToUnload.RemoveAt(i);
                     if (LastFormOnLoaded != null && LastFormOnLoaded.FormNo == activeForm.FormNo &&
                         LastFormOnLoaded.MultNo == activeForm.MultNo && LastFormOnLoaded.PageNo == activeForm.PageNo)
