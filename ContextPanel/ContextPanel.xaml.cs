@@ -654,8 +654,7 @@ namespace ContextPanel
             // A copy number of 0 means no copy of form 272 exists.
             if (multno == 0)
             {
-                string text = "BAT existerar inte. Inget kan importeras.";
-                QuickMessage.Show(text, "Import BAT", QuickMessage.Type.ONLYOK, QuickMessage.Image.ERROR, false,"");
+                QuickMessage.Show("BAT existerar inte. Inget kan importeras.", "Import BAT", QuickMessage.Type.ONLYOK, QuickMessage.Image.ERROR, false,"");
                 return;
             }
 
