@@ -1674,7 +1674,7 @@ namespace ContextPanel
             string reg_printer = "";
             // The quick-print item is assumed to be the first entry of the popup menu, and it is
             // labelled with the printer name from the registry.
-            ModifyRegistry registry = (WinSkattMain.Instance as WinSkattMain).GetRegistry("Software\\BL\\BL Skatt\\BL Skatt tax 2013\\installningar");
+            ModifyRegistry registry = WinSkattMain.Instance.GetRegistry("Software\\BL\\BL Skatt\\BL Skatt tax 2013\\installningar");
             reg_printer = registry.Read("Skrivare");
 
             PopupButton pb = sender as PopupButton;
