@@ -474,12 +474,12 @@ namespace FormInformation
                                 // including closing the dialog, falls through to NE. The same
                                 // ABORT-means-yes rule applies to every question dialog in this
                                 // method.
-                                var f = CoreSharedResources.Dialogs.QuickMessage.Show("Du har skapat både en NE och en eller flera NEA. "
+                                var answer = CoreSharedResources.Dialogs.QuickMessage.Show("Du har skapat både en NE och en eller flera NEA. "
                                                     + worksheetName + " kan kopplas till båda. Vill du koppla " + worksheetName + " till NEA ? (i annat fall kopplas " + worksheetName + " till NE) ",
                                                     "BL Skatt 2013.5.107", CoreSharedResources.Dialogs.QuickMessage.Type.ABORT_RETRY_IGNORE,
                                                     CoreSharedResources.Dialogs.QuickMessage.Image.QUESTION,
                                                     false, "");
-                                if (f == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
+                                if (answer == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
                                 {
                                     // A non-zero instance after the first one means more than one
                                     // NEA exists. Only refFormNo = 188 is returned, not an
@@ -530,13 +530,13 @@ namespace FormInformation
 
                             else if (r5 && r4)
                             {
-                                var no = CoreSharedResources.Dialogs.QuickMessage.Show("Du har skapat både NE och N3A. "
+                                var answer = CoreSharedResources.Dialogs.QuickMessage.Show("Du har skapat både NE och N3A. "
                                                     + worksheetName + " kan kopplas till båda. Vill du koppla " + worksheetName + " till NE? (i annat fall kopplas " + worksheetName + " till N3A) ",
                                                     "BL Skatt 2013.5.107",
                                                     CoreSharedResources.Dialogs.QuickMessage.Type.ABORT_RETRY_IGNORE,
                                                     CoreSharedResources.Dialogs.QuickMessage.Image.QUESTION,
                                                     false, "");
-                                if (no == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
+                                if (answer == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
                                     refFormNo = 187;
                                 else
                                     refFormNo = 196;
@@ -644,12 +644,12 @@ namespace FormInformation
 
                             else if (r12 && r11)
                             {
-                                var ft = CoreSharedResources.Dialogs.QuickMessage.Show("Du har skapat både FR och RU. BFU kan kopplas till båda. Vill du koppla BFU till FR? (i annat fall kopplas BFU till RU) ",
+                                var answer = CoreSharedResources.Dialogs.QuickMessage.Show("Du har skapat både FR och RU. BFU kan kopplas till båda. Vill du koppla BFU till FR? (i annat fall kopplas BFU till RU) ",
                                                     "BL Skatt 2013.5.107",
                                                     CoreSharedResources.Dialogs.QuickMessage.Type.ABORT_RETRY_IGNORE,
                                                     CoreSharedResources.Dialogs.QuickMessage.Image.QUESTION,
                                                     false, "");
-                                if (ft == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
+                                if (answer == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
                                     refFormNo = 265;
                                 else
                                     refFormNo = 266;
@@ -691,12 +691,12 @@ namespace FormInformation
 
                             else if (r15 && r14)
                             {
-                                var both = CoreSharedResources.Dialogs.QuickMessage.Show("Du har skapat både 4314 och 4620. 4315 kan kopplas till båda. Vill du koppla 4315 till 4314 ? (i annat fall kopplas 4315 till 4620) ",
+                                var answer = CoreSharedResources.Dialogs.QuickMessage.Show("Du har skapat både 4314 och 4620. 4315 kan kopplas till båda. Vill du koppla 4315 till 4314 ? (i annat fall kopplas 4315 till 4620) ",
                                                     "BL Skatt 2013.5.107",
                                                     CoreSharedResources.Dialogs.QuickMessage.Type.ABORT_RETRY_IGNORE,
                                                     CoreSharedResources.Dialogs.QuickMessage.Image.QUESTION,
                                                     false, "");
-                                if (both == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
+                                if (answer == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
                                     refFormNo = 410;
                                 else
                                     refFormNo = 412;
@@ -789,11 +789,11 @@ namespace FormInformation
                                 refFormNo = 137;
                             else
                             {
-                                var n4 = CoreSharedResources.Dialogs.QuickMessage.Show("Vill du koppla N4 till 2S? I annat fall kopplas den till N3B.", "BL Skatt 2013.5.107",
+                                var answer = CoreSharedResources.Dialogs.QuickMessage.Show("Vill du koppla N4 till 2S? I annat fall kopplas den till N3B.", "BL Skatt 2013.5.107",
                                                     CoreSharedResources.Dialogs.QuickMessage.Type.ABORT_RETRY_IGNORE,
                                                     CoreSharedResources.Dialogs.QuickMessage.Image.QUESTION,
                                                     false, "");
-                                if (n4 == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
+                                if (answer == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
                                     refFormNo = 137;
                                 else
                                     refFormNo = 197;
@@ -1043,13 +1043,13 @@ namespace FormInformation
                                 refFormNo = 188;
                             else if (r4 && r3)
                             {
-                                var f = CoreSharedResources.Dialogs.QuickMessage.Show("Du har skapat både en NE och en eller flera NEA. "
+                                var answer = CoreSharedResources.Dialogs.QuickMessage.Show("Du har skapat både en NE och en eller flera NEA. "
                                                     + worksheetName + " kan kopplas till båda. Vill du koppla " + worksheetName + " till NEA ? (i annat fall kopplas " + worksheetName + " till NE) ",
                                                     "BL Skatt 2013.5.107",
                                                     CoreSharedResources.Dialogs.QuickMessage.Type.ABORT_RETRY_IGNORE,
                                                     CoreSharedResources.Dialogs.QuickMessage.Image.QUESTION,
                                                     false, "");
-                                if (f == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
+                                if (answer == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
                                 {
                                     long first188 = WinSkattMainClass.WinSkattMain.Instance.FormModel.GetFirstMultNo(188);
                                     first188 = WinSkattMainClass.WinSkattMain.Instance.FormModel.GetNextMultNo(188, first188);
@@ -1079,13 +1079,13 @@ namespace FormInformation
                                 refFormNo = 196;
                             else if (r6 && r5)
                             {
-                                var no = CoreSharedResources.Dialogs.QuickMessage.Show("Du har skapat både NE och N3A. "
+                                var answer = CoreSharedResources.Dialogs.QuickMessage.Show("Du har skapat både NE och N3A. "
                                                     + worksheetName + " kan kopplas till båda. Vill du koppla " + worksheetName + " till NE? (i annat fall kopplas " + worksheetName + " till N3A) ",
                                                     "BL Skatt 2013.5.107",
                                                     CoreSharedResources.Dialogs.QuickMessage.Type.ABORT_RETRY_IGNORE,
                                                     CoreSharedResources.Dialogs.QuickMessage.Image.QUESTION,
                                                     false, "");
-                                if (no == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
+                                if (answer == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
                                     refFormNo = 187;
                                 else
                                     refFormNo = 196;
@@ -1152,12 +1152,12 @@ namespace FormInformation
                                 refFormNo = 412;
                             else if (r13 && r12)
                             {
-                                var both = CoreSharedResources.Dialogs.QuickMessage.Show("Du har skapat både 4314 och 4620. 4315 kan kopplas till båda. Vill du koppla 4315 till 4314 ? (i annat fall kopplas 4315 till 4620) ",
+                                var answer = CoreSharedResources.Dialogs.QuickMessage.Show("Du har skapat både 4314 och 4620. 4315 kan kopplas till båda. Vill du koppla 4315 till 4314 ? (i annat fall kopplas 4315 till 4620) ",
                                                     "BL Skatt 2013.5.107",
                                                     CoreSharedResources.Dialogs.QuickMessage.Type.ABORT_RETRY_IGNORE,
                                                     CoreSharedResources.Dialogs.QuickMessage.Image.QUESTION,
                                                     false, "");
-                                if (both == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
+                                if (answer == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
                                     refFormNo = 410;
                                 else
                                     refFormNo = 412;
