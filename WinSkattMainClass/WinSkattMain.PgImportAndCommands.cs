@@ -700,19 +700,19 @@ namespace WinSkattMainClass {
 		/// early.
 		/// </summary>
 		public void UpdateContextPanelButtonsVisibility(string[] controls, bool[] show) {
-			RibbonStackPanel tmp1 = MainWindow.FindName("rspContextPanel") as RibbonStackPanel;
-			int childrenLength = tmp1.Children.Count;
+			RibbonStackPanel contextPanel = MainWindow.FindName("rspContextPanel") as RibbonStackPanel;
+			int childrenLength = contextPanel.Children.Count;
 			int controlsLength = controls.Length;
 			int foundChildrenCount = 0;
 				
 			bool found = false;
 			// Gå igenom alla barn till stackpanelen
 			for (int i = 0; i < childrenLength && !found; i++) {
-				WrapPanel tmp2 = tmp1.Children[i] as WrapPanel;
+				WrapPanel wrapPanel = contextPanel.Children[i] as WrapPanel;
 				
-				for (int j = 0, count = tmp2.Children.Count; j < count && !found; j++) {
-					if (tmp2.Children[j].GetType() == typeof(Button)) {
-						Button btn = tmp2.Children[j] as Button;
+				for (int j = 0, count = wrapPanel.Children.Count; j < count && !found; j++) {
+					if (wrapPanel.Children[j].GetType() == typeof(Button)) {
+						Button btn = wrapPanel.Children[j] as Button;
 
 						for (int k = 0; k < controlsLength; k++) {
 							if (btn.Name == controls[k].ToString()) {
@@ -727,8 +727,8 @@ namespace WinSkattMainClass {
 								break;
 							}
 						}
-					} else if (tmp2.Children[j].GetType() == typeof(PopupButton)) {
-						PopupButton pbtn = tmp2.Children[j] as PopupButton;
+					} else if (wrapPanel.Children[j].GetType() == typeof(PopupButton)) {
+						PopupButton pbtn = wrapPanel.Children[j] as PopupButton;
 
 						// Gå igenom alla knappar i popup knappen
 						if (pbtn.PopupContent != null)
@@ -796,52 +796,52 @@ namespace WinSkattMainClass {
 			if (pName == "...")
 				xname = name.Substring(0, name.Length-3);
 				
-			RibbonStackPanel tmp1 = MainWindow.FindName("rspContextPanel") as RibbonStackPanel;
+			RibbonStackPanel contextPanel = MainWindow.FindName("rspContextPanel") as RibbonStackPanel;
 
 			// Buttons are searched directly inside each WrapPanel and one StackPanel level below
 			// it. The first match is returned, and null if there is none.
-			foreach (Object obj1 in tmp1.Children) {
-				WrapPanel tmp2 = obj1 as WrapPanel;
+			foreach (Object panelChild in contextPanel.Children) {
+				WrapPanel wrapPanel = panelChild as WrapPanel;
 
-				foreach(Object obj2 in tmp2.Children) {
-					if (obj2.GetType() == typeof(StackPanel)) {
-						StackPanel tmp3 = obj2 as StackPanel;
-						foreach(Object obj3 in tmp3.Children)  {
-							if (obj3.GetType() == typeof(Button)) {
-								Button btn = obj3 as Button;
+				foreach(Object wrapPanelChild in wrapPanel.Children) {
+					if (wrapPanelChild.GetType() == typeof(StackPanel)) {
+						StackPanel stackPanel = wrapPanelChild as StackPanel;
+						foreach(Object stackPanelChild in stackPanel.Children)  {
+							if (stackPanelChild.GetType() == typeof(Button)) {
+								Button btn = stackPanelChild as Button;
 								if ( btn.Name == name ||
 									(xname.Length != 0 &&
 									btn.Name.Length >= xname.Length &&
 									btn.Name.Substring(0, xname.Length) == xname)) {
-									return obj3;
+									return stackPanelChild;
 								}
 							}
-							else if (obj3.GetType() == typeof(PopupButton)) {
-								PopupButton btn = obj3 as PopupButton;
+							else if (stackPanelChild.GetType() == typeof(PopupButton)) {
+								PopupButton btn = stackPanelChild as PopupButton;
 								if (btn.Name == name ||
 									(xname.Length != 0 &&
 									btn.Name.Length >= xname.Length &&
 									btn.Name.Substring(0, xname.Length) == xname)) {
-									return obj3;
+									return stackPanelChild;
 								}
 							}
 						}
-					} else if (obj2.GetType() == typeof(Button)) {
-						Button btn = obj2 as Button;
+					} else if (wrapPanelChild.GetType() == typeof(Button)) {
+						Button btn = wrapPanelChild as Button;
 						if ( btn.Name == name ||
 							(xname.Length != 0 &&
 							btn.Name.Length >= xname.Length &&
 							btn.Name.Substring(0, xname.Length) == xname)) {
-							return obj2;
+							return wrapPanelChild;
 						}
 					}
-					else if (obj2.GetType() == typeof(PopupButton)) {
-						PopupButton btn = obj2 as PopupButton;
+					else if (wrapPanelChild.GetType() == typeof(PopupButton)) {
+						PopupButton btn = wrapPanelChild as PopupButton;
 						if ( btn.Name == name ||
 							(xname.Length != 0 &&
 							btn.Name.Length >= xname.Length &&
 							btn.Name.Substring(0, xname.Length) == xname)) {
-							return obj2;
+							return wrapPanelChild;
 						}
 					}
 				}
