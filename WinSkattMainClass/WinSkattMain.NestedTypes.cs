@@ -61,11 +61,11 @@ namespace WinSkattMainClass
 
                         while (it.MoveNext())
                         {
-                            object obj = it.Current;
-                            if (obj is ResourceKey)
+                            object dictionaryKey = it.Current;
+                            if (dictionaryKey is ResourceKey)
                             {
-                                ResourceKey rk = obj as ResourceKey;
-                                ComponentResourceKey crd = obj as ComponentResourceKey;
+                                ResourceKey rk = dictionaryKey as ResourceKey;
+                                ComponentResourceKey crd = dictionaryKey as ComponentResourceKey;
 
                                 List<object> resourceKeyValueList = null;
                                 List<ResourceKey> resourceKeyList = null;
@@ -108,7 +108,7 @@ namespace WinSkattMainClass
                                         // ones never overwrite it.
                                         if (resourceKeyValueList[keyIndex] == null)
                                         {
-                                            resourceKeyValueList[keyIndex] = rd[obj];
+                                            resourceKeyValueList[keyIndex] = rd[dictionaryKey];
                                         }
                                     }
                                 }
@@ -165,8 +165,7 @@ namespace WinSkattMainClass
                         else if (j == 1) type = "Wizard";
                         else if (j == 2) type = "ExplorerBar";
                         else if (j == 3) type = "NavigationBar";
-                        string text = type + "¤" + resourceKeyName + "¤" + BrushToString(resourceKeyValue);
-                        sw.WriteLine(text);
+                        sw.WriteLine(type + "¤" + resourceKeyName + "¤" + BrushToString(resourceKeyValue));
                     }
                 }
 
@@ -259,9 +258,9 @@ namespace WinSkattMainClass
             /// is then stored as the key's value. Numbers are parsed with the current culture, so
             /// the file must be read under the culture it was written in.
             /// </summary>
-            private object StringToBrush(string str)
+            private object StringToBrush(string brushText)
             {
-                string[] args = SplitBrushFields(str);
+                string[] args = SplitBrushFields(brushText);
                 if (args[0] == "SolidColorBrush")
                 {
                     SolidColorBrush scb = new SolidColorBrush();
@@ -336,9 +335,9 @@ namespace WinSkattMainClass
             /// Splits on '-' but keeps a '-' that belongs to a number, that is one after another
             /// '-', after an exponent mark or after the '#' before a stop offset.
             /// </summary>
-            private static string[] SplitBrushFields(string str)
+            private static string[] SplitBrushFields(string brushText)
             {
-                string[] parts = str.Split('-');
+                string[] parts = brushText.Split('-');
                 List<string> fields = new List<string>();
                 fields.Add(parts[0]);
                 for (int i = 1; i < parts.Length; i++)
@@ -428,9 +427,9 @@ namespace WinSkattMainClass
                 return color.R.ToString() + "@" + color.G.ToString() + "@" + color.B.ToString() + "@" + color.A.ToString();
             }
 
-            private Color StringToColor(string str)
+            private Color StringToColor(string colorText)
             {
-                string[] args = str.Split('@');
+                string[] args = colorText.Split('@');
                 return new Color() { R = byte.Parse(args[0]), G = byte.Parse(args[1]), B = byte.Parse(args[2]), A = byte.Parse(args[3]) };
             }
 
@@ -531,9 +530,9 @@ namespace WinSkattMainClass
                     // when lower <= account <= upper, bounds included. With "3000-3999", "3500"
                     // sorts as 3000, 3500, 3999 and matches, while "4000" sorts last and does not.
                     // The ordering is by string, not by number.
-                    l.Sort(delegate(string obj0, string obj1)
+                    l.Sort(delegate(string first, string second)
                     {
-                        return obj0.CompareTo(obj1);
+                        return first.CompareTo(second);
 
                     });
                     
