@@ -311,10 +311,10 @@ namespace WinSkattMainClass
             fenraRex.FilterIndex = 1;
             fenraRex.RestoreDirectory = true;
             fenraRex.Title = "Import av Winskattfiler";
-            bool? flag = fenraRex.ShowDialog();
+            bool? dialogResult = fenraRex.ShowDialog();
             // Only a confirmed dialog continues; cancelling or closing it returns false with the
             // open return untouched.
-            if (flag.GetValueOrDefault() && flag.HasValue)
+            if (dialogResult.GetValueOrDefault() && dialogResult.HasValue)
             {
                 // A backup is saved only when forms are loaded, since the open return is closed
                 // next to make room for the import.
