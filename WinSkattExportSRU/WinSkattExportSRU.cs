@@ -2083,8 +2083,7 @@ namespace WinSkattExportSRU
           // The main form decides which forms are exported and in what order. The blocks appear in
           // the file in exactly this order, and each form's instances follow the model's
           // first/next order.
-          long mainFormNo = mainForm;
-          switch (mainFormNo)
+          switch (mainForm)
           {
               case 102:
                   long formNo = 205;
