@@ -312,13 +312,13 @@ namespace WinSkattMainClass
                             // An old field is written as K_FORM_INSTANCE_ROW. For example,
                             // "K_X_2_7" where form X maps to worksheet 300 gives page 300*1000 +
                             // (2-1)*5 = 300005 and field "007". The result is "300005007".
-                            string[] temp1 = oldField.Split('_');// K_FORMNR_INSTANS_ROW
-                            long formNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo("P_" + temp1[1]);
+                            string[] oldFieldParts = oldField.Split('_');// K_FORMNR_INSTANS_ROW
+                            long formNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo("P_" + oldFieldParts[1]);
                             // Each instance takes five page numbers, so instance 1 starts at
                             // form*1000 and instance 2 at form*1000+5.
-                            long pageNo = formNo * 1000 + (((long.Parse(temp1[2])) - 1) * 5);
-                            long fieldNoOftemp1 = long.Parse(temp1[3]);
-                            oldField = fieldNoOftemp1.ToString();
+                            long pageNo = formNo * 1000 + (((long.Parse(oldFieldParts[2])) - 1) * 5);
+                            long oldFieldNo = long.Parse(oldFieldParts[3]);
+                            oldField = oldFieldNo.ToString();
                             // The field number is padded to three digits so it can follow the page
                             // number. Numbers of 1000 or more are not padded and make the key
                             // longer.
@@ -329,8 +329,8 @@ namespace WinSkattMainClass
                             oldField = pageNo.ToString() + oldField.ToString();
 
                             newField = split[1].Trim(); // K5_D_NNNNN
-                            string[] temp2 = newField.Split('_');
-                            formNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo("P_" + temp2[1]);
+                            string[] newFieldParts = newField.Split('_');
+                            formNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo("P_" + newFieldParts[1]);
                             // A mapping to form 201 asks for form 200 to be created, not 201.
                             if (formNo == 201)
                             {
@@ -348,9 +348,9 @@ namespace WinSkattMainClass
                                     formsToCreateFromGen1.Add(formNo, 1);
                                 }
                             }
-                            pageNo = formNo * 1000 + (((long.Parse(temp2[2])) - 1) * 5);
-                            long fieldNoOftemp2 = long.Parse(temp2[3]);
-                            newField = fieldNoOftemp2.ToString();
+                            pageNo = formNo * 1000 + (((long.Parse(newFieldParts[2])) - 1) * 5);
+                            long newFieldNo = long.Parse(newFieldParts[3]);
+                            newField = newFieldNo.ToString();
                             if (newField.Length == 1)
                                 newField = "00" + newField;
                             else if (newField.Length == 2)
@@ -379,10 +379,10 @@ namespace WinSkattMainClass
                                 //SUMMERING FELTAL 
                                 oldField = split[0].Trim();
                                 string oldFieldOrg = oldField;
-                                string[] temp1;
+                                string[] fieldParts;
                                 long formNo;
                                 long pageNo;
-                                long fieldNoOftemp1;
+                                long fieldNo;
 
                                 // Splitting on '+' and then on '-' only looks into the first two
                                 // '+' parts. A '-' term in a third '+' part is never converted.
@@ -407,11 +407,11 @@ namespace WinSkattMainClass
                                     {
                                         if (!oldfields[tmp].Contains("-"))
                                         {
-                                            temp1 = oldfields[tmp].Split('_');// K_FORMNR_INSTANS_ROW
-                                            formNo = ApplicationInfo.FormInfo.GetWorksheetNo("P_" + temp1[1]);
-                                            pageNo = formNo * 1000 + (((long.Parse(temp1[2])) - 1) * 5);
-                                            fieldNoOftemp1 = long.Parse(temp1[3]);
-                                            oldField = fieldNoOftemp1.ToString();
+                                            fieldParts = oldfields[tmp].Split('_');// K_FORMNR_INSTANS_ROW
+                                            formNo = ApplicationInfo.FormInfo.GetWorksheetNo("P_" + fieldParts[1]);
+                                            pageNo = formNo * 1000 + (((long.Parse(fieldParts[2])) - 1) * 5);
+                                            fieldNo = long.Parse(fieldParts[3]);
+                                            oldField = fieldNo.ToString();
                                             if (oldField.Length == 1)
                                                 oldField = "00" + oldField;
                                             else if (oldField.Length == 2)
@@ -429,11 +429,11 @@ namespace WinSkattMainClass
                                     {
                                         if (!oldfields_min_field[tmp].Contains("-"))
                                         {
-                                            temp1 = oldfields_min_field[tmp].Split('_');// K_FORMNR_INSTANS_ROW
-                                            formNo = ApplicationInfo.FormInfo.GetWorksheetNo("P_" + temp1[1]);
-                                            pageNo = formNo * 1000 + (((long.Parse(temp1[2])) - 1) * 5);
-                                            fieldNoOftemp1 = long.Parse(temp1[3]);
-                                            oldField = fieldNoOftemp1.ToString();
+                                            fieldParts = oldfields_min_field[tmp].Split('_');// K_FORMNR_INSTANS_ROW
+                                            formNo = ApplicationInfo.FormInfo.GetWorksheetNo("P_" + fieldParts[1]);
+                                            pageNo = formNo * 1000 + (((long.Parse(fieldParts[2])) - 1) * 5);
+                                            fieldNo = long.Parse(fieldParts[3]);
+                                            oldField = fieldNo.ToString();
                                             if (oldField.Length == 1)
                                                 oldField = "00" + oldField;
                                             else if (oldField.Length == 2)
@@ -448,11 +448,11 @@ namespace WinSkattMainClass
                                     {
                                         if (!oldfields_plu_field[tmp].Contains("-"))
                                         {
-                                            temp1 = oldfields_plu_field[tmp].Split('_');// K_FORMNR_INSTANS_ROW
-                                            formNo = ApplicationInfo.FormInfo.GetWorksheetNo("P_" + temp1[1]);
-                                            pageNo = formNo * 1000 + (((long.Parse(temp1[2])) - 1) * 5);
-                                            fieldNoOftemp1 = long.Parse(temp1[3]);
-                                            oldField = fieldNoOftemp1.ToString();
+                                            fieldParts = oldfields_plu_field[tmp].Split('_');// K_FORMNR_INSTANS_ROW
+                                            formNo = ApplicationInfo.FormInfo.GetWorksheetNo("P_" + fieldParts[1]);
+                                            pageNo = formNo * 1000 + (((long.Parse(fieldParts[2])) - 1) * 5);
+                                            fieldNo = long.Parse(fieldParts[3]);
+                                            oldField = fieldNo.ToString();
                                             if (oldField.Length == 1)
                                                 oldField = "00" + oldField;
                                             else if (oldField.Length == 2)
@@ -466,11 +466,11 @@ namespace WinSkattMainClass
 
                                 //SKAPA NYTT FELTAL
                                 newField = split[1].Trim(); // K5_D_NNNNN
-                                temp1 = newField.Split('_');
-                                formNo = ApplicationInfo.FormInfo.GetWorksheetNo("P_" + temp1[1]);
-                                pageNo = formNo * 1000 + (((long.Parse(temp1[2])) - 1) * 5);
-                                fieldNoOftemp1 = long.Parse(temp1[3]);
-                                newField = fieldNoOftemp1.ToString();
+                                fieldParts = newField.Split('_');
+                                formNo = ApplicationInfo.FormInfo.GetWorksheetNo("P_" + fieldParts[1]);
+                                pageNo = formNo * 1000 + (((long.Parse(fieldParts[2])) - 1) * 5);
+                                fieldNo = long.Parse(fieldParts[3]);
+                                newField = fieldNo.ToString();
                                 if (newField.Length == 1)
                                     newField = "00" + newField;
                                 else if (newField.Length == 2)
