@@ -280,11 +280,11 @@ namespace WinSkatt
             }
             else if (SelectedButton.Tag.ToString() == "Mail")
             {
-                List<string> temp1 = new List<string>();
-                temp1.Add("support@taxapp.example");
+                List<string> recipients = new List<string>();
+                recipients.Add("support@taxapp.example");
                 // The support mail goes out through MAPI to a single recipient, with a subject
                 // carrying the program version and an empty body.
-                CoreUtilities.MapiMail.Send("Supportfråga på BL Skatt 2013.5.107", "", temp1, null);
+                CoreUtilities.MapiMail.Send("Supportfråga på BL Skatt 2013.5.107", "", recipients, null);
             }
             else if (SelectedButton.Tag.ToString() == "Faktabanken")
             {
