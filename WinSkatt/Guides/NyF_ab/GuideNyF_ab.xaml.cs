@@ -1157,10 +1157,10 @@ namespace WinSkatt.Guides.NyFåab
                     }
                     int invYear = 0;
                     int invKalenderAr = 0;
-                    string temp3 = tbInkomstArUttagenUtdelning.Text;
-                    if (temp3 != "")
+                    string incomeYearText = tbInkomstArUttagenUtdelning.Text;
+                    if (incomeYearText != "")
                     {
-                        if (int.TryParse(tempText, out invYear) && int.TryParse(temp3, out invKalenderAr))
+                        if (int.TryParse(tempText, out invYear) && int.TryParse(incomeYearText, out invKalenderAr))
                         {
                             if (invYear != invKalenderAr)
                             {
@@ -1436,7 +1436,7 @@ namespace WinSkatt.Guides.NyFåab
             {
                 int listId = 1;
 
-                int temp1 = 0;
+                int rowYear = 0;
                 if (safe93ManualIncomeYear != 0)
                 {
                     // The table starts at 1993 even for earlier acquisitions. Rows run up to but
@@ -1460,7 +1460,7 @@ namespace WinSkatt.Guides.NyFåab
                         dr[3] = 0;
                         if (safe93ManualIncomeYear > 1993)
                         {
-                            dr[4] = (int.TryParse(dr[1].ToString(), out temp1)) ? GetMittAntalAktier(temp1) : 0;
+                            dr[4] = (int.TryParse(dr[1].ToString(), out rowYear)) ? GetMittAntalAktier(rowYear) : 0;
                             double tempUserAntalAktier = 0;
                             dr[5] = (double.TryParse(tBoxEKTotAntal.Text, out tempUserAntalAktier)) ? tempUserAntalAktier : 0;
                             double result = 1;
@@ -1508,8 +1508,8 @@ namespace WinSkatt.Guides.NyFåab
                         }
                         dr[2] = GetKapUnderlagEK93(MyMainDataTableBesk93, dr);
                         
-                        int temp1 = 0;
-                        dr[4] = (int.TryParse(dr[1].ToString(), out temp1)) ? GetMittAntalAktier(temp1) : 0;
+                        int rowYear = 0;
+                        dr[4] = (int.TryParse(dr[1].ToString(), out rowYear)) ? GetMittAntalAktier(rowYear) : 0;
                         double tempUserAntalAktier = 0;
                         dr[5] = (double.TryParse(tBoxEKTotAntal.Text, out tempUserAntalAktier)) ? tempUserAntalAktier : 0;
                         // "Din andel" is the corrected base times the share fraction. Example:
@@ -1589,15 +1589,15 @@ namespace WinSkatt.Guides.NyFåab
                         invInkomstaarOutputInitInputDate = dr[2].ToString();
                         invInkomstaarOutputInitInputDate = CoreCommonTypes.Date.ConvertDateToYear(invInkomstaarOutputInitInputDate.Replace("-", ""));
 
-                        int temp1 = 0;
-                        if (int.TryParse(invInkomstaarOutputInitInputDate, out temp1))
+                        int acquisitionYear = 0;
+                        if (int.TryParse(invInkomstaarOutputInitInputDate, out acquisitionYear))
                         {
                             // From 2009 on only shares acquired in years before the income year
                             // count. Up to 2008 the acquisition year itself also counts, limited
                             // by the dividend date found above.
                             if (year >= 2009)
                             {
-                                if (temp1 < year && dr[3] != null)
+                                if (acquisitionYear < year && dr[3] != null)
                                 {
                                     // dr[3] is read as a double here, so the share count column
                                     // must hold doubles. FinishPage_Finish writes the parsed
@@ -1607,13 +1607,13 @@ namespace WinSkatt.Guides.NyFåab
                             }
                             else
                             {
-                                if (temp1 <= year && dr[3] != null)
+                                if (acquisitionYear <= year && dr[3] != null)
                                 {
-                                    if (temp1 == year && tempDate != 0)
+                                    if (acquisitionYear == year && tempDate != 0)
                                     {
-                                        string temp2 = dr[2].ToString().Replace("-", "");
-                                        int temp3 = 0;
-                                        if (int.TryParse(temp2, out temp3) && temp3 < tempDate)
+                                        string acquisitionDateText = dr[2].ToString().Replace("-", "");
+                                        int acquisitionDate = 0;
+                                        if (int.TryParse(acquisitionDateText, out acquisitionDate) && acquisitionDate < tempDate)
                                         {
                                             result += (double)dr[3];
                                         }
@@ -1651,8 +1651,8 @@ namespace WinSkatt.Guides.NyFåab
 		private double GetKapUnderlagEK93(DataTable dt, DataRow dRow)
 		{
 			int tempYear = 0;
-			double temp1 = 0;
-			double temp2 = 0;
+			double baseAmount = 0;
+			double correction = 0;
 			if (int.TryParse(dRow[1].ToString(), out tempYear))
 			{
 				for (int i = 0; i < dt.Rows.Count; i++)
@@ -1664,22 +1664,22 @@ namespace WinSkatt.Guides.NyFåab
 					// ascending year order for changes to flow forward.
 					if (int.TryParse(dr[1].ToString(), out invIncomeYear) && invIncomeYear == (tempYear - 1))
 					{
-						temp1 = (double)dr[2];
-						temp2 = (double)dr[3];
+						baseAmount = (double)dr[2];
+						correction = (double)dr[3];
 						break;
 					}
 				}
 				if (tempYear == 1994)
 				{
-					temp1 = 0;
-					// For 1994 temp2 still holds the 1993 row's correction, so 1994 becomes
+					baseAmount = 0;
+					// For 1994, correction still holds the 1993 row's correction, so 1994 becomes
 					// tBoxEKUnderlag minus that correction. A blank or unparsable box counts as 0.
-					double.TryParse(tBoxEKUnderlag.Text, out temp1);
-					return CoreCommonTypes.CTMath.PosValue(temp1 - temp2);
+					double.TryParse(tBoxEKUnderlag.Text, out baseAmount);
+					return CoreCommonTypes.CTMath.PosValue(baseAmount - correction);
 				}
 				else
 				{
-					return CoreCommonTypes.CTMath.PosValue(temp1 - temp2);
+					return CoreCommonTypes.CTMath.PosValue(baseAmount - correction);
 				}
 			}
 			return 0;
