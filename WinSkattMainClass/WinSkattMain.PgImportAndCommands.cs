@@ -106,15 +106,15 @@ namespace WinSkattMainClass {
             dr["City"] = Instance.BasInfo.City;
             dr["Country"] = Instance.BasInfo.Country;
 
-            string[] y1 = new string[0];
+            string[] telephoneNumbers = new string[0];
             // A value such as "08-123, 070-456" is split into home and work numbers, but only when
             // it has exactly two parts and no work number has been set yet. The split also changes
             // BasInfo itself, not only the stored row.
             if (Instance.BasInfo.TelephoneNo.Contains(",")) {
                 if (Instance.BasInfo.TelephoneNo.Split(',').Length == 2 && Instance.BasInfo.TelephoneNoArb == "") {
-                    y1 = Instance.BasInfo.TelephoneNo.Split(',');
-                    Instance.BasInfo.TelephoneNo = y1[0].Trim() as string;
-                    Instance.BasInfo.TelephoneNoArb = y1[1].Trim() as string;
+                    telephoneNumbers = Instance.BasInfo.TelephoneNo.Split(',');
+                    Instance.BasInfo.TelephoneNo = telephoneNumbers[0].Trim();
+                    Instance.BasInfo.TelephoneNoArb = telephoneNumbers[1].Trim();
                 }
             }
             
@@ -507,8 +507,8 @@ namespace WinSkattMainClass {
 			
 			CoreUtilities.ModifyRegistry mr = GetRegistry("Software\\BL\\BL Skatt\\BL Skatt tax 2013\\installningar");
 
-			Slider slider1 = MainWindow.FindName("scaleSliderForm") as Slider;
-			mr.Write("zoomBlankett", slider1.Value);
+			Slider scaleSlider = MainWindow.FindName("scaleSliderForm") as Slider;
+			mr.Write("zoomBlankett", scaleSlider.Value);
 		}
 
 		/// <summary>
@@ -689,8 +689,8 @@ namespace WinSkattMainClass {
 		}
 
 		public void UpdateCompanyNameAndRakenArText() {
-			TextBlock tmp = MainWindow.FindName("companyNameAndRakenArText") as TextBlock;
-			tmp.Text = BasInfo.Name + "\t" + AppData.RakenAr;
+			TextBlock companyNameAndRakenArText = MainWindow.FindName("companyNameAndRakenArText") as TextBlock;
+			companyNameAndRakenArText.Text = BasInfo.Name + "\t" + AppData.RakenAr;
 		}
 
 		/// <summary>
