@@ -365,26 +365,26 @@ namespace WinSkattMainClass
                 PrintPageInfo info = a3Content.Tag as PrintPageInfo;
                 // Only the first child of the source page is moved, and it must be a Canvas. The
                 // source page is cleared first, because a WPF element can have only one parent.
-                Canvas eC1 = a3Content.Children[0] as Canvas;
+                Canvas pageCanvas = a3Content.Children[0] as Canvas;
                 a3Content.Children.Clear();
                 // create new page with correct size (cloned or new)			
-                FixedPage fc1 = new FixedPage();
+                FixedPage newPage = new FixedPage();
                 // The new page keeps the source page's size and its PrintPageInfo tag, which the
                 // print loop reads for the form and page number.
-                fc1.Width = a3Content.Width;
-                fc1.Height = a3Content.Height;
+                newPage.Width = a3Content.Width;
+                newPage.Height = a3Content.Height;
 
-                fc1.Tag = info;
+                newPage.Tag = info;
 
                 // get canvas element from original page and insert into new page
 
-                fc1.Children.Add(eC1);
+                newPage.Children.Add(pageCanvas);
 
                 PageContent pageYA4 = new PageContent();
 
                 //mycket viktigt att sätta alla sidor till första delen av dokumentet (self paper) i A3
 
-                ((IAddChild)pageYA4).AddChild(fc1);
+                ((IAddChild)pageYA4).AddChild(newPage);
 
 
 
@@ -1009,11 +1009,11 @@ namespace WinSkattMainClass
         /// </summary>
         public void SetFileList()
         {
-            List<string> lista1 = new List<string>();
-            lista1.Add("filnamn1");
-            lista1.Add("filnamn2");
-            lista1.Add("filnamn3");
-            lista1.Add("filnamn4");
+            List<string> valueNames = new List<string>();
+            valueNames.Add("filnamn1");
+            valueNames.Add("filnamn2");
+            valueNames.Add("filnamn3");
+            valueNames.Add("filnamn4");
 
             List<Hyperlink> links = new List<Hyperlink>();
             links.Add(((System.Windows.FrameworkElement)base.MainWindow).FindName("hlRecentFile1") as Hyperlink);
@@ -1021,40 +1021,40 @@ namespace WinSkattMainClass
             links.Add(((System.Windows.FrameworkElement)base.MainWindow).FindName("hlRecentFile3") as Hyperlink);
             links.Add(((System.Windows.FrameworkElement)base.MainWindow).FindName("hlRecentFile4") as Hyperlink);
 
-            List<string> lista2 = new List<string>();
+            List<string> recentFiles = new List<string>();
             ModifyRegistry modReg = new ModifyRegistry();
             modReg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\filLista";
             // The four recent-file slots are compacted: non-empty values move to the front, and
             // the remaining slots are written as null.
-            for (int i = 0; i < lista1.Count; i++)
+            for (int i = 0; i < valueNames.Count; i++)
             {
-                string registryvalue = modReg.Read(lista1[i]);
+                string registryvalue = modReg.Read(valueNames[i]);
                 if (registryvalue != null && registryvalue.Length != 0)
                 {
-                    lista2.Add(registryvalue);
+                    recentFiles.Add(registryvalue);
                 }
             }
 
-            while (lista1.Count != lista2.Count)
+            while (valueNames.Count != recentFiles.Count)
             {
-                lista2.Add(null);
+                recentFiles.Add(null);
             }
 
-            for (int i = 0; i < lista1.Count; i++)
+            for (int i = 0; i < valueNames.Count; i++)
             {
-                modReg.Write(lista1[i], lista2[i]);
+                modReg.Write(valueNames[i], recentFiles[i]);
             }
 
-            for (int i = 0; i < lista1.Count; i++)
+            for (int i = 0; i < valueNames.Count; i++)
             {
-                string registryValue = modReg.Read(lista1[i]);
+                string registryValue = modReg.Read(valueNames[i]);
                 if (registryValue != null && registryValue.Length != 0)
                 {
                     // A filled slot shows only the file name, keeps the full path as its tooltip
                     // and stores the registry value name in Tag. An empty slot is disabled.
                     links[i].Inlines.Clear();
                     links[i].Inlines.Add(new System.Windows.Documents.Run(Path.GetFileName(registryValue)));
-                    links[i].Tag = lista1[i];
+                    links[i].Tag = valueNames[i];
                     links[i].Focusable = true;
                     links[i].IsEnabled = true;
                     links[i].ToolTip = registryValue;
@@ -1067,9 +1067,9 @@ namespace WinSkattMainClass
                     links[i].ToolTip = null;
                 }
             }
-            lista1.Clear();
+            valueNames.Clear();
             links.Clear();
-            lista2.Clear();
+            recentFiles.Clear();
         }
 
         public void OnSelectionChanged(TabControl aTabControl, SelectionChangedEventArgs e)
