@@ -748,7 +748,7 @@ namespace WinSkattMainClass
             string personNo = "";
             string personNoShort = "";
 
-            string temp = "";
+            string fileName = "";
 
             if (BasInfo.CustomNo.Length != 0)
             {
@@ -800,30 +800,30 @@ namespace WinSkattMainClass
             switch (fileType)
             {
                 case "0":
-                    temp = personNoShort;
+                    fileName = personNoShort;
                     break;
                 case "1":
-                    temp = personNo.Trim().Replace("-", "");
+                    fileName = personNo.Trim().Replace("-", "");
                     break;
                 case "2":
-                    temp = "2013" + personNo.Replace("-", "");
+                    fileName = "2013" + personNo.Replace("-", "");
                     break;
                 case "3":
-                    temp = custNo;
+                    fileName = custNo;
                     break;
                 case "4":
-                    temp = personNo.Trim() + name + custNo + " tax 2013";
+                    fileName = personNo.Trim() + name + custNo + " tax 2013";
                     break;
                 case "5":
                     // With name "Anna", person number "19800101-1234" and no customer number, this
                     // gives "Anna 19800101-1234  tax 2013", with two spaces before "tax".
-                    temp = name.Trim() + personNo + custNo + " tax 2013";
+                    fileName = name.Trim() + personNo + custNo + " tax 2013";
                     break;
                 default:
                     break;
             }
 
-            return temp;
+            return fileName;
         }
 
         public override void SetupWebBrowserBackgroundBrush(TabControl tabControl)

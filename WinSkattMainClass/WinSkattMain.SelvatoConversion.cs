@@ -328,11 +328,11 @@ namespace WinSkattMainClass
             // 778000020 to 778000340 gives 11 slots, which hold up to 22 messages.
             for (long i = 778000020; i <= 778000340 && j < Instance._checkSELVATO.Count; i += 30, j++)
             {
-                string temp = Instance._checkSELVATO[j].ToString();
-                Instance.AnyForm.SetField(i, temp, multNo);
+                string message = Instance._checkSELVATO[j].ToString();
+                Instance.AnyForm.SetField(i, message, multNo);
                 j++;
-                temp = Instance._checkSELVATO[j].ToString();
-                Instance.AnyForm.SetField(i + 10, temp, multNo);
+                message = Instance._checkSELVATO[j].ToString();
+                Instance.AnyForm.SetField(i + 10, message, multNo);
             }
         }
 

@@ -56,14 +56,14 @@ namespace WinSkattMainClass
                     {
                         changeField = changeLocal.Rows[i];
                         string[] sruRange;
-                        string temp;
+                        string accountOrRange;
                         // Column 1 holds either a single account or a "from-to" range, and column
                         // 3 holds the SRU code.
-                        temp = changeField[1].ToString(); //konto/kontointervall
+                        accountOrRange = changeField[1].ToString(); //konto/kontointervall
 
-                        if (temp.Contains("-"))
+                        if (accountOrRange.Contains("-"))
                         {
-                            sruRange = temp.Split('-');
+                            sruRange = accountOrRange.Split('-');
                             int tempFrom = int.Parse(sruRange[0]);
                             int tempTo = int.Parse(sruRange[1]);
 
@@ -78,7 +78,7 @@ namespace WinSkattMainClass
                         {
                             // A single-account row matches only on exact string equality, so
                             // "1930" and " 1930" are different accounts.
-                            if (temp == konto)
+                            if (accountOrRange == konto)
                             {
                                 returnSRU = changeField[3].ToString();
                                 return returnSRU;
