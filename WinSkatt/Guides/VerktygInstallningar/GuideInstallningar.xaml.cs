@@ -825,15 +825,15 @@ namespace WinSkatt.Guides.VerktygInstallningar
                 return;
             }
             // A cancelled dialog returns "", and in that case the current path is kept.
-            string temp = OpenFileDlg(this.pathToFiles);
-            if (temp.Length > 0)
+            string selectedPath = OpenFileDlg(this.pathToFiles);
+            if (selectedPath.Length > 0)
             {
-                this.pathToFiles = temp;
-                if (temp.Length > 65)
+                this.pathToFiles = selectedPath;
+                if (selectedPath.Length > 65)
                 {
-                    temp = GetShortName(temp);
+                    selectedPath = GetShortName(selectedPath);
                 }
-                tBoxPathBokslutsfiler.Text = temp;
+                tBoxPathBokslutsfiler.Text = selectedPath;
             }
         }
         /// <summary>
@@ -882,15 +882,15 @@ namespace WinSkatt.Guides.VerktygInstallningar
                 CoreSharedResources.Dialogs.QuickMessage.Show("Du har inte rättigheter att genomföra denna ändring!");
                 return;
             }
-            string temp = OpenFileDlg(this.pathToSIE);
-            if (temp.Length > 0)
+            string selectedPath = OpenFileDlg(this.pathToSIE);
+            if (selectedPath.Length > 0)
             {
-                this.pathToSIE = temp;
-                if (temp.Length > 65)
+                this.pathToSIE = selectedPath;
+                if (selectedPath.Length > 65)
                 {
-                    temp = GetShortName(temp);
+                    selectedPath = GetShortName(selectedPath);
                 }
-                tBoxPathSiefiler.Text = temp;
+                tBoxPathSiefiler.Text = selectedPath;
             }
         }
         private void btnPathToPDF_Click(object sender, RoutedEventArgs e)
@@ -901,15 +901,15 @@ namespace WinSkatt.Guides.VerktygInstallningar
                 CoreSharedResources.Dialogs.QuickMessage.Show("Du har inte rättigheter att genomföra denna ändring!");
                 return;
             }
-            string temp = OpenFileDlg(this.pathToPDF);
-            if (temp.Length > 0)
+            string selectedPath = OpenFileDlg(this.pathToPDF);
+            if (selectedPath.Length > 0)
             {
-                this.pathToPDF = temp;
-                if (temp.Length > 65)
+                this.pathToPDF = selectedPath;
+                if (selectedPath.Length > 65)
                 {
-                    temp = GetShortName(temp);
+                    selectedPath = GetShortName(selectedPath);
                 }
-                tBoxPathPdffiler.Text = temp.Replace("\\\\", "\\");
+                tBoxPathPdffiler.Text = selectedPath.Replace("\\\\", "\\");
             }
         }
         private void btnPathInternFolder_Click(object sender, RoutedEventArgs e)
@@ -922,37 +922,37 @@ namespace WinSkatt.Guides.VerktygInstallningar
             }
             // A cancelled dialog gives "", which Contains always finds in any string, so nothing
             // is written.
-            string temp = OpenFileDlg(this.pathToInternFolder);
+            string selectedPath = OpenFileDlg(this.pathToInternFolder);
             reg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\data";
             this.pathToFiles = this.reg.Read("data");
             // This check reads the data path from the registry, so a data folder chosen on the
             // folder page but not yet saved is not taken into account.
-            if (pathToFiles == null || !temp.Contains(pathToFiles))
+            if (pathToFiles == null || !selectedPath.Contains(pathToFiles))
             {
-                if (temp != "")
+                if (selectedPath != "")
                 {
-                    if (!temp.Contains("BL Skatt tax 2013 Backup"))
+                    if (!selectedPath.Contains("BL Skatt tax 2013 Backup"))
                     {
-                        temp += "\\BL Skatt tax 2013 Backup";
+                        selectedPath += "\\BL Skatt tax 2013 Backup";
                     }
-                    if (!Directory.Exists(temp))
+                    if (!Directory.Exists(selectedPath))
                     {
-                        Directory.CreateDirectory(temp);
+                        Directory.CreateDirectory(selectedPath);
                         CoreSharedResources.Dialogs.QuickMessage.Show("Mappen BL Skatt tax 2013 Backup har skapats.");
                     }
                     // Written at once while the subkey still points at mappar\data, apart from the
                     // write made when the page is left.
-                    this.reg.Write("backupintern", temp);
+                    this.reg.Write("backupintern", selectedPath);
                 }
             }
-            if (temp.Length > 0)
+            if (selectedPath.Length > 0)
             {
-                this.pathToInternFolder = temp;
-                if (temp.Length > 65)
+                this.pathToInternFolder = selectedPath;
+                if (selectedPath.Length > 65)
                 {
-                    temp = GetShortName(temp);
+                    selectedPath = GetShortName(selectedPath);
                 }
-                tBoxPathInternFolder.Text = temp.Replace("\\\\", "\\");
+                tBoxPathInternFolder.Text = selectedPath.Replace("\\\\", "\\");
             }
         }
 
@@ -964,33 +964,33 @@ namespace WinSkatt.Guides.VerktygInstallningar
                 CoreSharedResources.Dialogs.QuickMessage.Show("Du har inte rättigheter att genomföra denna ändring!");
                 return;
             }
-            string temp = OpenFileDlg(this.pathToExternFolder);
+            string selectedPath = OpenFileDlg(this.pathToExternFolder);
             reg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\data";
             this.pathToFiles = this.reg.Read("data");
-            if (pathToFiles == null || !temp.Contains(pathToFiles))
+            if (pathToFiles == null || !selectedPath.Contains(pathToFiles))
             {
-                if (temp != "")
+                if (selectedPath != "")
                 {
-                    if (!temp.Contains("BL Skatt tax 2013 Backup"))
+                    if (!selectedPath.Contains("BL Skatt tax 2013 Backup"))
                     {
-                        temp += "\\BL Skatt tax 2013 Backup";
+                        selectedPath += "\\BL Skatt tax 2013 Backup";
                     }
-                    if (!Directory.Exists(temp))
+                    if (!Directory.Exists(selectedPath))
                     {
-                        Directory.CreateDirectory(temp);
+                        Directory.CreateDirectory(selectedPath);
                         CoreSharedResources.Dialogs.QuickMessage.Show("Mappen BL Skatt tax 2013 Backup har skapats.");
                     }
-                    this.reg.Write("backupextern", temp);
+                    this.reg.Write("backupextern", selectedPath);
                 }
             }
-            if (temp.Length > 0)
+            if (selectedPath.Length > 0)
             {
-                this.pathToExternFolder = temp;
-                if (temp.Length > 65)
+                this.pathToExternFolder = selectedPath;
+                if (selectedPath.Length > 65)
                 {
-                    temp = GetShortName(temp);
+                    selectedPath = GetShortName(selectedPath);
                 }
-                tBoxPathExternFolder.Text = temp.Replace("\\\\", "\\");
+                tBoxPathExternFolder.Text = selectedPath.Replace("\\\\", "\\");
             }
         }
         private void btnPathExternFolderAll_Click(object sender, RoutedEventArgs e)
@@ -1001,15 +1001,15 @@ namespace WinSkatt.Guides.VerktygInstallningar
                 CoreSharedResources.Dialogs.QuickMessage.Show("Du har inte rättigheter att genomföra denna ändring!");
                 return;
             }
-            string temp = OpenFileDlg(this.pathToExternFolderAll);
-            if (temp.Length > 0)
+            string selectedPath = OpenFileDlg(this.pathToExternFolderAll);
+            if (selectedPath.Length > 0)
             {
-                this.pathToExternFolderAll = temp;
-                if (temp.Length > 65)
+                this.pathToExternFolderAll = selectedPath;
+                if (selectedPath.Length > 65)
                 {
-                    temp = GetShortName(temp);
+                    selectedPath = GetShortName(selectedPath);
                 }
-                tBoxPathExternFolderAll.Text = temp.Replace("\\\\", "\\");
+                tBoxPathExternFolderAll.Text = selectedPath.Replace("\\\\", "\\");
             }
         }
         private void btnPathDataBase_Click(object sender, RoutedEventArgs e)
@@ -1020,15 +1020,15 @@ namespace WinSkatt.Guides.VerktygInstallningar
                 CoreSharedResources.Dialogs.QuickMessage.Show("Du har inte rättigheter att genomföra denna ändring!");
                 return;
             }
-            string temp = OpenFileDlg(this.pathToDatabase);
-            if (temp.Length > 0)
+            string selectedPath = OpenFileDlg(this.pathToDatabase);
+            if (selectedPath.Length > 0)
             {
-                this.pathToDatabase = temp;
-                if (temp.Length > 65)
+                this.pathToDatabase = selectedPath;
+                if (selectedPath.Length > 65)
                 {
-                    temp = GetShortName(temp);
+                    selectedPath = GetShortName(selectedPath);
                 }
-                tBoxPathDataBase.Text = temp;
+                tBoxPathDataBase.Text = selectedPath;
             }
         }
 
