@@ -130,17 +130,17 @@ namespace WinSkatt
         public void ShowForm(object sender, RoutedEventArgs e) //Används både från meny och navigeringsfönster
         {
             //hämta formulärnr
-            long v = WinSkattMain.Instance.ExtractFormNoFromSender(sender);
+            long formNo = WinSkattMain.Instance.ExtractFormNoFromSender(sender);
 
             //hämta första multiplicationsnr, om detta formulär förekommer flera gånger
-            long m = WinSkattMain.Instance.FormModel.GetFirstMultNo(v) == 0 ? 1 : WinSkattMain.Instance.FormModel.GetFirstMultNo(v);
+            long multNo = WinSkattMain.Instance.FormModel.GetFirstMultNo(formNo) == 0 ? 1 : WinSkattMain.Instance.FormModel.GetFirstMultNo(formNo);
 
-            long f = WinSkattMain.Instance.ActiveForm != null ? WinSkattMain.Instance.ActiveForm.FormNo : 0;
+            long activeFormNo = WinSkattMain.Instance.ActiveForm != null ? WinSkattMain.Instance.ActiveForm.FormNo : 0;
 
             // Selecting the form that is already active does nothing, which avoids reloading it
             // and losing the current view.
-            if (v != f) //om det inte redan är valt
-                WinSkattMain.Instance.ShowForm(v, m);
+            if (formNo != activeFormNo) //om det inte redan är valt
+                WinSkattMain.Instance.ShowForm(formNo, multNo);
 
             e.Handled = true;
         }
@@ -148,8 +148,8 @@ namespace WinSkatt
         public void ShowDialog(object sender, RoutedEventArgs e) //Används både från meny och navigeringsfönster
         {
             //hämta formulärnr
-            long v = WinSkattMain.Instance.ExtractFormNoFromSender(sender);
-            WinSkattMain.Instance.ShowDialog(v, 1);
+            long formNo = WinSkattMain.Instance.ExtractFormNoFromSender(sender);
+            WinSkattMain.Instance.ShowDialog(formNo, 1);
 
             e.Handled = true;
         }
@@ -157,10 +157,10 @@ namespace WinSkatt
         public void TreeViewItem_ShowForm(object sender, RoutedEventArgs e)
         {
             //hämta formulärnr
-            long v = WinSkattMain.Instance.ExtractFormNoFromSender(sender);
+            long formNo = WinSkattMain.Instance.ExtractFormNoFromSender(sender);
 
-            if (v != WinSkattMain.Instance.FormNo)
-                WinSkattMain.Instance.ShowForm(v, 1);
+            if (formNo != WinSkattMain.Instance.FormNo)
+                WinSkattMain.Instance.ShowForm(formNo, 1);
         }
 
         public void SetFocusOnPanel(object sender, RoutedEventArgs e)
@@ -400,10 +400,10 @@ namespace WinSkatt
                 }
                 else
                 {
-                    string s = l.Tag.ToString();
+                    string valueName = l.Tag.ToString();
                     ModifyRegistry regKey = new ModifyRegistry();
                     regKey.SubKey = @"Software\BL\BL Skatt\BL Skatt tax 2013\filLista";
-                    string filename = regKey.Read(s);
+                    string filename = regKey.Read(valueName);
 
                     // A recent-file entry whose file is gone offers to delete the shortcut by
                     // writing null to its key, then rebuilds the list and stops without opening
@@ -414,7 +414,7 @@ namespace WinSkatt
                         QuickMessage.ReturnValue res = QuickMessage.Show(st, st, QuickMessage.Type.YesNoCancel, QuickMessage.Image.WARNING, false, "");
                         if (res == QuickMessage.ReturnValue.Yes)
                         {
-                            regKey.Write(s, null);
+                            regKey.Write(valueName, null);
                         }
                         WinSkattMain.Instance.SetFileList();
                         return;

@@ -320,9 +320,9 @@ namespace WinSkatt
             try
             {
                 Process p = new Process();
-                string x = @"/s " + "\"" + filePath + "\"";
+                string arguments = @"/s " + "\"" + filePath + "\"";
                 p.StartInfo.FileName = @"regsvr32.exe";
-                p.StartInfo.Arguments = x;
+                p.StartInfo.Arguments = arguments;
                 p.StartInfo.UseShellExecute = false;
                 
                 p.StartInfo.CreateNoWindow = true;
