@@ -2629,8 +2629,8 @@ namespace WinSkattSelvato
             else if (WinSkattMain.Instance.ActiveForetagSELVATO != null)
                 mult = WinSkattMain.Instance.ActiveForetagSELVATO.MultNo;
 
-            string tmp = GetValueFTGUtrymme(year);
-            if (tmp != "")
+            string companyValue = GetValueFTGUtrymme(year);
+            if (companyValue != "")
             {
                 double tmpVal = WinSkattMain.Instance.AnyForm.GetField(GetFieldNoLoneunderlagMittUtrymme(year), mult, null);
 
