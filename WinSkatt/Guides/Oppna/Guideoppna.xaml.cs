@@ -190,11 +190,11 @@ namespace WinSkatt.Guides.Oppna
                 int i = 0;
                 foreach (FileList fileObject in defaultView)
                 {
-                    string temp = "";
+                    string row = "";
                     // Each row is one string with its fields separated by "¤", numbered from 1.
-                    temp = (i + 1).ToString() + "¤" + fileObject.Företag + "¤" + fileObject.Filnamn + "¤" + fileObject.Orgnr + "¤" + fileObject.Kundnr + "¤" + fileObject.Fildatum; 
+                    row = (i + 1).ToString() + "¤" + fileObject.Företag + "¤" + fileObject.Filnamn + "¤" + fileObject.Orgnr + "¤" + fileObject.Kundnr + "¤" + fileObject.Fildatum; 
 
-                    report.UserData.Add(temp);
+                    report.UserData.Add(row);
                     i++;
                 }
 
