@@ -107,10 +107,10 @@ namespace WinSkattExcelExport
 
                 // Guides are sorted by position so GetColumns and GetRows can turn neighbouring
                 // positions into widths.
-                columns.Sort((Rectangle obj0, Rectangle obj1) =>
+                columns.Sort((Rectangle first, Rectangle second) =>
                 {
-                    double pos0 = Canvas.GetLeft(obj0);
-                    double pos1 = Canvas.GetLeft(obj1);
+                    double pos0 = Canvas.GetLeft(first);
+                    double pos1 = Canvas.GetLeft(second);
                     return pos0.CompareTo(pos1);
                 });
 
@@ -124,10 +124,10 @@ namespace WinSkattExcelExport
                             rows.Add(tmpChild);
                     }
                 }
-                rows.Sort((Rectangle obj0, Rectangle obj1) =>
+                rows.Sort((Rectangle first, Rectangle second) =>
                 {
-                    double pos0 = Canvas.GetTop(obj0);
-                    double pos1 = Canvas.GetTop(obj1);
+                    double pos0 = Canvas.GetTop(first);
+                    double pos1 = Canvas.GetTop(second);
                     return pos0.CompareTo(pos1);
                 });
 
@@ -399,9 +399,9 @@ namespace WinSkattExcelExport
             for (int c = 0; c < cInfo.Count; c++)
                 totalElements += cInfo[c].numOfElements;
 
-            cInfo.Sort((PossibleColumn obj0, PossibleColumn obj1) =>
+            cInfo.Sort((PossibleColumn first, PossibleColumn second) =>
             {
-                return obj0.left.CompareTo(obj1.left);
+                return first.left.CompareTo(second.left);
             });
 
             double canvasWidth = 0;
