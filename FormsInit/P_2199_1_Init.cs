@@ -35,15 +35,15 @@ namespace FormsInit
                 // Instance 0, so worksheetNo 12 gives 12000.
                 long formId = worksheetNo * 1000;
                 // Tag must be a boxed long, because unboxing will not convert an int. A null Tag
-                // gives year 0.
-                long year = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
-                long lastFocusedInstance = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, year, formId);
+                // gives instanceId 0.
+                long instanceId = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
+                long lastFocusedInstance = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
                 // A result of another type becomes null here, and OnLoaded is skipped.
-                form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formId, year, form, sender) as Forms.P_2199_1;
+                form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_2199_1;
                 if (form != null)
                 {
-                    form = WorksheetInit.GeneralFunctions.OnLoaded(formId, year, lastFocusedInstance, form, sender, e) as Forms.P_2199_1;
+                    form = WorksheetInit.GeneralFunctions.OnLoaded(formId, instanceId, lastFocusedInstance, form, sender, e) as Forms.P_2199_1;
                 }
             }
 	}
