@@ -180,62 +180,62 @@ namespace Forms
                 case 115000904:
                     // The link text names the target form; 903 and 904 swap it for P_1 and open
                     // without linking back.
-                    string text = GetHyperlinkText(controlNo);
-                    long FormNo = 0;
+                    string linkText = GetHyperlinkText(controlNo);
+                    long helpControlNo = 0;
                     bool createLink = true;
                     switch (controlNo)
                     {
 
                         case 115000901:
-                            FormNo = 187000070;
+                            helpControlNo = 187000070;
                             break;
 
                         case 115000903:
                             {
-                                FormNo = 102000052;
+                                helpControlNo = 102000052;
                                 createLink = false;
-                                text = "P_1";
+                                linkText = "P_1";
                                 break;
                             }
                         case 115000904:
                             createLink = false;
-                            FormNo = 102000067;
-                            text = "P_1";
+                            helpControlNo = 102000067;
+                            linkText = "P_1";
                             break;
 
                         case 115000902:
-                            FormNo = 181000010;
+                            helpControlNo = 181000010;
                             break;
                     }
 
-                    long Fno1 = GetFormNoFromHyperlinkText(text);
-                    long Mno1 = GetFirstFreeMultNoInForm(Fno1);
-                    Form Form1 = FormModel.GetForm(this.FormNo, MultNo);
-                    bool exist = this.FormExist(Fno1, 0L);
+                    long formNo = GetFormNoFromHyperlinkText(linkText);
+                    long multNo = GetFirstFreeMultNoInForm(formNo);
+                    Form thisForm = FormModel.GetForm(this.FormNo, MultNo);
+                    bool exist = this.FormExist(formNo, 0L);
 
                     // An existing non-main form reuses the copy already linked to this form, or
                     // else its first copy, instead of opening a new blank one.
-                    if (exist && !ApplicationInfo.FormInfo.IsMainForm(Fno1))
+                    if (exist && !ApplicationInfo.FormInfo.IsMainForm(formNo))
                     {
-                        if (FormModel.GetFirstFormLinkedToForm(Fno1, Form1) != null)
+                        if (FormModel.GetFirstFormLinkedToForm(formNo, thisForm) != null)
                         {
-                            Mno1 = FormModel.GetFirstFormLinkedToForm(Fno1, Form1).MultNo;
+                            multNo = FormModel.GetFirstFormLinkedToForm(formNo, thisForm).MultNo;
                         }
-                        else if (ApplicationInfo.FormInfo.IsMultiple(Fno1) && Mno1 > 1L)
+                        else if (ApplicationInfo.FormInfo.IsMultiple(formNo) && multNo > 1L)
                         {
-                            Mno1 = GetFirstMultNoInForm(Fno1);
+                            multNo = GetFirstMultNoInForm(formNo);
                         }
                     }
 
-                    WinSkattMain.Instance.ShowForm(Fno1, 0, CoreMainForm.MainForm.ControlNoToFieldNo(FormNo), Mno1);
+                    WinSkattMain.Instance.ShowForm(formNo, 0, CoreMainForm.MainForm.ControlNoToFieldNo(helpControlNo), multNo);
                     if (createLink)
                     {
 
-                        var destForm = FormModel.GetForm(Fno1, Mno1);
+                        var destForm = FormModel.GetForm(formNo, multNo);
                         // All existing links on the target are removed first, so it ends up linked
                         // only to this form.
                         destForm.RemoveAllLinks();
-                        destForm.AddLink(Form1);
+                        destForm.AddLink(thisForm);
                     }
                     break;
             }
@@ -255,8 +255,8 @@ namespace Forms
         {
             // The previous outputs are saved to detect a change; linked forms are re-summed only
             // when 022 or 063 has changed.
-            double field62 = GetField(115000022);
-            double field63 = GetField(115000063);
+            double oldField22 = GetField(115000022);
+            double oldField63 = GetField(115000063);
             if (IsLinked(115, 181L))
             {
                 // While 181 is linked, 011 and 012 are taken from it and locked so they cannot be
@@ -286,7 +286,7 @@ namespace Forms
             SetField(115000022, CTMath.PosValue(GetField(115000062) - GetField(115000021)));
             SetField(115000063, CTMath.AbsNegValue(GetField(115000062)));
             // A non-short-circuit | is used, so both comparisons are always evaluated.
-            if ((GetField(115000022) != field62) | (GetField(115000063) != field63))
+            if ((GetField(115000022) != oldField22) | (GetField(115000063) != oldField63))
             {
                 // Form 137 is re-summed if it exists; form 102 is only the fallback.
                 if (this.FormExist(137L, 0L))

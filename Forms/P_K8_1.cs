@@ -142,7 +142,7 @@ namespace Forms
                 case 245000901:
                 case 245000902:
                 case 245000903:
-                    string text = GetHyperlinkText(controlNo);
+                    string linkText = GetHyperlinkText(controlNo);
                     long helpControlNo = 0;
                     bool createNewFormsForward = true;
 
@@ -153,7 +153,7 @@ namespace Forms
                             break;
 
                         case 245000901:
-                            text = "P_1";
+                            linkText = "P_1";
                             // Links into the main form P_1 do not relink it; only newly opened
                             // subforms are tied to this worksheet.
                             createNewFormsForward = false;
@@ -165,13 +165,13 @@ namespace Forms
                             break;
 
                         case 245000903:
-                            text = "P_1";
+                            linkText = "P_1";
                             createNewFormsForward = false;
                             helpControlNo = 102000067;
                             break;
                     }
 
-                    long formNo = GetFormNoFromHyperlinkText(text);
+                    long formNo = GetFormNoFromHyperlinkText(linkText);
                     long multNo = GetFirstFreeMultNoInForm(formNo);
                     var thisForm = FormModel.GetForm(FormNo, MultNo);
 

@@ -165,7 +165,7 @@ namespace Forms
             {
                 case 188000900:
                 case 188000901:
-                    string text = GetHyperlinkText(controlNo);
+                    string linkText = GetHyperlinkText(controlNo);
                     long helpControlNo = 0;
                     switch (controlNo)
                     {
@@ -175,11 +175,11 @@ namespace Forms
                         case 188000901:
                             // The BNE link text is longer than the form name, so a short name is
                             // passed for the form lookup.
-                            text = "BNE";
+                            linkText = "BNE";
                             helpControlNo = 647000010;
                             break;
                     }
-                    GoToHyperLink(text, helpControlNo);
+                    GoToHyperLink(linkText, helpControlNo);
                     break;
             }
             #endregion
@@ -194,7 +194,7 @@ namespace Forms
             switch (controlNo)
             {
                 case 188000902:
-                    string text = GetHyperlinkText(controlNo);
+                    string linkText = GetHyperlinkText(controlNo);
                     long helpControlNo = 0;
                     switch (controlNo)
                     {
@@ -204,31 +204,31 @@ namespace Forms
                             switch (choice)
                             {
                                 case 1://1150
-                                    text = "1150";
+                                    linkText = "1150";
                                     helpControlNo = 525000010;
                                     break;
                                 case 2://1233
-                                    text = "1233";
+                                    linkText = "1233";
                                     helpControlNo = 330000010;
                                     break;
                                 case 3://1110R
-                                    text = "1110R";
+                                    linkText = "1110R";
                                     helpControlNo = 515000010;
                                     break;
                                 case 4://1110J
-                                    text = "1110J";
+                                    linkText = "1110J";
                                     helpControlNo = 510000010;
                                     break;
                                 case 5://1212
-                                    text = "1212";
+                                    linkText = "1212";
                                     helpControlNo = 505000010;
                                     break;
                                 case 6://1200F
-                                    text = "1200F";
+                                    linkText = "1200F";
                                     helpControlNo = 526000010;
                                     break;
                             }
-                            GoToHyperLink(text, helpControlNo);
+                            GoToHyperLink(linkText, helpControlNo);
                             break;
                     }
                     break;
