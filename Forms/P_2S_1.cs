@@ -349,8 +349,8 @@ namespace Forms
         {
             // The previous results are kept so that linked forms are recalculated only when the
             // gain or loss actually changes.
-            double oldExtractFromField = this.GetField(137000066);
-            double oldExtractFromField2 = this.GetField(137000067);
+            double oldGain = this.GetField(137000066);
+            double oldLoss = this.GetField(137000067);
 
             // The fetches must run before the sums below, because they fill input fields such as
             // 952, 034/035, 032/033, 060/061 and 100/101.
@@ -420,15 +420,15 @@ namespace Forms
             // Field 036 is 0.4 % of field 007, rounded down. For 500 000 this gives 2 000.
             this.SetField(137000036, CTMath.RoundDown(0.004 * this.GetField(137000007)));
 
-            // negValue is the sum of the added fields minus the sum of the deducted fields. A
+            // netValue is the sum of the added fields minus the sum of the deducted fields. A
             // field placed in neither list has no effect on the result.
             double posValue = SumFields(137000010, 137000012, 137000013, 137000014, 137000024, 137000025, 137000027, 137000028, 137000031, 137000033, 137000034, 137000036, 137000041, 137000042, 137000044, 137000046, 137000061, 137000062, 137000065);
-            double negValue = posValue - SumFields(137000011, 137000020, 137000026, 137000021, 137000022, 137000023, 137000030, 137000032, 137000035, 137000040, 137000043, 137000045, 137000047, 137000060, 137000063, 137000064);
+            double netValue = posValue - SumFields(137000011, 137000020, 137000026, 137000021, 137000022, 137000023, 137000030, 137000032, 137000035, 137000040, 137000043, 137000045, 137000047, 137000060, 137000063, 137000064);
 
             // Field 066 takes the positive part of the result and 067 the size of the negative
             // part, by the same split used for 044/045.
-            this.SetField(137000066, CTMath.PosValue(negValue));
-            this.SetField(137000067, CTMath.AbsNegValue(negValue));
+            this.SetField(137000066, CTMath.PosValue(netValue));
+            this.SetField(137000067, CTMath.AbsNegValue(netValue));
 
             if(GetField(137000028) != 0 || GetField(137000115) != 0)
             {
@@ -462,7 +462,7 @@ namespace Forms
             }
             
             // Uppdatera andra formulär om den nya skattepliktiga vinsten eller förlusten har förändrats
-            if (this.GetField(137000066) != oldExtractFromField || this.GetField(137000067) != oldExtractFromField2)
+            if (this.GetField(137000066) != oldGain || this.GetField(137000067) != oldLoss)
                 SumLinkedForms(135, 137);
         }
 
@@ -518,7 +518,7 @@ namespace Forms
         {
             double fel = 0;
             double kapat = 0;
-            bool control = false;
+            bool anyLinked = false;
             // All form 545 multiples linked to 137 multiple 1 are summed. With none linked,
             // 034/035 are unlocked but keep their earlier values rather than being zeroed.
             for (long multNo = this.GetFirstMultNoInForm(545L); multNo != 0L; multNo = this.GetNextMultNoInForm(545L, multNo))
@@ -526,11 +526,11 @@ namespace Forms
                 {
                     this.SetReadOnlyOnControls(true, true, 137000034L, 137000035L);
 
-                    control = true;
+                    anyLinked = true;
                     fel += GetField(545000340, multNo);
                     kapat += GetField(545000244, multNo);
                 }
-            if (control)
+            if (anyLinked)
             {
                 this.SetField(137000035L, kapat);
                 this.SetField(137000034L, CTMath.PosValue(fel));
@@ -545,24 +545,24 @@ namespace Forms
         {
             //K7
             double fel = 0;
-            bool control = false;
+            bool anyLinked = false;
             // Each linked K7 and K8 multiple adds its first field minus its second. With nothing
             // linked, 952 is left untouched and stays editable.
             for (long multNo = this.GetFirstMultNoInForm(115); multNo != 0; multNo = this.GetNextMultNoInForm(115, multNo))
                 if (FormModel.IsLinkedTo(115L, multNo, 137L, 1L))
                 {
-                    control = true;
+                    anyLinked = true;
                     fel += GetField(115000022, multNo) - GetField(115000063, multNo);
                 }
 
             for (long multNo = this.GetFirstMultNoInForm(245); multNo != 0; multNo = this.GetNextMultNoInForm(245, multNo))
                 if (FormModel.IsLinkedTo(245L, multNo, 137L, 1L))
                 {
-                    control = true;
+                    anyLinked = true;
                     fel += GetField(245000045, multNo) - GetField(245000048, multNo);
                 }
 
-            if (control)
+            if (anyLinked)
                 SetField(137000952, fel);
         }
 
@@ -572,52 +572,52 @@ namespace Forms
         /// </summary>
         public override void GetValueFromForm(long index)
         {
-            double rAmount = 0;
-            double rAmount1 = 0;
-            bool control = false;
-            bool control1 = false;
+            double sum100 = 0;
+            double sum101 = 0;
+            bool anyLinkedTo100 = false;
+            bool anyLinkedTo101 = false;
 
             for (long multNo = this.GetFirstMultNoInForm(330); multNo != 0; multNo = this.GetNextMultNoInForm(330, multNo))
                 if (FormModel.IsLinkedTo(330L, multNo, 137L, 1L))
                 {
-                    control = true;
-                    rAmount += GetField(330000173, multNo);
+                    anyLinkedTo100 = true;
+                    sum100 += GetField(330000173, multNo);
                 }
 
             for (long multNo = this.GetFirstMultNoInForm(525); multNo != 0; multNo = this.GetNextMultNoInForm(525, multNo))
                 if (FormModel.IsLinkedTo(525L, multNo, 137L, 1L))
                 {
-                    control1 = true;
-                    rAmount1 += GetField(525000327, multNo);
-                    rAmount1 += GetField(525005230, multNo);
+                    anyLinkedTo101 = true;
+                    sum101 += GetField(525000327, multNo);
+                    sum101 += GetField(525005230, multNo);
                 }
 
             for (long multNo = this.GetFirstMultNoInForm(515); multNo != 0; multNo = this.GetNextMultNoInForm(515, multNo))
                 if (FormModel.IsLinkedTo(515L, multNo, 137L, 1L))
                 {
-                    control = true;
-                    rAmount += GetField(515000173, multNo);
+                    anyLinkedTo100 = true;
+                    sum100 += GetField(515000173, multNo);
                 }
 
             for (long multNo = this.GetFirstMultNoInForm(510); multNo != 0; multNo = this.GetNextMultNoInForm(510, multNo))
                 if (FormModel.IsLinkedTo(510L, multNo, 137L, 1L))
                 {
-                    control = true;
-                    rAmount += GetField(510000181, multNo);
+                    anyLinkedTo100 = true;
+                    sum100 += GetField(510000181, multNo);
                 }
 
-            if (control)
+            if (anyLinkedTo100)
             {
                 SetReadOnlyOnControl(137000100, true, true);
-                this.SetField(137000100, rAmount);
+                this.SetField(137000100, sum100);
             }
             else
                 SetReadOnlyOnControl(137000100, false);
 
-            if (control1)
+            if (anyLinkedTo101)
             {
                 SetReadOnlyOnControl(137000101, true, true);
-                this.SetField(137000101, rAmount1);
+                this.SetField(137000101, sum101);
             }
             else
                 SetReadOnlyOnControl(137000101, false);

@@ -63,7 +63,7 @@ namespace Forms
 
         void VardepapperListView_ContextMenuOpening(object sender, ContextMenuEventArgs e)
         {
-            bool itemIsSelected = false;
+            bool mouseIsOverRow = false;
 
             VardepapperListView.ContextMenu.Items.Clear();
 
@@ -93,19 +93,19 @@ namespace Forms
 
                     if (container != null && (container as ListViewItem).IsMouseOver)
                     {
-                        itemIsSelected = true;
+                        mouseIsOverRow = true;
                     }
                 }
             }
-            if (!itemIsSelected)
+            if (!mouseIsOverRow)
             {
                 return;
             }
 
-            MenuItem linksMenuItem = new MenuItem();
-            linksMenuItem.Header = "Specifikation";
-            linksMenuItem.Click += tmpPopupMenuItem_Click;
-            VardepapperListView.ContextMenu.Items.Add(linksMenuItem);
+            MenuItem specificationMenuItem = new MenuItem();
+            specificationMenuItem.Header = "Specifikation";
+            specificationMenuItem.Click += tmpPopupMenuItem_Click;
+            VardepapperListView.ContextMenu.Items.Add(specificationMenuItem);
         }
 
         /// <summary>
@@ -176,13 +176,13 @@ namespace Forms
         /// </summary>
         private void LoadDepaComboBox()
         {
-            ComboBox ctrl = Canvas.FindName("P_AKTUELLPORTFOLJ_1_3") as ComboBox;
-            ctrl.SelectedValuePath = "Content";
+            ComboBox depaComboBox = Canvas.FindName("P_AKTUELLPORTFOLJ_1_3") as ComboBox;
+            depaComboBox.SelectedValuePath = "Content";
 
             List<string> depaer = WinSkattMain.Instance.GetDepaer();
             ComboBoxItem item = null;
 
-            ctrl.Items.Clear();
+            depaComboBox.Items.Clear();
 
             for (int i = 0; i < depaer.Count; i++)
             {
@@ -202,16 +202,16 @@ namespace Forms
                     }
                 }
 
-                ctrl.Items.Add(item);
+                depaComboBox.Items.Add(item);
             }
 
             // The sort is applied through the items view. "Visa alla depåer" is then put first as
             // the all-depots choice.
-            ctrl.Items.SortDescriptions.Add(new SortDescription("Content", ListSortDirection.Ascending));
+            depaComboBox.Items.SortDescriptions.Add(new SortDescription("Content", ListSortDirection.Ascending));
 
             item = new ComboBoxItem();
             item.Content = "Visa alla depåer";
-            ctrl.Items.Insert(0, item);
+            depaComboBox.Items.Insert(0, item);
 
             string depa = GetXField(750000003);
             // An empty depot field defaults to all depots, so the first list build has a depot to
@@ -221,9 +221,9 @@ namespace Forms
                 SetField(750000003, "Visa alla depåer");
             }
 
-            if (ctrl.SelectedValue == null)
+            if (depaComboBox.SelectedValue == null)
             {
-                ctrl.SelectedValue = "Visa alla depåer";
+                depaComboBox.SelectedValue = "Visa alla depåer";
             }
         }
 
@@ -305,14 +305,14 @@ namespace Forms
                         continue;
                     }
 
-                    Int64 lDateFrom = 0;
+                    Int64 lTransactionDate = 0;
                     Int64 lDateLast = 0;
                     // Keeps the latest transaction date over all shown securities, comparing dates
                     // as YYYYMMDD numbers.
-                    Int64.TryParse(transactionDate.Replace("-", ""), out lDateFrom);
+                    Int64.TryParse(transactionDate.Replace("-", ""), out lTransactionDate);
                     Int64.TryParse(lastDate.Replace("-", ""), out lDateLast);
 
-                    if (transactionDate == "" || lDateLast > lDateFrom)
+                    if (transactionDate == "" || lDateLast > lTransactionDate)
                     {
                         transactionDate = lastDate;
                     }
@@ -336,15 +336,15 @@ namespace Forms
                         // Percent change is taken as a magnitude, and its sign comes from the
                         // value-versus-cost test below. Cost 1000 and value 1200 give −20, shown
                         // as "20". Value 800 gives 20, shown as "-20".
-                        var tmpVal = 100 * (1.0 - ((kurs * noOfStocks) / anskaffningsPris));
+                        var percentChange = 100 * (1.0 - ((kurs * noOfStocks) / anskaffningsPris));
 
                         if (marknadsvärde < anskaffningsPris)
                         {
-                            förändringProcent = "-" + FormatString.SetNoOfDecimals(tmpVal.ToString(), 2);
+                            förändringProcent = "-" + FormatString.SetNoOfDecimals(percentChange.ToString(), 2);
                         }
                         else
                         {
-                            förändringProcent = FormatString.SetNoOfDecimals(tmpVal.ToString().Replace("-", ""), 2);
+                            förändringProcent = FormatString.SetNoOfDecimals(percentChange.ToString().Replace("-", ""), 2);
                         }
                     }
                     else
@@ -533,7 +533,7 @@ namespace Forms
         /// </summary>
         private double CalculateAnskaffningsPris(ref double noOfStocks, string Name, string depaToShow, string fromDate, string toDate, double proc, ref bool show, ref string lastTransactionDate)
         {
-            double returnValue = 0.0;
+            double averagePrice = 0.0;
 
             double anskaffningsPris = 0.0;
 
@@ -604,18 +604,18 @@ namespace Forms
                                 if (noOfStocks == 0)
                                 {
                                     anskaffningsPris = 0.0;
-                                    returnValue = 0.0;
+                                    averagePrice = 0.0;
                                 }
 
                                 noOfStocks = noOfStocks + antal;
 
                                 anskaffningsPris += kostnad;
-                                returnValue = Math.Round(anskaffningsPris / noOfStocks, 2);
+                                averagePrice = Math.Round(anskaffningsPris / noOfStocks, 2);
                             }
                             else if (transType.Contains("Sälj"))
                             {
                                 noOfStocks = noOfStocks - Math.Abs(antal);
-                                anskaffningsPris -= returnValue * Math.Abs(antal);
+                                anskaffningsPris -= averagePrice * Math.Abs(antal);
                             }
                         }
                     }
