@@ -199,7 +199,7 @@ namespace Forms
                 }
                 // Holds the partial gain summed from 352 and 353 and resets the running value, so
                 // the 351 loop below builds its own partial gain, which is added to it later.
-                double temp = delStVinst;
+                double delStVinstFrom352And353 = delStVinst;
                 delStVinst = 0.0;
                 for (long mult = GetFirstMultNoInForm(351L); mult != 0L; mult = GetNextMultNoInForm(351L, mult))
                 {
@@ -251,7 +251,7 @@ namespace Forms
                     SetField(355000010, totStVinst);
                     SetField(355000011, totStForlust);
                     // 355000014 is the 351 partial gain plus the 352/353 partial gain.
-                    SetField(355000014, delStVinst + temp);
+                    SetField(355000014, delStVinst + delStVinstFrom352And353);
                     SetField(355000015, delStForlust);
                 }
                 else

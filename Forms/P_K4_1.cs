@@ -879,23 +879,23 @@ namespace Forms
                 double FPRIS = WinSkattMain.Instance.GetFprisForShare(row[8].ToString(),false);
                 // Gain or loss is sale price minus the absolute cost. For example, price 12000 and
                 // cost -9000 give a gain of 3000.
-                double temp = FPRIS - Math.Abs(Double.Parse(row[5].ToString()));
+                double gainOrLoss = FPRIS - Math.Abs(Double.Parse(row[5].ToString()));
                 SetField(startControlNoSectA, row[2].ToString().Replace("-", ""), multNo);
                 SetField(startControlNoSectA + 1, row[9].ToString(), multNo);
 
                 SetField(startControlNoSectA + 2, FPRIS, multNo);
                 SetField(startControlNoSectA + 3, row[5].ToString(), multNo);
-                if (temp > 0)
+                if (gainOrLoss > 0)
                 {
-                    SetField(startControlNoSectA + 5, Math.Abs(temp), multNo);
+                    SetField(startControlNoSectA + 5, Math.Abs(gainOrLoss), multNo);
                     SetField(startControlNoSectA + 6, 0, multNo);
                 }
-                if (temp < 0)
+                if (gainOrLoss < 0)
                 {
                     SetField(startControlNoSectA + 5, 0, multNo);
-                    SetField(startControlNoSectA + 6, Math.Abs(temp), multNo);
+                    SetField(startControlNoSectA + 6, Math.Abs(gainOrLoss), multNo);
                 }
-                if (temp == 0)
+                if (gainOrLoss == 0)
                 {
                     SetField(startControlNoSectA + 5, 0, multNo);
                     SetField(startControlNoSectA + 6, 0, multNo);
@@ -932,23 +932,23 @@ namespace Forms
             if (row[1].ToString() == "Sälj")
             {
                 double FPRIS = WinSkattMain.Instance.GetFprisForShare(row[8].ToString(),false);
-                double temp = FPRIS - Math.Abs(Double.Parse(row[5].ToString()));
+                double gainOrLoss = FPRIS - Math.Abs(Double.Parse(row[5].ToString()));
                 SetField(startControlNoSectC, row[2].ToString().Replace("-", ""), multNo);
                 SetField(startControlNoSectC + 1, row[9].ToString(), multNo);
                 SetField(startControlNoSectC + 2, Date.DateWithHyphen(row[0].ToString()), multNo);
                 SetField(startControlNoSectC + 3, FPRIS, multNo);
                 SetField(startControlNoSectC + 4, row[5].ToString(), multNo);
-                if (temp > 0)
+                if (gainOrLoss > 0)
                 {
-                    SetField(startControlNoSectC + 5, Math.Abs(temp), multNo);
+                    SetField(startControlNoSectC + 5, Math.Abs(gainOrLoss), multNo);
                     SetField(startControlNoSectC + 6, 0, multNo);
                 }
-                if (temp < 0)
+                if (gainOrLoss < 0)
                 {
                     SetField(startControlNoSectC + 5, 0, multNo);
-                    SetField(startControlNoSectC + 6, Math.Abs(temp), multNo);
+                    SetField(startControlNoSectC + 6, Math.Abs(gainOrLoss), multNo);
                 }
-                if (temp == 0)
+                if (gainOrLoss == 0)
                 {
                     SetField(startControlNoSectC + 5, 0, multNo);
                     SetField(startControlNoSectC + 6, 0, multNo);
@@ -979,23 +979,23 @@ namespace Forms
             if (row[1].ToString() == "Sälj")
             {
                 double FPRIS = WinSkattMain.Instance.GetFprisForShare(row[8].ToString(),false);
-                double temp = FPRIS - Math.Abs(Double.Parse(row[5].ToString()));
+                double gainOrLoss = FPRIS - Math.Abs(Double.Parse(row[5].ToString()));
                 SetField(startControlNoSectD, row[2].ToString().Replace("-", ""), multNo);
                 SetField(startControlNoSectD + 1, row[9].ToString(), multNo);
                 SetField(startControlNoSectD + 2, Date.DateWithHyphen(row[0].ToString()), multNo);
                 SetField(startControlNoSectD + 3, FPRIS, multNo);
                 SetField(startControlNoSectD + 4, row[5].ToString(), multNo);
-                if (temp > 0)
+                if (gainOrLoss > 0)
                 {
-                    SetField(startControlNoSectD + 5, Math.Abs(temp), multNo);
+                    SetField(startControlNoSectD + 5, Math.Abs(gainOrLoss), multNo);
                     SetField(startControlNoSectD + 6, 0, multNo);
                 }
-                if (temp < 0)
+                if (gainOrLoss < 0)
                 {
                     SetField(startControlNoSectD + 5, 0, multNo);
-                    SetField(startControlNoSectD + 6, Math.Abs(temp), multNo);
+                    SetField(startControlNoSectD + 6, Math.Abs(gainOrLoss), multNo);
                 }
-                if (temp == 0)
+                if (gainOrLoss == 0)
                 {
                     SetField(startControlNoSectD + 5, 0, multNo);
                     SetField(startControlNoSectD + 6, 0, multNo);
