@@ -114,12 +114,11 @@ namespace Forms
             // Rows are dispatched by their offset from 547000008. Example: 547000023 gives offset
             // 15, which falls in row 3's group, so the average for 547000022..24 is recomputed
             // with date 547000162.
-            long num = controlNo;
-            if (num <= 547000201)
+            if (controlNo <= 547000201)
             {
-                if (num >= 547000008)
+                if (controlNo >= 547000008)
                 {
-                    switch ((int)(num - 547000008))
+                    switch ((int)(controlNo - 547000008))
                     {
                         // Offsets 0 to 2 and the row's date field (offset 152 = 547000160) change
                         // the average inputs. The average is therefore recomputed before the row
@@ -458,7 +457,7 @@ namespace Forms
 		/// </summary>
 		public override string[] ProcessDynamicContextPopUpMenuItems(long controlNo)
 		{
-			string[] str = null;
+			string[] popUpItems = null;
             switch (controlNo)
             {
                 case 547000011L:
@@ -484,14 +483,14 @@ namespace Forms
                 case 547000187L:
                     if (this.IsUserChangedField(controlNo))
                     {
-                        str = new string[]
+                        popUpItems = new string[]
                         {
                             "Koppla på automatiken igen"
                         };
                     }
                     else
                     {
-                        str = new string[]
+                        popUpItems = new string[]
                         {
                             "Automatiken är påslagen..."
                         };
@@ -500,7 +499,7 @@ namespace Forms
                 default:
                     break;
             }
-			return str;
+			return popUpItems;
 		}
 
         /// <summary>

@@ -20,12 +20,12 @@ namespace Forms
             // Context menu
             long start = -8;
             long end = 27;
-            string[] tmpstr = ToArray<string>("Infoga rad", "Ta bort rad");
+            string[] menuItems = ToArray<string>("Infoga rad", "Ta bort rad");
             // The fields in the array are the average-cost fields (offset 0) of the last eight
             // rows, listed from the bottom up.
-            long[] tmpstr2 = { 547005216, 547005215, 547005214, 547005213, 547005212, 547005211, 547005210, 547005209 };
+            long[] menuControlNos = { 547005216, 547005215, 547005214, 547005213, 547005212, 547005211, 547005210, 547005209 };
 
-            InitializePopupMenu(start, end, tmpstr, tmpstr2);
+            InitializePopupMenu(start, end, menuItems, menuControlNos);
 
             // UpdateIB runs before ProcessOneRow, so the first row's chain starts from current
             // opening-balance data.
@@ -223,7 +223,7 @@ namespace Forms
 
         public override string[] ProcessDynamicContextPopUpMenuItems(long controlNo)
         {
-            string[] str = null;
+            string[] popUpItems = null;
             switch (controlNo)
             {
                 case 547005003L:
@@ -253,7 +253,7 @@ namespace Forms
                 case 547005195L:
                 case 547005203L:
                 case 547005211L:
-                    str = new string[]
+                    popUpItems = new string[]
                     {
                         "IB - Ingående balans",
                         "Köp",
@@ -266,7 +266,7 @@ namespace Forms
                 default:
                     break;
             }
-            return str;
+            return popUpItems;
         }
 
         /// <summary>

@@ -129,15 +129,15 @@ namespace Forms
 #region Code
 
         public void SumRows() {
-            double tmpResultSum = 0;
-            double tmpAssetSum = 0;
-            double tmpLiabilitiesSum = 0;
-            double tmpRow = 0;
+            double resultSum = 0;
+            double assetSum = 0;
+            double liabilitiesSum = 0;
+            double rowBalance = 0;
 
             for (int i = 0, iCount = MyMainDataTable.Rows.Count; i < iCount; i++) {
                 DataRow row = MyMainDataTable.Rows[i];
                 // Rows without an account number are skipped completely. For a row with an
-                // account, an empty balance counts as 0, because tmpRow is reset to 0 after every
+                // account, an empty balance counts as 0, because rowBalance is reset to 0 after every
                 // row.
                 if (row[1].ToString() != "") {
                     // Int64.Parse throws on an account text that is not numeric, so column 1 must
@@ -147,25 +147,25 @@ namespace Forms
                         // Each balance is rounded to 2 decimals before it is added. For example,
                         // 10.005 and 20.004 are added as their rounded values, and the total is
                         // rounded again.
-                        tmpRow = CTMath.RoundDecimals(2, Double.Parse(row[3].ToString()));
+                        rowBalance = CTMath.RoundDecimals(2, Double.Parse(row[3].ToString()));
                     }
                     // The result total adds up every account row. The asset total adds only
                     // accounts in 1000-299999, and the liabilities total adds only accounts in
                     // 3000-899999. A row can count toward both the result total and one of the
                     // ranges.
-                    tmpResultSum += tmpRow;
+                    resultSum += rowBalance;
                     if (WinSkattMain.AccountTester.IsAccountInAccounts(row[1].ToString(), "1000-299999")) {
-                        tmpAssetSum += tmpRow;
+                        assetSum += rowBalance;
                     }
                     if (WinSkattMain.AccountTester.IsAccountInAccounts(row[1].ToString(), "3000-899999")) {
-                        tmpLiabilitiesSum += tmpRow;
+                        liabilitiesSum += rowBalance;
                     }
-                    tmpRow = 0;
+                    rowBalance = 0;
                 }
             }
-            SetField(800000001, CTMath.RoundDecimals(2, tmpResultSum));
-            SetField(800000002, CTMath.RoundDecimals(2, tmpAssetSum));
-            SetField(800000003, CTMath.RoundDecimals(2, tmpLiabilitiesSum));
+            SetField(800000001, CTMath.RoundDecimals(2, resultSum));
+            SetField(800000002, CTMath.RoundDecimals(2, assetSum));
+            SetField(800000003, CTMath.RoundDecimals(2, liabilitiesSum));
             UpdateCtrls();
         }
 
@@ -248,10 +248,10 @@ namespace Forms
             if (answerUpdateForm == QuickMessage.ReturnValue.Yes) {
                 ModifyRegistry generalDataReg = WinSkattMain.Instance.GetRegistry(@"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\data");
                 generalDataReg = WinSkattMain.Instance.GetRegistry(@"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\sie");
-                string tmpDir = generalDataReg.Read("sie");
+                string sieDir = generalDataReg.Read("sie");
                 // The export file is written with code page 437, which matches the "#FORMAT PC8"
                 // header. The file is overwritten each time, not appended to.
-                StreamWriter writer = new StreamWriter(tmpDir + @"\tmpFenraRex.pg", false, System.Text.Encoding.GetEncoding(437));
+                StreamWriter writer = new StreamWriter(sieDir + @"\tmpFenraRex.pg", false, System.Text.Encoding.GetEncoding(437));
                 writer.WriteLine("#FLAGGA 0");
                 writer.WriteLine("#PROGRAM \"Programgruppen: Northwind Tax\" \"Northwind Tax 2013.5.107\"");
                 writer.WriteLine("#FORMAT PC8");
@@ -261,28 +261,28 @@ namespace Forms
 
                 long formno = (long)GetField(800000004, null);
                 long multno = (long)GetField(800000005, null);
-                DataRow tmpRow = null;
+                DataRow row = null;
                 for (int i = 0, iCount = MyMainDataTable.Rows.Count; i < iCount; i++) {
-                    tmpRow = MyMainDataTable.Rows[i];
+                    row = MyMainDataTable.Rows[i];
                     // Only rows tagged with the chosen form number and copy number in columns 6
                     // and 7 are exported. Both sides are compared as text.
-                    if (formno.ToString() == tmpRow[6].ToString() && multno.ToString() == tmpRow[7].ToString()) {
-                        writer.WriteLine("#KONTO " + tmpRow[1].ToString() + "   \"" + tmpRow[2].ToString() + "\"");
-                        if (tmpRow[4].ToString() != "") {
-                            writer.WriteLine("#SRU " + tmpRow[1].ToString() + " " + tmpRow[4].ToString());
+                    if (formno.ToString() == row[6].ToString() && multno.ToString() == row[7].ToString()) {
+                        writer.WriteLine("#KONTO " + row[1].ToString() + "   \"" + row[2].ToString() + "\"");
+                        if (row[4].ToString() != "") {
+                            writer.WriteLine("#SRU " + row[1].ToString() + " " + row[4].ToString());
                         }
                         // A second #SRU line is written only when SRU2 is present and column 6 is
                         // not "0".
-                        if (tmpRow[5].ToString() != "" && tmpRow[6].ToString() != "0") {
-                            writer.WriteLine("#SRU " + tmpRow[1].ToString() + " " + tmpRow[5].ToString());
+                        if (row[5].ToString() != "" && row[6].ToString() != "0") {
+                            writer.WriteLine("#SRU " + row[1].ToString() + " " + row[5].ToString());
                         }
                         // Accounts that count as income-statement accounts are written as #RES,
                         // and all other accounts as #UB. Spaces from the thousand separators are
                         // removed and the decimal separator is converted before writing.
-                        if (WinSkattMain.AccountTester.IsAccountRR(tmpRow[1].ToString())) {
-                            writer.WriteLine("#RES 0 " + tmpRow[1].ToString() + " " + FormatString.ComToDecOrDecToCom(tmpRow[3].ToString().Replace(" ", "")));
+                        if (WinSkattMain.AccountTester.IsAccountRR(row[1].ToString())) {
+                            writer.WriteLine("#RES 0 " + row[1].ToString() + " " + FormatString.ComToDecOrDecToCom(row[3].ToString().Replace(" ", "")));
                         } else {
-                            writer.WriteLine("#UB 0 " + tmpRow[1].ToString() + " " + FormatString.ComToDecOrDecToCom(tmpRow[3].ToString().Replace(" ", "")));
+                            writer.WriteLine("#UB 0 " + row[1].ToString() + " " + FormatString.ComToDecOrDecToCom(row[3].ToString().Replace(" ", "")));
                         }
                     }
                 }
@@ -292,7 +292,7 @@ namespace Forms
                 writer = null;
 
                 CoreImportExport.SIE.SieImport sieImport = new CoreImportExport.SIE.SieImport();
-                CoreImportExport.SIE.SieParser sieParser = new CoreImportExport.SIE.SieParser(sieImport, tmpDir + @"\tmpFenraRex.pg", true);
+                CoreImportExport.SIE.SieParser sieParser = new CoreImportExport.SIE.SieParser(sieImport, sieDir + @"\tmpFenraRex.pg", true);
                 if (sieParser.Compile(false)) {
                     // The target form's existing values are cleared before import only if parsing
                     // succeeded, the import was not cancelled, and the form exists. This keeps old
@@ -452,7 +452,7 @@ namespace Forms
         public void ChangedRow() {
             if (MyMainDataTable == null || MyMainDataTable.Rows.Count == 0) { return; }
             DataTable temporaryTable = MyMainDataTable.Copy();
-            int tmpSelectedRowIndex = MyMainDataGrid.SelectedIndex;
+            int selectedRowIndex = MyMainDataGrid.SelectedIndex;
             // The rows are rebuilt from a copy: rows with an account number are sorted, and rows
             // with an empty account are put back at their original indexes. Clearing first means
             // every row is re-added as a new DataRow, so any DataRow references held elsewhere,
@@ -536,7 +536,7 @@ namespace Forms
                 MyMainDataTable.Rows[i].AcceptChanges();
             }
 
-            MyMainDataGrid.SelectedIndex = tmpSelectedRowIndex;
+            MyMainDataGrid.SelectedIndex = selectedRowIndex;
             MyMainDataGrid.UpdateLayout();
 
             if (MyMainDataGrid.SelectedIndex == -1) {return;}
