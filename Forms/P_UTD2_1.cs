@@ -57,9 +57,9 @@ namespace Forms
       // Grid and name controls are only touched outside the IsFarProcess run.
       if (!IsFarProcess)
       {
-        TextBlock name = GetControlObject(775000001, null) as TextBlock;
+        TextBlock companyNameText = GetControlObject(775000001, null) as TextBlock;
         // The company name is only shown when this page's instance is the active company.
-        if (WinSkattMain.Instance.ActiveForetagSELVATO != null && MultNo == WinSkattMain.Instance.ActiveForetagSELVATO.MultNo) name.Text = WinSkattMain.Instance.ActiveForetagSELVATO.Namn;
+        if (WinSkattMain.Instance.ActiveForetagSELVATO != null && MultNo == WinSkattMain.Instance.ActiveForetagSELVATO.MultNo) companyNameText.Text = WinSkattMain.Instance.ActiveForetagSELVATO.Namn;
         
         InitializeDataGrid();
         Canvas.UpdateLayout();
@@ -154,22 +154,22 @@ namespace Forms
       // does not change the source.
       DataTable table = tableSelvato.Copy();
       table.Clear();
-      int y = 0;
+      int startYear = 0;
       // A manual entry overrides the year found from the change rows.
       if (WinSkattMain.Instance.ActiveForetagSELVATO.ManuellIngang) kvartalInkomstAr = WinSkattMain.Instance.ActiveForetagSELVATO.ManuellIngangInkomstAr;
-      if (int.TryParse(kvartalInkomstAr, out y))
+      if (int.TryParse(kvartalInkomstAr, out startYear))
       {
           // The start year is raised to at least 2006, and from 2009 on moved one year later.
           // Example: 2005 becomes 2006, 2010 becomes 2011.
-          y = (int)CTMath.MaxValue(y, 2006);
-          if (y >= 2009) y = y + 1;
+          startYear = (int)CTMath.MaxValue(startYear, 2006);
+          if (startYear >= 2009) startYear = startYear + 1;
           for (int i = 0; i < tableSelvato.Rows.Count; i++)
           {
               System.Data.DataRow dr = tableSelvato.Rows[i];
               int year = 0;
               // Only years from the start year up to 2013 are kept; the 2013 row also fills the
               // two summary fields from columns 8 and 11.
-              if (dr[1] != null && (int.TryParse(dr[1].ToString(), out year) && year >= y && year <= int.Parse("2013")))
+              if (dr[1] != null && (int.TryParse(dr[1].ToString(), out year) && year >= startYear && year <= int.Parse("2013")))
               {
                   table.ImportRow(dr);
                   if (year == int.Parse("2013"))

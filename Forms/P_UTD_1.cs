@@ -101,13 +101,13 @@ namespace Forms
             // When IsFarProcess is set, no controls are touched and the grids are not built.
             if (!this.IsFarProcess)
             {
-                TextBlock tbTextBlock;
-                tbTextBlock = this.GetControlObject(772000001, null) as TextBlock;
+                TextBlock companyNameText;
+                companyNameText = this.GetControlObject(772000001, null) as TextBlock;
                 // The company name is shown only when this page's MultNo matches the active
                 // company.
                 if (WinSkattMain.Instance.ActiveForetagSELVATO != null && this.MultNo == WinSkattMain.Instance.ActiveForetagSELVATO.MultNo)
                 {
-                    tbTextBlock.Text = WinSkattMain.Instance.ActiveForetagSELVATO.Namn;
+                    companyNameText.Text = WinSkattMain.Instance.ActiveForetagSELVATO.Namn;
                 }
 
                 this.InitializeDataGrid();
