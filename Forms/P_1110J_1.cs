@@ -109,10 +109,10 @@ namespace Forms
                 double saved170 = GetField(510000173);
                 double saved171 = GetField(510000174);
                 double saved178 = GetField(510000181);
-                long num = fieldNo % 8;
-                if (num <= 7 && num >= 0)
+                long column = fieldNo % 8;
+                if (column <= 7 && column >= 0)
                 {
-                    switch (num)
+                    switch (column)
                     {
                         case 0:
                             // An edit of this year's depreciation itself passes allowLess, so a

@@ -127,10 +127,10 @@ namespace Forms
                 DayFactor = GetField(515000012) / 100;
 
 
-                long radNoi = fieldNo % 7;
-                if (radNoi <= 6 && radNoi >= 0)
+                long column = fieldNo % 7;
+                if (column <= 6 && column >= 0)
                 {
-                    switch ((int)radNoi)
+                    switch ((int)column)
                     {
                         case 4: //Datum Column
                             if (IsDate(controlNo))

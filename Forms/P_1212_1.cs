@@ -112,11 +112,11 @@ namespace Forms
                 // totals.
                 double orgAvtremanad = GetField(505000179);
 
-                long modValue = controlNumber % 7;
+                long column = controlNumber % 7;
 
-                if (modValue <= 6 && modValue >= 0)
+                if (column <= 6 && column >= 0)
                 {
-                    switch (modValue)
+                    switch (column)
                     {
                         case 4: // datum
                             CheckYear(controlNo);

@@ -133,11 +133,11 @@ namespace Forms
 
                 // A long modulo 7 of a non-negative number is always in 0..6, so the range test
                 // below always passes.
-                long modValue = controlNumber % 7;
+                long column = controlNumber % 7;
 
-                if (modValue <= 6 && modValue >= 0)
+                if (column <= 6 && column >= 0)
                 {
-                    switch (modValue)
+                    switch (column)
                     {
                         case 4: // datum
                             if (IsDate(controlNo))

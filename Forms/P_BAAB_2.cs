@@ -67,11 +67,11 @@ namespace Forms
 
             // Rows are eight fields wide. Offsets: 1 the row's group value, 2 date, 3 action, 4
             // share count, 5 holding, 6 amount, 7 running amount, 0 average cost.
-            long col = CoreMainForm.MainForm.ControlNoToFieldNo(controlNo);
-            long c = col % 8;
-            if ((c <= 7L) && (c >= 0L))
+            long fieldNo = CoreMainForm.MainForm.ControlNoToFieldNo(controlNo);
+            long column = fieldNo % 8;
+            if ((column <= 7L) && (column >= 0L))
             {
-                switch (((int)c))
+                switch (((int)column))
                 {
                     case 1:
                         // The first row has nothing above it, so a quote mark or "+" is copied

@@ -73,10 +73,10 @@ namespace Forms
             }
             // Column position within an 8-control row. Cases 2 to 7 and 0 work out the row's last
             // control from this position and pass it to ProcessOneRow.
-            long rowNo = fieldNo % 8;
-            if (rowNo <= 7 && rowNo >= 0)
+            long column = fieldNo % 8;
+            if (column <= 7 && column >= 0)
             {
-                switch (rowNo)
+                switch (column)
                 {
                     case 1:
                         #region

@@ -105,8 +105,8 @@ namespace Forms
 				// gives the column. Field 50 becomes 20, column 4; field 53 becomes column 7.
 				fieldNo = fieldNo - 30;
 				
-				System.Int64 tempControl = fieldNo % 8;
-				switch (tempControl)
+				System.Int64 column = fieldNo % 8;
+				switch (column)
 				{
 						// Skuld
 					case 0:
