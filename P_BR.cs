@@ -51,7 +51,6 @@ public class P_BR : WinSkattFormWorksheet
     public override int ProcessRightMouseButtonDown(long controlNo, long choice)
     {
         base.ProcessButtonClicked(controlNo);
-        Int64 dummy = controlNo;
         return 0;
     }
 

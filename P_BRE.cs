@@ -739,7 +739,7 @@ public partial class P_BRE : WinSkattFormWorksheet
 
 		// The signed net weighted by the business share in field 35, as computed above, is the
 		// basis for the allocations.
-		double temp = assetTemp;
+		double allocationBasis = assetTemp;
 
 		// Only fields the user has not edited, or that hold a negative value, are recomputed; a
 		// user-entered non-negative value is kept across recalculations.
@@ -750,11 +750,11 @@ public partial class P_BRE : WinSkattFormWorksheet
 			// Below the 50000 threshold in either direction both allocations stay at zero; for
 			// example a net of 40000 gives 0, while a net of 60000 with a full-year factor of 1
 			// gives 60000 * 0.0715 = 4290 positive allocation.
-			if (CTMath.AbsValue(temp) > 50000)
+			if (CTMath.AbsValue(allocationBasis) > 50000)
 			{
 				// The net is scaled by the linked father's year length before the rate is applied,
 				// so a half-length year of 0.5 on a net of 200000 gives 100000 * 0.0715 = 7150.
-				SetField(B_185000050, (CTMath.PosValue(temp * fatherRYearLength) * 0.0715));
+				SetField(B_185000050, (CTMath.PosValue(allocationBasis * fatherRYearLength) * 0.0715));
 			}
 
 			// The flag is cleared after an automatic write so the next recalculation still treats
@@ -766,11 +766,11 @@ public partial class P_BRE : WinSkattFormWorksheet
 		{
 			SetField(B_185000051, 0);
 
-			if (CTMath.AbsValue(temp) > 50000)
+			if (CTMath.AbsValue(allocationBasis) > 50000)
 			{
 				// Only a negative net feeds this field; a net of -100000 over a full year gives
 				// 100000 * 0.0265 = 2650.
-				SetField(B_185000051, (CTMath.AbsNegValue(temp * fatherRYearLength) * 0.0265));
+				SetField(B_185000051, (CTMath.AbsNegValue(allocationBasis * fatherRYearLength) * 0.0265));
 			}
 
 			SetUserChangedField(B_185000051, false);

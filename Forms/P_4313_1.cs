@@ -134,8 +134,7 @@ namespace Forms
             DateTime secondDate;
             if (!DateTime.TryParse(Date.DateWithHyphen(date2), out secondDate))
                 return false;
-            TimeSpan tmp = secondDate - firstDate;
-            if (tmp.Days > 365)
+            if ((secondDate - firstDate).Days > 365)
                 return false;
             return true;
         }

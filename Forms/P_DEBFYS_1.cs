@@ -214,8 +214,7 @@ namespace Forms {
         */
         public override int ProcessRightMouseButtonDown(Int64 controlNo, Int64 choice) {
             base.ProcessButtonClicked(controlNo);
-            Int64 temp = controlNo;
-            switch(temp) {
+            switch(controlNo) {
                 default:
                     break;
             }
