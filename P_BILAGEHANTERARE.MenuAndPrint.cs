@@ -274,10 +274,8 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 // reverts the whole batch.
                 for (int i = 0; i < Elements9.Count; i++)
                 {
-                    TreeViewItem tmp = Elements9[i] as TreeViewItem;
-
                     // Find buttons from indexes
-                    Button tempButton = GetButton(tmp);
+                    Button tempButton = GetButton(Elements9[i]);
 
                     GetElementObject(tempButton).Form.Finished = true;
                     InitializeMessages(tempButton);
@@ -307,10 +305,8 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
 
                 for (int i = 0; i < Elements10.Count; i++)
                 {
-                    TreeViewItem tmp = Elements10[i] as TreeViewItem;
-
                     // Find buttons from indexes
-                    Button tempButton = GetButton(tmp);
+                    Button tempButton = GetButton(Elements10[i]);
                     GetElementObject(tempButton).Form.Finished = false;
 
                     InitializeMessages(tempButton);
@@ -340,10 +336,10 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
 
                 for (int i = 0; i < Elements13.Count; i++)
                 {
-                    WinSkattMain.Instance.SetPrintForm(GetElementObject(GetButton((TreeViewItem)Elements13[i])).Form.FormNo,
-                        GetElementObject(GetButton((TreeViewItem)Elements13[i])).Form.EnclNoInternal, true);
+                    WinSkattMain.Instance.SetPrintForm(GetElementObject(GetButton(Elements13[i])).Form.FormNo,
+                        GetElementObject(GetButton(Elements13[i])).Form.EnclNoInternal, true);
 
-                    InitializeMessages(GetButton((TreeViewItem)Elements13[i]));
+                    InitializeMessages(GetButton(Elements13[i]));
                 }
 
                 Elements13.Clear();
@@ -370,10 +366,10 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
 
                 for (int i = 0; i < Elements14.Count; i++)
                 {
-                    WinSkattMain.Instance.SetPrintForm(GetElementObject(GetButton((TreeViewItem)Elements14[i])).Form.FormNo,
-                        GetElementObject(GetButton((TreeViewItem)Elements14[i])).Form.EnclNoInternal, false);
+                    WinSkattMain.Instance.SetPrintForm(GetElementObject(GetButton(Elements14[i])).Form.FormNo,
+                        GetElementObject(GetButton(Elements14[i])).Form.EnclNoInternal, false);
 
-                    InitializeMessages(GetButton((TreeViewItem)Elements14[i]));
+                    InitializeMessages(GetButton(Elements14[i]));
                 }
 
                 Elements14.Clear();
@@ -414,7 +410,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 for (int i = 0; i < Elements5.Count; i++)
                 {
                     // Find buttons from indexes
-                    if (RemoveLinkOfForm(GetElementObject(GetButton((TreeViewItem)Elements5[i])).Form, false))
+                    if (RemoveLinkOfForm(GetElementObject(GetButton(Elements5[i])).Form, false))
                     {
                         changeExists = true;
                         // Children are detached using indexes under TreeViewItem_Forms1 only, even
@@ -680,7 +676,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
 
         for (int i = 0; i < Elements13.Count; i++)
         {
-            tmpForms.Add(GetElementObject(GetButton((TreeViewItem)Elements13[i])).Form);
+            tmpForms.Add(GetElementObject(GetButton(Elements13[i])).Form);
         }
 
         WinSkattMain.Instance.Print(tmpForms, printToPaper);

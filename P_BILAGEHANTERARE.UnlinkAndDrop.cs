@@ -139,7 +139,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
         bool moved = false;
         // Snapshot of the tree before the move, used as the old state of the FormTreeChanged
         // event.
-        List<FormTree_Object> temp = (List<FormTree_Object>)GetCurrentForms();
+        List<FormTree_Object> formsBefore = (List<FormTree_Object>)GetCurrentForms();
 
         if (Dragging && Inserter_Element.Visibility == System.Windows.Visibility.Visible)
         {
@@ -253,11 +253,11 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
         // The event is raised only when something moved; otherwise the snapshot is thrown away.
         if (moved == true)
         {
-            WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(ActionType.FORM_TREE_CHANGE, new FormTreeChange_Value(temp, ((List<FormTree_Object>)GetCurrentForms()))));
+            WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(ActionType.FORM_TREE_CHANGE, new FormTreeChange_Value(formsBefore, ((List<FormTree_Object>)GetCurrentForms()))));
         }
         else
         {
-            ((List<FormTree_Object>)temp).Clear();
+            formsBefore.Clear();
         }
         Dragging = false;
         Inserter_Element.Visibility = System.Windows.Visibility.Hidden;
