@@ -108,12 +108,12 @@ namespace GeneralFormsInit
 			}
 			if (sender.GetType() == typeof(TextBox))
 			{
-				TextBox text = sender as TextBox;
-				this.ActiveForm.SetupDataGridTextboxEvents(text);
+				TextBox textBox = sender as TextBox;
+				this.ActiveForm.SetupDataGridTextboxEvents(textBox);
 				// Removing before adding keeps at most one GotFocus subscription if the element is
 				// initialized more than once.
-				text.GotFocus -= DataGridTextBox_GotFocus;
-				text.GotFocus += DataGridTextBox_GotFocus;
+				textBox.GotFocus -= DataGridTextBox_GotFocus;
+				textBox.GotFocus += DataGridTextBox_GotFocus;
 			}
 		}
 
@@ -126,9 +126,9 @@ namespace GeneralFormsInit
 			}
 			if (sender.GetType() == typeof(TextBox))
 			{
-				TextBox text = sender as TextBox;
-				this.ActiveForm.ClearDataGridTextboxEvents(text);
-				text.GotFocus -= DataGridTextBox_GotFocus;
+				TextBox textBox = sender as TextBox;
+				this.ActiveForm.ClearDataGridTextboxEvents(textBox);
+				textBox.GotFocus -= DataGridTextBox_GotFocus;
 			}
 		}
 

@@ -125,13 +125,13 @@ namespace GeneralFormsInit
 				// The root tab tag holds the multiple-instance number; an untagged tab counts as
 				// instance 0.
 				Int64 multiNo = rootTabItem.Tag != null ? (Int64)rootTabItem.Tag : 0;
-				Int64 lastFocusedComboBox = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, multiNo, pageNo);
+				Int64 lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, multiNo, pageNo);
 
 				// The returned form replaces the static one, so later handlers act on the page
 				// just loaded.
 				form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(pageNo, multiNo, form, sender) as Forms.P_BILAGEHANTERARE_1;
 				if (form != null)
-					form = WorksheetInit.GeneralFunctions.OnLoaded(pageNo, multiNo, lastFocusedComboBox, form, sender, e) as Forms.P_BILAGEHANTERARE_1;
+					form = WorksheetInit.GeneralFunctions.OnLoaded(pageNo, multiNo, lastFocusedElement, form, sender, e) as Forms.P_BILAGEHANTERARE_1;
 			}
 		}
 		public void CanvasUnloaded(object sender, RoutedEventArgs e)

@@ -118,11 +118,11 @@ namespace GeneralFormsInit
 				Int64 pageNo = worksheetNo * 1000 + 5;	// PAGE 5
 				// An untagged root tab counts as instance 0.
 				Int64 multiNo = rootTabItem.Tag != null ? (Int64)rootTabItem.Tag : 0;	
-				Int64 lastFocusedComboBox = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, multiNo, pageNo);
+				Int64 lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, multiNo, pageNo);
 				
 				form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(pageNo, multiNo, form,sender) as Forms.P_BILAGEHANTERARE_2;
 				if (form != null)
-					form = WorksheetInit.GeneralFunctions.OnLoaded(pageNo, multiNo, lastFocusedComboBox, form, sender, e) as Forms.P_BILAGEHANTERARE_2;
+					form = WorksheetInit.GeneralFunctions.OnLoaded(pageNo, multiNo, lastFocusedElement, form, sender, e) as Forms.P_BILAGEHANTERARE_2;
 			}
 		}
 
