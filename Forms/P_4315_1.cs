@@ -65,7 +65,7 @@ namespace Forms
         {
             base.ProcessControl(controlNo);
 
-            double tmpField5, tmpField33;
+            double oldField35, field33;
 
             switch (controlNo)
             {
@@ -121,8 +121,8 @@ namespace Forms
                 case 414000901:
                     // Earlier values are kept so that linked forms are summed only when the result
                     // actually changed.
-                    tmpField5 = GetField(414000035);
-                    tmpField33 = GetField(414000033);
+                    oldField35 = GetField(414000035);
+                    field33 = GetField(414000033);
 
                     //Check this first so we can set default percentage if something blank                        
                     if (controlNo == 414000036)
@@ -139,7 +139,7 @@ namespace Forms
 
                     // When the base less the percentage share is below 1000, the contribution is
                     // forced to 0.
-                    if ((1 - GetField(414000036) / 100) * tmpField33 < 1000)
+                    if ((1 - GetField(414000036) / 100) * field33 < 1000)
                     {
                         SetField(414000034, 0);
                     }
@@ -147,32 +147,32 @@ namespace Forms
                     {
                         // An override that is larger in absolute value than the base is dropped in
                         // favour of the automatic value.
-                        if (CTMath.AbsValue(GetField(414000034)) > CTMath.AbsValue(tmpField33))
+                        if (CTMath.AbsValue(GetField(414000034)) > CTMath.AbsValue(field33))
                         {
                             SetUserChangedField(414000034, false);
                         }
 
                         // An override above the rounded percentage of the base makes the user
                         // choose between keeping it and switching back to automatic.
-                        if (IsUserChangedField(414000034) && (GetField(414000034) > CTMath.Round(tmpField33 * GetField(414000036) / 100)))
+                        if (IsUserChangedField(414000034) && (GetField(414000034) > CTMath.Round(field33 * GetField(414000036) / 100)))
                         {
-                            String tmpStr = FormatString.DoubleToString(tmpField33);
-                            String tmpStr2 = FormatString.DoubleToString(GetField(414000036));
+                            String baseText = FormatString.DoubleToString(field33);
+                            String percentText = FormatString.DoubleToString(GetField(414000036));
 
-                            if (CoreSharedResources.Dialogs.QuickMessage.Show("Du har själv ändrat egenavgifterna på sidan 1, de överstiger nu " + tmpStr2 + " % av underlaget (" + tmpStr + "). Vill du att programmet automatiskt ska ändra detta ?", "", CoreSharedResources.Dialogs.QuickMessage.Type.YesNo, CoreSharedResources.Dialogs.QuickMessage.Image.Question) == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.Yes)
+                            if (CoreSharedResources.Dialogs.QuickMessage.Show("Du har själv ändrat egenavgifterna på sidan 1, de överstiger nu " + percentText + " % av underlaget (" + baseText + "). Vill du att programmet automatiskt ska ändra detta ?", "", CoreSharedResources.Dialogs.QuickMessage.Type.YesNo, CoreSharedResources.Dialogs.QuickMessage.Image.Question) == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.Yes)
                             {
                                 SetUserChangedField(414000034, false);
                             }
                         }
 
                         if (!IsUserChangedField(414000034))
-                            SetField(414000034, CTMath.RoundDown(tmpField33 * GetField(414000036) / 100));
+                            SetField(414000034, CTMath.RoundDown(field33 * GetField(414000036) / 100));
                     }
 
                     SetField(414000035, (GetField(414000033) - GetField(414000034) + GetField(414000012) + GetField(414000009)));
                     // Changes to 414000900 or 414000901 always resum the linked forms, even if the
                     // result did not move.
-                    if (tmpField5 != GetField(414000035) || controlNo == 414000900 || controlNo == 414000901)
+                    if (oldField35 != GetField(414000035) || controlNo == 414000900 || controlNo == 414000901)
                     {
                         SumLinkedForms(410, 414);
                     }
@@ -219,7 +219,7 @@ namespace Forms
 
         public override void SumAll()
         {
-            double tmpField5 = GetField(414000035);
+            double oldField35 = GetField(414000035);
             SetDefaultEgenavgiftsProcentOneFieldPassiv(414000900, 414000036, false);
 
             // An automatic, negative or excessive contribution is replaced by the rounded
@@ -233,7 +233,7 @@ namespace Forms
             SetField(414000035, (GetField(414000033) - GetField(414000034) + GetField(414000012) + GetField(414000009)));
             // Linked forms are resummed only when the result changed. This avoids repeated
             // cascades of recalculation.
-            if (tmpField5 != GetField(414000035))
+            if (oldField35 != GetField(414000035))
                 SumLinkedForms(410, 414);
         }
     }

@@ -38,14 +38,14 @@ namespace Forms
 			// column, so 93 is row 9, column 3.
 			if (fieldNo >= 80 && fieldNo <= 184)
 			{
-				System.Int64 tempControl = fieldNo % 10;
+				System.Int64 column = fieldNo % 10;
 				
 				// Only columns 2, 3 and 4 trigger the row calculation. Control offsets below are
 				// relative to the edited column, so each case reaches the same row fields from a
 				// different starting point.
-				if (tempControl >= 2 && tempControl <= 4)
+				if (column >= 2 && column <= 4)
 				{
-					switch (tempControl - 2)
+					switch (column - 2)
 					{
 						case 0:
 							// Ack.resbelopp
@@ -91,8 +91,8 @@ namespace Forms
 				// Column 6 holds the standard depreciation percent. The reduction is column 6
 				// percent of column 4, written 220 control numbers above column 0 of the row, in
 				// the same block that the total below sums.
-				System.Int64 tempControl = fieldNo % 10; 
-				if (tempControl == 6)
+				System.Int64 column = fieldNo % 10; 
+				if (column == 6)
 				{
 					// Nedsättningsbelopp > 5000000 kr
 					base.ConstMultiply(controlNo + 214, controlNo - 2, base.GetField(controlNo) / 100.0D);

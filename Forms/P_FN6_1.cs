@@ -129,8 +129,8 @@ namespace Forms
 
             // Both values are captured before any change. Linked 585 forms are re-summed only if
             // one of them moves, which avoids needless cross-form work.
-            double tempTax1 = GetField(590000040);
-            double tempTax2 = GetField(590000045);
+            double oldField40 = GetField(590000040);
+            double oldField45 = GetField(590000045);
 
             switch (controlNo)
             {
@@ -354,7 +354,7 @@ namespace Forms
             // values. It also re-sums the linked 185 forms each time.
             HiddenFields();
 
-            if (tempTax1 != GetField(590000040) || tempTax2 != GetField(590000045))
+            if (oldField40 != GetField(590000040) || oldField45 != GetField(590000045))
             {
                 SumLinkedForms(585, 590);
             }

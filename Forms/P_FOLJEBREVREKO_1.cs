@@ -174,21 +174,21 @@ namespace Forms
                     if (!IsFarProcess)
                     {
                         //P_FOLJEBREVREKO_1_100
-                        ImageObject obj = new ImageObject();
-                        obj.FileName = f.logoPath;
+                        ImageObject logo = new ImageObject();
+                        logo.FileName = f.logoPath;
                         // Caps the logo height at 50, which matches the 50 unit shift applied
                         // below.
-                        obj.MaxSizeY = 50;
-                        obj.ValidateImage();
-                        if (obj.IsValid())
+                        logo.MaxSizeY = 50;
+                        logo.ValidateImage();
+                        if (logo.IsValid())
                         {
                             Image imgLogo = Canvas.FindName("P_FOLJEBREVREKO_1_100") as Image;
                             imgLogo.Visibility = System.Windows.Visibility.Visible;
-                            imgLogo.Tag = obj;
-                            ImageSource imgSource = new ImageSourceConverter().ConvertFromString(obj.FileName) as ImageSource;
+                            imgLogo.Tag = logo;
+                            ImageSource imgSource = new ImageSourceConverter().ConvertFromString(logo.FileName) as ImageSource;
                             imgLogo.Source = imgSource;
-                            imgLogo.Height = obj.Height;
-                            imgLogo.Width = obj.Width;
+                            imgLogo.Height = logo.Height;
+                            imgLogo.Width = logo.Width;
                             // Without this guard, a second call on the same instance would push
                             // the logo a further 50 units down.
                             if (!IsMoved)

@@ -356,12 +356,12 @@ namespace Forms
         public override string[] ProcessDynamicContextPopUpMenuItems(
             long controlNo)
         {
-            string[] tempReturnValue = null;
+            string[] popUpItems = null;
             if (controlNo == 197000022)
             {
                 // The menu text shows the maximum allocation, so it always matches the value that
                 // choosing it would set.
-                tempReturnValue = new[]
+                popUpItems = new[]
                                       {
                                           "Beräkna maximal avsättning (" +
                                           CTMath.Round(
@@ -370,7 +370,7 @@ namespace Forms
                                               0.25) + ")",
                                       };
             }
-            return tempReturnValue;
+            return popUpItems;
         }
 
 

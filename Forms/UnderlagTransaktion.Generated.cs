@@ -125,7 +125,7 @@ public class P_2198: CommonWinSkattFunctions.WinSkattFormWorksheet
 
 	public void UpdateIB()
 	{
-		bool flag = false;
+		bool foundEntry = false;
 		long controlNo = 0;
 		long mult = 0;
 
@@ -139,19 +139,19 @@ public class P_2198: CommonWinSkattFunctions.WinSkattFormWorksheet
 			// Scans rows upward from the last one for the last row with an entry, first on page
 			// two and then on page one; the final step leaves controlNo one row above it, and the
 			// +8 below moves back.
-			while (controlNo > 228005001 && !flag)
+			while (controlNo > 228005001 && !foundEntry)
 			{
 				if (GetXField(controlNo, mult).Length != 0)
-					flag = true;
+					foundEntry = true;
 				controlNo = controlNo - 8;
 			}
-			if (flag == false)
+			if (foundEntry == false)
 			{
 				controlNo = 228000169;
-				while (controlNo > 228000001 && !flag)
+				while (controlNo > 228000001 && !foundEntry)
 				{
 					if (GetXField(controlNo, mult).Length != 0)
-						flag = true;
+						foundEntry = true;
 					controlNo = controlNo - 8;
 				}
 			}
@@ -179,15 +179,15 @@ public class P_2198: CommonWinSkattFunctions.WinSkattFormWorksheet
 	/// </summary>
 	public void UpdateIB_OnPage2()
 	{
-		bool flag = false;
+		bool foundEntry = false;
 		long controlNo = 0;
 
 		long mult = GetMultNo();
 		controlNo = 228000169;
-		while (controlNo > 228000001 && !flag)
+		while (controlNo > 228000001 && !foundEntry)
 		{
 			if (GetXField(controlNo, mult).Length != 0)
-				flag = true;
+				foundEntry = true;
 			controlNo = controlNo - 8;
 		}
 		controlNo = controlNo + 8;
