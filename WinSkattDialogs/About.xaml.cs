@@ -33,13 +33,13 @@ namespace WinSkattDialogs
 		{
 			// The dialog is owned by the most recently opened window owned by the main window, so
 			// it stays above any dialog already open. Otherwise it is owned by the main window.
-			if ((WinSkattMainClass.WinSkattMain.Instance.MainWindow as Window).OwnedWindows.Count == 0)
+			if (WinSkattMainClass.WinSkattMain.Instance.MainWindow.OwnedWindows.Count == 0)
 			{
-				Owner = WinSkattMainClass.WinSkattMain.Instance.MainWindow as Window;
+				Owner = WinSkattMainClass.WinSkattMain.Instance.MainWindow;
 			}
 			else
 			{
-				Owner = (WinSkattMainClass.WinSkattMain.Instance.MainWindow as Window).OwnedWindows[(WinSkattMainClass.WinSkattMain.Instance.MainWindow as Window).OwnedWindows.Count - 1];
+				Owner = WinSkattMainClass.WinSkattMain.Instance.MainWindow.OwnedWindows[WinSkattMainClass.WinSkattMain.Instance.MainWindow.OwnedWindows.Count - 1];
 			}
 		}
 		

@@ -35,11 +35,11 @@ namespace WinSkattDialogs
 		{
             // Owns the dialog to the most recently opened window owned by the main window, so it
             // stacks above any dialog already open, else to the main window itself.
-            if ((WinSkattMainClass.WinSkattMain.Instance.MainWindow as System.Windows.Window).OwnedWindows.Count == 0) {
-                Owner = WinSkattMainClass.WinSkattMain.Instance.MainWindow as System.Windows.Window;
+            if (WinSkattMainClass.WinSkattMain.Instance.MainWindow.OwnedWindows.Count == 0) {
+                Owner = WinSkattMainClass.WinSkattMain.Instance.MainWindow;
             }
             else {
-                Owner = (WinSkattMainClass.WinSkattMain.Instance.MainWindow as System.Windows.Window).OwnedWindows[(WinSkattMainClass.WinSkattMain.Instance.MainWindow as System.Windows.Window).OwnedWindows.Count - 1];
+                Owner = WinSkattMainClass.WinSkattMain.Instance.MainWindow.OwnedWindows[WinSkattMainClass.WinSkattMain.Instance.MainWindow.OwnedWindows.Count - 1];
             }
         }
 

@@ -253,7 +253,7 @@ namespace WinSkattDialogs
                 // zoom.
                 if (this.slider == null)
                 {
-                    this.slider = (WinSkattMain.Instance.MainWindow as Window).FindName("scaleSliderGuideDialoger") as System.Windows.Controls.Slider;
+                    this.slider = WinSkattMain.Instance.MainWindow.FindName("scaleSliderGuideDialoger") as System.Windows.Controls.Slider;
                 }
 
                 //Resize

@@ -57,13 +57,13 @@ namespace WinSkattDialogs
         {
             // The dialog is owned by the most recently opened window owned by the main window, so
             // it stacks above any dialog that is already open.
-            if ((WinSkattMain.Instance.MainWindow as Window).OwnedWindows.Count == 0)
+            if (WinSkattMain.Instance.MainWindow.OwnedWindows.Count == 0)
             {
-                this.Owner = WinSkattMain.Instance.MainWindow as Window;
+                this.Owner = WinSkattMain.Instance.MainWindow;
             }
             else
             {
-                this.Owner = (WinSkattMain.Instance.MainWindow as Window).OwnedWindows[(WinSkattMain.Instance.MainWindow as Window).OwnedWindows.Count - 1] as Window;
+                this.Owner = WinSkattMain.Instance.MainWindow.OwnedWindows[WinSkattMain.Instance.MainWindow.OwnedWindows.Count - 1] as Window;
             }
         }
 

@@ -45,7 +45,7 @@ namespace WinSkattMainClass
     {
         public override void UpdateContextPanelLabel(long formNo, long multNo)
         {
-            Window mainWindow = this.MainWindow as Window;
+            Window mainWindow = this.MainWindow;
             Group rgContextPanel = mainWindow.FindName("rgContextPanel") as Group;
 
             if (formNo == 0)
@@ -102,7 +102,7 @@ namespace WinSkattMainClass
                     }
                 }
             }
-            Window mainWindow = this.MainWindow as Window;
+            Window mainWindow = this.MainWindow;
             StackPanel spUpper = mainWindow.FindName("rspContextPanel") as StackPanel;
             for (int j = 0; j < spUpper.Children.Count; ++j)
             {
