@@ -936,7 +936,7 @@ namespace ContextPanel
             Button current_button=(sender as Button);
 
             // The account balance lock button is shown only after an SIE import.
-            if (!(WinSkattMain.Instance.AppData as WinSkattAppData).SieImported)
+            if (!WinSkattMain.Instance.AppData.SieImported)
             {
                 current_button.Visibility=System.Windows.Visibility.Collapsed;
             }

@@ -476,14 +476,14 @@ namespace SkatteberakningDialogs
         {
             // With no fiscal year text, all twelve months stay visible. The return skips the date
             // parsing below.
-            if (((WinSkattAppData)WinSkattMain.Instance.AppData).RakenAr.Length == 0)
+            if (WinSkattMain.Instance.AppData.RakenAr.Length == 0)
             {
                 numberofTextBoxes = 12;
                 return;
             }
             
             // Här kollas längden på räkenskapsåret ut, och om räkenskapsåret är kortare än tolv månader döljs de rutor som inte används
-            Int64 shortShortTime = FormatString.StringToLong(((WinSkattAppData)WinSkattMain.Instance.AppData).RakenAr.Substring(13, 4));
+            Int64 shortShortTime = FormatString.StringToLong(WinSkattMain.Instance.AppData.RakenAr.Substring(13, 4));
             
             // The literals compare as plain decimals, so 0430 is 430 and the end date reads as
             // month times 100 plus day. A year ending 15 March gives 315 and falls in this first

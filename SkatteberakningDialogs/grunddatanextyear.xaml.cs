@@ -487,15 +487,15 @@ namespace SkatteberakningDialogs
 
     // Skriver ut datan i textboxarna
     private void GetValuesFromBasInfo() {
-      Kommun.Text = ((WinSkattAppData)WinSkattMain.Instance.AppData).Kommun;
-      Forsamling.Text = ((WinSkattAppData)WinSkattMain.Instance.AppData).Forsamling;
-      MedlemKyrkan.IsChecked = ((WinSkattAppData)WinSkattMain.Instance.AppData).MedlemISvenskaKyrkan;
+      Kommun.Text = WinSkattMain.Instance.AppData.Kommun;
+      Forsamling.Text = WinSkattMain.Instance.AppData.Forsamling;
+      MedlemKyrkan.IsChecked = WinSkattMain.Instance.AppData.MedlemISvenskaKyrkan;
 
-      string lkfKod = ((WinSkattAppData)WinSkattMain.Instance.AppData).LkfKod;
+      string lkfKod = WinSkattMain.Instance.AppData.LkfKod;
       lkfKod = WinSkattMain.Instance.AnyForm.CheckValidLkfKod(lkfKod);
 
       if (UpdateFromPrevYear.IsChecked == true)
-        EgnaSkatter.IsChecked = ((WinSkattAppData)WinSkattMain.Instance.AppData).UseEgenKommunalSkatt;
+        EgnaSkatter.IsChecked = WinSkattMain.Instance.AppData.UseEgenKommunalSkatt;
 
       // SearchDataTable fills the static KommunSkatt fields read just below, so it has to run
       // before them. lkfKod is passed through CheckValidLkfKod first.
@@ -517,9 +517,9 @@ namespace SkatteberakningDialogs
         kyrkoavgiftSavedValue = FormatString.StringToDouble(WinSkattDialogs.KommunSkatt.KyrkoAvgift);
       }
       else {
-        Kommunalskatt.Text = FormatValue(((WinSkattAppData)WinSkattMain.Instance.AppData).KommunSkatt);
-        Begravningsavgift.Text = FormatValue(((WinSkattAppData)WinSkattMain.Instance.AppData).BegravningsSkatt);
-        kyrkoavgiftSavedValue = ((WinSkattAppData)WinSkattMain.Instance.AppData).ForsamlingsSkatt;
+        Kommunalskatt.Text = FormatValue(WinSkattMain.Instance.AppData.KommunSkatt);
+        Begravningsavgift.Text = FormatValue(WinSkattMain.Instance.AppData.BegravningsSkatt);
+        kyrkoavgiftSavedValue = WinSkattMain.Instance.AppData.ForsamlingsSkatt;
       }
 
       if (MedlemKyrkan.IsChecked.Value == true)

@@ -431,13 +431,13 @@ namespace WinSkatt
 		/// </summary>
 		private void rtVardepapper_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
 		{
-			if (((WinSkattInfo.WinSkattAppData)WinSkattMain.Instance.AppData).ShowVardepapper == true)
+			if (WinSkattMain.Instance.AppData.ShowVardepapper == true)
 			{
 				WinSkattDialogs.VardepapperLicens visaLic = new WinSkattDialogs.VardepapperLicens();
 				visaLic.ShowDialog();
 				if (visaLic.OK)
 				{
-					((WinSkattInfo.WinSkattAppData)WinSkattMain.Instance.AppData).ShowVardepapper = false;
+					WinSkattMain.Instance.AppData.ShowVardepapper = false;
 					ActiproSoftware.Windows.Controls.Ribbon.Controls.Tab rtb = sender as ActiproSoftware.Windows.Controls.Ribbon.Controls.Tab;
 					rtb.RaiseClickEvent(new ActiproSoftware.Windows.Controls.Ribbon.Controls.ExecuteRoutedEventArgs(ActiproSoftware.Windows.Controls.Ribbon.Controls.ExecuteReason.UserInput));
 				}

@@ -140,7 +140,7 @@ namespace WinSkattConversionManager
             {
                 LoadingDlg.SetCurrentElement(2);
             }
-            saveList.Add((WinSkattMain.Instance.AppData as WinSkattAppData).GetAsSaveList());
+            saveList.Add(WinSkattMain.Instance.AppData.GetAsSaveList());
             if (showLoadingDialog)
             {
                 LoadingDlg.SetCurrentElement(3);

@@ -106,7 +106,7 @@ namespace WinSkattDialogs
         /// </summary>
         private void Ok(object sender, RoutedEventArgs e)
         {
-            ((WinSkattAppData)WinSkattMain.Instance.AppData).IsDubblaTaxeringsAr =
+            WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr =
                 (FirstYear.IsChecked == true) ? true :
                 (SecondYear.IsChecked == true) ? false : (bool?)null;
 

@@ -58,7 +58,7 @@ namespace WinSkattDialogs {
         }
 
         private void PreProcessDialog() {
-            WinSkattAppData appData = (WinSkattAppData)WinSkattMain.Instance.AppData;
+            WinSkattAppData appData = WinSkattMain.Instance.AppData;
             // The stored value is read from StartYearBJA for form 630, but below it is written to
             // StartYearBR only for form 586. Any other form reads BR and writes BJA.
             string startYear = WinSkattMain.Instance.ActiveForm.FormNo == 630 ? appData.StartYearBJA : appData.StartYearBR;
@@ -77,7 +77,7 @@ namespace WinSkattDialogs {
                     startYear = "20" + startYear;
                 }
             }
-            WinSkattAppData appData = (WinSkattAppData)WinSkattMain.Instance.AppData;
+            WinSkattAppData appData = WinSkattMain.Instance.AppData;
             if (WinSkattMain.Instance.ActiveForm.FormNo == 586) {
                 appData.StartYearBR = startYear;
             } else {

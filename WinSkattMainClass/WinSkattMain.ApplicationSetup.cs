@@ -190,8 +190,8 @@ namespace WinSkattMainClass
         {
             ModifyRegistry mr = GetRegistry("Software\\BL\\BL Skatt\\BL Skatt tax 2013\\installningar");
             
-            if (!((WinSkattAppData)AppData).RememberLastWorksheet.HasValue)
-                ((WinSkattAppData)AppData).RememberLastWorksheet = bool.Parse(mr.Read("RememberLastWorksheet"));
+            if (!AppData.RememberLastWorksheet.HasValue)
+                AppData.RememberLastWorksheet = bool.Parse(mr.Read("RememberLastWorksheet"));
         }
 
         public void InitApplicationTables()

@@ -54,9 +54,9 @@ namespace WinSkattMainClass
         {
             Form form = null;
             //Om formuläret ska vara deklarationsformuläret, hämta det valda deklarationsformuläret i stället
-            if (ApplicationInfo.FormInfo.IsMainForm(formNo) && ((WinSkattAppData)AppData).TypeOfDeclaration != 0)
+            if (ApplicationInfo.FormInfo.IsMainForm(formNo) && AppData.TypeOfDeclaration != 0)
             {
-                switch (((WinSkattAppData)AppData).TypeOfDeclaration)
+                switch (AppData.TypeOfDeclaration)
                 {
                     case 1:
                         form = FormModel.GetForm(102, multNo);
@@ -185,22 +185,22 @@ namespace WinSkattMainClass
         /// </summary>
         public void CheckMainForm(long formNo)
         {
-            if (ApplicationInfo.FormInfo.IsMainForm(formNo) && ((WinSkattAppData)AppData).TypeOfDeclaration == 0)
+            if (ApplicationInfo.FormInfo.IsMainForm(formNo) && AppData.TypeOfDeclaration == 0)
             {
                 //Sätter typ av deklaration
                 switch (formNo)
                 {
                     case 102:
-                        ((WinSkattAppData)AppData).TypeOfDeclaration = 1;
+                        AppData.TypeOfDeclaration = 1;
                         break;
                     case 135:
-                        ((WinSkattAppData)AppData).TypeOfDeclaration = 2;
+                        AppData.TypeOfDeclaration = 2;
                         break;
                     case 190:
-                        ((WinSkattAppData)AppData).TypeOfDeclaration = 3;
+                        AppData.TypeOfDeclaration = 3;
                         break;
                     case 140:
-                        ((WinSkattAppData)AppData).TypeOfDeclaration = 4;
+                        AppData.TypeOfDeclaration = 4;
                         break;
                     default:
                         break;

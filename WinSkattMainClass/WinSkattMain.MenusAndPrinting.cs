@@ -263,7 +263,7 @@ namespace WinSkattMainClass
         /// </summary>
         public DeclarationType GetTypeOfDeclaration()
         {
-            return (DeclarationType)((WinSkattInfo.WinSkattAppData)AppData).TypeOfDeclaration;
+            return (DeclarationType)AppData.TypeOfDeclaration;
         }
 
         /// <summary>

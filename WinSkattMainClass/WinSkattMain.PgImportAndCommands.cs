@@ -153,7 +153,7 @@ namespace WinSkattMainClass {
             appDataRow["PersonalNo"] = Instance.BasInfo.PersonNo;
             appDataRow["Rakenskapsar"] = Instance.AppData.RakenAr;
             appDataRow["ProgramName"] = "winskatt";
-            appDataRow["Kommun"] = ((WinSkattAppData)Instance.AppData).Kommun;
+            appDataRow["Kommun"] = Instance.AppData.Kommun;
             appDataRow["Handlaggare"] = Instance.AppData.Handlaggare;
 
             if (Instance.AppData.NotWK)
@@ -162,10 +162,10 @@ namespace WinSkattMainClass {
                 appDataRow["NoterasIWinKlient"] = "0";
 
             appDataRow["FilNamn"] = Instance.AppData.FilNamn;	// Hämtas i CommonImport.Import()
-            appDataRow["Anstand"] = ((WinSkattAppData)AppData).StatusAnstand;
+            appDataRow["Anstand"] = AppData.StatusAnstand;
             appDataRow["AnstandsDatumEnligtPlan"] = "";  
             appDataRow["AnstandsDatumIndividuellt"] = "";  
-            appDataRow["LamnasViaSRU"] = ((WinSkattAppData)AppData).LamnasViaSRU;
+            appDataRow["LamnasViaSRU"] = AppData.LamnasViaSRU;
             // Submission status, progress status and status dates are reset, and the start date is
             // set to today in the current culture's short date format.
             appDataRow["SRULamnad"] = "0";
@@ -402,7 +402,7 @@ namespace WinSkattMainClass {
                 // Each AppData value is passed to both the shared AppData and the
                 // WinSkatt-specific AppData; each one picks out the tags it knows.
                 AppData.SetAppDataFromImport(tag, value);
-                ((WinSkattAppData)AppData).SetWinSkattAppDataFromImport(tag, value);
+                AppData.SetWinSkattAppDataFromImport(tag, value);
             }
          }
 

@@ -873,7 +873,7 @@ namespace WinSkattMainClass
             WinSkattMainWindow.InitSelvatoMenuChoices(null);
 
 
-            ((WinSkattInfo.WinSkattAppData)this.AppData).ResetAppData();
+            this.AppData.ResetAppData();
 
             this.StatusInitialized(null, null);
 

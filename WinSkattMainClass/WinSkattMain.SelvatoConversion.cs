@@ -168,12 +168,12 @@ namespace WinSkattMainClass
             bool cancel = false;
             // The license dialog comes up on each import until it has been accepted once; after
             // that ShowSelvato is false and the dialog is skipped.
-            if (((WinSkattAppData)Instance.AppData).ShowSelvato)
+            if (Instance.AppData.ShowSelvato)
             {
                 SelvatoLicens selvatoDialog = new SelvatoLicens();
                 selvatoDialog.ShowDialog();
                 if (selvatoDialog.OK)
-                    ((WinSkattAppData)Instance.AppData).ShowSelvato = false;
+                    Instance.AppData.ShowSelvato = false;
                 else
                     return false;
             }

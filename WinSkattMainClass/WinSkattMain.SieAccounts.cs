@@ -442,7 +442,7 @@ namespace WinSkattMainClass
                     if (importSieWasExecuted)
                     {
 
-                        (AppData as WinSkattAppData).IsForenklatArsbokslut = !choiceFullYearBalanceSheet;
+                        AppData.IsForenklatArsbokslut = !choiceFullYearBalanceSheet;
 
                         LoadSruIndelning("");
 

@@ -610,7 +610,7 @@ namespace WinSkattMainClass
 
 				}
 
-				(AppData as WinSkattAppData).SieImported = true;
+				AppData.SieImported = true;
 			}
 			return success;
 		}

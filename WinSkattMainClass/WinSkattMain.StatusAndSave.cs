@@ -205,7 +205,7 @@ namespace WinSkattMainClass
             else if (rb == (RadioButton)MainWindow.FindName("rpbPaBorjad"))
             {
                 Instance.AppData.Status = "0";
-                ((WSI.WinSkattAppData)Instance.AppData).DatumPoborjad = DateTime.Today.Date.ToShortDateString();
+                Instance.AppData.DatumPoborjad = DateTime.Today.Date.ToShortDateString();
                 if (onLineDB)
                 {
                     UpdateDBStatus("0", DateTime.Today.Date.ToShortDateString());
@@ -214,7 +214,7 @@ namespace WinSkattMainClass
             else if (rb == (RadioButton)MainWindow.FindName("rpbInlamnad"))
             {
                 Instance.AppData.Status = "1";
-                ((WSI.WinSkattAppData)Instance.AppData).DatumFardig = DateTime.Today.Date.ToShortDateString();
+                Instance.AppData.DatumFardig = DateTime.Today.Date.ToShortDateString();
                 if (onLineDB)
                 {
                     UpdateDBStatus("1", DateTime.Today.Date.ToShortDateString());
@@ -223,7 +223,7 @@ namespace WinSkattMainClass
             else if (rb == (RadioButton)MainWindow.FindName("rpbInlamnadSKV"))
             {
                 Instance.AppData.Status = "8";
-                ((WSI.WinSkattAppData)Instance.AppData).DatumTillSKM = DateTime.Today.Date.ToShortDateString();
+                Instance.AppData.DatumTillSKM = DateTime.Today.Date.ToShortDateString();
                 if (onLineDB)
                 {
                     UpdateDBStatus("8", DateTime.Today.Date.ToShortDateString());
@@ -232,7 +232,7 @@ namespace WinSkattMainClass
             else if (rb == (RadioButton)MainWindow.FindName("rpbUnderskriven"))
             {
                 Instance.AppData.Status = "4";
-                ((WSI.WinSkattAppData)Instance.AppData).DatumUnderskriven = DateTime.Today.Date.ToShortDateString();
+                Instance.AppData.DatumUnderskriven = DateTime.Today.Date.ToShortDateString();
                 if (onLineDB)
                 {
                     UpdateDBStatus("4", DateTime.Today.Date.ToShortDateString());
@@ -241,7 +241,7 @@ namespace WinSkattMainClass
             else if (rb == (RadioButton)MainWindow.FindName("rpbHosklient"))
             {
                 Instance.AppData.Status = "2";
-                ((WSI.WinSkattAppData)Instance.AppData).DatumHosKlient = DateTime.Today.Date.ToShortDateString();
+                Instance.AppData.DatumHosKlient = DateTime.Today.Date.ToShortDateString();
                 if (onLineDB)
                 {
                     UpdateDBStatus("2", DateTime.Today.Date.ToShortDateString());
@@ -550,7 +550,7 @@ namespace WinSkattMainClass
                         // The dialog gets twice the step count. FileSerializerProgressChanged
                         // fills the second half during serialization.
                         LoadingDlg.Open((4 + Instance.TableModel.TableList.Count) * 2, false, "Sparar...");
-                        ((WSI.WinSkattAppData)AppData).ContainsFormForExportSRU = false;
+                        AppData.ContainsFormForExportSRU = false;
                         if (Instance.FormModel.Formlist.Count > 0)
                         {
                             for (int i = 0; i < Instance.FormModel.Formlist.Count; i++)
@@ -558,7 +558,7 @@ namespace WinSkattMainClass
                                 CoreFormModel.Form form = Instance.FormModel.Formlist[i] as CoreFormModel.Form;
                                 if (OkToExportViaSRUELDA(form.FormNo))
                                 {
-                                    ((WSI.WinSkattAppData)AppData).ContainsFormForExportSRU = true;
+                                    AppData.ContainsFormForExportSRU = true;
                                     break;
                                 }
                             }
@@ -603,7 +603,7 @@ namespace WinSkattMainClass
 
                     BasInfo.ProgramVersion = "2013.5.107";
                     LoadingDlg.Open((4 + Instance.TableModel.TableList.Count) * 2, false, "Sparar...");
-                    ((WSI.WinSkattAppData)AppData).ContainsFormForExportSRU = false;
+                    AppData.ContainsFormForExportSRU = false;
                     if (Instance.FormModel.Formlist.Count > 0)
                     {
                         for (int i = 0; i < Instance.FormModel.Formlist.Count; i++)
@@ -611,7 +611,7 @@ namespace WinSkattMainClass
                             CoreFormModel.Form form = Instance.FormModel.Formlist[i] as CoreFormModel.Form;
                             if (OkToExportViaSRUELDA(form.FormNo))
                             {
-                                ((WSI.WinSkattAppData)AppData).ContainsFormForExportSRU = true;
+                                AppData.ContainsFormForExportSRU = true;
                                 break;
                             }
                         }
@@ -834,7 +834,7 @@ namespace WinSkattMainClass
 
                 if (AnyForm.GetMainForm() == 102)
                 {
-                    if (((WSI.WinSkattAppData)AppData).IsForenklatArsbokslut)
+                    if (AppData.IsForenklatArsbokslut)
                     {
                         newFile = "SRU Förenklad K1 NE.pg1";
                     }
@@ -985,7 +985,7 @@ namespace WinSkattMainClass
                 }
 
                 TableModel.SetTable("SruIndelning", SruIndelning);
-                ((WSI.WinSkattAppData)AppData).SruIndelningMall = Path.GetFileNameWithoutExtension(path); //lägg till sru-mallen som string
+                AppData.SruIndelningMall = Path.GetFileNameWithoutExtension(path); //lägg till sru-mallen som string
 
             }
         }

@@ -674,14 +674,14 @@ namespace WinSkatt.Guides.VerktygInstallningar
         {
             if (WinSkattMainClass.WinSkattMain.Instance != null)
             {
-                cbAvrundaAutomatiskt.IsChecked = ((WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).IsRoundOffWarning;
-                tbAvrundaAutomatisktDiff.Text = ((WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).RoundOffSum.ToString();
-                int index = ((WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).RoundOffKey1Index;
+                cbAvrundaAutomatiskt.IsChecked = WinSkattMainClass.WinSkattMain.Instance.AppData.IsRoundOffWarning;
+                tbAvrundaAutomatisktDiff.Text = WinSkattMainClass.WinSkattMain.Instance.AppData.RoundOffSum.ToString();
+                int index = WinSkattMainClass.WinSkattMain.Instance.AppData.RoundOffKey1Index;
                 if (index != -1)
                 {
                     comboBRubrikRR.SelectedIndex = index;
                 }
-                index = ((WinSkattAppData)WinSkattMainClass.WinSkattMain.Instance.AppData).RoundOffKey2Index;
+                index = WinSkattMainClass.WinSkattMain.Instance.AppData.RoundOffKey2Index;
                 if (index != -1)
                 {
                     comboBRubrikBR.SelectedIndex = index;
