@@ -32,18 +32,18 @@ namespace FormsInit
 
                // Key for this page within its worksheet with offset 5, e.g. worksheet 12 gives
                // 12005.
-               long initHash = (worksheetNo * 1000) + 5;
+               long formId = (worksheetNo * 1000) + 5;
 
-               // Without a tag on the root tab the group is 0.
-               long groupID = rootTabItem.Tag != null ? (long) rootTabItem.Tag : 0;
-       			long lastFocusedElementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, groupID, initHash);
+               // Without a tag on the root tab the instance is 0.
+               long instanceId = rootTabItem.Tag != null ? (long) rootTabItem.Tag : 0;
+       			long lastFocusedElementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 				// The stored form is passed in so it can be reused; only a non-null result goes on
 				// to OnLoaded.
-				form = GeneralFunctions.OnLoadedCreateInstance(initHash, groupID, form, sender) as Forms.P_3SU_2;
+				form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_3SU_2;
 
 				if (form != null)
 				{
-					form = GeneralFunctions.OnLoaded(initHash, groupID, lastFocusedElementId, form, sender, e) as Forms.P_3SU_2;
+					form = GeneralFunctions.OnLoaded(formId, instanceId, lastFocusedElementId, form, sender, e) as Forms.P_3SU_2;
 				}
 
 			}

@@ -51,18 +51,18 @@ namespace FormsInit
 
             string name = tabItem.Name;
             Int64 worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(name);
-            // Instance id has offset 0. For example, worksheet 7 gives 7000, which is the key
+            // Form id has offset 0. For example, worksheet 7 gives 7000, which is the key
             // passed to the last-focus lookup and to form creation.
-            Int64 instanceId = worksheetNo * 1000;
-            // The year is 0 when the root tab has no tag.
-            Int64 taxeringsAr = tabItem.Tag != null ? (Int64)tabItem.Tag : 0;
-            Int64 elementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, taxeringsAr, instanceId);
+            Int64 formId = worksheetNo * 1000;
+            // The instance is 0 when the root tab has no tag.
+            Int64 instanceId = tabItem.Tag != null ? (Int64)tabItem.Tag : 0;
+            Int64 elementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
             // If the created object is not a P_4301_1, the cast yields null and OnLoaded is
             // skipped.
-            form = GeneralFunctions.OnLoadedCreateInstance(instanceId, taxeringsAr, form, sender) as P_4301_1;
+            form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_4301_1;
             if (form != null)
-                form = GeneralFunctions.OnLoaded(instanceId, taxeringsAr, elementId, form , sender, e) as P_4301_1;
+                form = GeneralFunctions.OnLoaded(formId, instanceId, elementId, form , sender, e) as P_4301_1;
         }
 
         public void CanvasUnloaded(object sender, RoutedEventArgs e)

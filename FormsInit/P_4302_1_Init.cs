@@ -57,17 +57,17 @@ namespace FormsInit
             Int64 worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(name);
             // Page 1 has offset 0. For example, worksheet 3 gives 3000, while its page 2 uses
             // 3005, which keeps their focus and data keys distinct.
-            Int64 instanceId = worksheetNo * 1000;
-            // A missing root tag turns into year 0, which is then used in both the focus lookup
+            Int64 formId = worksheetNo * 1000;
+            // A missing root tag turns into instance 0, which is then used in both the focus lookup
             // and creation.
-            Int64 taxeringsAr = tabItem.Tag != null ? (Int64)tabItem.Tag : 0;
-            Int64 elementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, taxeringsAr, instanceId);
+            Int64 instanceId = tabItem.Tag != null ? (Int64)tabItem.Tag : 0;
+            Int64 elementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
             // The instance is created before OnLoaded runs. A null or wrong-typed result means
             // focus is not restored.
-            form = GeneralFunctions.OnLoadedCreateInstance(instanceId, taxeringsAr, form, sender) as P_4302_1;
+            form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_4302_1;
             if (form != null)
-                form = GeneralFunctions.OnLoaded(instanceId, taxeringsAr, elementId, form, sender, e) as P_4302_1;
+                form = GeneralFunctions.OnLoaded(formId, instanceId, elementId, form, sender, e) as P_4302_1;
         }
 
         public void CanvasUnloaded(object sender, RoutedEventArgs e)

@@ -48,7 +48,7 @@ namespace FormsInit
             TabItem subTabItem = winSkatt.GetSubTabItem();
 
             // Only the sub tab tagged 411005 loads this page. Its 005 suffix mirrors the +5 offset
-            // used for the instance id.
+            // used for the form id.
             if (tabItem == null || subTabItem == null || subTabItem.Tag == null || Int64.Parse(subTabItem.Tag.ToString()) != 411005)
                 return;  // Fel blankett
             // Säker, form bör vara en Blankett
@@ -57,15 +57,15 @@ namespace FormsInit
             Int64 worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(name);
             // Page 2 adds 5. For example, worksheet 3 gives 3005, distinct from page 1's 3000, so
             // each page remembers its own last focused field.
-            Int64 instanceId = worksheetNo * 1000 + 5;
-            // The year is 0 when the root tab has no tag.
-            Int64 taxeringsAr = tabItem.Tag != null ? (Int64)tabItem.Tag : 0;
-            Int64 elementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, taxeringsAr, instanceId);
+            Int64 formId = worksheetNo * 1000 + 5;
+            // The instance is 0 when the root tab has no tag.
+            Int64 instanceId = tabItem.Tag != null ? (Int64)tabItem.Tag : 0;
+            Int64 elementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
             // OnLoaded runs only on a non-null P_4302_2. A cast mismatch yields null and skips it.
-            form = GeneralFunctions.OnLoadedCreateInstance(instanceId, taxeringsAr, form, sender) as P_4302_2;
+            form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_4302_2;
             if (form != null)
-                form = GeneralFunctions.OnLoaded(instanceId, taxeringsAr, elementId, form, sender, e) as P_4302_2;
+                form = GeneralFunctions.OnLoaded(formId, instanceId, elementId, form, sender, e) as P_4302_2;
         }
 
         public void CanvasUnloaded(object sender, RoutedEventArgs e)

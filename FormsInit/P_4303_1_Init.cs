@@ -53,16 +53,16 @@ namespace FormsInit
             Int64 worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(name);
             // Offset 0. For example, worksheet 9 gives 9000, and the focus lookup and creation
             // must both use this same key.
-            Int64 instanceId = worksheetNo * 1000;
-            // A missing root tag gives year 0.
-            Int64 taxeringsAr = tabItem.Tag != null ? (Int64)tabItem.Tag : 0;
-            Int64 elementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, taxeringsAr, instanceId);
+            Int64 formId = worksheetNo * 1000;
+            // A missing root tag gives instance 0.
+            Int64 instanceId = tabItem.Tag != null ? (Int64)tabItem.Tag : 0;
+            Int64 elementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
             // If creation returns something other than a P_4303_1, the cast gives null and focus
             // restoration is skipped.
-            form = GeneralFunctions.OnLoadedCreateInstance(instanceId, taxeringsAr, form, sender) as P_4303_1;
+            form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_4303_1;
             if (form != null)
-                form = GeneralFunctions.OnLoaded(instanceId, taxeringsAr, elementId, form , sender, e) as P_4303_1;
+                form = GeneralFunctions.OnLoaded(formId, instanceId, elementId, form , sender, e) as P_4303_1;
         }
 
         public void CanvasUnloaded(object sender, RoutedEventArgs e)

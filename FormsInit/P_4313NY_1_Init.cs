@@ -52,15 +52,15 @@ namespace FormsInit
             Int64 worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(name);
             // Offset 0. For example, worksheet 6 gives 6000. Changing the formula would orphan
             // previously saved focus entries keyed by the old id.
-            Int64 instanceId = worksheetNo * 1000;
-            // The year is 0 when the root tab has no tag.
-            Int64 taxeringsAr = tabItem.Tag != null ? (Int64)tabItem.Tag : 0;
-            Int64 elementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, taxeringsAr, instanceId);
+            Int64 formId = worksheetNo * 1000;
+            // The instance is 0 when the root tab has no tag.
+            Int64 instanceId = tabItem.Tag != null ? (Int64)tabItem.Tag : 0;
+            Int64 elementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
             // OnLoaded runs only when the cast to P_4313NY_1 succeeds and the result is non-null.
-            form = GeneralFunctions.OnLoadedCreateInstance(instanceId, taxeringsAr, form, sender) as P_4313NY_1;
+            form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_4313NY_1;
             if (form != null)
-                form = GeneralFunctions.OnLoaded(instanceId, taxeringsAr, elementId, form, sender, e) as P_4313NY_1;
+                form = GeneralFunctions.OnLoaded(formId, instanceId, elementId, form, sender, e) as P_4313NY_1;
         }
 
         public void CanvasUnloaded(object sender, RoutedEventArgs e)

@@ -53,15 +53,15 @@ namespace FormsInit
             Int64 worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(name);
             // Offset 0. For example, worksheet 5 gives 5000, the key used for both the last
             // focused field and the form instance.
-            Int64 instanceId = worksheetNo * 1000;
-            // The year falls back to 0 when the root tab carries no tag.
-            Int64 taxeringsAr = tabItem.Tag != null ? (Int64)tabItem.Tag : 0;
-            Int64 elementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, taxeringsAr, instanceId);
+            Int64 formId = worksheetNo * 1000;
+            // The instance falls back to 0 when the root tab carries no tag.
+            Int64 instanceId = tabItem.Tag != null ? (Int64)tabItem.Tag : 0;
+            Int64 elementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
             // A null or wrong-typed result from creation skips OnLoaded, so no focus is restored.
-            form = GeneralFunctions.OnLoadedCreateInstance(instanceId, taxeringsAr, form, sender) as P_4313_1;
+            form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_4313_1;
             if (form != null)
-                form = GeneralFunctions.OnLoaded(instanceId, taxeringsAr, elementId, form, sender, e) as P_4313_1;
+                form = GeneralFunctions.OnLoaded(formId, instanceId, elementId, form, sender, e) as P_4313_1;
         }
 
         public void CanvasUnloaded(object sender, RoutedEventArgs e)

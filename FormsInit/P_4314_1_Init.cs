@@ -57,15 +57,15 @@ namespace FormsInit
             Int64 worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(name);
             // Page 1 has offset 0. For example, worksheet 4 gives 4000, while page 2 of the same
             // worksheet uses 4005.
-            Int64 instanceId = worksheetNo * 1000;
-            // A missing root tag gives year 0, which is passed to both the lookup and creation.
-            Int64 taxeringsAr = tabItem.Tag != null ? (Int64)tabItem.Tag : 0;
-            Int64 elementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, taxeringsAr, instanceId);
+            Int64 formId = worksheetNo * 1000;
+            // A missing root tag gives instance 0, which is passed to both the lookup and creation.
+            Int64 instanceId = tabItem.Tag != null ? (Int64)tabItem.Tag : 0;
+            Int64 elementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
             // A cast mismatch yields null, and OnLoaded, with its focus restoration, is skipped.
-            form = GeneralFunctions.OnLoadedCreateInstance(instanceId, taxeringsAr, form, sender) as P_4314_1;
+            form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_4314_1;
             if (form != null)
-                form = GeneralFunctions.OnLoaded(instanceId, taxeringsAr, elementId, form, sender, e) as P_4314_1;
+                form = GeneralFunctions.OnLoaded(formId, instanceId, elementId, form, sender, e) as P_4314_1;
         }
 
         public void CanvasUnloaded(object sender, RoutedEventArgs e)

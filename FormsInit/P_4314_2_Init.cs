@@ -48,7 +48,7 @@ namespace FormsInit
             TabItem subTabItem = winSkatt.GetSubTabItem();
 
             // Only the sub tab tagged 410005 loads this page. The 005 suffix lines up with the +5
-            // added to the instance id.
+            // added to the form id.
             if (tabItem == null || subTabItem == null || subTabItem.Tag == null || Int64.Parse(subTabItem.Tag.ToString()) != 410005)
                 return;  // Fel blankett
             // Säker, form bör vara en Blankett
@@ -57,16 +57,16 @@ namespace FormsInit
             Int64 worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(name);
             // Page 2 adds 5. For example, worksheet 4 gives 4005, not page 1's 4000, so the two
             // pages keep separate focus and data.
-            Int64 instanceId = worksheetNo * 1000 + 5;
-            // The year is 0 when the root tab has no tag.
-            Int64 taxeringsAr = tabItem.Tag != null ? (Int64)tabItem.Tag : 0;
-            Int64 elementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, taxeringsAr, instanceId);
+            Int64 formId = worksheetNo * 1000 + 5;
+            // The instance is 0 when the root tab has no tag.
+            Int64 instanceId = tabItem.Tag != null ? (Int64)tabItem.Tag : 0;
+            Int64 elementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
             // OnLoaded runs only on a non-null P_4314_2. A wrong-typed result is dropped by the
             // cast.
-            form = GeneralFunctions.OnLoadedCreateInstance(instanceId, taxeringsAr, form, sender) as P_4314_2;
+            form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_4314_2;
             if (form != null)
-                form = GeneralFunctions.OnLoaded(instanceId, taxeringsAr, elementId, form, sender, e) as P_4314_2;
+                form = GeneralFunctions.OnLoaded(formId, instanceId, elementId, form, sender, e) as P_4314_2;
         }
 
         public void CanvasUnloaded(object sender, RoutedEventArgs e)

@@ -57,15 +57,15 @@ namespace FormsInit
             Int64 worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(name);
             // Page 1 uses offset 0. For example, worksheet 12 gives instance 12000, which must
             // match the key under which the last focused field was saved.
-            Int64 instanceId = worksheetNo * 1000;
-            Int64 taxeringsAr = tabItem.Tag != null ? (Int64)tabItem.Tag : 0;
-            Int64 elementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, taxeringsAr, instanceId);
+            Int64 formId = worksheetNo * 1000;
+            Int64 instanceId = tabItem.Tag != null ? (Int64)tabItem.Tag : 0;
+            Int64 elementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
             // The as-cast gives null if the returned form is of another type. In that case
             // OnLoaded is skipped and no focus is restored.
-            form = GeneralFunctions.OnLoadedCreateInstance(instanceId, taxeringsAr, form, sender) as P_NEA_1;
+            form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_NEA_1;
             if (form != null)
-                form = GeneralFunctions.OnLoaded(instanceId, taxeringsAr, elementId, form, sender, e) as P_NEA_1;
+                form = GeneralFunctions.OnLoaded(formId, instanceId, elementId, form, sender, e) as P_NEA_1;
         }
 
         public void CanvasUnloaded(object sender, RoutedEventArgs e)

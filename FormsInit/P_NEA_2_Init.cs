@@ -47,7 +47,7 @@ namespace FormsInit
             TabItem subTabItem = winSkatt.GetSubTabItem();
 
             // Runs only when the sub tab's tag is 188005. The last three digits, 005, match the +5
-            // offset used for the instance id below.
+            // offset used for the form id below.
             if (tabItem == null || subTabItem == null || subTabItem.Tag == null || Int64.Parse(subTabItem.Tag.ToString()) != 188005)
                 return;
             // Säker, form bör vara en Blankett
@@ -56,17 +56,17 @@ namespace FormsInit
             Int64 worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(name);
             // Page 2 adds 5 to keep its data apart from page 1. For example, worksheet 12 gives
             // 12005, while page 1 gets 12000.
-            Int64 instanceId = worksheetNo * 1000 + 5;
-            // Without a root tab tag the year falls back to 0, and that 0 is then passed on to
+            Int64 formId = worksheetNo * 1000 + 5;
+            // Without a root tab tag the instance falls back to 0, and that 0 is then passed on to
             // both lookups.
-            Int64 taxeringsAr = tabItem.Tag != null ? (Int64)tabItem.Tag : 0;
-            Int64 elementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, taxeringsAr, instanceId);
+            Int64 instanceId = tabItem.Tag != null ? (Int64)tabItem.Tag : 0;
+            Int64 elementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
             // Creation comes first. OnLoaded, which restores focus to elementId, runs only on a
             // non-null form of this type.
-            form = GeneralFunctions.OnLoadedCreateInstance(instanceId, taxeringsAr, form, sender) as P_NEA_2;
+            form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_NEA_2;
             if (form != null)
-                form = GeneralFunctions.OnLoaded(instanceId, taxeringsAr, elementId, form, sender, e) as P_NEA_2;
+                form = GeneralFunctions.OnLoaded(formId, instanceId, elementId, form, sender, e) as P_NEA_2;
         }
 
         public void CanvasUnloaded(object sender, RoutedEventArgs e)

@@ -53,17 +53,17 @@ namespace SkatteberakningsInit
             // 7015. The offset must differ from the other pages of this worksheet.
             long tempForm = tempNoOfPages * 1000 + 15;
             // The Tag must hold a boxed long. Any other boxed type throws InvalidCastException
-            // when unboxed. No Tag means document 0.
-            long tempDocumentNo = tempTabItem.Tag != null ? (long)(tempTabItem.Tag) : 0;
+            // when unboxed. No Tag means instance 0.
+            long instanceId = tempTabItem.Tag != null ? (long)(tempTabItem.Tag) : 0;
 
             // Get last focus info
-            long tempLastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(tempNoOfPages, tempDocumentNo, tempForm);
+            long tempLastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(tempNoOfPages, instanceId, tempForm);
 
             // Call generic methods
-            form = GeneralFunctions.OnLoadedCreateInstance(tempForm, tempDocumentNo, form, sender) as P_BSD_4;
+            form = GeneralFunctions.OnLoadedCreateInstance(tempForm, instanceId, form, sender) as P_BSD_4;
             // The "as" cast yields null if another type comes back, and OnLoaded is then skipped.
             if (form != null)
-                form = GeneralFunctions.OnLoaded(tempForm, tempDocumentNo, tempLastFocusedElement, form, sender, e) as P_BSD_4;
+                form = GeneralFunctions.OnLoaded(tempForm, instanceId, tempLastFocusedElement, form, sender, e) as P_BSD_4;
         }
 
 

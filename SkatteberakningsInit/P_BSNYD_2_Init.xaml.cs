@@ -19,16 +19,16 @@ namespace SkatteberakningsInit {
                 // offset must stay below 1000 or it collides with the next worksheet.
                 long formID = worksheetNo * 1000 + 5;       //*** Set unique number for every worksheet - use 3 digits for formNo: wwfff, where wwssss = worksheetNo, fff = formNo  
                 // Tag must hold a boxed long, because unboxing any other type throws. A missing
-                // Tag means table 0.
-                long tableID = ((rootTabItem.Tag != null) ? (long)rootTabItem.Tag : 0);
+                // Tag means instance 0.
+                long instanceId = ((rootTabItem.Tag != null) ? (long)rootTabItem.Tag : 0);
 
-                long lastFocusedElementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, tableID, formID);
+                long lastFocusedElementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formID);
 
                 // The static form is passed in so an existing instance can be reused. A result of
                 // another type becomes null and skips OnLoaded.
-                form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formID, tableID, form, sender) as Forms.P_BSNYD_2;
+                form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formID, instanceId, form, sender) as Forms.P_BSNYD_2;
                 if (form != null) {
-                    form = WorksheetInit.GeneralFunctions.OnLoaded(formID, tableID, lastFocusedElementId, form, sender, e) as Forms.P_BSNYD_2;
+                    form = WorksheetInit.GeneralFunctions.OnLoaded(formID, instanceId, lastFocusedElementId, form, sender, e) as Forms.P_BSNYD_2;
                 }
             }
         }

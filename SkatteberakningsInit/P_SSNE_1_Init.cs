@@ -24,19 +24,19 @@ namespace SkatteberakningsInit
                 // The first page has no offset, so the form number is the worksheet number times
                 // 1000; worksheet 3 gives 3000.
                 long selectedForm = selectedWs * 1000;
-                // A missing Tag means row 0. A present Tag must hold a boxed long, since unboxing
+                // A missing Tag means instance 0. A present Tag must hold a boxed long, since unboxing
                 // any other type throws.
-                long rowIndex = tabItem.Tag != null ? (long)tabItem.Tag : 0;
-                long columnIndex = CoreEventManager.EventManager.Instance.GetLastFocusedElement(selectedWs, rowIndex, selectedForm);
+                long instanceId = tabItem.Tag != null ? (long)tabItem.Tag : 0;
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(selectedWs, instanceId, selectedForm);
 
                 // ActiveForm is static and shared by every instance of this dictionary, so an
                 // earlier form can be passed in for reuse. A result of any other type becomes null
                 // here, and OnLoaded is skipped.
-                ActiveForm = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(selectedForm, rowIndex, ActiveForm, sender) as Forms.P_SSNE_1;
+                ActiveForm = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(selectedForm, instanceId, ActiveForm, sender) as Forms.P_SSNE_1;
                 if (ActiveForm != null)
 
                 {
-                    ActiveForm = WorksheetInit.GeneralFunctions.OnLoaded(selectedForm, rowIndex, columnIndex, ActiveForm, sender, e) as Forms.P_SSNE_1;
+                    ActiveForm = WorksheetInit.GeneralFunctions.OnLoaded(selectedForm, instanceId, lastFocusedElement, ActiveForm, sender, e) as Forms.P_SSNE_1;
                 }
             }
         }
