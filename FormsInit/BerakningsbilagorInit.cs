@@ -34,7 +34,7 @@ namespace FormsInit
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
                 long worksheetNoNextLevel = worksheetNo * 1000;
                 long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
-                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
 
                 form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BBF_1;
                 if (form != null)
@@ -42,7 +42,7 @@ namespace FormsInit
                     form = GeneralFunctions.OnLoaded(
                         worksheetNoNextLevel,
                         instanceId,
-                        currId,
+                        lastFocusedElement,
                         form,
                         sender,
                         e) as P_BBF_1;
@@ -130,7 +130,7 @@ namespace FormsInit
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
                 long worksheetNoNextLevel = worksheetNo * 1000;
                 long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
-                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
 
                 form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BBLS_1;
                 if (form != null)
@@ -138,7 +138,7 @@ namespace FormsInit
                     form = GeneralFunctions.OnLoaded(
                         worksheetNoNextLevel,
                         instanceId,
-                        currId,
+                        lastFocusedElement,
                         form,
                         sender,
                         e) as P_BBLS_1;
@@ -226,7 +226,7 @@ namespace FormsInit
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
                 long worksheetNoNextLevel = worksheetNo * 1000 + 5;
                 long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
-                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
 
                 form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BBLS_2;
                 if (form != null)
@@ -234,7 +234,7 @@ namespace FormsInit
                     form = GeneralFunctions.OnLoaded(
                         worksheetNoNextLevel,
                         instanceId,
-                        currId,
+                        lastFocusedElement,
                         form,
                         sender,
                         e) as P_BBLS_2;
@@ -321,7 +321,7 @@ namespace FormsInit
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
                 long worksheetNoNextLevel = worksheetNo * 1000;
                 long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
-                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
 
                 form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BPR_1;
                 if (form != null)
@@ -329,7 +329,7 @@ namespace FormsInit
                     form = GeneralFunctions.OnLoaded(
                         worksheetNoNextLevel,
                         instanceId,
-                        currId,
+                        lastFocusedElement,
                         form,
                         sender,
                         e) as P_BPR_1;
@@ -417,7 +417,7 @@ namespace FormsInit
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
                 long worksheetNoNextLevel = worksheetNo * 1000;
                 long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
-                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
 
                 form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BDF_1;
                 if (form != null)
@@ -425,7 +425,7 @@ namespace FormsInit
                     form = GeneralFunctions.OnLoaded(
                         worksheetNoNextLevel,
                         instanceId,
-                        currId,
+                        lastFocusedElement,
                         form,
                         sender,
                         e) as P_BDF_1;
@@ -512,7 +512,7 @@ namespace FormsInit
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
                 long worksheetNoNextLevel = worksheetNo * 1000;
                 long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
-                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
 
                 form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BFU_1;
                 if (form != null)
@@ -520,7 +520,7 @@ namespace FormsInit
                     form = GeneralFunctions.OnLoaded(
                         worksheetNoNextLevel,
                         instanceId,
-                        currId,
+                        lastFocusedElement,
                         form,
                         sender,
                         e) as P_BFU_1;
@@ -608,7 +608,7 @@ namespace FormsInit
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
                 long worksheetNoNextLevel = worksheetNo * 1000;
                 long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
-                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
 
                 form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BJB_1;
                 if (form != null)
@@ -616,7 +616,7 @@ namespace FormsInit
                     form = GeneralFunctions.OnLoaded(
                         worksheetNoNextLevel,
                         instanceId,
-                        currId,
+                        lastFocusedElement,
                         form,
                         sender,
                         e) as P_BJB_1;
@@ -704,7 +704,7 @@ namespace FormsInit
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
                 long worksheetNoNextLevel = worksheetNo * 1000 + 5;
                 long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
-                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
 
                 form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BJB_2;
                 if (form != null)
@@ -712,7 +712,7 @@ namespace FormsInit
                     form = GeneralFunctions.OnLoaded(
                         worksheetNoNextLevel,
                         instanceId,
-                        currId,
+                        lastFocusedElement,
                         form,
                         sender,
                         e) as P_BJB_2;
@@ -800,7 +800,7 @@ namespace FormsInit
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
                 long worksheetNoNextLevel = worksheetNo * 1000;
                 long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
-                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
 
                 form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BK10_1;
                 if (form != null)
@@ -808,7 +808,7 @@ namespace FormsInit
                     form = GeneralFunctions.OnLoaded(
                         worksheetNoNextLevel,
                         instanceId,
-                        currId,
+                        lastFocusedElement,
                         form,
                         sender,
                         e) as P_BK10_1;
@@ -896,7 +896,7 @@ namespace FormsInit
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
                 long worksheetNoNextLevel = worksheetNo * 1000 + 5;
                 long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
-                long currId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
 
                 form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BK10_2;
                 if (form != null)
@@ -904,7 +904,7 @@ namespace FormsInit
                     form = GeneralFunctions.OnLoaded(
                         worksheetNoNextLevel,
                         instanceId,
-                        currId,
+                        lastFocusedElement,
                         form,
                         sender,
                         e) as P_BK10_2;

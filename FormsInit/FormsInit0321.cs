@@ -27,20 +27,20 @@ namespace FormsInit
             {
                 long worksheetNr = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tabitem_root.Name);
 
-                long templateId_Framework = worksheetNr * 1000 + 20;
+                long formId = worksheetNr * 1000 + 20;
                 long instanceNr = tabitem_root.Tag == null ? 0 : (long)tabitem_root.Tag;
 
-                long lastEventId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(
-                    worksheetNr, instanceNr, templateId_Framework);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(
+                    worksheetNr, instanceNr, formId);
 
                 form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(
-                    templateId_Framework, instanceNr, form, sender)
+                    formId, instanceNr, form, sender)
                         as Forms.P_NORMALUTDFAAB_5;
 
                 if (form != null)
                 {
                     form = WorksheetInit.GeneralFunctions.OnLoaded(
-                        templateId_Framework, instanceNr, lastEventId, form, sender, e)
+                        formId, instanceNr, lastFocusedElement, form, sender, e)
                         as Forms.P_NORMALUTDFAAB_5;
                 }
             }
@@ -146,20 +146,20 @@ namespace FormsInit
             {
                 long worksheetNr = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tabitem_root.Name);
 
-                long templateId_Framework = worksheetNr * 1000 + 25;
+                long formId = worksheetNr * 1000 + 25;
                 long instanceNr = tabitem_root.Tag == null ? 0 : (long)tabitem_root.Tag;
 
-                long lastEventId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(
-                    worksheetNr, instanceNr, templateId_Framework);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(
+                    worksheetNr, instanceNr, formId);
 
                 form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(
-                    templateId_Framework, instanceNr, form, sender)
+                    formId, instanceNr, form, sender)
                         as Forms.P_NORMALUTDFAAB_6;
 
                 if (form != null)
                 {
                     form = WorksheetInit.GeneralFunctions.OnLoaded(
-                        templateId_Framework, instanceNr, lastEventId, form, sender, e)
+                        formId, instanceNr, lastFocusedElement, form, sender, e)
                         as Forms.P_NORMALUTDFAAB_6;
                 }
             }
@@ -265,20 +265,20 @@ namespace FormsInit
             {
                 long worksheetNr = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tabitem_root.Name);
 
-                long templateId_Framework = worksheetNr * 1000 + 30;
+                long formId = worksheetNr * 1000 + 30;
                 long instanceNr = tabitem_root.Tag == null ? 0 : (long)tabitem_root.Tag;
 
-                long lastEventId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(
-                    worksheetNr, instanceNr, templateId_Framework);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(
+                    worksheetNr, instanceNr, formId);
 
                 form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(
-                    templateId_Framework, instanceNr, form, sender)
+                    formId, instanceNr, form, sender)
                         as Forms.P_NORMALUTDFAAB_7;
 
                 if (form != null)
                 {
                     form = WorksheetInit.GeneralFunctions.OnLoaded(
-                        templateId_Framework, instanceNr, lastEventId, form, sender, e)
+                        formId, instanceNr, lastFocusedElement, form, sender, e)
                         as Forms.P_NORMALUTDFAAB_7;
                 }
             }
@@ -384,20 +384,20 @@ namespace FormsInit
             {
                 long worksheetNr = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tabitem_root.Name);
 
-                long templateId_Framework = worksheetNr * 1000 + 35;
+                long formId = worksheetNr * 1000 + 35;
                 long instanceNr = tabitem_root.Tag == null ? 0 : (long)tabitem_root.Tag;
 
-                long lastEventId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(
-                    worksheetNr, instanceNr, templateId_Framework);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(
+                    worksheetNr, instanceNr, formId);
 
                 form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(
-                    templateId_Framework, instanceNr, form, sender)
+                    formId, instanceNr, form, sender)
                         as Forms.P_NORMALUTDFAAB_8;
 
                 if (form != null)
                 {
                     form = WorksheetInit.GeneralFunctions.OnLoaded(
-                        templateId_Framework, instanceNr, lastEventId, form, sender, e)
+                        formId, instanceNr, lastFocusedElement, form, sender, e)
                         as Forms.P_NORMALUTDFAAB_8;
                 }
             }
@@ -503,20 +503,20 @@ namespace FormsInit
             {
                 long worksheetNr = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tabitem_root.Name);
 
-                long templateId_Framework = worksheetNr * 1000 + 40;
+                long formId = worksheetNr * 1000 + 40;
                 long instanceNr = tabitem_root.Tag == null ? 0 : (long)tabitem_root.Tag;
 
-                long lastEventId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(
-                    worksheetNr, instanceNr, templateId_Framework);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(
+                    worksheetNr, instanceNr, formId);
 
                 form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(
-                    templateId_Framework, instanceNr, form, sender)
+                    formId, instanceNr, form, sender)
                         as Forms.P_NORMALUTDFAAB_9;
 
                 if (form != null)
                 {
                     form = WorksheetInit.GeneralFunctions.OnLoaded(
-                        templateId_Framework, instanceNr, lastEventId, form, sender, e)
+                        formId, instanceNr, lastFocusedElement, form, sender, e)
                         as Forms.P_NORMALUTDFAAB_9;
                 }
             }
@@ -622,20 +622,20 @@ namespace FormsInit
             {
                 long worksheetNr = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tabitem_root.Name);
 
-                long templateId_Framework = worksheetNr * 1000 + 45;
+                long formId = worksheetNr * 1000 + 45;
                 long instanceNr = tabitem_root.Tag == null ? 0 : (long)tabitem_root.Tag;
 
-                long lastEventId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(
-                    worksheetNr, instanceNr, templateId_Framework);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(
+                    worksheetNr, instanceNr, formId);
 
                 form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(
-                    templateId_Framework, instanceNr, form, sender)
+                    formId, instanceNr, form, sender)
                         as Forms.P_NORMALUTDFAAB_10;
 
                 if (form != null)
                 {
                     form = WorksheetInit.GeneralFunctions.OnLoaded(
-                        templateId_Framework, instanceNr, lastEventId, form, sender, e)
+                        formId, instanceNr, lastFocusedElement, form, sender, e)
                         as Forms.P_NORMALUTDFAAB_10;
                 }
             }
@@ -739,20 +739,20 @@ namespace FormsInit
             {
                 long worksheetNr = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tabitem_root.Name);
 
-                long templateId_Framework = worksheetNr * 1000;
+                long formId = worksheetNr * 1000;
                 long instanceNr = tabitem_root.Tag == null ? 0 : (long)tabitem_root.Tag;
 
-                long lastEventId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(
-                    worksheetNr, instanceNr, templateId_Framework);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(
+                    worksheetNr, instanceNr, formId);
 
                 form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(
-                    templateId_Framework, instanceNr, form, sender)
+                    formId, instanceNr, form, sender)
                         as Forms.P_DEBABHB_1;
 
                 if (form != null)
                 {
                     form = WorksheetInit.GeneralFunctions.OnLoaded(
-                        templateId_Framework, instanceNr, lastEventId, form, sender, e)
+                        formId, instanceNr, lastFocusedElement, form, sender, e)
                         as Forms.P_DEBABHB_1;
                 }
             }
@@ -858,20 +858,20 @@ namespace FormsInit
             {
                 long worksheetNr = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tabitem_root.Name);
 
-                long templateId_Framework = worksheetNr * 1000;
+                long formId = worksheetNr * 1000;
                 long instanceNr = tabitem_root.Tag == null ? 0 : (long)tabitem_root.Tag;
 
-                long lastEventId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(
-                    worksheetNr, instanceNr, templateId_Framework);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(
+                    worksheetNr, instanceNr, formId);
 
                 form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(
-                    templateId_Framework, instanceNr, form, sender)
+                    formId, instanceNr, form, sender)
                         as Forms.P_1M_1;
 
                 if (form != null)
                 {
                     form = WorksheetInit.GeneralFunctions.OnLoaded(
-                        templateId_Framework, instanceNr, lastEventId, form, sender, e)
+                        formId, instanceNr, lastFocusedElement, form, sender, e)
                         as Forms.P_1M_1;
                 }
             }
@@ -976,20 +976,20 @@ namespace FormsInit
             {
                 long worksheetNr = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tabitem_root.Name);
 
-                long templateId_Framework = worksheetNr * 1000 + 5;
+                long formId = worksheetNr * 1000 + 5;
                 long instanceNr = tabitem_root.Tag == null ? 0 : (long)tabitem_root.Tag;
 
-                long lastEventId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(
-                    worksheetNr, instanceNr, templateId_Framework);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(
+                    worksheetNr, instanceNr, formId);
 
                 form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(
-                    templateId_Framework, instanceNr, form, sender)
+                    formId, instanceNr, form, sender)
                         as Forms.P_1M_2;
 
                 if (form != null)
                 {
                     form = WorksheetInit.GeneralFunctions.OnLoaded(
-                        templateId_Framework, instanceNr, lastEventId, form, sender, e)
+                        formId, instanceNr, lastFocusedElement, form, sender, e)
                         as Forms.P_1M_2;
                 }
             }

@@ -53,27 +53,27 @@ namespace FormsInit
             if (RootTabItem != null && currentSubTabId == 779000)
             {
                 long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
-                // The document object id is the worksheet number times 1000 plus the page offset,
+                // The form id is the worksheet number times 1000 plus the page offset,
                 // which is 0 here. For example, sheet 3 gives 3000. Other pages of the same sheet
                 // add 5, 10 or 15, so up to 1000 ids per sheet stay distinct.
-                long docObjId = sheetIndex * 1000;
+                long formId = sheetIndex * 1000;
                 // A missing root Tag falls back to instance 0. A Tag that is not a boxed
                 // long throws InvalidCastException at this cast.
                 long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0 ;
                 // The last focused control is looked up with the same sheet, instance and document
                 // ids that the form is bound to. A different id set would restore focus in another
                 // page.
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, docObjId);
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, formId);
 
                 // The static form is passed in and replaced by the result. Each page class
                 // therefore holds at most one live form, shared by all instances of this
                 // dictionary.
-                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, instanceId, form, sender) as Forms.P_INGAENDEVARDENFAAB_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_INGAENDEVARDENFAAB_1;
                 // OnLoaded runs only when the create step yielded a form of this page's type. The
                 // "as" cast gives null for any other type, and then no focus is restored.
                 if (form != null)
                 {
-                    form = GeneralFunctions.OnLoaded(docObjId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_INGAENDEVARDENFAAB_1;
+                    form = GeneralFunctions.OnLoaded(formId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_INGAENDEVARDENFAAB_1;
                 }   
             }
         }
@@ -131,18 +131,18 @@ namespace FormsInit
             {
                 long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // For sheet 3 this gives 3000.
-                long docObjId = sheetIndex * 1000;
+                long formId = sheetIndex * 1000;
                 // A missing root Tag falls back to instance 0. A Tag that is not a boxed
                 // long throws InvalidCastException at this cast.
                 long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0 ;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, docObjId);
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, formId);
 
                 // The static form is passed in and replaced by the result. This class therefore
                 // holds at most one live form.
-                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, instanceId, form, sender) as Forms.P_CHKWINFAAB_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_CHKWINFAAB_1;
                 if (form != null)
                 {
-                    form = GeneralFunctions.OnLoaded(docObjId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_CHKWINFAAB_1;
+                    form = GeneralFunctions.OnLoaded(formId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_CHKWINFAAB_1;
                 }   
             }
         }
@@ -187,21 +187,21 @@ namespace FormsInit
             if (subTabItem == null || subTabItem.Tag == null) return;
             string tag = subTabItem.Tag.ToString();
             long currentSubTabId = long.Parse(tag);
-            // The sub-tab id 781000 pairs with offset 0 in the document object id. Page 2 uses
+            // The sub-tab id 781000 pairs with offset 0 in the form id. Page 2 uses
             // 781005 with offset 5, and page 3 uses 781010 with offset 10. Keep the two numbers in
             // step when adding a page.
             if (RootTabItem != null && currentSubTabId == 781000)
             {
                 long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // For sheet 3 this gives 3000.
-                long docObjId = sheetIndex * 1000;
+                long formId = sheetIndex * 1000;
                 long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, docObjId);
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, formId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, instanceId, form, sender) as Forms.P_KAPVINSTFAAB_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_KAPVINSTFAAB_1;
                 if (form != null)
                 {
-                    form = GeneralFunctions.OnLoaded(docObjId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_KAPVINSTFAAB_1;
+                    form = GeneralFunctions.OnLoaded(formId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_KAPVINSTFAAB_1;
                 }   
             }
         }
@@ -251,14 +251,14 @@ namespace FormsInit
                 // The offset 5 matches the last digits of sub-tab 781005. For sheet 3 this gives
                 // 3005, which keeps this page apart from page 1 (3000) and page 3 (3010) of the
                 // same sheet.
-                long docObjId = sheetIndex * 1000 + 5;
+                long formId = sheetIndex * 1000 + 5;
                 long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, docObjId);
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, formId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, instanceId, form, sender) as Forms.P_KAPVINSTFAAB_2;
+                form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_KAPVINSTFAAB_2;
                 if (form != null)
                 {
-                    form = GeneralFunctions.OnLoaded(docObjId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_KAPVINSTFAAB_2;
+                    form = GeneralFunctions.OnLoaded(formId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_KAPVINSTFAAB_2;
                 }   
             }
         }
@@ -307,14 +307,14 @@ namespace FormsInit
             {
                 long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // For sheet 3 this gives 3010, matching the +10 in sub-tab 781010.
-                long docObjId = sheetIndex * 1000 + 10;
+                long formId = sheetIndex * 1000 + 10;
                 long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0 ;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, docObjId);
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, formId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, instanceId, form, sender) as Forms.P_KAPVINSTFAAB_3;
+                form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_KAPVINSTFAAB_3;
                 if (form != null)
                 {
-                    form = GeneralFunctions.OnLoaded(docObjId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_KAPVINSTFAAB_3;
+                    form = GeneralFunctions.OnLoaded(formId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_KAPVINSTFAAB_3;
                 }   
             }
         }
@@ -364,14 +364,14 @@ namespace FormsInit
             {
                 long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // For sheet 3 this gives 3000.
-                long docObjId = sheetIndex * 1000;
+                long formId = sheetIndex * 1000;
                 long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, docObjId);
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, formId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, instanceId, form, sender) as Forms.P_NORMALUTDFAAB_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_NORMALUTDFAAB_1;
                 if (form != null)
                 {
-                    form = GeneralFunctions.OnLoaded(docObjId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_NORMALUTDFAAB_1;
+                    form = GeneralFunctions.OnLoaded(formId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_NORMALUTDFAAB_1;
                 }   
             }
         }
@@ -420,14 +420,14 @@ namespace FormsInit
             {
                 long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // For sheet 3 this gives 3005, matching the +5 in sub-tab 783005.
-                long docObjId = sheetIndex * 1000 + 5;
+                long formId = sheetIndex * 1000 + 5;
                 long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, docObjId);
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, formId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, instanceId, form, sender) as Forms.P_NORMALUTDFAAB_2;
+                form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_NORMALUTDFAAB_2;
                 if (form != null)
                 {
-                    form = GeneralFunctions.OnLoaded(docObjId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_NORMALUTDFAAB_2;
+                    form = GeneralFunctions.OnLoaded(formId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_NORMALUTDFAAB_2;
                 }   
             }
         }
@@ -475,14 +475,14 @@ namespace FormsInit
             {
                 long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // For sheet 3 this gives 3010, matching the +10 in sub-tab 783010.
-                long docObjId = sheetIndex * 1000 + 10;
+                long formId = sheetIndex * 1000 + 10;
                 long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0 ;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, docObjId);
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, formId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, instanceId, form, sender) as Forms.P_NORMALUTDFAAB_3;
+                form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_NORMALUTDFAAB_3;
                 if (form != null)
                 {
-                    form = GeneralFunctions.OnLoaded(docObjId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_NORMALUTDFAAB_3;
+                    form = GeneralFunctions.OnLoaded(formId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_NORMALUTDFAAB_3;
                 }   
             }
         }
@@ -530,14 +530,14 @@ namespace FormsInit
             {
                 long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // For sheet 3 this gives 3015, matching the +15 in sub-tab 783015.
-                long docObjId = sheetIndex * 1000 + 15;
+                long formId = sheetIndex * 1000 + 15;
                 long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0 ;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, docObjId);
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, formId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(docObjId, instanceId, form, sender) as Forms.P_NORMALUTDFAAB_4;
+                form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_NORMALUTDFAAB_4;
                 if (form != null)
                 {
-                    form = GeneralFunctions.OnLoaded(docObjId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_NORMALUTDFAAB_4;
+                    form = GeneralFunctions.OnLoaded(formId, instanceId, lastFocusedControlId, form, sender, e) as Forms.P_NORMALUTDFAAB_4;
                 }   
             }
         }

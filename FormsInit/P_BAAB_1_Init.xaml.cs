@@ -43,7 +43,7 @@ namespace FormsInit
                 // throw.
                 long instanceNo = selectedItem.Tag != null ? (long) selectedItem.Tag : 0L;
 
-                long firstFocusElementControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceNo, formNo);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceNo, formNo);
                 
                 // Reuse of the stored form is attempted; another type becomes null through the
                 // cast.
@@ -51,7 +51,7 @@ namespace FormsInit
                 if (form != null)
                 {
                     // Runs only once a form exists.
-                    form = GeneralFunctions.OnLoaded(formNo, instanceNo, firstFocusElementControlId, form, sender, e) as P_BAAB_1;
+                    form = GeneralFunctions.OnLoaded(formNo, instanceNo, lastFocusedElement, form, sender, e) as P_BAAB_1;
                 }
             }
         }

@@ -43,14 +43,14 @@ namespace FormsInit
                 // throw.
                 long instanceNo = selectedItem.Tag != null ? (long) selectedItem.Tag : 0L;
 
-                long firstFocusElementControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceNo, formNo);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceNo, formNo);
                 
                 // The stored form is passed in for reuse; the cast gives null for another type.
                 form = GeneralFunctions.OnLoadedCreateInstance(formNo, instanceNo, form, sender) as P_BAA_2;
                 if (form != null)
                 {
                     // Runs only when a form was obtained.
-                    form = GeneralFunctions.OnLoaded(formNo, instanceNo, firstFocusElementControlId, form, sender, e) as P_BAA_2;
+                    form = GeneralFunctions.OnLoaded(formNo, instanceNo, lastFocusedElement, form, sender, e) as P_BAA_2;
                 }
             }
         }

@@ -42,7 +42,7 @@ namespace FormsInit
                 // throw.
                 long instanceNo = selectedItem.Tag != null ? (long) selectedItem.Tag : 0L;
 
-                long firstFocusElementControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceNo, formNo);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceNo, formNo);
                 
                 // The stored form is reused if possible; another type becomes null through the
                 // cast.
@@ -50,7 +50,7 @@ namespace FormsInit
                 if (form != null)
                 {
                     // Runs only once a form exists.
-                    form = GeneralFunctions.OnLoaded(formNo, instanceNo, firstFocusElementControlId, form, sender, e) as P_BAT_1;
+                    form = GeneralFunctions.OnLoaded(formNo, instanceNo, lastFocusedElement, form, sender, e) as P_BAT_1;
                 }
             }
         }

@@ -42,7 +42,7 @@ namespace FormsInit
                 // unboxing cast.
                 long instanceNo = selectedItem.Tag != null ? (long) selectedItem.Tag : 0L;
 
-                long firstFocusElementControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceNo, formNo);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceNo, formNo);
                 
                 // The current form is passed in so it can be reused; the cast yields null if a
                 // different form type comes back.
@@ -50,7 +50,7 @@ namespace FormsInit
                 if (form != null)
                 {
                     // Focus restore and load work run only once a form exists.
-                    form = GeneralFunctions.OnLoaded(formNo, instanceNo, firstFocusElementControlId, form, sender, e) as P_BUFL_1;
+                    form = GeneralFunctions.OnLoaded(formNo, instanceNo, lastFocusedElement, form, sender, e) as P_BUFL_1;
                 }
             }
         }

@@ -38,7 +38,7 @@ namespace FormsInit
                 // A null tag gives instance 0; a tag that is not a boxed long throws on the cast.
                 long instanceNo = selectedItem.Tag != null ? (long) selectedItem.Tag : 0L;
 
-                long firstFocusElementControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceNo, formNo);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceNo, formNo);
                 
                 // Reuses the stored form when possible; a result of another type becomes null
                 // through the cast.
@@ -46,7 +46,7 @@ namespace FormsInit
                 if (form != null)
                 {
                     // Loading and focus restore happen only when a form was obtained.
-                    form = GeneralFunctions.OnLoaded(formNo, instanceNo, firstFocusElementControlId, form, sender, e) as P_BUFS_1;
+                    form = GeneralFunctions.OnLoaded(formNo, instanceNo, lastFocusedElement, form, sender, e) as P_BUFS_1;
                 }
             }
         }

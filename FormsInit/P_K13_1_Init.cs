@@ -39,16 +39,16 @@ namespace FormsInit
             {
                 long worksheetnumber = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tiCurFormTemp.Name);
                 // No offset here: worksheet 227 gives 227000, matching the tag checked above.
-                long subsheetnumber = worksheetnumber * 1000;
+                long formId = worksheetnumber * 1000;
                 // The root Tag must box a long; no tag gives 0.
                 long instanceId = tiCurFormTemp.Tag != null ? (long)tiCurFormTemp.Tag : 0;
-                long elementNo = EventManager.Instance.GetLastFocusedElement(worksheetnumber, instanceId, subsheetnumber);
+                long elementNo = EventManager.Instance.GetLastFocusedElement(worksheetnumber, instanceId, formId);
 
 
                 // A result of any other type becomes null, so OnLoaded is skipped.
-                form = GeneralFunctions.OnLoadedCreateInstance(subsheetnumber, instanceId, form, sender) as Forms.P_K13_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_K13_1;
                 if (form != null)
-                    form = GeneralFunctions.OnLoaded(subsheetnumber, instanceId, elementNo, form, sender, e) as Forms.P_K13_1;
+                    form = GeneralFunctions.OnLoaded(formId, instanceId, elementNo, form, sender, e) as Forms.P_K13_1;
             }
         }
 

@@ -37,16 +37,16 @@ namespace FormsInit
             {
                 long worksheetnumber = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tiCurFormTemp.Name);
                 // No offset: worksheet 215 would give 215000.
-                long subsheetnumber = worksheetnumber*1000;
+                long formId = worksheetnumber*1000;
                 // The root Tag must box a long; no tag gives 0.
                 long instanceId = tiCurFormTemp.Tag != null ? (long)tiCurFormTemp.Tag : 0;
-                long elementNo = EventManager.Instance.GetLastFocusedElement(worksheetnumber, instanceId, subsheetnumber);
+                long elementNo = EventManager.Instance.GetLastFocusedElement(worksheetnumber, instanceId, formId);
 
 
                 // A result of any other type becomes null, so OnLoaded is skipped.
-                form = GeneralFunctions.OnLoadedCreateInstance(subsheetnumber, instanceId, form, sender) as Forms.P_K15A_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_K15A_1;
                 if (form != null)
-                    form = GeneralFunctions.OnLoaded(subsheetnumber,instanceId,elementNo, form,sender,e) as Forms.P_K15A_1;
+                    form = GeneralFunctions.OnLoaded(formId,instanceId,elementNo, form,sender,e) as Forms.P_K15A_1;
             }
         }
 

@@ -36,13 +36,13 @@ namespace FormsInit {
 			if (tabItem != null && subTabItem != null && subTabItem.Tag != null && long.Parse(subTabItem.Tag.ToString()) == 782075)
 			{
 				long formNumber = ApplicationInfo.FormInfo.GetWorksheetNo(tabItem.Name);
-				long componentCanvasNo = formNumber * 1000 + 75;
+				long formId = formNumber * 1000 + 75;
 				long instanceId = tabItem.Tag != null ? (long)tabItem.Tag : 0;
-				long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(formNumber, instanceId, componentCanvasNo);
+				long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(formNumber, instanceId, formId);
 
-				form = GeneralFunctions.OnLoadedCreateInstance(componentCanvasNo, instanceId, form, sender) as Forms.P_LONFAAB_16;
+				form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_LONFAAB_16;
 				if (form != null)
-					form = GeneralFunctions.OnLoaded(componentCanvasNo, instanceId, lastFocusedElement, form, sender, e) as Forms.P_LONFAAB_16;
+					form = GeneralFunctions.OnLoaded(formId, instanceId, lastFocusedElement, form, sender, e) as Forms.P_LONFAAB_16;
 			}
 		}
 

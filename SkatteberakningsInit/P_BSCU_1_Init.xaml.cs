@@ -52,19 +52,19 @@ namespace SkatteberakningsInit
             // The form number is the worksheet number times 1000 with no page offset; worksheet 4
             // gives 4000. Pages 2 and 3 add 5 and 10, so this number must stay distinct from
             // theirs.
-            long tempForm = tempNoOfPages * 1000; 
+            long formId = tempNoOfPages * 1000; 
             // The Tag must hold a boxed long. Any other boxed type throws InvalidCastException
             // when unboxed. No Tag means instance 0.
             long instanceId = tempTabItem.Tag != null ? (long)(tempTabItem.Tag) : 0;
 
             // Get last focus info
-            long tempLastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(tempNoOfPages, instanceId, tempForm);
+            long tempLastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(tempNoOfPages, instanceId, formId);
 
             // Call generic methods
-            form = GeneralFunctions.OnLoadedCreateInstance(tempForm, instanceId, form, sender) as P_BSCU_1;
+            form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_BSCU_1;
             // The "as" cast yields null if another type comes back, and OnLoaded is then skipped.
             if (form != null)
-                form = GeneralFunctions.OnLoaded(tempForm, instanceId, tempLastFocusedElement, form, sender, e) as P_BSCU_1;
+                form = GeneralFunctions.OnLoaded(formId, instanceId, tempLastFocusedElement, form, sender, e) as P_BSCU_1;
         }
 
 
