@@ -43,15 +43,15 @@ namespace FormsInit
             // makes this line throw.
             if (subItem != null && long.Parse(rootItem.Tag.ToString()) == 782045)
             {
-                long skatteverketId = ApplicationInfo.FormInfo.GetWorksheetNo(subItem.Name);
+                long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(subItem.Name);
                 // Worksheet number times 1000 plus 45, e.g. worksheet 7 gives 7045.
-                long formularIdKey = skatteverketId * 1000 + 45;
+                long formularIdKey = worksheetNo * 1000 + 45;
                 // A non-null Tag must hold a boxed long or the cast throws; no Tag means instance
                 // 0.
                 long instansNr = subItem.Tag != null ? (long)subItem.Tag : 0;
 
                 /* Get which TextBoxLetter that were last focused and save in Id*/
-                long focusedElementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(skatteverketId, instansNr, formularIdKey);
+                long focusedElementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instansNr, formularIdKey);
 
                 // alla nödvändiga attribut skapas, plus att alla event kopplas till formuläret
                 form = GeneralFunctions.OnLoadedCreateInstance(formularIdKey, instansNr, form, sender) as P_LONFAAB_10;

@@ -68,12 +68,12 @@ namespace FormsInit
 
             if (rootActiveDockSite != null)
             {
-                long InstanceNumber =  ApplicationInfo.FormInfo.GetWorksheetNo(rootActiveDockSite.Name);
+                long worksheetNo =  ApplicationInfo.FormInfo.GetWorksheetNo(rootActiveDockSite.Name);
                 // Worksheet number 7 gives UniqueID 7000.
-                long UniqueID = InstanceNumber * 1000;
+                long UniqueID = worksheetNo * 1000;
                 // An untagged tab uses instance 0.
                 long InstanceId = rootActiveDockSite.Tag != null ? (long)rootActiveDockSite.Tag : 0;
-                long elementWithFocus = CoreEventManager.EventManager.Instance.GetLastFocusedElement(InstanceNumber, InstanceId, UniqueID);
+                long elementWithFocus = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, InstanceId, UniqueID);
 
                 form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(UniqueID, InstanceId, form, sender) as Forms.P_UTD2005_1;
                 // OnLoaded runs only when an instance was created or already existed.

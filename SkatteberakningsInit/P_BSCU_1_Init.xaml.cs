@@ -48,17 +48,17 @@ namespace SkatteberakningsInit
                 return;
 
             // Fetch information regarding the Worksheet
-            long tempNoOfPages = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tempTabItem.Name);
+            long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tempTabItem.Name);
             // The form number is the worksheet number times 1000 with no page offset; worksheet 4
             // gives 4000. Pages 2 and 3 add 5 and 10, so this number must stay distinct from
             // theirs.
-            long formId = tempNoOfPages * 1000; 
+            long formId = worksheetNo * 1000; 
             // The Tag must hold a boxed long. Any other boxed type throws InvalidCastException
             // when unboxed. No Tag means instance 0.
             long instanceId = tempTabItem.Tag != null ? (long)(tempTabItem.Tag) : 0;
 
             // Get last focus info
-            long tempLastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(tempNoOfPages, instanceId, formId);
+            long tempLastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
             // Call generic methods
             form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_BSCU_1;

@@ -48,16 +48,16 @@ namespace SkatteberakningsInit
                 return;
 
             // Fetch information regarding the Worksheet
-            long tempNoOfPages = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tempTabItem.Name);
+            long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tempTabItem.Name);
             // Page 3 adds an offset of 10 to the worksheet number times 1000; worksheet 4 gives
             // 4010. The offset keeps it apart from pages 1 and 2, at 4000 and 4005.
-            long formId = tempNoOfPages * 1000 + 10;
+            long formId = worksheetNo * 1000 + 10;
             // The Tag must hold a boxed long. Any other boxed type throws InvalidCastException
             // when unboxed. No Tag means instance 0.
             long instanceId = tempTabItem.Tag != null ? (long)(tempTabItem.Tag) : 0;
 
             // Get last focus info
-            long tempLastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(tempNoOfPages, instanceId, formId);
+            long tempLastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
             // Call generic methods
             form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_BSCU_3;

@@ -48,16 +48,16 @@ namespace SkatteberakningsInit
                 return;
 
             // Fetch information regarding the Worksheet
-            long tempNoOfPages = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tempTabItem.Name);
+            long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tempTabItem.Name);
             // The first page uses no offset: the worksheet number times 1000, so worksheet 7 gives
             // 7000. Pages 2 to 5 add 5, 10, 15 and 20.
-            long formId = tempNoOfPages * 1000; 
+            long formId = worksheetNo * 1000; 
             // The Tag must hold a boxed long. Any other boxed type throws InvalidCastException
             // when unboxed. No Tag means instance 0.
             long instanceId = tempTabItem.Tag != null ? (long)(tempTabItem.Tag) : 0;
 
             // Get last focus info
-            long tempLastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(tempNoOfPages, instanceId, formId);
+            long tempLastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
             // Call generic methods
             form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_BSD_1;

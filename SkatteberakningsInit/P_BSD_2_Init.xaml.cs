@@ -48,16 +48,16 @@ namespace SkatteberakningsInit
                 return;
 
             // Fetch information regarding the Worksheet
-            long tempNoOfPages = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tempTabItem.Name);
+            long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tempTabItem.Name);
             // Page 2 adds an offset of 5 to the worksheet number times 1000; worksheet 7 gives
             // 7005. Each page in this worksheet needs its own offset.
-            long formId = tempNoOfPages * 1000 + 5;
+            long formId = worksheetNo * 1000 + 5;
             // The Tag must hold a boxed long. Any other boxed type throws InvalidCastException
             // when unboxed. No Tag means instance 0.
             long instanceId = tempTabItem.Tag != null ? (long)(tempTabItem.Tag) : 0;
 
             // Get last focus info
-            long tempLastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(tempNoOfPages, instanceId, formId);
+            long tempLastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
             // Call generic methods
             form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_BSD_2;

@@ -48,16 +48,16 @@ namespace SkatteberakningsInit
                 return;
 
             // Fetch information regarding the Worksheet
-            long tempNoOfPages = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tempTabItem.Name);
+            long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tempTabItem.Name);
             // Page 4 adds an offset of 15 to the worksheet number times 1000; worksheet 7 gives
             // 7015. The offset must differ from the other pages of this worksheet.
-            long formId = tempNoOfPages * 1000 + 15;
+            long formId = worksheetNo * 1000 + 15;
             // The Tag must hold a boxed long. Any other boxed type throws InvalidCastException
             // when unboxed. No Tag means instance 0.
             long instanceId = tempTabItem.Tag != null ? (long)(tempTabItem.Tag) : 0;
 
             // Get last focus info
-            long tempLastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(tempNoOfPages, instanceId, formId);
+            long tempLastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
             // Call generic methods
             form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_BSD_4;

@@ -23,15 +23,15 @@ namespace SkatteberakningsInit
             System.Windows.Controls.TabItem tItem = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
             if (tItem != null)
             {                
-                long pageNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tItem.Name);
+                long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tItem.Name);
                 // There is no offset here, so the form number equals the worksheet number times
                 // 1000. For example, 3 gives 3000.
-                long formNo = (pageNo * 1000);
+                long formNo = (worksheetNo * 1000);
                 // A non-null Tag must box a long, or the cast throws. Null means instance 0.
                 long multNo = (tItem.Tag != null) ? (long)tItem.Tag : 0;
 
                 // Read before creation so the last focus on this form can be restored.
-                long focusedControlNo = CoreEventManager.EventManager.Instance.GetLastFocusedElement(pageNo, multNo, formNo);
+                long focusedControlNo = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, multNo, formNo);
 
                 // Skapa blankett-objektet
                 form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formNo, multNo, form, sender) as Forms.P_SBKAPITAL_1;

@@ -23,17 +23,17 @@ namespace SkatteberakningsInit
             System.Windows.Controls.TabItem tItem = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
             if (tItem != null)
             {                
-                long pageNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tItem.Name);
+                long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tItem.Name);
                 // The form number is the worksheet number times 1000 plus this page's offset of
                 // 20. For example, worksheet 3 gives form 3020.
-                long formNo = (pageNo * 1000 + 20);
+                long formNo = (worksheetNo * 1000 + 20);
                 // Tag must hold a boxed long. Unboxing any other type throws. When there is no
                 // tag, the first instance, 0, is used.
                 long multNo = (tItem.Tag != null) ? (long)tItem.Tag : 0;
 
                 // This is read before the form is created, so the focus from the last visit can be
                 // given back to OnLoaded.
-                long focusedControlNo = CoreEventManager.EventManager.Instance.GetLastFocusedElement(pageNo, multNo, formNo);
+                long focusedControlNo = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, multNo, formNo);
 
                 // Skapa blankett-objektet
                 form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formNo, multNo, form, sender) as Forms.P_SBNYD_5;

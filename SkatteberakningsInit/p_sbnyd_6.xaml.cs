@@ -23,15 +23,15 @@ namespace SkatteberakningsInit
             System.Windows.Controls.TabItem tItem = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
             if (tItem != null)
             {
-                long pageNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tItem.Name);
+                long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tItem.Name);
                 // This page's offset is 25. For example, worksheet 3 gives form 3025.
-                long formNo = (pageNo * 1000 + 25);
+                long formNo = (worksheetNo * 1000 + 25);
                 // Tag must be a boxed long, or the cast throws. A null tag means instance 0.
                 long multNo = (tItem.Tag != null) ? (long)tItem.Tag : 0;
 
                 // The last focused control is fetched before the form exists, so OnLoaded can
                 // restore it.
-                long focusedControlNo = CoreEventManager.EventManager.Instance.GetLastFocusedElement(pageNo, multNo, formNo);
+                long focusedControlNo = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, multNo, formNo);
 
                 // Skapa blankett-objektet
                 form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formNo, multNo, form, sender) as Forms.P_SBNYD_6;

@@ -23,16 +23,16 @@ namespace SkatteberakningsInit
             System.Windows.Controls.TabItem tItem = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
             if (tItem != null)
             {
-                long pageNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tItem.Name);
+                long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tItem.Name);
                 // This page's offset is 30. For example, worksheet 3 gives form 3030.
-                long formNo = (pageNo * 1000 + 30);
+                long formNo = (worksheetNo * 1000 + 30);
                 // A non-null Tag must box a long, or the unboxing cast throws. Null maps to
                 // instance 0.
                 long multNo = (tItem.Tag != null) ? (long)tItem.Tag : 0;
 
                 // Read first, so focus can be returned to the control used last on this page and
                 // instance.
-                long focusedControlNo = CoreEventManager.EventManager.Instance.GetLastFocusedElement(pageNo, multNo, formNo);
+                long focusedControlNo = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, multNo, formNo);
 
                 // Skapa blankett-objektet
                 form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formNo, multNo, form, sender) as Forms.P_SBNYD_7;

@@ -23,15 +23,15 @@ namespace SkatteberakningsInit
             System.Windows.Controls.TabItem tItem = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
             if (tItem != null)
             {
-                long pageNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tItem.Name);
+                long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tItem.Name);
                 // This page's offset is 35. For example, worksheet 3 gives form 3035.
-                long formNo = (pageNo * 1000 + 35);
+                long formNo = (worksheetNo * 1000 + 35);
                 // Tag has to be a boxed long, or the cast throws. Without a tag, instance 0 is
                 // used.
                 long multNo = (tItem.Tag != null) ? (long)tItem.Tag : 0;
 
                 // Fetched before creation so OnLoaded can put focus back where it was.
-                long focusedControlNo = CoreEventManager.EventManager.Instance.GetLastFocusedElement(pageNo, multNo, formNo);
+                long focusedControlNo = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, multNo, formNo);
 
                 // Skapa blankett-objektet
                 form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formNo, multNo, form, sender) as Forms.P_SBNYD_8;

@@ -22,15 +22,15 @@ namespace SkatteberakningsInit
             System.Windows.Controls.TabItem tItem = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
             if (tItem != null)
             {                
-                long pageNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tItem.Name);
+                long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tItem.Name);
                 // There is no offset, so the form number is the worksheet number times 1000. For
                 // example, 3 gives 3000.
-                long formNo = (pageNo * 1000);
+                long formNo = (worksheetNo * 1000);
                 // Tag must be a boxed long, or unboxing throws. Null selects instance 0.
                 long multNo = (tItem.Tag != null) ? (long)tItem.Tag : 0;
 
                 // Fetched first so the previously focused control can get focus again.
-                long focusedControlNo = CoreEventManager.EventManager.Instance.GetLastFocusedElement(pageNo, multNo, formNo);
+                long focusedControlNo = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, multNo, formNo);
 
                 // Skapa blankett-objektet
                 form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formNo, multNo, form, sender) as Forms.P_SHCU_1;

@@ -23,14 +23,14 @@ namespace SkatteberakningsInit
             System.Windows.Controls.TabItem tItem = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
             if (tItem != null)
             {                
-                long pageNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tItem.Name);
+                long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tItem.Name);
                 // There is no offset. For example, worksheet 3 gives form 3000.
-                long formNo = (pageNo * 1000);
+                long formNo = (worksheetNo * 1000);
                 // Tag must hold a boxed long for the cast. Null means instance 0.
                 long multNo = (tItem.Tag != null) ? (long)tItem.Tag : 0;
 
                 // Read before creation so focus can be restored after loading.
-                long focusedControlNo = CoreEventManager.EventManager.Instance.GetLastFocusedElement(pageNo, multNo, formNo);
+                long focusedControlNo = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, multNo, formNo);
 
                 // Skapa blankett-objektet
                 form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formNo, multNo, form, sender) as Forms.P_SHNE_1;
