@@ -42,13 +42,13 @@ namespace FormsInit
                 // Tag must be a boxed long, because unboxing will not convert an int. A null Tag
                 // gives instanceId 0.
                 long instanceId = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
-                long lastFocusedInstance = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
                 // A result of another type becomes null here, and OnLoaded is skipped.
                 form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_2198_1;
                 if (form != null)
                 {
-                    form = WorksheetInit.GeneralFunctions.OnLoaded(formId, instanceId, lastFocusedInstance, form, sender, e) as Forms.P_2198_1;
+                    form = WorksheetInit.GeneralFunctions.OnLoaded(formId, instanceId, lastFocusedElement, form, sender, e) as Forms.P_2198_1;
                 }
             }
 	}
