@@ -255,7 +255,7 @@ namespace Forms
             }
             if (controlNo == 194000100 || init)
             {
-                bool val = IsShowZero(194000100, MultNo);
+                bool showZero = IsShowZero(194000100, MultNo);
                 if (GetXField(194000100) == "" || GetXField(194000100) == "0")
                 {
                     InitializePopupMenu(194000100);

@@ -261,9 +261,9 @@ namespace Forms
                     if (FormExist(650))
                     {
                         var form = FormModel.GetForm(650, 1);
-                        var p = (WinSkattFormWorksheet)WinSkattMain.Instance.CreateTemplateForm(form.GetFirstPageNo(), form.MultNo);
-                        p.PreProcessForm();
-                        p.SumAll();
+                        var worksheet = (WinSkattFormWorksheet)WinSkattMain.Instance.CreateTemplateForm(form.GetFirstPageNo(), form.MultNo);
+                        worksheet.PreProcessForm();
+                        worksheet.SumAll();
                     }
                     break;
                 case 196010023:

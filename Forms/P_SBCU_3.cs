@@ -55,7 +55,7 @@ namespace Forms
         public override int ProcessRightMouseButtonDown(long controlNo, long choice)
         {
             base.ProcessButtonClicked(controlNo);
-            long ID = controlNo;
+            long controlNoAsLong = controlNo;
 
             return 0;
         }

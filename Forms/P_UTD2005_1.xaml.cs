@@ -156,10 +156,10 @@ namespace Forms
                 for (int i = 0; i < utdTable.Rows.Count; i++)
                 {
                     System.Data.DataRow row = utdTable.Rows[i];
-                    int x = 0;
+                    int year = 0;
                     // Keeps rows whose year in column 1 lies from the start year through 2005,
                     // inclusive.
-                    if ((row[1] != null) && (int.TryParse(row[1].ToString(), out x)) && (x >= ingAr) && (x <= 2005))
+                    if ((row[1] != null) && (int.TryParse(row[1].ToString(), out year)) && (year >= ingAr) && (year <= 2005))
                         filtered.ImportRow(row);
                     filtered.AcceptChanges();
                 }

@@ -94,16 +94,16 @@ namespace Forms
         public override int ProcessControl(long controlNo)
         {
             base.ProcessControl(controlNo);
-            long iColNo = CoreMainForm.MainForm.ControlNoToFieldNo(controlNo);
-            long Remr;
+            long fieldNo = CoreMainForm.MainForm.ControlNoToFieldNo(controlNo);
+            long column;
 
-            if (iColNo > 3 & iColNo <= 49)
+            if (fieldNo > 3 & fieldNo <= 49)
             {
-                Remr = (iColNo % 6);
+                column = (fieldNo % 6);
                 // This test always holds for a non-negative field number.
-                if (Remr <= 5 & Remr >= 0)
+                if (column <= 5 & column >= 0)
                 {
-                    switch (Remr)
+                    switch (column)
                     {
                         case 0:
                             ProcessRowAfter2008(controlNo);
@@ -127,12 +127,12 @@ namespace Forms
 
             // In this block the column roles are shifted one step against the first block. That is
             // why the remainder is reduced by 1.
-            if (iColNo > 49 && iColNo < 102)
+            if (fieldNo > 49 && fieldNo < 102)
             {
-                Remr = iColNo % 6;
-                if (Remr <= 5 & Remr >= 1)
+                column = fieldNo % 6;
+                if (column <= 5 & column >= 1)
                 {
-                    switch (Remr - 1)
+                    switch (column - 1)
                     {
                         case 1:
                             ProcessRowAfter2008(controlNo);
@@ -154,12 +154,12 @@ namespace Forms
                 }
             }
 
-            if (iColNo > 102 && iColNo < 116)
+            if (fieldNo > 102 && fieldNo < 116)
             {
-                Remr = iColNo % 6;
-                if (Remr <= 5 & Remr >= 1)
+                column = fieldNo % 6;
+                if (column <= 5 & column >= 1)
                 {
-                    switch (Remr - 1)
+                    switch (column - 1)
                     {
                         case 3:
                             ProcessRowAfter2008(controlNo);
@@ -181,12 +181,12 @@ namespace Forms
                 }
             }
 
-            if (iColNo > 102 && iColNo < 116)
+            if (fieldNo > 102 && fieldNo < 116)
             {
-                Remr = iColNo % 6;
-                if (Remr <= 5 & Remr >= 1)
+                column = fieldNo % 6;
+                if (column <= 5 & column >= 1)
                 {
-                    switch (Remr - 1)
+                    switch (column - 1)
                     {
                         case 3:
                             ProcessRowAfter2008(controlNo);
@@ -210,7 +210,7 @@ namespace Forms
             
             // For these rows the value column is the amount times the percent divided by 100. For
             // example, 20000 at 30 gives 6000. Totals are rebuilt after each change.
-            switch (iColNo)
+            switch (fieldNo)
             {
                 case 118:
                 case 119:
@@ -219,7 +219,7 @@ namespace Forms
                     break;
             }
 
-            switch (iColNo)
+            switch (fieldNo)
             {
                 case 124:
                 case 125:
