@@ -84,8 +84,8 @@ namespace GeneralFormsInit
 					// Deletion stops before the question when the selection cannot be removed.
 					if (ActiveForm.CanRemove() == false) return;
 
-					string pw = "Är du säker på att du vill ta bort blanketten?";
-					CoreSharedResources.Dialogs.QuickMessage.ReturnValue returnvalue = CoreSharedResources.Dialogs.QuickMessage.Show(pw, pw, CoreSharedResources.Dialogs.QuickMessage.Type.YesNo, CoreSharedResources.Dialogs.QuickMessage.Image.Question, false, "");
+					string message = "Är du säker på att du vill ta bort blanketten?";
+					CoreSharedResources.Dialogs.QuickMessage.ReturnValue returnvalue = CoreSharedResources.Dialogs.QuickMessage.Show(message, message, CoreSharedResources.Dialogs.QuickMessage.Type.YesNo, CoreSharedResources.Dialogs.QuickMessage.Image.Question, false, "");
 					// Anything but Yes, including closing the dialog, keeps the forms.
 					if (returnvalue != CoreSharedResources.Dialogs.QuickMessage.ReturnValue.Yes) return;
 
