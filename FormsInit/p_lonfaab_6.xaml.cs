@@ -36,19 +36,19 @@ namespace FormsInit
         /// </summary>   
         public void CanvasLoaded(Object sender, RoutedEventArgs e)
         {
-            TabItem subItem = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
-            TabItem rootItem = WinSkattMainClass.WinSkattMain.Instance.GetSubTabItem();
+            TabItem rootTabItem = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
+            TabItem subTabItem = WinSkattMainClass.WinSkattMain.Instance.GetSubTabItem();
 
             // Only the tab whose Tag parses to 782025 builds this page; a null or non-numeric Tag
             // makes this line throw.
-            if (subItem != null && long.Parse(rootItem.Tag.ToString()) == 782025)
+            if (rootTabItem != null && long.Parse(subTabItem.Tag.ToString()) == 782025)
             {
-                long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(subItem.Name);
+                long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
                 // Worksheet number times 1000 plus 25, e.g. worksheet 7 gives 7025.
                 long formularIdKey = worksheetNo * 1000 + 25;
                 // A non-null Tag must hold a boxed long or the cast throws; no Tag means instance
                 // 0.
-                long instansNr = subItem.Tag != null ? (long)subItem.Tag : 0;
+                long instansNr = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
 
                 /* Get which TextBoxLetter that were last focused and save in Id*/
                 long focusedElementId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instansNr, formularIdKey);
