@@ -31,22 +31,22 @@ namespace FormsInit
         /// <param name="e"></param>
         public void CanvasLoaded(object sender, RoutedEventArgs e)
         {
-            TabItem rt = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
-            TabItem st = WinSkattMainClass.WinSkattMain.Instance.GetSubTabItem();
+            TabItem rootTab = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
+            TabItem subTab = WinSkattMainClass.WinSkattMain.Instance.GetSubTabItem();
 
-            if (rt != null)
+            if (rootTab != null)
             {
                 // The sub tab tag must parse as a number; only the tab tagged 774060 opens this
                 // form, and any other tab leaves the field untouched.
-                if (long.Parse(st.Tag.ToString()) == 774060)
+                if (long.Parse(subTab.Tag.ToString()) == 774060)
                 {
-                    long worksheetno = ApplicationInfo.FormInfo.GetWorksheetNo(rt.Name);
+                    long worksheetno = ApplicationInfo.FormInfo.GetWorksheetNo(rootTab.Name);
                     // The form number is the worksheet number times 1000 plus 60; for example,
                     // worksheet 12 gives 12060.
                     long form_no = (worksheetno * 1000) + 60;
                     // A missing root tab tag falls back to instance 0; a tag that is not a boxed
                     // long makes the cast throw.
-                    long instanceId = rt.Tag != null ? (long)rt.Tag : 0;
+                    long instanceId = rootTab.Tag != null ? (long)rootTab.Tag : 0;
                     long control_no = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetno, instanceId, form_no);
 
                     // The current form is passed in so it can be reused or replaced; OnLoaded runs
