@@ -40,22 +40,22 @@ namespace SkatteberakningsInit
         ///////////////////////////
         public void CanvasLoaded(object sender, RoutedEventArgs e)
         {
-            TabItem tempTabItem = WinSkattMain.Instance.GetRootTabItem();
+            TabItem rootTabItem = WinSkattMain.Instance.GetRootTabItem();
 
             // With no root tab there is no worksheet to identify, so nothing is loaded and the
             // previous form stays as it is.
-            if (tempTabItem == null)
+            if (rootTabItem == null)
                 return;
 
             // Fetch information regarding the Worksheet
-            long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tempTabItem.Name);
+            long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
             // The form number is the worksheet number times 1000 with no page offset; worksheet 4
             // gives 4000. Pages 2 and 3 add 5 and 10, so this number must stay distinct from
             // theirs.
             long formId = worksheetNo * 1000; 
             // The Tag must hold a boxed long. Any other boxed type throws InvalidCastException
             // when unboxed. No Tag means instance 0.
-            long instanceId = tempTabItem.Tag != null ? (long)(tempTabItem.Tag) : 0;
+            long instanceId = rootTabItem.Tag != null ? (long)(rootTabItem.Tag) : 0;
 
             // Get last focus info
             long tempLastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);

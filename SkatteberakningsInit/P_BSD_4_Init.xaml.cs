@@ -40,21 +40,21 @@ namespace SkatteberakningsInit
         ///////////////////////////
         public void CanvasLoaded(object sender, RoutedEventArgs e)
         {
-            TabItem tempTabItem = WinSkattMain.Instance.GetRootTabItem();
+            TabItem rootTabItem = WinSkattMain.Instance.GetRootTabItem();
 
             // With no root tab there is no worksheet to identify, so nothing is loaded and the
             // previous form stays as it is.
-            if (tempTabItem == null)
+            if (rootTabItem == null)
                 return;
 
             // Fetch information regarding the Worksheet
-            long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(tempTabItem.Name);
+            long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
             // Page 4 adds an offset of 15 to the worksheet number times 1000; worksheet 7 gives
             // 7015. The offset must differ from the other pages of this worksheet.
             long formId = worksheetNo * 1000 + 15;
             // The Tag must hold a boxed long. Any other boxed type throws InvalidCastException
             // when unboxed. No Tag means instance 0.
-            long instanceId = tempTabItem.Tag != null ? (long)(tempTabItem.Tag) : 0;
+            long instanceId = rootTabItem.Tag != null ? (long)(rootTabItem.Tag) : 0;
 
             // Get last focus info
             long tempLastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);

@@ -50,17 +50,17 @@ namespace SkatteberakningsInit
         {
             // If no root tab is open, the handler does nothing and the form keeps whatever value
             // it had.
-            System.Windows.Controls.TabItem activeWork = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
-            if (activeWork != null)
+            System.Windows.Controls.TabItem rootTabItem = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
+            if (rootTabItem != null)
             {
-                long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(activeWork.Name);
+                long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
                 // The form number is the worksheet number times 1000 plus this page's fixed offset
                 // of 25, so worksheet 7 gives 7025. Offsets must stay unique within a worksheet,
                 // or two pages would share focus and form state.
                 long formID = worksheetNo * 1000 + 25;
                 // Tag must hold a boxed long when set; a boxed int or any other type throws
                 // InvalidCastException on unboxing. A missing Tag means object 0.
-                long objectNo = activeWork.Tag != null ? (long)activeWork.Tag : 0;
+                long objectNo = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
 
                 // Read before the form is created, so the focus saved for this worksheet, object
                 // and form can be passed on to OnLoaded.

@@ -50,17 +50,17 @@ namespace SkatteberakningsInit
         {
             // If no root tab is open, the handler does nothing and the form keeps whatever value
             // it had.
-            System.Windows.Controls.TabItem activeWork = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
-            if (activeWork != null)
+            System.Windows.Controls.TabItem rootTabItem = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
+            if (rootTabItem != null)
             {
-                long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(activeWork.Name);
+                long worksheetNo = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
                 // This first page has offset 0, so the form number is the worksheet number times
                 // 1000: worksheet 7 gives 7000. Later pages of the same worksheet add 5, 10 and
                 // 15.
                 long formID = worksheetNo * 1000;
                 // Tag must hold a boxed long when set; a boxed int or any other type throws
                 // InvalidCastException on unboxing. A missing Tag means object 0.
-                long objectNo = activeWork.Tag != null ? (long)activeWork.Tag : 0;
+                long objectNo = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
 
                 // Read before the form is created, so the focus saved for this worksheet, object
                 // and form can be passed on to OnLoaded.
