@@ -64,15 +64,15 @@ namespace FormsInit
         /// </summary>
         public void CanvasLoaded(object sender, RoutedEventArgs e)
         {
-            System.Windows.Controls.TabItem rootActiveDockSite = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
+            System.Windows.Controls.TabItem rootTabItem = WinSkattMainClass.WinSkattMain.Instance.GetRootTabItem();
 
-            if (rootActiveDockSite != null)
+            if (rootTabItem != null)
             {
-                long worksheetNo =  ApplicationInfo.FormInfo.GetWorksheetNo(rootActiveDockSite.Name);
+                long worksheetNo =  ApplicationInfo.FormInfo.GetWorksheetNo(rootTabItem.Name);
                 // Worksheet number 7 gives UniqueID 7000.
                 long UniqueID = worksheetNo * 1000;
                 // An untagged tab uses instance 0.
-                long InstanceId = rootActiveDockSite.Tag != null ? (long)rootActiveDockSite.Tag : 0;
+                long InstanceId = rootTabItem.Tag != null ? (long)rootTabItem.Tag : 0;
                 long elementWithFocus = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, InstanceId, UniqueID);
 
                 form = WorksheetInit.GeneralFunctions.OnLoadedCreateInstance(UniqueID, InstanceId, form, sender) as Forms.P_UTD2005_1;
