@@ -57,13 +57,13 @@ namespace SkatteberakningsInit
             long instanceId = rootTabItem.Tag != null ? (long)(rootTabItem.Tag) : 0;
 
             // Get last focus info
-            long tempLastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
+            long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
             // Call generic methods
             form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_BSD_3;
             // The "as" cast yields null if another type comes back, and OnLoaded is then skipped.
             if (form != null)
-                form = GeneralFunctions.OnLoaded(formId, instanceId, tempLastFocusedElement, form, sender, e) as P_BSD_3;
+                form = GeneralFunctions.OnLoaded(formId, instanceId, lastFocusedElement, form, sender, e) as P_BSD_3;
         }
 
 
