@@ -32,15 +32,15 @@ namespace FormsInit
             if (_root != null)
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
-                long worksheetNoNextLevel = worksheetNo * 1000;
+                long formId = worksheetNo * 1000;
                 long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
-                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BBF_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_BBF_1;
                 if (form != null)
                 {
                     form = GeneralFunctions.OnLoaded(
-                        worksheetNoNextLevel,
+                        formId,
                         instanceId,
                         lastFocusedElement,
                         form,
@@ -128,15 +128,15 @@ namespace FormsInit
             if (_root != null && long.Parse(_sub.Tag.ToString()) == 660000)
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
-                long worksheetNoNextLevel = worksheetNo * 1000;
+                long formId = worksheetNo * 1000;
                 long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
-                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BBLS_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_BBLS_1;
                 if (form != null)
                 {
                     form = GeneralFunctions.OnLoaded(
-                        worksheetNoNextLevel,
+                        formId,
                         instanceId,
                         lastFocusedElement,
                         form,
@@ -224,15 +224,15 @@ namespace FormsInit
             if (_root != null && long.Parse(_sub.Tag.ToString()) == 660005)
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
-                long worksheetNoNextLevel = worksheetNo * 1000 + 5;
+                long formId = worksheetNo * 1000 + 5;
                 long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
-                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BBLS_2;
+                form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_BBLS_2;
                 if (form != null)
                 {
                     form = GeneralFunctions.OnLoaded(
-                        worksheetNoNextLevel,
+                        formId,
                         instanceId,
                         lastFocusedElement,
                         form,
@@ -319,15 +319,15 @@ namespace FormsInit
             if (_root != null)
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
-                long worksheetNoNextLevel = worksheetNo * 1000;
+                long formId = worksheetNo * 1000;
                 long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
-                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BPR_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_BPR_1;
                 if (form != null)
                 {
                     form = GeneralFunctions.OnLoaded(
-                        worksheetNoNextLevel,
+                        formId,
                         instanceId,
                         lastFocusedElement,
                         form,
@@ -415,15 +415,15 @@ namespace FormsInit
             if (_root != null)
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
-                long worksheetNoNextLevel = worksheetNo * 1000;
+                long formId = worksheetNo * 1000;
                 long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
-                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BDF_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_BDF_1;
                 if (form != null)
                 {
                     form = GeneralFunctions.OnLoaded(
-                        worksheetNoNextLevel,
+                        formId,
                         instanceId,
                         lastFocusedElement,
                         form,
@@ -510,15 +510,15 @@ namespace FormsInit
             if (_root != null)
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
-                long worksheetNoNextLevel = worksheetNo * 1000;
+                long formId = worksheetNo * 1000;
                 long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
-                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BFU_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_BFU_1;
                 if (form != null)
                 {
                     form = GeneralFunctions.OnLoaded(
-                        worksheetNoNextLevel,
+                        formId,
                         instanceId,
                         lastFocusedElement,
                         form,
@@ -606,15 +606,15 @@ namespace FormsInit
             if (_root != null && long.Parse(_sub.Tag.ToString()) == 530000)
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
-                long worksheetNoNextLevel = worksheetNo * 1000;
+                long formId = worksheetNo * 1000;
                 long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
-                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BJB_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_BJB_1;
                 if (form != null)
                 {
                     form = GeneralFunctions.OnLoaded(
-                        worksheetNoNextLevel,
+                        formId,
                         instanceId,
                         lastFocusedElement,
                         form,
@@ -702,15 +702,15 @@ namespace FormsInit
             if (_root != null && long.Parse(_sub.Tag.ToString()) == 530005)
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
-                long worksheetNoNextLevel = worksheetNo * 1000 + 5;
+                long formId = worksheetNo * 1000 + 5;
                 long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
-                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BJB_2;
+                form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_BJB_2;
                 if (form != null)
                 {
                     form = GeneralFunctions.OnLoaded(
-                        worksheetNoNextLevel,
+                        formId,
                         instanceId,
                         lastFocusedElement,
                         form,
@@ -798,15 +798,15 @@ namespace FormsInit
             if (_root != null && long.Parse(_sub.Tag.ToString()) == 620000)
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
-                long worksheetNoNextLevel = worksheetNo * 1000;
+                long formId = worksheetNo * 1000;
                 long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
-                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BK10_1;
+                form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_BK10_1;
                 if (form != null)
                 {
                     form = GeneralFunctions.OnLoaded(
-                        worksheetNoNextLevel,
+                        formId,
                         instanceId,
                         lastFocusedElement,
                         form,
@@ -894,15 +894,15 @@ namespace FormsInit
             if (_root != null && long.Parse(_sub.Tag.ToString()) == 620005)
             {
                 long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(_root.Name);
-                long worksheetNoNextLevel = worksheetNo * 1000 + 5;
+                long formId = worksheetNo * 1000 + 5;
                 long instanceId = _root.Tag != null ? (long)_root.Tag : 0;
-                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, worksheetNoNextLevel);
+                long lastFocusedElement = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
-                form = GeneralFunctions.OnLoadedCreateInstance(worksheetNoNextLevel, instanceId, form, sender) as P_BK10_2;
+                form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as P_BK10_2;
                 if (form != null)
                 {
                     form = GeneralFunctions.OnLoaded(
-                        worksheetNoNextLevel,
+                        formId,
                         instanceId,
                         lastFocusedElement,
                         form,

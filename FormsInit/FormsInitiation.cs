@@ -52,18 +52,18 @@ namespace FormsInit
             // leaves the static form unchanged.
             if (RootTabItem != null && currentSubTabId == 779000)
             {
-                long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
+                long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // The form id is the worksheet number times 1000 plus the page offset,
                 // which is 0 here. For example, sheet 3 gives 3000. Other pages of the same sheet
                 // add 5, 10 or 15, so up to 1000 ids per sheet stay distinct.
-                long formId = sheetIndex * 1000;
+                long formId = worksheetNo * 1000;
                 // A missing root Tag falls back to instance 0. A Tag that is not a boxed
                 // long throws InvalidCastException at this cast.
                 long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0 ;
                 // The last focused control is looked up with the same sheet, instance and document
                 // ids that the form is bound to. A different id set would restore focus in another
                 // page.
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, formId);
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
                 // The static form is passed in and replaced by the result. Each page class
                 // therefore holds at most one live form, shared by all instances of this
@@ -129,13 +129,13 @@ namespace FormsInit
 
             if (RootTabItem != null)
             {
-                long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
+                long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // For sheet 3 this gives 3000.
-                long formId = sheetIndex * 1000;
+                long formId = worksheetNo * 1000;
                 // A missing root Tag falls back to instance 0. A Tag that is not a boxed
                 // long throws InvalidCastException at this cast.
                 long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0 ;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, formId);
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
                 // The static form is passed in and replaced by the result. This class therefore
                 // holds at most one live form.
@@ -192,11 +192,11 @@ namespace FormsInit
             // step when adding a page.
             if (RootTabItem != null && currentSubTabId == 781000)
             {
-                long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
+                long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // For sheet 3 this gives 3000.
-                long formId = sheetIndex * 1000;
+                long formId = worksheetNo * 1000;
                 long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, formId);
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
                 form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_KAPVINSTFAAB_1;
                 if (form != null)
@@ -247,13 +247,13 @@ namespace FormsInit
             long currentSubTabId = long.Parse(tag);
             if (RootTabItem != null && currentSubTabId == 781005)
             {
-                long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
+                long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // The offset 5 matches the last digits of sub-tab 781005. For sheet 3 this gives
                 // 3005, which keeps this page apart from page 1 (3000) and page 3 (3010) of the
                 // same sheet.
-                long formId = sheetIndex * 1000 + 5;
+                long formId = worksheetNo * 1000 + 5;
                 long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, formId);
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
                 form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_KAPVINSTFAAB_2;
                 if (form != null)
@@ -305,11 +305,11 @@ namespace FormsInit
             long currentSubTabId = long.Parse(tag);
             if (RootTabItem != null && currentSubTabId == 781010)
             {
-                long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
+                long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // For sheet 3 this gives 3010, matching the +10 in sub-tab 781010.
-                long formId = sheetIndex * 1000 + 10;
+                long formId = worksheetNo * 1000 + 10;
                 long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0 ;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, formId);
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
                 form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_KAPVINSTFAAB_3;
                 if (form != null)
@@ -362,11 +362,11 @@ namespace FormsInit
             // 783005, 783010 and 783015 with offsets 5, 10 and 15.
             if (RootTabItem != null && currentSubTabId == 783000)
             {
-                long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
+                long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // For sheet 3 this gives 3000.
-                long formId = sheetIndex * 1000;
+                long formId = worksheetNo * 1000;
                 long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, formId);
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
                 form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_NORMALUTDFAAB_1;
                 if (form != null)
@@ -418,11 +418,11 @@ namespace FormsInit
             long currentSubTabId = long.Parse(tag);
             if (RootTabItem != null && currentSubTabId == 783005)
             {
-                long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
+                long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // For sheet 3 this gives 3005, matching the +5 in sub-tab 783005.
-                long formId = sheetIndex * 1000 + 5;
+                long formId = worksheetNo * 1000 + 5;
                 long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, formId);
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
                 form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_NORMALUTDFAAB_2;
                 if (form != null)
@@ -473,11 +473,11 @@ namespace FormsInit
             long currentSubTabId = long.Parse(tag);
             if (RootTabItem != null && currentSubTabId == 783010)
             {
-                long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
+                long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // For sheet 3 this gives 3010, matching the +10 in sub-tab 783010.
-                long formId = sheetIndex * 1000 + 10;
+                long formId = worksheetNo * 1000 + 10;
                 long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0 ;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, formId);
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
                 form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_NORMALUTDFAAB_3;
                 if (form != null)
@@ -528,11 +528,11 @@ namespace FormsInit
             long currentSubTabId = long.Parse(tag);
             if (RootTabItem != null && currentSubTabId == 783015)
             {
-                long sheetIndex = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
+                long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo(RootTabItem.Name);
                 // For sheet 3 this gives 3015, matching the +15 in sub-tab 783015.
-                long formId = sheetIndex * 1000 + 15;
+                long formId = worksheetNo * 1000 + 15;
                 long instanceId = RootTabItem.Tag != null ? (long)RootTabItem.Tag : 0 ;
-                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(sheetIndex, instanceId, formId);
+                long lastFocusedControlId = CoreEventManager.EventManager.Instance.GetLastFocusedElement(worksheetNo, instanceId, formId);
 
                 form = GeneralFunctions.OnLoadedCreateInstance(formId, instanceId, form, sender) as Forms.P_NORMALUTDFAAB_4;
                 if (form != null)
