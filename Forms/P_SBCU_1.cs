@@ -54,7 +54,6 @@ namespace Forms
         public override int ProcessRightMouseButtonDown(long controlNo, long choice)
         {
             base.ProcessButtonClicked(controlNo);
-            long controlNoAsLong = controlNo;
 
             return 0;
         }

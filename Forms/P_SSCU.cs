@@ -56,7 +56,6 @@ namespace Forms
 			// argument is ignored.
 			ProcessButtonClicked( controlNo);
 			// This local is never read.
-			long controlNoAsLong = controlNo;
 			
 			
 			return 0;
@@ -95,7 +94,6 @@ namespace Forms
 		public override int ProcessRightMouseButtonDown(long controlNo, long choice)
 		{
 			ProcessButtonClicked( controlNo);
-			long controlNoAsLong = controlNo;
 			
 			
 			return 0;
@@ -134,7 +132,6 @@ namespace Forms
 		public override int ProcessRightMouseButtonDown(long controlNo, long choice)
 		{
 			ProcessButtonClicked( controlNo);
-			long controlNoAsLong = controlNo;
 			
 			
 			return 0;

@@ -54,7 +54,6 @@ namespace Forms
 			// left click do the same thing; the choice argument is never used.
 			ProcessButtonClicked( controlNo);
 			// This local is never read.
-			long controlNoAsLong = controlNo;
 			
 			
 			return 0;
@@ -93,7 +92,6 @@ namespace Forms
 		public override int ProcessRightMouseButtonDown(long controlNo, long choice)
 		{
 			ProcessButtonClicked( controlNo);
-			long controlNoAsLong = controlNo;
 			
 			
 			return 0;
@@ -132,7 +130,6 @@ namespace Forms
 		public override int ProcessRightMouseButtonDown(long controlNo, long choice)
 		{
 			ProcessButtonClicked( controlNo);
-			long controlNoAsLong = controlNo;
 			
 			
 			return 0;
@@ -171,7 +168,6 @@ namespace Forms
 		public override int ProcessRightMouseButtonDown(long controlNo, long choice)
 		{
 			ProcessButtonClicked( controlNo);
-			long controlNoAsLong = controlNo;
 			
 			
 			return 0;
@@ -210,7 +206,6 @@ namespace Forms
 		public override int ProcessRightMouseButtonDown(long controlNo, long choice)
 		{
 			ProcessButtonClicked( controlNo);
-			long controlNoAsLong = controlNo;
 			
 			
 			return 0;
