@@ -101,10 +101,10 @@ namespace Forms
         {
             base.ProcessControl(controlNo);
 
-            long controlNumber = CoreMainForm.MainForm.ControlNoToFieldNo(controlNo);
+            long fieldNo = CoreMainForm.MainForm.ControlNoToFieldNo(controlNo);
 
             // Fields 10 to 142 are the row area; the totals lie outside it.
-            if (controlNumber <= 142 && controlNumber >= 10)
+            if (fieldNo <= 142 && fieldNo >= 10)
             {
                 double orgAnskrest = GetField(505000145, null);
                 double orgAvyrest = GetField(505000146, null);
@@ -112,7 +112,7 @@ namespace Forms
                 // totals.
                 double orgAvtremanad = GetField(505000179);
 
-                long column = controlNumber % 7;
+                long column = fieldNo % 7;
 
                 if (column <= 6 && column >= 0)
                 {
@@ -132,7 +132,7 @@ namespace Forms
 
                             // Row index from field number. Example: base field 12 gives (12+2)/7-2
                             // = 0; field 19 gives 1.
-                            long sumRow0 = ((controlNumber + 2) / 7) - 2;
+                            long sumRow0 = ((fieldNo + 2) / 7) - 2;
                             SetField(505000160 + sumRow0, GetField(controlNo + 2) + GetField(controlNo + 3));
                             // Remaining value = base minus earlier and this year's depreciation,
                             // floored at zero.
@@ -143,7 +143,7 @@ namespace Forms
                         case 6: // forgpost
                             SetThisYearsAvskr(controlNo);
 
-                            long sumRow1 = ((controlNumber + 1) / 7) - 2;
+                            long sumRow1 = ((fieldNo + 1) / 7) - 2;
                             SetField(505000160 + sumRow1, GetField(controlNo + 1) + GetField(controlNo + 2));
                             SetField(controlNo + 3, CTMath.PosValue(GetField(controlNo) - GetField(controlNo + 1) - GetField(controlNo + 2)));
                             break;
@@ -156,7 +156,7 @@ namespace Forms
 
                             SetThisYearsAvskr(controlNo - 1);
 
-                            long sumRow = (controlNumber / 7) - 2;
+                            long sumRow = (fieldNo / 7) - 2;
                             SetField(505000160 + sumRow, GetField(controlNo) + GetField(controlNo + 1));
                             SetField(controlNo + 2, CTMath.PosValue(GetField(controlNo - 1) - GetField(controlNo) - GetField(controlNo + 1)));
                             break;
@@ -183,7 +183,7 @@ namespace Forms
                                 SetField(controlNo, width);
                             }
 
-                            long sumRow2 = ((controlNumber - 1) / 7) - 2;
+                            long sumRow2 = ((fieldNo - 1) / 7) - 2;
                             SetField(505000160 + sumRow2, GetField(controlNo - 1) + GetField(controlNo));
                             SetField(controlNo + 1, CTMath.PosValue(GetField(controlNo - 2) - GetField(controlNo - 1) - GetField(controlNo)));
                             break;

@@ -117,12 +117,12 @@ namespace Forms
         {
             base.ProcessControl(controlNo);
 
-            long controlNumber = CoreMainForm.MainForm.ControlNoToFieldNo(controlNo);
+            long fieldNo = CoreMainForm.MainForm.ControlNoToFieldNo(controlNo);
 
             // Fields 17 to 156 make up the row area; for a row starting at field n the position is
             // n%7: 3 start, 4 date, 5 base, 6 earlier depreciation, 0 this year's depreciation.
             // Example: field 25 is 25%7=4, a date.
-            if (controlNumber <= 156 && controlNumber >= 17)
+            if (fieldNo <= 156 && fieldNo >= 17)
             {
                 // Totals captured before recalculation; linked forms are re-summed only when one
                 // of them changes.
@@ -133,7 +133,7 @@ namespace Forms
 
                 // A long modulo 7 of a non-negative number is always in 0..6, so the range test
                 // below always passes.
-                long column = controlNumber % 7;
+                long column = fieldNo % 7;
 
                 if (column <= 6 && column >= 0)
                 {
@@ -360,17 +360,17 @@ namespace Forms
             double restAtt = CTMath.PosValue(GetField(controlNo) - GetField(controlNo + 1));
 
             // sätter honom
-            double width = CTMath.RoundAvskr(GetField(controlNo) * v * GetDayFactor(controlNo - 1));
+            double avskr = CTMath.RoundAvskr(GetField(controlNo) * v * GetDayFactor(controlNo - 1));
 
             // The existing value below the computed amount is written back unchanged, which keeps
             // the user's lower figure.
-            if (allowLess && GetField(controlNo + 2) < width)
+            if (allowLess && GetField(controlNo + 2) < avskr)
             {
                 SetField(controlNo + 2, GetField(controlNo + 2));
                 return;
             }
 
-            SetField(controlNo + 2, CTMath.MinValue(width, restAtt));
+            SetField(controlNo + 2, CTMath.MinValue(avskr, restAtt));
         }
 
         /// <summary>

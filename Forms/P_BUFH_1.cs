@@ -140,12 +140,12 @@ namespace Forms
         {
             base.ProcessControl(controlNo);
 
-            long formNo = CoreMainForm.MainForm.ControlNoToFieldNo(controlNo);
+            long fieldNo = CoreMainForm.MainForm.ControlNoToFieldNo(controlNo);
 
             //Rad 2009:
-            if (formNo > 3 && formNo < 50 && formNo % 6 >= 0 && formNo % 6 <= 5)
+            if (fieldNo > 3 && fieldNo < 50 && fieldNo % 6 >= 0 && fieldNo % 6 <= 5)
             {
-                switch (formNo % 6)
+                switch (fieldNo % 6)
                 {
                     case 0:
                         this.ProcessRowAfter2008(controlNo);
@@ -165,9 +165,9 @@ namespace Forms
                 }
             }
             //Rad 2010:
-            if (formNo > 52 && formNo < 102 && formNo % 6 >= 0 && formNo % 6 <= 5)
+            if (fieldNo > 52 && fieldNo < 102 && fieldNo % 6 >= 0 && fieldNo % 6 <= 5)
             {
-                switch (formNo % 6)
+                switch (fieldNo % 6)
                 {
                     case 0:
                         break;
@@ -188,9 +188,9 @@ namespace Forms
                 }
             }
             //Rad 2011:
-            if (formNo > 102 && formNo < 146 && formNo % 6 >= 1 && formNo % 6 <= 5)
+            if (fieldNo > 102 && fieldNo < 146 && fieldNo % 6 >= 1 && fieldNo % 6 <= 5)
             {
-                switch (formNo % 6)
+                switch (fieldNo % 6)
                 {
                     case 4:
                         this.ProcessRowAfter2008(controlNo);
@@ -213,18 +213,18 @@ namespace Forms
             // Count fields live 400 fields above their income fields, which is the cap used in
             // ProcessRowAfter2008. Changing one recomputes the row below it. The remainder changes
             // from 4 to 0 from field 456 and to 2 past field 494 to follow the row shifts.
-            if (formNo >= 406 && 
-                formNo <= 494 && 
-                (formNo % 6 == 4 || (formNo >= 456 && formNo % 6 == 0)))
+            if (fieldNo >= 406 && 
+                fieldNo <= 494 && 
+                (fieldNo % 6 == 4 || (fieldNo >= 456 && fieldNo % 6 == 0)))
                 this.ProcessRowAfter2008(controlNo - 400);
-            if (formNo > 494 &&
-                formNo <= 544 &&
-                formNo % 6 == 2)
+            if (fieldNo > 494 &&
+                fieldNo <= 544 &&
+                fieldNo % 6 == 2)
                 this.ProcessRowAfter2008(controlNo - 400);
 
             // Fields 153 and 154 are the lone income and percent pair outside the rows. The fee
             // goes to Avgift and is added into the totals.
-            if (formNo == 153 || formNo == 154)
+            if (fieldNo == 153 || fieldNo == 154)
             {
                SetField(Avgift, GetField(Intakter) * GetField(Procent) / 100);
                SumAll();
