@@ -119,9 +119,9 @@ namespace Forms
             {
                 // Old totals are kept so linked forms are re-summed only when a total actually
                 // changed.
-                double oldXY1 = GetField(515000173);
-                double oldXY0 = GetField(515000172);
-                double oldXY2 = GetField(515000174);
+                double orgAnskrest = GetField(515000173);
+                double orgAvyrest = GetField(515000172);
+                double orgRedovisatAvYear = GetField(515000174);
 
                 // The rate field holds a percentage, so 30 becomes 0.30.
                 DayFactor = GetField(515000012) / 100;
@@ -179,7 +179,7 @@ namespace Forms
                 SetField(515000174, GetLoopValues(515000023, 515000156, 7));
 
 
-                if (oldXY1 != GetField(515000173) || oldXY0 != GetField(515000172) || oldXY2 != GetField(515000174))
+                if (orgAnskrest != GetField(515000173) || orgAvyrest != GetField(515000172) || orgRedovisatAvYear != GetField(515000174))
                 {
                     // Form 202 is summed only when form 137 is absent. Forms 187 and 188 are each
                     // summed when present.
@@ -391,19 +391,19 @@ namespace Forms
         private bool IsConnectedToNEA()
         {
             bool linked = false;
-            long pageNo = 188;
-            long controlNo = GetFirstMultNoInForm(pageNo);
+            long formNo = 188;
+            long multNo = GetFirstMultNoInForm(formNo);
             // A returned multiple number of 0 ends the list. The first linked NEA instance is
             // remembered in multNoNEA for UpdateRakenForInk1.
-            while (controlNo != 0)
+            while (multNo != 0)
             {
-                if (FormModel.IsLinkedTo(FormNo, GetMultNo(), pageNo, controlNo))
+                if (FormModel.IsLinkedTo(FormNo, GetMultNo(), formNo, multNo))
                 {
                     linked = true;
-                    multNoNEA = controlNo;
+                    multNoNEA = multNo;
                     break;
                 }
-                controlNo = GetNextMultNoInForm(pageNo, controlNo);
+                multNo = GetNextMultNoInForm(formNo, multNo);
             }
             return linked;
         }

@@ -349,20 +349,20 @@ namespace Forms
         /// </summary>
         private bool IsConnectedToNEA()
         {
-            bool b = false;
+            bool isConnected = false;
             long formNo = 188;
             long multNo = GetFirstMultNoInForm(formNo);
             while (multNo != 0)
             {
                 if (FormModel.IsLinkedTo(FormNo, GetMultNo(), formNo, multNo))
                 {
-                    b = true;
+                    isConnected = true;
                     multNoNEA = multNo;
                     break;
                 }
                 multNo = GetNextMultNoInForm(formNo, multNo);
             }
-            return b;
+            return isConnected;
         }
 
         private void UpdateRakenForInk1()
