@@ -143,7 +143,7 @@ namespace Forms
         public override int ProcessRightMouseButtonDown(long controlNo, long choice)
         {
             ProcessButtonClicked(controlNo);
-            long count;
+            long multNo;
             double saveAmmount;
             string name;
             switch (controlNo)
@@ -154,16 +154,16 @@ namespace Forms
                     // Walks through every N3A instance until the instance number is 0. Each named
                     // instance overwrites the line, so the last named instance is the one that
                     // stays.
-                    count = GetFirstMultNoInForm((long)EnumFormCode.FormCode.kN3A);
-                    while (count != 0)
+                    multNo = GetFirstMultNoInForm((long)EnumFormCode.FormCode.kN3A);
+                    while (multNo != 0)
                     {
-                        name = GetXField(196000003L, count);
+                        name = GetXField(196000003L, multNo);
                         // A non-zero 196010036 takes precedence and is entered as a negative
                         // amount. Otherwise 196010035 is used as it is.
-                        if (GetField(196010036L, count) != 0)
-                            saveAmmount = -GetField(196010036L, count);
+                        if (GetField(196010036L, multNo) != 0)
+                            saveAmmount = -GetField(196010036L, multNo);
                         else
-                            saveAmmount = GetField(196010035L, count);
+                            saveAmmount = GetField(196010035L, multNo);
                         // Instances with an empty name are skipped and leave the line unchanged.
                         if (name.Length > 0)
                         {
@@ -171,9 +171,9 @@ namespace Forms
                             SetField(120000009L, saveAmmount);
                             // The person number is read from the same instance as the name and
                             // the amount.
-                            SetField(120000040L, GetXField(196000004L, count));//Give the personnumber to P_K15A
+                            SetField(120000040L, GetXField(196000004L, multNo));//Give the personnumber to P_K15A
                         }
-                        count = GetNextMultNoInForm((long)EnumFormCode.FormCode.kN3A, count);
+                        multNo = GetNextMultNoInForm((long)EnumFormCode.FormCode.kN3A, multNo);
                     }
                     // Runs the line calculation as if the amount had been typed, which updates the
                     // line and the totals.
@@ -182,42 +182,42 @@ namespace Forms
                 case 120000012L:
                 case 120000015L:
                 case 120000041L:
-                    count = GetFirstMultNoInForm((long)EnumFormCode.FormCode.kN3A);
-                    while (count != 0)
+                    multNo = GetFirstMultNoInForm((long)EnumFormCode.FormCode.kN3A);
+                    while (multNo != 0)
                     {
-                        name = GetXField(196000003L, count);
-                        if (GetField(196010036L, count) != 0)
-                            saveAmmount = -GetField(196010036L, count);
+                        name = GetXField(196000003L, multNo);
+                        if (GetField(196010036L, multNo) != 0)
+                            saveAmmount = -GetField(196010036L, multNo);
                         else
-                            saveAmmount = GetField(196010035L, count);
+                            saveAmmount = GetField(196010035L, multNo);
                         if (name.Length > 0)
                         {
                             SetField(120000012L, name);
                             SetField(120000015L, saveAmmount);
-                            SetField(120000041L, GetXField(196000004L, count));//Give the personnumber to P_K15A
+                            SetField(120000041L, GetXField(196000004L, multNo));//Give the personnumber to P_K15A
                         }
-                        count = GetNextMultNoInForm((long)EnumFormCode.FormCode.kN3A, count);
+                        multNo = GetNextMultNoInForm((long)EnumFormCode.FormCode.kN3A, multNo);
                     }
                     ProcessControl(120000015L);//Calculate the remaining tax
                     break;
                 case 120000018L:
                 case 120000021L:
                 case 120000042L:
-                    count = GetFirstMultNoInForm((long)EnumFormCode.FormCode.kN3A);
-                    while (count != 0)
+                    multNo = GetFirstMultNoInForm((long)EnumFormCode.FormCode.kN3A);
+                    while (multNo != 0)
                     {
-                        name = GetXField(196000003L, count);
-                        if (GetField(196010036L, count) != 0)
-                            saveAmmount = -GetField(196010036L, count);
+                        name = GetXField(196000003L, multNo);
+                        if (GetField(196010036L, multNo) != 0)
+                            saveAmmount = -GetField(196010036L, multNo);
                         else
-                            saveAmmount = GetField(196010035L, count);
+                            saveAmmount = GetField(196010035L, multNo);
                         if (name.Length > 0)
                         {
                             SetField(120000018L, name);
                             SetField(120000021L, saveAmmount);
-                            SetField(120000042L, GetXField(196000004L, count));//Give the personnumber to P_K15A
+                            SetField(120000042L, GetXField(196000004L, multNo));//Give the personnumber to P_K15A
                         }
-                        count = GetNextMultNoInForm((long)EnumFormCode.FormCode.kN3A, count);
+                        multNo = GetNextMultNoInForm((long)EnumFormCode.FormCode.kN3A, multNo);
                     }
                     // The same fill is repeated for each line. The name, amount and person-number
                     // controls differ per line.
@@ -226,35 +226,35 @@ namespace Forms
                 case 120000024L:
                 case 120000027L:
                 case 120000043L:
-                    count = GetFirstMultNoInForm((long)EnumFormCode.FormCode.kN3A);
-                    while (count != 0)
+                    multNo = GetFirstMultNoInForm((long)EnumFormCode.FormCode.kN3A);
+                    while (multNo != 0)
                     {
-                        name = GetXField(196000003L, count);
-                        if (GetField(196010036L, count) != 0)
-                            saveAmmount = -GetField(196010036L, count);
+                        name = GetXField(196000003L, multNo);
+                        if (GetField(196010036L, multNo) != 0)
+                            saveAmmount = -GetField(196010036L, multNo);
                         else
-                            saveAmmount = GetField(196010035L, count);
+                            saveAmmount = GetField(196010035L, multNo);
                         if (name.Length > 0)
                         {
                             SetField(120000024L, name);
                             SetField(120000027L, saveAmmount);
-                            SetField(120000043L, GetXField(196000004L, count));//Give the personnumber to P_K15A
+                            SetField(120000043L, GetXField(196000004L, multNo));//Give the personnumber to P_K15A
                         }
-                        count = GetNextMultNoInForm((long)EnumFormCode.FormCode.kN3A, count);
+                        multNo = GetNextMultNoInForm((long)EnumFormCode.FormCode.kN3A, multNo);
                     }
                     ProcessControl(120000027L);//Calculate the remaining tax
                     break;
                 case 120000045L:
                 case 120000046L:
                 case 120000049L:
-                    count = GetFirstMultNoInForm((long)EnumFormCode.FormCode.kN3A);
-                    while (count != 0)
+                    multNo = GetFirstMultNoInForm((long)EnumFormCode.FormCode.kN3A);
+                    while (multNo != 0)
                     {
-                        name = GetXField(196000003L, count);
-                        if (GetField(196010036L, count) != 0)
-                            saveAmmount = -GetField(196010036L, count);
+                        name = GetXField(196000003L, multNo);
+                        if (GetField(196010036L, multNo) != 0)
+                            saveAmmount = -GetField(196010036L, multNo);
                         else
-                            saveAmmount = GetField(196010035L, count);
+                            saveAmmount = GetField(196010035L, multNo);
                         if (name.Length > 0)
                         {
                             SetField(120000045L, name);
@@ -262,9 +262,9 @@ namespace Forms
                             // the amount control in numbering, but the roles are the same as in
                             // the other lines.
                             SetField(120000049L, saveAmmount);
-                            SetField(120000046L, GetXField(196000004L, count));//Give the personnumber to P_K15A
+                            SetField(120000046L, GetXField(196000004L, multNo));//Give the personnumber to P_K15A
                         }
-                        count = GetNextMultNoInForm((long)EnumFormCode.FormCode.kN3A, count);
+                        multNo = GetNextMultNoInForm((long)EnumFormCode.FormCode.kN3A, multNo);
                     }
 
                     ProcessControl(120000049L);//Calculate the remaining tax
@@ -272,21 +272,21 @@ namespace Forms
                 case 120000055L:
                 case 120000056L:
                 case 120000059L:
-                    count = GetFirstMultNoInForm((long)EnumFormCode.FormCode.kN3A);
-                    while (count != 0)
+                    multNo = GetFirstMultNoInForm((long)EnumFormCode.FormCode.kN3A);
+                    while (multNo != 0)
                     {
-                        name = GetXField(196000003L, count);
-                        if (GetField(196010036L, count) != 0)
-                            saveAmmount = -GetField(196010036L, count);
+                        name = GetXField(196000003L, multNo);
+                        if (GetField(196010036L, multNo) != 0)
+                            saveAmmount = -GetField(196010036L, multNo);
                         else
-                            saveAmmount = GetField(196010035L, count);
+                            saveAmmount = GetField(196010035L, multNo);
                         if (name.Length > 0)
                         {
                             SetField(120000055L, name);
                             SetField(120000059L, saveAmmount);
-                            SetField(120000056L, GetXField(196000004L, count));//Give the personnumber to P_K15A
+                            SetField(120000056L, GetXField(196000004L, multNo));//Give the personnumber to P_K15A
                         }
-                        count = GetNextMultNoInForm((long)EnumFormCode.FormCode.kN3A, count);
+                        multNo = GetNextMultNoInForm((long)EnumFormCode.FormCode.kN3A, multNo);
                     }
 
                     ProcessControl(120000059L);//Calculate the remaining tax
@@ -301,7 +301,7 @@ namespace Forms
             // Builds the menu text with the same selection as the right-click fill. The array is
             // replaced for each named instance, so only the last one is shown, matching what the
             // fill writes.
-            long count = GetFirstMultNoInForm((long)EnumFormCode.FormCode.kN3A);
+            long multNo = GetFirstMultNoInForm((long)EnumFormCode.FormCode.kN3A);
             string name = "";
             string saveAmmount = "";
             int max = 0;
@@ -325,14 +325,14 @@ namespace Forms
                 case 120000055L:
                 case 120000056L:
                 case 120000059L:
-                    count = GetFirstMultNoInForm((long)EnumFormCode.FormCode.kN3A);
-                    while (count != 0)
+                    multNo = GetFirstMultNoInForm((long)EnumFormCode.FormCode.kN3A);
+                    while (multNo != 0)
                     {
-                        name = GetXField(196000003L, count);
-                        if (GetField(196010036L, count) != 0)
-                            saveAmmount = FormatString.DoubleToString(-GetField(196010036L, count));
+                        name = GetXField(196000003L, multNo);
+                        if (GetField(196010036L, multNo) != 0)
+                            saveAmmount = FormatString.DoubleToString(-GetField(196010036L, multNo));
                         else
-                            saveAmmount = FormatString.DoubleToString(GetField(196010035L, count));
+                            saveAmmount = FormatString.DoubleToString(GetField(196010035L, multNo));
                         if (name.Length > 0)
                         {
                             popUpMenuItems = new string[1];
@@ -341,7 +341,7 @@ namespace Forms
                             // explanatory item instead.
                             max++;
                         }
-                        count = GetNextMultNoInForm((long)EnumFormCode.FormCode.kN3A, count);
+                        multNo = GetNextMultNoInForm((long)EnumFormCode.FormCode.kN3A, multNo);
                     }
                     if (max == 0)
                     {
