@@ -596,31 +596,31 @@ public class P_NE : WinSkattFormWorksheet
 
     public void GoToHyperLink(string text, long controlNo)
     {
-        long pageNo = GetFormNoFromHyperlinkText(text);
+        long formNo = GetFormNoFromHyperlinkText(text);
         // This defaults to the first free instance, so a new instance is opened when no existing
         // target is chosen below.
-        long aMultNo = GetFirstFreeMultNoInForm(pageNo);
+        long aMultNo = GetFirstFreeMultNoInForm(formNo);
 
         CoreFormModel.Form aSourceForm = FormModel.GetForm(FormNo, MultNo);
-        bool aExists = FormExist(pageNo, 0);
+        bool aExists = FormExist(formNo, 0);
 
         // Main forms skip the lookup and open at the free instance number.
-        if (aExists && !CoreInfo.ApplicationInfo.FormInfo.IsMainForm(pageNo))
+        if (aExists && !CoreInfo.ApplicationInfo.FormInfo.IsMainForm(formNo))
         {
             // Det finns redan en kopplad sida, gå till denna
-            if (FormModel.GetFirstFormLinkedToForm(pageNo, aSourceForm) != null)
+            if (FormModel.GetFirstFormLinkedToForm(formNo, aSourceForm) != null)
             {
                 // A page already linked to this form takes priority over any other existing page.
-                aMultNo = FormModel.GetFirstFormLinkedToForm(pageNo, aSourceForm).MultNo;
+                aMultNo = FormModel.GetFirstFormLinkedToForm(formNo, aSourceForm).MultNo;
             }
             // Det finns ingen kopplad sida, gå till den första underledande sidan (som finns)
-            else if (CoreInfo.ApplicationInfo.FormInfo.IsMultiple(pageNo) && aMultNo > 1)
+            else if (CoreInfo.ApplicationInfo.FormInfo.IsMultiple(formNo) && aMultNo > 1)
             {
-                aMultNo = GetFirstMultNoInForm(pageNo);
+                aMultNo = GetFirstMultNoInForm(formNo);
             }
         }
 
-        WinSkattMainClass.WinSkattMain.Instance.ShowForm(pageNo, 0, CoreMainForm.MainForm.ControlNoToFieldNo(controlNo), aMultNo);
+        WinSkattMainClass.WinSkattMain.Instance.ShowForm(formNo, 0, CoreMainForm.MainForm.ControlNoToFieldNo(controlNo), aMultNo);
     }
 
     public void UpdatePFond()
