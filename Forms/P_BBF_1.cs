@@ -184,14 +184,14 @@ namespace Forms
                     del2 = 0.317;
                 }
             }
-            string modellView = GetXField(Bil1Fl2_Datum + skift, GetMultNo());
+            string modellText = GetXField(Bil1Fl2_Datum + skift, GetMultNo());
             string senaste = "0";
-            int tillskottsLangdAr = modellView.Length;
-            if(tillskottsLangdAr > 0)
+            int modellTextLength = modellText.Length;
+            if(modellTextLength > 0)
             {
                 // The last four characters of the model field are read as the latest model year.
                 // An empty field gives 0.
-                senaste = modellView.Substring(Math.Max(0, tillskottsLangdAr - 4));
+                senaste = modellText.Substring(Math.Max(0, modellTextLength - 4));
             }
             long senasteModellAr = FormatString.StringToLong(senaste);
 
@@ -202,16 +202,16 @@ namespace Forms
 
             if (GetField(700000003 + skift) != 0)
             {
-                double dRounded = GetField(700000003 + skift, GetMultNo()) + GetField(700000006 + skift, GetMultNo());
+                double bilvarde = GetField(700000003 + skift, GetMultNo()) + GetField(700000006 + skift, GetMultNo());
                 // A value below 4 base amounts (176000 at 44000) is raised to that floor when the
                 // model year is more than five years before ar, i.e. 2007 or older for 2013. An
                 // empty model field counts as year 0 and always qualifies. When 700000003 is zero,
                 // 700000009 keeps whatever it already holds.
-                if (dRounded < ivPrisbasbelopp * 4 && senasteModellAr < ar - 5)
+                if (bilvarde < ivPrisbasbelopp * 4 && senasteModellAr < ar - 5)
                 {
-                    dRounded = ivPrisbasbelopp * 4;
+                    bilvarde = ivPrisbasbelopp * 4;
                 }
-                SetField(700000009 + skift, dRounded);
+                SetField(700000009 + skift, bilvarde);
             }
             Double bestallningsvarde = GetField(700000009 + skift, GetMultNo());
             // The share is shown as a percentage, so 0.317 is shown as 31.7.
