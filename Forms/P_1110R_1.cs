@@ -252,15 +252,15 @@ namespace Forms
                 // Dashes are stripped so the date becomes YYYYMMDD and can be compared as a
                 // number. For example, 2012-07-01 becomes 20120701.
                 string dateFull = GetXField(controlNo).Replace("-", "").Replace("-", "");
-                string dumY = "2012";
+                string refYear = "2012";
                 string yearInput = dateFull.Substring(0, 4);
                 string monthDayInput = dateFull.Substring(4, 4);
-                string end = dumY + monthDayInput;
-                string kalenderEnd = dumY + "1231";
+                string end = refYear + monthDayInput;
+                string kalenderEnd = refYear + "1231";
 
 
                 //For kalenderår that are an other year then 2012 should give an faulty message
-                if (isKalenderYear && FormatString.StringToDouble(yearInput) > FormatString.StringToDouble(dumY))
+                if (isKalenderYear && FormatString.StringToDouble(yearInput) > FormatString.StringToDouble(refYear))
                 {
                     CoreSharedResources.Dialogs.QuickMessage.Show("Det angivna datumet gäller för ett kommande kalenderår", CoreSharedResources.Dialogs.QuickMessage.Image.Warning);
                     inserted = false;
@@ -283,7 +283,7 @@ namespace Forms
                 {
                     // A calendar-year acquisition counts the days from the acquisition date to Dec
                     // 31. For example, July 1 gives about half a year.
-                    if (isKalenderYear && (yearInput == dumY))
+                    if (isKalenderYear && (yearInput == refYear))
                     {
                         return Date.GetExactAccountYearLength(end, kalenderEnd);
                     }
