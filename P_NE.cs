@@ -56,32 +56,32 @@ public class P_NE : WinSkattFormWorksheet
         double aExpeditionsAvgT = 0;
         double aOmkostMedelsatsV = 0;
         double aEGrMedelstalV = 0;
-        long aPage;
+        long aMultNo;
 
         double aDiffOmkMed = 0;
 
         IsConnected = false;
-        aPage = GetFirstMultNoInForm(185);
+        aMultNo = GetFirstMultNoInForm(185);
 
-        if (aPage != 0)
+        if (aMultNo != 0)
         {
-            if (FormModel.IsLinkedTo(185, aPage, 187, 1))//BRE kopplad till N2
+            if (FormModel.IsLinkedTo(185, aMultNo, 187, 1))//BRE kopplad till N2
             {
                 IsConnected = true;
-                aMinusExpFlyttW += GetField(185000053, aPage);
-                aExpeditionsAvgT += GetField(185000054, aPage);
+                aMinusExpFlyttW += GetField(185000053, aMultNo);
+                aExpeditionsAvgT += GetField(185000054, aMultNo);
 
-                aOmkostMedelsatsV = GetField(185000081, aPage);
-                aEGrMedelstalV = GetField(185000085, aPage);
+                aOmkostMedelsatsV = GetField(185000081, aMultNo);
+                aEGrMedelstalV = GetField(185000085, aMultNo);
                 // This is the positive part of 185000081 minus 185000085. For example, 500 - 300
                 // gives 200, while 300 - 500 gives 0.
-                aDiffOmkMed = CTMath.PosValue(GetField(185000081, aPage) - GetField(185000085, aPage));
+                aDiffOmkMed = CTMath.PosValue(GetField(185000081, aMultNo) - GetField(185000085, aMultNo));
 
                 SetField(187005041, aExpeditionsAvgT);
 
                 // When 185000092 is set, the four carried-over amounts 187005100-102 are forced to
                 // 0 rather than copied.
-                if (IsXSet(185000092, aPage)) //Nystartat
+                if (IsXSet(185000092, aMultNo)) //Nystartat
                 {
                     SetField(187005100, 0);
                     SetField(187005101, 0);
@@ -90,27 +90,27 @@ public class P_NE : WinSkattFormWorksheet
                 }
                 else
                 {
-                    SetField(187005100, GetField(185000016, aPage));
-                    SetField(187005101, GetField(185000034, aPage));
-                    SetField(187005102, GetField(185000056, aPage));
+                    SetField(187005100, GetField(185000016, aMultNo));
+                    SetField(187005101, GetField(185000034, aMultNo));
+                    SetField(187005102, GetField(185000056, aMultNo));
                 }
 
                 // 187005103 is zeroed if either 185000076 or 185000092 is set, which is a wider
                 // rule than the one for 187005100-102.
-                if (IsXSet(185000076, aPage) || IsXSet(185000092, aPage)) //Nystartat ellet avsl
+                if (IsXSet(185000076, aMultNo) || IsXSet(185000092, aMultNo)) //Nystartat ellet avsl
                 {
                     SetField(187005103, 0);
                 }
                 else
                 {
-                    SetField(187005103, GetField(185000074, aPage));
+                    SetField(187005103, GetField(185000074, aMultNo));
                 }
 
                 //Gör de ej redigerbara
                 SetReadOnlyOnControls(true, true, new long[] { 187005041, 187005100, 187005101, 187005102, 187005103 });
 
                 //Enables the ConnectedToBREField
-                if (GetField(185000081, aPage) > 0)
+                if (GetField(185000081, aMultNo) > 0)
                 {
                     // 187005061 is editable only when 185000081 is positive. The branch below can
                     // lock it again when the difference is zero.
@@ -121,7 +121,7 @@ public class P_NE : WinSkattFormWorksheet
                     SetReadOnlyOnControl(187005061, true, true);
                 }
 
-                if (!IsXSet(185000092, aPage))
+                if (!IsXSet(185000092, aMultNo))
                 {
                     if (aDiffOmkMed == 0)
                     {
@@ -180,16 +180,16 @@ public class P_NE : WinSkattFormWorksheet
 
     public void GetValuesFromBPN()
     {
-        long aPage = GetFirstMultNoInForm(650);
-        if (aPage != 0)
+        long aMultNo = GetFirstMultNoInForm(650);
+        if (aMultNo != 0)
         {
-            if (FormModel.IsLinkedTo(650, aPage, 187, 1))//bpn kopplad till ne
+            if (FormModel.IsLinkedTo(650, aMultNo, 187, 1))//bpn kopplad till ne
             {
                 // When 650000142 is off or the form is unlinked, 187005062 is unlocked but its
                 // previous value is left in place.
-                if (IsXSet(650000142, aPage))//visa tjänstepension ?
+                if (IsXSet(650000142, aMultNo))//visa tjänstepension ?
                 {
-                    SetField(187005062, GetField(650000139, aPage));
+                    SetField(187005062, GetField(650000139, aMultNo));
                     SetReadOnlyOnControl(187005062, true, true);
                 }
                 else
@@ -243,29 +243,29 @@ public class P_NE : WinSkattFormWorksheet
 
 
         // The loop walks every page of form 647 and sums only the pages linked to this form.
-        long aPage = GetFirstMultNoInForm(647);
+        long aMultNo = GetFirstMultNoInForm(647);
         //Kan ej summera FALT i alla sidor. Beräknar en i taget.
-        while (aPage != 0)
+        while (aMultNo != 0)
         {
 
-            if (FormModel.IsLinkedTo(647, aPage, 187, 1))//BNE2 kopplad till ne
+            if (FormModel.IsLinkedTo(647, aMultNo, 187, 1))//BNE2 kopplad till ne
             {
 
                 aGate = true;
 
                 // This is summed into 187000050 just like the other fields, despite its name.
-                aDummy            += GetField(647000018, aPage);
-                aUnderlSTrSjukpSlutSkatt   += GetField(647000025, aPage);
-                aUnderlSTrRatePensA    += GetField(647000035, aPage);
-                aUnderlStlSlutS         += GetField(647000045, aPage);
-                aUnderlStlSjukpS          += GetField(647000069, aPage);
-                aUnderlStlRatepensS   += GetField(647000097, aPage);
-                aUnderlStlNext         += GetField(647000108, aPage);
-                aUnderlStlSjukpNext       += GetField(647000114, aPage);
+                aDummy            += GetField(647000018, aMultNo);
+                aUnderlSTrSjukpSlutSkatt   += GetField(647000025, aMultNo);
+                aUnderlSTrRatePensA    += GetField(647000035, aMultNo);
+                aUnderlStlSlutS         += GetField(647000045, aMultNo);
+                aUnderlStlSjukpS          += GetField(647000069, aMultNo);
+                aUnderlStlRatepensS   += GetField(647000097, aMultNo);
+                aUnderlStlNext         += GetField(647000108, aMultNo);
+                aUnderlStlSjukpNext       += GetField(647000114, aMultNo);
 
             }
 
-            aPage = GetNextMultNoInForm(647, aPage);
+            aMultNo = GetNextMultNoInForm(647, aMultNo);
         }
 
         // The eight fields are locked and overwritten only when at least one 647 page is linked.
@@ -323,20 +323,20 @@ public class P_NE : WinSkattFormWorksheet
         if (IsXSet(187000027))//Har NE-förteckning K-fastighet påsatt
         {
             //BUSINESS_ASSET_SCHEDULE
-            long aPage = GetFirstMultNoInForm(330);
-            while (aPage != 0)
+            long aMultNo = GetFirstMultNoInForm(330);
+            while (aMultNo != 0)
             {
                 multNoNEA = GetFirstMultNoInForm(188);
 
-                if (FormModel.IsLinkedTo(330, aPage, 187, 1)) // K4 (409) kopplad till N2
+                if (FormModel.IsLinkedTo(330, aMultNo, 187, 1)) // K4 (409) kopplad till N2
                 {
                     aInte = true;
 
-                    aJvUtgAterfFast += GetField(330000172, aPage);
+                    aJvUtgAterfFast += GetField(330000172, aMultNo);
                     // The amount is book value times the depreciation percent divided by 100. For
                     // example, 50 000 at 20 gives 10 000.
-                    aNegAvskrMask += GetField(330000173, aPage) * (GetField(330000183, aPage) / 100);//Bokfört värde vid årets ingång * Avskrivning % 
-                    aJvUtgAterfFast1987 += GetField(330000174, aPage);
+                    aNegAvskrMask += GetField(330000173, aMultNo) * (GetField(330000183, aMultNo) / 100);//Bokfört värde vid årets ingång * Avskrivning % 
+                    aJvUtgAterfFast1987 += GetField(330000174, aMultNo);
 
 
 
@@ -348,10 +348,10 @@ public class P_NE : WinSkattFormWorksheet
                     {
                         // A schedule page linked both directly and through a linked 188 page adds
                         // its depreciation twice to aNegAvskrMask.
-                        if (FormModel.IsLinkedTo(188, multNoNEA, 187, 1) && FormModel.IsLinkedTo(330, aPage, 188, multNoNEA))
+                        if (FormModel.IsLinkedTo(188, multNoNEA, 187, 1) && FormModel.IsLinkedTo(330, aMultNo, 188, multNoNEA))
                         {
                             aGemensamtInte = true;
-                            aNegAvskrMask += GetField(330000173, aPage) * (GetField(330000183, aPage) / 100);
+                            aNegAvskrMask += GetField(330000173, aMultNo) * (GetField(330000183, aMultNo) / 100);
 
                         }
                         multNoNEA = GetNextMultNoInForm(188, multNoNEA);//NEAbl28_
@@ -359,22 +359,22 @@ public class P_NE : WinSkattFormWorksheet
 
                 }
 
-                aPage = GetNextMultNoInForm(330, aPage);//K4abl11_
+                aMultNo = GetNextMultNoInForm(330, aMultNo);//K4abl11_
             }
 
             //NET_ASSET_SCHEDULE_LINEAR
-            aPage = GetFirstMultNoInForm(525);
-            while (aPage != 0)
+            aMultNo = GetFirstMultNoInForm(525);
+            while (aMultNo != 0)
             {
                 multNoNEA = GetFirstMultNoInForm(188);
 
-                if (FormModel.IsLinkedTo(525, aPage, 187, 1)) // K6p11 (815) kopplad till N2
+                if (FormModel.IsLinkedTo(525, aMultNo, 187, 1)) // K6p11 (815) kopplad till N2
                 {
                     aFanguppg25 = true;
-                    aJvUtgAterfFast += GetField(525000325, aPage) + GetField(525005223, aPage);
-                    aJvUtgAterfFast1987 += GetField(525000326, aPage) + GetField(525005224, aPage);
+                    aJvUtgAterfFast += GetField(525000325, aMultNo) + GetField(525005223, aMultNo);
+                    aJvUtgAterfFast1987 += GetField(525000326, aMultNo) + GetField(525005224, aMultNo);
                     // Both book values are multiplied by the same percent, 525000010.
-                    aNegAvskrFast += GetField(525000327, aPage) * (GetField(525000010, aPage) / 100) + GetField(525005230, aPage) * (GetField(525000010, aPage) / 100);
+                    aNegAvskrFast += GetField(525000327, aMultNo) * (GetField(525000010, aMultNo) / 100) + GetField(525005230, aMultNo) * (GetField(525000010, aMultNo) / 100);
 
                 }
                 //Gemensamt
@@ -382,33 +382,33 @@ public class P_NE : WinSkattFormWorksheet
                 {
                     while (multNoNEA != 0)
                     {
-                        if (FormModel.IsLinkedTo(188, multNoNEA, 187, 1) && FormModel.IsLinkedTo(525, aPage, 188, multNoNEA))
+                        if (FormModel.IsLinkedTo(188, multNoNEA, 187, 1) && FormModel.IsLinkedTo(525, aMultNo, 188, multNoNEA))
                         {
                             aGemensamtFanguppg25 = true;
-                            aNegAvskrFast += GetField(525000327, aPage) * (GetField(525000010, aPage) / 100) + GetField(525005230, aPage) * (GetField(525000010, aPage) / 100);
+                            aNegAvskrFast += GetField(525000327, aMultNo) * (GetField(525000010, aMultNo) / 100) + GetField(525005230, aMultNo) * (GetField(525000010, aMultNo) / 100);
 
                         }
                         multNoNEA = GetNextMultNoInForm(188, multNoNEA);//NEAbl28_
                     }
                 }
-                aPage = GetNextMultNoInForm(525, aPage);//Abl6p11_
+                aMultNo = GetNextMultNoInForm(525, aMultNo);//Abl6p11_
             }
 
             //NET_ASSET_SCHEDULE_VOLUME
-            aPage = GetFirstMultNoInForm(515);
-            while (aPage != 0)
+            aMultNo = GetFirstMultNoInForm(515);
+            while (aMultNo != 0)
             {
                 multNoNEA = GetFirstMultNoInForm(188);
 
-                if (FormModel.IsLinkedTo(515, aPage, 187, 1)) // K6p2 (807) kopplad till N2
+                if (FormModel.IsLinkedTo(515, aMultNo, 187, 1)) // K6p2 (807) kopplad till N2
                 {
                     aMaskiner = true;
 
                     // Schedules 330, 505, 510 and 515 all add into the same aJvUtgAterfFast and
                     // aJvUtgAterfFast1987 totals as 525.
-                    aJvUtgAterfFast += GetField(515000172, aPage);
-                    aNegAvskrMask += GetField(515000173, aPage) * (GetField(515000183, aPage) / 100);//Bokfört värde vid årets ingång * Avskrivning % 
-                    aJvUtgAterfFast1987 += GetField(515000174, aPage);
+                    aJvUtgAterfFast += GetField(515000172, aMultNo);
+                    aNegAvskrMask += GetField(515000173, aMultNo) * (GetField(515000183, aMultNo) / 100);//Bokfört värde vid årets ingång * Avskrivning % 
+                    aJvUtgAterfFast1987 += GetField(515000174, aMultNo);
 
 
                 }
@@ -417,10 +417,10 @@ public class P_NE : WinSkattFormWorksheet
                     while (multNoNEA != 0)
                     {
                         //Gemensamt
-                        if (FormModel.IsLinkedTo(188, multNoNEA, 187, 1) && FormModel.IsLinkedTo(515, aPage, 188, multNoNEA))
+                        if (FormModel.IsLinkedTo(188, multNoNEA, 187, 1) && FormModel.IsLinkedTo(515, aMultNo, 188, multNoNEA))
                         {
                             aGemensamtMaskiner = true;
-                            aNegAvskrMask += GetField(515000173, aPage) * (GetField(515000183, aPage) / 100);
+                            aNegAvskrMask += GetField(515000173, aMultNo) * (GetField(515000183, aMultNo) / 100);
 
                         }
                         multNoNEA = GetNextMultNoInForm(188, multNoNEA);//NEAbl28_
@@ -428,22 +428,22 @@ public class P_NE : WinSkattFormWorksheet
                     }
                 }
 
-                aPage = GetNextMultNoInForm(515, aPage);//Abl6p2_
+                aMultNo = GetNextMultNoInForm(515, aMultNo);//Abl6p2_
             }
 
             //NET_ASSET_SCHEDULE_PERMANENT
-            aPage = GetFirstMultNoInForm(510);
-            while (aPage != 0)
+            aMultNo = GetFirstMultNoInForm(510);
+            while (aMultNo != 0)
             {
                 multNoNEA = GetFirstMultNoInForm(188);
 
-                if (FormModel.IsLinkedTo(510, aPage, 187, 1)) // K6p3 (812) kopplad till N2
+                if (FormModel.IsLinkedTo(510, aMultNo, 187, 1)) // K6p3 (812) kopplad till N2
                 {
                     aTgbyggn = true;
 
-                    aJvUtgAterfFast += GetField(510000173, aPage);
-                    aNegAvskrMask += GetField(510000181, aPage) * (GetField(510000183, aPage) / 100);//Bokfört värde vid årets ingång * Avskrivning % 
-                    aJvUtgAterfFast1987 += GetField(510000174, aPage);
+                    aJvUtgAterfFast += GetField(510000173, aMultNo);
+                    aNegAvskrMask += GetField(510000181, aMultNo) * (GetField(510000183, aMultNo) / 100);//Bokfört värde vid årets ingång * Avskrivning % 
+                    aJvUtgAterfFast1987 += GetField(510000174, aMultNo);
 
 
                 }
@@ -454,31 +454,31 @@ public class P_NE : WinSkattFormWorksheet
 
                         //Gemensamt
 
-                        if (FormModel.IsLinkedTo(188, multNoNEA, 187, 1) && FormModel.IsLinkedTo(510, aPage, 188, multNoNEA))
+                        if (FormModel.IsLinkedTo(188, multNoNEA, 187, 1) && FormModel.IsLinkedTo(510, aMultNo, 188, multNoNEA))
                         {
                             aGemensamtTgbyggn = true;
-                            aNegAvskrMask += GetField(510000181, aPage) * (GetField(510000183, aPage) / 100);
+                            aNegAvskrMask += GetField(510000181, aMultNo) * (GetField(510000183, aMultNo) / 100);
 
                         }
 
                         multNoNEA = GetNextMultNoInForm(188, multNoNEA);//NEAbl28_
                     }
                 }
-                aPage = GetNextMultNoInForm(510, aPage);//Abl6p3_
+                aMultNo = GetNextMultNoInForm(510, aMultNo);//Abl6p3_
             }
 
             //NET_ASSET_SCHEDULE_SPECIAL
-            aPage = GetFirstMultNoInForm(505);
-            while (aPage != 0)
+            aMultNo = GetFirstMultNoInForm(505);
+            while (aMultNo != 0)
             {
                 multNoNEA = GetFirstMultNoInForm(188);
 
-                if (FormModel.IsLinkedTo(505, aPage, 187, 1)) // K6p30 (797) kopplad till N2
+                if (FormModel.IsLinkedTo(505, aMultNo, 187, 1)) // K6p30 (797) kopplad till N2
                 {
                     aInve = true;
-                    aNegAvskrMask += GetField(505000179, aPage) * (GetField(505000183, aPage) / 100);//Bokfört värde vid årets ingång * Avskrivning % 
-                    aJvUtgAterfFast1987 += GetField(505000146, aPage);
-                    aJvUtgAterfFast += GetField(505000145, aPage);
+                    aNegAvskrMask += GetField(505000179, aMultNo) * (GetField(505000183, aMultNo) / 100);//Bokfört värde vid årets ingång * Avskrivning % 
+                    aJvUtgAterfFast1987 += GetField(505000146, aMultNo);
+                    aJvUtgAterfFast += GetField(505000145, aMultNo);
 
 
                 }
@@ -487,30 +487,30 @@ public class P_NE : WinSkattFormWorksheet
                     while (multNoNEA != 0)
                     {
                         //Gemensamt
-                        if (FormModel.IsLinkedTo(188, multNoNEA, 187, 1) && FormModel.IsLinkedTo(505, aPage, 188, multNoNEA))
+                        if (FormModel.IsLinkedTo(188, multNoNEA, 187, 1) && FormModel.IsLinkedTo(505, aMultNo, 188, multNoNEA))
                         {
                             aGemensamtInve = true;
-                            aNegAvskrMask += GetField(505000179, aPage) * (GetField(505000183, aPage) / 100);
+                            aNegAvskrMask += GetField(505000179, aMultNo) * (GetField(505000183, aMultNo) / 100);
 
                         }
                         multNoNEA = GetNextMultNoInForm(188, multNoNEA);//NEAbl28_
                     }
                 }
-                aPage = GetNextMultNoInForm(505, aPage);//Abl6p30_
+                aMultNo = GetNextMultNoInForm(505, aMultNo);//Abl6p30_
             }
 
             //NET_ASSET_SCHEDULE_FOREST
-            aPage = GetFirstMultNoInForm(526);
-            while (aPage != 0)
+            aMultNo = GetFirstMultNoInForm(526);
+            while (aMultNo != 0)
             {
-                if (FormModel.IsLinkedTo(526, aPage, 187, 1)) // K7 (813) kopplad till N2
+                if (FormModel.IsLinkedTo(526, aMultNo, 187, 1)) // K7 (813) kopplad till N2
                 {
                     aTgbyggnSkog = true;
-                    aJvUtgAterfMask += GetField(526000104, aPage);
-                    aJvUtgAterfMask1987 += GetField(526000114, aPage);
+                    aJvUtgAterfMask += GetField(526000104, aMultNo);
+                    aJvUtgAterfMask1987 += GetField(526000114, aMultNo);
                 }
 
-                aPage = GetNextMultNoInForm(526, aPage);//Abl7_
+                aMultNo = GetNextMultNoInForm(526, aMultNo);//Abl7_
             }
 
             // Both this block and the next write 187000110 and 187000031. They set the same
@@ -731,19 +731,19 @@ public class P_NE : WinSkattFormWorksheet
 
         double aSumFal = 0;
         double aSumVax = 0;
-        long aPage3 = GetFirstMultNoInForm(189);
+        long aMultNo3 = GetFirstMultNoInForm(189);
         bool aFakta1Checked = false;
-        while (aPage3 != 0)
+        while (aMultNo3 != 0)
         {
-            if (FormModel.IsLinkedTo(189, aPage3, 187, 1))
+            if (FormModel.IsLinkedTo(189, aMultNo3, 187, 1))
             {
                 aFakta1Checked = true;
 
-                aSumFal += GetField(189000061, aPage3) + GetField(189000091, aPage3);
-                aSumVax += GetField(189000081, aPage3) + GetField(189000111, aPage3);
+                aSumFal += GetField(189000061, aMultNo3) + GetField(189000091, aMultNo3);
+                aSumVax += GetField(189000081, aMultNo3) + GetField(189000111, aMultNo3);
             }
 
-            aPage3 = GetNextMultNoInForm(189, aPage3);
+            aMultNo3 = GetNextMultNoInForm(189, aMultNo3);
 
         }
         if (aFakta1Checked)
