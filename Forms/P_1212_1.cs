@@ -175,12 +175,12 @@ namespace Forms
                             }
 
                             double procent = GetField(controlNo - 3) / 100.0 * okande;
-                            double halfYear = CTMath.PosValue(GetField(controlNo - 2) - GetField(controlNo - 1));
-                            double width = CTMath.MinValue(CTMath.RoundAvskr(GetField(controlNo - 2) * procent), halfYear);
+                            double remainingBase = CTMath.PosValue(GetField(controlNo - 2) - GetField(controlNo - 1));
+                            double avskr = CTMath.MinValue(CTMath.RoundAvskr(GetField(controlNo - 2) * procent), remainingBase);
 
-                            if (restAtt > width)
+                            if (restAtt > avskr)
                             {
-                                SetField(controlNo, width);
+                                SetField(controlNo, avskr);
                             }
 
                             long sumRow2 = ((fieldNo - 1) / 7) - 2;
@@ -254,10 +254,10 @@ namespace Forms
             }
 
             // Depreciation is capped at base minus earlier depreciation, never below zero.
-            double halfYear = CTMath.PosValue(GetField(controlNo) - GetField(controlNo + 1));
+            double remainingBase = CTMath.PosValue(GetField(controlNo) - GetField(controlNo + 1));
 
             // sätter honom
-            SetField(controlNo + 2, CTMath.MinValue(CTMath.RoundAvskr(GetField(controlNo) * procent), halfYear));
+            SetField(controlNo + 2, CTMath.MinValue(CTMath.RoundAvskr(GetField(controlNo) * procent), remainingBase));
         }
 
         /// <summary>
