@@ -182,7 +182,7 @@ public class P_K4 : CommonWinSkattFunctions.WinSkattFormWorksheet
             long controlNo2 = 228000001;
 
             long noToMatch = 0;
-            long nAccIncVat = 0;
+            long quantity = 0;
 
             bool found = false;
 
@@ -212,13 +212,13 @@ public class P_K4 : CommonWinSkattFunctions.WinSkattFormWorksheet
                         {
                             // The quantity is cast to long, so only the whole part is compared,
                             // and its sign is dropped when matched.
-                            nAccIncVat = (long)this.GetField(controlNo2 + 3, mnoK4, null);
+                            quantity = (long)this.GetField(controlNo2 + 3, mnoK4, null);
 
                             id = this.GetXField(controlNo2, mnoK4, null);
                             validAction = this.GetXField(controlNo2 + 2, mnoK4, null);
                             // Only rows whose action reads "FÖRS" in any letter case can supply
                             // the cost.
-                            if (validAction.ToUpper() == "FÖRS" && (noToMatch == CoreCommonTypes.CTMath.AbsValue(nAccIncVat)) && (idToControl2==id))
+                            if (validAction.ToUpper() == "FÖRS" && (noToMatch == CoreCommonTypes.CTMath.AbsValue(quantity)) && (idToControl2==id))
                             {
                                 this.SetField(controlNo+3, CoreCommonTypes.CTMath.MaxValue(CoreCommonTypes.CTMath.AbsValue(this.GetField(controlNo2 + 5, mnoK4, null)), (this.GetField(controlNo+2, null)) * 0.2));
                                 found = true;
@@ -231,11 +231,11 @@ public class P_K4 : CommonWinSkattFunctions.WinSkattFormWorksheet
 
                             for (; controlNo2 < 228005210 && !found; controlNo2 += 8)
                             {
-                                nAccIncVat = (long)this.GetField(controlNo2 + 3, mnoK4, null);
+                                quantity = (long)this.GetField(controlNo2 + 3, mnoK4, null);
 
                                 id = this.GetXField(controlNo2, mnoK4, null);
                                 validAction = this.GetXField(controlNo2 + 2, mnoK4, null);
-                                if (validAction.ToUpper() == "FÖRS" && (noToMatch == CoreCommonTypes.CTMath.AbsValue(nAccIncVat)) && (idToControl2 == id))
+                                if (validAction.ToUpper() == "FÖRS" && (noToMatch == CoreCommonTypes.CTMath.AbsValue(quantity)) && (idToControl2 == id))
                                 {
                                     this.SetField(controlNo + 3, CoreCommonTypes.CTMath.MaxValue(CoreCommonTypes.CTMath.AbsValue(this.GetField(controlNo2 + 5, mnoK4, null)), (this.GetField(controlNo + 2, null)) * 0.2));
                                     found = true;
@@ -303,25 +303,25 @@ public class P_K4 : CommonWinSkattFunctions.WinSkattFormWorksheet
 
 	public void UpdateSumFields()
 	{
-		long AllValues=0;
+		long difference=0;
 		for (long controlNo = 225000010; controlNo <= 225000066; controlNo += 7)
 		{
-		    AllValues=0;
+		    difference=0;
 			if (this.GetField(controlNo, null) != 0)
 			{
 			    // Both values are cast to long, so fractions are dropped before the difference is
 			    // taken; rows whose first value is zero keep their old results.
-			    AllValues = (long) this.GetField(controlNo, null) - (long) this.GetField(controlNo + 1, null);
+			    difference = (long) this.GetField(controlNo, null) - (long) this.GetField(controlNo + 1, null);
 			    // A positive difference goes to the +3 field and any other to the +4 field; the
 			    // field not used is set to zero, so a difference of zero puts 0 in both.
-			    if (AllValues > 0)
+			    if (difference > 0)
 			    {
-			        this.SetField(controlNo + 3, CoreCommonTypes.CTMath.AbsValue(AllValues));
+			        this.SetField(controlNo + 3, CoreCommonTypes.CTMath.AbsValue(difference));
 			        this.SetField(controlNo + 4, 0);
 			    }
 			    else
 			    {
-			        this.SetField(controlNo + 4, CoreCommonTypes.CTMath.AbsValue(AllValues));
+			        this.SetField(controlNo + 4, CoreCommonTypes.CTMath.AbsValue(difference));
 			        this.SetField(controlNo + 3, 0);
 			    }
 			}
