@@ -39,12 +39,12 @@ public class P_K10: WinSkattFormWorksheet {
 
 
 	public void UpdatePage1() {
-		double userNdrGransa;
+		double oldNdrGransa;
 		// The old results are kept so that the linked forms are summed again only when one of them
 		// changed.
-		userNdrGransa = GetField(205000022L);
-		double userOverstigandeGransbelopp;
-		userOverstigandeGransbelopp = GetField(205000035L);
+		oldNdrGransa = GetField(205000022L);
+		double oldOverstigandeGransbelopp;
+		oldOverstigandeGransbelopp = GetField(205000035L);
 
 		SetField(205000030L, GetField(205000020L));
 
@@ -138,7 +138,7 @@ public class P_K10: WinSkattFormWorksheet {
             UpdatePage2();
 		}
 
-		if (userNdrGransa != GetField(205000022L) || userOverstigandeGransbelopp != GetField(205000035L)) {
+		if (oldNdrGransa != GetField(205000022L) || oldOverstigandeGransbelopp != GetField(205000035L)) {
 			// Runs only on a change, so an unchanged recalculation does not sum the linked forms
 			// again.
 			SumLinkedForms(102L, 205L, false);
@@ -152,11 +152,11 @@ public class P_K10: WinSkattFormWorksheet {
 		// entry on the page.
 		SetField(205005005L, WinSkattMainClass.WinSkattMain.Instance.BasInfo.PersonNo);
 
-		double userNdrGransa;
-		userNdrGransa = GetField(205005052L);
+		double oldNdrGransa;
+		oldNdrGransa = GetField(205005052L);
 
-		double userOverstigandeGransbelopp;
-		userOverstigandeGransbelopp = GetField(205005064L);
+		double oldOverstigandeGransbelopp;
+		oldOverstigandeGransbelopp = GetField(205005064L);
 
 
 		long g2;
@@ -265,7 +265,7 @@ public class P_K10: WinSkattFormWorksheet {
 
 		SetField(205005064L, GetField(205005070L) + GetField(205005071L));
 
-		if (userNdrGransa != GetField(205005052L) || userOverstigandeGransbelopp != GetField(205005064L)) {
+		if (oldNdrGransa != GetField(205005052L) || oldOverstigandeGransbelopp != GetField(205005064L)) {
 			SumLinkedForms(102L, 205L, false);
 		}
 
@@ -277,14 +277,14 @@ public class P_K10: WinSkattFormWorksheet {
 	public void UpdatePage3() {
 		SetField(205010005L, WinSkattMainClass.WinSkattMain.Instance.BasInfo.PersonNo);
 
-		double userNdrGransa;
-		userNdrGransa = GetField(205010042L);
+		double oldNdrGransa;
+		oldNdrGransa = GetField(205010042L);
 
-		double userOverstigandeGransbelopp;
-		userOverstigandeGransbelopp = GetField(205010014L);
+		double oldOverstigandeGransbelopp;
+		oldOverstigandeGransbelopp = GetField(205010014L);
 
-		double useFrisbelopp;
-		useFrisbelopp = GetField(205010024L);
+		double oldFrisbelopp;
+		oldFrisbelopp = GetField(205010024L);
 
 		if(! IsUserChangedField(205010001L)) {
 			SetField(205010001L, CTMath.PosValue(GetField(205000907L) - GetField(205000905L)));
@@ -401,7 +401,7 @@ public class P_K10: WinSkattFormWorksheet {
 
 
 
-		if (userNdrGransa != GetField(205010042L) || userOverstigandeGransbelopp != GetField(205010014L) || useFrisbelopp != GetField(205010024L)) {
+		if (oldNdrGransa != GetField(205010042L) || oldOverstigandeGransbelopp != GetField(205010014L) || oldFrisbelopp != GetField(205010024L)) {
 			SumLinkedForms(102L, 205L, false);
 		}
 
