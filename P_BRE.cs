@@ -675,24 +675,24 @@ public partial class P_BRE : WinSkattFormWorksheet
 		double assetTemp = 0;
 
 		// Step 3 - BREv2
-		long currentbremultNo = GetFirstMultNoInForm(OF185_BRE);
+		long firstBreMultNo = GetFirstMultNoInForm(OF185_BRE);
 		// Only the first BRE instance is checked against BREv2 instance 1, and its fields are
 		// written with an explicit instance number.
-		if (FormModel.IsLinkedTo(OF185_BRE, currentbremultNo, OF187_BREv2, 1))
+		if (FormModel.IsLinkedTo(OF185_BRE, firstBreMultNo, OF187_BREv2, 1))
 		{
-			SetField(B_185000055, GetField(187005040), currentbremultNo);
+			SetField(B_185000055, GetField(187005040), firstBreMultNo);
 			// Carried values are floored at zero, so a reduction larger than the base gives 0 and
 			// not a negative amount.
-			SetField(B_185000056, CTMath.PosValue(GetField(B_185000053, currentbremultNo) - GetField(B_185000055, currentbremultNo)), currentbremultNo);
+			SetField(B_185000056, CTMath.PosValue(GetField(B_185000053, firstBreMultNo) - GetField(B_185000055, firstBreMultNo)), firstBreMultNo);
 
 			// When box 92 is set, fields 86 and 87 are left as the user entered them.
-			if (!IsXSet(B_185000092, currentbremultNo))
+			if (!IsXSet(B_185000092, firstBreMultNo))
 			{
-				SetField(B_185000086, GetField(187005060), currentbremultNo);
-				SetField(B_185000087, GetField(187005061), currentbremultNo);
+				SetField(B_185000086, GetField(187005060), firstBreMultNo);
+				SetField(B_185000087, GetField(187005061), firstBreMultNo);
 			}
 
-			SetField(B_185000088, CTMath.PosValue(GetField(B_185000085, currentbremultNo) + GetField(B_185000086, currentbremultNo) - GetField(B_185000087, currentbremultNo)), currentbremultNo);
+			SetField(B_185000088, CTMath.PosValue(GetField(B_185000085, firstBreMultNo) + GetField(B_185000086, firstBreMultNo) - GetField(B_185000087, firstBreMultNo)), firstBreMultNo);
 		}
 
 		assetTemp = 0;
