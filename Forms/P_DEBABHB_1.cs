@@ -748,16 +748,16 @@ namespace Forms
 		#region HelpMethods
 		
 		/// <summary>
-		/// Builds the instalment amounts in fields 846000030 onward. The local numberOfMonths is
-		/// the count of instalments the user entered (846000027) and hides the field of the same
-		/// name; this.numberOfMonths is the number of payment months in the fiscal year, set by
+		/// Builds the instalment amounts in fields 846000030 onward. The local numberOfInstalments
+		/// is the count of instalments the user entered (846000027); the field numberOfMonths is
+		/// the number of payment months in the fiscal year, set by
 		/// UpdateBetalningsPlan, so that method must run first or the loops use a stale or zero
 		/// count.
 		/// </summary>
 		private void SetBetalningsPlan()
         {
             // The cast drops any fraction, so 2.9 entered instalments count as 2.
-            long numberOfMonths = (long)GetField(846000027);
+            long numberOfInstalments = (long)GetField(846000027);
             double tax = 0;
             double accounted = 0;
             // The divisor can differ from the number of visible months; for a year ending 30 April
@@ -779,9 +779,9 @@ namespace Forms
             }
             // Entered instalments then overwrite the first slots, all with the same amount from
             // 846000028, and their total is kept in accounted.
-            if (numberOfMonths > 0)
+            if (numberOfInstalments > 0)
             {
-                for (int i = 0; i < numberOfMonths; i++)
+                for (int i = 0; i < numberOfInstalments; i++)
                 {
                     accounted += GetField(846000028);
                     SetField(846000030 + i, GetField(846000028));
@@ -790,7 +790,7 @@ namespace Forms
                 // The remainder is spread only when there is a base and some months are left over.
                 // Example: base 12000, 3 instalments of 2000 give accounted 6000, and the
                 // remaining 6000 / (12 - 3) = 666.67 kr goes into each of slots 3 to 11.
-                if (GetField(846000025) > 0 && numberOfMonths < this.numberOfMonths)
+                if (GetField(846000025) > 0 && numberOfInstalments < this.numberOfMonths)
                 {
                     tax = GetField(846000025) - accounted;
 
@@ -800,16 +800,16 @@ namespace Forms
                     {
                         QuickMessage.Show("Summa enligt betalningsplanen överstiger den slutliga skatten.", QuickMessage.Image.Warning);
 
-                        for (long i = numberOfMonths; i < this.numberOfMonths; i++)
+                        for (long i = numberOfInstalments; i < this.numberOfMonths; i++)
                         {
                             SetField(846000030 + i, 0);
                         }
                     }
                     else
                     {
-                        tax = tax / (numberOfMonthsDevide - numberOfMonths);
+                        tax = tax / (numberOfMonthsDevide - numberOfInstalments);
 
-                        for (long i = numberOfMonths; i < this.numberOfMonths; i++)
+                        for (long i = numberOfInstalments; i < this.numberOfMonths; i++)
                         {
                             SetField(846000030 + i, tax);
                         }
