@@ -236,7 +236,7 @@ namespace Forms {
             Int64 i;
             // The count is truncated to a whole number by the cast. ProcessControl keeps it within
             // 0 to 12.
-            Int64 arrayLng = (Int64)GetField(840000027);            
+            Int64 numberOfInstalments = (Int64)GetField(840000027);            
             double deviden = 0;
             double sum = 0;
 
@@ -260,9 +260,9 @@ namespace Forms {
 
             
             // From here on, the fixed payments overwrite the first N months of the even split.
-            if (arrayLng > 0)
+            if (numberOfInstalments > 0)
             {
-                for (i = 0; i < arrayLng; i++)
+                for (i = 0; i < numberOfInstalments; i++)
                 {
                     sum += GetField(840000028);
                     SetField(840000030 + i, GetField(840000028));
@@ -270,7 +270,7 @@ namespace Forms {
 
                 // Only when fewer than 12 months are fixed is there room to spread a remainder.
                 // With 12 fixed months the code falls through to the sum checks below.
-                if (GetField(840000171) > 0 && arrayLng < 12)
+                if (GetField(840000171) > 0 && numberOfInstalments < 12)
                 {
                     deviden = GetField(840000171) - sum;
                     // When the fixed payments already exceed the total, the free months are zeroed
@@ -279,7 +279,7 @@ namespace Forms {
                     if (deviden < 0)
                     {
                         QuickMessage.Show("Summa enligt betalningsplanen överstiger den slutliga skatten.", QuickMessage.Image.Error);
-                        for (i = arrayLng; i < 12; i++)
+                        for (i = numberOfInstalments; i < 12; i++)
                         {
                             SetField(840000030 + i, 0);
                         }
@@ -288,9 +288,9 @@ namespace Forms {
 
                     // The divisor is 12 - N, which is at least 1 because N is below 12 here. For
                     // example, N = 11 leaves the whole remainder for the last month.
-                    deviden /= 12 - arrayLng;
+                    deviden /= 12 - numberOfInstalments;
 
-                    for (i = arrayLng; i < 12; i++)
+                    for (i = numberOfInstalments; i < 12; i++)
                     {
                         SetField(840000030 + i, deviden);
                     }
