@@ -195,12 +195,12 @@ namespace Forms
                             DisableAllFields(true);
                             WinSkattMain.Instance.ClientLockedExternally = true;
 
-                            string getLocker = DataBase.GetLockedByUserName(GetXField(3000004));
+                            string lockedByUser = DataBase.GetLockedByUserName(GetXField(3000004));
 
-                            string message = "Klienten är låst av " + getLocker + " för redigering. Försök igen senare.";
+                            string message = "Klienten är låst av " + lockedByUser + " för redigering. Försök igen senare.";
                             // With no known user name for the lock holder, a generic message is
                             // shown instead.
-                            if (getLocker == "")
+                            if (lockedByUser == "")
                             {
                                 message = "Klienten är låst för redigering. Försök igen senare.";
                             }
@@ -2177,7 +2177,7 @@ namespace Forms
             double kyrkoskatt = Kyrkoavgift;
             double begravningsavgift = BegravningsSkatt;
 
-            bool babyIsBorn = DodsArBeforeCurrentBeskattningsar();
+            bool diedBeforeTaxYear = DodsArBeforeCurrentBeskattningsar();
 
             // With custom rates, the values are read from the text boxes rather than from the
             // lookup. A box that does not hold a number after '.' is replaced with ',' counts as
@@ -2190,7 +2190,7 @@ namespace Forms
                 Double.TryParse(FormatString.SetNoOfDecimals(BEGRAVNINGSAVGIFT.Text.Replace('.', ','), 3), out begravningsavgift);
                 // When the death year is before 2012, only the municipal rate stays editable even
                 // with custom rates.
-                if (babyIsBorn)
+                if (diedBeforeTaxYear)
                 {
                     EnableControls(false, new long[] { 3000021, 3000022 });
                 }
@@ -2232,7 +2232,7 @@ namespace Forms
             // This is applied last, so it overrides both the church-member and the non-member
             // results: only the municipal tax remains. For example, rates of 32,000 + 1,000 +
             // 0,250 give a total of 32,000.
-            if (babyIsBorn)
+            if (diedBeforeTaxYear)
             {
                 KOMMUNALSKATT.Text = FormatString.SetNoOfDecimals(FormatString.DoubleToString(kommunskatt), 3);
                 KYRKOAVGIFT.Text = "0,000";
@@ -2251,12 +2251,12 @@ namespace Forms
 
         private bool DodsArBeforeCurrentBeskattningsar()
         {
-            int civilStand = 0;
-            int.TryParse(GetXField(3000664), out civilStand);
+            int civilYear = 0;
+            int.TryParse(GetXField(3000664), out civilYear);
 
             // A year from 1 to 2011 counts as before the current tax year. An empty or non-numeric
             // field parses to 0 and counts as false, and 2012 itself is also false.
-            if (civilStand < 2012 && civilStand > 0)
+            if (civilYear < 2012 && civilYear > 0)
             {
                 return true;
             }
@@ -2313,7 +2313,7 @@ namespace Forms
             // day of the end date, and parsing them as a number drops the leading zero, so "0430"
             // becomes 430. The only caller checks for 17 characters first, so the Substring call
             // has enough text.
-            long helaRakenAret = FormatString.StringToLong(RAKEN.Text.Substring(13, 4));
+            long endMonthDay = FormatString.StringToLong(RAKEN.Text.Substring(13, 4));
             int noOfTextBoxes = 12; //Rakenskapsperioden är 12 månader bred
             int noOfTextBoxesPrev = PreliminarSkatt.numberofTextBoxes;
 
@@ -2321,19 +2321,19 @@ namespace Forms
             // Apr 30 gives 4, May 1 to Jun 30 gives 6, Jul 1 to Aug 31 gives 8, and Sep 1 to Dec
             // 31 gives 12. For example, an end date of 20120630 gives 630 and so 6 boxes. A value
             // that fits no range, such as 0, keeps the default of 12.
-            if (helaRakenAret >= 101 && helaRakenAret <= 430)
+            if (endMonthDay >= 101 && endMonthDay <= 430)
             {
                 noOfTextBoxes = 4;
             }
-            else if (helaRakenAret >= 501 && helaRakenAret <= 630)
+            else if (endMonthDay >= 501 && endMonthDay <= 630)
             {
                 noOfTextBoxes = 6;
             }
-            else if (helaRakenAret >= 701 && helaRakenAret <= 831)
+            else if (endMonthDay >= 701 && endMonthDay <= 831)
             {
                 noOfTextBoxes = 8;
             }
-            else if (helaRakenAret >= 901 && helaRakenAret <= 1231)
+            else if (endMonthDay >= 901 && endMonthDay <= 1231)
             {
                 noOfTextBoxes = 12;
             }
