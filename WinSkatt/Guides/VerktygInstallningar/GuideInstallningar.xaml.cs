@@ -782,20 +782,20 @@ namespace WinSkatt.Guides.VerktygInstallningar
             if (e.SelectionFlags.ToString() == "ForwardProgress, NextPageCommand")
             {
                 reg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\data";
-                string checkIfSameFile = this.reg.Read("data");
-                if (checkIfSameFile != pathToFiles)
+                string savedDataFolder = this.reg.Read("data");
+                if (savedDataFolder != pathToFiles)
                 {
                     if (WinSkattMain.Instance != null && WinSkattMain.Instance.FileName.Length > 0)
                     {
                         // This is the folder part of the open file's path. The open file name is
                         // re-pointed only when the data folder has really changed and the new
                         // folder exists.
-                        var newFile = WinSkattMain.Instance.FileName.Remove(WinSkattMain.Instance.FileName.LastIndexOf('\\'));
+                        var currentFolder = WinSkattMain.Instance.FileName.Remove(WinSkattMain.Instance.FileName.LastIndexOf('\\'));
                         if (Directory.Exists(pathToFiles))
                         {
-                            if (pathToFiles != newFile)
+                            if (pathToFiles != currentFolder)
                             {
-                                WinSkattMain.Instance.FileName = WinSkattMain.Instance.FileName.Replace(newFile, pathToFiles);
+                                WinSkattMain.Instance.FileName = WinSkattMain.Instance.FileName.Replace(currentFolder, pathToFiles);
                             }
                         }
                     }
@@ -1386,9 +1386,9 @@ namespace WinSkatt.Guides.VerktygInstallningar
                 WinSkattMainClass.WinSkattMain.CPrintSettingsManager.SetMargins(mo);
 
                 // MINOR
-                var orAi = this.Foresla_sida_istallet_for_blankett_pa_utskriftsmenyn.IsChecked;
+                var foreslaSida = this.Foresla_sida_istallet_for_blankett_pa_utskriftsmenyn.IsChecked;
                 WinSkattMainClass.WinSkattMain.CPrintSettingsManager.SetMinorVariables(new WinSkattMainClass.WinSkattMain.CPrintSettingsManager.MinorVariablesObject(
-                    orAi.Value,
+                    foreslaSida.Value,
                     this.Skriv_ut_pa_A3.IsChecked.Value,
                     this.Anvand_skrivarens_installningar.IsChecked.Value,
                     this.Manual_duplex.IsChecked.Value
