@@ -738,7 +738,7 @@ namespace WinSkatt.Guides.SIE
         /// </summary>
         private void SieAndraStandardPlats(object sender, RoutedEventArgs e)
         {
-            string sieMall;
+            string sieMapp;
             System.Windows.Forms.FolderBrowserDialog foldDialog = new System.Windows.Forms.FolderBrowserDialog();
             foldDialog.RootFolder = System.Environment.SpecialFolder.MyComputer;
             foldDialog.Description = "Markera den mapp du vill läsa in SIE-filer från";
@@ -746,10 +746,10 @@ namespace WinSkatt.Guides.SIE
             CoreUtilities.ModifyRegistry modifyRegistry = new ModifyRegistry();
             modifyRegistry.BaseRegistryKey = Registry.CurrentUser;
             modifyRegistry.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\sie";
-            sieMall = modifyRegistry.Read("sie");
-            if (sieMall != null && sieMall.Length != 0)
+            sieMapp = modifyRegistry.Read("sie");
+            if (sieMapp != null && sieMapp.Length != 0)
             {
-                foldDialog.SelectedPath = sieMall;
+                foldDialog.SelectedPath = sieMapp;
             }
             else
             {
@@ -759,10 +759,10 @@ namespace WinSkatt.Guides.SIE
 
             if (foldDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                sieMall = foldDialog.SelectedPath;
+                sieMapp = foldDialog.SelectedPath;
                 modifyRegistry.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\sie";
-                modifyRegistry.Write("sie", sieMall);
-                FolderSIE = sieMall;
+                modifyRegistry.Write("sie", sieMapp);
+                FolderSIE = sieMapp;
                 this.OkToLoadPageImportSie = true;
 
                 if (!this.SIEFileExist())
@@ -952,10 +952,10 @@ namespace WinSkatt.Guides.SIE
                 // no warning.
                 rakenAr = GuideSieImportSelectedRow.rakenAr.Substring(9, 8);
 
-                long number;
-                if (long.TryParse(rakenAr.Substring(0, 4), out number))
+                long closingYear;
+                if (long.TryParse(rakenAr.Substring(0, 4), out closingYear))
                 {
-                    if (number != long.Parse("2012"))
+                    if (closingYear != long.Parse("2012"))
                     {
                         QuickMessage.Show("Räkenskapsåret avslutas inte under 2012. I denna version kan man endast göra deklarationer för räkenskapsår som avslutats under 2012.", QuickMessage.Image.Warning);
                     }
