@@ -1694,14 +1694,14 @@ namespace WinSkatt.Guides.NyFåab
         private void BeskEgetTextLostFocus(object sender, RoutedEventArgs e)
         {
             TextBox sendingTextbox = sender as TextBox;
-            string tempResult = "";
+            string incomeYear = "";
             if (sendingTextbox.Name == "tbBeskEgetKorrigering")
             {
                 // The correction text box carries its row's income year in its tooltip, bound to
                 // Row[1]. That year is how UpdateDataTable finds the edited row.
-                tempResult = sendingTextbox.ToolTip.ToString();
+                incomeYear = sendingTextbox.ToolTip.ToString();
             }
-            UpdateDataTable(sendingTextbox.Text, tempResult);
+            UpdateDataTable(sendingTextbox.Text, incomeYear);
         }
         #endregion
         /// <summary>
@@ -1716,21 +1716,21 @@ namespace WinSkatt.Guides.NyFåab
                 return false;
             }
             string year = date.Substring(0, 4);
-            int resultYear = Int32.Parse(year);
-            if (resultYear <= 999)
+            int datePart = Int32.Parse(year);
+            if (datePart <= 999)
             {
                 return false;
             }
             string month = date.Substring(4, 2);
-            resultYear = Int32.Parse(month);
-            if (resultYear <= 0 || resultYear > 12)
+            datePart = Int32.Parse(month);
+            if (datePart <= 0 || datePart > 12)
             {
                 return false;
             }
             string day = date.Substring(6, 2);
             int daysInMonth = DateTime.DaysInMonth(Int32.Parse(year), Int32.Parse(month));
-            resultYear = Int32.Parse(day);
-            if (resultYear <= 0 || resultYear > daysInMonth)
+            datePart = Int32.Parse(day);
+            if (datePart <= 0 || datePart > daysInMonth)
             {
                 return false;
             }
