@@ -592,8 +592,8 @@ namespace WinSkattDialogs
 				}
 
 				//Since it might contain multiple selected, we should move them from first to last and start at first.
+				bool alreadyUpMove = true;
 				bool upMove = true;
-				bool downMove = true;
 				bool alreadyInMenu = false;
 				int alreadyInMenuIndex = -1;
 				// Items above the header may move up to index 0, and items below it only up to the
@@ -613,7 +613,20 @@ namespace WinSkattDialogs
 						if (alreadyInMenu)
 						{
 							int next = i - 1;
-							if (next >= alreadyInMenuIndex && upMove == true)
+							if (next >= alreadyInMenuIndex && alreadyUpMove == true)
+							{
+								reportListView.Items.RemoveAt(i);
+								reportListView.Items.Insert(next, menuItem as ListViewItem);
+							}
+							else
+							{
+								alreadyUpMove = false;
+							}
+						}
+						else
+						{
+							int next = i - 1;
+							if (next >= 0 && upMove == true)
 							{
 								reportListView.Items.RemoveAt(i);
 								reportListView.Items.Insert(next, menuItem as ListViewItem);
@@ -621,19 +634,6 @@ namespace WinSkattDialogs
 							else
 							{
 								upMove = false;
-							}
-						}
-						else
-						{
-							int next = i - 1;
-							if (next >= 0 && downMove == true)
-							{
-								reportListView.Items.RemoveAt(i);
-								reportListView.Items.Insert(next, menuItem as ListViewItem);
-							}
-							else
-							{
-								downMove = false;
 							}
 						}
 					}
