@@ -1825,7 +1825,7 @@ namespace WinSkattDialogs
 
 			int copies = GetNumberOfCopies();
 
-			int only_SKV_AntalUtskrifter = 0;
+			int antalUtskrifter = 0;
 			for (int j = 0; j < reportListView.Items.Count; j++)
 			{
 				ListViewItem item = reportListView.Items[j] as ListViewItem;
@@ -1833,7 +1833,7 @@ namespace WinSkattDialogs
 				// Tag and is skipped.
 				if (item.Tag != null && item.Tag.GetType() == typeof(ReportElement))
 				{
-					only_SKV_AntalUtskrifter++;
+					antalUtskrifter++;
 				}
 			}
 
@@ -1861,9 +1861,9 @@ namespace WinSkattDialogs
 								//Get the page you want
 								List<Form> forms = report.userData as List<Form>;
 								List<Page> pageList = new List<Page>();
-								for(int extendedPageIndex = 0;extendedPageIndex<forms.Count;extendedPageIndex++)
+								for(int formIndex = 0;formIndex<forms.Count;formIndex++)
 								{
-									Form currentForm = forms[extendedPageIndex];
+									Form currentForm = forms[formIndex];
 									// Walks each form with GetFirstPageNo/GetNextPageNo for
 									// NoOfPages steps. Each page of a form-wide SKV entry becomes
 									// its own FixedDocument.
