@@ -1940,19 +1940,19 @@ namespace WinSkattDialogs
 				String text = report.text;
 
 				//Extract the page because a form can contain several.
-				long pageAt = 1;
+				long multNo = 1;
 				if (text.Contains("-"))
 				{
-					// Takes the number that follows "- " in the display text as the page
-					// index. For "R2 - 3 sida 1" the substring is "3" and pageAt becomes 3. The
+					// Takes the number that follows "- " in the display text as the
+					// multNo. For "R2 - 3 sida 1" the substring is "3" and multNo becomes 3. The
 					// "-" only appears when the form has more than one instance (see
 					// GetFullVisualFormName), so the number here is the instance count, not the
 					// number after "sida".
 					String substr = text.Substring(text.IndexOf("-")+2).Split(' ')[0];
 
-					pageAt = long.Parse(substr.Trim());
+					multNo = long.Parse(substr.Trim());
 				}
-				return PreviewDialog.GetFixedDocument(report.userData as List<Page>, pageAt, report.type.Contains("SKV"), report.type.Contains("Förtryckt"), true);
+				return PreviewDialog.GetFixedDocument(report.userData as List<Page>, multNo, report.type.Contains("SKV"), report.type.Contains("Förtryckt"), true);
 			}
 			else
 			{
