@@ -443,7 +443,7 @@ namespace WinSkattDialogs
             }
             
             // ANSTAND - STATUS
-            double dareafielder = 0;
+            double filLamnasViaSru = 0;
             
             // The three deferral fields act as one choice, read in this order. If neither INGET
             // nor ENLIGTPLAN is 1, the file is taken as INDIVIDUELLT. The register value is
@@ -526,12 +526,12 @@ namespace WinSkattDialogs
             WinSkattMain.Instance.AnyForm.SetField(FormXSNFICsDataItems.Anstaendsdatum, CoreDataBase.DataBase.GetAnstandsDatum(basInfoRec["PersonalNo"].ToString()));
 
             // SRU    
-            dareafielder = WinSkattMain.Instance.AnyForm.GetField(FormFNICsDataItems.LamnasViaSRU);
-            double nu = 0;
-            // If the register value cannot be parsed, nu stays 0. The file flag is compared as a
+            filLamnasViaSru = WinSkattMain.Instance.AnyForm.GetField(FormFNICsDataItems.LamnasViaSRU);
+            double klientLamnasViaSru = 0;
+            // If the register value cannot be parsed, klientLamnasViaSru stays 0. The file flag is compared as a
             // number, so a register value of "1" matches a file flag of 1.
-            Double.TryParse(appDataRec["LamnasViaSRU"].ToString(), out nu);
-            if (dareafielder != nu)
+            Double.TryParse(appDataRec["LamnasViaSRU"].ToString(), out klientLamnasViaSru);
+            if (filLamnasViaSru != klientLamnasViaSru)
             {
                 sruDiff = true;
             }
