@@ -216,7 +216,7 @@ namespace WinSkattDialogs
         /// </summary>
         public bool GetDifference(DataRow basInfoRec, DataRow appDataRec)
         {
-            bool retFylg = false;
+            bool retFlag = false;
 
             // An empty personal number means there is no register row to compare. Every register
             // field is marked red, and the result is false, so Open never shows the dialog for
@@ -239,7 +239,7 @@ namespace WinSkattDialogs
                 {
                     this.KLIENTCO.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                     coDiff = true;
-                    retFylg = true;
+                    retFlag = true;
                 }
             }
             else
@@ -256,7 +256,7 @@ namespace WinSkattDialogs
                 {
                     this.KLIENTNAME.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                     nameDiff = true;
-                    retFylg = true;
+                    retFlag = true;
                 }
             }
             else
@@ -273,7 +273,7 @@ namespace WinSkattDialogs
                 {
                     this.KLIENTADRESS.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                     adressDiff = true;
-                    retFylg = true;
+                    retFlag = true;
                 }
             }
             else
@@ -293,7 +293,7 @@ namespace WinSkattDialogs
                     this.KLIENTZIPCODE.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                     this.KLIENTCITY.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                     postadressDiff = true;
-                    retFylg = true;
+                    retFlag = true;
                 }
             }
             else
@@ -314,7 +314,7 @@ namespace WinSkattDialogs
                     this.KLIENTZIPCODE.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                     this.KLIENTCITY.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                     cityDiff = true;
-                    retFylg = true;
+                    retFlag = true;
                 }
             }
             else
@@ -329,7 +329,7 @@ namespace WinSkattDialogs
             {
                 this.KLIENTCOUNTRY.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                 countryDiff = true;
-                retFylg = true;
+                retFlag = true;
             }
             else
             {
@@ -345,7 +345,7 @@ namespace WinSkattDialogs
                 {
                     this.KLIENTTEL.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                     telDiff = true;
-                    retFylg = true;
+                    retFlag = true;
                 }
             }
             else
@@ -362,7 +362,7 @@ namespace WinSkattDialogs
                 {
                     this.KLIENTTELARB.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                     telArbDiff = true;
-                    retFylg = true;
+                    retFlag = true;
                 }
             }
             else
@@ -377,7 +377,7 @@ namespace WinSkattDialogs
             {
                 this.KLIENTCUSTOMNO.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                 customNoDiff = true;
-                retFylg = true;
+                retFlag = true;
             }
             else
             {
@@ -394,7 +394,7 @@ namespace WinSkattDialogs
                 {
                     this.KLIENTSATE.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                     sateDiff = true;
-                    retFylg = true;
+                    retFlag = true;
                 }
             }
             else
@@ -412,7 +412,7 @@ namespace WinSkattDialogs
                 {
                     this.KLIENTBEHORIGFIRMATECKNARE.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                     signatoryDiff = true;
-                    retFylg = true;
+                    retFlag = true;
                 }
             }
             else
@@ -433,7 +433,7 @@ namespace WinSkattDialogs
             {
                 this.KLIENTHANDLAGGARE.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                 handlaggareDiff = true;
-                retFylg = true;
+                retFlag = true;
             }
             else
             {
@@ -480,7 +480,7 @@ namespace WinSkattDialogs
             if (statusAnstandDiff)
             {
                 this.KLIENTANSTANDSTATUS.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
-                retFylg = true;
+                retFlag = true;
             }
             else
             {
@@ -497,7 +497,7 @@ namespace WinSkattDialogs
             {
                 this.KLIENTDATUMENLIGTPLAN.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                 datumAnstandEnligtplanDiff = true;
-                retFylg = true;
+                retFlag = true;
             }
             else
             {
@@ -512,7 +512,7 @@ namespace WinSkattDialogs
             {
                 this.KLIENTDATUMINDIVIDUELLT.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                 datumAnstandIndividuelltDiff = true;
-                retFylg = true;
+                retFlag = true;
             }
             else
             {
@@ -541,7 +541,7 @@ namespace WinSkattDialogs
             if (sruDiff)
             {
                 this.KLIENTLAMNASSRU.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
-                retFylg = true;
+                retFlag = true;
             }
             else
             {
@@ -557,7 +557,7 @@ namespace WinSkattDialogs
             {
                 this.KLIENTDATUMSRULAMNAD.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                 datumsruDiff = true;
-                retFylg = true;
+                retFlag = true;
             }
             else
             {
@@ -567,7 +567,7 @@ namespace WinSkattDialogs
             }
 
             // The status fields are checked in order, and the first one equal to 1 wins. None set
-            // means code "8". A mismatch on "32" or "0" sets statusDiff but does not set retFylg,
+            // means code "8". A mismatch on "32" or "0" sets statusDiff but does not set retFlag,
             // so on its own it does not make the result true.
             if (WinSkattMain.Instance.AnyForm.GetField(FormFNICsDataItems.StatusInteStartad) == 1)
             {
@@ -588,7 +588,7 @@ namespace WinSkattDialogs
                 if ("1" != appDataRec["Status"].ToString())
                 {
                     statusDiff = true;
-                    retFylg = true;
+                    retFlag = true;
                 }
             }
             else if (WinSkattMain.Instance.AnyForm.GetField(FormFNICsDataItems.StatusHosKlient) == 1)
@@ -596,7 +596,7 @@ namespace WinSkattDialogs
                 if ("2" != appDataRec["Status"].ToString())
                 {
                     statusDiff = true;
-                    retFylg = true;
+                    retFlag = true;
                 }
             }
             else if (WinSkattMain.Instance.AnyForm.GetField(FormFNICsDataItems.StatusUndertecknad) == 1)
@@ -604,13 +604,13 @@ namespace WinSkattDialogs
                 if ("4" != appDataRec["Status"].ToString())
                 {
                     statusDiff = true;
-                    retFylg = true;
+                    retFlag = true;
                 }
             }
             else if ("8" != appDataRec["Status"].ToString())
             {
                 statusDiff = true;
-                retFylg = true;
+                retFlag = true;
             }
 
             filstatus = FILESTATUS.Text;    // fil
@@ -630,7 +630,7 @@ namespace WinSkattDialogs
             
             fildatumpoborjad = WinSkattMain.Instance.AnyForm.GetXField(FormXSNFICsDataItems.DatumPborjad);     // fil                        
             klientdatumpoborjad = appDataRec["DatumPaborjad"].ToString();
-            // A differing start date is flagged but never sets retFylg. It also is not part of
+            // A differing start date is flagged but never sets retFlag. It also is not part of
             // GetStillDifference.
             if (fildatumpoborjad.Replace("-", "").Trim() != klientdatumpoborjad.Replace("-", "").Trim())
             {
@@ -652,7 +652,7 @@ namespace WinSkattDialogs
             {
                 this.KLIENTDATUMKLAR.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                 datumKlarDiff = true;
-                retFylg = true;
+                retFlag = true;
             }
             else
             {
@@ -667,7 +667,7 @@ namespace WinSkattDialogs
             {
                 this.KLIENTDATUMHOSKLIENT.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                 datumHosKlientDiff = true;
-                retFylg = true;
+                retFlag = true;
             }
             else
             {
@@ -682,7 +682,7 @@ namespace WinSkattDialogs
             {
                 this.KLIENTDATUMUNDERSKRIVEN.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                 datumUnderskrivenDiff = true;
-                retFylg = true;
+                retFlag = true;
             }
             else
             {
@@ -697,7 +697,7 @@ namespace WinSkattDialogs
             {
                 this.KLIENTDATUMSKM.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                 datumSKMDiff = true;
-                retFylg = true;
+                retFlag = true;
             }
             else
             {
@@ -714,7 +714,7 @@ namespace WinSkattDialogs
             {
                 this.KLIENTCOMMENT.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 110, 110));
                 commentDiff = true;
-                retFylg = true;
+                retFlag = true;
             }
             else
             {
@@ -725,7 +725,7 @@ namespace WinSkattDialogs
                 this.btnConcatenateComment.IsEnabled = false;
             }
 
-            return retFylg;
+            return retFlag;
         }
 
         private void SetAllKlientFieldsRed()
