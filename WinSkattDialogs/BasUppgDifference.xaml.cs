@@ -1355,7 +1355,7 @@ namespace WinSkattDialogs
         /// hexCode must be a string that BrushConverter accepts, such as "#FF0000". Other input
         /// makes ConvertFrom throw.
         /// </summary>
-        private void SetBackgroundToTextBox(TextBox TextBox, String hexCode)
+        private void SetBorderBrushOfTextBox(TextBox TextBox, String hexCode)
         {
             BrushConverter bc = new BrushConverter();
             Brush brush = (Brush)bc.ConvertFrom(hexCode);
