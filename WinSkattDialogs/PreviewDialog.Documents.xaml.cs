@@ -578,11 +578,11 @@ namespace WinSkattDialogs
                 PreviewDialogDefaultHeightManager.LoadDefaultHeights();
 
                 report = _report;
-                HorizontalAlignment = false;
+                HorizontalPage = false;
                 // Only these four report names set HorizontalAlignment. Every other report keeps
                 // it false.
                 if (report == "SpecifikationLiggande" || report == "UTD" || report == "UTD2" || report == "LISTALIGGANDE")
-                    HorizontalAlignment = true;
+                    HorizontalPage = true;
 
                 SetupDefaults();
 

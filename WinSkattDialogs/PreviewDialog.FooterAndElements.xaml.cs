@@ -16,7 +16,7 @@ namespace WinSkattDialogs {
             #region Sidfot
             /// <summary>
             /// Builds the standard footer: the page number at the right, the version at the left
-            /// and today's date in the middle. HorizontalAlignment picks the landscape page sizes.
+            /// and today's date in the middle. HorizontalPage picks the landscape page sizes.
             /// The footer is placed below the content limit, at the page height minus the offset
             /// plus 15.
             /// </summary>
@@ -24,7 +24,7 @@ namespace WinSkattDialogs {
 
       
                 
-                if(HorizontalAlignment){
+                if(HorizontalPage){
                     pageNumberInfo.Width = 50;
                     pageNumberInfo.PosX = HorizontalPageSizeX - HorizontalPageXOffset - 25 - pageNumberInfo.Width;
                     pageNumberInfo.ForceSetPosY = HorizontalPageSizeY - HorizontalPageYOffset + 15;
@@ -472,7 +472,7 @@ namespace WinSkattDialogs {
             /// The check is strict, so an element that ends exactly on the limit still fits.
             /// </summary>
             private bool IsElementOutsidePage(double y, double height) {
-                if (HorizontalAlignment) {
+                if (HorizontalPage) {
                     return y + height > HorizontalPageSizeY - HorizontalPageMaximumYOffset - UserYOffset;
                 } else {
                     return y + height > PageSizeY - PageMaximumYOffset - UserYOffset;

@@ -36,7 +36,7 @@ namespace WinSkattDialogs
     public partial class DataInformation
     {
 
-      public static bool HorizontalAlignment = false;
+      public static bool HorizontalPage = false;
       public static double HorizontalPageSizeX = 1122.56;
       public static double HorizontalPageSizeY = 793.76;
       public static double HorizontalPageXOffset = 75;
@@ -490,7 +490,7 @@ namespace WinSkattDialogs
 
               if (text.TextAlignment != TextAlignment.Right)
               {
-                if (DataInformation.HorizontalAlignment == true)
+                if (DataInformation.HorizontalPage == true)
                 {
                   // Width up to the right margin of a landscape page. For example, PosX 200 gives
                   // 1122.56 - 150 - 125 = 847.56, and then 844.56 after the offset below.
@@ -615,7 +615,7 @@ namespace WinSkattDialogs
       {
         get
         {
-          if (DataInformation.HorizontalAlignment == true)
+          if (DataInformation.HorizontalPage == true)
           {
             return DataInformation.HorizontalPageSizeX - (DataInformation.HorizontalPageXOffset * 2.0);
           }
@@ -627,7 +627,7 @@ namespace WinSkattDialogs
       {
         get
         {
-          if (DataInformation.HorizontalAlignment == true)
+          if (DataInformation.HorizontalPage == true)
           {
             return DataInformation.HorizontalPageXOffset;
           }

@@ -22,7 +22,7 @@ namespace WinSkattDialogs {
             {
                 System.Windows.Controls.Canvas canvas = new System.Windows.Controls.Canvas();
 
-                if (HorizontalAlignment) { canvas.Width = HorizontalPageSizeX; canvas.Height = HorizontalPageSizeY; }
+                if (HorizontalPage) { canvas.Width = HorizontalPageSizeX; canvas.Height = HorizontalPageSizeY; }
                 else { canvas.Width = PageSizeX; canvas.Height = PageSizeY; }
 
                 canvas.Background = System.Windows.Media.Brushes.White;
@@ -144,7 +144,7 @@ namespace WinSkattDialogs {
                         }
 
                         // Does not fit
-                        if (HorizontalAlignment)
+                        if (HorizontalPage)
                         {
                             // The rest of the carrier is shorter than one usable page, which is
                             // the page height minus the top and bottom margins minus the header
@@ -449,7 +449,7 @@ namespace WinSkattDialogs {
                 System.Windows.Documents.FixedDocument myFixedDoc
                     = new System.Windows.Documents.FixedDocument();
 
-                if (HorizontalAlignment)
+                if (HorizontalPage)
                 {
                     myFixedDoc.DocumentPaginator.PageSize =
                     new System.Windows.Size(HorizontalPageSizeX, HorizontalPageSizeY);
@@ -1047,7 +1047,7 @@ namespace WinSkattDialogs {
                 title.FontSize = 14;
                 title.FontWeight = System.Windows.FontWeights.Bold;
                 title.ForceSetPosY = PageYOffset;
-                title.Width = (HorizontalAlignment ? HorizontalPageSizeX - HorizontalPageXOffset * 2 : PageSizeX - PageXOffset * 2);
+                title.Width = (HorizontalPage ? HorizontalPageSizeX - HorizontalPageXOffset * 2 : PageSizeX - PageXOffset * 2);
                 headerDataList.Add(title);
 
                 double width = title.Width / headings.Length;
