@@ -144,7 +144,7 @@ namespace WinSkattDialogs
 
             // Kontrollerar om det redan finns en backupFolder
             string path = "";
-            string tempPath = "";
+            string dataPath = "";
             string searchPath = "backupintern";
             if (isIntern)
             {
@@ -158,7 +158,7 @@ namespace WinSkattDialogs
             
             path = setting.Read(searchPath);
             setting2.SubKey = @"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\data";
-            tempPath = setting2.Read("data");
+            dataPath = setting2.Read("data");
 
             string driveName = Path.GetPathRoot(path);
             unitIsAvaliable = true;
@@ -198,16 +198,16 @@ namespace WinSkattDialogs
             // Om backupFolder inte är satt måste standardvärde skapas.
             if (path.Length == 0 && path != null)
             {           
-                    Directory.CreateDirectory(tempPath + "\\Intern Säkerhetskopiering");
-                    setting.Write("backupintern", tempPath + "\\Intern Säkerhetskopiering");                
+                    Directory.CreateDirectory(dataPath + "\\Intern Säkerhetskopiering");
+                    setting.Write("backupintern", dataPath + "\\Intern Säkerhetskopiering");                
 
-                path = tempPath + "\\Intern Säkerhetskopiering";
+                path = dataPath + "\\Intern Säkerhetskopiering";
             }
 
             // Only a base path outside the data folder gets the backup subfolder appended and
             // written back to the registry. The default internal folder under the data folder is
             // used as is.
-            if (!path.Contains(tempPath) && path.Length != 0 && path != null)
+            if (!path.Contains(dataPath) && path.Length != 0 && path != null)
             
             {
                 if (!path.Contains(@"BL Skatt tax 2013 Backup"))
@@ -409,7 +409,7 @@ namespace WinSkattDialogs
 
             string path = "";
             string searchPath = "backupintern";
-            string tempPath = "";
+            string dataPath = "";
             if (isIntern)
             {
                 setting.SubKey = @"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\backupintern";
@@ -419,10 +419,10 @@ namespace WinSkattDialogs
                 {
 
                     setting2.SubKey = @"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\data";
-                    tempPath = setting2.Read("data");
-                    Directory.CreateDirectory(tempPath + "\\Intern Säkerhetskopiering");
-                    setting.Write("backupintern", tempPath + "\\Intern Säkerhetskopiering");
-                    path = tempPath + "\\Intern Säkerhetskopiering";
+                    dataPath = setting2.Read("data");
+                    Directory.CreateDirectory(dataPath + "\\Intern Säkerhetskopiering");
+                    setting.Write("backupintern", dataPath + "\\Intern Säkerhetskopiering");
+                    path = dataPath + "\\Intern Säkerhetskopiering";
                 }
                 this.Title = ("Säkerhetskopiering");
             }
@@ -433,10 +433,10 @@ namespace WinSkattDialogs
                 if (path.Length == 0)
                 {
                     setting2.SubKey = @"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\data";
-                    tempPath = setting2.Read("data");
-                    Directory.CreateDirectory(tempPath + "\\Extern Säkerhetskopiering");
-                    setting.Write("backupextern", tempPath + "\\Extern Säkerhetskopiering");
-                    path = tempPath + "\\Extern Säkerhetskopiering";
+                    dataPath = setting2.Read("data");
+                    Directory.CreateDirectory(dataPath + "\\Extern Säkerhetskopiering");
+                    setting.Write("backupextern", dataPath + "\\Extern Säkerhetskopiering");
+                    path = dataPath + "\\Extern Säkerhetskopiering";
                 }
                 this.Title = ("Säkerhetskopiering");
                 searchPath = "backupextern";
