@@ -550,17 +550,17 @@ namespace WinSkattDialogs
                 {
 					sec = "0" + sec;
 				}
-				string mytime = ts.Minutes.ToString();
-				if (mytime.Length == 1)
+				string min = ts.Minutes.ToString();
+				if (min.Length == 1)
                 {
-					mytime = "0" + mytime;
+					min = "0" + min;
 				}
 				string hrs = ts.Hours.ToString();
 				if (hrs.Length == 1)
                 {
 					hrs = "0" + hrs;
 				}
-				string time = hrs + mytime + sec;
+				string time = hrs + min + sec;
 				string datetime = DateTime.Today.Date.ToShortDateString();
 
 				string filenameDate = (datetime + " " + time + " " + fileName);
