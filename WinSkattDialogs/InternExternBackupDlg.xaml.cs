@@ -651,7 +651,7 @@ namespace WinSkattDialogs
         public string GetLatestBackupFileName()
 		{
             string backupFileName = "";
-            bool first = false;
+            bool found = false;
             DateTime dt = new DateTime();
 
             if ((this.backupFolder.Length != 0 && System.IO.Directory.Exists(this.backupFolder)) || (WinSkattMainClass.WinSkattMain.Instance.BasInfo.BackupFolderPath.Length != 0 && System.IO.Directory.Exists(WinSkattMainClass.WinSkattMain.Instance.BasInfo.BackupFolderPath)))
@@ -665,11 +665,11 @@ namespace WinSkattDialogs
                     DateTime dt2 = System.IO.File.GetLastWriteTime(this.backupFolder + @"\" + fileNames[i]);
                     // is the first backupfile  or is the last updated later then the previously found backupfile
 
-				    if ((!first) || (dt2 > dt)) 
+				    if ((!found) || (dt2 > dt)) 
                     {
 					    dt = dt2;
                         backupFileName = this.backupFolder + @"\" + fileNames[i];
-                        first = true;
+                        found = true;
 				    }
                 }
 			    fileNames.Clear();
