@@ -245,14 +245,14 @@ namespace WinSkattDialogs
             try
             {
                 string sokvag = GetRegValue(@"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\data", "data");
-                string[] myValues1 = Directory.GetFiles(sokvag);
+                string[] filePaths = Directory.GetFiles(sokvag);
 
                 int templateInfoCounter = 0;
                 if (doUpdateBasedOnDb)
-                    LoadingDlg.Open(myValues1.Length, false, "Uppdaterar filer med status...");
+                    LoadingDlg.Open(filePaths.Length, false, "Uppdaterar filer med status...");
                 else
-                    LoadingDlg.Open(myValues1.Length, false, "Skapar upp lista med filer...");
-                foreach (string fileName in myValues1)
+                    LoadingDlg.Open(filePaths.Length, false, "Skapar upp lista med filer...");
+                foreach (string fileName in filePaths)
                 {
                     if (fileName.EndsWith(".dek3"))
                     {
