@@ -281,7 +281,7 @@ namespace WinSkattDialogs
                         // names.
                         string myStatus = (winSkattAppData.Status == "") ? "Ej Påbörjad" : GetStatus(winSkattAppData.Status);
                         string dateExported = Date.DateWithHyphen(winSkattAppData.DatumSRULamnad);
-                        bool exporteras = winSkattAppData.LamnasViaSRU;
+                        bool lamnas = winSkattAppData.LamnasViaSRU;
                         bool visa = winSkattAppData.ContainsFormForExportSRU;
 
                         if (doUpdateBasedOnDb)
@@ -321,7 +321,7 @@ namespace WinSkattDialogs
                             SRUExporterad.Add(dateExported);
 
                             SRUExporteras.Add(false);
-                            SRULamnas.Add(exporteras);
+                            SRULamnas.Add(lamnas);
                             SRUVisa.Add(visa);
                             SRUFilname.Add(fi.Name);
                         }
