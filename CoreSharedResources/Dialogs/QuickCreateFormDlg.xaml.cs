@@ -59,10 +59,10 @@ namespace CoreSharedResources.Dialogs
             string fstr = tBoxFormNo.Text;
             // Looks the number up with the "P_" prefix; a result of 0 means no such form. For
             // example input 12 looks up "P_12".
-            long i = ApplicationInfo.FormInfo.GetWorksheetNo("P_" + fstr);
-            if (i != 0)
+            long worksheetNo = ApplicationInfo.FormInfo.GetWorksheetNo("P_" + fstr);
+            if (worksheetNo != 0)
             {
-                formNo = i;
+                formNo = worksheetNo;
                 Close();
             }
             else
