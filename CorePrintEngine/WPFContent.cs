@@ -437,8 +437,8 @@ namespace CorePrintEngine
                             // Casting to int drops the fraction, so number becomes only the
                             // fractional part. For 12.5 that is 0.5, which decides whether
                             // decimals are shown.
-                            double zeroOrMore = (int)number.Value;
-                            number = number - zeroOrMore;
+                            double wholePart = (int)number.Value;
+                            number = number - wholePart;
                         }
 
                         // Whole values are printed without decimals; values with a fraction get
@@ -458,8 +458,8 @@ namespace CorePrintEngine
                         if (value != null)
                         {
                             number = value;
-                            double zeroOrMore = (int)number.Value;
-                            number = number - zeroOrMore;
+                            double wholePart = (int)number.Value;
+                            number = number - wholePart;
                         }
 
                         if (value == null || number == 0)
