@@ -77,7 +77,7 @@ namespace WinSkattDialogs {
                         Carrier carrier = data as Carrier;
 
                         // Lets see if it fits
-                        double pageHeight = yOffset;
+                        double carrierEndY = yOffset;
 
                         // A first pass measures everything left in the carrier from
                         // CurrentCarrierRow onward without adding it. This decides whether the
@@ -93,11 +93,11 @@ namespace WinSkattDialogs {
                             if (data.GetType() == typeof(Newline))
                             {
                                 Newline line = data as Newline;
-                                pageHeight += ElementToNextElementYOffset + line.Height;
+                                carrierEndY += ElementToNextElementYOffset + line.Height;
                             }
                             else
                             {
-                                pageHeight += ElementToNextElementYOffset + dh;
+                                carrierEndY += ElementToNextElementYOffset + dh;
                             }
 
                            
@@ -150,9 +150,9 @@ namespace WinSkattDialogs {
                             // the page height minus the top and bottom margins minus the header
                             // offset. If it overflows from the current position, the page ends so
                             // the carrier starts whole on the next page.
-                            if (!(pageHeight - yOffset >= HorizontalPageSizeY - (HorizontalPageYOffset * 2) - HeaderYOffsetOfElements))
+                            if (!(carrierEndY - yOffset >= HorizontalPageSizeY - (HorizontalPageYOffset * 2) - HeaderYOffsetOfElements))
                             {
-                                if (IsElementOutsidePage(pageHeight, 0))
+                                if (IsElementOutsidePage(carrierEndY, 0))
                                 {
                                     return canvas;
                                 }
@@ -178,9 +178,9 @@ namespace WinSkattDialogs {
                             // Portrait version of the same rule. For example, with PageSizeY 1123,
                             // PageYOffset 40 and HeaderYOffsetOfElements 60, the usable height is
                             // 1123 - 80 - 60 = 983.
-                            if (!(pageHeight - yOffset >= PageSizeY - (PageYOffset * 2) - HeaderYOffsetOfElements))
+                            if (!(carrierEndY - yOffset >= PageSizeY - (PageYOffset * 2) - HeaderYOffsetOfElements))
                             {
-                                if (IsElementOutsidePage(pageHeight, 0))
+                                if (IsElementOutsidePage(carrierEndY, 0))
                                 {
                                     return canvas;
                                 }
