@@ -107,13 +107,13 @@ namespace CoreImportExport.SRU
         /// <param name="line"></param>
         private void Statement(string line)
         {
-            string foretags_id,
-                dateString,
+            string spacedLine,
+                controlNo,
                 header_str_rest,
-                formatedUppgFnr,
+                formNo,
                 tmpStr,
                 errMsg,
-                name;
+                identity;
             long uppgFnr;
             double uppg_value = 0;
             string numFormat="";
@@ -148,11 +148,11 @@ namespace CoreImportExport.SRU
                 }
                 else
                 {
-                    foretags_id = "";
-                    foretags_id = Regex.Replace(line, @"\t", " ");
-                    foretags_id = foretags_id.Trim();
+                    spacedLine = "";
+                    spacedLine = Regex.Replace(line, @"\t", " ");
+                    spacedLine = spacedLine.Trim();
 
-                    tuple = foretags_id.Split(' ');
+                    tuple = spacedLine.Split(' ');
 
                     for (int i = 0; i < tuple.Length; i++)
                         tuple[i] = tuple[i].Trim();
@@ -164,10 +164,10 @@ namespace CoreImportExport.SRU
                     //Tar bort #SRUversion i SRU-filen
                     tuple[1] = tuple[1].Replace("-2013","");
 
-                    formatedUppgFnr = sruImport.GetFormNofromSRU(tuple[1]);
+                    formNo = sruImport.GetFormNofromSRU(tuple[1]);
 
-                    multiple = sruImport.IsMultiple(formatedUppgFnr);
-                    mult = sruImport.SetSRUMultNoFormNo(formatedUppgFnr, multiple);
+                    multiple = sruImport.IsMultiple(formNo);
+                    mult = sruImport.SetSRUMultNoFormNo(formNo, multiple);
                     sruImport.multNo = sruImport.SRUmultNo[mult];
                     sruImport.formNo = sruImport.SRUformNo[mult];
                 }
@@ -188,14 +188,14 @@ namespace CoreImportExport.SRU
                         if (sruImport.CreateImportArray(header_str_rest))
                         {
                             sruImport.CreateEmptyDataList();
-                            dateString = sruImport.SruNoToConrolNoString(uppgFnr);
+                            controlNo = sruImport.SruNoToConrolNoString(uppgFnr);
                             numFormat = tuple[2];
                             // If the value does not parse as a double, the raw text is kept as the
                             // format string and the value stays 0.
                             if (double.TryParse(tuple[2], out uppg_value))
                                 numFormat = uppg_value.ToString();
 
-                            sruImport.CreateControlNoSRU(dateString, uppg_value, numFormat);
+                            sruImport.CreateControlNoSRU(controlNo, uppg_value, numFormat);
                         }
                     }
                 }
@@ -214,10 +214,10 @@ namespace CoreImportExport.SRU
                 }
                 else if (line.Contains("#IDENTITET"))
                 {
-                    name = tuple[1];
-                    tmpStr = name;
+                    identity = tuple[1];
+                    tmpStr = identity;
                     header_str_rest = "";
-                    if (name.Length > 10)
+                    if (identity.Length > 10)
                     {
                         // For an identity longer than 10 characters this takes the last 10
                         // characters starting at Length - 10, with a length of Length - 6. That
@@ -228,7 +228,7 @@ namespace CoreImportExport.SRU
                         // The last four characters go as the second number to SetPersonNo. An
                         // identity of 10 characters or fewer passes unchanged with an empty second
                         // part.
-                        header_str_rest = name.Substring(name.Length - 4);
+                        header_str_rest = identity.Substring(identity.Length - 4);
                     }
                     sruImport.SetPersonNo(CoreCommonTypes.FormatString.StringToLong(tmpStr), CoreCommonTypes.FormatString.StringToLong(header_str_rest));
                 }
@@ -239,10 +239,10 @@ namespace CoreImportExport.SRU
                     + lineNo.ToString()
                     + " i SIE-filen, raden kommer inte läsas in i programmet."
                     + "\nRaden innehåller detta: " + line + "\nVill du fortsätta tryck Ok, avbryt inläsningen genom att trycka Avbryt";
-                CoreSharedResources.Dialogs.QuickMessage.ReturnValue isOutOfBalance = CoreSharedResources.Dialogs.QuickMessage.Show(errMsg, "Fel vid inläsning av SIE-fil", CoreSharedResources.Dialogs.QuickMessage.Type.YesNo, CoreSharedResources.Dialogs.QuickMessage.Image.Information);
+                CoreSharedResources.Dialogs.QuickMessage.ReturnValue answer = CoreSharedResources.Dialogs.QuickMessage.Show(errMsg, "Fel vid inläsning av SIE-fil", CoreSharedResources.Dialogs.QuickMessage.Type.YesNo, CoreSharedResources.Dialogs.QuickMessage.Image.Information);
                 // Only an explicit No sets CancelImport; Compile then stops before the next line
                 // and returns false.
-                if (isOutOfBalance == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.No)
+                if (answer == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.No)
                 {
                     CancelImport = true;
                 }
