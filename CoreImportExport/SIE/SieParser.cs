@@ -110,7 +110,7 @@ namespace CoreImportExport.SIE
         {
             string[] words;
             string   text;
-            double   amount, location, year;
+            double   amount, startDate, endDate;
             long     accountNumber, sruNumber;
 
             try
@@ -118,8 +118,8 @@ namespace CoreImportExport.SIE
                 lineNo++;
                 words = new string[30];
                 amount = 0;
-                location = 0;
-                year = 0;
+                startDate = 0;
+                endDate = 0;
                 accountNumber = 0;
                 sruNumber = 0;
 
@@ -247,8 +247,8 @@ namespace CoreImportExport.SIE
                     // shown and the import goes on without a fiscal year.
                     if (nrWords == 4) //nitios blöa sie-fil. Tillåt inte något annat som daterad ska användas här.
                     {
-                        location = Double.Parse(words[2]);
-                        year = Double.Parse(words[3]);
+                        startDate = Double.Parse(words[2]);
+                        endDate = Double.Parse(words[3]);
                         if (Date.IsValidDate(words[2], 8) && Date.IsValidDate(words[3], 8)) 
                             valid = true;
                     }
@@ -258,10 +258,10 @@ namespace CoreImportExport.SIE
                         // A year number of 0 sets the current year and -1 the previous one. Other
                         // numbers are ignored.
                         if (amount == 0)
-                            sieImport.SetYear(location, year);
+                            sieImport.SetYear(startDate, endDate);
 
                         if (amount == -1)
-                            sieImport.SetLastYear(location, year);
+                            sieImport.SetLastYear(startDate, endDate);
                     }
                     else
                     {
