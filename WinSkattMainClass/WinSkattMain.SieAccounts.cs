@@ -40,26 +40,26 @@ namespace WinSkattMainClass
             string returnSRU = "";
             if (konto == "")
                 return returnSRU;
-            DataTable changeLocal;
+            DataTable table;
             int i;
-            DataRow changeField;
+            DataRow row;
 
 
             switch (tableName)
             {
                 case "SruIndelning":
 
-                    changeLocal = TableModel.GetTable("SruIndelning");
+                    table = TableModel.GetTable("SruIndelning");
                     // The first matching row wins, so where a single account and a range overlap,
                     // row order decides which SRU code is returned.
-                    for (i = 0; i < changeLocal.Rows.Count; i++)
+                    for (i = 0; i < table.Rows.Count; i++)
                     {
-                        changeField = changeLocal.Rows[i];
+                        row = table.Rows[i];
                         string[] sruRange;
                         string accountOrRange;
                         // Column 1 holds either a single account or a "from-to" range, and column
                         // 3 holds the SRU code.
-                        accountOrRange = changeField[1].ToString(); //konto/kontointervall
+                        accountOrRange = row[1].ToString(); //konto/kontointervall
 
                         if (accountOrRange.Contains("-"))
                         {
@@ -68,9 +68,9 @@ namespace WinSkattMainClass
                             int tempTo = int.Parse(sruRange[1]);
 
 
-                            if (WinSkattMain.AccountTester.IsAccountInAccounts(konto, changeField[1].ToString()))
+                            if (WinSkattMain.AccountTester.IsAccountInAccounts(konto, row[1].ToString()))
                             {
-                                returnSRU = changeField[3].ToString();
+                                returnSRU = row[3].ToString();
                                 return returnSRU;
                             }
                         }
@@ -80,7 +80,7 @@ namespace WinSkattMainClass
                             // "1930" and " 1930" are different accounts.
                             if (accountOrRange == konto)
                             {
-                                returnSRU = changeField[3].ToString();
+                                returnSRU = row[3].ToString();
                                 return returnSRU;
                             }
                         }
@@ -167,24 +167,24 @@ namespace WinSkattMainClass
             _checkSRU.Clear();
             showCHKSRU = false;
 
-            string retvalue = "";
+            string checkText = "";
 
-            DataTable changeLocal = TableModel.GetTable("SruKontroll");
-            DataRow changeField;
+            DataTable table = TableModel.GetTable("SruKontroll");
+            DataRow row;
             int i;
 
             //radera aktuell SRU-kontrollist
-            for (i = 0; i < changeLocal.Rows.Count; i++)
+            for (i = 0; i < table.Rows.Count; i++)
             {
-                changeField = changeLocal.Rows[i];
+                row = table.Rows[i];
 
                 // Only rows from the same form number and multiple number are removed, so control
                 // rows from other forms are kept.
-                if (changeField[6].ToString() == sieImport.formNo)
+                if (row[6].ToString() == sieImport.formNo)
                 {
-                    if (changeField[7].ToString() == sieImport.multNo.ToString())
+                    if (row[7].ToString() == sieImport.multNo.ToString())
                     {
-                        changeLocal.Rows.RemoveAt(i);
+                        table.Rows.RemoveAt(i);
                         // RemoveAt shifts the next row down into index i. Stepping back checks
                         // that row instead of skipping it.
                         i--;
@@ -197,28 +197,28 @@ namespace WinSkattMainClass
                 // Accounts with a zero closing balance are not listed.
                 if (sieKonto.UB != 0)
                 {
-                    changeField = changeLocal.NewRow();
+                    row = table.NewRow();
 
                     // Id ska ligga först för att kunna markera via radnr.
-                    changeField[0] = changeLocal.Rows.Count + 1;
-                    changeField[1] = sieKonto.kontoNo.ToString();
-                    changeField[2] = sieKonto.kontoName;
+                    row[0] = table.Rows.Count + 1;
+                    row[1] = sieKonto.kontoNo.ToString();
+                    row[2] = sieKonto.kontoName;
                     // The balance gets two decimals and at least one integer digit, for example
                     // 1234.5 becomes "1234.50" and 0.5 becomes "0.50".
-                    changeField[3] = String.Format("{0:##########0.00}", sieKonto.UB);
-                    changeField[4] = sieKonto.sruNo1.ToString();
-                    changeField[5] = sieKonto.sruNo2.ToString();
+                    row[3] = String.Format("{0:##########0.00}", sieKonto.UB);
+                    row[4] = sieKonto.sruNo1.ToString();
+                    row[5] = sieKonto.sruNo2.ToString();
 
                     //börja med att sätta sruKod till blankt
-                    if (changeField[4].ToString() == "0") changeField[4] = "";
-                    if (changeField[5].ToString() == "0") changeField[5] = "";
-                    changeField[6] = sieImport.formNo;
-                    changeField[7] = sieImport.multNo.ToString();
+                    if (row[4].ToString() == "0") row[4] = "";
+                    if (row[5].ToString() == "0") row[5] = "";
+                    row[6] = sieImport.formNo;
+                    row[7] = sieImport.multNo.ToString();
 
-                    changeLocal.Rows.Add(changeField); //lagt till 9/2 2012
+                    table.Rows.Add(row); //lagt till 9/2 2012
                     // Accepting after each add keeps Rows.Count current, so the next row's Id is
                     // one higher.
-                    changeLocal.AcceptChanges();
+                    table.AcceptChanges();
 
 
                     // An account whose first SRU code has no control number must be checked by
@@ -228,8 +228,8 @@ namespace WinSkattMainClass
                         showCHKSRU = true;
 
                         // Fields are joined with "¤", for example name¤1930¤Bank¤1234.5.
-                        retvalue = (sieKontoImport as CoreImportExport.SIE.SieImport).name + "¤" + sieKonto.kontoNo + "¤" + sieKonto.kontoName + "¤" + sieKonto.UB;
-                        _checkSRU.Add(retvalue);
+                        checkText = (sieKontoImport as CoreImportExport.SIE.SieImport).name + "¤" + sieKonto.kontoNo + "¤" + sieKonto.kontoName + "¤" + sieKonto.UB;
+                        _checkSRU.Add(checkText);
                     }
 
 
