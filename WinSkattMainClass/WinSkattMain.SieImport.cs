@@ -223,12 +223,12 @@ namespace WinSkattMainClass
 						// These page fields are read before the two pages are cleared and written
 						// back afterwards, so values not present in the export file survive the
 						// import.
-						string org_nr = AnyForm.GetXField(136000050, 1), 
-							besok_address = AnyForm.GetXField(136000051, 1), 
-							fax = AnyForm.GetXField(136000052, 1), 
-							forvaltning_no = AnyForm.GetXField(136005001, 1), 
-							forvaltning_skane = AnyForm.GetXField(136005002, 1), 
-							forvaltning_provinsen = AnyForm.GetXField(136005003, 1);
+						string dubblaTaxeringsArJa = AnyForm.GetXField(136000050, 1), 
+							dubblaTaxeringsArNej = AnyForm.GetXField(136000051, 1), 
+							datum = AnyForm.GetXField(136000052, 1), 
+							dubblaTaxeringsArJaSida3 = AnyForm.GetXField(136005001, 1), 
+							dubblaTaxeringsArNejSida3 = AnyForm.GetXField(136005002, 1), 
+							datumSida3 = AnyForm.GetXField(136005003, 1);
 						double ranta_avd = AnyForm.GetField(136000888, 1);
 
 						// Both the first page and page 3 are cleared; any new field on these pages
@@ -237,13 +237,13 @@ namespace WinSkattMainClass
 						FormModel.GetForm(formNo, multNo).GetPage((long)WinSkattFormPageEnum.Deklaration2_1).ClearFields();
 						FormModel.GetForm(formNo, multNo).GetPage((long)WinSkattFormPageEnum.Deklaration_3).ClearFields();
 
-						AnyForm.SetField(136000050, org_nr, 1);
-						AnyForm.SetField(136000051, besok_address, 1);
-						AnyForm.SetField(136000052, fax, 1);
+						AnyForm.SetField(136000050, dubblaTaxeringsArJa, 1);
+						AnyForm.SetField(136000051, dubblaTaxeringsArNej, 1);
+						AnyForm.SetField(136000052, datum, 1);
 						AnyForm.SetField(136000888, ranta_avd, 1);
-						AnyForm.SetField(136005001, forvaltning_no, 1);
-						AnyForm.SetField(136005002, forvaltning_skane, 1);
-						AnyForm.SetField(136005003, forvaltning_provinsen, 1);
+						AnyForm.SetField(136005001, dubblaTaxeringsArJaSida3, 1);
+						AnyForm.SetField(136005002, dubblaTaxeringsArNejSida3, 1);
+						AnyForm.SetField(136005003, datumSida3, 1);
 
 						break;
 
