@@ -324,34 +324,34 @@ namespace WinSkattMainClass
             }
 
             string[] delimiterChars = { "¤" };
-            int cshdFormLoop = 1;
+            int formCount = 1;
 
             // With 35 rows per form, the number of forms is rounded up. For example, 71 entries
             // give 71/35 = 2 plus 1 for the remainder, so 3 forms. An empty list still creates one
             // form.
             if (Instance._checkSIE.Count > 35)
             {
-                cshdFormLoop = Instance._checkSIE.Count / 35;
+                formCount = Instance._checkSIE.Count / 35;
                 if (Instance._checkSIE.Count % 35 != 0)
                 {
-                    cshdFormLoop += 1;
+                    formCount += 1;
                 }
             }
 
             int formsLoop = 1;
-            int tmdCount = 0;
+            int entryIndex = 0;
 
-            for (; formsLoop <= cshdFormLoop; formsLoop++)
+            for (; formsLoop <= formCount; formsLoop++)
             {
                 Instance.CreateForm(802, formsLoop);
                 Instance.CreateGUIForm(802, 0, 0, formsLoop);
 
                 // Fields 802000015 to 802000185 in steps of 5 make 35 rows, each with four columns
-                // at offsets 0 to 3. tmdCount is not reset between forms, so each form continues
+                // at offsets 0 to 3. entryIndex is not reset between forms, so each form continues
                 // where the previous one stopped.
-                for (long checkLoop = 802000015; checkLoop <= 802000185 && tmdCount < Instance._checkSIE.Count; tmdCount++, checkLoop += 5)
+                for (long checkLoop = 802000015; checkLoop <= 802000185 && entryIndex < Instance._checkSIE.Count; entryIndex++, checkLoop += 5)
                 {
-                    string tmpString = Instance._checkSIE[tmdCount].ToString();
+                    string tmpString = Instance._checkSIE[entryIndex].ToString();
 
                     // Each entry must contain at least four "¤"-separated parts, or indexing words
                     // throws.
