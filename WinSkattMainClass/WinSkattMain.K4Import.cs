@@ -862,14 +862,14 @@ namespace WinSkattMainClass
                                                                                                 {
                                                                                                     if (tempFieldValue_type != "D" && tempFieldValue_type != "L" && tempFieldValue_type != "F")
                                                                                                     {
-                                                                                                        string blanketkaka;
-                                                                                                        blanketkaka = fieldObjects[fieldObject].InnerText;
+                                                                                                        string fieldText;
+                                                                                                        fieldText = fieldObjects[fieldObject].InnerText;
                                                                                                         // Texts that name a .bmp file are image references
                                                                                                         // and are dropped.
-                                                                                                        if (blanketkaka.Contains(".bmp"))
+                                                                                                        if (fieldText.Contains(".bmp"))
                                                                                                             tempFieldText_value = "";
                                                                                                         else
-                                                                                                            tempFieldText_value = blanketkaka;
+                                                                                                            tempFieldText_value = fieldText;
                                                                                                     }
 
                                                                                                     string new_fieldno = "";
