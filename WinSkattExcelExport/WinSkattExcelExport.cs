@@ -603,8 +603,8 @@ namespace WinSkattExcelExport
             }
 
             int currentRow = 1;
-            double blCurrentTop = 0;
-            bool isFirst = false;
+            double currentBottom = 0;
+            bool rowHeightSet = false;
 
 			for (int c = 0; c < canvas.Children.Count; c++)
 			{
@@ -689,23 +689,23 @@ namespace WinSkattExcelExport
 				tb_text = tb_text.Replace("\r", "");
 
 				// Elements whose text is empty after removing carriage returns take no row and do
-				// not move blCurrentTop.
+				// not move currentBottom.
 				if (tb_text != "")
 				{
 					// Without saved rows, rows are stacked by comparing each top with the lowest
-					// bottom edge seen so far. The first text element, with blCurrentTop still 0,
+					// bottom edge seen so far. The first text element, with currentBottom still 0,
 					// goes in row 1.
-					if (blCurrentTop != 0)
+					if (currentBottom != 0)
 					{
-						double newTop = tb_top - blCurrentTop;
+						double gap = tb_top - currentBottom;
 						// The element starts exactly where the previous content ended, so it takes
 						// the next row with no spacer.
-						if (newTop == 0)
+						if (gap == 0)
 						{
 							currentRow++;
-							isFirst = false;
+							rowHeightSet = false;
 						}
-						else if (newTop > 0)
+						else if (gap > 0)
 						{
                             // A gap becomes a spacer row scaled like the text rows, and the text
                             // goes in the row after it. With excelPageHeight 750, realCanvasHeight
@@ -713,31 +713,31 @@ namespace WinSkattExcelExport
                             if (rows == null)
                             {
                                 currentRow++;
-                                double diffHeight = excelPageHeight * (newTop / realCanvasHeight);
+                                double diffHeight = excelPageHeight * (gap / realCanvasHeight);
                                 excelWorksheet.Row(currentRow).Height = diffHeight;
                                 excelWorksheet.Cells[currentRow, 1].Value = "";
                                 currentRow++;
-                                isFirst = false;
+                                rowHeightSet = false;
                             }
 						}
-                        else if(pageType.Contains("Worksheet") && newTop > -1)
+                        else if(pageType.Contains("Worksheet") && gap > -1)
                         {
                             currentRow++;
-                            isFirst = false;
+                            rowHeightSet = false;
                         }
 					}
 					// Only the first element placed in a row sets its height; later elements on
 					// the same row keep it.
-					if (!isFirst && rows == null)
+					if (!rowHeightSet && rows == null)
 					{
 						double blockHeight = excelPageHeight * (tb_height / realCanvasHeight);
 						excelWorksheet.Row(currentRow).Height = blockHeight;
-						isFirst = true;
+						rowHeightSet = true;
 					}
 					// This value only ever grows, so placement follows the order of
 					// canvas.Children. An element listed after a lower one but positioned higher
 					// lands on the current row.
-					blCurrentTop = Math.Max(blCurrentTop, tb_top + tb_height);
+					currentBottom = Math.Max(currentBottom, tb_top + tb_height);
 
 
 
@@ -824,7 +824,7 @@ namespace WinSkattExcelExport
             {
                 currentText = "noAdd";
                 // This fixed height scales font sizes: size 12 on a 1000-high page becomes 9.
-                double canvasHeight = 750;
+                double pageHeight = 750;
 
                 LoadingDlg.SetCurrentElement(i);
                 LoadingDlg.SetText("Konverterar sida " + (i + 1).ToString());
@@ -891,7 +891,7 @@ namespace WinSkattExcelExport
                             tb_width = tmpChild.DesiredSize.Width;
                             tb_height = tmpChild.DesiredSize.Height;
                             tb_text = tmpChild.Text;
-                            tb_fontSize = (float)(canvasHeight * (tmpChild.FontSize / realCanvasHeight));
+                            tb_fontSize = (float)(pageHeight * (tmpChild.FontSize / realCanvasHeight));
                             tb_fontFamily = tmpChild.FontFamily.Source;
                             tb_isItalic = tmpChild.FontStyle == System.Windows.FontStyles.Italic;
                             tb_isBold = tmpChild.FontWeight != System.Windows.FontWeights.Normal;
@@ -906,7 +906,7 @@ namespace WinSkattExcelExport
                             tb_width = tmpChild.DesiredSize.Width;
                             tb_height = tmpChild.DesiredSize.Height;
                             tb_text = tmpChild.Text;
-                            tb_fontSize = (float)(canvasHeight * (tmpChild.FontSize / realCanvasHeight));
+                            tb_fontSize = (float)(pageHeight * (tmpChild.FontSize / realCanvasHeight));
                             tb_fontFamily = tmpChild.FontFamily.Source;
                             tb_isItalic = tmpChild.FontStyle == System.Windows.FontStyles.Italic;
                             tb_isBold = tmpChild.FontWeight != System.Windows.FontWeights.Normal;
@@ -921,7 +921,7 @@ namespace WinSkattExcelExport
                             tb_width = tmpChild.DesiredSize.Width;
                             tb_height = tmpChild.DesiredSize.Height;
                             tb_text = MainCore.GetRichTextBoxText(tmpChild);
-                            tb_fontSize = (float)(canvasHeight * (tmpChild.FontSize / realCanvasHeight));
+                            tb_fontSize = (float)(pageHeight * (tmpChild.FontSize / realCanvasHeight));
                             tb_fontFamily = tmpChild.FontFamily.Source;
                             tb_isItalic = tmpChild.FontStyle == System.Windows.FontStyles.Italic;
                             tb_isBold = tmpChild.FontWeight != System.Windows.FontWeights.Normal;
@@ -1252,14 +1252,14 @@ namespace WinSkattExcelExport
                                     // Numbers are written and read with the current culture.
                                     // Positions come from clicks on the canvas and are not
                                     // negative, and the '-' split relies on that.
-                                    double width = double.Parse(split[1]);
-                                    currentPage.columns.Add(width);
+                                    double left = double.Parse(split[1]);
+                                    currentPage.columns.Add(left);
                                 }
                                 else if (currentProcessingLine.Contains("new Row"))
                                 {
                                     split = currentProcessingLine.Split('-');
-                                    double height = double.Parse(split[1]);
-                                    currentPage.rows.Add(height);
+                                    double top = double.Parse(split[1]);
+                                    currentPage.rows.Add(top);
                                 }
 
                                 currentProcessingLine = reader.ReadLine();
