@@ -780,9 +780,9 @@ namespace CoreMain
             TabControl activeTabCtrl = GetActiveTabCtrl();
             TabItem rootTabItem = GetRootTabItem();
 
-            TextBlock beloppText = new TextBlock();
-            beloppText.Margin = new Thickness(0, 0, 0, 0);
-            beloppText.TextTrimming = TextTrimming.CharacterEllipsis;
+            TextBlock headerText = new TextBlock();
+            headerText.Margin = new Thickness(0, 0, 0, 0);
+            headerText.TextTrimming = TextTrimming.CharacterEllipsis;
 
             Grid tmpGrid = new Grid();
             tmpGrid.MouseEnter += new MouseEventHandler(TabItemToFormMouseEnter);
@@ -804,20 +804,20 @@ namespace CoreMain
             string worksheetName = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetName(tmpFormNo);
             string visualFormName = CoreInfo.ApplicationInfo.FormInfo.GetVisualFormName(worksheetName);
 
-            beloppText.MaxWidth = 90;
+            headerText.MaxWidth = 90;
 
             long multCount = 0;
             for (long i = FormModel.GetFirstMultNo(tmpFormNo); i != 0; i = FormModel.GetNextMultNo(tmpFormNo, i))
                 multCount++;
 
-            beloppText.Text = visualFormName + " - " + multCount.ToString();
-            tmpGrid.Children.Add(beloppText);
+            headerText.Text = visualFormName + " - " + multCount.ToString();
+            tmpGrid.Children.Add(headerText);
             tmpTabItemToFormMult.Header = tmpGrid;
             tmpTabItemToFormMult.Name = worksheetName;
             tmpTabItemToFormMult.Tag = newMultNo;
             tmpTabItemToFormMult.Content = CreateGUIPage(tmpFormNo, tmpFormNo * 1000, 0, newMultNo);
 
-            int pos = GetTabItemIndexPos(tmpFormNo, newMultNo, beloppText.Text, activeTabCtrl);
+            int pos = GetTabItemIndexPos(tmpFormNo, newMultNo, headerText.Text, activeTabCtrl);
             activeTabCtrl.Items.Insert(pos, tmpTabItemToFormMult);
 
             UpdateNothingAddedMessageOnTab(activeTabCtrl.Parent as TabItem);
@@ -3251,9 +3251,9 @@ namespace CoreMain
         {
             TabItem tmpTabItemToFormMult = new TabItem();
 
-            TextBlock beloppText = new TextBlock();
-            beloppText.Margin = new Thickness(0, 0, 0, 0);
-            beloppText.TextTrimming = TextTrimming.CharacterEllipsis;
+            TextBlock headerText = new TextBlock();
+            headerText.Margin = new Thickness(0, 0, 0, 0);
+            headerText.TextTrimming = TextTrimming.CharacterEllipsis;
 
             Grid tmpGrid = new Grid();
 
@@ -3267,15 +3267,15 @@ namespace CoreMain
 
             bool isDialog = (int)CoreInfo.ApplicationInfo.FormInfo.GetSerie(formNo) == (int)Serie.DIALOGFORM;
 
-            beloppText.MaxWidth = 90;
+            headerText.MaxWidth = 90;
 
             long multCount = 0;
 
             for (long i = FormModel.GetFirstMultNo(formNo); i != 0; i = FormModel.GetNextMultNo(formNo, i))
                 multCount++;
 
-			beloppText.Text = isDialog ? multNo.ToString() : (multCount == 1 ? visualFormName : visualFormName + " - " + multCount.ToString());
-            tmpGrid.Children.Add(beloppText);
+			headerText.Text = isDialog ? multNo.ToString() : (multCount == 1 ? visualFormName : visualFormName + " - " + multCount.ToString());
+            tmpGrid.Children.Add(headerText);
             tmpTabItemToFormMult.Header = tmpGrid;
             tmpTabItemToFormMult.Name = worksheetName;
 
@@ -3287,7 +3287,7 @@ namespace CoreMain
             if (CoreInfo.ApplicationInfo.FormInfo.IsTabHidden(formNo))
                 tmpTabItemToFormMult.Visibility = Visibility.Collapsed;
 
-            int pos = GetTabItemIndexPos(formNo, multNo, beloppText.Text, tabCtrl);
+            int pos = GetTabItemIndexPos(formNo, multNo, headerText.Text, tabCtrl);
             tabCtrl.Items.Insert(pos, tmpTabItemToFormMult);
             tabCtrl.SelectedIndex = pos;
 
@@ -3561,9 +3561,9 @@ namespace CoreMain
 
             TabItem tmpTabItemToFormMult = new TabItem();
 
-            TextBlock beloppText = new TextBlock();
-            beloppText.Margin = new Thickness(0, 0, 0, 0);
-            beloppText.TextTrimming = TextTrimming.CharacterEllipsis;
+            TextBlock headerText = new TextBlock();
+            headerText.Margin = new Thickness(0, 0, 0, 0);
+            headerText.TextTrimming = TextTrimming.CharacterEllipsis;
 
             Grid tmpGrid = new Grid();
 
@@ -3575,7 +3575,7 @@ namespace CoreMain
 
             string visualFormName = CoreInfo.ApplicationInfo.FormInfo.GetVisualFormName(worksheetName);
 
-            beloppText.MaxWidth = 90;
+            headerText.MaxWidth = 90;
 
             long lastMult = FormModel.GetLastMultNo(formNo);
             long firstMult = FormModel.GetFirstMultNo(formNo);
@@ -3594,9 +3594,9 @@ namespace CoreMain
                 }
             }
 
-            beloppText.Text = visualFormName;
+            headerText.Text = visualFormName;
 
-            tmpGrid.Children.Add(beloppText);
+            tmpGrid.Children.Add(headerText);
             tmpTabItemToFormMult.Header = tmpGrid;
             tmpTabItemToFormMult.Name = worksheetName;
             tmpTabItemToFormMult.Tag = multNo;
