@@ -3313,8 +3313,8 @@ namespace CoreMain
 
             long noOfPages = GetFormNoOfPages(formNo);
 
-			string wsName = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetName(formNo) + "_1";
-			Canvas canvas = ((ControlTemplate)MainWindow.FindResource(wsName)).LoadContent() as Canvas;
+			string templateName = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetName(formNo) + "_1";
+			Canvas canvas = ((ControlTemplate)MainWindow.FindResource(templateName)).LoadContent() as Canvas;
 
 			for (int i = 1; i <= noOfPages; i++)
             {
@@ -4249,8 +4249,8 @@ namespace CoreMain
         /// </summary>
         public void BindFormToTemplate(long formNo, long pageNo, long fieldNo, long multNo, TabItem tmpTabItem)
         {
-            string worksheetName = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetName(formNo) + "_" + GetPageNo(formNo, pageNo);
-            ControlTemplate controlTemplate = mainWindow.FindResource(worksheetName) as ControlTemplate;
+            string templateName = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetName(formNo) + "_" + GetPageNo(formNo, pageNo);
+            ControlTemplate controlTemplate = mainWindow.FindResource(templateName) as ControlTemplate;
             ScrollViewer tmpScrollViewer = tmpTabItem.Content as ScrollViewer;
             Viewbox viewbox = tmpScrollViewer.Content as Viewbox;
 			Canvas tmpCanvas = viewbox.Child as Canvas;
@@ -4264,8 +4264,8 @@ namespace CoreMain
         /// </summary>
         public void BindAnyFormToTemplate(long formNo, long pageNo, long multNo, string contentCtrlName)
         {
-            string worksheetName = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetName(formNo) + "_" + GetPageNo(formNo, pageNo);
-            ControlTemplate controlTemplate = mainWindow.FindResource(worksheetName) as ControlTemplate;
+            string templateName = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetName(formNo) + "_" + GetPageNo(formNo, pageNo);
+            ControlTemplate controlTemplate = mainWindow.FindResource(templateName) as ControlTemplate;
             ContentControl contCtrl = mainWindow.FindName(contentCtrlName) as ContentControl;
             contCtrl.Template = controlTemplate;
             ProcessCreateFormControl(pageNo, fieldNo, multNo);
@@ -4637,9 +4637,9 @@ namespace CoreMain
             long worksheetNoInternal = long.Parse(wordParts[2]);
             long fieldno = long.Parse(wordParts[3]);
 
-            string worksheetName = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetName(FormNo) + "_" + worksheetNoInternal.ToString();
+            string templateName = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetName(FormNo) + "_" + worksheetNoInternal.ToString();
 
-            Canvas tmpCanvas2 = ((ControlTemplate)MainWindow.FindResource(worksheetName)).LoadContent() as Canvas;
+            Canvas tmpCanvas2 = ((ControlTemplate)MainWindow.FindResource(templateName)).LoadContent() as Canvas;
 
             TextBox tmpTargetMAIN = tmpCanvas2.FindName(target.Name) as TextBox;
             ScreenTipService.SetScreenTipHeader(target, ScreenTipService.GetScreenTipHeader(tmpTargetMAIN));
