@@ -3492,8 +3492,8 @@ namespace CoreMain
         /// </summary>
         public long GetPageNo(long aFormNo, long aPageNo)
         {
-            long tempFormNo = aFormNo * 1000;
-            long pageNo = aPageNo - tempFormNo;
+            long formStartPageNo = aFormNo * 1000;
+            long pageNo = aPageNo - formStartPageNo;
             if (pageNo > 0)
             {
                 pageNo = pageNo / 5 + 1;
@@ -4553,7 +4553,7 @@ namespace CoreMain
         /// </summary>
         public void SetupBerakningshjalpUIElements(object root)
         {
-            long worksheetNoInternal = (PageNo - (FormNo * 1000)) / 5 + 1;
+            long currentPageNoInWorksheet = (PageNo - (FormNo * 1000)) / 5 + 1;
             System.Data.DataTable dt = MainCore.BerakningshjalpObject.GetDataTable();
 
             List<object> objList = new List<object>();
@@ -4569,14 +4569,14 @@ namespace CoreMain
                     {
                         string[] wordParts = tmpTextBox.Name.Split('_');
 
-                        long wsNoInternal = long.Parse(wordParts[2]);
+                        long boxPageNoInWorksheet = long.Parse(wordParts[2]);
                         long fieldno = long.Parse(wordParts[3]);
 
                         for (int j = 0; j < dt.Rows.Count; j++)
                         {
                             System.Data.DataRow dr = dt.Rows[j];
                             if (FormNo == long.Parse(dr[1].ToString()) && MultNo == long.Parse(dr[2].ToString()) && PageNo == long.Parse(dr[3].ToString()) && fieldno == long.Parse(dr[4].ToString())
-                                && worksheetNoInternal == wsNoInternal)
+                                && currentPageNoInWorksheet == boxPageNoInWorksheet)
                             {
                                 SetupBerakningshjalpUIElement(tmpTextBox);
                                 break;
@@ -4634,10 +4634,10 @@ namespace CoreMain
 
             string[] wordParts = target.Name.Split('_');
 
-            long worksheetNoInternal = long.Parse(wordParts[2]);
+            long pageNoInWorksheet = long.Parse(wordParts[2]);
             long fieldno = long.Parse(wordParts[3]);
 
-            string templateName = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetName(FormNo) + "_" + worksheetNoInternal.ToString();
+            string templateName = CoreInfo.ApplicationInfo.FormInfo.GetWorksheetName(FormNo) + "_" + pageNoInWorksheet.ToString();
 
             Canvas tmpCanvas2 = ((ControlTemplate)MainWindow.FindResource(templateName)).LoadContent() as Canvas;
 
