@@ -3185,19 +3185,19 @@ namespace CoreMain
 
 			string tabControlID = CoreInfo.ApplicationInfo.FormInfo.GetMainTabCtrl_ID(formNo);
 
-			TabItem mainForm = null;
+			TabItem mainTabItem = null;
 			foreach (TabItem tItem in control.Items)
 			{
-				// Case-insensitive match. An unknown ID leaves mainForm null, and the line after
+				// Case-insensitive match. An unknown ID leaves mainTabItem null, and the line after
 				// the loop throws.
 				if (tItem.Name.ToUpper() == tabControlID.ToUpper())
 				{
-					mainForm = tItem;
+					mainTabItem = tItem;
 					break;
 				}                
 			}                
 
-			TabControl subControl = mainForm.Content as TabControl;
+			TabControl subControl = mainTabItem.Content as TabControl;
 			string subControlID = subControl.Name;
 
 			bool createMults = true;
@@ -3238,7 +3238,7 @@ namespace CoreMain
 					}
 				}
 			}
-			mainForm.IsSelected = true;
+			mainTabItem.IsSelected = true;
 
             return created;
         }
@@ -3928,9 +3928,9 @@ namespace CoreMain
 
             long webVersion;
             webVersion = GetWebVersion(urlVersion);
-            long appVersionString = long.Parse(appVersion.Replace(".", ""));
+            long appVersionNo = long.Parse(appVersion.Replace(".", ""));
 
-            if (CheckIfNewVersionExist(appVersionString, webVersion))
+            if (CheckIfNewVersionExist(appVersionNo, webVersion))
             {
                 string message = "Det finns en nyare version av programmet tillgänglig, vill du hämta den nu?";
                 QuickMessage.ReturnValue result = QuickMessage.Show(message, "", QuickMessage.Type.YesNo, QuickMessage.Image.Question);
