@@ -74,7 +74,7 @@ namespace CoreCommonTypes
         {
             string strUpg = "";
             string strStop = "";
-            bool getOut = false;
+            bool isWithin = false;
 
             // The range must be at least 17 characters, YYYYMMDD?YYYYMMDD. A shorter range, or an
             // empty date, returns false.
@@ -91,11 +91,11 @@ namespace CoreCommonTypes
                 if ((int.Parse(anskaffDate) >= int.Parse(strUpg))
                     && (int.Parse(anskaffDate) <= int.Parse(strStop)))
                 {
-                    getOut = true;
+                    isWithin = true;
                 }
             }
 
-            return getOut;
+            return isWithin;
         }
 
         public static string GetCurrentRYearBasUpgStop(string RYearB)
@@ -754,9 +754,9 @@ namespace CoreCommonTypes
                         // is treated as 20xx and anything later as 19xx. If the current year is
                         // 2024, for example, "340101" becomes 20340101 and "350101" becomes
                         // 19350101.
-                        long lngDiff = lngYear + 10;
+                        long lngCutoffYear = lngYear + 10;
 
-                        if (lngTempYear <= lngDiff)
+                        if (lngTempYear <= lngCutoffYear)
                             returnDate = "20" + shortDate;
                         else
                             returnDate = "19" + shortDate;
@@ -905,7 +905,7 @@ namespace CoreCommonTypes
         public static double GetExactAccountYearLength(string dates, bool isCountDay = false)
         {
             double noOfDays = Date.GetNoOfExactDaysBetweenDays(dates);
-            double noOfdDays = 365;
+            double noOfDaysInYear = 365;
             string d1 = "";
             string d2 = "";
 
@@ -939,7 +939,7 @@ namespace CoreCommonTypes
                     DateTime dt3 = new DateTime(y2, m2, day2);
 
                     if ((DateTime.Compare(dt1, dt2) <= 0) && (DateTime.Compare(dt2, dt3) <= 0))
-                        noOfdDays = 366;
+                        noOfDaysInYear = 366;
                 }
 
                 if (DateTime.IsLeapYear(y2))
@@ -949,7 +949,7 @@ namespace CoreCommonTypes
                     DateTime dt3 = new DateTime(y2, m2, day2);
 
                     if ((DateTime.Compare(dt1, dt2) <= 0) && (DateTime.Compare(dt2, dt3) <= 0))
-                        noOfdDays = 366;
+                        noOfDaysInYear = 366;
                 }
 
 
@@ -966,11 +966,11 @@ namespace CoreCommonTypes
                         if (noOfMonths != 0)
                             noOfYears = noOfMonths / 12;
                     }
-                    else if ((noOfDays != 0) && (noOfdDays != 0))
-                        noOfYears = noOfDays / noOfdDays;
+                    else if ((noOfDays != 0) && (noOfDaysInYear != 0))
+                        noOfYears = noOfDays / noOfDaysInYear;
                 }
-                else if ((noOfDays != 0) && (noOfdDays != 0))
-                    noOfYears = noOfDays / noOfdDays;
+                else if ((noOfDays != 0) && (noOfDaysInYear != 0))
+                    noOfYears = noOfDays / noOfDaysInYear;
             }
 
             return noOfYears;
@@ -1129,20 +1129,20 @@ namespace CoreCommonTypes
         public static string GetNextRakenAr(string rakenAr)
         {
             string RetRAr = rakenAr;
-            string d1 = "";
+            string endDate = "";
  
             // The new range starts the day after the current end and ends on that end date one
             // year later. For example, 20020101-20021231 gives 20030101-20031231. An input without
             // '-' throws here.
-            d1 = RetRAr.Split('-')[1];
+            endDate = RetRAr.Split('-')[1];
 
             string date = "";
 
-            date = date + AddXNoOfDays(d1, 1) + "-";
+            date = date + AddXNoOfDays(endDate, 1) + "-";
 
-            date = date + (int.Parse(d1.Substring(0, 4)) + 1).ToString();
+            date = date + (int.Parse(endDate.Substring(0, 4)) + 1).ToString();
 
-            date = date + d1.Substring(4);
+            date = date + endDate.Substring(4);
 
             return date;
         }
