@@ -358,11 +358,11 @@ namespace CoreEventManager
         if (formLastFocusedElements[i].formNo == formNo && formLastFocusedElements[i].multNo == multNo)
         {
           bool found = false;
-          for (int j = 0; j < formLastFocusedElements[i].fieldNos.Count; j++)
+          for (int j = 0; j < formLastFocusedElements[i].pageFields.Count; j++)
           {            
-            if (formLastFocusedElements[i].fieldNos[j].pageNo == pageNo)
+            if (formLastFocusedElements[i].pageFields[j].pageNo == pageNo)
             {
-              formLastFocusedElements[i].fieldNos[j].fieldNo = fieldNo;
+              formLastFocusedElements[i].pageFields[j].fieldNo = fieldNo;
               found = true;
               break;
             }
@@ -370,10 +370,10 @@ namespace CoreEventManager
 
           if (found == false)
           {
-            FormLastFocusedElement.PageField tmp = new FormLastFocusedElement.PageField();
-            tmp.pageNo = pageNo;
-            tmp.fieldNo = fieldNo;
-            formLastFocusedElements[i].fieldNos.Add(tmp);
+            FormLastFocusedElement.PageField pageField = new FormLastFocusedElement.PageField();
+            pageField.pageNo = pageNo;
+            pageField.fieldNo = fieldNo;
+            formLastFocusedElements[i].pageFields.Add(pageField);
           }
           
           return;
@@ -390,11 +390,11 @@ namespace CoreEventManager
       {
         if (formLastFocusedElements[i].formNo == formNo && formLastFocusedElements[i].multNo == multNo)
         {
-          for (int j = 0; j < formLastFocusedElements[i].fieldNos.Count; j++)
+          for (int j = 0; j < formLastFocusedElements[i].pageFields.Count; j++)
           {
-            if (formLastFocusedElements[i].fieldNos[j].pageNo == pageNo)
+            if (formLastFocusedElements[i].pageFields[j].pageNo == pageNo)
             {
-              return formLastFocusedElements[i].fieldNos[j].fieldNo;
+              return formLastFocusedElements[i].pageFields[j].fieldNo;
             }
           }
         }

@@ -9,7 +9,7 @@ namespace CoreEventManager
 
     public long multNo;
 
-    public List<PageField> fieldNos = new List<PageField>();
+    public List<PageField> pageFields = new List<PageField>();
     
     /// <summary>
     /// Starts the per-page list with the page and field passed in, so a new entry never has an
@@ -19,10 +19,10 @@ namespace CoreEventManager
     {
       this.formNo = FormNo;
       this.multNo = MultNo;
-      PageField tmp = new PageField();
-      tmp.fieldNo = FieldNo;
-      tmp.pageNo = PageNo;
-      fieldNos.Add(tmp);
+      PageField pageField = new PageField();
+      pageField.fieldNo = FieldNo;
+      pageField.pageNo = PageNo;
+      pageFields.Add(pageField);
     }
 
     /// <summary>
