@@ -159,11 +159,11 @@ namespace CoreCommonTypes
 
                 strTemp += array[0];
                 strTemp += array[1];
-                long temp = long.Parse(strTemp);
+                long shortYear = long.Parse(strTemp);
 
                 // Two-digit years above 50 are placed in the 1900s and all others in the 2000s.
                 // For example, "02-03" becomes "2002-2003" and "98-99" becomes "1998-1999".
-                if (temp > 50)
+                if (shortYear > 50)
                 {
                     longRYear += '1';
                     longRYear += '9';
@@ -182,8 +182,8 @@ namespace CoreCommonTypes
                 strTemp = "";
                 strTemp += array[5];
                 strTemp += array[6];
-                temp = long.Parse(strTemp);
-                if (temp > 50)
+                shortYear = long.Parse(strTemp);
+                if (shortYear > 50)
                 {
                     longRYear += '1';
                     longRYear += '9';

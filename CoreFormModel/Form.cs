@@ -233,10 +233,10 @@ namespace CoreFormModel
 
             for (int i = 0; i < pageSaveList.Count; i++)
             {
-                List<object> page = (List<object>)pageSaveList[i];
-                Page pageTemp = new Page();
-                pageTemp.FromSaveList(page);
-                this.PageList.Add(pageTemp);
+                List<object> savedPage = (List<object>)pageSaveList[i];
+                Page page = new Page();
+                page.FromSaveList(savedPage);
+                this.PageList.Add(page);
             }
         }
         #endregion
@@ -440,13 +440,13 @@ namespace CoreFormModel
                     return;
                 }
 
-                string[] temp = this.Link.Split(new char[1] { ',' } );
-                for (int i = 0; i < temp.Length; i++)  
+                string[] links = this.Link.Split(new char[1] { ',' } );
+                for (int i = 0; i < links.Length; i++)  
                 {
-                    if (temp[i] == _link)
+                    if (links[i] == _link)
                     {
                         this.Link = "";
-                        for (int j = 0; j < temp.Length; j++)
+                        for (int j = 0; j < links.Length; j++)
                         {
                             if (j != i)
                             {
@@ -454,7 +454,7 @@ namespace CoreFormModel
                                 {
                                     this.Link += ",";
                                 }
-                                this.Link += temp[j];
+                                this.Link += links[j];
                             }
                         }
                         break;

@@ -629,11 +629,11 @@ namespace CoreFormModel
             NoOfFields = long.Parse((string)saveList[actSaveListPos++]);
             PageNo = long.Parse((string)saveList[actSaveListPos++]);
             Type = long.Parse((string)saveList[actSaveListPos++]);
-            List<object> tmpList = (List<object>)saveList[actSaveListPos++];
+            List<object> fieldSaveLists = (List<object>)saveList[actSaveListPos++];
 
-            for (int i = 0; i < tmpList.Count; i++)
+            for (int i = 0; i < fieldSaveLists.Count; i++)
             {
-                List<object> fieldSaveList = tmpList[i] as List<object>;
+                List<object> fieldSaveList = fieldSaveLists[i] as List<object>;
                 Field field = new Field();
                 field.FromSaveList(fieldSaveList);
                 FieldList.Add(field);

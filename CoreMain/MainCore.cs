@@ -352,9 +352,9 @@ namespace CoreMain
             if (saveList != null)
             {
 
-                CoreTableModel.TableModel temp = new CoreTableModel.TableModel();
-                temp.FromSaveList(saveList[4] as List<object>);
-                return temp;
+                CoreTableModel.TableModel tableModel = new CoreTableModel.TableModel();
+                tableModel.FromSaveList(saveList[4] as List<object>);
+                return tableModel;
             }
             return null;
         }
@@ -1368,13 +1368,13 @@ namespace CoreMain
 	                    // measured to get its offset, then set back to its previous visibility.
 	                    if (adjustVisibility == System.Windows.Visibility.Collapsed)
 	                    {
-	                        System.Windows.Visibility tmp = (obj as UIElement).Visibility;
+	                        System.Windows.Visibility previousVisibility = (obj as UIElement).Visibility;
 	                        (obj as UIElement).Visibility = System.Windows.Visibility.Hidden;
 	                        (obj as UIElement).UpdateLayout();
 	                        (obj as UIElement).Measure(new System.Windows.Size(double.PositiveInfinity, double.PositiveInfinity));
 	                        gt = (obj as UIElement).TransformToAncestor(insertToCanvas);
 	                        p = gt.Transform(new Point(0, 0));
-	                        (obj as UIElement).Visibility = tmp;
+	                        (obj as UIElement).Visibility = previousVisibility;
 	                    }
 
 	                    Canvas.SetLeft(debugInfoObject, p.X);
@@ -1981,10 +1981,10 @@ namespace CoreMain
                         }
                         else if (variable == "BeloppRow")
                         {
-                            BerakningshjalpObject_Row tmp = new BerakningshjalpObject_Row();
-                            tmp.Specifikation = dr[6].ToString();
-                            tmp.Belopp = dr[7].ToString();
-                            rtnObj.BeloppRowList.Add(tmp);
+                            BerakningshjalpObject_Row beloppRow = new BerakningshjalpObject_Row();
+                            beloppRow.Specifikation = dr[6].ToString();
+                            beloppRow.Belopp = dr[7].ToString();
+                            rtnObj.BeloppRowList.Add(beloppRow);
                         }
                     }
                 }
