@@ -3878,12 +3878,7 @@ namespace CoreMain
         /// </summary>
         public bool CheckIfNewVersionExist(long appVersion, long urlVersion)
         {
-            long urlVersionLong;
-            long appVersionLong;
-            urlVersionLong = urlVersion;
-            appVersionLong = appVersion;
-
-            if (urlVersionLong > appVersionLong && urlVersionLong != 0)
+            if (urlVersion > appVersion && urlVersion != 0)
                 return true;
             else
                 return false;
