@@ -382,13 +382,13 @@ namespace WinSkattEventManager
 
       System.Windows.Controls.TabItem FormTab = WinSkattMain.Instance.MainWindow.FindName("FORM") as System.Windows.Controls.TabItem;
       int tabIndex = ((System.Windows.Controls.TabControl)FormTab.Parent).Items.IndexOf(FormTab);
-      // The balance sheet tab is represented in formsEntered by a pseudo form number of
+      // The forms tab is represented in formsEntered by a pseudo form number of
       // long.MaxValue minus its tab index. For tab index 2 that is 9223372036854775805, and
       // navigation to it focuses the tab instead of calling ShowForm.
-      long formNoBalansrakning = (long.MaxValue) - tabIndex;
+      long formNoFormTab = (long.MaxValue) - tabIndex;
       bool showForm = true;
 
-      if (form.FormNo == formNoBalansrakning)
+      if (form.FormNo == formNoFormTab)
       {        
         FormTab.Focus();
       }
@@ -413,10 +413,10 @@ namespace WinSkattEventManager
    
       System.Windows.Controls.TabItem FormTab = WinSkattMain.Instance.MainWindow.FindName("FORM") as System.Windows.Controls.TabItem;
       int tabIndex = ((System.Windows.Controls.TabControl)FormTab.Parent).Items.IndexOf(FormTab);
-      long formNoBalansrakning = (long.MaxValue) - tabIndex;
+      long formNoFormTab = (long.MaxValue) - tabIndex;
       bool showForm = true;
 
-      if (form.FormNo == formNoBalansrakning)
+      if (form.FormNo == formNoFormTab)
       {        
         FormTab.Focus();
       }
