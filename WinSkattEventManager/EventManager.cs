@@ -112,10 +112,10 @@ namespace WinSkattEventManager
     public object previous_object;
     public object previous_values;
 
-    public TreeDelete_Value(object _value, object _previous_values)
+    public TreeDelete_Value(object _previous_object, object _previous_values)
     {
       previous_values = _previous_values;
-      previous_object = _value;
+      previous_object = _previous_object;
     }
   }
 
