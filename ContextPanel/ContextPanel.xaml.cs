@@ -1216,63 +1216,63 @@ namespace ContextPanel
         private void FormManager_Print_Marked(object sender, RoutedEventArgs e)
         {
             // The PDF variant is recognised only by this exact button name. Any other button
-            // prints as XPS.
-            bool isXps=true;
+            // prints to the printer.
+            bool printToPaper=true;
             Button btn = sender as Button;
             if(btn.Name=="rbFormManager_Print_Marked_PDF")
             {
-                isXps=false;
+                printToPaper=false;
             }
 
             if (WinSkattMain.Instance.ActiveForm.PageNo == 1000)
             {
-                GeneralFormsInit.P_BILAGEHANTERARE_1_Init.GetActiveForm().PrintMarkedForms(isXps);
+                GeneralFormsInit.P_BILAGEHANTERARE_1_Init.GetActiveForm().PrintMarkedForms(printToPaper);
             }
             else
             {
-                GeneralFormsInit.P_BILAGEHANTERARE_2_Init.GetActiveForm().PrintMarkedForms(isXps);
+                GeneralFormsInit.P_BILAGEHANTERARE_2_Init.GetActiveForm().PrintMarkedForms(printToPaper);
             }
             e.Handled = true;
         }
 
         private void FormManager_Print_All(object sender, RoutedEventArgs e)
         {
-            // This follows the same XPS/PDF choice by button name as FormManager_Print_Marked.
-            bool isXps = true;
+            // This follows the same printer/PDF choice by button name as FormManager_Print_Marked.
+            bool printToPaper = true;
             Button btn = sender as Button;
             if (btn.Name == "rbFormManager_Print_All_PDF")
             {
-                isXps = false;
+                printToPaper = false;
             }
 
             if (WinSkattMain.Instance.ActiveForm.PageNo == 1000)
             {
-                GeneralFormsInit.P_BILAGEHANTERARE_1_Init.GetActiveForm().PrintAllForms(isXps);
+                GeneralFormsInit.P_BILAGEHANTERARE_1_Init.GetActiveForm().PrintAllForms(printToPaper);
             }
             else
             {
-                GeneralFormsInit.P_BILAGEHANTERARE_2_Init.GetActiveForm().PrintAllForms(isXps);
+                GeneralFormsInit.P_BILAGEHANTERARE_2_Init.GetActiveForm().PrintAllForms(printToPaper);
             }
             e.Handled = true;
         }
 
         private void FormManager_Print_Selected(object sender, RoutedEventArgs e)
         {
-            // This follows the same XPS/PDF choice by button name, here for the selected forms.
-            bool isXps = true;
+            // This follows the same printer/PDF choice by button name, here for the selected forms.
+            bool printToPaper = true;
             Button btn = sender as Button;
             if (btn.Name == "rbFormManager_Print_Selected_PDF")
             {
-                isXps = false;
+                printToPaper = false;
             }
 
             if (WinSkattMain.Instance.ActiveForm.PageNo == 1000)
             {
-                GeneralFormsInit.P_BILAGEHANTERARE_1_Init.GetActiveForm().PrintSelectedForms(isXps);
+                GeneralFormsInit.P_BILAGEHANTERARE_1_Init.GetActiveForm().PrintSelectedForms(printToPaper);
             }
             else
             {
-                GeneralFormsInit.P_BILAGEHANTERARE_2_Init.GetActiveForm().PrintSelectedForms(isXps);
+                GeneralFormsInit.P_BILAGEHANTERARE_2_Init.GetActiveForm().PrintSelectedForms(printToPaper);
             }
             e.Handled = true;
         }
