@@ -703,11 +703,11 @@ namespace FormInformation
                             }
                             else
                             {
-                                var none = CoreSharedResources.Dialogs.QuickMessage.Show("Vill du koppla 4315 till 4314? I annat fall kopplas den till 4620.", "BL Skatt 2013.5.107",
+                                var answer = CoreSharedResources.Dialogs.QuickMessage.Show("Vill du koppla 4315 till 4314? I annat fall kopplas den till 4620.", "BL Skatt 2013.5.107",
                                                     CoreSharedResources.Dialogs.QuickMessage.Type.ABORT_RETRY_IGNORE,
                                                     CoreSharedResources.Dialogs.QuickMessage.Image.QUESTION,
                                                     false, "");
-                                if (none == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
+                                if (answer == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
                                     refFormNo = 410;
                                 else
                                     refFormNo = 412;
@@ -803,11 +803,11 @@ namespace FormInformation
                             // If the user chooses BAA (ABORT), form 545 is created first when it
                             // is missing, so the link never points at an absent parent. Any other
                             // answer links BAR to 2S (137).
-                            var bar = CoreSharedResources.Dialogs.QuickMessage.Show("Vill du koppla BAR till beräkningsbilaga BAA för tillämpning av fållan? (i annat fall kopplas BAR till 2S)", "",
+                            var barAnswer = CoreSharedResources.Dialogs.QuickMessage.Show("Vill du koppla BAR till beräkningsbilaga BAA för tillämpning av fållan? (i annat fall kopplas BAR till 2S)", "",
                                                 CoreSharedResources.Dialogs.QuickMessage.Type.ABORT_RETRY_IGNORE,
                                                 CoreSharedResources.Dialogs.QuickMessage.Image.QUESTION,
                                                 false, "");
-                            if (bar == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
+                            if (barAnswer == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
                             {
                                 if (!WinSkattMainClass.WinSkattMain.Instance.AnyForm.FormExist(545, 0))
                                     WinSkattMainClass.WinSkattMain.Instance.CreateForm(545, 1);
@@ -1164,11 +1164,11 @@ namespace FormInformation
                             }
                             else
                             {
-                                var none = CoreSharedResources.Dialogs.QuickMessage.Show("Vill du koppla 4315 till 4314? I annat fall kopplas den till 4620.", "BL Skatt 2013.5.107",
+                                var answer = CoreSharedResources.Dialogs.QuickMessage.Show("Vill du koppla 4315 till 4314? I annat fall kopplas den till 4620.", "BL Skatt 2013.5.107",
                                                     CoreSharedResources.Dialogs.QuickMessage.Type.ABORT_RETRY_IGNORE,
                                                     CoreSharedResources.Dialogs.QuickMessage.Image.QUESTION,
                                                     false, "");
-                                if (none == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
+                                if (answer == CoreSharedResources.Dialogs.QuickMessage.ReturnValue.ABORT)
                                     refFormNo = 410;
                                 else
                                     refFormNo = 412;
