@@ -1735,10 +1735,10 @@ namespace WinSkattWarningManager
       string msgString = "";
       string descString = "";
 
-      double maxNEavdrPP = 0;
       double sumNEavdr = 0;
-      double maxN3Aavdr35P = 0;
       double sumN3Aavdr = 0;
+      double sumNEinkomst = 0;
+      double sumN3Ainkomst = 0;
 
       double avdragetPaBPN = 0;
       double sumAvdrag = 0;
@@ -1746,14 +1746,14 @@ namespace WinSkattWarningManager
       //nettointäkt NE + pensionspremier med max 35 procent nettointäkt
       for (long multNo = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(187); multNo != 0; multNo = WinSkattMain.Instance.AnyForm.GetNextMultNoInForm(187, multNo))
       {
-        maxNEavdrPP = maxNEavdrPP + WinSkattMain.Instance.AnyForm.GetField(187005062, multNo, null);
+        sumNEavdr = sumNEavdr + WinSkattMain.Instance.AnyForm.GetField(187005062, multNo, null);
         // The income base is net income plus the premiums and 187005063. The deduction is compared
         // against 12 000 + 35 % of its positive part. For example, a base of 100 000 allows 47
         // 000.
-        maxN3Aavdr35P = maxN3Aavdr35P + WinSkattMain.Instance.AnyForm.GetField(187005066, multNo, null) + WinSkattMain.Instance.AnyForm.GetField(187005062, multNo, null) + WinSkattMain.Instance.AnyForm.GetField(187005063, multNo, null);
+        sumNEinkomst = sumNEinkomst + WinSkattMain.Instance.AnyForm.GetField(187005066, multNo, null) + WinSkattMain.Instance.AnyForm.GetField(187005062, multNo, null) + WinSkattMain.Instance.AnyForm.GetField(187005063, multNo, null);
       }
 
-      if (maxNEavdrPP > 12000 + CTMath.PosValue(maxN3Aavdr35P) * 0.35)
+      if (sumNEavdr > 12000 + CTMath.PosValue(sumNEinkomst) * 0.35)
       {
         caseString = "Varning";
         msgString = "Du har gjort ett större avdrag än 12 000 + 35% av näringsinkomsten";
@@ -1765,13 +1765,13 @@ namespace WinSkattWarningManager
       //nettointäkt NEA + pensionspremier med max 35 procent nettointäkt
       for (long multNo = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(196); multNo != 0; multNo = WinSkattMain.Instance.AnyForm.GetNextMultNoInForm(196, multNo))
       {
-        sumNEavdr = sumNEavdr + WinSkattMain.Instance.AnyForm.GetField(196000026, multNo, null);
+        sumN3Aavdr = sumN3Aavdr + WinSkattMain.Instance.AnyForm.GetField(196000026, multNo, null);
         // The N3A base adds four fields, including the premium itself. The same 12 000 + 35 % rule
         // applies separately.
-        sumN3Aavdr = sumN3Aavdr + WinSkattMain.Instance.AnyForm.GetField(196000045, multNo, null) + WinSkattMain.Instance.AnyForm.GetField(196000026, multNo, null) + WinSkattMain.Instance.AnyForm.GetField(196000027, multNo, null) + WinSkattMain.Instance.AnyForm.GetField(196000048, multNo, null);
+        sumN3Ainkomst = sumN3Ainkomst + WinSkattMain.Instance.AnyForm.GetField(196000045, multNo, null) + WinSkattMain.Instance.AnyForm.GetField(196000026, multNo, null) + WinSkattMain.Instance.AnyForm.GetField(196000027, multNo, null) + WinSkattMain.Instance.AnyForm.GetField(196000048, multNo, null);
       }
 
-      if (sumNEavdr > 12000 + CTMath.PosValue(sumN3Aavdr) * 0.35)
+      if (sumN3Aavdr > 12000 + CTMath.PosValue(sumN3Ainkomst) * 0.35)
       {
         caseString = "Varning";
         msgString = "Du har gjort ett större avdrag än 12 000 + 35% av näringsinkomsten";
@@ -1785,7 +1785,7 @@ namespace WinSkattWarningManager
       if (WinSkattMain.Instance.AnyForm.FormExist(650, 1))
       {
         avdragetPaBPN = WinSkattMain.Instance.AnyForm.GetField(650000139, 1, null);
-        sumAvdrag = maxNEavdrPP + sumNEavdr;
+        sumAvdrag = sumNEavdr + sumN3Aavdr;
         // An empty BPN field skips the error, so only an entered BPN amount can be exceeded.
         if (!WinSkattMain.Instance.AnyForm.EmptyField(650000139, 1)
           && sumAvdrag > avdragetPaBPN)
