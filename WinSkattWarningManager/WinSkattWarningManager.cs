@@ -1370,10 +1370,10 @@ namespace WinSkattWarningManager
       multNo = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(formNo);
 
       // K8 names are checked only when no form 135 exists.
-      bool multNoAndFormExist_3K = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(135) != 0;
+      bool multNoAndFormExist_2 = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(135) != 0;
 
 
-      if (multNoAndFormExist_3K == false)
+      if (multNoAndFormExist_2 == false)
       {
         while (multNo != 0)
         {
@@ -1810,19 +1810,19 @@ namespace WinSkattWarningManager
       long formNo;
       long multNo;
       multNo = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(546);
-      long mult218 = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(545);
+      long multBAA = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(545);
 
 
       while (multNo != 0)
       {
-        // Each BAR is tested against every BAA. mult218 and foundFelLink are reset at the end of
+        // Each BAR is tested against every BAA. multBAA and foundFelLink are reset at the end of
         // each pass so the next BAR starts fresh.
-        if (mult218 != 0)
-          if (WinSkattMain.Instance.AnyForm.FormExist(545, mult218))
+        if (multBAA != 0)
+          if (WinSkattMain.Instance.AnyForm.FormExist(545, multBAA))
           {
-            for (; mult218 != 0; mult218 = WinSkattMain.Instance.AnyForm.GetNextMultNoInForm(545, mult218))
+            for (; multBAA != 0; multBAA = WinSkattMain.Instance.AnyForm.GetNextMultNoInForm(545, multBAA))
             {
-              if (WinSkattMain.Instance.AnyForm.FormModel.IsLinkedTo(546, multNo, 545, mult218))
+              if (WinSkattMain.Instance.AnyForm.FormModel.IsLinkedTo(546, multNo, 545, multBAA))
               {
                 foundFelLink = true;
               }
@@ -1843,7 +1843,7 @@ namespace WinSkattWarningManager
 
         foundFelLink = false;
         multNo = WinSkattMain.Instance.AnyForm.GetNextMultNoInForm(546, multNo);
-        mult218 = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(545);
+        multBAA = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(545);
       }
 
       //som ovan, men så att man kollar så ifall man har både FR och Ru bilagorna, endast RU-värdena ska 
@@ -2295,9 +2295,9 @@ namespace WinSkattWarningManager
       formToCheckList.Add(110);
 
 
-      for (int multNo = 0; multNo < formToCheckList.Count; multNo++)
+      for (int i = 0; i < formToCheckList.Count; i++)
       {
-        formNo = formToCheckList[multNo];
+        formNo = formToCheckList[i];
         if (WinSkattMain.Instance.AnyForm.FormExist(formNo, WinSkattMain.Instance.FormModel.GetFirstMultNo(formNo)))
         {
           long multipleNo = WinSkattMain.Instance.FormModel.GetFirstMultNo(formNo);
@@ -2795,8 +2795,8 @@ namespace WinSkattWarningManager
 
       // gör bara denna kollen om bilaga BRE finns och blankett NE finns.
 
-      long multNOBilagaN3A = 196;
-      long multNOForm1Temp = 0;
+      long formNOBilagaN3A = 196;
+      long multNOBilagaN3A = 0;
       double temp1_Rantefordelningsmedel = 0;
       double RantefordelningOverskottFran185 = 0;
       bool hasMoreThan50TSEK = false;
@@ -2804,7 +2804,7 @@ namespace WinSkattWarningManager
       if (WinSkattMain.Instance.AnyForm.FormExist(185, 1) &&
         WinSkattMain.Instance.AnyForm.FormExist(187, 1) &&
         WinSkattMain.Instance.AnyForm.FormModel.IsLinkedTo(185, 1, 187, 1) &&
-        WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(multNOBilagaN3A) != 0)
+        WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(formNOBilagaN3A) != 0)
       {
         // badControlNo keeps the first non-zero field in the order 185000050, 185000051,
         // 196005028, 196005030.
@@ -2817,32 +2817,32 @@ namespace WinSkattWarningManager
         if (RantefordelningsmedelTakbelopp != 0 && badControlNo == 0)
           badControlNo = 185000051;
 
-        multNOForm1Temp = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(multNOBilagaN3A);
-        while (multNOForm1Temp != 0 && hasMoreThan50TSEK == false)
+        multNOBilagaN3A = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(formNOBilagaN3A);
+        while (multNOBilagaN3A != 0 && hasMoreThan50TSEK == false)
         {
-          temp1_Rantefordelningsmedel += WinSkattMain.Instance.AnyForm.GetField(196005026, multNOForm1Temp, null);
-          RantefordelningsmedelBegransningsregel += WinSkattMain.Instance.AnyForm.GetField(196005028, multNOForm1Temp, null);
+          temp1_Rantefordelningsmedel += WinSkattMain.Instance.AnyForm.GetField(196005026, multNOBilagaN3A, null);
+          RantefordelningsmedelBegransningsregel += WinSkattMain.Instance.AnyForm.GetField(196005028, multNOBilagaN3A, null);
 
-          RantefordelningOverskottFran185 += WinSkattMain.Instance.AnyForm.GetField(196005030, multNOForm1Temp, null);
+          RantefordelningOverskottFran185 += WinSkattMain.Instance.AnyForm.GetField(196005030, multNOBilagaN3A, null);
           // flagga första fältet med värde
-          if (WinSkattMain.Instance.AnyForm.GetField(196005028, multNOForm1Temp, null) != 0
+          if (WinSkattMain.Instance.AnyForm.GetField(196005028, multNOBilagaN3A, null) != 0
             && badControlNo == 0)
           {
             badControlNo = 196005028;
           }
           // flagga första fältet med värde
-          if (WinSkattMain.Instance.AnyForm.GetField(196005030, multNOForm1Temp, null) != 0
+          if (WinSkattMain.Instance.AnyForm.GetField(196005030, multNOBilagaN3A, null) != 0
             && badControlNo == 0)
           {
             badControlNo = 196005030;
           }
 
-          if ((WinSkattMain.Instance.AnyForm.GetField(196005026, multNOForm1Temp, null) > -50000) && (WinSkattMain.Instance.AnyForm.GetField(196005026, multNOForm1Temp, null) > 50000))
+          if ((WinSkattMain.Instance.AnyForm.GetField(196005026, multNOBilagaN3A, null) > -50000) && (WinSkattMain.Instance.AnyForm.GetField(196005026, multNOBilagaN3A, null) > 50000))
           {
             hasMoreThan50TSEK = true;
           }
 
-          multNOForm1Temp = WinSkattMain.Instance.AnyForm.GetNextMultNoInForm(multNOBilagaN3A, multNOForm1Temp);
+          multNOBilagaN3A = WinSkattMain.Instance.AnyForm.GetNextMultNoInForm(formNOBilagaN3A, multNOBilagaN3A);
         }
         // om ingen N3A har mer än 50k
         if (hasMoreThan50TSEK == false)
@@ -2869,7 +2869,7 @@ namespace WinSkattWarningManager
               descString = "Du har både en NE och en N3A till din inkomstdeklaration.\n"
                 + "I en av förvärvskällorna överstiger kapitalunderlaget för räntefördelning 50 000 kr,\nmen totalt sett är det under 50 000. Du kan behöva korrigera detta manuellt";
 
-              messageList.Add(new FormMessage(caseString, msgString, descString, WinSkattMain.Instance.AnyForm.FormModel.GetForm(196, multNOForm1Temp), badControlNo));
+              messageList.Add(new FormMessage(caseString, msgString, descString, WinSkattMain.Instance.AnyForm.FormModel.GetForm(196, multNOBilagaN3A), badControlNo));
             }
           }
         }
@@ -2964,33 +2964,33 @@ namespace WinSkattWarningManager
       multNo = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(730);
       foundLinkToOurForm = false;
       ovrigtBelopp = 0;
-      long formNo3A = 0;
+      long multNo3A = 0;
       while (multNo != 0 && foundLinkToOurForm == false)
       {
-        formNo3A = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(196);
-        while (formNo3A != 0 && foundLinkToOurForm == false)
+        multNo3A = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(196);
+        while (multNo3A != 0 && foundLinkToOurForm == false)
         {
           // Connected to our pf "bunt"
-          if (WinSkattMain.Instance.AnyForm.FormModel.IsLinkedTo(730, multNo, 196, formNo3A))
+          if (WinSkattMain.Instance.AnyForm.FormModel.IsLinkedTo(730, multNo, 196, multNo3A))
           {
             ovrigtBelopp = WinSkattMain.Instance.AnyForm.GetField(730000016, multNo, null);
             foundLinkToOurForm = true;
           }
           if (foundLinkToOurForm == false)
-            formNo3A = WinSkattMain.Instance.AnyForm.GetNextMultNoInForm(196, formNo3A);
+            multNo3A = WinSkattMain.Instance.AnyForm.GetNextMultNoInForm(196, multNo3A);
         }
         multNo = WinSkattMain.Instance.AnyForm.GetNextMultNoInForm(730, multNo);
       }
 
-      // formNo3A stays on the linked N3A because the inner loop stops advancing once a link is
+      // multNo3A stays on the linked N3A because the inner loop stops advancing once a link is
       // found.
       if (foundLinkToOurForm == true &&
-        WinSkattMain.Instance.AnyForm.GetField(196000041, formNo3A, null) < ovrigtBelopp)
+        WinSkattMain.Instance.AnyForm.GetField(196000041, multNo3A, null) < ovrigtBelopp)
       {
         caseString = "Fel";
         msgString = "Du måste återföra periodiseringsfonden från tax 2007";
         descString = "Du måste minst återföra " + CoreCommonTypes.FormatString.DoubleToString(ovrigtBelopp) + "kr.\nDet är det belopp du satte av till periodiseringsfond vid 2007 års taxering.";
-        messageList.Add(new FormMessage(caseString, msgString, descString, WinSkattMain.Instance.AnyForm.FormModel.GetForm(196, formNo3A), 196000041));
+        messageList.Add(new FormMessage(caseString, msgString, descString, WinSkattMain.Instance.AnyForm.FormModel.GetForm(196, multNo3A), 196000041));
       }
 
       // 730 amounts are summed over all instances. The warning fires when NE plus N3A reversals
