@@ -788,7 +788,7 @@ namespace WinSkattWarningManager
           messageList.Add(new FormMessage(caseString, msgString, descString, null, -5));
         }
 
-        bool Over100ArGammal = CoreCommonTypes.FormatString.DoubleToBool(WinSkattMain.Instance.AnyForm.GetField(900000067, 1, null));
+        bool helAldersPension = CoreCommonTypes.FormatString.DoubleToBool(WinSkattMain.Instance.AnyForm.GetField(900000067, 1, null));
         string stringToCheck;
         string sPersonNo = WinSkattMain.Instance.BasInfo.PersonNo;
 
@@ -801,7 +801,7 @@ namespace WinSkattWarningManager
           stringToCheck = "19" + sPersonNo.Substring(0, 2);
           if (CoreCommonTypes.FormatString.StringToLong(stringToCheck) > CoreCommonTypes.FormatString.StringToLong("2012") - 60)
           {
-            if (Over100ArGammal)
+            if (helAldersPension)
             {
               caseString = "Varning";
               msgString = "Du har angivit att deklaranten har tagit ut hel ålderspension under hela 2012 (förtida uttag).";
@@ -1694,7 +1694,7 @@ namespace WinSkattWarningManager
       string msgString = "";
       string descString = "";
 
-      bool hasFN6 = false;
+      bool hasBN6LinkedToBRE = false;
 
       if (WinSkattMain.Instance.AnyForm.FormExist(585, 1) && WinSkattMain.Instance.AnyForm.FormExist(185, 1))
       {
@@ -1704,7 +1704,7 @@ namespace WinSkattWarningManager
           if (WinSkattMain.Instance.AnyForm.FormModel.IsLinkedTo(585, BN6multNo, 185, 1))
 
           {
-            hasFN6 = true;
+            hasBN6LinkedToBRE = true;
           }
 
           BN6multNo = WinSkattMain.Instance.AnyForm.GetNextMultNoInForm(585, BN6multNo);
@@ -1715,7 +1715,7 @@ namespace WinSkattWarningManager
         long FN6multNo = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(590);
 
         // FN6 instances linked directly to BRE are reported only once some BN6 is linked to BRE.
-        while (FN6multNo != 0 && hasFN6 != false)
+        while (FN6multNo != 0 && hasBN6LinkedToBRE != false)
         {
           if (WinSkattMain.Instance.AnyForm.FormModel.IsLinkedTo(590, FN6multNo, 185, 1))
           {
@@ -1806,7 +1806,7 @@ namespace WinSkattWarningManager
       string msgString = "";
       string descString = "";
 
-      bool foundFelLink = false;
+      bool foundBAALink = false;
       long formNo;
       long multNo;
       multNo = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(546);
@@ -1815,7 +1815,7 @@ namespace WinSkattWarningManager
 
       while (multNo != 0)
       {
-        // Each BAR is tested against every BAA. multBAA and foundFelLink are reset at the end of
+        // Each BAR is tested against every BAA. multBAA and foundBAALink are reset at the end of
         // each pass so the next BAR starts fresh.
         if (multBAA != 0)
           if (WinSkattMain.Instance.AnyForm.FormExist(545, multBAA))
@@ -1824,13 +1824,13 @@ namespace WinSkattWarningManager
             {
               if (WinSkattMain.Instance.AnyForm.FormModel.IsLinkedTo(546, multNo, 545, multBAA))
               {
-                foundFelLink = true;
+                foundBAALink = true;
               }
             }
           }
 
         // Without a link to BAA, a negative difference between 546000265 and 546000266 warns.
-        if (!foundFelLink)
+        if (!foundBAALink)
           if (WinSkattMain.Instance.AnyForm.GetField(546000265, multNo, null) -
             WinSkattMain.Instance.AnyForm.GetField(546000266, multNo, null) < 0)
           {
@@ -1841,7 +1841,7 @@ namespace WinSkattWarningManager
           }
 
 
-        foundFelLink = false;
+        foundBAALink = false;
         multNo = WinSkattMain.Instance.AnyForm.GetNextMultNoInForm(546, multNo);
         multBAA = WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(545);
       }
@@ -3027,18 +3027,18 @@ namespace WinSkattWarningManager
               controlNo = 196000041;
             }
 
-            bool NEglomt = false;
-            bool N3Aglomt = false;
+            bool NEkopplad = false;
+            bool N3Akopplad = false;
 
             if (WinSkattMain.Instance.AnyForm.IsLinked(187, 730))
             {
-              NEglomt = true;
+              NEkopplad = true;
             }
             if (WinSkattMain.Instance.AnyForm.IsLinked(196, 730))
             {
-              N3Aglomt = true;
+              N3Akopplad = true;
             }
-            if (!NEglomt && !N3Aglomt && lastFormNo != 0 && maxPeriodiseringsfond > (periodiseringsfondNE + summaPeriodiseringsfond))
+            if (!NEkopplad && !N3Akopplad && lastFormNo != 0 && maxPeriodiseringsfond > (periodiseringsfondNE + summaPeriodiseringsfond))
             {
               caseString = "Varning";
               msgString = "Kontrollera att periodiseringsfonderna är återförda från taxeringsår 2013";
