@@ -2065,7 +2065,7 @@ namespace WinSkattWarningManager
 
         // Each pair is read through GetOneOfTwoValues, and the six results are summed as service
         // income.
-        long dagsTiondel = (long)(WinSkattMain.Instance.AnyForm.GetOneOfTwoValues(102000010,
+        long inkomstTjanst = (long)(WinSkattMain.Instance.AnyForm.GetOneOfTwoValues(102000010,
           102000011, 1) + WinSkattMain.Instance.AnyForm.GetOneOfTwoValues(102000012,
           102000013, 1) + WinSkattMain.Instance.AnyForm.GetOneOfTwoValues(102000020,
           102000021, 1) + WinSkattMain.Instance.AnyForm.GetOneOfTwoValues(102000022,
@@ -2075,14 +2075,14 @@ namespace WinSkattWarningManager
         long pensionsPremier = (long)WinSkattMain.Instance.AnyForm.GetOneOfTwoValues(102000032, 102000033, 1);
 
         // 4400 × 100 = 440 000 is the income ceiling for this warning.
-        if (dagsTiondel < pensionsPremier && dagsTiondel + WinSkattMain.Instance.AnyForm.GetField(102000029, 1, null) -
+        if (inkomstTjanst < pensionsPremier && inkomstTjanst + WinSkattMain.Instance.AnyForm.GetField(102000029, 1, null) -
           (WinSkattMain.Instance.AnyForm.GetField(102000014, 1, null) +
           WinSkattMain.Instance.AnyForm.GetField(102000016, 1, null) +
           WinSkattMain.Instance.AnyForm.GetField(102000017, 1, null) +
           WinSkattMain.Instance.AnyForm.GetField(102000018, 1, null)) <= (4400 * 100))
         {
           long maxAvdrPP = pensionsPremier;
-          maxAvdrPP = (long)CTMath.MinValue((double)dagsTiondel, (double)maxAvdrPP);
+          maxAvdrPP = (long)CTMath.MinValue((double)inkomstTjanst, (double)maxAvdrPP);
 
           caseString = "Varning";
           msgString = "Inkomst av tjänst är lägre än yrkat allmänt avdrag";
@@ -2091,14 +2091,14 @@ namespace WinSkattWarningManager
             || (WinSkattMain.Instance.AnyForm.IsAnythingInField(102005029, 1) == true))
           {
             descString = "Du har fyllt i erlagd pensionsförsäkringspremie m.m. med " + CoreCommonTypes.FormatString.LongToString(pensionsPremier)
-               + " kr.\nEftersom inkomst av tjänst uppgår till " + CoreCommonTypes.FormatString.LongToString(dagsTiondel)
+               + " kr.\nEftersom inkomst av tjänst uppgår till " + CoreCommonTypes.FormatString.LongToString(inkomstTjanst)
                + " kr så är högsta tillåtna avdrag för pensionsförsäkringspremie m.m. " + CoreCommonTypes.FormatString.LongToString(maxAvdrPP)
                + " kr. Överstigande del av avdraget kan dras av som kostnad i näringsverksamheten";
           }
           else
           {
             descString = "Du har fyllt i erlagd pensionsförsäkringspremie m.m. med " + CoreCommonTypes.FormatString.LongToString(pensionsPremier)
-            + " kr.\nEftersom inkomst av tjänst uppgår till " + CoreCommonTypes.FormatString.LongToString(dagsTiondel)
+            + " kr.\nEftersom inkomst av tjänst uppgår till " + CoreCommonTypes.FormatString.LongToString(inkomstTjanst)
             + " kr så är högsta tillåtna avdrag för pensionsförsäkringspremie m.m. "
             + CoreCommonTypes.FormatString.LongToString(maxAvdrPP) + " kr.";
           }
