@@ -62,11 +62,11 @@ namespace CoreInfo
         /// example from the date conversion, is swallowed, so a failed field keeps its previous
         /// value.
         /// </summary>
-        public void SetAppDataFromImport(string obj, string value)
+        public void SetAppDataFromImport(string tag, string value)
         {
             try
             {
-                switch(obj)
+                switch(tag)
                 {
                     // Setting RakenAr creates the first fiscal year entry if the list is empty.
                     case "AppData.RakenAr":

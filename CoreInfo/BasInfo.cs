@@ -121,11 +121,11 @@ namespace CoreInfo
 		/// Applies one imported field by key. Unknown keys are ignored. Any exception, such as a
 		/// non-numeric NoAdressFormat, is swallowed, so that field just keeps its old value.
 		/// </summary>
-		public void SetBasInfoFromImport(string obj, string value)
+		public void SetBasInfoFromImport(string tag, string value)
 		{
 			try
 			{
-				switch (obj)
+				switch (tag)
 				{
 					case "BasInfo.Name":
 						Name = value;
