@@ -692,17 +692,17 @@ namespace CoreInfo
                     foreach(object[] objs in _appDataList)
                     {
                         string name = (string)objs[0];
-                        string vB = (string)objs[1];
+                        string oldValue = (string)objs[1];
 
                         object[] newObjs = (object[])value;
                         string newName = (string)newObjs[0];
-                        string vA = (string)newObjs[1];
+                        string newValue = (string)newObjs[1];
 
                         if (name == newName)
                         {
-                            if (vB != vA)
+                            if (oldValue != newValue)
                             {
-                                objs[1] = vA;
+                                objs[1] = newValue;
                             }
                             return;
                         }
