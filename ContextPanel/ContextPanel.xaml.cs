@@ -701,7 +701,7 @@ namespace ContextPanel
             long form = WinSkattMain.Instance.FormNo;
             long mult = WinSkattMain.Instance.MultNo;
 
-            // A stored status of true means the date box is currently shown, so the label offers
+            // A stored status of true means the date box is currently hidden, so the label offers
             // the opposite action.
             bool read_value = WinSkattMain.Instance.AppData.GetContextButtonStatus(form, mult, "rbK4Datum");
           
