@@ -453,14 +453,14 @@ namespace CommonWinSkattFunctions
         {
             if (sumChildForm == false)
             {
-                for (long childMultNo = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(fatherFormNo); childMultNo != 0; childMultNo = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetNextMultNoInForm(fatherFormNo, childMultNo))
+                for (long fatherMultNo = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(fatherFormNo); fatherMultNo != 0; fatherMultNo = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetNextMultNoInForm(fatherFormNo, fatherMultNo))
                 {
-                    if (FormModel.IsLinkedTo(childFormNo, GetMultNo(), fatherFormNo, childMultNo))
+                    if (FormModel.IsLinkedTo(childFormNo, GetMultNo(), fatherFormNo, fatherMultNo))
                     {
-                        var childForm = FormModel.GetForm(fatherFormNo, childMultNo);
+                        var fatherForm = FormModel.GetForm(fatherFormNo, fatherMultNo);
                         // The temporary worksheet must be preprocessed before SumAll and released
                         // after it, for each linked copy.
-                        var sumWorksheet = WinSkattFormWorksheet.SetupTemporary(childForm.GetFirstPageNo(), childForm.MultNo);
+                        var sumWorksheet = WinSkattFormWorksheet.SetupTemporary(fatherForm.GetFirstPageNo(), fatherForm.MultNo);
                         sumWorksheet.FarPreProcessForm();
                         sumWorksheet.SumAll();
                         WinSkattFormWorksheet.CleanTemporary(sumWorksheet);
@@ -469,11 +469,11 @@ namespace CommonWinSkattFunctions
             }
             else
             {
-                for (long superMultNo = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(childFormNo); superMultNo != 0; superMultNo = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetNextMultNoInForm(childFormNo, superMultNo))
+                for (long childMultNo = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(childFormNo); childMultNo != 0; childMultNo = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetNextMultNoInForm(childFormNo, childMultNo))
                 {
-                    if (FormModel.IsLinkedTo(childFormNo, superMultNo, fatherFormNo, GetMultNo()))
+                    if (FormModel.IsLinkedTo(childFormNo, childMultNo, fatherFormNo, GetMultNo()))
                     {
-                        var childForm = FormModel.GetForm(childFormNo, superMultNo);
+                        var childForm = FormModel.GetForm(childFormNo, childMultNo);
                         var sumWorksheet = WinSkattFormWorksheet.SetupTemporary(childForm.GetFirstPageNo(), childForm.MultNo);
                         sumWorksheet.FarPreProcessForm();
                         sumWorksheet.SumAll();
