@@ -511,7 +511,7 @@ namespace SkatteberakningMain
 			double days2;
 			double days3;
 			double summaRanta2;
-			double endDate;
+			double totalRanta;
            
            if (skattRiktighet > 0)
            {
@@ -526,7 +526,7 @@ namespace SkatteberakningMain
                        days3 = 0;
                        summaRanta = 0;
                        summaRanta2 = 0;
-                       endDate = 0;
+                       totalRanta = 0;
                        // The rate change came before the decision date: the early period is split
                        // at the change date, and only the changed rate is used after the decision.
                        if (FormatString.StringToDouble(aBasRantaDatum) < FormatString.StringToDouble(aBeslutAllDatum))
@@ -541,7 +541,7 @@ namespace SkatteberakningMain
                            if (skattErsattning > 0)
                            {
                                summaRanta2 = CTMath.PosValue(skattErsattning) * aAndradBasRanta / 100 * days3 / 365;
-                               endDate = summaRanta + summaRanta2;
+                               totalRanta = summaRanta + summaRanta2;
                            }
                            else
                            {
@@ -567,11 +567,11 @@ namespace SkatteberakningMain
                                    if (summaRanta2 > summaRanta)
                                    {
                                        utdata.kiRantaIsIntakt = true;
-                                       endDate = summaRanta2 - summaRanta;
+                                       totalRanta = summaRanta2 - summaRanta;
                                    }
                                    else
                                    {
-                                       endDate = summaRanta - summaRanta2;
+                                       totalRanta = summaRanta - summaRanta2;
                                    }
                                }
                            }
@@ -588,7 +588,7 @@ namespace SkatteberakningMain
                            if (skattErsattning > 0)
                            {
                                summaRanta2 = CTMath.PosValue(skattErsattning) * basRanta / 100 * days2 / 365 + CTMath.PosValue(skattErsattning) * aAndradBasRanta / 100 * days3 / 365;
-                               endDate = summaRanta + summaRanta2;
+                               totalRanta = summaRanta + summaRanta2;
                            }
                            else
                            {
@@ -612,35 +612,35 @@ namespace SkatteberakningMain
                                    if (summaRanta2 > summaRanta)
                                    {
                                        utdata.kiRantaIsIntakt = true;
-                                       endDate = summaRanta2 - summaRanta;
+                                       totalRanta = summaRanta2 - summaRanta;
                                    }
                                    else
                                    {
-                                       endDate = summaRanta - summaRanta2;
+                                       totalRanta = summaRanta - summaRanta2;
                                    }
                                }
                            }
                        }
 
-                       this.indata.kiRantaBeraknad = endDate;
+                       this.indata.kiRantaBeraknad = totalRanta;
                    }
                    else
                    {
                        // No rate-change date: one rate for the whole period.
-                       double endDate2 = 0;
-                       double earlyDays = 0;
+                       double totalRanta2 = 0;
+                       double earlyRanta = 0;
                        double days4 = 0;
 
                        days3 = CTMath.PosValue(Date.GetNoOfDaysBetweenTwoDates(Date.XDate2dDate(aBaseratPa), Date.XDate2dDate(aBeslutAllDatum)));
 
                        days4 = CTMath.PosValue(Date.GetNoOfDaysBetweenTwoDates(Date.XDate2dDate(aBeslutAllDatum), Date.XDate2dDate(aBetalningsDatum)));
 
-                       earlyDays = CTMath.PosValue(skattRiktighet - 30000) * basRanta / 100 * days3 / 365;
+                       earlyRanta = CTMath.PosValue(skattRiktighet - 30000) * basRanta / 100 * days3 / 365;
 
                        if (skattErsattning > 0)
                        {
                            summaRanta = CTMath.PosValue(skattErsattning) * basRanta / 100 * days4 / 365;
-                           endDate2 = earlyDays + summaRanta;
+                           totalRanta2 = earlyRanta + summaRanta;
                        }
                        else
                        {
@@ -662,19 +662,19 @@ namespace SkatteberakningMain
                                days4 = CTMath.PosValue(Date.GetNoOfDaysBetweenTwoDates(Date.XDate2dDate(aBasRantaDatum), Date.XDate2dDate(edate)));
                                summaRanta2 = skattErsattning * basRanta * (0.45) / 100 * days3 / 365 + skattErsattning * aAndradBasRanta * (0.45) / 100 * days4 / 365;
                                
-                               if (summaRanta2 > earlyDays)
+                               if (summaRanta2 > earlyRanta)
                                {
                                    utdata.kiRantaIsIntakt = true;
-                                   endDate2 = summaRanta2 - earlyDays;
+                                   totalRanta2 = summaRanta2 - earlyRanta;
                                }
                                else
                                {
-                                   endDate2 = earlyDays - summaRanta2;
+                                   totalRanta2 = earlyRanta - summaRanta2;
                                }
                            }
                        }
 
-                       this.indata.kiRantaBeraknad = endDate2;
+                       this.indata.kiRantaBeraknad = totalRanta2;
                    }
 
                    // Each branch writes kiRantaBeraknad and returns, so no later code in the
@@ -685,7 +685,7 @@ namespace SkatteberakningMain
                {
                    // Remaining tax of 30000 or less: no early interest, only interest from the
                    // decision date on the open balance.
-                   double endDate3 = 0;
+                   double basRantaDays = 0;
                    string nData = "";
 
                    string aPayBackDatum = this.indata.kiRantaBeslutsDatum.Replace("-", "");
@@ -716,21 +716,21 @@ namespace SkatteberakningMain
 
                    if (aBasRantaDatum.Length > 0 && FormatString.StringToDouble(aBasRantaDatum) >= FormatString.StringToDouble(aBeslutAllDatum))
                    {
-                       endDate3 = 0;
+                       basRantaDays = 0;
                        // Interest days at the base rate run only up to the change date, unless
                        // that date is after the payment date.
                        if (FormatString.StringToDouble(aBasRantaDatum) > FormatString.StringToDouble(aBetalningsDatum))
                        {
-                           endDate3 = CTMath.PosValue(Date.GetNoOfDaysBetweenTwoDates(Date.XDate2dDate(
+                           basRantaDays = CTMath.PosValue(Date.GetNoOfDaysBetweenTwoDates(Date.XDate2dDate(
                                aBeslutAllDatum), Date.XDate2dDate(nData)));
                        }
                        else
                        {
-                           endDate3 = CTMath.PosValue(Date.GetNoOfDaysBetweenTwoDates(Date.XDate2dDate(
+                           basRantaDays = CTMath.PosValue(Date.GetNoOfDaysBetweenTwoDates(Date.XDate2dDate(
                                aBeslutAllDatum), Date.XDate2dDate(aBasRantaDatum)));
                        }
                        double days5 = CTMath.PosValue(Date.GetNoOfDaysBetweenTwoDates(Date.XDate2dDate(aBasRantaDatum), Date.XDate2dDate(nData)));
-                       summaRanta = skattErsattning * basRanta * delval / 100 * endDate3 / 365 + skattErsattning * aAndradBasRanta * delval / 100 * days5 / 365;
+                       summaRanta = skattErsattning * basRanta * delval / 100 * basRantaDays / 365 + skattErsattning * aAndradBasRanta * delval / 100 * days5 / 365;
 
                        this.indata.kiRantaBeraknad = summaRanta;
                        return;
@@ -799,13 +799,13 @@ namespace SkatteberakningMain
                }
                else
                {
-                   double endDate4 = CTMath.PosValue(Date.GetNoOfDaysBetweenTwoDates(Date.XDate2dDate(
+                   double earlyDays = CTMath.PosValue(Date.GetNoOfDaysBetweenTwoDates(Date.XDate2dDate(
                        aBaseratPa), Date.XDate2dDate(aBeslutAllDatum)));
 
                    double days7 = CTMath.PosValue(Date.GetNoOfDaysBetweenTwoDates(Date.XDate2dDate(
                        aBeslutAllDatum), Date.XDate2dDate(aDateNew)));
 
-                   double summaRanta4 = skattRiktighet * basRanta * 0.45 / 100 * endDate4 / 365 + skattErsattning * basRanta * 0.45 / 100 * days7 / 365;
+                   double summaRanta4 = skattRiktighet * basRanta * 0.45 / 100 * earlyDays / 365 + skattErsattning * basRanta * 0.45 / 100 * days7 / 365;
 
                    this.indata.kiRantaBeraknad = summaRanta4;
                    return;
