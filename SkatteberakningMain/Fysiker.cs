@@ -2637,16 +2637,16 @@ namespace SkatteberakningMain
 		/// <returns></returns>
 		public virtual double GetStatligInkomstSkatt(double aSkattepliktigInkomst)
 		{
-			// The names are crossed: the high-rate part goes into statligSkatt25Skatt, and the
-			// low-rate part into statligSkatt20Skatt.
-			double a20TaxUtdata = CTMath.PosValue(indata.INKOMST_PROCENT_HIGH
+			// The high-rate part goes into statligSkatt25Skatt, and the low-rate part into
+			// statligSkatt20Skatt.
+			double a25TaxUtdata = CTMath.PosValue(indata.INKOMST_PROCENT_HIGH
 				* (aSkattepliktigInkomst - indata.BRYTPUNKT_HIGH));
-			utdata.statligSkatt25Skatt = a20TaxUtdata;
-			double a25TaxUtdata = CTMath.PosValue(indata.INKOMST_PROCENT
+			utdata.statligSkatt25Skatt = a25TaxUtdata;
+			double a20TaxUtdata = CTMath.PosValue(indata.INKOMST_PROCENT
 				* (CTMath.MinValue(aSkattepliktigInkomst, indata.BRYTPUNKT_HIGH) - indata.BRYTPUNKT));
-			utdata.statligSkatt20Skatt = a25TaxUtdata;
+			utdata.statligSkatt20Skatt = a20TaxUtdata;
 
-			return (a25TaxUtdata + a20TaxUtdata);
+			return (a20TaxUtdata + a25TaxUtdata);
 		}
 
 		/// <summary>
