@@ -260,32 +260,32 @@ namespace SkatteberakningMain{
     /// </summary>
     public override double CalcFastighetReduction()
     {
-      double normalisratavdrag = 0;
-      double stamp = 0;
-      double kommunalbeskattad = 0;
+      double skattInk = 0;
+      double skattKap = 0;
+      double sumIncomeCap = 0;
       double kvarsatt = 0;
       double fastighetsreduktion = 0;
-      double ok = 0;
+      double threshold = 0;
 
-      normalisratavdrag = utdataNew.SkattepliktigInkomst * 0.04;
-      stamp = utdataNew.InkomstKap * 0.04;
-      kommunalbeskattad = normalisratavdrag + CTMath.PosValue(stamp);
+      skattInk = utdataNew.SkattepliktigInkomst * 0.04;
+      skattKap = utdataNew.InkomstKap * 0.04;
+      sumIncomeCap = skattInk + CTMath.PosValue(skattKap);
       // Scales the fixed 2800 by the ratio of BASBELOPP to 41000, rounded to 4 decimals. Example:
       // 44500 / 41000 = 1.0854, giving 2800 × 1.0854 = 3039.12, rounded down to 3039.
-      double PGaTjanst = indataNew.BASBELOPP / 41000.0;
-      PGaTjanst = CTMath.RoundDecimals(4, PGaTjanst);
+      double basbeloppKvot = indataNew.BASBELOPP / 41000.0;
+      basbeloppKvot = CTMath.RoundDecimals(4, basbeloppKvot);
       // The threshold is the larger of the scaled amount and 4% of taxable plus capital income.
       // Negative capital income is clamped so it cannot lower the threshold.
-      ok = CTMath.MaxValue(CTMath.RoundDown(2800 * PGaTjanst), kommunalbeskattad);
+      threshold = CTMath.MaxValue(CTMath.RoundDown(2800 * basbeloppKvot), sumIncomeCap);
 
       // A value of 1 uses the full rate of 0.75%. Any other value uses the half rate of 0.375%.
       if (indataNew.helEllerHalvFastighetSkatt == 1)
       {
-        kvarsatt = CTMath.RoundDown(utdataNew.underlagFastighetReduktion * 0.0075) - ok;
+        kvarsatt = CTMath.RoundDown(utdataNew.underlagFastighetReduktion * 0.0075) - threshold;
       }
       else
       {
-        kvarsatt = CTMath.RoundDown(utdataNew.underlagFastighetReduktion * 0.00375) - ok;
+        kvarsatt = CTMath.RoundDown(utdataNew.underlagFastighetReduktion * 0.00375) - threshold;
       }
       fastighetsreduktion = CTMath.PosValue(kvarsatt);
 
