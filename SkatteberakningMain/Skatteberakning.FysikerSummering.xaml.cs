@@ -1236,14 +1236,14 @@ namespace SkatteberakningMain
             WinSkattMain.Instance.AnyForm.SetField(931035005, CTMath.MaxValue(WinSkattMain.Instance.AnyForm.GetField(931035003), WinSkattMain.Instance.AnyForm.GetField(931035004))); //NE1-85 Fastighetsavgiftens underlag med minsta-regeln
             // The 4-decimal round-down leaves 1.1375 as is. 1.1375 × 6000 = 6825, and 6825 /
             // 0.0075 = 910000.
-            double basbelopp = CTMath.RoundDecimalsDown(4, 1.1375);
-            double grundavdragsTak = CTMath.Round(basbelopp * 6000);
-            double outcome = CTMath.Round(grundavdragsTak / 0.0075);
+            double quotient = CTMath.RoundDecimalsDown(4, 1.1375);
+            double feeCap = CTMath.Round(quotient * 6000);
+            double valueLimit = CTMath.Round(feeCap / 0.0075);
             // The base is the smaller of 910000 per value unit and the entered base. With no
             // entered base it is 0 whatever the units. For example, 2 units and a base of 1500000
             // give 1500000.
             if (WinSkattMain.Instance.AnyForm.GetField(900000132) != 0)
-                WinSkattMain.Instance.AnyForm.SetField(931035006, CTMath.MinValue(outcome * WinSkattMain.Instance.AnyForm.GetField(900000133), WinSkattMain.Instance.AnyForm.GetField(900000132)));   // Fastighetsavgiftens underlag SINK4 NE1-35 
+                WinSkattMain.Instance.AnyForm.SetField(931035006, CTMath.MinValue(valueLimit * WinSkattMain.Instance.AnyForm.GetField(900000133), WinSkattMain.Instance.AnyForm.GetField(900000132)));   // Fastighetsavgiftens underlag SINK4 NE1-35 
             else
                 WinSkattMain.Instance.AnyForm.SetField(931035006, 0);   // Fastighetsavgiftens underlag SINK4 NE1-35 
             
