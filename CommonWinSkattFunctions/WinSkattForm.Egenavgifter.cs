@@ -674,21 +674,21 @@ namespace CommonWinSkattFunctions
 					// 2008 or earlier sets f63. A year later than 2012 sets none of them.
 					if (FormExist(900, 1))
 					{
-						double dodspension = Double.Parse("2012");
+						double refYear = Double.Parse("2012");
 
 						if (WinSkattMain.Instance.BasInfo.DodsAr != 0)
 						{
-							if (WinSkattMain.Instance.BasInfo.DodsAr == dodspension)
+							if (WinSkattMain.Instance.BasInfo.DodsAr == refYear)
 							{
 								f66Skatt = 1;
 							}
 							else
 							{
-								if (WinSkattMain.Instance.BasInfo.DodsAr > (dodspension - 4) && WinSkattMain.Instance.BasInfo.DodsAr < dodspension)
+								if (WinSkattMain.Instance.BasInfo.DodsAr > (refYear - 4) && WinSkattMain.Instance.BasInfo.DodsAr < refYear)
 								{
 									f64Skatt = 1;
 								}
-								else if (WinSkattMain.Instance.BasInfo.DodsAr <= (dodspension - 4) && WinSkattMain.Instance.BasInfo.DodsAr < dodspension)
+								else if (WinSkattMain.Instance.BasInfo.DodsAr <= (refYear - 4) && WinSkattMain.Instance.BasInfo.DodsAr < refYear)
 								{
 									f63Skatt = 1;
 								}
@@ -716,26 +716,25 @@ namespace CommonWinSkattFunctions
 					}
 					break;
 
-				// Page 2 uses the same split measured against 2013. The variable name fodelseAr
-				// aside, it is compared with DodsAr.
+				// Page 2 uses the same split measured against 2013.
 				case 2:
 					if (FormExist(910, 1))
 					{
-						double fodelseAr = Double.Parse("2013");
+						double refYear = Double.Parse("2013");
 
 						if (WinSkattMain.Instance.BasInfo.DodsAr != 0)
 						{
-							if (WinSkattMain.Instance.BasInfo.DodsAr == fodelseAr)
+							if (WinSkattMain.Instance.BasInfo.DodsAr == refYear)
 							{
 								f66Skatt = 1;
 							}
 							else
 							{
-								if (WinSkattMain.Instance.BasInfo.DodsAr > (fodelseAr - 4) && WinSkattMain.Instance.BasInfo.DodsAr < fodelseAr)
+								if (WinSkattMain.Instance.BasInfo.DodsAr > (refYear - 4) && WinSkattMain.Instance.BasInfo.DodsAr < refYear)
 								{
 									f64Skatt = 1;
 								}
-								else if (WinSkattMain.Instance.BasInfo.DodsAr <= (fodelseAr - 4) && WinSkattMain.Instance.BasInfo.DodsAr < fodelseAr)
+								else if (WinSkattMain.Instance.BasInfo.DodsAr <= (refYear - 4) && WinSkattMain.Instance.BasInfo.DodsAr < refYear)
 								{
 									f63Skatt = 1;
 								}
