@@ -158,8 +158,8 @@ namespace SkatteberakningMain
                 }
                 aYear += this.indata.pNr.Substring(0, 2);
                 double year = FormatString.StringToDouble(aYear);
-                double taxeringsAR = FormatString.StringToDouble(this.indata.BESKATTNINGSAR) - 26;
-                return year >= taxeringsAR;
+                double gransAr = FormatString.StringToDouble(this.indata.BESKATTNINGSAR) - 26;
+                return year >= gransAr;
             }
             else
             {
@@ -324,20 +324,20 @@ namespace SkatteberakningMain
 		{
 			double utnyttjadReduktion;
 			double delavdrag;
-			double icke_a2010 = 0;
+			double antalOvrigaPersoner = 0;
 
 			if (this.indata.kommunalSkatt1 > 0.0)
-				icke_a2010 += 1;
+				antalOvrigaPersoner += 1;
 			if (this.indata.kommunalSkatt2 > 0.0)
-				icke_a2010 += 1;
+				antalOvrigaPersoner += 1;
 			if (this.indata.kommunalSkatt3 > 0.0)
-				icke_a2010 += 1;
+				antalOvrigaPersoner += 1;
 			if (this.indata.kommunalSkatt4 > 0.0)
-				icke_a2010 += 1;
+				antalOvrigaPersoner += 1;
 			if (this.indata.kommunalSkatt5 > 0.0)
-				icke_a2010 += 1;
+				antalOvrigaPersoner += 1;
 			if (this.indata.kommunalSkatt6 > 0.0)
-				icke_a2010 += 1;
+				antalOvrigaPersoner += 1;
 
 			double totalKomSkatt = this.indata.kommunalSkatt1 +this.indata.kommunalSkatt2 +this.indata.kommunalSkatt3 +this.indata.kommunalSkatt4 +this.indata.kommunalSkatt5 +this.indata.kommunalSkatt6;
 			double totalStaSkatt = this.indata.statligInkomstSkatt1 + this.indata.statligInkomstSkatt2 + this.indata.statligInkomstSkatt3 + this.indata.statligInkomstSkatt4 + this.indata.statligInkomstSkatt5 + this.indata.statligInkomstSkatt6;
@@ -1018,7 +1018,7 @@ namespace SkatteberakningMain
 			double aCheck1 = 0;
 			double aCheck2 = 0;
 			double aCheck3 = 0;
-			double aProcent;
+			double aUnderlag;
 			bool aPensionsAvgiftAnstallningReached = false;
             
             indata.underlagPensionAnstallning = CTMath.MinValue(CTMath.PosValue(indata.inkomstAnstallning + indata.kod120 - indata.avgarAnstallning), 8.07 * indata.INKOMSTBASBELOPP);
@@ -1064,7 +1064,7 @@ namespace SkatteberakningMain
 				aCheck2 = 0;
 			}
 
-			aProcent = aCheck1 + aCheck2;
+			aUnderlag = aCheck1 + aCheck2;
 
 			// Neds.
 			long aTmp1 = (long)(indata.PENSIONSAVGIFT * CTMath.PosValue(aCheck1 - indata.kod120));
@@ -1076,31 +1076,31 @@ namespace SkatteberakningMain
 			// Incomes below the basic-deduction weight of the base amount pay no fee.
 			if (CTMath.RoundDown(100, indata.inkomstAnstallning + indata.kod120) + CTMath.RoundDown(100, indata.inkomstAnnatForvarv) < indata.GRUNDAVDRAG_BAS_VIKT * indata.BASBELOPP)
 			{
-				aProcent = 0;
+				aUnderlag = 0;
 				aCheck1 = 0;
 				aCheck2 = 0;
 			}
 
             if (WinSkattMain.Instance.AnyForm.IsPensionarGamlaSystemet(""))
 			{
-				aProcent = 0;
+				aUnderlag = 0;
 				aCheck1 = 0;
 				aCheck2 = 0;
 			}
 
 			if (indata.Gd || indata.dodsbo || indata.dodsbo1991EllerTidigare)
 			{
-				aProcent = 0;
+				aUnderlag = 0;
 				aCheck1 = 0;
 				aCheck2 = 0;
 			}
 
-			aProcent = CTMath.RoundDown(100, aProcent);
+			aUnderlag = CTMath.RoundDown(100, aUnderlag);
 
-			// choice 4 adds a 1000 bump to aProcent, which is only used for the marginal-tax run.
+			// choice 4 adds a 1000 bump to aUnderlag, which is only used for the marginal-tax run.
 			if (this.choice == 4)
 			{
-				aProcent += 1000;
+				aUnderlag += 1000;
 			}
 
 			// Neds.
@@ -1556,10 +1556,10 @@ namespace SkatteberakningMain
 					{
 						reduct = CTMath.PosValue(checkVal - utdata.grundAvdrag);
 						ret = reduct * (indata.kommunalSkatteSats / 100 * (indata.manaderISverige / 12));
-						double momsBeloppPension = CTMath.PosValue(CTMath.RoundDown(100, utdata.pensionsAvgift));
+						double pensionsAvgiftReduktion = CTMath.PosValue(CTMath.RoundDown(100, utdata.pensionsAvgift));
 						utnyttjad = utdata.statligInkomstSkatt
 							+ indata.kommunalInkomstSkatt + utdata.FastighetsSkatt + utdata.StatligSkattKap;
-						ret = CTMath.MinValue(ret, CTMath.PosValue(utnyttjad - momsBeloppPension));
+						ret = CTMath.MinValue(ret, CTMath.PosValue(utnyttjad - pensionsAvgiftReduktion));
 					}
 					else if (checkVal > 0.91 * indata.BASBELOPP
 						&& checkVal <= 2.72 * indata.BASBELOPP)
@@ -1589,10 +1589,10 @@ namespace SkatteberakningMain
 					{
 						reduct = checkVal;
 						ret = reduct * 0.20 * (indata.manaderISverige / 12);
-						double momsBeloppPension = CTMath.PosValue(CTMath.RoundDown(100, utdata.pensionsAvgift));
+						double pensionsAvgiftReduktion = CTMath.PosValue(CTMath.RoundDown(100, utdata.pensionsAvgift));
 						utnyttjad = utdata.statligInkomstSkatt
 							+ indata.kommunalInkomstSkatt + utdata.FastighetsSkatt + utdata.StatligSkattKap;
-						utnyttjad = CTMath.PosValue(utnyttjad - momsBeloppPension);
+						utnyttjad = CTMath.PosValue(utnyttjad - pensionsAvgiftReduktion);
 						utnyttjad = CTMath.MinValue(utnyttjad, indata.kommunalInkomstSkatt);
 						ret = CTMath.MinValue(ret, utnyttjad);
 
@@ -1602,10 +1602,10 @@ namespace SkatteberakningMain
 						reduct = checkVal;
 						// Example: 200000 gives 200000 × 0.05 + 15000 = 25000 for a full year.
 						ret = (reduct * 0.05 + 15000) * (indata.manaderISverige / 12);
-						double momsBeloppPension = CTMath.PosValue(CTMath.RoundDown(100, utdata.pensionsAvgift));
+						double pensionsAvgiftReduktion = CTMath.PosValue(CTMath.RoundDown(100, utdata.pensionsAvgift));
 						utnyttjad = utdata.statligInkomstSkatt
 							+ indata.kommunalInkomstSkatt + utdata.FastighetsSkatt + utdata.StatligSkattKap;
-						utnyttjad = CTMath.PosValue(utnyttjad - momsBeloppPension);
+						utnyttjad = CTMath.PosValue(utnyttjad - pensionsAvgiftReduktion);
 						utnyttjad = CTMath.MinValue(utnyttjad, indata.kommunalInkomstSkatt);
 						ret = CTMath.MinValue(ret, utnyttjad);
 
@@ -1613,10 +1613,10 @@ namespace SkatteberakningMain
 					else if (checkVal > 300000)
 					{
 						ret = 30000 * (indata.manaderISverige / 12);
-						double momsBeloppPension = CTMath.PosValue(CTMath.RoundDown(100, utdata.pensionsAvgift));
+						double pensionsAvgiftReduktion = CTMath.PosValue(CTMath.RoundDown(100, utdata.pensionsAvgift));
 						utnyttjad = utdata.statligInkomstSkatt
 							+ indata.kommunalInkomstSkatt + utdata.FastighetsSkatt + utdata.StatligSkattKap;
-						utnyttjad = CTMath.PosValue(utnyttjad - momsBeloppPension);
+						utnyttjad = CTMath.PosValue(utnyttjad - pensionsAvgiftReduktion);
 						utnyttjad = CTMath.MinValue(utnyttjad, indata.kommunalInkomstSkatt);
 						ret = CTMath.MinValue(ret, utnyttjad);
 
