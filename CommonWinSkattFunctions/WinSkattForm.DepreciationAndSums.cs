@@ -664,18 +664,18 @@ namespace CommonWinSkattFunctions
 
             if(WinSkattMainClass.WinSkattMain.Instance.ActiveForm.FormNo == 1)
             {
-                string skatteTxt = "";
+                string personTxt = "";
                 if(WinSkattMainClass.WinSkattMain.Instance.BasInfo.Name.Length != 0)
                 {
-                    skatteTxt += WinSkattMainClass.WinSkattMain.Instance.BasInfo.Name;
+                    personTxt += WinSkattMainClass.WinSkattMain.Instance.BasInfo.Name;
                 }
-                if (WinSkattMainClass.WinSkattMain.Instance.BasInfo.PersonNo.Length != 0 && skatteTxt.Length != 0)
+                if (WinSkattMainClass.WinSkattMain.Instance.BasInfo.PersonNo.Length != 0 && personTxt.Length != 0)
                 {
-                    skatteTxt += " (" + WinSkattMainClass.WinSkattMain.Instance.BasInfo.PersonNo + ")";
+                    personTxt += " (" + WinSkattMainClass.WinSkattMain.Instance.BasInfo.PersonNo + ")";
                 }
                 System.Windows.Controls.TextBlock  PersonText= this.Canvas.FindName("PersonText") as System.Windows.Controls.TextBlock;
                 PersonText.FontFamily = new System.Windows.Media.FontFamily("Arial");
-                PersonText.Text = skatteTxt;
+                PersonText.Text = personTxt;
             }
         }
         /// <summary>
