@@ -948,15 +948,15 @@ namespace CommonWinSkattFunctions
         /// <summary>
         /// A zero divisor gives 0 instead of infinity or NaN. A negative divisor still divides.
         /// </summary>
-        public double DivideraMedAntal(long controlNo, long ettAntal)
+        public double DivideraMedAntal(long controlNo, long antalControlNo)
         {
-            if (GetField(ettAntal) == 0)
+            if (GetField(antalControlNo) == 0)
             {
                 return 0;
             }
             else
             {
-                return GetField(controlNo) / GetField(ettAntal);
+                return GetField(controlNo) / GetField(antalControlNo);
             }
         }
 
