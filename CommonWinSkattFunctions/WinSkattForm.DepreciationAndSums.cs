@@ -73,7 +73,7 @@ namespace CommonWinSkattFunctions
         }
 
         /// <summary>
-        /// Same split as GetAvskrValues1110R, but rows are 7 wide, with the date at the row start
+        /// Same split as GetAvskrValues1110J, but rows are 7 wide, with the date at the row start
         /// and one amount at +1. The first row is 515000018 and the last is 515000018 + 19*7 =
         /// 515000151. Unlike GetAvskrValues1110J, the date is passed to the period check without
         /// reformatting.
