@@ -76,16 +76,16 @@ namespace WinSkattMainClass
             else if (FormModel.GetForm(formNo, multNo) == null)
             {
                 FormInfo.Serie serie = (FormInfo.Serie)(int)ApplicationInfo.FormInfo.GetSerie(formNo);
-                long progLevel = ApplicationInfo.FormInfo.GetSerie(formNo);
+                long serieNo = ApplicationInfo.FormInfo.GetSerie(formNo);
                 // The new form gets the next internal enclosure number after the highest one in
                 // its serie. This keeps the numbers unique within that serie.
-                long encl_no_internal = FormModel.GetLastEnclNoInternal(progLevel) + 1;
+                long encl_no_internal = FormModel.GetLastEnclNoInternal(serieNo) + 1;
 
                 long encl_no = -1;
                 long declaration_type = FormModel.Type;
-                string form_name = "";
+                string link = "";
 
-                form = CreateForm(formNo, multNo, encl_no_internal, encl_no, form_name, progLevel, declaration_type);
+                form = CreateForm(formNo, multNo, encl_no_internal, encl_no, link, serieNo, declaration_type);
 
                 // This runs after the form is added to the model, because
                 // InitializeNewlyCreatedForm fetches the form back from FormModel.
@@ -294,7 +294,7 @@ namespace WinSkattMainClass
                     long declarationFormNo = dummyForm.GetMainForm();
                     //Makedeklaration
 
-                    long descendantFormNo = formNo;
+                    long parentFormNo = formNo;
                     if (ApplicationInfo.FormInfo.IsMainForm(formNo))
                     {
                         // A new declaration of type 135 also gets form 136, unless form 604
@@ -307,9 +307,9 @@ namespace WinSkattMainClass
                             }
                         }
                     }
-                    else if ((P_BILAGEHANTERARE.FatherFormNO(declarationFormNo, descendantFormNo).Count > 0) && (P_BILAGEHANTERARE.FatherFormNO(declarationFormNo, descendantFormNo)[0].ToString() != "0"))
+                    else if ((P_BILAGEHANTERARE.FatherFormNO(declarationFormNo, parentFormNo).Count > 0) && (P_BILAGEHANTERARE.FatherFormNO(declarationFormNo, parentFormNo)[0].ToString() != "0"))
                     {
-                            bool defaultLinkIsSet = true;
+                            bool isFirstAncestor = true;
                             long currentFormNo = formNo;
 
                             // GetFatherFormNo moves currentFormNo one step up the chain on each
@@ -317,25 +317,25 @@ namespace WinSkattMainClass
                             // ancestor found is kept as the link target.
                             while (ApplicationInfo.FormInfo.GetFatherFormNo(ref currentFormNo, declarationFormNo))
                             {
-                                if (defaultLinkIsSet)
+                                if (isFirstAncestor)
                                 {
-                                    descendantFormNo = currentFormNo;
-                                    defaultLinkIsSet = false;
+                                    parentFormNo = currentFormNo;
+                                    isFirstAncestor = false;
                                 }
                                 CreateForm(currentFormNo, 1);
                             }
 
 
-                        if (descendantFormNo != formNo)
+                        if (parentFormNo != formNo)
                         {
-                            long firstMultNo = FormModel.GetFirstMultNo(descendantFormNo);
-                            Form parentForm = FormModel.GetForm(descendantFormNo, firstMultNo);
+                            long firstMultNo = FormModel.GetFirstMultNo(parentFormNo);
+                            Form parentForm = FormModel.GetForm(parentFormNo, firstMultNo);
                             if (parentForm != null)
                             {
                                 // S04 - Vinstkalkyl för fiskefartyg
 
                                 // Hård kodning
-                                if ((formNo == 677) && ((descendantFormNo == 675) || (descendantFormNo == 676)))
+                                if ((formNo == 677) && ((parentFormNo == 675) || (parentFormNo == 676)))
                                 {
 
                                     // A link has the format "<parent formNo>-<parent encl no>",
@@ -357,14 +357,14 @@ namespace WinSkattMainClass
                 {
                     //Laddat fil
                     long formDeclareNo = dummyForm.GetMainForm();
-                    long descendantForm = formNo;
+                    long parentFormNo = formNo;
                     // Only one step up the chain is taken. When a file is loaded the parents
                     // already exist, so no forms are created.
-                    ApplicationInfo.FormInfo.GetFatherFormNo(ref descendantForm, formDeclareNo);
-                    if (descendantForm != formNo)
+                    ApplicationInfo.FormInfo.GetFatherFormNo(ref parentFormNo, formDeclareNo);
+                    if (parentFormNo != formNo)
                     {
-                        long firstMultNo = FormModel.GetFirstMultNo(descendantForm);
-                        Form parentForm = FormModel.GetForm(descendantForm, firstMultNo);
+                        long firstMultNo = FormModel.GetFirstMultNo(parentFormNo);
+                        Form parentForm = FormModel.GetForm(parentFormNo, firstMultNo);
                         if (parentForm != null)
                         {
                             form.Link = parentForm.FormNo.ToString() + "-" + parentForm.EnclNoInternal.ToString();
@@ -520,8 +520,8 @@ namespace WinSkattMainClass
         public void ShowControl(long controlNo)
         {
             // Mult_no should always be 1 when linking through controlno ( = fullform)...
-            long maf_no = 1;
-            ShowForm(CoreMainForm.MainForm.ControlNoToFormNo(controlNo), CoreMainForm.MainForm.ControlNoToPageNo(controlNo), CoreMainForm.MainForm.ControlNoToFieldNo(controlNo), maf_no);
+            long multNo = 1;
+            ShowForm(CoreMainForm.MainForm.ControlNoToFormNo(controlNo), CoreMainForm.MainForm.ControlNoToPageNo(controlNo), CoreMainForm.MainForm.ControlNoToFieldNo(controlNo), multNo);
         }
 
         public void ShowControl(long controlNo, long multNo)
@@ -595,8 +595,8 @@ namespace WinSkattMainClass
         {
             // Visa every form-list
             long formBrowserFormNo = 1;
-            long formBroserNo = (Instance.ActiveForm == null ? 0 : Instance.ActiveForm.FormNo);
-            if (formBrowserFormNo != formBroserNo)
+            long activeFormNo = (Instance.ActiveForm == null ? 0 : Instance.ActiveForm.FormNo);
+            if (formBrowserFormNo != activeFormNo)
             {
                 bool isDirty = IsDirty;
                 Instance.ShowForm(formBrowserFormNo, 1);
@@ -768,12 +768,12 @@ namespace WinSkattMainClass
                     x.BaseRegistryKey = Microsoft.Win32.Registry.CurrentUser;
                     x.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\externinterval" + "";
                     DateTime now = DateTime.Now;
-                    string path = x.Read("externinterval");
+                    string nextBackupTime = x.Read("externinterval");
                     // The stored value is the next scheduled external backup time. A value of zero
                     // or less means that time has passed and the backup is due.
-                    if (path != null)
+                    if (nextBackupTime != null)
                     {
-                        DateTime date = DateTime.Parse(path);
+                        DateTime date = DateTime.Parse(nextBackupTime);
                         double timeSaveFile = (date - now).TotalMilliseconds;
 
 
@@ -890,15 +890,15 @@ namespace WinSkattMainClass
                 m = (FrameworkElement)((FrameworkElement)MainWindow).FindName("nnpShortCut");
                 m.Visibility = Visibility.Collapsed;
 
-                NavigationBar leftbar = (NavigationBar)((FrameworkElement)MainWindow).FindName("nnbRight");
-                leftbar.Visibility = Visibility.Visible;
-                leftbar.IsMinimized = true;
+                NavigationBar navigationBar = (NavigationBar)((FrameworkElement)MainWindow).FindName("nnbRight");
+                navigationBar.Visibility = Visibility.Visible;
+                navigationBar.IsMinimized = true;
 
-                leftbar = (NavigationBar)((FrameworkElement)MainWindow).FindName("nnbLeft");
+                navigationBar = (NavigationBar)((FrameworkElement)MainWindow).FindName("nnbLeft");
                 ModifyRegistry r = GetRegistry("Software\\BL\\BL Skatt\\BL Skatt tax 2013\\installningar");
                 // The left bar is minimized only when the stored value is "0". A missing value
                 // leaves it expanded.
-                leftbar.IsMinimized = (r.Read("snabbStartExpanded") == "0") ? true : false;
+                navigationBar.IsMinimized = (r.Read("snabbStartExpanded") == "0") ? true : false;
 
 
 
