@@ -299,17 +299,17 @@ namespace WinSkattMainClass
                     double itemHeight = item.Height;
 
                     // The default placement rotates each page 90 degrees and moves it down by its
-                    // height so it lies in the sheet. adj_4 places the second page of a pair one
+                    // height so it lies in the sheet. offsetY places the second page of a pair one
                     // page width further along.
-                    double adj_1 = 90;
-                    double adj_2 = 1;
-                    double adj_3 = itemHeight;
-                    double adj_4 = currentColumn * itemWidth;
+                    double rotationAngle = 90;
+                    double scaleFactor = 1;
+                    double offsetX = itemHeight;
+                    double offsetY = currentColumn * itemWidth;
 
                     // The fixed offsets for pages 0–3 are in device-independent units. They apply
                     // only to the first two sheets; later pages get no correction.
-                    if (i == 0) adj_4 -= 25;
-                    if (i == 1) adj_4 += 15;
+                    if (i == 0) offsetY -= 25;
+                    if (i == 1) offsetY += 15;
                     
                     if (i == 2 || i == 3)
                     {
@@ -318,20 +318,20 @@ namespace WinSkattMainClass
                         // side prints the right way up.
                         if (GetPageDetails().A3_Duplex != PageDetailsObject.Duplex.Enkelsidig)
                         {
-                            adj_1 = 270;
-                            adj_4 = (currentColumn + 1) * itemWidth;
-                            adj_3 = 0;
+                            rotationAngle = 270;
+                            offsetY = (currentColumn + 1) * itemWidth;
+                            offsetX = 0;
                         }
-                        if (i == 2) adj_4 -= 20;
-                        if (i == 3) adj_4 += 20;
+                        if (i == 2) offsetY -= 20;
+                        if (i == 3) offsetY += 20;
                     }
 
                     // Transform order is scale, then rotate, then translate, applied about the
                     // top-left corner. Changing the order changes where the page lands.
-                    ScaleTransform scale = new ScaleTransform(adj_2, adj_2);
-                    RotateTransform theRotate = new RotateTransform(adj_1);
+                    ScaleTransform scale = new ScaleTransform(scaleFactor, scaleFactor);
+                    RotateTransform theRotate = new RotateTransform(rotationAngle);
                     
-                    TranslateTransform translate = new TranslateTransform(adj_3, adj_4);
+                    TranslateTransform translate = new TranslateTransform(offsetX, offsetY);
                     TransformGroup transformGroup = new TransformGroup();
                     
                     transformGroup.Children.Add(scale);
@@ -377,11 +377,11 @@ namespace WinSkattMainClass
                 for (int i = 0; i < fixedDocument.Pages.Count; i++)
                 {
                     PageContent pageContent = new PageContent();
-                    FixedPage fixedPageA3 = new FixedPage();
-                    fixedPageA3.Width = DataInformation.PageSizeX;
-                    fixedPageA3.Height = DataInformation.PageSizeY;
-                    fixedPageA3.Cursor = Cursors.Arrow;
-                    ((System.Windows.Markup.IAddChild)pageContent).AddChild(fixedPageA3);
+                    FixedPage fixedPageA4 = new FixedPage();
+                    fixedPageA4.Width = DataInformation.PageSizeX;
+                    fixedPageA4.Height = DataInformation.PageSizeY;
+                    fixedPageA4.Cursor = Cursors.Arrow;
+                    ((System.Windows.Markup.IAddChild)pageContent).AddChild(fixedPageA4);
                     tempDocument.Pages.Add(pageContent);
 
 
@@ -395,15 +395,15 @@ namespace WinSkattMainClass
                         // to only one parent page.
                         printPageInfo = child.Tag as PrintPageInfo;
                         child.Children.RemoveAt(0);
-                        fixedPageA3.Children.Add(item);
+                        fixedPageA4.Children.Add(item);
                     }
 
                     // We iterate through the current page's children and apply the margins
-                    for (int ii = 0; ii < fixedPageA3.Children.Count; ii++) 
+                    for (int ii = 0; ii < fixedPageA4.Children.Count; ii++) 
                     {
                         // Children[0] is always used, so each iteration sets the margin on the
                         // same first canvas, however many children the page has.
-                        Canvas item = fixedPageA3.Children[0] as Canvas;
+                        Canvas item = fixedPageA4.Children[0] as Canvas;
 
                         // Get the DpiX
                         System.Windows.Media.Matrix m = PresentationSource.FromVisual(Application.Current.MainWindow).CompositionTarget.TransformToDevice;
@@ -414,7 +414,7 @@ namespace WinSkattMainClass
                         DpiScaleX = 96 / 25.4;
                         DpiScaleY = 96 / 25.4;
                         
-                        fixedPageA3.Tag = printPageInfo;
+                        fixedPageA4.Tag = printPageInfo;
                         
                         bool isSKVForm = false;
                         if (item.Tag != null && item.Tag.ToString().Contains("SKV")) isSKVForm = true;
