@@ -75,7 +75,7 @@ namespace WinSkattMainClass
 
         public void UpdateContextPanelButtonLabel(List<Form> forms)
         {
-            string pdfVisualName = "Skriv ut";
+            string printLabel = "Skriv ut";
             bool first = true;
             for (int i = 0; i < forms.Count; ++i)
             {
@@ -83,11 +83,11 @@ namespace WinSkattMainClass
                 // trailing comma. With forms A and B the label is "Skriv ut A, B".
                 if (i == forms.Count - 1 && i < 4)
                 {
-                    pdfVisualName = pdfVisualName + " " + ApplicationInfo.FormInfo.GetVisualFormName(ApplicationInfo.FormInfo.GetWorksheetName(forms[i].FormNo));
+                    printLabel = printLabel + " " + ApplicationInfo.FormInfo.GetVisualFormName(ApplicationInfo.FormInfo.GetWorksheetName(forms[i].FormNo));
                 }
                 else if (i < 4)
                 {
-                    pdfVisualName = pdfVisualName + " " + ApplicationInfo.FormInfo.GetVisualFormName(ApplicationInfo.FormInfo.GetWorksheetName(forms[i].FormNo)) + ",";
+                    printLabel = printLabel + " " + ApplicationInfo.FormInfo.GetVisualFormName(ApplicationInfo.FormInfo.GetWorksheetName(forms[i].FormNo)) + ",";
                 }
 
                 // With more than four forms, the fourth name's trailing comma is removed once and
@@ -96,8 +96,8 @@ namespace WinSkattMainClass
                 {
                     if (first)
                     {
-                        pdfVisualName = pdfVisualName.Remove(pdfVisualName.Length - 1);
-                        pdfVisualName += "....";
+                        printLabel = printLabel.Remove(printLabel.Length - 1);
+                        printLabel += "....";
                         first = false;
                     }
                 }
@@ -124,11 +124,11 @@ namespace WinSkattMainClass
                                     Button b = m.Items[l] as Button;
                                     if (b.Name == "rbFormManager_Print_Selected")
                                     {
-                                        b.Label = pdfVisualName;
+                                        b.Label = printLabel;
                                     }
                                     else if (b.Name == "rbFormManager_Print_Selected_PDF")
                                     {
-                                        b.Label = pdfVisualName + " till PDF"; 
+                                        b.Label = printLabel + " till PDF"; 
                                     }
                                     else
                                     {
@@ -153,7 +153,7 @@ namespace WinSkattMainClass
         /// <summary>
         /// Sends the current form to the Print class
         /// </summary>
-        public void PrintCurrentForm(bool printMults, bool printToPaper, bool showDialog, bool tmpVar_UseTmpFunction = false, long currentPage = 0)
+        public void PrintCurrentForm(bool printMults, bool printToPaper, bool showDialog, bool useTemporaryForms = false, long currentPage = 0)
         {
             List<Form> formArray = new List<Form>();
             List<Page> page = new List<Page>();
@@ -225,7 +225,7 @@ namespace WinSkattMainClass
             // Forms 102 and 205 are printed through the related forms 103 and 211, built and
             // processed on a temporary worksheet. Only the first match in the list is replaced,
             // because of the break.
-            if (tmpVar_UseTmpFunction)
+            if (useTemporaryForms)
             {
                 for (int i = 0; i < formArray.Count; i++)
                 {
@@ -310,7 +310,7 @@ namespace WinSkattMainClass
             ActiveForm.UpdateCtrls();
         }
 
-        private bool GetInternBackupPath()
+        private bool HasInternBackupPath()
         {
             bool suc = true;
             ModifyRegistry reg = new ModifyRegistry();
@@ -535,7 +535,7 @@ namespace WinSkattMainClass
             ModifyRegistry reg = new ModifyRegistry();
             reg.BaseRegistryKey = Microsoft.Win32.Registry.CurrentUser;
             reg.SubKey = @"Software\BL\BL Skatt\BL Skatt tax 2013\mappar\data";
-            string dir = this.GetTemporaryFileDirectory();
+            string tempFilePath = this.GetTemporaryFileDirectory();
             string fName = "";
 
             if (this.FileName.Length == 0)
@@ -544,11 +544,11 @@ namespace WinSkattMainClass
                 fName = WinSkattMain.Instance.GetFileName(reg.Read("filNamnTyp"));
 
                 if (fName.Length == 0)
-                    dir = dir + "\\Företag";
+                    tempFilePath = tempFilePath + "\\Företag";
                 else
                 {
                     fName = ReplaceInvalidCharsFilename(fName);
-                    dir = dir + "\\" + fName;
+                    tempFilePath = tempFilePath + "\\" + fName;
                 }
             }
             else
@@ -557,14 +557,14 @@ namespace WinSkattMainClass
                 // For example, "C:\data\Anna.dek3" becomes "<temp dir>\Anna" here, and the
                 // extension is added again below. Replace removes ".dek3" anywhere in the name,
                 // not only at the end.
-                dir = dir + "\\" + values[values.Length - 1].Replace(".dek3", "");
+                tempFilePath = tempFilePath + "\\" + values[values.Length - 1].Replace(".dek3", "");
             }
 
-            dir += ".dek3";
+            tempFilePath += ".dek3";
 
-            FileSerializer.Serialize(dir, save);
+            FileSerializer.Serialize(tempFilePath, save);
 
-            return dir;
+            return tempFilePath;
         }
 
         /// <summary>

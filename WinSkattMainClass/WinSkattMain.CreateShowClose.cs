@@ -734,7 +734,7 @@ namespace WinSkattMainClass
             if (saveInternBackup && !PreviewDLGisOpen && AutoBackupEnabled)
             {
                 PauseTimer();
-                if (GetInternBackupPath())
+                if (HasInternBackupPath())
                 {
                     ModifyRegistry d = new ModifyRegistry();
                     d.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\installningar" + "";

@@ -666,7 +666,7 @@ namespace WinSkattMainClass
         public string InternExternBackup()
         {
             bool internBackup = true;
-            if (GetInternBackupPath())
+            if (HasInternBackupPath())
             {
                 InternExternBackupDlg BackupDlg = new InternExternBackupDlg(internBackup, true);
 
