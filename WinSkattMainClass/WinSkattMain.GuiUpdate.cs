@@ -521,8 +521,8 @@ namespace WinSkattMainClass
                 // Aktivera expander
                 ActiproSoftware.Windows.Controls.Navigation.NavigationPane naviPaneArbetsgang = MainWindow.FindName("nnpArbetsgang") as ActiproSoftware.Windows.Controls.Navigation.NavigationPane;
                 naviPaneArbetsgang.Visibility = Visibility.Collapsed;
-                ActiproSoftware.Windows.Controls.Navigation.NavigationPane naviPaneArbetsgang2 = MainWindow.FindName("nnpShortCut") as ActiproSoftware.Windows.Controls.Navigation.NavigationPane;
-                naviPaneArbetsgang2.Visibility = Visibility.Collapsed;
+                ActiproSoftware.Windows.Controls.Navigation.NavigationPane naviPaneShortCut = MainWindow.FindName("nnpShortCut") as ActiproSoftware.Windows.Controls.Navigation.NavigationPane;
+                naviPaneShortCut.Visibility = Visibility.Collapsed;
 
                 ActiproSoftware.Windows.Controls.Navigation.NavigationBar nnbRight = MainWindow.FindName("nnbRight") as ActiproSoftware.Windows.Controls.Navigation.NavigationBar;
                 nnbRight.Visibility = Visibility.Visible;
@@ -629,15 +629,15 @@ namespace WinSkattMainClass
         {
             // Only leaves (items without children) are compared with the form; branch items are
             // walked but never selected or deselected here.
-            foreach (TreeViewItem items2 in treeViewItem1.Items)
+            foreach (TreeViewItem childItem in treeViewItem1.Items)
             {
-                if (items2.Items.Count > 0)
+                if (childItem.Items.Count > 0)
                 {
-                    UpdateTreeViewItemSelected(formNo, items2);
+                    UpdateTreeViewItemSelected(formNo, childItem);
                 }
                 else
                 {
-                    UpdateItemSelected(formNo, items2);
+                    UpdateItemSelected(formNo, childItem);
                 }
             }
         }
