@@ -320,8 +320,8 @@ namespace WinSkattMainClass
             sendButton.IsEnabled = enable;
             Button printButton = MainWindow.FindName("rbPrint") as Button;
             printButton.IsEnabled = enable;
-            Button basdataButton = MainWindow.FindName("rbInternExternBackup") as Button;
-            basdataButton.IsEnabled = enable;
+            Button backupButton = MainWindow.FindName("rbInternExternBackup") as Button;
+            backupButton.IsEnabled = enable;
             Button exportButton = MainWindow.FindName("rbExportBasuppgifter") as Button;
             exportButton.IsEnabled = !enable;
             Button checkListButton = MainWindow.FindName("rbCheckList") as Button;
@@ -365,7 +365,7 @@ namespace WinSkattMainClass
                 //Om A3 är valt, så ska 34-renderingen göras
                 if (minVar.Skriv_ut_pa_A3 && printInfo.IsA3)
                 {
-                    int sidor34_por0 = 3;
+                    int sourcePageIndex = 3;
                     PageContent pc;
                     while (true)
                     {
@@ -381,7 +381,7 @@ namespace WinSkattMainClass
                         // Pages are taken in the order 3, 0, 2, 1 of the source document, so the
                         // source must have at least four pages; fewer throws on the index. The new
                         // document holds the same four canvases in that order.
-                        FixedPage oldPage = (FixedPage)((System.Windows.Documents.PageContent)tmpFixedDocument.Pages[sidor34_por0]).Child;
+                        FixedPage oldPage = (FixedPage)((System.Windows.Documents.PageContent)tmpFixedDocument.Pages[sourcePageIndex]).Child;
                         Canvas can = oldPage.Children[0] as Canvas;
 
                         printInfo = oldPage.Tag as WPFContent.PrintPageInfo;
@@ -403,10 +403,10 @@ namespace WinSkattMainClass
                         // The cycle 3 → 0 → 2 → 1 stops after the fourth page, so only the first
                         // four source pages are copied and any later pages are dropped from the
                         // returned document.
-                        if (sidor34_por0 == 3) sidor34_por0 = 0;
-                        else if (sidor34_por0 == 0) sidor34_por0 = 2;
-                        else if (sidor34_por0 == 2) sidor34_por0 = 1;
-                        else if (sidor34_por0 == 1) break;
+                        if (sourcePageIndex == 3) sourcePageIndex = 0;
+                        else if (sourcePageIndex == 0) sourcePageIndex = 2;
+                        else if (sourcePageIndex == 2) sourcePageIndex = 1;
+                        else if (sourcePageIndex == 1) break;
                     }
 
                     return fd2;
@@ -520,17 +520,17 @@ namespace WinSkattMainClass
                 if (minVar.Anvand_skrivarens_installningar)
                     return;
 
-                Duplexing x = Duplexing.OneSided;
+                Duplexing duplexing = Duplexing.OneSided;
                 if (pageVariables.A3_Duplex == CPrintSettingsManager.PageDetailsObject.Duplex.Dubbelsidig_pa_langsida)
-                    x = Duplexing.TwoSidedLongEdge;
+                    duplexing = Duplexing.TwoSidedLongEdge;
                 else if (pageVariables.A3_Duplex == CPrintSettingsManager.PageDetailsObject.Duplex.Dubbelsidig_pa_kortsida)
-                    x = Duplexing.TwoSidedShortEdge;
+                    duplexing = Duplexing.TwoSidedShortEdge;
 
                 // Duplexing on fönsterkuvert is not allowed, when duplex is selected.
                 if (printInfo != null && printInfo.IsFortryckt || fd.Pages.Count == 1)
-                    x = Duplexing.OneSided;
+                    duplexing = Duplexing.OneSided;
 
-                aTicket.Duplexing = x;
+                aTicket.Duplexing = duplexing;
 
                 PageOrientation pageOrientation = System.Printing.PageOrientation.Portrait;
                 if (pageVariables.A3_Orientering == CPrintSettingsManager.PageDetailsObject.Orientering.Liggande)
@@ -604,13 +604,13 @@ namespace WinSkattMainClass
                 if (minVar.Anvand_skrivarens_installningar)
                     return;
 
-                Duplexing x = Duplexing.OneSided;
+                Duplexing duplexing = Duplexing.OneSided;
                 if (pageVariables.A4_Duplex == CPrintSettingsManager.PageDetailsObject.Duplex.Dubbelsidig_pa_langsida)
-                    x = Duplexing.TwoSidedLongEdge;
+                    duplexing = Duplexing.TwoSidedLongEdge;
                 else if (pageVariables.A4_Duplex == CPrintSettingsManager.PageDetailsObject.Duplex.Dubbelsidig_pa_kortsida)
-                    x = Duplexing.TwoSidedShortEdge;
+                    duplexing = Duplexing.TwoSidedShortEdge;
 
-                aTicket.Duplexing = x;
+                aTicket.Duplexing = duplexing;
 
                 PageOrientation pageOrientation = System.Printing.PageOrientation.Portrait;
                 if (pageVariables.A4_Orientering == CPrintSettingsManager.PageDetailsObject.Orientering.Liggande)
