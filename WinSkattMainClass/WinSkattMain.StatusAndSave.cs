@@ -917,7 +917,7 @@ namespace WinSkattMainClass
 
                 int rowCounter = 0;
 
-                int newColumnCounter = 0;
+                int columnIndex = 0;
 
                 int newRowsCounter = 1;
 
@@ -966,8 +966,8 @@ namespace WinSkattMainClass
                                         // number, which becomes the target column index. Elements
                                         // therefore land by name, not by their order in the row.
                                         // For example, <Column2>x</Column2> is written to dr[2].
-                                        newColumnCounter = int.Parse(xmlNode.ChildNodes.Item(c - 1).Name.Remove(0, 6));
-                                        dr[newColumnCounter] = xmlColumnNodeLst.Item(c - 1).InnerXml.Trim();
+                                        columnIndex = int.Parse(xmlNode.ChildNodes.Item(c - 1).Name.Remove(0, 6));
+                                        dr[columnIndex] = xmlColumnNodeLst.Item(c - 1).InnerXml.Trim();
                                     }
                                 }
 
