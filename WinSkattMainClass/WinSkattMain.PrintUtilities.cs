@@ -143,20 +143,20 @@ namespace WinSkattMainClass
                 if (foundPrintQueue != null && !foundPrintQueue.IsNotAvailable && !foundPrintQueue.IsServerUnknown && !foundPrintQueue.IsInError)
                 {
                     LoadingDlg.Open(precalculatedDocument.Count, false, "Skriver ut...");
-                    CPrintSettingsManager.MinorVariablesObject v = CPrintSettingsManager.GetMinorVariables();
+                    CPrintSettingsManager.MinorVariablesObject minorVariables = CPrintSettingsManager.GetMinorVariables();
 
                     for (int x = 0; x < precalculatedDocument.Count; x++)
                     {
                         LoadingDlg.SetCurrentElement(x);
 
                         #region CHANGING PRINT TICKET
-                        PrintTicket T = new PrintTicket();
+                        PrintTicket ticket = new PrintTicket();
                         try
                         {
                             // Each document starts from a fresh copy of the user's ticket, so
                             // changes made by ChangePrintTicketSetting do not carry over to the
                             // next document.
-                            T = foundPrintQueue.UserPrintTicket.Clone();
+                            ticket = foundPrintQueue.UserPrintTicket.Clone();
                         }
                         catch (PrintQueueException pqe)
                         {
@@ -169,7 +169,7 @@ namespace WinSkattMainClass
                                                                     false);
                             return false;
                         }
-                        this.ChangePrintTicketSetting(foundPrintQueue, precalculatedDocument[x], ref T);
+                        this.ChangePrintTicketSetting(foundPrintQueue, precalculatedDocument[x], ref ticket);
                         #endregion
 
                         #region  calcuate number of copies needed
@@ -178,13 +178,13 @@ namespace WinSkattMainClass
                         PrintPageInfo pi = f.Tag as PrintPageInfo;
                         FixedDocument document = null;
                         document = precalculatedDocument[x];
-                        if(!v.Manual_duplex)
+                        if(!minorVariables.Manual_duplex)
                         {
                             // Automatic merging only runs when the printer duplexes, this is page
                             // 1 of a two-page pre-printed form, and manual duplex is off. Page 2
                             // is then appended so both sides go out as one job, and x is advanced
                             // so that page is not printed again on its own.
-                            if (T.Duplexing != Duplexing.OneSided && pi != null && pi.PageNo == 1 && Instance.GetFormNoOfPages(pi.FormNo) == 2 && pi.IsFortryckt)
+                            if (ticket.Duplexing != Duplexing.OneSided && pi != null && pi.PageNo == 1 && Instance.GetFormNoOfPages(pi.FormNo) == 2 && pi.IsFortryckt)
                             {
                                 document = precalculatedDocument[x];
                                 // On the last document there is no next page to pair with, so page
@@ -212,7 +212,7 @@ namespace WinSkattMainClass
 
                         #region PRINTING
 
-                        document.PrintTicket = T;
+                        document.PrintTicket = ticket;
                         try
                         {
                             this.PrintHelper.PrintDocument(document, foundPrintQueue, "");
@@ -812,9 +812,9 @@ namespace WinSkattMainClass
 
                 result = (FormModel)s.Deserialize(openFileStream);
             }
-            catch (Exception fooEx)
+            catch (Exception ex)
             {
-                MessageBox.Show("The application failed to retrieve the inventory - " + fooEx.Message);
+                MessageBox.Show("The application failed to retrieve the inventory - " + ex.Message);
             }
 
             finally
