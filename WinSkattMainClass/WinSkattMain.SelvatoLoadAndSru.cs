@@ -122,7 +122,7 @@ namespace WinSkattMainClass
                     long multNo = 0;
                     long pageNo = 0;
                     long controlNo = 0;
-                    long checkBoxValue = 0;
+                    long fieldNo = 0;
                     string text = "";
                     string type = "";
                     double doubleValue = 0.0;
@@ -345,7 +345,7 @@ namespace WinSkattMainClass
                                                                                                     }
                                                                                                     if (childnodes8[p].Name == "FieldNo")
                                                                                                     {
-                                                                                                        checkBoxValue = long.Parse(childnodes8[p].InnerText);
+                                                                                                        fieldNo = long.Parse(childnodes8[p].InnerText);
                                                                                                     }
                                                                                                     if (childnodes8[p].Name == "Value")
                                                                                                     {
@@ -379,11 +379,11 @@ namespace WinSkattMainClass
                                                                                                                 // Field index = page number × 1000 + field number.
                                                                                                                 // For example, page 782001 and field 20 give
                                                                                                                 // 782001020.
-                                                                                                                controlIndex = ((pageNo * 1000) + checkBoxValue).ToString();
+                                                                                                                controlIndex = ((pageNo * 1000) + fieldNo).ToString();
                                                                                                             }
                                                                                                             else
                                                                                                             {
-                                                                                                                controlIndex = ((controlNo * 1000) + checkBoxValue).ToString();
+                                                                                                                controlIndex = ((controlNo * 1000) + fieldNo).ToString();
                                                                                                             }
 
                                                                                                             AnyForm.SetField(FormatString.StringToLong(controlIndex), doubleValue, multNo);
@@ -416,11 +416,11 @@ namespace WinSkattMainClass
                                                                                                         {
                                                                                                             if (controlNo == 0)
                                                                                                             {
-                                                                                                                controlIndex = ((pageNo * 1000) + checkBoxValue).ToString();
+                                                                                                                controlIndex = ((pageNo * 1000) + fieldNo).ToString();
                                                                                                             }
                                                                                                             else
                                                                                                             {
-                                                                                                                controlIndex = ((controlNo * 1000) + checkBoxValue).ToString();
+                                                                                                                controlIndex = ((controlNo * 1000) + fieldNo).ToString();
                                                                                                             }
 
                                                                                                             //Ett test innan saldoproblemen per 2009-05-28
