@@ -786,9 +786,9 @@ namespace WinSkattMainClass
             {
                 // There are 16 row slots, 145000040 to 145000190 in steps of 10. Only the first
                 // empty slot is filled, and if all are full the text is dropped.
-                for (long indexPage = 145000040; indexPage < 145000200; indexPage += 10)
+                for (long rowControlNo = 145000040; rowControlNo < 145000200; rowControlNo += 10)
                 {
-                    if (Instance.AnyForm.GetXField(indexPage, multNo) == "")
+                    if (Instance.AnyForm.GetXField(rowControlNo, multNo) == "")
                     {
                         //Ta bort tecknen - som visas i SRU-importen för Nr-fält
                         if (text.Length == 12)
@@ -796,7 +796,7 @@ namespace WinSkattMainClass
                             text = FormatString.FormatPersonNumber(text.Substring(2));
                         }
 
-                        anyForm.SetField(indexPage, text, multNo);
+                        anyForm.SetField(rowControlNo, text, multNo);
                         break;
                     }
                 }
