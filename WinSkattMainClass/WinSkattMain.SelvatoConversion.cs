@@ -553,7 +553,7 @@ namespace WinSkattMainClass
                         }
 
                         j = 0;
-                        long antal = 783035600;
+                        long antalControlNo = 783035600;
                         // For 2006 to 2012 the count field starts at 783035600 and moves 10 per
                         // year; the total count is the field just after it. A count is read only
                         // for the first non-zero year, so the rows after it get count 0.
@@ -563,7 +563,7 @@ namespace WinSkattMainClass
                             double antalI = 0;
                             if (!fsattFAST && instance.AnyForm.GetField(i, aktivMultNo, null) != 0)
                             {
-                                antalI = instance.AnyForm.GetField(antal, aktivMultNo, null);
+                                antalI = instance.AnyForm.GetField(antalControlNo, aktivMultNo, null);
                             }
                             if (CreateRowAnskaffningSELVATO(rowCount, inkAr.ToString(), instance.AnyForm.GetField(i, aktivMultNo, null), (int)antalI))
                             {
@@ -576,12 +576,12 @@ namespace WinSkattMainClass
                                 rowCount++;
                                 if (!fsattFAST)
                                 {
-                                    SetStartValuesSELVATO(inkAr.ToString(), instance.AnyForm.GetField(i, aktivMultNo, null), instance.AnyForm.GetField(antal, aktivMultNo, null), instance.AnyForm.GetField(antal + 1, aktivMultNo, null));
+                                    SetStartValuesSELVATO(inkAr.ToString(), instance.AnyForm.GetField(i, aktivMultNo, null), instance.AnyForm.GetField(antalControlNo, aktivMultNo, null), instance.AnyForm.GetField(antalControlNo + 1, aktivMultNo, null));
                                     fsattFAST = true;
                                 }
                             }
                             j++;
-                            antal += 10;
+                            antalControlNo += 10;
                         }
                         #endregion
 
