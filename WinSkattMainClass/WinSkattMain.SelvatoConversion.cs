@@ -448,7 +448,7 @@ namespace WinSkattMainClass
                         instance.AnyForm.SetField(CoreCommonTypes.FormatString.StringToLong(value), belopp, aktivMultNo);
                     }
                     #endregion
-                    string tempPG = "";
+                    string manuellIngangAr = "";
                     #region Importera tabellerna
 
                     #region Manuell ingång
@@ -458,16 +458,16 @@ namespace WinSkattMainClass
                     // rebuilt.
                     if (instance.AnyForm.FormExist(779, aktivMultNo))
                     {
-                        tempPG = instance.AnyForm.GetXField(779000008, aktivMultNo, null);
-                        if (tempPG != "")
+                        manuellIngangAr = instance.AnyForm.GetXField(779000008, aktivMultNo, null);
+                        if (manuellIngangAr != "")
                         {
                             instance.ActiveForetagSELVATO.ManuellIngang = true;
-                            instance.ActiveForetagSELVATO.ManuellIngangInkomstAr = tempPG;
+                            instance.ActiveForetagSELVATO.ManuellIngangInkomstAr = manuellIngangAr;
                             instance.ActiveForetagSELVATO.ManuellIngangOmkostnadsbelopp = WinSkattForm.FormatInput(instance.AnyForm.GetField(779000005, aktivMultNo, null));
                             instance.ActiveForetagSELVATO.ManuellIngangUtdelningsutrymme = WinSkattForm.FormatInput(instance.AnyForm.GetField(779000006, aktivMultNo, null));
                         }
                     }
-                    if (tempPG == "")
+                    if (manuellIngangAr == "")
                     {
                         #region Anskaffning/Förändring
                         dt = Instance.ActiveForetagSELVATO.TableModel.GetTable("SelvatoForandring");
@@ -592,7 +592,7 @@ namespace WinSkattMainClass
                     int initYear = 0;
                     // Dividend rows are created only from the start year on. An empty start year
                     // gives 0, so every year is imported.
-                    if (tempPG != "")
+                    if (manuellIngangAr != "")
                         initYear = Instance.ActiveForetagSELVATO.ManuellIngangInkomstAr != "" ? Int32.Parse(Instance.ActiveForetagSELVATO.ManuellIngangInkomstAr) : 0;
                     else
                         initYear = instance.ActiveForetagSELVATO.KopDatumAktier.Length > 4 ? Int32.Parse(instance.ActiveForetagSELVATO.KopDatumAktier.Substring(0, 4)) : 0;
