@@ -457,7 +457,7 @@ namespace WinSkattMainClass {
             rk.BaseRegistryKey = Microsoft.Win32.Registry.CurrentUser;
             rk.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\mappar\\data";
 
-            string dt = GetTemporaryFileDirectory();
+            string filePath = GetTemporaryFileDirectory();
         
             // Vi tar sparnamnet som filnamn
             if (base.FileName.Length == 0) {
@@ -465,23 +465,23 @@ namespace WinSkattMainClass {
                 string sn = Instance.GetFileName(rk.Read("filNamnTyp"));
                 
                 if (sn.Length == 0) {
-                    dt += "\\Företag";
+                    filePath += "\\Företag";
                 } else {
                     sn = ReplaceInvalidCharsFilename(sn);
-                    dt = dt + "\\" + sn;
+                    filePath = filePath + "\\" + sn;
                 }
             } else {
                 string[] s = base.FileName.Split('\\');
-                dt = dt + "\\" + s[s.Length - 1].Replace(".dek3","");
+                filePath = filePath + "\\" + s[s.Length - 1].Replace(".dek3","");
             }
 
-            dt = dt + ".dek3";
+            filePath = filePath + ".dek3";
                         
             // Write the list into an xml file 
-            FileSerializer.Serialize(dt, list);
+            FileSerializer.Serialize(filePath, list);
 
             List<string> attachedFiles = new List<string>();
-            attachedFiles.Add(dt);  // Lägg till dek-fil!
+            attachedFiles.Add(filePath);  // Lägg till dek-fil!
             
             // Send dialog
             MapiMail.Send("BL Skatt 2013.5.107 Dokument", "", null, attachedFiles);
