@@ -259,12 +259,12 @@ namespace WinSkattSelvato
                         dr[17] = EJanvandaskyldighetMinDelSchablon;
                         // Columns 3, 20 and 21 are needed by GetMaxEK93Anskaffning. Columns 22 and
                         // 23 are then needed by GetAretsGransBeloppHuvud.
-                        UppraknatAretsGransbelopp = GetEK93(loopYear);
-                        dr[20] = UppraknatAretsGransbelopp;
+                        EK93Belopp = GetEK93(loopYear);
+                        dr[20] = EK93Belopp;
                         SLRUppraknatHuvudRegel = GetSLRUppraknatHuvudRegel(loopYear);//CLX12 CA W
                         dr[21] = SLRUppraknatHuvudRegel;
-                        EK93Belopp = GetMaxEK93Anskaffning(dr, loopYear);
-                        dr[22] = EK93Belopp;
+                        UppraknatAretsGransbelopp = GetMaxEK93Anskaffning(dr, loopYear);
+                        dr[22] = UppraknatAretsGransbelopp;
                         LonebaseratUtrymme = GetLonebaseratUtrymme(loopYear);
                         dr[23] = LonebaseratUtrymme;
                         AretsGransBeloppHuvudRegel = GetAretsGransBeloppHuvud(dr, loopYear);
