@@ -751,12 +751,12 @@ namespace WinSkattSelvato
                                                     totutt = list[lst];
                                                 }
                                             }
-                                            UtnyttjatSparatUtrymme = CTMath.PosValue((double)drIn[2] + (double)drIn[6] + selvato37 - totutt);
+                                            KvarstaendeUtdUtrymme = CTMath.PosValue((double)drIn[2] + (double)drIn[6] + selvato37 - totutt);
                                             // A sale with no earlier holding adds nothing, which
                                             // avoids dividing by zero.
                                             if (sumlandter > 0)
                                             {
-                                                KvarstaendeUtdUtrymme += UtnyttjatSparatUtrymme * (CTMath.AbsNegValue(utdelning) / sumlandter);
+                                                UtnyttjatSparatUtrymme += KvarstaendeUtdUtrymme * (CTMath.AbsNegValue(utdelning) / sumlandter);
                                             }
                                         }
                                         sumlandter += (double)dr[3];
@@ -772,7 +772,7 @@ namespace WinSkattSelvato
                 }
 
             }
-            return KvarstaendeUtdUtrymme;
+            return UtnyttjatSparatUtrymme;
         }
         /// <summary>
         /// Rule letter from 2006: "F" when the standard-rule amount (column 17) is greater than the
