@@ -704,7 +704,7 @@ namespace WinSkattSelvato
                 }
             }
             double sumlandter = 0;
-            double utdelning = 0;
+            double antal = 0;
             double selvato37 = 0;
             selvato37 = (double)drIn[7];
             // Up to 2008, this year's limit is ignored when column 9 is 0.
@@ -738,10 +738,10 @@ namespace WinSkattSelvato
                                     int idateref = 0;
                                     if (int.TryParse(dateref, out idateref))
                                     {
-                                        utdelning = (double)dr[3];
+                                        antal = (double)dr[3];
                                         // Room left at the sale = saved + uplifted + limit −
                                         // dividends dated on or before the sale, never below 0.
-                                        if (utdelning < 0)//75.8
+                                        if (antal < 0)//75.8
                                         {
                                             totutt = 0;
                                             for (int lst = 0; lst < list.Count; lst++)
@@ -756,7 +756,7 @@ namespace WinSkattSelvato
                                             // avoids dividing by zero.
                                             if (sumlandter > 0)
                                             {
-                                                UtnyttjatSparatUtrymme += KvarstaendeUtdUtrymme * (CTMath.AbsNegValue(utdelning) / sumlandter);
+                                                UtnyttjatSparatUtrymme += KvarstaendeUtdUtrymme * (CTMath.AbsNegValue(antal) / sumlandter);
                                             }
                                         }
                                         sumlandter += (double)dr[3];
