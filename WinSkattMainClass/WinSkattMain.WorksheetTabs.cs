@@ -462,7 +462,7 @@ namespace WinSkattMainClass
                     if (form.FormNo == 354)
                         return;
 
-                    string headerText = "";
+                    string tooltipDescription = "";
                     string descriptionText = "";
 
                         if (form.HasLink())
@@ -500,11 +500,11 @@ namespace WinSkattMainClass
                         else
                             descriptionText += (descriptionText.Length == 0 ? "" : "\n") +  "Okopplad bilaga.";
 
-                        headerText += descriptionText;
+                        tooltipDescription += descriptionText;
 
                         ActiproSoftware.Windows.Controls.Ribbon.Controls.ScreenTip tooltip = new ActiproSoftware.Windows.Controls.Ribbon.Controls.ScreenTip();
                         tooltip.Header = "Bilaga " + GetTabItemToWorksheetText(form.FormNo, form.MultNo);
-                        tooltip.Description = headerText;
+                        tooltip.Description = tooltipDescription;
                         // An empty warning text means there is no warning, and the footer is left
                         // unset.
                         string warningText = WarningManager.Instance.GetWarningTooltip(form.FormNo, form.MultNo);
