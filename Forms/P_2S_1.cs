@@ -191,25 +191,25 @@ namespace Forms
                 case 137000902:
                 case 137000905:
                     string hlText = this.GetHyperlinkText(controlNo);
-                    long blankFormNo = 0;
+                    long controlNoToShow = 0;
 
                     bool removeLink = true;
                     switch (controlNo)
                     {
                         case 137000902:
-                            blankFormNo = 189000020;
+                            controlNoToShow = 189000020;
                             break;
 
                         case 137000901:
-                            blankFormNo = 197000003;
+                            controlNoToShow = 197000003;
                             break;
 
                         case 137000900:
-                            blankFormNo = 250000016;
+                            controlNoToShow = 250000016;
                             break;
 
                         case 137000905:
-                            blankFormNo = 545000008;
+                            controlNoToShow = 545000008;
                             break;
                     }
 
@@ -229,9 +229,9 @@ namespace Forms
                         else if (CoreInfo.ApplicationInfo.FormInfo.IsMultiple(formNo) && multNo > 1L)
                             multNo = this.GetFirstMultNoInForm(formNo);
 
-                    // The blank form number is turned into a field number so that ShowForm opens
+                    // The control number to show is turned into a field number so that ShowForm opens
                     // the target at that field.
-                    WinSkattMain.Instance.ShowForm(formNo, 0, MainForm.ControlNoToFieldNo(blankFormNo), multNo);
+                    WinSkattMain.Instance.ShowForm(formNo, 0, MainForm.ControlNoToFieldNo(controlNoToShow), multNo);
 
                     // removeLink is always true here. The target ends up linked only to this
                     // worksheet, and any earlier links are dropped.
@@ -265,7 +265,7 @@ namespace Forms
 
                 default:
                     string hlText = this.GetHyperlinkText(controlNo);
-                    long blankFormNo = 0;
+                    long controlNoToShow = 0;
 
                     bool removeLink = true;
 
@@ -276,12 +276,12 @@ namespace Forms
                     {
                         // Choice 1 opens K7 (115) and any other choice opens K8 (245), matching
                         // the item order built in PreProcessForm.
-                        blankFormNo = 115000050;
+                        controlNoToShow = 115000050;
                         hlText = k7k8mems[0];
                     }
                     else
                     {
-                        blankFormNo = 245000012;
+                        controlNoToShow = 245000012;
                         hlText = k7k8mems[1];
                     }
 
@@ -297,7 +297,7 @@ namespace Forms
                         else if (CoreInfo.ApplicationInfo.FormInfo.IsMultiple(formNo) && multNo > 1L)
                             multNo = this.GetFirstMultNoInForm(formNo);
 
-                    WinSkattMain.Instance.ShowForm(formNo, 0, MainForm.ControlNoToFieldNo(blankFormNo), multNo);
+                    WinSkattMain.Instance.ShowForm(formNo, 0, MainForm.ControlNoToFieldNo(controlNoToShow), multNo);
 
                     if (removeLink)
                     {

@@ -71,7 +71,7 @@ namespace Forms
             base.PreProcessForm();
 
             // The link text names the main return this page belongs to. Any other main form
-            // disables the link, and clicking it then leaves formno at 0.
+            // disables the link, and clicking it then leaves controlNoToShow at 0.
             switch (GetMainForm())
             {
                 case 102: this.SetHyperlinkText(UPPLYSNINGSKOD, "INK1");
@@ -248,27 +248,27 @@ namespace Forms
             if (controlNo == UPPLYSNINGSKOD)
             {
                 string INKnumber = GetHyperlinkText(UPPLYSNINGSKOD);
-                long formno = 0;
+                long controlNoToShow = 0;
                 switch (GetMainForm())
                 {
                     case 102:
                         // Keeps only the last character of the link text, such as "1" from "INK1",
                         // and uses it to find the target form.
                         INKnumber = INKnumber.Substring(INKnumber.Length - 1, 1);
-                        formno = 102000001;
+                        controlNoToShow = 102000001;
                         
                         break;
                     case 135:
                         INKnumber = INKnumber.Substring(INKnumber.Length - 1, 1);
-                        formno = 135000001;
+                        controlNoToShow = 135000001;
                         break;
                     case 190:
                         INKnumber = INKnumber.Substring(INKnumber.Length - 1, 1);
-                        formno = 190000001;
+                        controlNoToShow = 190000001;
                         break;
                     case 140:
                         INKnumber = INKnumber.Substring(INKnumber.Length - 1, 1);
-                        formno = 140000001;
+                        controlNoToShow = 140000001;
                         break;
                 }
 
@@ -288,7 +288,7 @@ namespace Forms
                 }
 
                 WinSkattMainClass.WinSkattMain.Instance.ShowForm(form, 0, 
-                      MainForm.ControlNoToFieldNo(formno), multno);
+                      MainForm.ControlNoToFieldNo(controlNoToShow), multno);
             }
 
             return 0;

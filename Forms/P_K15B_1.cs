@@ -183,7 +183,7 @@ namespace Forms
 				case 210000906L:
 					{
 						string value = GetHyperlinkText(controlNo);
-						long formNo= 0;
+						long controlNoToShow= 0;
 						bool createLink = true;
 
                         switch (controlNo)
@@ -191,24 +191,24 @@ namespace Forms
 
                             case 210000901L:
                             case 210000902L:
-								formNo= 196000008L;
+								controlNoToShow= 196000008L;
 								break;
 
 							case 210000903L:
 							case 210000905L:
 							case 210000906L:
-                                // These links always go to form P_1 at a field chosen from formNo,
+                                // These links always go to form P_1 at a field chosen from controlNoToShow,
                                 // without linking back, so a page of form 102 is not re-linked to
                                 // this worksheet.
                                 value = "P_1";
                                 createLink = false;
-                                formNo = 102000065L;
+                                controlNoToShow = 102000065L;
 								break;
 
 							case 210000904L:
                                 value = "P_1";
                                 createLink = false;
-                                formNo = 102000048L;
+                                controlNoToShow = 102000048L;
 								break;
 						}
 
@@ -232,7 +232,7 @@ namespace Forms
 								linkMultNo = GetFirstMultNoInForm(linkFormNo);
 						}
 
-						WinSkattMainClass.WinSkattMain.Instance.ShowForm(linkFormNo, 0, MainForm.ControlNoToFieldNo(formNo),linkMultNo);
+						WinSkattMainClass.WinSkattMain.Instance.ShowForm(linkFormNo, 0, MainForm.ControlNoToFieldNo(controlNoToShow),linkMultNo);
 						
 						//Ta länkningen motsatt håll till queryn
 						if(createLink)

@@ -701,7 +701,7 @@ namespace Forms
                         // The hyperlinks 54 and 81 open pages of form P_1 without linking. Link
                         // 2198 opens form 228 and links it to this form.
                         string formText = GetHyperlinkText(controlNo);
-                        long pageNo = 0;
+                        long controlNoToShow = 0;
 
                         bool copyLinkInfo = true;
 
@@ -710,16 +710,16 @@ namespace Forms
 
                             case 225000900L:
                                 formText = "P_1";
-                                pageNo = 102000042;
+                                controlNoToShow = 102000042;
                                 copyLinkInfo = false;
                                 break;
                             case 225000902L:
                                 formText = "P_1";
-                                pageNo = 102000057;
+                                controlNoToShow = 102000057;
                                 copyLinkInfo = false;
                                 break;
                             default:
-                                pageNo = 228000001;
+                                controlNoToShow = 228000001;
                                 break;
                         }
 
@@ -741,7 +741,7 @@ namespace Forms
                                 toMultNo = GetFirstMultNoInForm(formNo);
                         }
 
-                        WinSkattMain.Instance.ShowForm(formNo, 0, MainForm.ControlNoToFieldNo(pageNo), toMultNo);
+                        WinSkattMain.Instance.ShowForm(formNo, 0, MainForm.ControlNoToFieldNo(controlNoToShow), toMultNo);
                         // Form 228 keeps a single link, to this form only.
                         if (copyLinkInfo)
                         {

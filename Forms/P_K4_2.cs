@@ -496,35 +496,35 @@ namespace Forms
             if ((controlNo >= 225005900) && (controlNo <= 225005903) || (controlNo == 225005910))
             {
                 string strHyperlinkText = GetHyperlinkText(controlNo);
-                long formNo = 0;
+                long controlNoToShow = 0;
 
                 switch (controlNo)
                 {
                     // 225005900 and 225005902 ignore the displayed text and both open "P_1". They
-                    // differ only in the field to jump to, given by formNo.
+                    // differ only in the field to jump to, given by controlNoToShow.
                     case 225005900:
                         strHyperlinkText = "P_1";
-                        formNo = 102000047;
+                        controlNoToShow = 102000047;
                         break;
                     // These use the displayed hyperlink text to find the target form.
                     case 225005901:
                     case 225005903:
-                        formNo = 228000001;
+                        controlNoToShow = 228000001;
                         break;
                     case 225005902:
                         //K
                         strHyperlinkText = "P_1";
-                        formNo = 102000040;
+                        controlNoToShow = 102000040;
                         break;
                     case 225005910:
                         //BAR
-                        formNo = 546000010;
+                        controlNoToShow = 546000010;
                         break;
                     default:
                         break;
                 }
 
-                // formNo is a control number and is converted to a field number when the form is
+                // controlNoToShow is converted to a field number when the form is
                 // shown. A value of 0 is passed on as it is.
                 long intDestinationFormNo = GetFormNoFromHyperlinkText(strHyperlinkText);
 
@@ -550,7 +550,7 @@ namespace Forms
                     }
                 }
 
-                WinSkattMain.Instance.ShowForm(intDestinationFormNo, 0, CoreMainForm.MainForm.ControlNoToFieldNo(formNo), intDestinationMultNo);
+                WinSkattMain.Instance.ShowForm(intDestinationFormNo, 0, CoreMainForm.MainForm.ControlNoToFieldNo(controlNoToShow), intDestinationMultNo);
             }
 
             return 0;

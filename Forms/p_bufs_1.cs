@@ -257,25 +257,25 @@ namespace Forms
             if (controlNo == 560000900)
             {
                 string hyperlinkText = GetHyperlinkText(controlNo);
-                long parallellDatum = 0;
+                long controlNoToShow = 0;
                 switch (GetMainForm())
                 {
                     case 102:
                         // Keeps only the last character of the link text for the form lookup.
                         hyperlinkText = hyperlinkText.Substring(hyperlinkText.Length - 1, 1);
-                        parallellDatum = 102000001;
+                        controlNoToShow = 102000001;
                         break;
                     case 135:
                         hyperlinkText = hyperlinkText.Substring(hyperlinkText.Length - 1, 1);
-                        parallellDatum = 135000001;
+                        controlNoToShow = 135000001;
                         break;
                     case 190:
                         hyperlinkText = hyperlinkText.Substring(hyperlinkText.Length - 1, 1);
-                        parallellDatum = 190000001;
+                        controlNoToShow = 190000001;
                         break;
                     case 140:
                         hyperlinkText = hyperlinkText.Substring(hyperlinkText.Length - 1, 1);
-                        parallellDatum = 140000001;
+                        controlNoToShow = 140000001;
                         break;
                 }
 
@@ -301,7 +301,7 @@ namespace Forms
                 }
 
                 // Visa rätt INK
-                WinSkattMain.Instance.ShowForm(formNo, 0, CoreMainForm.MainForm.ControlNoToFieldNo(parallellDatum), multNo);
+                WinSkattMain.Instance.ShowForm(formNo, 0, CoreMainForm.MainForm.ControlNoToFieldNo(controlNoToShow), multNo);
             }
 
             return 0;
