@@ -221,9 +221,9 @@ namespace Forms
                     long multNo = this.GetFirstFreeMultNoInForm(formNo);
 
                     CoreFormModel.Form thisForm = FormModel.GetForm(base.FormNo, base.MultNo);
-                    bool multipleAllowed = this.FormExist(formNo, 0L);
+                    bool formExist = this.FormExist(formNo, 0L);
 
-                    if (multipleAllowed && !CoreInfo.ApplicationInfo.FormInfo.IsMainForm(formNo))
+                    if (formExist && !CoreInfo.ApplicationInfo.FormInfo.IsMainForm(formNo))
                         if (FormModel.GetFirstFormLinkedToForm(formNo, thisForm) != null)
                             multNo = FormModel.GetFirstFormLinkedToForm(formNo, thisForm).MultNo;
                         else if (CoreInfo.ApplicationInfo.FormInfo.IsMultiple(formNo) && multNo > 1L)
@@ -289,9 +289,9 @@ namespace Forms
                     long multNo = this.GetFirstFreeMultNoInForm(formNo);
 
                     CoreFormModel.Form thisForm = FormModel.GetForm(base.FormNo, base.MultNo);
-                    bool multipleAllowed = this.FormExist(formNo, 0L);
+                    bool formExist = this.FormExist(formNo, 0L);
 
-                    if (multipleAllowed && !CoreInfo.ApplicationInfo.FormInfo.IsMainForm(formNo))
+                    if (formExist && !CoreInfo.ApplicationInfo.FormInfo.IsMainForm(formNo))
                         if (FormModel.GetFirstFormLinkedToForm(formNo, thisForm) != null)
                             multNo = FormModel.GetFirstFormLinkedToForm(formNo, thisForm).MultNo;
                         else if (CoreInfo.ApplicationInfo.FormInfo.IsMultiple(formNo) && multNo > 1L)

@@ -116,10 +116,10 @@ namespace Forms
 
 						Form thisForm = FormModel.GetForm(base.FormNo, base.MultNo);
 
-						bool doOpenForm = FormExist(parentFormNo);
+						bool formExist = FormExist(parentFormNo);
 						// For non-main forms, the copy linked to this worksheet takes priority;
 						// otherwise, for multiple forms, the first existing copy is used.
-						if (doOpenForm && !ApplicationInfo.FormInfo.IsMainForm(parentFormNo))
+						if (formExist && !ApplicationInfo.FormInfo.IsMainForm(parentFormNo))
 						{
 							if (FormModel.GetFirstFormLinkedToForm(parentFormNo, thisForm) != null)
 							{
