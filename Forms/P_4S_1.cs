@@ -182,12 +182,12 @@ namespace Forms
 			// Example: 250 000 in 209000007 gives 1 000 in 209000055.
 			SetField(209000055, GetField(209000007)  * 0.004);
 			double tullPosValue = SumFields(209000030, 209000032, 209000033, 209000038, 209000040, 209000043, 209000044, 209000046, 209000049, 209000051, 209000055);
-			// Despite its name, this is the net result: positive items minus negative items.
-			double tullNegValue = tullPosValue - SumFields(209000031, 209000034, 209000035, 209000036, 209000037, 209000041, 209000042, 209000045, 209000047, 209000048, 209000050);
+			// This is the net result: positive items minus negative items.
+			double tullNetValue = tullPosValue - SumFields(209000031, 209000034, 209000035, 209000036, 209000037, 209000041, 209000042, 209000045, 209000047, 209000048, 209000050);
 			// The net result is split into a positive box and a negative box; one of them is
 			// always zero.
-			SetField(209000060, CTMath.PosValue(tullNegValue));
-			SetField(209000061, CTMath.AbsNegValue(tullNegValue));
+			SetField(209000060, CTMath.PosValue(tullNetValue));
+			SetField(209000061, CTMath.AbsNegValue(tullNetValue));
 			if (GetField(209000151) != 0)
 			{
 				SetField( 209000902, "Marknadsvärdet av gjorda uttag ska manuellt läggas in på N3A");
