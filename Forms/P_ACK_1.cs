@@ -102,7 +102,7 @@ namespace Forms
                     n += 10;
                     double d = 0;
                     double sum = 0;
-                    long mult = 0;
+                    long taxDiff = 0;
                     if ((d = GetField(900005002, 1)) != 0)
                     {
                         // The 2013 income has the spread amount (900000048) taken out, so the
@@ -168,9 +168,9 @@ namespace Forms
                     n += 10;
 
                     // Medelinkomst
-                    double ant = GetField(900000046, 1);
-                    double ant2 = GetField(900000047, 1);
-                    if (ant != 0 || ant2 != 0)
+                    double yearsBack = GetField(900000046, 1);
+                    double yearsForward = GetField(900000047, 1);
+                    if (yearsBack != 0 || yearsForward != 0)
                     {
                         // Uses the same capped divisor as the yearly amount. Example: a sum of
                         // 1500000 over 5 years gives an average of 300000.
@@ -182,35 +182,35 @@ namespace Forms
 
                     // With only backward years, the increase is field 900010007 minus one of
                     // 900010001..900010004, chosen by the year count in pairs: 9-10, 7-8, 5-6 and
-                    // 3-4. For 1 or 2 years the increase is 0. Any other count leaves mult at 0.
-                    if (ant != 0 && ant2 == 0)
+                    // 3-4. For 1 or 2 years the increase is 0. Any other count leaves taxDiff at 0.
+                    if (yearsBack != 0 && yearsForward == 0)
                     {
-                        if (ant == 3 || ant == 4)
+                        if (yearsBack == 3 || yearsBack == 4)
                         {
-                            mult = (long)GetField(900010007, 1) - (long)GetField(900010004, 1);
+                            taxDiff = (long)GetField(900010007, 1) - (long)GetField(900010004, 1);
                         }
-                        else if (ant == 5 || ant == 6)
+                        else if (yearsBack == 5 || yearsBack == 6)
                         {
-                            mult = (long)GetField(900010007, 1) - (long)GetField(900010003, 1);
+                            taxDiff = (long)GetField(900010007, 1) - (long)GetField(900010003, 1);
                         }
-                        else if (ant == 7 || ant == 8)
+                        else if (yearsBack == 7 || yearsBack == 8)
                         {
-                            mult = (long)GetField(900010007, 1) - (long)GetField(900010002, 1);
+                            taxDiff = (long)GetField(900010007, 1) - (long)GetField(900010002, 1);
                         }
-                        else if (ant == 9 || ant == 10)
+                        else if (yearsBack == 9 || yearsBack == 10)
                         {
-                            mult = (long)GetField(900010007, 1) - (long)GetField(900010001, 1);
+                            taxDiff = (long)GetField(900010007, 1) - (long)GetField(900010001, 1);
                         }
-                        else if (ant == 1 || ant == 2)
+                        else if (yearsBack == 1 || yearsBack == 2)
                         {
-                            mult = 0;
+                            taxDiff = 0;
                         }
-                        n = SetRow(n, "", mult, offset);
+                        n = SetRow(n, "", taxDiff, offset);
                         tb = GetControlObject(n - 10) as TextBox;
                         tb.FontWeight = FontWeights.Bold;
                         SetField(n - 10, "Skiktgränsökning:");
                     }
-                    else if (ant == 0 && ant2 != 0)
+                    else if (yearsBack == 0 && yearsForward != 0)
                     {
                         n = SetRow(n, "", 0, offset);
                         // Forces the zero to show, since the row is always meant to appear in this
@@ -223,34 +223,34 @@ namespace Forms
 
                     // With both directions present, the same pairing is applied to backward minus
                     // forward years. A difference of zero or below gives 0.
-                    if (ant != 0 && ant2 != 0)
+                    if (yearsBack != 0 && yearsForward != 0)
                     {
-                        if (ant - ant2 == 3 || ant - ant2 == 4)
+                        if (yearsBack - yearsForward == 3 || yearsBack - yearsForward == 4)
                         {
-                            mult = (long)GetField(900010007, 1) - (long)GetField(900010004, 1);
+                            taxDiff = (long)GetField(900010007, 1) - (long)GetField(900010004, 1);
                         }
-                        else if (ant - ant2 == 5 || ant - ant2 == 6)
+                        else if (yearsBack - yearsForward == 5 || yearsBack - yearsForward == 6)
                         {
-                            mult = (long)GetField(900010007, 1) - (long)GetField(900010003, 1);
+                            taxDiff = (long)GetField(900010007, 1) - (long)GetField(900010003, 1);
                         }
-                        else if (ant - ant2 == 7 || ant - ant2 == 8)
+                        else if (yearsBack - yearsForward == 7 || yearsBack - yearsForward == 8)
                         {
-                            mult = (long)GetField(900010007, 1) - (long)GetField(900010002, 1);
+                            taxDiff = (long)GetField(900010007, 1) - (long)GetField(900010002, 1);
                         }
-                        else if (ant - ant2 == 9 || ant - ant2 == 10)
+                        else if (yearsBack - yearsForward == 9 || yearsBack - yearsForward == 10)
                         {
-                            mult = (long)GetField(900010007, 1) - (long)GetField(900010001, 1);
+                            taxDiff = (long)GetField(900010007, 1) - (long)GetField(900010001, 1);
                         }
-                        else if (ant - ant2 == 1 || ant - ant2 == 2)
+                        else if (yearsBack - yearsForward == 1 || yearsBack - yearsForward == 2)
                         {
-                            mult = 0;
+                            taxDiff = 0;
                         }
-                        else if (ant - ant2 <= 0)
+                        else if (yearsBack - yearsForward <= 0)
                         {
-                            mult = 0;
+                            taxDiff = 0;
                         }
 
-                        n = SetRow(n, "", mult, offset);
+                        n = SetRow(n, "", taxDiff, offset);
                         tb = GetControlObject(n - 10) as TextBox;
                         tb.FontWeight = FontWeights.Bold;
                         SetField(n - 10, "Skiktgränsökning:");
@@ -277,7 +277,7 @@ namespace Forms
                         {
                             // Calculation base = average income + increase + yearly amount.
                             // Example: 300000 + 0 + 20000 = 320000.
-                            double z = sum / CTMath.MinValue(10, GetField(900000046, 1) + GetField(900000047, 1)) + mult +
+                            double z = sum / CTMath.MinValue(10, GetField(900000046, 1) + GetField(900000047, 1)) + taxDiff +
                                         GetField(900000048, 1) / CTMath.MinValue(10, GetField(900000046, 1) + GetField(900000047, 1));
 
                             n = SetRow(n, "", z, offset);
