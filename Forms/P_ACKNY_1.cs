@@ -174,10 +174,10 @@ namespace Forms
           SetField(row - 10, "Summa:");
           row = row + 10;
 
-          double years = GetField(910000046, 1, null);
-          double yearsOld = GetField(910000047, 1, null);
+          double yearsBack = GetField(910000046, 1, null);
+          double yearsForward = GetField(910000047, 1, null);
 
-          if (years != 0 || yearsOld != 0)
+          if (yearsBack != 0 || yearsForward != 0)
           {
             // Same 10-year cap as the annual amount, so average and annual amount always share one
             // divisor.
@@ -190,25 +190,25 @@ namespace Forms
           // The bracket-limit increase comes from the difference between the 910010007 value and
           // one of four lower values, picked by year count in pairs of two. One or two years give
           // no increase, and any other count leaves taxDiff at 0.
-          if (years != 0 && yearsOld == 0)
+          if (yearsBack != 0 && yearsForward == 0)
           {
-            if (years == 3 || years == 4)
+            if (yearsBack == 3 || yearsBack == 4)
             {
                 taxDiff = (long)GetField(910010007, 1, null) - (long)GetField(910010004, 1, null);
             }
-            else if (years == 5 || years == 6)
+            else if (yearsBack == 5 || yearsBack == 6)
             {
                 taxDiff = (long)GetField(910010007, 1, null) - (long)GetField(910010003, 1, null);
             }
-            else if (years == 7 || years == 8)
+            else if (yearsBack == 7 || yearsBack == 8)
             {
                 taxDiff = (long)GetField(910010007, 1, null) - (long)GetField(910010002, 1, null);
             }
-            else if (years == 9 || years == 10)
+            else if (yearsBack == 9 || yearsBack == 10)
             {
                 taxDiff = (long)GetField(910010007, 1, null) - (long)GetField(910010001, 1, null);
             }
-            else if (years == 1 || years == 2)
+            else if (yearsBack == 1 || yearsBack == 2)
             {
                 taxDiff = 0;
             }
@@ -218,7 +218,7 @@ namespace Forms
             tbox.FontWeight = FontWeights.Bold;
             SetField(row - 10, "Skiktgränsökning:");
           }
-          else if(years == 0 && yearsOld != 0)
+          else if(yearsBack == 0 && yearsForward != 0)
           {
             row = SetRow(row, "", 0, offset);
             // row - 9 is the value control of the row just written (label + 1).
@@ -230,29 +230,29 @@ namespace Forms
 
           // When both counts are set, the future years are subtracted from the back years before
           // picking the bracket; a result of zero or less gives no increase.
-          if (years != 0 && yearsOld != 0)
+          if (yearsBack != 0 && yearsForward != 0)
           {
-            if ((years - yearsOld) == 3 || (years - yearsOld) == 4)
+            if ((yearsBack - yearsForward) == 3 || (yearsBack - yearsForward) == 4)
             {
                 taxDiff = (long)GetField(910010007, 1, null) - (long)GetField(910010004, 1, null);
             }
-            else if ((years - yearsOld) == 5 || (years - yearsOld) == 6)
+            else if ((yearsBack - yearsForward) == 5 || (yearsBack - yearsForward) == 6)
             {
                 taxDiff = (long)GetField(910010007, 1, null) - (long)GetField(910010003, 1, null);
             }
-            else if ((years - yearsOld) == 7 || (years - yearsOld) == 8)
+            else if ((yearsBack - yearsForward) == 7 || (yearsBack - yearsForward) == 8)
             {
                 taxDiff = (long)GetField(910010007, 1, null) - (long)GetField(910010002, 1, null);
             }
-            else if ((years - yearsOld) == 9 || (years - yearsOld) == 10)
+            else if ((yearsBack - yearsForward) == 9 || (yearsBack - yearsForward) == 10)
             {
                 taxDiff = (long)GetField(910010007, 1, null) - (long)GetField(910010001, 1, null);
             }
-            else if ((years - yearsOld) == 1 || (years - yearsOld) == 2)
+            else if ((yearsBack - yearsForward) == 1 || (yearsBack - yearsForward) == 2)
             {
                 taxDiff = 0;
             }
-            else if ((years - yearsOld) <= 0)
+            else if ((yearsBack - yearsForward) <= 0)
             {
                 taxDiff = 0;
             }
