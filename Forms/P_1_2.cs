@@ -67,12 +67,12 @@ namespace Forms
                 n3aAction = "Gå till bilaga N3A";
             }
 
-            long hDir = 0;
-            long direction = 0; // Down & Right
+            long stepSize = 0;
+            long controlNoEnd = 0;
             // Menu item order must match the choice numbers in ProcessRightMouseButtonDown: item 1
             // is NE, item 2 is N3A, the same order as in the "NE/N3A" link text.
             string[] itms = ToArray(new string[] { neAction, n3aAction });
-            InitializePopupMenu(hDir, direction, itms, true, new long[] { 102005900 });
+            InitializePopupMenu(stepSize, controlNoEnd, itms, true, new long[] { 102005900 });
 
             // Must run after the fields above are set and before UpdatePage2, so the second page
             // is computed from the prefilled values.

@@ -18,14 +18,14 @@ namespace Forms
             base.PreProcessForm();
 
             // Context menu
-            long start = -8;
-            long end = 27;
+            long stepSize = -8;
+            long controlNoEnd = 27;
             string[] menuItems = ToArray<string>("Infoga rad", "Ta bort rad");
             // The fields in the array are the average-cost fields (offset 0) of the last eight
             // rows, listed from the bottom up.
             long[] menuControlNos = { 547005216, 547005215, 547005214, 547005213, 547005212, 547005211, 547005210, 547005209 };
 
-            InitializePopupMenu(start, end, menuItems, menuControlNos);
+            InitializePopupMenu(stepSize, controlNoEnd, menuItems, menuControlNos);
 
             // UpdateIB runs before ProcessOneRow, so the first row's chain starts from current
             // opening-balance data.

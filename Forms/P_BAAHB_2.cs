@@ -33,12 +33,12 @@ namespace Forms {
 	public override int PreProcessForm()
 	{
 		base.PreProcessForm();
-		long deletePopupMenuControlNo=-8;
-		long deletePopupMenuChoises=27;
+		long stepSize=-8;
+		long controlNoEnd=27;
 		string[] deletePopupChoises = ToArray(new string[]{"Infoga rad","Ta bort rad" });
-		// Control -8 is the shared insert/delete row menu. It covers 27 rows, matching the 27 type
+		// Step -8 and end 27 go to the shared insert/delete row menu. The 27 matches the 27 type
 		// controls set up below.
-		InitializePopupMenu(deletePopupMenuControlNo,deletePopupMenuChoises,deletePopupChoises,new long[]{548005216,548005215,548005214,548005213,548005212,548005211,548005210,548005209});
+		InitializePopupMenu(stepSize,controlNoEnd,deletePopupChoises,new long[]{548005216,548005215,548005214,548005213,548005212,548005211,548005210,548005209});
 
 		for(long i=548005003;i<=548005211;i+=8) 
 			InitializePopupMenu(i);
