@@ -280,15 +280,15 @@ namespace Forms
             double lastTotalKr = 0d;
             long firstControlNo = 547005008;
             long lastControlNo = 547005216;
-            string theAction = base.GetXField(controlNo - 7L, null);
-            if (theAction.Length != 0)
+            string securityId = base.GetXField(controlNo - 7L, null);
+            if (securityId.Length != 0)
             {
                 if (controlNo > firstControlNo)
                 {
                     // This reads field 1 of the previous row (eight back). Its holding is at -11
                     // and its running amount at -9.
-                    string lastAction = base.GetXField(controlNo - 15L, null);
-                    if (lastAction == theAction)
+                    string lastSecurityId = base.GetXField(controlNo - 15L, null);
+                    if (lastSecurityId == securityId)
                     {
                         lastTotalNo = base.GetField(controlNo - 11);
                         lastTotalKr = base.GetField(controlNo - 9);
@@ -300,9 +300,9 @@ namespace Forms
                 if (controlNo < lastControlNo)
                 {
                     controlNo += 8;
-                    for (string lastAction = base.GetXField(controlNo - 7L, null);
-                         (lastAction == theAction) && (controlNo < lastControlNo);
-                         lastAction = base.GetXField(controlNo - 7L, null))
+                    for (string nextSecurityId = base.GetXField(controlNo - 7L, null);
+                         (nextSecurityId == securityId) && (controlNo < lastControlNo);
+                         nextSecurityId = base.GetXField(controlNo - 7L, null))
                     {
                         lastTotalNo = base.GetField(controlNo - 11);
                         lastTotalKr = base.GetField(controlNo - 9);
@@ -312,7 +312,7 @@ namespace Forms
                 }
                 // The loop stops before the last row (547005216), so that row is handled here when
                 // it still belongs to the group.
-                if ((controlNo == lastControlNo) && (base.GetXField(controlNo - 7L, null) == theAction) && (base.GetXField(controlNo - 15L, null) == theAction))
+                if ((controlNo == lastControlNo) && (base.GetXField(controlNo - 7L, null) == securityId) && (base.GetXField(controlNo - 15L, null) == securityId))
                 {
                     lastTotalNo = base.GetField(controlNo - 11);
                     lastTotalKr = base.GetField(controlNo - 9);

@@ -333,43 +333,43 @@ namespace Forms
         }
 
         /// <summary>
-        /// controlNo must be a row's last control. The owner is in column 1 (-7). The previous
-        /// row's owner is at -15, and its share total and value total are at -11 and -9. Rows with
-        /// no owner are not recalculated.
+        /// controlNo must be a row's last control. The security id is in column 1 (-7). The previous
+        /// row's security id is at -15, and its share total and value total are at -11 and -9. Rows with
+        /// no security id are not recalculated.
         /// </summary>
         public void ProcessOneRow(long controlNo)
         {
             string comparationMarker;
-            string owner = this.GetXField(controlNo - 7, null);
+            string securityId = this.GetXField(controlNo - 7, null);
 
                 double lastTotalNo = 0;
                 double lastTotalKr = 0;
 
             long startRow = 545005008;
-            long table3Row = 545005216;
-                if (owner.Length != 0)
+            long lastRow = 545005216;
+                if (securityId.Length != 0)
             {
                 if (controlNo > startRow)
                 {
-                    // Totals carry over only when the row above belongs to the same owner.
+                    // Totals carry over only when the row above belongs to the same security id.
                     // Otherwise the row starts again from zero.
                     comparationMarker = GetXField(controlNo - 15, null);
                     
-                    if (comparationMarker == owner)
+                    if (comparationMarker == securityId)
                     {
                         lastTotalNo = GetField(controlNo - 11, null);
                         lastTotalKr = GetField(controlNo - 9,null);
                     }
                 }
                     UpdateOneRow(controlNo, lastTotalNo, lastTotalKr);
-                if (controlNo < table3Row)
+                if (controlNo < lastRow)
                 {
-                    // The chain continues down through the consecutive rows of the same owner. It
-                    // stops at the first row with a different owner.
+                    // The chain continues down through the consecutive rows of the same security id. It
+                    // stops at the first row with a different security id.
                     controlNo += 8;
                     comparationMarker = GetXField(controlNo - 7, null);
                     
-                    while (comparationMarker == owner && controlNo < table3Row)
+                    while (comparationMarker == securityId && controlNo < lastRow)
                     {
                         lastTotalNo = GetField(controlNo - 11, null);
                         lastTotalKr = GetField(controlNo - 9, null);
@@ -379,9 +379,9 @@ namespace Forms
                     }
                 }
 
-                // table3Row is the last row's final control. The loop above stops before it, so
+                // lastRow is the last row's final control. The loop above stops before it, so
                 // that row is handled separately.
-                if (controlNo == table3Row && GetXField(controlNo - 7, null) == owner && GetXField(controlNo - 15, null) == owner)
+                if (controlNo == lastRow && GetXField(controlNo - 7, null) == securityId && GetXField(controlNo - 15, null) == securityId)
                 {
                     lastTotalNo = GetField(controlNo - 11, null);
                     lastTotalKr = GetField(controlNo - 9, null);
