@@ -210,7 +210,7 @@ public class P_BAA : WinSkattFormWorksheet {
 		double anskaffVarde=0;
 		string originalID;
 		string originalDatum;
-		string varde;
+		string action;
 
 		// Rows from 545000008 are 7 apart up to 545000141, then one jump of 43 reaches the extra
 		// row at 545000184; the date comes from a parallel list that steps by 1.
@@ -224,11 +224,11 @@ public class P_BAA : WinSkattFormWorksheet {
 				anskaffPeriod=GetField(first_Row_BAAC+3);
 				originalID=GetXField(first_Row_BAAC);
 				originalDatum=GetXField(first_Row_BAAC+1);
-				varde=GetXField(first_Row_BAAC+2);
+				action=GetXField(first_Row_BAAC+2);
 
 				// Only "FÖRS" rows, compared without case, whose absolute amount, id and date
 				// match this row are used.
-				if (varde.ToUpper(CultureInfo.InvariantCulture)=="FÖRS" && anskaffVarde==CTMath.AbsValue(anskaffPeriod) && id==originalID && date==originalDatum) {
+				if (action.ToUpper(CultureInfo.InvariantCulture)=="FÖRS" && anskaffVarde==CTMath.AbsValue(anskaffPeriod) && id==originalID && date==originalDatum) {
 					SetField(first_Row_BAA+3,CTMath.MaxValue(CTMath.AbsValue(GetField(first_Row_BAAC+5)), GetField(first_Row_BAA+2)*0.2));					
 				}
 				first_Row_BAAC+=8;

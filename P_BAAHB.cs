@@ -279,18 +279,18 @@ public class P_BAAHB : WinSkattFormWorksheet
             groupAvskr = 548005001;
             val = (long)GetField(group1);
             string grupNameSM = GetXField(group1 + 1);
-            string extraRowNameSM;
+            string helpRowId;
             string extraRowNa = GetXField(extraRow);
             while (groupAvskr < 548005210)
             {
                 valAvskr = (long)GetField(groupAvskr + 3);
-                extraRowNameSM = GetXField(groupAvskr);
-                string grupNa = GetXField(groupAvskr + 1);
+                helpRowId = GetXField(groupAvskr);
+                string helpRowDate = GetXField(groupAvskr + 1);
                 string avsForm = GetXField(groupAvskr + 2);
                 // The form code is compared case-insensitively. A help row applies only when the
                 // group number equals the absolute amount and both names match.
                 if (avsForm.ToUpper(CultureInfo.InvariantCulture) == "FÖRS" && val == CTMath.AbsValue(valAvskr) &&
-                    grupNameSM == extraRowNameSM && extraRowNa == grupNa)
+                    grupNameSM == helpRowId && extraRowNa == helpRowDate)
                 {
                     // Later matching help rows overwrite earlier ones; the value is floored at 20
                     // % of the group's base field.
