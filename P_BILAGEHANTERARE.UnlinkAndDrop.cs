@@ -30,8 +30,8 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
     {
         if (ApplicationInfo.FormInfo.IsMainForm(form.FormNo) == false)
         {
-            bool retvalue = true;
-            Form FormsToDelete3 = null;
+            bool hasParentForm = true;
+            Form parentForm = null;
             bool deleting = true;
             string question = "";
             if (deleteInsteadOfLink == true)
@@ -61,7 +61,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
             // values on.
             if (form.Link.Length == 0)
             {
-                retvalue = false;
+                hasParentForm = false;
             }
 
             // Forms 540 and 542 take form 102 instance 1 as their target instead of a parent from
@@ -70,8 +70,8 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
             {
                 if (WinSkattMain.Instance.AnyForm.FormExist(102, 1))
                 {
-                    retvalue = true;
-                    FormsToDelete3 = WinSkattMain.Instance.AnyForm.FormModel.GetForm(102, 1);
+                    hasParentForm = true;
+                    parentForm = WinSkattMain.Instance.AnyForm.FormModel.GetForm(102, 1);
                 }
             }
 
@@ -79,7 +79,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
 
             // The question is skipped for form 186, for unlinked forms, when ShowDeleteWarningK4
             // is off, and when deleting is false; then Yes or No is chosen without asking.
-            if (form.FormNo != 186 && retvalue != false && WinSkattMain.Instance.ShowDeleteWarningK4 && deleting != false)
+            if (form.FormNo != 186 && hasParentForm != false && WinSkattMain.Instance.ShowDeleteWarningK4 && deleting != false)
             {
                 qm = QuickMessage.Show(question, "Vill du behålla värden från bilagan?", QuickMessage.Type.YesNoCancel, QuickMessage.Image.Question);
             }
@@ -101,11 +101,11 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 // Link is split on '-' and needs at least two parts: index 0 gives the form number
                 // and serie, index 1 the enclosure number. The parent has to be resolved before
                 // RemoveAllLinks clears Link.
-                if (retvalue && form.FormNo != 540 && form.FormNo != 542)
+                if (hasParentForm && form.FormNo != 540 && form.FormNo != 542)
                 {
                     string[] link = form.Link.Split('-');
 
-                    FormsToDelete3 = WinSkattMain.Instance.FormModel.GetFormEnclNoInternal(FormatString.StringToLong(link[1]), ApplicationInfo.FormInfo.GetSerie(FormatString.StringToLong(link[0])), FormatString.StringToLong(link[0]));
+                    parentForm = WinSkattMain.Instance.FormModel.GetFormEnclNoInternal(FormatString.StringToLong(link[1]), ApplicationInfo.FormInfo.GetSerie(FormatString.StringToLong(link[0])), FormatString.StringToLong(link[0]));
                 }
 
                 if (form.FormNo != 540 && form.FormNo != 542)
@@ -116,9 +116,9 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 // Only a Yes answer with a known target resets the values on the parent form.
                 if (qm == QuickMessage.ReturnValue.Yes)
                 {
-                    if (retvalue)
+                    if (hasParentForm)
                     {
-                        ResetValuesOnParentForm(form.FormNo, FormsToDelete3);
+                        ResetValuesOnParentForm(form.FormNo, parentForm);
                     }
 
                 }
