@@ -629,32 +629,32 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
         // stepped back after each removal to reach the item that moves into slot i.
         for (int i = 0; i < parent.Items.Count; ++i)
         {
-            TreeViewItem forms_index = (TreeViewItem)parent.Items[i]; // Vi kollar igenom förräldern och tittar efter barn.
+            TreeViewItem child = (TreeViewItem)parent.Items[i]; // Vi kollar igenom förräldern och tittar efter barn.
 
             // The links are cleared before the recursion, so grandchildren are unlinked from the
             // top down.
-            GetElementObject(GetButton(forms_index)).Form.RemoveAllLinks(); // Plockar bort associationen i koden mellan förälder och barn.    
-            DisconnectChildren(forms_index, preferedPlace); // Kontrollerar om fler barn finns.
+            GetElementObject(GetButton(child)).Form.RemoveAllLinks(); // Plockar bort associationen i koden mellan förälder och barn.    
+            DisconnectChildren(child, preferedPlace); // Kontrollerar om fler barn finns.
             // The item has to be taken out of its parent before it is inserted elsewhere, because
             // a WPF item can only have one logical parent at a time.
-            parent.Items.Remove(forms_index); // Ta bort pekaren ur TreeViewn.
+            parent.Items.Remove(child); // Ta bort pekaren ur TreeViewn.
             --i;
 
-            ElementObject parentObj = GetElementObject(GetButton(forms_index));
-            Form parentForm = parentObj.Form;
+            ElementObject childObj = GetElementObject(GetButton(child));
+            Form childForm = childObj.Form;
 
             // On the first tab (FLIK1), forms that CheckLinkedForms rejects go to the end of the
             // second list instead of the first.
             if (BilagehanterareType == Type.FLIK1)
             {
-                if (CheckLinkedForms(parentForm))
-                    (TreeViewItem_Forms1.Items).Insert(preferedPlace, forms_index);
+                if (CheckLinkedForms(childForm))
+                    (TreeViewItem_Forms1.Items).Insert(preferedPlace, child);
                 else
-                    (TreeViewItem_Forms2.Items).Add(forms_index);
+                    (TreeViewItem_Forms2.Items).Add(child);
             }
             else
             {
-                (TreeViewItem_Forms1.Items).Insert(preferedPlace, forms_index);
+                (TreeViewItem_Forms1.Items).Insert(preferedPlace, child);
             }
 
             // Sorting and refreshing run once for every moved child, so the cost grows with the
@@ -673,22 +673,22 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
     {
         GetElementObject(GetButton(child)).Form.RemoveAllLinks(); // Plockar bort associationen i koden mellan förälder och barn.    
         ((TreeViewItem)child.Parent).Items.Remove(child); // Tar bort barnet
-        ElementObject parentObj = GetElementObject(GetButton(child));
-        Form parentForm = parentObj.Form;
+        ElementObject childObj = GetElementObject(GetButton(child));
+        Form childForm = childObj.Form;
 
         // On the first tab (FLIK1), linked forms are inserted at preferedPlace in the first list
         // and other forms are appended to the second list. On other tabs, both cases go
         // to the first list, either inserted at preferedPlace or appended at the end.
         if (BilagehanterareType == Type.FLIK1)
         {
-            if (CheckLinkedForms(parentForm))
+            if (CheckLinkedForms(childForm))
                 (TreeViewItem_Forms1.Items).Insert(preferedPlace, child);
             else
                 (TreeViewItem_Forms2.Items).Add(child);
         }
         else
         {
-            if (CheckLinkedForms(parentForm))
+            if (CheckLinkedForms(childForm))
                 (TreeViewItem_Forms1.Items).Insert(preferedPlace, child);
             else
                 (TreeViewItem_Forms1.Items).Add(child);
