@@ -245,15 +245,15 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet {
     /// all items are shown.
     /// </summary>
     public void UpdateDeklarationItems(TreeView tree) {
-        bool lessBasInfoErrors = IsXSet(1000004);
+        bool showHiddenIsSet = IsXSet(1000004);
         for (int k = 0; k < tree.Items.Count; k++) {
-            if (ShowErrors == false && (GetDeklarationElementObject(GetButton(tree.Items[k])).type == "Fel") && !lessBasInfoErrors) {
+            if (ShowErrors == false && (GetDeklarationElementObject(GetButton(tree.Items[k])).type == "Fel") && !showHiddenIsSet) {
                 (tree.Items[k] as TreeViewItem).Visibility = Visibility.Collapsed;
-            } else if (ShowWarnings == false && (GetDeklarationElementObject(GetButton(tree.Items[k])).type == "Varning") && !lessBasInfoErrors) {
+            } else if (ShowWarnings == false && (GetDeklarationElementObject(GetButton(tree.Items[k])).type == "Varning") && !showHiddenIsSet) {
                 (tree.Items[k] as TreeViewItem).Visibility = Visibility.Collapsed;
-            } else if (ShowTips == false && (GetDeklarationElementObject(GetButton(tree.Items[k])).type == "Tips") && !lessBasInfoErrors) {
+            } else if (ShowTips == false && (GetDeklarationElementObject(GetButton(tree.Items[k])).type == "Tips") && !showHiddenIsSet) {
                 (tree.Items[k] as TreeViewItem).Visibility = Visibility.Collapsed;
-            } else if (ShowHidden == false && (GetDeklarationElementObject(GetButton(tree.Items[k])).hidden) && !lessBasInfoErrors) {
+            } else if (ShowHidden == false && (GetDeklarationElementObject(GetButton(tree.Items[k])).hidden) && !showHiddenIsSet) {
                 (tree.Items[k] as TreeViewItem).Visibility = Visibility.Collapsed;
             } else {
                 (tree.Items[k] as TreeViewItem).Visibility = Visibility.Visible;
