@@ -150,8 +150,8 @@ namespace Forms
                 // The default factor is cut to its first four characters of formatted text before
                 // being stored, so only that many characters of 1.188 survive; the exact result
                 // depends on how DoubleToString formats the number.
-                String HalfYearLengthIs = FormatString.DoubleToString(1.188).Substring(0, 4);
-                SetField(202000005, FormatString.StringToDouble(HalfYearLengthIs));
+                String defaultFactorText = FormatString.DoubleToString(1.188).Substring(0, 4);
+                SetField(202000005, FormatString.StringToDouble(defaultFactorText));
             }
 
             //Beräkna antal dagar i räkenskapsåret
