@@ -395,11 +395,11 @@ namespace Forms
                 SetReadOnlyOnControl(137000006, false);
 
             //Dubbeltaxeringsår:
-            string recInstTaxDate = WinSkattMain.Instance.AppData.RakenAr;
+            string rakenAr = WinSkattMain.Instance.AppData.RakenAr;
             string period = WinSkattMain.Instance.AppData.RakenAr;
             // A RakenAr of length 17 is treated as a date range whose first 8 characters give the
             // year.
-            if (recInstTaxDate.Length == 17)
+            if (rakenAr.Length == 17)
             {
                 period = period.Substring(0, 8);
                 period = Date.GetYearFromFullDate(period);
@@ -407,11 +407,11 @@ namespace Forms
             // An empty or one-character RakenAr applies the full rate: 1 000 000 × 1.18 / 100 = 11
             // 800. A length-17 period from 2007 onward scales this by the account-year length. Any
             // other form of RakenAr sets 024 to 0.
-            if (recInstTaxDate.Length == 1 || recInstTaxDate.Length == 0)
+            if (rakenAr.Length == 1 || rakenAr.Length == 0)
                 this.SetField(137000024, this.GetField(137000006) * (this.GetField(137000005) / 100.0));
-            else if (recInstTaxDate.Length == 17 && FormatString.StringToLong(period) >= 2007)
+            else if (rakenAr.Length == 17 && FormatString.StringToLong(period) >= 2007)
             {
-                double len = Date.GetExactAccountYearLength(recInstTaxDate, true);
+                double len = Date.GetExactAccountYearLength(rakenAr, true);
                 this.SetField(137000024, len * this.GetField(137000006) * (this.GetField(137000005) / 100.0));
             }
             else
