@@ -303,8 +303,8 @@ namespace Forms
             // fill writes.
             long multNo = GetFirstMultNoInForm((long)EnumFormCode.FormCode.kN3A);
             string name = "";
-            string saveAmmount = "";
-            int max = 0;
+            string amountText = "";
+            int namedCount = 0;
             switch (controlNo)
             {           
                 case 120000006L:
@@ -330,20 +330,20 @@ namespace Forms
                     {
                         name = GetXField(196000003L, multNo);
                         if (GetField(196010036L, multNo) != 0)
-                            saveAmmount = FormatString.DoubleToString(-GetField(196010036L, multNo));
+                            amountText = FormatString.DoubleToString(-GetField(196010036L, multNo));
                         else
-                            saveAmmount = FormatString.DoubleToString(GetField(196010035L, multNo));
+                            amountText = FormatString.DoubleToString(GetField(196010035L, multNo));
                         if (name.Length > 0)
                         {
                             popUpMenuItems = new string[1];
-                            popUpMenuItems[0] = "Från N3A: " + name + " : " + FormatString.ThousandSeparator(saveAmmount) + " kr";
+                            popUpMenuItems[0] = "Från N3A: " + name + " : " + FormatString.ThousandSeparator(amountText) + " kr";
                             // Counts named instances. If there are none, the menu shows an
                             // explanatory item instead.
-                            max++;
+                            namedCount++;
                         }
                         multNo = GetNextMultNoInForm((long)EnumFormCode.FormCode.kN3A, multNo);
                     }
-                    if (max == 0)
+                    if (namedCount == 0)
                     {
                         popUpMenuItems = new string[1];
                         popUpMenuItems[0] = "Inga namn inmatade på N3A blanketten/blanketterna.";
