@@ -500,14 +500,14 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
         return counter;
     }
 
-    public void GetFirstElementOfParent(TreeViewItem parent, ref TreeViewItem lastElement)
+    public void GetFirstElementOfParent(TreeViewItem parent, ref TreeViewItem firstElement)
     {
         for (int i = 0; i < parent.Items.Count; i++)
         {
             TreeViewItem child = (TreeViewItem)parent.Items[i];
 
             // Leaves the reference untouched if the parent has no children.
-            lastElement = child;
+            firstElement = child;
 
             break;
         }
