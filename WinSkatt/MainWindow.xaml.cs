@@ -428,7 +428,7 @@ namespace WinSkatt
             TextBox textbox = null;
             RichTextBox richtextbox = null;
             int maxtabindex = int.MinValue;
-            int nowTabIndex = 0;
+            int foundCtrlIndex = 0;
             bool textok = false;
             bool rtok = false;
 
@@ -464,7 +464,7 @@ namespace WinSkatt
                         if (tabinx > maxtabindex)
                         {
                             maxtabindex = tabinx;
-                            nowTabIndex = i1;
+                            foundCtrlIndex = i1;
                             textok = true;
                             rtok = false;
                         }
@@ -479,7 +479,7 @@ namespace WinSkatt
                         if (tabinx > maxtabindex)
                         {
                             maxtabindex = tabinx;
-                            nowTabIndex = i1;
+                            foundCtrlIndex = i1;
                             rtok = true;
                             textok = false;
                         }
@@ -490,7 +490,7 @@ namespace WinSkatt
             // fallback, because only its CtrlList index was kept.
             if (textok || rtok)
             {
-                ctrlname = WinSkattMainClass.WinSkattMain.Instance.ActiveForm.Canvas.Name + "_" + (WinSkattMainClass.WinSkattMain.Instance.ActiveForm.CtrlList[nowTabIndex].name).ToString();
+                ctrlname = WinSkattMainClass.WinSkattMain.Instance.ActiveForm.Canvas.Name + "_" + (WinSkattMainClass.WinSkattMain.Instance.ActiveForm.CtrlList[foundCtrlIndex].name).ToString();
                 if (FormMode.StaticInstance.CurrentFormMode.Length != 0)
                     ctrlname += "_" + FormMode.StaticInstance.CurrentFormMode;
 
@@ -498,7 +498,7 @@ namespace WinSkatt
 
                 if (ctrltest == null)
                 {
-                    ctrlname = WinSkattMainClass.WinSkattMain.Instance.ActiveForm.Canvas.Name + "_" + (WinSkattMainClass.WinSkattMain.Instance.ActiveForm.CtrlList[nowTabIndex].name).ToString();
+                    ctrlname = WinSkattMainClass.WinSkattMain.Instance.ActiveForm.Canvas.Name + "_" + (WinSkattMainClass.WinSkattMain.Instance.ActiveForm.CtrlList[foundCtrlIndex].name).ToString();
                     ctrltest = WinSkattMainClass.WinSkattMain.Instance.ActiveForm.Canvas.FindName(ctrlname);
                 }
             }
@@ -530,7 +530,7 @@ namespace WinSkatt
             TextBox textbox = null;
             RichTextBox richtextbox = null;
             int mintabindex = int.MaxValue;
-            int nowTabIndex = 0;
+            int foundCtrlIndex = 0;
             bool textok = false;
             bool rtok = false;
 
@@ -562,7 +562,7 @@ namespace WinSkatt
                         if (tabinx < mintabindex)
                         {
                             mintabindex = tabinx;
-                            nowTabIndex = i1;
+                            foundCtrlIndex = i1;
                             textok = true;
                             rtok = false;
                             // TabIndex 1 is taken as the lowest in use, so the search stops at the
@@ -582,7 +582,7 @@ namespace WinSkatt
                         if (tabinx < mintabindex)
                         {
                             mintabindex = tabinx;
-                            nowTabIndex = i1;
+                            foundCtrlIndex = i1;
                             rtok = true;
                             textok = false;
                             if (tabinx == 1)
@@ -594,7 +594,7 @@ namespace WinSkatt
             }
             if (textok || rtok)
             {
-                ctrlname = WinSkattMainClass.WinSkattMain.Instance.ActiveForm.Canvas.Name + "_" + (WinSkattMainClass.WinSkattMain.Instance.ActiveForm.CtrlList[nowTabIndex].name).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                ctrlname = WinSkattMainClass.WinSkattMain.Instance.ActiveForm.Canvas.Name + "_" + (WinSkattMainClass.WinSkattMain.Instance.ActiveForm.CtrlList[foundCtrlIndex].name).ToString(System.Globalization.CultureInfo.InvariantCulture);
                 if (FormMode.StaticInstance.CurrentFormMode.Length != 0)
                     ctrlname += "_" + FormMode.StaticInstance.CurrentFormMode;
 
@@ -602,7 +602,7 @@ namespace WinSkatt
 
                 if (ctrltest == null)
                 {
-                    ctrlname = WinSkattMainClass.WinSkattMain.Instance.ActiveForm.Canvas.Name + "_" + (WinSkattMainClass.WinSkattMain.Instance.ActiveForm.CtrlList[nowTabIndex].name).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                    ctrlname = WinSkattMainClass.WinSkattMain.Instance.ActiveForm.Canvas.Name + "_" + (WinSkattMainClass.WinSkattMain.Instance.ActiveForm.CtrlList[foundCtrlIndex].name).ToString(System.Globalization.CultureInfo.InvariantCulture);
                     ctrltest = WinSkattMainClass.WinSkattMain.Instance.ActiveForm.Canvas.FindName(ctrlname);
                 }
             }
