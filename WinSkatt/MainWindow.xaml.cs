@@ -239,15 +239,15 @@ namespace WinSkatt
             if (frm.formNo != 0L)
             {
                 // The "P_" prefix gives the same naming used by ListBilagorInMenues,
-                // TempMenuItemList and IsValidCombo.
+                // IsFormBlocked and IsValidCombo.
                 string formName = "P_" + ApplicationInfo.FormInfo.GetVisualFormName(ApplicationInfo.FormInfo.GetWorksheetName(frm.formNo));
 
                 if (WinSkattMainClass.WinSkattMain.Instance.ListBilagorInMenues.Contains(formName))
                 {
-                    // TempMenuItemList returns true when the form is blocked. skip is true here so
+                    // IsFormBlocked returns true when the form is blocked. skip is true here so
                     // that its checks on forms 203, 202 and 191 are left out, because IsValidCombo
                     // tests those separately and reports them with its own message.
-                    if (!TempMenuItemList(formName.ToUpper(), true))
+                    if (!IsFormBlocked(formName.ToUpper(), true))
                     {
                         if (IsValidCombo(formName.ToUpper()))
                         {
@@ -645,7 +645,7 @@ namespace WinSkatt
         /// available. Unlisted names default to true, so a new form stays disabled until it is
         /// added here. When skip is true, the checks on forms 203, 202 and 191 are left out.
         /// </summary>
-        private bool TempMenuItemList(string formName, bool skip = false)
+        private bool IsFormBlocked(string formName, bool skip = false)
         {
             // pension means that form 198 exists at its first multiple.
             bool pension = WinSkattMainClass.WinSkattMain.Instance.AnyForm.FormExist(198, WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(198));
@@ -829,7 +829,7 @@ namespace WinSkatt
         {
             ActiproSoftware.Windows.Controls.Ribbon.Controls.Button b = sender as ActiproSoftware.Windows.Controls.Ribbon.Controls.Button;
 
-            if (TempMenuItemList(b.Tag.ToString(), false))
+            if (IsFormBlocked(b.Tag.ToString(), false))
                 b.IsEnabled = false;
             else
                 b.IsEnabled = true;
