@@ -213,24 +213,21 @@ namespace WinSkatt {
 				dictionary = null;
 				// Ribbon settings from black theme
 				dictionary = ActiproSoftware.Windows.Themes.ThemeManager.GetResourceDictionary("Office2007Black", "NavigationBar");
-				// The brush names here do not describe the colours. BackBlack is light gray,
-				// BackGray is dark gray and ForeWhite is black. Go by the Colors value when
-				// reusing them.
-				System.Windows.Media.Brush BackBlack = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.LightGray);
-				System.Windows.Media.Brush BackGray = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.DarkGray);
-				System.Windows.Media.Brush ForeWhite = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Black);
+				System.Windows.Media.Brush LightGrayBrush = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.LightGray);
+				System.Windows.Media.Brush DarkGrayBrush = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.DarkGray);
+				System.Windows.Media.Brush BlackBrush = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Black);
 				dictionary.Remove(ActiproSoftware.Windows.Controls.Navigation.Themes.NavigationBarCommonDictionary.BackgroundBrushKey);
-				// ForeWhite (black) overrides the white-to-black gradient registered earlier for
+				// BlackBrush overrides the white-to-black gradient registered earlier for
 				// this key.
-				dictionary.Add(ActiproSoftware.Windows.Controls.Navigation.Themes.NavigationBarCommonDictionary.BackgroundBrushKey, ForeWhite);
+				dictionary.Add(ActiproSoftware.Windows.Controls.Navigation.Themes.NavigationBarCommonDictionary.BackgroundBrushKey, BlackBrush);
 				dictionary.Remove(ActiproSoftware.Windows.Controls.Navigation.Themes.NavigationBarCommonDictionary.WindowBackgroundBrushKey);
-				dictionary.Add(ActiproSoftware.Windows.Controls.Navigation.Themes.NavigationBarCommonDictionary.WindowBackgroundBrushKey, BackBlack);
+				dictionary.Add(ActiproSoftware.Windows.Controls.Navigation.Themes.NavigationBarCommonDictionary.WindowBackgroundBrushKey, LightGrayBrush);
 				dictionary.Remove(ActiproSoftware.Windows.Controls.Navigation.Themes.NavigationBarCommonDictionary.MinimizedPopupToggleButtonBackgroundNormalBrushKey);
-				dictionary.Add(ActiproSoftware.Windows.Controls.Navigation.Themes.NavigationBarCommonDictionary.MinimizedPopupToggleButtonBackgroundNormalBrushKey, BackBlack);
+				dictionary.Add(ActiproSoftware.Windows.Controls.Navigation.Themes.NavigationBarCommonDictionary.MinimizedPopupToggleButtonBackgroundNormalBrushKey, LightGrayBrush);
 				dictionary.Remove(ActiproSoftware.Windows.Controls.Navigation.Themes.NavigationBarCommonDictionary.HeaderBackgroundNormalBrushKey);
-				dictionary.Add(ActiproSoftware.Windows.Controls.Navigation.Themes.NavigationBarCommonDictionary.HeaderBackgroundNormalBrushKey, ForeWhite);
+				dictionary.Add(ActiproSoftware.Windows.Controls.Navigation.Themes.NavigationBarCommonDictionary.HeaderBackgroundNormalBrushKey, BlackBrush);
 				dictionary.Remove(ActiproSoftware.Windows.Controls.Navigation.Themes.NavigationBarCommonDictionary.SplitterBackgroundBrushKey);
-				dictionary.Add(ActiproSoftware.Windows.Controls.Navigation.Themes.NavigationBarCommonDictionary.SplitterBackgroundBrushKey, ForeWhite);
+				dictionary.Add(ActiproSoftware.Windows.Controls.Navigation.Themes.NavigationBarCommonDictionary.SplitterBackgroundBrushKey, BlackBrush);
 				dictionary.Remove(ActiproSoftware.Windows.Controls.Navigation.Themes.NavigationBarCommonDictionary.HeaderForegroundNormalBrushKey);
 				newBrush = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.White);
 				dictionary.Add(ActiproSoftware.Windows.Controls.Navigation.Themes.NavigationBarCommonDictionary.HeaderForegroundNormalBrushKey, newBrush);
@@ -252,9 +249,9 @@ namespace WinSkatt {
 				dictionary.Remove(ActiproSoftware.Windows.Controls.Navigation.Themes.ExplorerBarCommonDictionary.ExpanderHeaderBackgroundNormalAlternateBrushKey);
 				// The normal and hover keys share one black brush, so the alternate header does
 				// not change on hover.
-				dictionary.Add(ActiproSoftware.Windows.Controls.Navigation.Themes.ExplorerBarCommonDictionary.ExpanderHeaderBackgroundNormalAlternateBrushKey, ForeWhite);
+				dictionary.Add(ActiproSoftware.Windows.Controls.Navigation.Themes.ExplorerBarCommonDictionary.ExpanderHeaderBackgroundNormalAlternateBrushKey, BlackBrush);
 				dictionary.Remove(ActiproSoftware.Windows.Controls.Navigation.Themes.ExplorerBarCommonDictionary.ExpanderHeaderBackgroundHoverAlternateBrushKey);
-				dictionary.Add(ActiproSoftware.Windows.Controls.Navigation.Themes.ExplorerBarCommonDictionary.ExpanderHeaderBackgroundHoverAlternateBrushKey, ForeWhite);
+				dictionary.Add(ActiproSoftware.Windows.Controls.Navigation.Themes.ExplorerBarCommonDictionary.ExpanderHeaderBackgroundHoverAlternateBrushKey, BlackBrush);
 				dictionary.Remove(ActiproSoftware.Windows.Controls.Navigation.Themes.ExplorerBarCommonDictionary.ExpanderHeaderButtonBackgroundNormalBrushKey); 
 				// The transparent brush is shared by the header button backgrounds and borders, as
 				// in the Blue explorer bar.
@@ -290,9 +287,9 @@ namespace WinSkatt {
 				dictionary.Remove(ActiproSoftware.Windows.Controls.Ribbon.Themes.RibbonCommonDictionary.GroupLabelBackgroundNormalBrushKey);
 				// The normal and hover group label keys share one dark gray brush, so hovering
 				// does not change the label.
-				dictionary.Add(ActiproSoftware.Windows.Controls.Ribbon.Themes.RibbonCommonDictionary.GroupLabelBackgroundNormalBrushKey, BackGray);
+				dictionary.Add(ActiproSoftware.Windows.Controls.Ribbon.Themes.RibbonCommonDictionary.GroupLabelBackgroundNormalBrushKey, DarkGrayBrush);
 				dictionary.Remove(ActiproSoftware.Windows.Controls.Ribbon.Themes.RibbonCommonDictionary.GroupLabelBackgroundHoverBrushKey);
-				dictionary.Add(ActiproSoftware.Windows.Controls.Ribbon.Themes.RibbonCommonDictionary.GroupLabelBackgroundHoverBrushKey, BackGray);
+				dictionary.Add(ActiproSoftware.Windows.Controls.Ribbon.Themes.RibbonCommonDictionary.GroupLabelBackgroundHoverBrushKey, DarkGrayBrush);
 				dictionary.Remove(ActiproSoftware.Windows.Controls.Ribbon.Themes.RibbonCommonDictionary.RibbonBackgroundBrushKey);
 				// Fresh brushes are created here instead of reusing newBrush, because the ribbon
 				// background and the selected tab text need separate instances.
