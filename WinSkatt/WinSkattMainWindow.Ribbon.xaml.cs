@@ -260,23 +260,23 @@ namespace WinSkatt
 		/// </summary>
 		public static void InitSelvatoMenuChoices(WinSkattSelvato.ForetagSELVATO aFtg)
 		{
-			Boolean BeforeEight = false;
-			Boolean BeforeTen = false;
+			Boolean BoughtBefore1991 = false;
+			Boolean BoughtBefore1993 = false;
 			// KopDatumAktier must start with a four-digit year. Only the year is checked: before
-			// 1991 sets both flags, 1991–1992 sets only BeforeTen, and a later year or an invalid
+			// 1991 sets both flags, 1991–1992 sets only BoughtBefore1993, and a later year or an invalid
 			// date leaves both false. For example "19920315" shows the BeskEgetKap button but not
 			// AnskaffningIndex or Substans.
 			if (aFtg != null && CoreCommonTypes.Date.IsValidDate(aFtg.KopDatumAktier))
 			{
 				if (Int32.Parse(aFtg.KopDatumAktier.Substring(0, 4)) < 1991)
 				{
-					BeforeEight = true;
-					BeforeTen = true;
+					BoughtBefore1991 = true;
+					BoughtBefore1993 = true;
 				}
 				else if (Int32.Parse(aFtg.KopDatumAktier.Substring(0, 4)) < 1993)
 				{
-					BeforeEight = false;
-					BeforeTen = true;
+					BoughtBefore1991 = false;
+					BoughtBefore1993 = true;
 				}
 			}
 
@@ -287,11 +287,11 @@ namespace WinSkatt
 			(WinSkattMain.Instance.MainWindow.FindName("rbBasuppgifterSELVATO") as ActiproSoftware.Windows.Controls.Ribbon.Controls.Button).Visibility = WinSkattMain.Instance.ForetagListSELVATO != null && WinSkattMain.Instance.ForetagListSELVATO.Count != 0 ? Visibility.Visible : Visibility.Collapsed;
 			(WinSkattMain.Instance.MainWindow.FindName("rbUtdelningSELVATO") as ActiproSoftware.Windows.Controls.Ribbon.Controls.Button).Visibility = aFtg != null ? Visibility.Visible : Visibility.Collapsed;
 			(WinSkattMain.Instance.MainWindow.FindName("rbAnskaffningSELVATO") as ActiproSoftware.Windows.Controls.Ribbon.Controls.Button).Visibility = aFtg != null ? Visibility.Visible : Visibility.Collapsed;
-			(WinSkattMain.Instance.MainWindow.FindName("rbAnskaffningIndexSELVATO") as ActiproSoftware.Windows.Controls.Ribbon.Controls.Button).Visibility = aFtg != null && BeforeEight != false ? Visibility.Visible : Visibility.Collapsed;
+			(WinSkattMain.Instance.MainWindow.FindName("rbAnskaffningIndexSELVATO") as ActiproSoftware.Windows.Controls.Ribbon.Controls.Button).Visibility = aFtg != null && BoughtBefore1991 != false ? Visibility.Visible : Visibility.Collapsed;
 			(WinSkattMain.Instance.MainWindow.FindName("rbUttagnaUtdSELVATO") as ActiproSoftware.Windows.Controls.Ribbon.Controls.Button).Visibility = aFtg != null ? Visibility.Visible : Visibility.Collapsed;
 			(WinSkattMain.Instance.MainWindow.FindName("rbLoneunderlagSELVATO") as ActiproSoftware.Windows.Controls.Ribbon.Controls.Button).Visibility = aFtg != null ? Visibility.Visible : Visibility.Collapsed;
-			(WinSkattMain.Instance.MainWindow.FindName("rbBeskEgetKapSELVATO") as ActiproSoftware.Windows.Controls.Ribbon.Controls.Button).Visibility = aFtg != null && BeforeTen != false ? Visibility.Visible : Visibility.Collapsed;
-			(WinSkattMain.Instance.MainWindow.FindName("rbSubstansSELVATO") as ActiproSoftware.Windows.Controls.Ribbon.Controls.Button).Visibility = aFtg != null && BeforeEight != false ? Visibility.Visible : Visibility.Collapsed;
+			(WinSkattMain.Instance.MainWindow.FindName("rbBeskEgetKapSELVATO") as ActiproSoftware.Windows.Controls.Ribbon.Controls.Button).Visibility = aFtg != null && BoughtBefore1993 != false ? Visibility.Visible : Visibility.Collapsed;
+			(WinSkattMain.Instance.MainWindow.FindName("rbSubstansSELVATO") as ActiproSoftware.Windows.Controls.Ribbon.Controls.Button).Visibility = aFtg != null && BoughtBefore1991 != false ? Visibility.Visible : Visibility.Collapsed;
 			(WinSkattMain.Instance.MainWindow.FindName("rbIngaendeVardenSELVATO") as ActiproSoftware.Windows.Controls.Ribbon.Controls.Button).Visibility = aFtg != null ? Visibility.Visible : Visibility.Collapsed;
 			(WinSkattMain.Instance.MainWindow.FindName("rbKapitalSELVATO") as ActiproSoftware.Windows.Controls.Ribbon.Controls.Button).Visibility = aFtg != null ? Visibility.Visible : Visibility.Collapsed;
 			ActiproSoftware.Windows.Controls.Ribbon.Controls.Button rbUtdelningFramtidaSELVATO = WinSkattMain.Instance.MainWindow.FindName("rbUtdelningFramtidaSELVATO") as ActiproSoftware.Windows.Controls.Ribbon.Controls.Button;
