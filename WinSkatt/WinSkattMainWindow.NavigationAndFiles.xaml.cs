@@ -373,7 +373,7 @@ namespace WinSkatt
 
         private void Open(object sender, RoutedEventArgs e)
         {
-            bool tomt = false;
+            bool thisYear = false;
             bool oppnaSenast = false;
             string fileName = "";
             bool oppnaok = false;
@@ -445,7 +445,7 @@ namespace WinSkatt
                     return;
                 }
 
-                tomt = true;
+                thisYear = true;
                 oppnaok = WinSkattMain.Instance.Open(sender, e);
             }
             else if (fileName == "OpenPrev")
@@ -455,14 +455,14 @@ namespace WinSkatt
                     return;
                 }
 
-                tomt = false;
+                thisYear = false;
                 oppnaok = WinSkattMain.Instance.Open(sender, e);
             }
             else if (fileName == "OpenAdvanced")
             {
                 // "OpenAdvanced" only sets the flag here; CanQuit and the dialog follow below,
                 // once it is known that no recent file is being opened.
-                tomt = true;
+                thisYear = true;
             }
             else
             {
@@ -490,7 +490,7 @@ namespace WinSkatt
 
                 wgOppna.ShowPrevious(false);
 
-                wgOppna.InitGuide(tomt, e);
+                wgOppna.InitGuide(thisYear, e);
                 if (wgOppna.oppna && wgOppna.openPath != "")
                 {
                     // ReCreateDocument returns a count-like value; anything other than zero is
