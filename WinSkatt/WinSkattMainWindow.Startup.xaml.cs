@@ -266,8 +266,8 @@ namespace WinSkatt
                         Microsoft.Win32.RegistryKey key2 = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey("CLSID\\" + CLSiD + "\\InprocServer32");
                         if (key2 == null)
                             continue;
-                        string asdes = key2.GetValue("", "").ToString();
-                        if (asdes.Contains(name))
+                        string serverPath = key2.GetValue("", "").ToString();
+                        if (serverPath.Contains(name))
                             return true;
                     }
                     catch
@@ -290,18 +290,18 @@ namespace WinSkatt
             Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\NET Framework Setup\\NDP\\v4\\Full");
             if (key == null)
                 return false;
-            string[] sCLSiD = key.GetValueNames();
+            string[] valueNames = key.GetValueNames();
 
-            for (int i = 0; i < sCLSiD.Length; i++)
+            for (int i = 0; i < valueNames.Length; i++)
             {
-                Microsoft.Win32.RegistryValueKind asdes = key.GetValueKind(sCLSiD[i]);
+                Microsoft.Win32.RegistryValueKind valueKind = key.GetValueKind(valueNames[i]);
 
-                if (sCLSiD[i] == "Release" && asdes == Microsoft.Win32.RegistryValueKind.DWord)
+                if (valueNames[i] == "Release" && valueKind == Microsoft.Win32.RegistryValueKind.DWord)
                 {
-                    int KeyValue = (int)key.GetValue(sCLSiD[i]);
+                    int KeyValue = (int)key.GetValue(valueNames[i]);
                 }
 
-                if (sCLSiD[i] == "Release")
+                if (valueNames[i] == "Release")
                     return true;
             }
 
