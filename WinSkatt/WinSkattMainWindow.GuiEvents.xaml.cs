@@ -334,7 +334,7 @@ namespace WinSkatt
                 // When the main form number is 0, a fallback is chosen from which forms exist at
                 // multiple 1. Any of 410, 411, 415 or 418 gives 102. Otherwise, 409 or 413 gives
                 // 409. If none exist, 0 is passed on.
-                long testFormNo = WinSkattMain.Instance.AnyForm.GetMainForm();
+                long mainFormNo = WinSkattMain.Instance.AnyForm.GetMainForm();
 
                 bool Form201 = WinSkattMain.Instance.AnyForm.FormExist(410, 1);
                 bool Form201BDAF = WinSkattMain.Instance.AnyForm.FormExist(411, 1);
@@ -345,23 +345,23 @@ namespace WinSkatt
 
                 if (Form201 || Form201BDAF || Form201BDEF || FormKIAF)
                 {
-                    if (testFormNo == 0)
+                    if (mainFormNo == 0)
                     {
-                        testFormNo = 102;
+                        mainFormNo = 102;
                     }
                 }
                 else if (Form201KI1 || Form201K4)
                 {
-                    if (testFormNo == 0)
+                    if (mainFormNo == 0)
                     {
-                        testFormNo = 409;
+                        mainFormNo = 409;
                     }
                 }
 
                 // A new calculation object replaces any earlier one on each open.
                 WinSkattMain.Instance.TestSkatteBerakning = new SkatteberakningMain.Skatteberakning();
 
-                WinSkattMain.Instance.TestSkatteBerakning.Initialize(testFormNo);
+                WinSkattMain.Instance.TestSkatteBerakning.Initialize(mainFormNo);
                 WinSkattMain.Instance.TestSkatteBerakning.Show();
 
                 // Opening the calculation marks the file as changed and starts the timers that
