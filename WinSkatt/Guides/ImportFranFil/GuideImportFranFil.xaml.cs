@@ -411,12 +411,12 @@ namespace WinSkatt.Guides.ImportFranFil
         reg.SubKey = regKeySettings;
         // The stored value is "Column-Direction", e.g. "Orgnr-Descending"; any second part other
         // than "Descending" gives ascending.
-        string colToSave = reg.Read("OpenFileSavedColumn");
-        if (colToSave == null || !colToSave.Contains("-"))
-          colToSave = "Företag-Ascending";
-        string col2Sort = colToSave.Split('-')[0];
+        string savedColumnSort = reg.Read("OpenFileSavedColumn");
+        if (savedColumnSort == null || !savedColumnSort.Contains("-"))
+          savedColumnSort = "Företag-Ascending";
+        string col2Sort = savedColumnSort.Split('-')[0];
         ListSortDirection wayToSort = ListSortDirection.Ascending;
-        if (colToSave.Split('-')[1] == "Descending")
+        if (savedColumnSort.Split('-')[1] == "Descending")
           wayToSort = ListSortDirection.Descending;
         lastDirection = wayToSort;
         // Sort writes the same value back to the registry, so the saved setting is refreshed on
