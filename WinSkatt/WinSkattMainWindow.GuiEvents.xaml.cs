@@ -381,15 +381,15 @@ namespace WinSkatt
         /// </summary>
         private void Bil_Click(Object sender, ExecuteRoutedEventArgs e)
         {
-            Int64 TestFormNo = 0;
-            Int64 TestMultNo = 0;
+            Int64 activeFormNo = 0;
+            Int64 activeMultNo = 0;
 
             // Without an active form, the current form and multiple stay 0, so the jump is always
             // made.
             if (WinSkattMain.Instance.ActiveForm != null)
             {
-                TestFormNo = (Int64)WinSkattMain.Instance.ActiveForm.FormNo;
-                TestMultNo = (Int64)((FormControlEvent)WinSkattMain.Instance.ActiveForm).MultNo;
+                activeFormNo = (Int64)WinSkattMain.Instance.ActiveForm.FormNo;
+                activeMultNo = (Int64)((FormControlEvent)WinSkattMain.Instance.ActiveForm).MultNo;
             }
             Int64 SetMultNo = 1;
             Int64 setFormNo = 700;
@@ -401,7 +401,7 @@ namespace WinSkatt
                 SetMultNo = tempMultNo;
             }
             // The form is not shown again when it is already the active one.
-            if (setFormNo != TestFormNo || SetMultNo != TestMultNo)
+            if (setFormNo != activeFormNo || SetMultNo != activeMultNo)
             {            
                     WinSkattMain.Instance.ShowForm(setFormNo, SetMultNo);
             }
