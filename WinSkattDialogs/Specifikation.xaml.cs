@@ -148,11 +148,11 @@ namespace WinSkattDialogs
             {
                 var row = rows[0];
 
-                // Here "sale" is true when the row is currently Köp, so the type is toggled: Köp
+                // Here "isKop" is true when the row is currently Köp, so the type is toggled: Köp
                 // becomes Sälj and anything else becomes Köp.
-                bool sale = (rw[1].ToString() == "Köp") ? true : false;
+                bool isKop = (rw[1].ToString() == "Köp") ? true : false;
 
-                if (sale)
+                if (isKop)
                 {
                     row[4] = "Sälj";
                     //clear purchase price since we don't use that on sales
@@ -738,8 +738,8 @@ namespace WinSkattDialogs
                 {
                     // A purchase total includes brokerage; any other type subtracts it. Example:
                     // 10 × 100 + 5 = 1005 for a purchase, and 995 otherwise.
-                    double currencyrate = pris * antal + courtage;
-                    AktierKopSaljDlg.Summa = FormatString.SetNoOfDecimals(currencyrate.ToString(), 2);
+                    double summaKop = pris * antal + courtage;
+                    AktierKopSaljDlg.Summa = FormatString.SetNoOfDecimals(summaKop.ToString(), 2);
                 }
                 else
                 {
