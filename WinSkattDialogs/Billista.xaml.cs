@@ -82,7 +82,7 @@ namespace WinSkattDialogs
 
         void BillistaLista(string tag)
         {
-            var kod = true;
+            var readMore = true;
 
             var separator = new string[] { "¤" };   
 
@@ -119,7 +119,7 @@ namespace WinSkattDialogs
 				string line = null;
                 TextReader reader = new StreamReader(path, true);  // Ladda in textfilen med utf8
 
-                while (kod)
+                while (readMore)
                 {
                     line = reader.ReadLine();
                     if (line != null)
@@ -127,15 +127,15 @@ namespace WinSkattDialogs
                         // Each line needs at least four ¤-separated non-empty parts.
                         // RemoveEmptyEntries drops empty ones, so a blank field shifts the columns
                         // or makes the indexing throw.
-                        var suffixes2 = line.Split(separator, StringSplitOptions.RemoveEmptyEntries);
-                        bil.Add(suffixes2[0].Trim());
-                        year.Add(suffixes2[1].Trim());
-                        value.Add(suffixes2[2].Trim());
-                        model.Add(suffixes2[3].Trim());
+                        var parts = line.Split(separator, StringSplitOptions.RemoveEmptyEntries);
+                        bil.Add(parts[0].Trim());
+                        year.Add(parts[1].Trim());
+                        value.Add(parts[2].Trim());
+                        model.Add(parts[3].Trim());
                     }
                     else
                     {
-                        kod = false;
+                        readMore = false;
                     }
                 }
                 reader.Close();

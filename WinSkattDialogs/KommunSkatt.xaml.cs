@@ -215,7 +215,7 @@ namespace WinSkattDialogs
         private void SetupDataTable(bool isNextYear)
         {
             string[] delim = new string[] { " " };
-            bool yes = true;
+            bool readMore = true;
             double value;
 
             string filepath = WinSkattMain.Instance.ApplicationPath;
@@ -252,23 +252,23 @@ namespace WinSkattDialogs
             // below, so a read error mid-file gives a partial table.
             try
             {
-                string tempfile = null;
+                string line = null;
                 // Opened with BOM detection so the Swedish letters read correctly whatever the
                 // file's encoding marker.
                 TextReader tr = new StreamReader(filepath, true);
-                while (yes)
+                while (readMore)
                 {
 
-                    tempfile = tr.ReadLine();
-                    if (tempfile == null)
+                    line = tr.ReadLine();
+                    if (line == null)
                     {
-                        yes = false;
+                        readMore = false;
                     }
                     else
                     {
                         // Runs of spaces collapse to one separator, so a field can never be empty
                         // and names with spaces are joined back together below.
-                        string[] strsplit = tempfile.Split(delim, StringSplitOptions.RemoveEmptyEntries);
+                        string[] strsplit = line.Split(delim, StringSplitOptions.RemoveEmptyEntries);
 
                         if (strsplit.Count() > 6)
                         {
@@ -301,7 +301,7 @@ namespace WinSkattDialogs
                             }
                             else
                             {
-                                string f = "";
+                                string forsamlingText = "";
                                 Kommun.Add(strsplit[0]);
 
                                 int i = 1;
@@ -315,10 +315,10 @@ namespace WinSkattDialogs
                                     {
                                         break;
                                     }
-                                    f += strsplit[i] + " ";
+                                    forsamlingText += strsplit[i] + " ";
                                 }
 
-                                Forsamling.Add(f.Trim());
+                                Forsamling.Add(forsamlingText.Trim());
                                 // These four reads assume at least four tokens after the parish
                                 // name; a shorter line throws IndexOutOfRangeException, which the
                                 // IOException handler does not catch.
