@@ -74,14 +74,14 @@ namespace SkatteberakningDialogs
 				case 3:
 					if (WinSkattMain.Instance.AnyForm.FormExist(935, 1))
 					{
-						double tmpFormShorting = WinSkattMain.Instance.AnyForm.GetField(935000034, 1);
-						if (tmpFormShorting < 0)
+						double tmpLoneskatt = WinSkattMain.Instance.AnyForm.GetField(935000034, 1);
+						if (tmpLoneskatt < 0)
 						{
 							LoneskattTextBox.Text = "";
 						}
 						else
 						{
-							LoneskattTextBox.Text = WinSkattForm.FormatInput(tmpFormShorting);
+							LoneskattTextBox.Text = WinSkattForm.FormatInput(tmpLoneskatt);
 						}
 					}
 					break;
@@ -89,14 +89,14 @@ namespace SkatteberakningDialogs
 				case 4:
 					if (WinSkattMain.Instance.AnyForm.FormExist(937, 1))
 					{
-						double tmpFormShorting = WinSkattMain.Instance.AnyForm.GetField(937000034, 1);
-						if (tmpFormShorting < 0)
+						double tmpLoneskatt = WinSkattMain.Instance.AnyForm.GetField(937000034, 1);
+						if (tmpLoneskatt < 0)
 						{
 							LoneskattTextBox.Text = "";
 						}
 						else
 						{
-							LoneskattTextBox.Text = WinSkattForm.FormatInput(tmpFormShorting);
+							LoneskattTextBox.Text = WinSkattForm.FormatInput(tmpLoneskatt);
 						}
 					}
 					break;
@@ -104,14 +104,14 @@ namespace SkatteberakningDialogs
 				case 5:
 					if (WinSkattMain.Instance.AnyForm.FormExist(939, 1))
 					{
-						double tmpFormShorting = WinSkattMain.Instance.AnyForm.GetField(939000034, 1);
-						if (tmpFormShorting < 0)
+						double tmpLoneskatt = WinSkattMain.Instance.AnyForm.GetField(939000034, 1);
+						if (tmpLoneskatt < 0)
 						{
 							LoneskattTextBox.Text = "";
 						}
 						else
 						{
-							LoneskattTextBox.Text = WinSkattForm.FormatInput(tmpFormShorting);
+							LoneskattTextBox.Text = WinSkattForm.FormatInput(tmpLoneskatt);
 						}
 					}
 					break;
@@ -119,14 +119,14 @@ namespace SkatteberakningDialogs
 				case 6:
 					if (WinSkattMain.Instance.AnyForm.FormExist(941, 1))
 					{
-						double tmpFormShorting = WinSkattMain.Instance.AnyForm.GetField(941000034, 1);
-						if (tmpFormShorting < 0)
+						double tmpLoneskatt = WinSkattMain.Instance.AnyForm.GetField(941000034, 1);
+						if (tmpLoneskatt < 0)
 						{
 							LoneskattTextBox.Text = "";
 						}
 						else
 						{
-							LoneskattTextBox.Text = WinSkattForm.FormatInput(tmpFormShorting);
+							LoneskattTextBox.Text = WinSkattForm.FormatInput(tmpLoneskatt);
 						}
 					}
 					break;
@@ -136,14 +136,14 @@ namespace SkatteberakningDialogs
 				case 7:
 					if (WinSkattMain.Instance.AnyForm.FormExist(370, 1))
 					{
-						double tmpFormShorting = WinSkattMain.Instance.AnyForm.GetField(370000015, 1);
-						if (tmpFormShorting < 0)
+						double tmpLoneskatt = WinSkattMain.Instance.AnyForm.GetField(370000015, 1);
+						if (tmpLoneskatt < 0)
 						{
 							LoneskattTextBox.Text = "";
 						}
 						else
 						{
-							LoneskattTextBox.Text = WinSkattForm.FormatInput(tmpFormShorting);
+							LoneskattTextBox.Text = WinSkattForm.FormatInput(tmpLoneskatt);
 						}
 					}
 					break;
@@ -151,14 +151,14 @@ namespace SkatteberakningDialogs
 				case 8:
 					if (WinSkattMain.Instance.AnyForm.FormExist(375, 1))
 					{
-						double tmpFormShorting = WinSkattMain.Instance.AnyForm.GetField(375000015, 1);
-						if (tmpFormShorting < 0)
+						double tmpLoneskatt = WinSkattMain.Instance.AnyForm.GetField(375000015, 1);
+						if (tmpLoneskatt < 0)
 						{
 							LoneskattTextBox.Text = "";
 						}
 						else
 						{
-							LoneskattTextBox.Text = WinSkattForm.FormatInput(tmpFormShorting);
+							LoneskattTextBox.Text = WinSkattForm.FormatInput(tmpLoneskatt);
 						}
 					}
 					break;
