@@ -12,7 +12,6 @@ using ActiproSoftware.Windows.Themes;
 using WinSkattMainClass;
 using WinSkatt;
 
-using DGD = WinSkattDialogs.GeneralDialogFunctions.DialogZoomManager;
 
 using CoreBotManager;
 using System.Drawing;
@@ -207,7 +206,7 @@ namespace WinSkattDialogs
             /// This is a lazily created single shared instance. There is no locking, so it is meant
             /// for the UI thread only.
             /// </summary>
-            private static DGD instance = null;
+            private static DialogZoomManager instance = null;
             private System.Windows.Controls.Slider slider = null;
 
             private List<DialogZoomObject> dialogs = new List<DialogZoomObject>();
@@ -270,11 +269,11 @@ namespace WinSkattDialogs
                 }
             }
 
-            public static DGD Instance
+            public static DialogZoomManager Instance
             {
                 get
                 {
-                    if (instance == null) { instance = new DGD(); }
+                    if (instance == null) { instance = new DialogZoomManager(); }
                     return instance;
                 }
             }
