@@ -83,7 +83,7 @@ namespace WinSkattDialogs
         {
             TextBox t = null;            
             long n=elements.Count;
-            long l = long.MaxValue;
+            long lowestTabIndex = long.MaxValue;
             int targetIndex = -1;
 
             // This looks for the enabled, editable TextBox with the lowest TabIndex. Ties go to
@@ -95,8 +95,8 @@ namespace WinSkattDialogs
                     t = elements[i] as TextBox;
                     if (t != null && !t.IsReadOnly && t.IsEnabled)
                     {
-                        long k = t.TabIndex;
-                        if (k < l) { l = k; targetIndex = i; if (k == 1) break; }
+                        long tabIndex = t.TabIndex;
+                        if (tabIndex < lowestTabIndex) { lowestTabIndex = tabIndex; targetIndex = i; if (tabIndex == 1) break; }
                     }
                 }
             }
@@ -136,11 +136,11 @@ namespace WinSkattDialogs
             //Ctrl limit system only concerns returning to an item in an itemscontrol =>
 
             //Hämta focus på nästa controll
-            bool mustContainTextboxes = false;
+            bool containsTextBox = false;
             // Without at least one TextBox, the wrap-around loops below would never find a
             // target.
-            for (int j = 0; j < elements.Count; j++) if (elements[j].GetType() == typeof(TextBox)) { mustContainTextboxes = true; break; }
-            if (!mustContainTextboxes) return;
+            for (int j = 0; j < elements.Count; j++) if (elements[j].GetType() == typeof(TextBox)) { containsTextBox = true; break; }
+            if (!containsTextBox) return;
 
             int currentIndex = -1;
             // This is only compared against direct children of the collection. When focus is
