@@ -372,7 +372,7 @@ namespace WinSkattDialogs
         public void ButtonNewCopyClick(Object sender, RoutedEventArgs e)
         {
             Dialogs.QuickMessage.ReturnValue result;
-            bool isDriveMissing = true;
+            bool driveFound = true;
             
             try
             {
@@ -381,7 +381,7 @@ namespace WinSkattDialogs
                     Dialogs.QuickMessage.Show("Inget USB-minne hittades!", "Säkerhetskopiering", Dialogs.QuickMessage.Type.OK, Dialogs.QuickMessage.Image.Stop, false, "");
                     return;
                 }
-                if (isDriveMissing)
+                if (driveFound)
                 {
                     
                     // FileInfo reads the file's length only when Length is used, so a missing open
@@ -749,16 +749,16 @@ namespace WinSkattDialogs
                 folderDlg.SelectedPath = PathData;
                 folderDlg.Description = "Markera den mapp du vill säkerhetskopiera.";
 
-                bool showDialog = false;
+                bool folderChosen = false;
                 // Cancelling the folder browser copies nothing and also leaves the list as it was.
                 if (folderDlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    showDialog = true;
+                    folderChosen = true;
                     // The folder picked here replaces PathData, so a later restore writes into
                     // this folder, not the one read from the registry.
                     PathData = folderDlg.SelectedPath;
                 }
-                if (showDialog && PathData.Length != 0)
+                if (folderChosen && PathData.Length != 0)
                 {
                     // The wait cursor is set back to an arrow on both the success path and the
                     // error path.
