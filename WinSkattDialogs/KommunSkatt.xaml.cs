@@ -459,7 +459,7 @@ namespace WinSkattDialogs
 
                 // The value selects how many criteria were given; for one or two, the last
                 // non-empty field or pair checked overrides the earlier ones.
-                switch (SokKommunSkatt.x)
+                switch (SokKommunSkatt.AntalTermer)
                 {
                     case 0:
                         ((DataTable)KommunList.DataContext).DefaultView.RowFilter = "";

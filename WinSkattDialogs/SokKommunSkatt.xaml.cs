@@ -24,7 +24,7 @@ namespace WinSkattDialogs
 		public static String Kommun = "";
 		public static String Forsamling = "";
 		public static String LKFkod = "";
-		public static int x = 0;
+		public static int AntalTermer = 0;
 
 		public SokKommunSkatt()
 		{
@@ -72,9 +72,9 @@ namespace WinSkattDialogs
 			SokKommun.Text = Kommun;
 			SokForsamling.Text = Forsamling;
 			SokLKFkod.Text = LKFkod;
-			// x counts filled-in terms for this opening only, so it is reset before the user
+			// AntalTermer counts filled-in terms for this opening only, so it is reset before the user
 			// enters anything.
-			x = 0;
+			AntalTermer = 0;
 		}
 
 		private void TextBox_KeyDown(object sender, KeyEventArgs e)
@@ -112,19 +112,19 @@ namespace WinSkattDialogs
 			Forsamling = SokForsamling.Text;
 			LKFkod = SokLKFkod.Text;
 
-			// Each non-empty term adds one, so x ends in the range 0 to 3; for example a
+			// Each non-empty term adds one, so AntalTermer ends in the range 0 to 3; for example a
 			// municipality and an area code give 2.
 			if (Kommun.Length != 0)
 			{
-				x = x+1;
+				AntalTermer = AntalTermer+1;
 			}
 			if (Forsamling.Length != 0)
 			{
-				x = x + 1;
+				AntalTermer = AntalTermer + 1;
 			}
 			if (LKFkod.Length != 0)
 			{
-				x = x + 1;
+				AntalTermer = AntalTermer + 1;
 			}
 
 			Cancel = false;
@@ -137,7 +137,7 @@ namespace WinSkattDialogs
 		/// </summary>
 		private void Avbryt(object sender, RoutedEventArgs e)
 		{
-			x = 0;
+			AntalTermer = 0;
 			Kommun = "";
 			Forsamling = "";
 			LKFkod = "";
