@@ -382,21 +382,21 @@ namespace WinSkattDialogs
                 DataRow[] sortedRows = TransaktionerTable.Select("", sortOrder);
                 double acum = 0;
                 double omkostbelopp = 0;
-                double vinst = 0;
-                double forlust = 0;
+                double kvarvarandeOmkost = 0;
+                double genomsnittspris = 0;
                 double forspris = 0;
-                String report = "";
+                String previousName = "";
                 foreach (DataRow row in sortedRows)
                 {
                     // Running totals restart whenever the grouping column changes to a new
                     // security.
-                    if (report != row[2].ToString())
+                    if (previousName != row[2].ToString())
                     {
-                        report = row[2].ToString();
+                        previousName = row[2].ToString();
                         acum = 0;
                         omkostbelopp = 0;
-                        vinst = 0;
-                        forlust = 0;
+                        kvarvarandeOmkost = 0;
+                        genomsnittspris = 0;
                         forspris = 0;
 
                     }
@@ -416,12 +416,12 @@ namespace WinSkattDialogs
                     {
                         acum = acum + antal;
                         forspris = 0;
-                        vinst = omkostbelopp + omkost;
+                        kvarvarandeOmkost = omkostbelopp + omkost;
                         omkostbelopp = omkostbelopp + omkost;
 
                         // Average cost per unit after this purchase. Example: buying 10 for 1000
                         // and then 10 for 1500 gives 2500/20 = 125.
-                        forlust = omkostbelopp / acum; // (genomsnittspris)
+                        genomsnittspris = omkostbelopp / acum; // (genomsnittspris)
                         forsprisText = FormatString.SetNoOfDecimals(forsprisText, 2);
                     }
                     else
@@ -432,8 +432,8 @@ namespace WinSkattDialogs
                         // A sale removes units at the current average cost. With an average of
                         // 125, selling 4 removes 500 from the running value. Quantity and that
                         // amount are then shown as negatives.
-                        forspris = antal * forlust;
-                        vinst = vinst - forspris;
+                        forspris = antal * genomsnittspris;
+                        kvarvarandeOmkost = kvarvarandeOmkost - forspris;
                         omkostbelopp = omkostbelopp - forspris;
                         forspris = -forspris;
                         antal = -antal;
@@ -446,8 +446,8 @@ namespace WinSkattDialogs
                     newRow[4] = forsprisText;
                     // A zero shows as an empty cell rather than "0.00".
                     newRow[5] = forspris != 0 ? FormatString.SetNoOfDecimals(forspris.ToString(), 2) : "";
-                    newRow[6] = vinst != 0 ? FormatString.SetNoOfDecimals(vinst.ToString(), 2) : ""; ;
-                    newRow[7] = forlust != 0 ? FormatString.SetNoOfDecimals(forlust.ToString(), 2) : "";
+                    newRow[6] = kvarvarandeOmkost != 0 ? FormatString.SetNoOfDecimals(kvarvarandeOmkost.ToString(), 2) : ""; ;
+                    newRow[7] = genomsnittspris != 0 ? FormatString.SetNoOfDecimals(genomsnittspris.ToString(), 2) : "";
                     // Target columns 6 to 9 go past the six columns set up in SetupK4DataTable. If
                     // they are absent, the catch below reports the error and the method returns
                     // null.
