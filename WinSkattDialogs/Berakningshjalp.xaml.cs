@@ -490,8 +490,8 @@ namespace WinSkattDialogs
                         {
                             // In the formula box, keys that the calculator does not accept are
                             // swallowed.
-                            bool stopSendEvent = CoreMain.MainCore.Calculation.IsKeyValidForCalculation(e.Key);
-                            if (!stopSendEvent)
+                            bool isKeyValid = CoreMain.MainCore.Calculation.IsKeyValidForCalculation(e.Key);
+                            if (!isKeyValid)
                             {
                                 e.Handled = true;
                             }
