@@ -73,23 +73,23 @@ namespace WinSkattDialogs
 
             //Columns to skip
 
-            int skipCols = 0;
+            int lastVisibleColumn = 0;
 
-            // After this loop skipCols holds the index of the last visible column, not a count.
+            // After this loop lastVisibleColumn holds the index of the last visible column, not a count.
             // With columns 0 to 4 where only 4 is hidden, it ends at 3. It stays 0 when no column
             // is visible.
             for (int i = 0; i < Berakningshjalp.instance.dataGrid.Columns.Count; i++)
             {
                 if (Berakningshjalp.instance.dataGrid.Columns[i].Visibility == Visibility.Visible)
                 {
-                    skipCols = i;
+                    lastVisibleColumn = i;
                 }
             }
 
 
-            var curRow = Berakningshjalp.instance.dataGrid.CurrentCell;
+            var curCell = Berakningshjalp.instance.dataGrid.CurrentCell;
             // get underlying data model row
-            DataRow rowView = ((DataRowView)curRow.Item).Row;
+            DataRow row = ((DataRowView)curCell.Item).Row;
 
             // get zero-based column index ("current" column)
             var colIndex = Berakningshjalp.instance.dataGrid.CurrentCell.Column.DisplayIndex;
@@ -100,7 +100,7 @@ namespace WinSkattDialogs
                 // Adds a row only when the current cell sits at or past the last visible column
                 // and its row is the final row of dataTable; pressing Enter anywhere else only
                 // moves focus.
-                if (Berakningshjalp.instance.dataGrid.CurrentCell.Column.DisplayIndex >= skipCols && Berakningshjalp.instance.dataTable.Rows.IndexOf(rowView) == Berakningshjalp.instance.dataTable.Rows.Count - 1)
+                if (Berakningshjalp.instance.dataGrid.CurrentCell.Column.DisplayIndex >= lastVisibleColumn && Berakningshjalp.instance.dataTable.Rows.IndexOf(row) == Berakningshjalp.instance.dataTable.Rows.Count - 1)
                 {
                     Berakningshjalp.instance.CreateNewRow();
                     // Setting DataContext again and calling UpdateLayout builds the new row's
