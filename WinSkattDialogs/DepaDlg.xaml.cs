@@ -321,8 +321,8 @@ namespace WinSkattDialogs
 
         private void TaBortDepaClicked(object sender, RoutedEventArgs e)
         {
-            String HUDepa = WinSkattMain.GetDepaWithOutProcentSign(CBOXTABORTDEPA.Text);
-            if (HUDepa.Contains("Värdepappersdepå"))
+            String taBortDepa = WinSkattMain.GetDepaWithOutProcentSign(CBOXTABORTDEPA.Text);
+            if (taBortDepa.Contains("Värdepappersdepå"))
             {
                 QuickMessage.Show("Värdepapperdepån är programmets standarddepå och den går ej att ta bort.");
                 CBOXTABORTDEPA.Text = "";
@@ -330,19 +330,19 @@ namespace WinSkattDialogs
             }
             // The blank item is ignored, but only after the standard depot check, which has
             // already cleared the selection.
-            if (HUDepa == "")
+            if (taBortDepa == "")
             {
                 return;
             }
-            String FilterString = "Depa LIKE '" + EscapeLikeValue(HUDepa) + "'";
+            String FilterString = "Depa LIKE '" + EscapeLikeValue(taBortDepa) + "'";
             DataTable AllaTrans = WinSkattMain.Instance.TableModel.GetTable("Transaktioner");
             DataRow[] foundRows = AllaTrans.Select(FilterString, "");
             // The user is asked only when transactions use the depot; answering No leaves both
             // tables unchanged.
             if (foundRows.Length > 0)
             {
-                QuickMessage.ReturnValue isAnswer = QuickMessage.Show("Du tar bort en depå som innehåller värdepapper. Dessa kommer att flyttas till att vara utan depå. Vill du fortsätta?", "Depå existerar i transaktioner", QuickMessage.Type.YesNo, QuickMessage.Image.Question);
-                if (isAnswer == QuickMessage.ReturnValue.No)
+                QuickMessage.ReturnValue answer = QuickMessage.Show("Du tar bort en depå som innehåller värdepapper. Dessa kommer att flyttas till att vara utan depå. Vill du fortsätta?", "Depå existerar i transaktioner", QuickMessage.Type.YesNo, QuickMessage.Image.Question);
+                if (answer == QuickMessage.ReturnValue.No)
                 {
                     return;
                 }
@@ -359,7 +359,7 @@ namespace WinSkattDialogs
             DepaTable.PrimaryKey = keyColumns;
             // This handler has no try/catch, so a name that Find does not locate throws out of the
             // click handler.
-            DataRow FoundDepaRow = DepaTable.Rows.Find(HUDepa);
+            DataRow FoundDepaRow = DepaTable.Rows.Find(taBortDepa);
             if (FoundDepaRow[1].ToString() != "")
             {
                 DepaTable.Rows.Remove(FoundDepaRow);
@@ -368,7 +368,7 @@ namespace WinSkattDialogs
             InitComboBoxes();
             // Kolla så vykontroll ej innehåller den nu borttagna depån. I så fall sätt denna 
             //till att visa innehåll från alla tillgängliga depåer.
-            if (WinSkattMain.GetDepaWithOutProcentSign(WinSkattMain.Instance.AnyForm.GetXField(750000003,1)).Contains(HUDepa))
+            if (WinSkattMain.GetDepaWithOutProcentSign(WinSkattMain.Instance.AnyForm.GetXField(750000003,1)).Contains(taBortDepa))
             {
                 WinSkattMain.Instance.AnyForm.SetField(750000003, "Visa alla depåer", 1);
             }
