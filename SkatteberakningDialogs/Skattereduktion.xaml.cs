@@ -215,8 +215,8 @@ namespace SkatteberakningDialogs {
         /// </summary>
         private void CalculateSum()
         {
-            double Rest;
-            double _Vaxa = CoreCommonTypes.FormatString.StringToDouble(this.Text25.Text);
+            double anvant;
+            double kvarSkatt = CoreCommonTypes.FormatString.StringToDouble(this.Text25.Text);
             // Total claimed before capping. It can exceed the tax available; only Text23 reflects
             // the caps.
             double _Summa = CoreCommonTypes.FormatString.StringToDouble(this.Text2.Text) + CoreCommonTypes.FormatString.StringToDouble(this.Text5.Text) + CoreCommonTypes.FormatString.StringToDouble(this.Text8.Text) + CoreCommonTypes.FormatString.StringToDouble(this.Text11.Text) + CoreCommonTypes.FormatString.StringToDouble(this.Text14.Text) + CoreCommonTypes.FormatString.StringToDouble(this.Text16.Text) + CoreCommonTypes.FormatString.StringToDouble(this.Text20.Text);
@@ -225,30 +225,30 @@ namespace SkatteberakningDialogs {
             // Rows are capped in the order they appear on screen, so an earlier reduction uses up
             // the remaining tax before a later one. Reordering these blocks changes which
             // reduction gets cut.
-            this.Text3.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(CoreCommonTypes.CTMath.MinValue(CoreCommonTypes.FormatString.StringToDouble(Text2.Text), _Vaxa));
+            this.Text3.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(CoreCommonTypes.CTMath.MinValue(CoreCommonTypes.FormatString.StringToDouble(Text2.Text), kvarSkatt));
             // The remainder is reduced by the value read back from the box after FormatInput, not
             // the raw minimum. This keeps the running remainder equal to the displayed amounts.
-            Rest = CoreCommonTypes.FormatString.StringToDouble(Text3.Text);
-            _Vaxa = _Vaxa - Rest;
-            this.Text6.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(CoreCommonTypes.CTMath.MinValue(CoreCommonTypes.FormatString.StringToDouble(Text5.Text), CoreCommonTypes.CTMath.PosValue(_Vaxa)));
-            Rest = CoreCommonTypes.FormatString.StringToDouble(Text6.Text);
-            _Vaxa = _Vaxa - Rest;
-            this.Text9.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(CoreCommonTypes.CTMath.MinValue(CoreCommonTypes.FormatString.StringToDouble(Text8.Text), CoreCommonTypes.CTMath.PosValue(_Vaxa)));
-            Rest = CoreCommonTypes.FormatString.StringToDouble(Text9.Text);
-            _Vaxa = _Vaxa - Rest;
-            this.Text12.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(CoreCommonTypes.CTMath.MinValue(CoreCommonTypes.FormatString.StringToDouble(Text11.Text), CoreCommonTypes.CTMath.PosValue(_Vaxa)));
-            Rest = CoreCommonTypes.FormatString.StringToDouble(Text12.Text);
-            _Vaxa = _Vaxa - Rest;
-            this.Text15.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(CoreCommonTypes.CTMath.MinValue(CoreCommonTypes.FormatString.StringToDouble(Text14.Text), CoreCommonTypes.CTMath.PosValue(_Vaxa)));
-            Rest = CoreCommonTypes.FormatString.StringToDouble(Text15.Text);
-            _Vaxa = _Vaxa - Rest;
+            anvant = CoreCommonTypes.FormatString.StringToDouble(Text3.Text);
+            kvarSkatt = kvarSkatt - anvant;
+            this.Text6.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(CoreCommonTypes.CTMath.MinValue(CoreCommonTypes.FormatString.StringToDouble(Text5.Text), CoreCommonTypes.CTMath.PosValue(kvarSkatt)));
+            anvant = CoreCommonTypes.FormatString.StringToDouble(Text6.Text);
+            kvarSkatt = kvarSkatt - anvant;
+            this.Text9.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(CoreCommonTypes.CTMath.MinValue(CoreCommonTypes.FormatString.StringToDouble(Text8.Text), CoreCommonTypes.CTMath.PosValue(kvarSkatt)));
+            anvant = CoreCommonTypes.FormatString.StringToDouble(Text9.Text);
+            kvarSkatt = kvarSkatt - anvant;
+            this.Text12.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(CoreCommonTypes.CTMath.MinValue(CoreCommonTypes.FormatString.StringToDouble(Text11.Text), CoreCommonTypes.CTMath.PosValue(kvarSkatt)));
+            anvant = CoreCommonTypes.FormatString.StringToDouble(Text12.Text);
+            kvarSkatt = kvarSkatt - anvant;
+            this.Text15.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(CoreCommonTypes.CTMath.MinValue(CoreCommonTypes.FormatString.StringToDouble(Text14.Text), CoreCommonTypes.CTMath.PosValue(kvarSkatt)));
+            anvant = CoreCommonTypes.FormatString.StringToDouble(Text15.Text);
+            kvarSkatt = kvarSkatt - anvant;
             // In the Husavdrag row the left box is Text17 and the middle (claimed) box is Text16.
             // That is why this row reads Text16 and writes Text18.
-            this.Text18.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(CoreCommonTypes.CTMath.MinValue(CoreCommonTypes.FormatString.StringToDouble(Text16.Text), CoreCommonTypes.CTMath.PosValue(_Vaxa)));
-            Rest = CoreCommonTypes.FormatString.StringToDouble(Text18.Text);
-            _Vaxa = _Vaxa - Rest;
-            this.Text21.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(CoreCommonTypes.CTMath.MinValue(CoreCommonTypes.FormatString.StringToDouble(Text20.Text), CoreCommonTypes.CTMath.PosValue(_Vaxa)));
-            Rest = CoreCommonTypes.FormatString.StringToDouble(Text21.Text);
+            this.Text18.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(CoreCommonTypes.CTMath.MinValue(CoreCommonTypes.FormatString.StringToDouble(Text16.Text), CoreCommonTypes.CTMath.PosValue(kvarSkatt)));
+            anvant = CoreCommonTypes.FormatString.StringToDouble(Text18.Text);
+            kvarSkatt = kvarSkatt - anvant;
+            this.Text21.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(CoreCommonTypes.CTMath.MinValue(CoreCommonTypes.FormatString.StringToDouble(Text20.Text), CoreCommonTypes.CTMath.PosValue(kvarSkatt)));
+            anvant = CoreCommonTypes.FormatString.StringToDouble(Text21.Text);
 
             // Total allowed, summed from the formatted allowed boxes so it matches what the user
             // sees.
