@@ -287,7 +287,7 @@ namespace WinSkattDialogs
         // It is rebuilt from the form on every pass.
         double sumText1Text12 = getField(this.Text1) + getField(this.Text12);
         this.Text13.Text = sumText1Text12 == 0 ? "" : CoreCommonTypes.FormatString.ThousandSeparator(sumText1Text12.ToString());
-        double minValueText13 = getField(this.Text13);
+        double text13Value = getField(this.Text13);
         // Each year branch sets its own fixed display value here, 312600 for 2011 and 327600 for
         // 2012.
         Value_1.Text = "312600";
@@ -296,7 +296,7 @@ namespace WinSkattDialogs
         setField(this.Text11, 774090041);
         // The border colour is set only when the Text1 + Text12 sum is positive. Orange-red means
         // Text8 is below the smaller of Text9 and Text11, and green means it meets that level.
-        if (minValueText13 > 0)
+        if (text13Value > 0)
         {
           if (getField(this.Text8) < CoreCommonTypes.CTMath.MinValue(getField(this.Text9), getField(this.Text11)))
             this.Text8.BorderBrush = System.Windows.Media.Brushes.OrangeRed;
@@ -379,12 +379,12 @@ namespace WinSkattDialogs
         setField(this.Text12, 774095007);
         double sumText1Text12 = getField(this.Text1) + getField(this.Text12);
         this.Text13.Text = sumText1Text12 == 0 ? "" : CoreCommonTypes.FormatString.ThousandSeparator(sumText1Text12.ToString());
-        double minValueText13 = getField(this.Text13);
+        double text13Value = getField(this.Text13);
         Value_1.Text = "327600";
         Value_5.Text = Text13.Text;
         setField(this.Text9, 774095040);
         setField(this.Text11, 774095041);
-        if (minValueText13 > 0)
+        if (text13Value > 0)
         {
           if (getField(this.Text8) < CoreCommonTypes.CTMath.MinValue(getField(this.Text9), getField(this.Text11)))
             this.Text8.BorderBrush = System.Windows.Media.Brushes.OrangeRed;
