@@ -483,12 +483,12 @@ namespace SkatteberakningDialogs
             }
             
             // Här kollas längden på räkenskapsåret ut, och om räkenskapsåret är kortare än tolv månader döljs de rutor som inte används
-            Int64 shortShortTime = FormatString.StringToLong(WinSkattMain.Instance.AppData.RakenAr.Substring(13, 4));
+            Int64 rakenskapsarSlut = FormatString.StringToLong(WinSkattMain.Instance.AppData.RakenAr.Substring(13, 4));
             
             // The literals compare as plain decimals, so 0430 is 430 and the end date reads as
             // month times 100 plus day. A year ending 15 March gives 315 and falls in this first
             // range, which leaves four month boxes (Februari to Maj).
-            if (shortShortTime >= 0101 && shortShortTime <= 0430)
+            if (rakenskapsarSlut >= 0101 && rakenskapsarSlut <= 0430)
             {
                 numberofTextBoxes = 4;
                 this.Juni.Visibility = Visibility.Collapsed;
@@ -508,7 +508,7 @@ namespace SkatteberakningDialogs
                 this.DecTextBlock.Visibility = Visibility.Collapsed;
                 this.JanTextBlock.Visibility = Visibility.Collapsed;
             }
-            else if (shortShortTime >= 0501 && shortShortTime <= 0630)
+            else if (rakenskapsarSlut >= 0501 && rakenskapsarSlut <= 0630)
             {
                 numberofTextBoxes = 6;
                 this.Augusti.Visibility = Visibility.Collapsed;
@@ -524,7 +524,7 @@ namespace SkatteberakningDialogs
                 this.DecTextBlock.Visibility = Visibility.Collapsed;
                 this.JanTextBlock.Visibility = Visibility.Collapsed;
             }
-            else if (shortShortTime >= 0701 && shortShortTime <= 0831)
+            else if (rakenskapsarSlut >= 0701 && rakenskapsarSlut <= 0831)
             {
                 numberofTextBoxes = 8;
                 this.Okrober.Visibility = Visibility.Collapsed;
@@ -537,7 +537,7 @@ namespace SkatteberakningDialogs
                 this.JanTextBlock.Visibility = Visibility.Collapsed;
             }
             // 12 månaders räkenskapsår
-            else if (shortShortTime >= 0901 && shortShortTime <= 1231)
+            else if (rakenskapsarSlut >= 0901 && rakenskapsarSlut <= 1231)
             {
                 numberofTextBoxes = 12;
             }
@@ -561,13 +561,13 @@ namespace SkatteberakningDialogs
 
             // The screen height comes from the Windows Forms primary screen, so another monitor is
             // not taken into account.
-            Double height = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height;
+            Double screenHeight = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height;
             // The vertical position uses Height plus half of Width. With Height 450 and Width 300
             // on a 1080-pixel primary screen, that gives 450 + 150 = 600, so Top = (1080 - 600) /
             // 2 = 240.
-            Double widthheightdiff = (Double)this.Height + (Double)this.Width / 2;
+            Double windowHeight = (Double)this.Height + (Double)this.Width / 2;
 
-            Top = (height - widthheightdiff) / 2;
+            Top = (screenHeight - windowHeight) / 2;
 
             this.UpdateLayout();
         }
