@@ -565,7 +565,7 @@ namespace SkatteberakningDialogs
             // The vertical position uses Height plus half of Width. With Height 450 and Width 300
             // on a 1080-pixel primary screen, that gives 450 + 150 = 600, so Top = (1080 - 600) /
             // 2 = 240.
-            Double windowHeight = (Double)this.Height + (Double)this.Width / 2;
+            Double windowHeight = this.Height + this.Width / 2;
 
             Top = (screenHeight - windowHeight) / 2;
 
