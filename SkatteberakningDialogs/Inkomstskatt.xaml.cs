@@ -63,7 +63,7 @@ namespace SkatteberakningDialogs
         {
             SetupEvents();
 
-            double engelskSkatt;
+            double utlandskSkatt;
             double bomBelopp;
             double avrakning = 0;
 
@@ -73,11 +73,11 @@ namespace SkatteberakningDialogs
                     if (WinSkattMain.Instance.AnyForm.FormExist(935, 1))
                     {
                         InkomstSkatt.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(935000007, 1));
-                        engelskSkatt = WinSkattMain.Instance.AnyForm.GetField(905000114, 1);
+                        utlandskSkatt = WinSkattMain.Instance.AnyForm.GetField(905000114, 1);
                         bomBelopp = WinSkattMain.Instance.AnyForm.GetField(905005118, 1);
                         // The credited amount is the smaller of the two fields: for example 12 000
                         // and 8 500 give 8 500.
-                        avrakning = CoreCommonTypes.CTMath.MinValue(engelskSkatt, bomBelopp);
+                        avrakning = CoreCommonTypes.CTMath.MinValue(utlandskSkatt, bomBelopp);
                     }
                     break;
 
@@ -85,9 +85,9 @@ namespace SkatteberakningDialogs
                     if (WinSkattMain.Instance.AnyForm.FormExist(937, 1))
                     {
                         InkomstSkatt.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(937000007, 1));
-                        engelskSkatt = WinSkattMain.Instance.AnyForm.GetField(915000114, 1);
+                        utlandskSkatt = WinSkattMain.Instance.AnyForm.GetField(915000114, 1);
                         bomBelopp = WinSkattMain.Instance.AnyForm.GetField(915005118, 1);
-                        avrakning = CoreCommonTypes.CTMath.MinValue(engelskSkatt, bomBelopp);
+                        avrakning = CoreCommonTypes.CTMath.MinValue(utlandskSkatt, bomBelopp);
                     }
                     break;
 
@@ -95,9 +95,9 @@ namespace SkatteberakningDialogs
                     if (WinSkattMain.Instance.AnyForm.FormExist(939, 1))
                     {
                         InkomstSkatt.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(939000007, 1));
-                        engelskSkatt = WinSkattMain.Instance.AnyForm.GetField(920000114, 1);
+                        utlandskSkatt = WinSkattMain.Instance.AnyForm.GetField(920000114, 1);
                         bomBelopp = WinSkattMain.Instance.AnyForm.GetField(920005118, 1);
-                        avrakning = CoreCommonTypes.CTMath.MinValue(engelskSkatt, bomBelopp);
+                        avrakning = CoreCommonTypes.CTMath.MinValue(utlandskSkatt, bomBelopp);
                     }
                     break;
 
@@ -105,9 +105,9 @@ namespace SkatteberakningDialogs
                     if (WinSkattMain.Instance.AnyForm.FormExist(941, 1))
                     {
                         InkomstSkatt.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(941000007, 1));
-                        engelskSkatt = WinSkattMain.Instance.AnyForm.GetField(925000114, 1);
+                        utlandskSkatt = WinSkattMain.Instance.AnyForm.GetField(925000114, 1);
                         bomBelopp = WinSkattMain.Instance.AnyForm.GetField(925005118, 1);
-                        avrakning = CoreCommonTypes.CTMath.MinValue(engelskSkatt, bomBelopp);
+                        avrakning = CoreCommonTypes.CTMath.MinValue(utlandskSkatt, bomBelopp);
                     }
                     break;
             }
