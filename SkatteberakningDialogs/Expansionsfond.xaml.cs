@@ -78,13 +78,13 @@ namespace SkatteberakningDialogs
 		/// typeOfBerakning 1 reads form 931 and 2 reads form 933; any other value, or a missing
 		/// form, leaves the boxes as they are.
 		/// </summary>
-		public void Initialize(int typeOfBerakning, bool setupControls)
+		public void Initialize(int typeOfBerakning, bool controlsToEnable)
 		{
 			// Textbox events are set up only on the first call, matching the single snapshot taken
 			// below.
 			if (AddDefaultValues)
 				SetupEvents();
-			enableControls = setupControls;
+			enableControls = controlsToEnable;
 			switch (typeOfBerakning)
 			{
                 case 1: {

@@ -95,14 +95,14 @@ namespace SkatteberakningDialogs
         /// Fills the boxes from form 931 or 933 depending on the calculation type. If that form
         /// does not exist, the boxes keep their previous text.
         /// </summary>
-        public void Initialize(int typeOfBerakning, bool setupControls)
+        public void Initialize(int typeOfBerakning, bool controlsToEnable)
         {
             // Box events are hooked only on the first call, so later refreshes do not attach
             // handlers twice.
             if (AddDefaultValues) SetupEvents();
             bool firstInitialize = AddDefaultValues;
 
-            enableControls = setupControls;
+            enableControls = controlsToEnable;
             switch (typeOfBerakning)
             {
                 case (int)SkatteberakningMain.Skatteberakning.TypeOfBerakning.Fysiker:
