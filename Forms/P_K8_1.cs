@@ -34,9 +34,9 @@ namespace Forms
 
             // If any form 135 exists, the two fields are locked as entered from there, regardless
             // of which instance links here.
-            bool OK195 = (WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(135) != 0);
+            bool form135Exists = (WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(135) != 0);
 
-            if (OK195)
+            if (form135Exists)
             {
                 SetReadOnlyOnControls(true, true, 245000042, 245000044);
             }
