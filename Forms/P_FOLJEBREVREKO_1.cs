@@ -103,10 +103,10 @@ namespace Forms
                 // SubKey is reset on each call because the shared reg instance has its SubKey
                 // assigned elsewhere as well.
                 reg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\anvandarinfo";
-                string xID = reg.Read(key);
-                if (xID != null && xID.Length != 0)
+                string val = reg.Read(key);
+                if (val != null && val.Length != 0)
                 {
-                    SetField(controlNo, xID);
+                    SetField(controlNo, val);
                 }
             }
         }
@@ -139,10 +139,10 @@ namespace Forms
         {
             bool returnValue = false;
             reg.SubKey = "Software\\BL\\BL Skatt\\BL Skatt tax 2013\\anvandarinfo";
-            string xID = reg.Read("auto_transfer");
-            if (xID != null && xID.Length != 0)
+            string val = reg.Read("auto_transfer");
+            if (val != null && val.Length != 0)
             {
-                if (xID.Contains("X"))
+                if (val.Contains("X"))
                 {
                     returnValue = true;
                 }
