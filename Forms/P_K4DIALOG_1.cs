@@ -396,7 +396,7 @@ namespace Forms
         {
             long ctrl = 226000008;
             long ctrlMax = 226000085;
-            long ctrlNo = 226000160;
+            long dateControlNo = 226000160;
 
             long mNo = 1;
             long mNoCount = 0;
@@ -446,7 +446,7 @@ namespace Forms
                     }
 
                     // main table
-                    SetField(ctrlNo + mNoCount, row[0].ToString(), mNo);
+                    SetField(dateControlNo + mNoCount, row[0].ToString(), mNo);
                     mNoCount += 1;
 
                     // After the twelfth row a new copy of form 226 is created. Row and date
