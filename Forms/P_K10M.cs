@@ -30,7 +30,6 @@ namespace Forms {
         /// </summary>
         public override int ProcessRightMouseButtonDown (long controlNo, long choice) {
             base.ProcessButtonClicked (controlNo);
-            long controlNoVar = controlNo;
             return 0;
         }
         /// <summary>
@@ -228,7 +227,6 @@ namespace Forms {
         }
         public override int ProcessRightMouseButtonDown (long controlNo, long choice) {
             base.ProcessButtonClicked (controlNo);
-            long controlNoVar = controlNo;
             return 0;
         }
     }
@@ -250,7 +248,6 @@ namespace Forms {
         }
         public override int ProcessRightMouseButtonDown (long controlNo, long choice) {
             base.ProcessButtonClicked (controlNo);
-            long controlNoVar = controlNo;
             return 0;
         }
     }
@@ -272,7 +269,6 @@ namespace Forms {
         }
         public override int ProcessRightMouseButtonDown (long controlNo, long choice) {
             base.ProcessButtonClicked (controlNo);
-            long controlNoVar = controlNo;
             return 0;
         }
     }
