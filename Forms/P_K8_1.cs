@@ -116,7 +116,7 @@ namespace Forms
                 case 245000036:
                 case 245000038:
                 case 245000040:
-                    // All these inputs check 188000040 as the percentage field, whichever control
+                    // All these inputs check 245000040 as the percentage field, whichever control
                     // changed.
                     CheckPercent(245000040);
                     SumAll();
@@ -225,7 +225,7 @@ namespace Forms
             }
 
             // Example: 100000 income minus 20000 in deductions gives 80000; at a rate of 10
-            // percent, 188000041 then becomes 8000.
+            // percent, 245000041 then becomes 8000.
             SetField(245000037,
                 GetField(245000030) -
                 GetField(245000031) -
