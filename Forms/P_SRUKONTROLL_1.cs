@@ -129,9 +129,9 @@ namespace Forms
 #region Code
 
         public void SumRows() {
-            double resultSum = 0;
-            double assetSum = 0;
-            double liabilitiesSum = 0;
+            double totalSum = 0;
+            double balanceSheetSum = 0;
+            double incomeStatementSum = 0;
             double rowBalance = 0;
 
             for (int i = 0, iCount = MyMainDataTable.Rows.Count; i < iCount; i++) {
@@ -149,23 +149,23 @@ namespace Forms
                         // rounded again.
                         rowBalance = CTMath.RoundDecimals(2, Double.Parse(row[3].ToString()));
                     }
-                    // The result total adds up every account row. The asset total adds only
-                    // accounts in 1000-299999, and the liabilities total adds only accounts in
-                    // 3000-899999. A row can count toward both the result total and one of the
+                    // The total adds up every account row. The balance-sheet total adds only
+                    // accounts in 1000-299999, and the income-statement total adds only accounts in
+                    // 3000-899999. A row can count toward both the total and one of the
                     // ranges.
-                    resultSum += rowBalance;
+                    totalSum += rowBalance;
                     if (WinSkattMain.AccountTester.IsAccountInAccounts(row[1].ToString(), "1000-299999")) {
-                        assetSum += rowBalance;
+                        balanceSheetSum += rowBalance;
                     }
                     if (WinSkattMain.AccountTester.IsAccountInAccounts(row[1].ToString(), "3000-899999")) {
-                        liabilitiesSum += rowBalance;
+                        incomeStatementSum += rowBalance;
                     }
                     rowBalance = 0;
                 }
             }
-            SetField(800000001, CTMath.RoundDecimals(2, resultSum));
-            SetField(800000002, CTMath.RoundDecimals(2, assetSum));
-            SetField(800000003, CTMath.RoundDecimals(2, liabilitiesSum));
+            SetField(800000001, CTMath.RoundDecimals(2, totalSum));
+            SetField(800000002, CTMath.RoundDecimals(2, balanceSheetSum));
+            SetField(800000003, CTMath.RoundDecimals(2, incomeStatementSum));
             UpdateCtrls();
         }
 
