@@ -265,19 +265,19 @@ namespace Forms
                         // The link text normally comes from the control; BNE overrides it with the
                         // short form name.
                         string linkText = GetHyperlinkText(controlNo);
-                        long multno = 0;
+                        long helpControlNo = 0;
                         switch (controlNo)
                         {
                             case Fields.Info.R.P_NE_1.BM_MOMS:
-                                multno = 194000010;
+                                helpControlNo = 194000010;
                                 break;
                             case Fields.Info.R.P_NE_1.BM_BNE:
                                 linkText = "BNE";
-                                multno = 647000010;
+                                helpControlNo = 647000010;
                                 break;
                         }
-                        // With an unknown control the multiplicity number stays 0.
-                        GoToHyperLink(linkText, multno);
+                        // With an unknown control the help control number stays 0.
+                        GoToHyperLink(linkText, helpControlNo);
                     }
                     break;
             }
@@ -301,7 +301,7 @@ namespace Forms
             if (controlNo == Fields.Info.R.P_NE_1.BM_AVSK)
             {
                 string formName = "";
-                long multno = 0;
+                long helpControlNo = 0;
 
                 switch (controlNo)
                 {
@@ -314,23 +314,23 @@ namespace Forms
                             {
                                 case 1:
                                     formName = "1150";
-                                    multno = 525000010;
+                                    helpControlNo = 525000010;
                                     break;
                                 case 2:
                                     formName = "1233";
-                                    multno = 330000010;
+                                    helpControlNo = 330000010;
                                     break;
                                 case 3:
                                     formName = "1110R";
-                                    multno = 515000010;
+                                    helpControlNo = 515000010;
                                     break;
                                 case 4:
                                     formName = "1110J";
-                                    multno = 510000010;
+                                    helpControlNo = 510000010;
                                     break;
                                 case 5:
                                     formName = "1212";
-                                    multno = 505000010;
+                                    helpControlNo = 505000010;
                                     break;
                                 case 6:
                                     // Choice 6 follows the passive box the same way the menu text
@@ -338,21 +338,21 @@ namespace Forms
                                     if (GetXField(Fields.Info.R.P_NE_1.NF_PASSIV) == "X")
                                     {
                                         formName = "1200";
-                                        multno = 500000010;
+                                        helpControlNo = 500000010;
                                     }
                                     else
                                     {
                                         formName = "1200F";
-                                        multno = 526000010;
+                                        helpControlNo = 526000010;
                                     }
                                     break;
                             }
                         }
                         break;
                 }
-                // For a choice outside 1 to 6 this is called with an empty name and a multiplicity
+                // For a choice outside 1 to 6 this is called with an empty name and a help control
                 // number of 0.
-                GoToHyperLink(formName, multno);
+                GoToHyperLink(formName, helpControlNo);
             }
             #endregion
 

@@ -289,24 +289,24 @@ namespace Forms
                 case Fields.Info.R.P_NE_2.BM_BRE2:
                     {
                         string linkText = GetHyperlinkText(controlNo);
-                        long multno = 0;
+                        long helpControlNo = 0;
                         switch (controlNo)
                         {
                             case Fields.Info.R.P_NE_2.BM_BPF:
-                                multno = 730000011;
+                                helpControlNo = 730000011;
                                 break;
                             case Fields.Info.R.P_NE_2.BM_NEA:
-                                multno = 188000010;
+                                helpControlNo = 188000010;
                                 break;
                             case Fields.Info.R.P_NE_2.BM_N84:
-                                multno = 189000010;
+                                helpControlNo = 189000010;
                                 break;
                             case Fields.Info.R.P_NE_2.BM_BRE:
                             case Fields.Info.R.P_NE_2.BM_BRE2:
-                                multno = 185000010;
+                                helpControlNo = 185000010;
                                 break;
                         }
-                        GoToHyperLink(linkText, multno);
+                        GoToHyperLink(linkText, helpControlNo);
 
                     }
                     break;
