@@ -53,8 +53,8 @@ namespace Forms
             // the next field as it was.
             if (ctrlFldNo < 90)
             {
-                long orgNo = ctrlFldNo % 10;
-                if (orgNo == 1 && GetField(controlNo) >= 200)
+                long column = ctrlFldNo % 10;
+                if (column == 1 && GetField(controlNo) >= 200)
                     SetField(controlNo + 1, CTMath.RoundDown(GetField(controlNo) * (30 / 100.0)));
             }
 
@@ -138,8 +138,8 @@ namespace Forms
             // next field with 30 % of it, rounded down.
             if ((ctrlFldNo >= 202 && ctrlFldNo <= 392))
             {
-                long orgNo = ctrlFldNo % 10;
-                if (orgNo == 2 && GetField(controlNo) >= 200)
+                long column = ctrlFldNo % 10;
+                if (column == 2 && GetField(controlNo) >= 200)
                     SetField(controlNo + 1, CTMath.RoundDown(GetField(controlNo) * (30 / 100.0)));
             }
 
@@ -154,23 +154,23 @@ namespace Forms
             {
                 case 266005900:
                     string hlText = GetHyperlinkText(controlNo);
-                    long blankFormNo = 0;
+                    long controlNoToShow = 0;
 
                     long formNo = GetFormNoFromHyperlinkText(hlText);
                     long multNo = GetFirstFreeMultNoInForm(formNo);
 
                     CoreFormModel.Form thisForm = FormModel.GetForm(base.FormNo, base.MultNo);
-                    bool multipleAllowed = FormExist(formNo, 0);
+                    bool formExist = FormExist(formNo, 0);
 
                     // The multiple is chosen by the same rule as the worksheet links. Unlike the
                     // worksheet handlers, no link is rewritten here.
-                    if (multipleAllowed && !CoreInfo.ApplicationInfo.FormInfo.IsMainForm(formNo))
+                    if (formExist && !CoreInfo.ApplicationInfo.FormInfo.IsMainForm(formNo))
                         if (FormModel.GetFirstFormLinkedToForm(formNo, thisForm) != null)
                             multNo = FormModel.GetFirstFormLinkedToForm(formNo, thisForm).MultNo;
                         else if (CoreInfo.ApplicationInfo.FormInfo.IsMultiple(formNo) && multNo > 1)
                             multNo = GetFirstMultNoInForm(formNo);
 
-                    WinSkattMain.Instance.ShowForm(formNo, 0, MainForm.ControlNoToFieldNo(blankFormNo), multNo);
+                    WinSkattMain.Instance.ShowForm(formNo, 0, MainForm.ControlNoToFieldNo(controlNoToShow), multNo);
 
                     break;
                 default:
