@@ -124,18 +124,18 @@ public class P_UTDELUTRYMME : WinSkattFormWorksheet
         this.SetField(780005024, this.GetField(780005023));
 
 		double diff = this.GetField(780005021) - this.GetField(780005020);
-		double prBeg = 0;
+		double requiredSalary = 0;
 		if (diff >= 0)
 		{
 			// Solves s = 312600 + 0.05 × (diff + s), capped at 521000; e.g. a diff of 0 gives
 			// 329052.63, rounded up.
 			if ((312600 + 0.05 * diff) / 0.95 > 521000)
 			{
-				prBeg = 521000;
+				requiredSalary = 521000;
 			}
 			else
 			{
-				prBeg = CTMath.RoundUp((312600 + 0.05 * diff) / 0.95);
+				requiredSalary = CTMath.RoundUp((312600 + 0.05 * diff) / 0.95);
 			}
 		}
 
@@ -144,7 +144,7 @@ public class P_UTDELUTRYMME : WinSkattFormWorksheet
         {
             if ((this.GetXField(780005010) != "X") && (this.GetField(780005020) < CTMath.MinValue(this.GetField(780005024), 521000)))
             {
-                this.SetField(780005030, "Du klarar inte lönekravet. Med oförändrade löner på övriga hade din lön behövt vara " + prBeg + " kr");
+                this.SetField(780005030, "Du klarar inte lönekravet. Med oförändrade löner på övriga hade din lön behövt vara " + requiredSalary + " kr");
             }
             else
             {

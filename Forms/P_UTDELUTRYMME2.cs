@@ -133,7 +133,7 @@ namespace Forms
 		
 		// Omvänd löneberäkning
 		double avvikelse = (GetField(784005021) - GetField(784005020));
-		double overgripande = 0.0;
+		double requiredSalary = 0.0;
 		if (avvikelse >= 0.0 )
 		{
 			// The other employees' wages are avvikelse. The own wage W must satisfy W = 327600 +
@@ -141,11 +141,11 @@ namespace Forms
 			// A negative avvikelse leaves 0 in the message.
 			if ((327600 +  0.05 * avvikelse) / 0.95 > 546000 )
 			{
-				overgripande = 546000;
+				requiredSalary = 546000;
 			}
 			else
 			{
-			  overgripande = CTMath.RoundUp( (327600 + 0.05 * avvikelse) / 0.95 );
+			  requiredSalary = CTMath.RoundUp( (327600 + 0.05 * avvikelse) / 0.95 );
 			}
 		}
 		
@@ -155,7 +155,7 @@ namespace Forms
 		{
 			if (GetXField(784005010) != "X"  && GetField(784005020) < CTMath.MinValue(GetField(784005024) , 546000 ))
 			{
-				SetField(784005030, "Du klarar inte lönekravet. Med oförändrade löner på övriga hade din lön behövt vara " + overgripande.ToString() + " kr");
+				SetField(784005030, "Du klarar inte lönekravet. Med oförändrade löner på övriga hade din lön behövt vara " + requiredSalary.ToString() + " kr");
 			}
 			else 
 			{
