@@ -79,13 +79,13 @@ namespace Forms
 
             if (controlNo == 220000901 || controlNo == 220000902)
             {
-                long fieldNo = 0;
+                long controlNoToShow = 0;
                 if (controlNo == 220000901)
-                    fieldNo = 102000027;
+                    controlNoToShow = 102000027;
                 else
-                    fieldNo = 102000017;
+                    controlNoToShow = 102000017;
 
-                WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(fieldNo), 1);
+                WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(controlNoToShow), 1);
             }
 
             return 0;
