@@ -119,7 +119,7 @@ namespace Forms
             // earliest. Setting Sort also changes the default view of the shared table.
             view.Sort = "Datum ASC";
             selvatoTable = view.ToTable();
-            string ingAnskVarde = "";
+            string ingangInkomstAr = "";
 
             for (int i = 0; i < selvatoTable.Rows.Count; i++)
             {
@@ -127,13 +127,13 @@ namespace Forms
                 // Column 3 must hold a double here, or the cast throws.
                 if ((rowX[2].ToString() != "") && ((double)rowX[3] > 0))
                 {
-                    ingAnskVarde = rowX[2].ToString();
+                    ingangInkomstAr = rowX[2].ToString();
                     break;
                 }
             }
 
             // Dashes are removed before the date is converted to a year.
-            ingAnskVarde = CoreCommonTypes.Date.ConvertDateToYear(ingAnskVarde.Replace("-",""));
+            ingangInkomstAr = CoreCommonTypes.Date.ConvertDateToYear(ingangInkomstAr.Replace("-",""));
 
             System.Data.DataTable utdTable = WinSkattMain.Instance.ActiveForetagSELVATO.TableModel.GetTable("SelvatoUtdelningsBerakning");
             // Copy followed by Clear gives an empty table with the same columns, which ImportRow
@@ -145,10 +145,10 @@ namespace Forms
 
             // A manually entered start year replaces the one derived from the change history.
             if (WinSkattMain.Instance.ActiveForetagSELVATO.ManuellIngang == true)
-                ingAnskVarde = WinSkattMain.Instance.ActiveForetagSELVATO.ManuellIngangInkomstAr;
+                ingangInkomstAr = WinSkattMain.Instance.ActiveForetagSELVATO.ManuellIngangInkomstAr;
 
             // If the year does not parse, no rows are copied and the grid shows the empty table.
-            if (int.TryParse(ingAnskVarde, out ingAr))
+            if (int.TryParse(ingangInkomstAr, out ingAr))
             {
                 // The start year is never earlier than 1991. For example, 1988 becomes 1991.
                 ingAr = (int)CTMath.MaxValue(ingAr, 1991);

@@ -136,7 +136,7 @@ namespace Forms
       System.Data.DataView defaultView = dt.DefaultView;
       defaultView.Sort = "Datum ASC";
       dt = defaultView.ToTable();
-      string kvartalInkomstAr = "";
+      string ingangInkomstAr = "";
       for (int i = 0; i < dt.Rows.Count; i++)
       {
           System.Data.DataRow dr = dt.Rows[i];
@@ -144,11 +144,11 @@ namespace Forms
           // income year; if none matches, the year stays empty and no rows are imported.
           if (dr[2].ToString() != "" && (double)dr[3] > 0)
           {
-              kvartalInkomstAr = dr[2].ToString();
+              ingangInkomstAr = dr[2].ToString();
               break;
           }
       }
-      kvartalInkomstAr = Date.ConvertDateToYear(kvartalInkomstAr.Replace("-", ""));
+      ingangInkomstAr = Date.ConvertDateToYear(ingangInkomstAr.Replace("-", ""));
       DataTable tableSelvato = WinSkattMain.Instance.ActiveForetagSELVATO.TableModel.GetTable("SelvatoUtdelningsBerakning");
       // Copy then Clear keeps the column layout of the source table without its rows, so filtering
       // does not change the source.
@@ -156,8 +156,8 @@ namespace Forms
       table.Clear();
       int startYear = 0;
       // A manual entry overrides the year found from the change rows.
-      if (WinSkattMain.Instance.ActiveForetagSELVATO.ManuellIngang) kvartalInkomstAr = WinSkattMain.Instance.ActiveForetagSELVATO.ManuellIngangInkomstAr;
-      if (int.TryParse(kvartalInkomstAr, out startYear))
+      if (WinSkattMain.Instance.ActiveForetagSELVATO.ManuellIngang) ingangInkomstAr = WinSkattMain.Instance.ActiveForetagSELVATO.ManuellIngangInkomstAr;
+      if (int.TryParse(ingangInkomstAr, out startYear))
       {
           // The start year is raised to at least 2006, and from 2009 on moved one year later.
           // Example: 2005 becomes 2006, 2010 becomes 2011.
