@@ -118,11 +118,11 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
         }
         else if (form.HasLink())
         {
-            // A link has the form "formNo-multNo": the first part gives the form number and its
-            // series, the second the multiple number.
+            // A link has the form "formNo-enclNoInternal": the first part gives the form number and
+            // its series, the second the internal enclosure number.
             string[] link = form.Link.Split('-');
-            long mult = FormatString.StringToLong(link[1]);
-            Form linkedForm = WinSkattMain.Instance.FormModel.GetFormEnclNoInternal(mult, ApplicationInfo.FormInfo.GetSerie(FormatString.StringToLong(link[0])), FormatString.StringToLong(link[0]));
+            long enclNoInternal = FormatString.StringToLong(link[1]);
+            Form linkedForm = WinSkattMain.Instance.FormModel.GetFormEnclNoInternal(enclNoInternal, ApplicationInfo.FormInfo.GetSerie(FormatString.StringToLong(link[0])), FormatString.StringToLong(link[0]));
 
             if (linkedForm == null)
             {
