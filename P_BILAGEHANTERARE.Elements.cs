@@ -36,12 +36,12 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 // Each page's fields are copied into savedPages before the form is deleted, so the
                 // TreeDelete action recorded below still has the field data afterwards.
                 List<SavedPageOfForm> savedPages = new List<SavedPageOfForm>();
-                long firstPage = form.GetFirstPageNo();
+                long pageNo = form.GetFirstPageNo();
                 // A page number of 0 ends the page chain. A form whose first page number is 0
                 // records no pages.
-                while (firstPage != 0)
+                while (pageNo != 0)
                 {
-                    CoreFormModel.Page p = form.GetPage(firstPage);
+                    CoreFormModel.Page p = form.GetPage(pageNo);
                     SavedPageOfForm savedPage = new SavedPageOfForm();
                     // If GetPage returns null, the page number is still recorded, with an empty
                     // field list.
@@ -52,8 +52,8 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                             savedPage.fields.Add(new Field(p.FieldList[j] as Field));
                         }
                     }
-                    savedPage.pageNo = firstPage;
-                    firstPage = form.GetNextPageNo(firstPage);
+                    savedPage.pageNo = pageNo;
+                    pageNo = form.GetNextPageNo(pageNo);
                     savedPages.Add(savedPage);
 
                 }
@@ -349,13 +349,13 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
 
     private void InitializeMessages(Button button)
     {
-        int throughMessageListWithoutFindCount = 1;
+        int headerChildCount = 1;
         // All header children after the button at index 0 are removed first, so markers are
         // rebuilt rather than added twice.
         while (((StackPanel)button.Parent).Children.Count > 1)
         {
             ((StackPanel)button.Parent).Children.RemoveAt(1);
-            throughMessageListWithoutFindCount++;
+            headerChildCount++;
         }
 
         // Markers are added in a fixed order: finished, then print, then one image per message.
@@ -656,12 +656,12 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
             // Delete is offered only for forms that are not main forms.
             if (!ApplicationInfo.FormInfo.IsMainForm(GetElementObject(button).Form.FormNo))
             {
-                MenuItem menu_removelink = new MenuItem();
-                menu_removelink.Name = "Del";
-                menu_removelink.Header = "Ta bort blankett";
-                menu_removelink.Tag = button;
-                menu_removelink.Click += new RoutedEventHandler(PopUpMenuClick);
-                button.ContextMenu.Items.Add(menu_removelink);
+                MenuItem menu_removeelement = new MenuItem();
+                menu_removeelement.Name = "Del";
+                menu_removeelement.Header = "Ta bort blankett";
+                menu_removeelement.Tag = button;
+                menu_removeelement.Click += new RoutedEventHandler(PopUpMenuClick);
+                button.ContextMenu.Items.Add(menu_removeelement);
             }
         }
     }
