@@ -54,10 +54,10 @@ namespace CoreMainForm
             }
 
             // Step back to our row
-            int cardIndex = -1;
+            int columnIndex = -1;
             // Walks back from controlNo one row at a time until one column of the copy matches.
-            // cardIndex records which column that was. If nothing matches within steps + 1 rows,
-            // cardIndex stays -1, and the indexing below would then fail.
+            // columnIndex records which column that was. If nothing matches within steps + 1 rows,
+            // columnIndex stays -1, and the indexing below would then fail.
             for (int i = 0; i <= steps; i++)
             {
                 for (int j = 0; j < lastControlNoArrayCopy.Length; j++)
@@ -66,13 +66,13 @@ namespace CoreMainForm
                     long currrentControlNo = controlNo - (i * stepSizeArray[j]);
                     if (lastControlNoArrayCopy[j] == currrentControlNo)
                     {
-                        cardIndex = j;
+                        columnIndex = j;
 
                         break;
                     }
                 }
 
-                if (cardIndex != -1)
+                if (columnIndex != -1)
                 {
                     break;
                 }
@@ -88,7 +88,7 @@ namespace CoreMainForm
             }
 
             // Now we know how many steps to go back to get to the "target"
-            long stepsBack = (lastControlNoArrayCopy[cardIndex] - controlNo) / stepSizeArray[cardIndex];
+            long stepsBack = (lastControlNoArrayCopy[columnIndex] - controlNo) / stepSizeArray[columnIndex];
 
             // Check if any field contains anything, if so cancel, infoga raden  går ej i denna ruta.
             if (!IsAnythingInFields(this.GetMultNo(), lastControlNoArrayCopy))
@@ -168,7 +168,7 @@ namespace CoreMainForm
             }
 
             // Step back to our row
-            int cardIndex = -1;
+            int columnIndex = -1;
             for (int i = 0; i <= steps; i++)
             {
                 for (int j = 0; j < lastControlNoArrayCopy.Length; j++)
@@ -176,13 +176,13 @@ namespace CoreMainForm
                     long currrentControlNo = controlNo - (i * stepSizeArray[j]);
                     if (lastControlNoArrayCopy[j] == currrentControlNo)
                     {
-                        cardIndex = j;
+                        columnIndex = j;
 
                         break;
                     }
                 }
 
-                if (cardIndex != -1)
+                if (columnIndex != -1)
                 {
                     break;
                 }
@@ -198,7 +198,7 @@ namespace CoreMainForm
             }
 
             // Now we know how many steps to go back to get to the "target"
-            long stepsBack = (lastControlNoArrayCopy[cardIndex] - controlNo) / stepSizeArray[cardIndex];
+            long stepsBack = (lastControlNoArrayCopy[columnIndex] - controlNo) / stepSizeArray[columnIndex];
             // Rewinds the copy from the final row back to the row being deleted.
             for (int i = 0; i < lastControlNoArrayCopy.Length; i++)
             {
@@ -919,7 +919,7 @@ namespace CoreMainForm
         {
             TextBox tempTextBox = textBox;
 
-            long inputTextBoxCharCount = 0;
+            long parsedNumber = 0;
             string strValue0;
             string strValue1;
             string strValue2;
@@ -941,18 +941,18 @@ namespace CoreMainForm
                 }
                 else if (tempTextBox.Text.Length == 6)
                 {
-                    if (long.TryParse(tempTextBox.Text, out inputTextBoxCharCount) == true)
+                    if (long.TryParse(tempTextBox.Text, out parsedNumber) == true)
                     {
-                        string firstDate = "19";
+                        string century = "19";
 
                         // The century is chosen with the next year as the pivot. For example, in
                         // 2024 the two-digit years 00 to 25 become 20xx and 26 to 99 become 19xx.
                         if (long.Parse(tempTextBox.Text.Substring(0, 2)) <= long.Parse((DateTime.Now.Year + 1).ToString().Substring(2, 2)))
                         {
-                            firstDate = "20";
+                            century = "20";
                         }
 
-                        strValue0 = firstDate + tempTextBox.Text[0].ToString() + tempTextBox.Text[1].ToString();
+                        strValue0 = century + tempTextBox.Text[0].ToString() + tempTextBox.Text[1].ToString();
                         strValue1 = tempTextBox.Text[2].ToString() + tempTextBox.Text[3].ToString();
                         strValue2 = tempTextBox.Text[4].ToString() + tempTextBox.Text[5].ToString();
                         string strDate = strValue0 + "-" + strValue1 + "-" + strValue2;
@@ -979,7 +979,7 @@ namespace CoreMainForm
                 }
                 else if (tempTextBox.Text.Length == 8)
                 {
-                    if (long.TryParse(tempTextBox.Text, out inputTextBoxCharCount) == true)
+                    if (long.TryParse(tempTextBox.Text, out parsedNumber) == true)
                     {
                         strValue3 = tempTextBox.Text[0].ToString() + tempTextBox.Text[1] + tempTextBox.Text[2] + tempTextBox.Text[3];
                         strValue4 = tempTextBox.Text[4].ToString() + tempTextBox.Text[5];
@@ -1010,9 +1010,9 @@ namespace CoreMainForm
                 {
                     // Ten characters are accepted only as digits in the YYYY-MM-DD layout, with
                     // '-' at positions 4 and 7.
-                    if (long.TryParse(tempTextBox.Text.Substring(0, 4), out inputTextBoxCharCount) == true
-                        && long.TryParse(tempTextBox.Text.Substring(5, 2), out inputTextBoxCharCount) == true
-                        && long.TryParse(tempTextBox.Text.Substring(8, 2), out inputTextBoxCharCount) == true
+                    if (long.TryParse(tempTextBox.Text.Substring(0, 4), out parsedNumber) == true
+                        && long.TryParse(tempTextBox.Text.Substring(5, 2), out parsedNumber) == true
+                        && long.TryParse(tempTextBox.Text.Substring(8, 2), out parsedNumber) == true
                         && tempTextBox.Text[4] == '-'
                         && tempTextBox.Text[7] == '-')
                     {
@@ -1211,18 +1211,18 @@ namespace CoreMainForm
         /// <summary>
         /// Metod för att räkna ut siffersumman (se metod ovan)
         /// </summary>
-        /// <param name="sum"></param>
+        /// <param name="number"></param>
         /// <returns></returns>
-        private int DigitSum(int sum)
+        private int DigitSum(int number)
         {
             // Adds up the decimal digits. For example, 14 gives 1 + 4 = 5.
-            string digits = sum.ToString();
-            int second = 0;
+            string digits = number.ToString();
+            int digitSum = 0;
             for (int i = 0; i < digits.Length; i++)
             {
-                second += Int32.Parse(digits[i].ToString());
+                digitSum += Int32.Parse(digits[i].ToString());
             }
-            return second;
+            return digitSum;
         }
         #endregion  
         /// <summary>
