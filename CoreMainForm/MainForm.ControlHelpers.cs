@@ -921,14 +921,14 @@ namespace CoreMainForm
             {
                 string[] typeFind = Canvas.Name.Split('_');
                 long pageNo = GetPageNo(typeFind);
-                long tmpPageNo = controlNo / 1000;
+                long controlPageNo = controlNo / 1000;
 
-                if (pageNo != tmpPageNo)
+                if (pageNo != controlPageNo)
                     return null;
                 else
                 {
-                    long fakePageNo = (ControlNoToPageNo(controlNo) - (ControlNoToFormNo(controlNo) * 1000)) / 5 + 1;
-                    string key = typeFind[0] + "_" + typeFind[1] + "_" + fakePageNo + "_" + ControlNoToFieldNo(controlNo);
+                    long pageInForm = (ControlNoToPageNo(controlNo) - (ControlNoToFormNo(controlNo) * 1000)) / 5 + 1;
+                    string key = typeFind[0] + "_" + typeFind[1] + "_" + pageInForm + "_" + ControlNoToFieldNo(controlNo);
 
                     return Canvas.FindName(key);
                 }
