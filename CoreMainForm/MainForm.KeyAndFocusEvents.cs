@@ -366,12 +366,12 @@ namespace CoreMainForm
                             // catch also covers Remove running past the end when the caret is near
                             // it.
                             string replaceTxt = tag.StartsWith("D") || tag.StartsWith("DS") ? "00" : "0000";
-                            int minus = tag.StartsWith("D") || tag.StartsWith("DS") ? 2 : 4;
+                            int decimalCount = tag.StartsWith("D") || tag.StartsWith("DS") ? 2 : 4;
 
                             // Removes a fixed count of characters from the caret and pads with
                             // zeros at the end, so the length and the comma position stay the
                             // same. Example: "12,34" with the caret at 3 becomes "12,00".
-                            text = text.Remove(caretIndex, minus);
+                            text = text.Remove(caretIndex, decimalCount);
                             text = text + replaceTxt;
                             txtBox.Text = text;
                             txtBox.CaretIndex = caretIndex;
@@ -510,9 +510,9 @@ namespace CoreMainForm
                         try
                         {
                             string replaceTxt = tag.StartsWith("D") || tag.StartsWith("DS") ? "00" : "0000";
-                            int minus = tag.StartsWith("D") || tag.StartsWith("DS") ? 2 : 4;
+                            int decimalCount = tag.StartsWith("D") || tag.StartsWith("DS") ? 2 : 4;
 
-                            text = text.Remove(caretIndex, minus);
+                            text = text.Remove(caretIndex, decimalCount);
                             text = text + replaceTxt;
                             txtBox.Text = text;
                             txtBox.CaretIndex = caretIndex;
@@ -958,8 +958,8 @@ namespace CoreMainForm
 
 
 
-            bool animationsRuns = false;
-            bool operationRuns = false;
+            bool inputHandled = false;
+            bool decimalHandled = false;
 
             switch (e.Key)
             {
@@ -975,15 +975,15 @@ namespace CoreMainForm
                 default:
                     // Both checks are on the same key: CheckIfDecimal runs only when CheckInput
                     // does not take the key. Either one returning true suppresses the key.
-                    animationsRuns = CheckInput(textBox, e);
-                    if (!animationsRuns)
+                    inputHandled = CheckInput(textBox, e);
+                    if (!inputHandled)
                     {
-                        operationRuns = CheckIfDecimal(textBox, e);
+                        decimalHandled = CheckIfDecimal(textBox, e);
                     }
                     break;
             }
 
-            if (animationsRuns || operationRuns || e.Key == Key.Return)
+            if (inputHandled || decimalHandled || e.Key == Key.Return)
                 e.Handled = true;
         }
 
