@@ -506,10 +506,10 @@ namespace CoreMainForm
                 double tmpLeft = double.Parse(splitSavedTabItem[4]);
                 double tmpTop = double.Parse(splitSavedTabItem[5]);
 
-                bool condition1 = FormNo == fNo && eNo == GetEnclNoInternal(FormNo, MultNo) && tmpTC != "" && tmpTC == tmpTabControl.Name;
-                bool condition2 = FormNo == fNo && eNo == GetEnclNoInternal(FormNo, MultNo) && left == tmpLeft && top == tmpTop;
+                bool matchesByName = FormNo == fNo && eNo == GetEnclNoInternal(FormNo, MultNo) && tmpTC != "" && tmpTC == tmpTabControl.Name;
+                bool matchesByPosition = FormNo == fNo && eNo == GetEnclNoInternal(FormNo, MultNo) && left == tmpLeft && top == tmpTop;
 
-                if (condition1 || condition2)
+                if (matchesByName || matchesByPosition)
                 {
                     try
                     {
@@ -561,10 +561,10 @@ namespace CoreMainForm
                 double tmpLeft = double.Parse(splitSavedTabItem[4]);
                 double tmpTop = double.Parse(splitSavedTabItem[5]);
 
-                bool condition1 = FormNo == fNo && eNo == GetEnclNoInternal(FormNo, MultNo) && tmpTC != "" && tmpTC == tmpTabControl.Name;
-                bool condition2 = FormNo == fNo && eNo == GetEnclNoInternal(FormNo, MultNo) && left == tmpLeft && top == tmpTop;
+                bool matchesByName = FormNo == fNo && eNo == GetEnclNoInternal(FormNo, MultNo) && tmpTC != "" && tmpTC == tmpTabControl.Name;
+                bool matchesByPosition = FormNo == fNo && eNo == GetEnclNoInternal(FormNo, MultNo) && left == tmpLeft && top == tmpTop;
 
-                if (condition1 || condition2)
+                if (matchesByName || matchesByPosition)
                 {
                     index = i;
                     break;
