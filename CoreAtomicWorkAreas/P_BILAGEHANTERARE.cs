@@ -727,8 +727,8 @@ using CommonWinSkattFunctions;
       //Lägg till numret om blanketten inte är första av sin sort
       elementName = (numOfElement == 1) ? elementName : elementName + " - " + numOfElement.ToString();
       //Ta reda på alla ändringar i blanketten
-      string tooltipForChangeSort = elementName + GetNameFromForm(form.FormNo, form.MultNo, FormModel);
+      string labelText = elementName + GetNameFromForm(form.FormNo, form.MultNo, FormModel);
       //Skapa ändringen i label för knappen
-      ((TextBlock)((StackPanel)GetButton(element).Content).Children[0]).Text = tooltipForChangeSort;
+      ((TextBlock)((StackPanel)GetButton(element).Content).Children[0]).Text = labelText;
     }
   }
