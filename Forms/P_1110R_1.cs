@@ -108,7 +108,7 @@ namespace Forms
         {
             base.ProcessControl(controlNo);
 
-            double DayFactor;
+            double rate;
             long fieldNo = CoreMainForm.MainForm.ControlNoToFieldNo(controlNo);
 
             // Fields 17 to 156 form the asset grid, seven fields per row, so fieldNo % 7 gives the
@@ -124,7 +124,7 @@ namespace Forms
                 double orgRedovisatAvYear = GetField(515000174);
 
                 // The rate field holds a percentage, so 30 becomes 0.30.
-                DayFactor = GetField(515000012) / 100;
+                rate = GetField(515000012) / 100;
 
 
                 long column = fieldNo % 7;
@@ -143,11 +143,11 @@ namespace Forms
                             }
                             // The date change affects the day factor, so the basis column one
                             // control to the right is recalculated.
-                            SetThisYearsAvskr(controlNo + 1, DayFactor);
+                            SetThisYearsAvskr(controlNo + 1, rate);
                             SetCalculateRow(controlNo + 1);
                             break;
                         case 5: //Underlag Column
-                            SetThisYearsAvskr(controlNo, DayFactor);
+                            SetThisYearsAvskr(controlNo, rate);
                             SetCalculateRow(controlNo);
                             break;
                         case 6:
@@ -157,13 +157,13 @@ namespace Forms
                             {
                                 CoreSharedResources.Dialogs.QuickMessage.Show("Tidigare års avskrivningar är större än avskrivningsunderlaget", CoreSharedResources.Dialogs.QuickMessage.Image.Warning);
                             }
-                            SetThisYearsAvskr(controlNo - 1, DayFactor);
+                            SetThisYearsAvskr(controlNo - 1, rate);
                             SetCalculateRow(controlNo - 1);
                             break;
                         case 0:
                             // Passing true keeps a hand-typed depreciation lower than the computed
                             // one.
-                            SetThisYearsAvskr(controlNo - 2, DayFactor, true);
+                            SetThisYearsAvskr(controlNo - 2, rate, true);
                             SetCalculateRow(controlNo - 2);
                             break;
                         default:
@@ -255,7 +255,7 @@ namespace Forms
                 string refYear = "2012";
                 string yearInput = dateFull.Substring(0, 4);
                 string monthDayInput = dateFull.Substring(4, 4);
-                string end = refYear + monthDayInput;
+                string fromDate = refYear + monthDayInput;
                 string kalenderEnd = refYear + "1231";
 
 
@@ -285,7 +285,7 @@ namespace Forms
                     // 31. For example, July 1 gives about half a year.
                     if (isKalenderYear && (yearInput == refYear))
                     {
-                        return Date.GetExactAccountYearLength(end, kalenderEnd);
+                        return Date.GetExactAccountYearLength(fromDate, kalenderEnd);
                     }
 
                     // A date inside the fiscal period counts the days from that date to the period
@@ -339,13 +339,13 @@ namespace Forms
             }
         }
 
-        public void SetThisYearsAvskr(long controlNo, double v, bool allowLess = false)
+        public void SetThisYearsAvskr(long controlNo, double rate, bool allowLess = false)
         {
             // The remaining undepreciated basis, never below zero, caps this year's amount.
             double avIBU = CTMath.PosValue(GetField(controlNo) - GetField(controlNo + 1));
             // controlNo - 1 is the row's date column. The amount is basis × rate × day factor; for
             // example, 10000 × 0.30 × 0.5 gives 1500 before rounding.
-            double tempAvskr = CTMath.RoundAvskr(GetField(controlNo) * v * GetDayFactor(controlNo - 1));
+            double tempAvskr = CTMath.RoundAvskr(GetField(controlNo) * rate * GetDayFactor(controlNo - 1));
             // When allowLess is set and the existing value is below the computed one, the field is
             // written back unchanged.
             if (allowLess && GetField(controlNo + 2) < tempAvskr)
@@ -362,7 +362,7 @@ namespace Forms
         {
             long controNo = 515000017;
             long maxControlNo = 515000151;
-            double v = GetField(515000012) / 100;
+            double rate = GetField(515000012) / 100;
             // Per-row future-date warnings are suppressed during the full recalculation, then
             // re-enabled, and the one-time warning is reset for the next pass.
             showNormalWarning = false;
@@ -370,7 +370,7 @@ namespace Forms
             // later.
             for (; controNo < maxControlNo; controNo += 7)
             {
-                SetThisYearsAvskr(controNo + 2, v, allowLess);
+                SetThisYearsAvskr(controNo + 2, rate, allowLess);
                 SetCalculateRow(controNo + 2);
             }
             showNormalWarning = true;
