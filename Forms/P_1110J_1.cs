@@ -106,9 +106,9 @@ namespace Forms
             {
                 // The totals before the edit, so the linked forms are only re-summed when a total
                 // changed.
-                double saved170 = GetField(510000173);
-                double saved171 = GetField(510000174);
-                double saved178 = GetField(510000181);
+                double savedThisYearsAvskr = GetField(510000173);
+                double savedRestvarde = GetField(510000174);
+                double savedAckAvskr = GetField(510000181);
                 long column = fieldNo % 8;
                 if (column <= 7 && column >= 0)
                 {
@@ -160,7 +160,7 @@ namespace Forms
                 SetField(510000173, GetLoopValues(510000016, 510000168, 8));
                 SetField(510000174, GetLoopValues(510000017, 510000169, 8));
                 SetField(510000181, GetField(510000172) + GetField(510000173));
-                if (saved170 != GetField(510000173) || saved171 != GetField(510000174) || saved178 != GetField(510000181))
+                if (savedThisYearsAvskr != GetField(510000173) || savedRestvarde != GetField(510000174) || savedAckAvskr != GetField(510000181))
                 {
                     // Only one of forms 137 and 202 is re-summed, 137 taking priority. Forms 187
                     // and 188 are handled independently.
