@@ -87,9 +87,9 @@ namespace Forms
 
             // These values are the ones recorded after the previous processed change, so that
             // NE/NEA totals are pushed only when 526000104, 526000114 or 526000013 actually changed.
-            double old1 = last104;
-            double old2 = last114;
-            double old3 = last013;
+            double old104 = last104;
+            double old114 = last114;
+            double old013 = last013;
 
             switch (controlNo)
             {
@@ -240,7 +240,7 @@ namespace Forms
 
             // Totals are pushed to NE (187) and NEA (188) only when one of the fields they read
             // has changed, so ordinary edits do not trigger a recompute of the linked forms.
-            if (old1 != GetField(526000104) || old2 != GetField(526000114) || old3 != GetField(526000013))
+            if (old104 != GetField(526000104) || old114 != GetField(526000114) || old013 != GetField(526000013))
             {
                 if (FormExist(187))
                 {

@@ -75,8 +75,8 @@ namespace Forms
         {
             base.ProcessControl(controlNo);
 
-            string shortYear;
-            double yearTotal;
+            string rakenAr;
+            double avdrarsfactor;
             switch (controlNo)
             {
                 case 500000006: //0
@@ -86,16 +86,16 @@ namespace Forms
                     ProcessRow(500000017);
                     SetField(500000014, CTMath.PosValue(GetField(500000010) + GetField(500000011) - GetField(500000012) - GetField(500000013)));
 
-                    shortYear = GetXField(500000006);
-                    yearTotal = 1;
+                    rakenAr = GetXField(500000006);
+                    avdrarsfactor = 1;
                     // Only a full "yyyymmdd-yyyymmdd" string (17 characters) is used for the year
                     // length. Anything else counts as one year.
-                    if (shortYear.Length == 17) yearTotal = Date.GetExactAccountYearLength(shortYear, false);
+                    if (rakenAr.Length == 17) avdrarsfactor = Date.GetExactAccountYearLength(rakenAr, false);
 
                     // Main rule: remaining value = adjusted value * (1 - 0.3 * years). For
                     // example, 100 000 over a full year gives 70 000, and over half a year gives
                     // 85 000.
-                    ConstMultiply(500000015, 500000014, 1 - 0.3 * yearTotal);
+                    ConstMultiply(500000015, 500000014, 1 - 0.3 * avdrarsfactor);
                     SetLowestValue();
 
                     if (GetField(500000011) == 0)
@@ -118,11 +118,11 @@ namespace Forms
                 case 500000015:
                     SetField(500000014, CTMath.PosValue(GetField(500000010) + GetField(500000011) - GetField(500000012) - GetField(500000013)));
                     
-                    shortYear = GetXField(500000006);
-				    yearTotal = 1;
-				    if (shortYear.Length == 17) yearTotal = Date.GetExactAccountYearLength(shortYear, false); 
+                    rakenAr = GetXField(500000006);
+				    avdrarsfactor = 1;
+				    if (rakenAr.Length == 17) avdrarsfactor = Date.GetExactAccountYearLength(rakenAr, false); 
                     
-                    ConstMultiply(500000015, 500000014, 1 - 0.3 * yearTotal);
+                    ConstMultiply(500000015, 500000014, 1 - 0.3 * avdrarsfactor);
                     SetLowestValue();
 
                     if (controlNo == 500000012)
@@ -246,16 +246,16 @@ namespace Forms
 
         public void SetLowestValue()
         {
-            double tmpAbsValue = 0.00;
+            double belopp = 0.00;
             double mainRuleValue = GetField(500000015);
             double supplementaryRuleValue = GetField(500000042);
 			// When box 16 is ticked, the main-rule value is used alone.
 			if (IsXSet(500000016))
 			{
-            	tmpAbsValue = mainRuleValue;
+            	belopp = mainRuleValue;
             	if (mainRuleValue == 0.00 && GetField(500000010) != 0)
 				{
-					tmpAbsValue = 0;
+					belopp = 0;
 					SetShowZero(true, 500000043);
 				}
 			}
@@ -265,27 +265,27 @@ namespace Forms
 				// the result is forced to 0 and shown as zero rather than blank.
 				if (mainRuleValue >= 0 && supplementaryRuleValue >= 0)
 				{
-	            	tmpAbsValue = CTMath.MinValue(mainRuleValue, supplementaryRuleValue);
+	            	belopp = CTMath.MinValue(mainRuleValue, supplementaryRuleValue);
 	            }
 	            if (mainRuleValue == 0 || supplementaryRuleValue == 0)
 				{
-					tmpAbsValue = 0;
+					belopp = 0;
 					SetShowZero(true, 500000043);
 				}
 			}
-            SetField(500000043, tmpAbsValue);
+            SetField(500000043, belopp);
         }
 
         public override void SumAll()
         {
-            string shortYear = GetXField(500000006);
-            double yearTotal = Date.GetExactAccountYearLength(shortYear, false); 
+            string rakenAr = GetXField(500000006);
+            double avdrarsfactor = Date.GetExactAccountYearLength(rakenAr, false); 
 		    // An empty year string counts as one full year.
 		    if (!IsKalendarYear(GetXField(500000006)) && GetXField(500000006).Length == 0)
-				yearTotal = 1;  												
+				avdrarsfactor = 1;  												
             // The first row percentage is 100 - 20 per year. A full year gives 80, and the rows
             // after it give 60, 40, 20 and 0 unless the user has overridden them.
-            SetField(500000020, 100.00 - 20.00 * yearTotal);
+            SetField(500000020, 100.00 - 20.00 * avdrarsfactor);
 
             if (!IsUserChangedField(500000025))
                 SetField(500000025, CTMath.PosValue(GetField(500000020) - 20));
@@ -298,7 +298,7 @@ namespace Forms
             
             SetField(500000014, CTMath.PosValue(GetField(500000010) + GetField(500000011) - GetField(500000012) - GetField(500000013)));  //Varderelevanta rorelseutgifter nasta ar 
            
-            ConstMultiply(500000015, 500000014, 1 - 0.3 * yearTotal);
+            ConstMultiply(500000015, 500000014, 1 - 0.3 * avdrarsfactor);
 
             ProcessRow(500000017); ProcessRow(500000022); ProcessRow(500000027);
             ProcessRow(500000032); ProcessRow(500000037); 
