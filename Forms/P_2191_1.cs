@@ -137,20 +137,20 @@ namespace Forms
         {
             switch (controlNo)
             {
-                // These links open form 102 scrolled to the field given by myField.
+                // These links open form 102 scrolled to the field of controlNoToShow.
                 case 198000900:	// Narings lankoarsaldo Fält 50
                 case 198000901:	// Narings lankoarsaldo 2. Fält 53
-                    long myField = 0L;
+                    long controlNoToShow = 0L;
                     if (controlNo == 198000900)
                     {
-                        myField = 102000040; //Kontrollera rutan i blankett 1
+                        controlNoToShow = 102000040; //Kontrollera rutan i blankett 1
                     }
                     else
                     {
-                        myField = 102000050; //Kontrollera rutan i blankett 1
+                        controlNoToShow = 102000050; //Kontrollera rutan i blankett 1
                     }
                     // ShowForm expects a field number, so the control number is converted first.
-                    WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(myField), 1);
+                    WinSkattMain.Instance.ShowForm(102, 0, MainForm.ControlNoToFieldNo(controlNoToShow), 1);
                     break;
                 default:
                     break;

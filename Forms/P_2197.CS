@@ -170,7 +170,7 @@ namespace Forms
                 case 181000904:
 
                     string name = GetHyperlinkText(controlNo);
-                    long fieldNo = 0;
+                    long controlNoToShow = 0;
 
                     // HyperLink takes you to parent K-blankett
                     long formNo = GetFormNoFromHyperlinkText(name);
@@ -190,20 +190,20 @@ namespace Forms
                     switch (controlNo)
                     {
                         case 181000901:
-                            fieldNo = 180000002;
+                            controlNoToShow = 180000002;
                             break;
                         case 181000902:
-                            fieldNo = 195000004;
+                            controlNoToShow = 195000004;
                             break;
                         case 181000903:
-                            fieldNo = 115000001;
+                            controlNoToShow = 115000001;
                             break;
                         case 181000904:
-                            fieldNo = 245000010;
+                            controlNoToShow = 245000010;
                             break;
                     }
 
-                    WinSkattMain.Instance.ShowForm(formNo, 0, MainForm.ControlNoToFieldNo(fieldNo), multNo);
+                    WinSkattMain.Instance.ShowForm(formNo, 0, MainForm.ControlNoToFieldNo(controlNoToShow), multNo);
 
                     break;
             }

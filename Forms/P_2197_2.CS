@@ -86,7 +86,7 @@ namespace Forms
                 case 181005904:
 
                     string name = GetHyperlinkText(controlNo);
-                    long fieldNo = 0;
+                    long controlNoToShow = 0;
 
                     // HyperLink takes you to parent K-blankett
                     long formNo = GetFormNoFromHyperlinkText(name);
@@ -106,20 +106,20 @@ namespace Forms
                     switch (controlNo)
                     {
                         case 181005901:
-                            fieldNo = 180000002;
+                            controlNoToShow = 180000002;
                             break;
                         case 181005902:
-                            fieldNo = 195000004;
+                            controlNoToShow = 195000004;
                             break;
                         case 181005903:
-                            fieldNo = 115000001;
+                            controlNoToShow = 115000001;
                             break;
                         case 181005904:
-                            fieldNo = 245000010;
+                            controlNoToShow = 245000010;
                             break;
                     }
 
-                    WinSkattMain.Instance.ShowForm(formNo, 0, MainForm.ControlNoToFieldNo(fieldNo), multNo);
+                    WinSkattMain.Instance.ShowForm(formNo, 0, MainForm.ControlNoToFieldNo(controlNoToShow), multNo);
 
                     break;
             }

@@ -328,7 +328,7 @@ namespace Forms
                 case 135000909:
                 case 135000910:
                     string hyperlinkText = GetHyperlinkText(controlNo);
-                    long fieldNo = 0;
+                    long controlNoToShow = 0;
                     // The target form comes from the link text. A new multiple is used unless an
                     // existing one applies.
                     long formNo = GetFormNoFromHyperlinkText(hyperlinkText);
@@ -349,35 +349,35 @@ namespace Forms
                     switch (controlNo)
                     {
                         case 135000902:
-                            fieldNo = 595000002;
+                            controlNoToShow = 595000002;
                             break;
                         case 135000903:
-                            fieldNo = 560000004;
+                            controlNoToShow = 560000004;
                             break;
                         case 135000904:
-                            fieldNo = 565000004;
+                            controlNoToShow = 565000004;
                             break;
                         case 135000905:
-                            fieldNo = 570000004;
+                            controlNoToShow = 570000004;
                             break;
                         case 135000907:
                         case 135000909:
-                            fieldNo = 575000004;
+                            controlNoToShow = 575000004;
                             break;
                         case 135000908:
                             // BPBF (604) is opened without a target field, so this value only
                             // serves as a placeholder for the switch.
-                            fieldNo = 604;
+                            controlNoToShow = 604;
                             break;
                         case 135000910:
-                            fieldNo = 194000015;
+                            controlNoToShow = 194000015;
                             break;
                     }
 
                     if (formNo == 604)
                         WinSkattMain.Instance.ShowForm(formNo, multNo);
                     else
-                        WinSkattMain.Instance.ShowForm(formNo, 0, MainForm.ControlNoToFieldNo(fieldNo), multNo);
+                        WinSkattMain.Instance.ShowForm(formNo, 0, MainForm.ControlNoToFieldNo(controlNoToShow), multNo);
 
                     CoreFormModel.Form shownForm = FormModel.GetForm(formNo, multNo);
                     if (shownForm != null)

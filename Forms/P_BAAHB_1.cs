@@ -320,7 +320,7 @@ namespace Forms {
 		// This hyperlink opens form BAAB and positions the focus in the first empty field on form BAAB.
 		if (controlNo == 548000905)
 		{
-			long toFieldNo = 0;
+			long controlNoToShow = 0;
 			long linkTo = 547;
 
 			// If no BAAB instance is linked to this page yet, the first free instance is used.
@@ -334,12 +334,12 @@ namespace Forms {
 			switch(controlNo)
 			{
 				case 548000905: //BAAHB->BAAB
-					toFieldNo = 547000008;
+					controlNoToShow = 547000008;
 					break;
 			}
 
 			//Öppna ny flik eller fokusera på den som redan finns framme
-			WinSkattMain.Instance.ShowForm(linkTo, 0, MainForm.ControlNoToFieldNo(toFieldNo), linkToMultNo);
+			WinSkattMain.Instance.ShowForm(linkTo, 0, MainForm.ControlNoToFieldNo(controlNoToShow), linkToMultNo);
 		}
 		
 		return 0;

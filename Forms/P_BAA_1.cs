@@ -417,7 +417,7 @@ namespace Forms
         case 545000905:
         case 545000906:
           string lHyperLinkText = GetHyperlinkText(controlNo).ToUpper();
-          long toLevel = 0;
+          long controlNoToShow = 0;
 
           bool changeToFormNo = true;
 
@@ -440,11 +440,11 @@ namespace Forms
 
           switch (controlNo)
           {
-            case 545000905: toLevel = 547000008; break;
-            case 545000906: toLevel = 546000001; break;
+            case 545000905: controlNoToShow = 547000008; break;
+            case 545000906: controlNoToShow = 546000001; break;
           }
 
-          WinSkattMain.Instance.ShowForm(lFormNo, 0, MainForm.ControlNoToFieldNo(toLevel), lMultNo);
+          WinSkattMain.Instance.ShowForm(lFormNo, 0, MainForm.ControlNoToFieldNo(controlNoToShow), lMultNo);
           if (changeToFormNo)
           {
             // The target form ends up linked only to this page, because any earlier links are
