@@ -55,10 +55,10 @@ namespace Forms
 			SetHyperlinkText(410000900, "BN/BNM/4315");
 			// Each label says "create" or "go to" depending on whether that attachment already
 			// exists.
-			string form1 = (!FormExist(661)) ? "Skapa ny bilaga BN" : "Gå till bilaga BN";
-			string form2 = (!FormExist(662)) ? "Skapa ny bilaga BNM" : "Gå till bilaga BNM";
-			string form3 = (!FormExist(414)) ? "Skapa ny bilaga 4315" : "Gå till bilaga 4315";
-			InitializePopupMenu(0, 0, ToArray(form1, form2, form3), true,
+			string popupMenuItem1 = (!FormExist(661)) ? "Skapa ny bilaga BN" : "Gå till bilaga BN";
+			string popupMenuItem2 = (!FormExist(662)) ? "Skapa ny bilaga BNM" : "Gå till bilaga BNM";
+			string popupMenuItem3 = (!FormExist(414)) ? "Skapa ny bilaga 4315" : "Gå till bilaga 4315";
+			InitializePopupMenu(0, 0, ToArray(popupMenuItem1, popupMenuItem2, popupMenuItem3), true,
 								410000900);
 
 			if (WinSkattMainClass.WinSkattMain.Instance.SkatteberakningDialogOpen)
@@ -156,15 +156,15 @@ namespace Forms
 			switch (controlNo)
 			{
 				case 410000900:
-					string[] TwoForms = GetHyperlinkText(controlNo).Split('/');
+					string[] hyperlinkItems = GetHyperlinkText(controlNo).Split('/');
 					long foundFormNo = 0;
 					switch (choice)
 					{
-						case 1: foundFormNo = GetFormNoFromHyperlinkText(TwoForms[0]);
+						case 1: foundFormNo = GetFormNoFromHyperlinkText(hyperlinkItems[0]);
 							break;
-						case 2: foundFormNo = GetFormNoFromHyperlinkText(TwoForms[1]);
+						case 2: foundFormNo = GetFormNoFromHyperlinkText(hyperlinkItems[1]);
 							break;
-						case 3: foundFormNo = GetFormNoFromHyperlinkText(TwoForms[2]);
+						case 3: foundFormNo = GetFormNoFromHyperlinkText(hyperlinkItems[2]);
 							break;
 					}
 
