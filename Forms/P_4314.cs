@@ -242,8 +242,8 @@ namespace Forms
         {
             if (IsLinked(410, 661) || IsLinked(410, 662))
             {
-                double SumDebetRow410005070 = 0;
-                double SumCreditRow41000506 = 0;
+                double SumDebetRow410005071 = 0;
+                double SumCreditRow410005075 = 0;
 
                 if (IsLinked(410, 661))
                 {
@@ -256,8 +256,8 @@ namespace Forms
                             // Each value is split by its sign: negative parts add to debit and
                             // positive parts add to credit. For example -300 and 500 give debit
                             // 300 after AbsValue, and credit 500.
-                            SumDebetRow410005070 += CoreCommonTypes.CTMath.NegValue(GetField(661000074, mult));
-                            SumCreditRow41000506 += CoreCommonTypes.CTMath.PosValue(GetField(661000074, mult));
+                            SumDebetRow410005071 += CoreCommonTypes.CTMath.NegValue(GetField(661000074, mult));
+                            SumCreditRow410005075 += CoreCommonTypes.CTMath.PosValue(GetField(661000074, mult));
                         }
                         mult = GetNextMultNoInForm(formNo, mult);
                     }
@@ -270,14 +270,14 @@ namespace Forms
                     {
                         if (FormModel.IsLinkedTo(formNo, mult, 410, GetMultNo()))
                         {
-                            SumDebetRow410005070 += CoreCommonTypes.CTMath.NegValue(GetField(662000074, mult));
-                            SumCreditRow41000506 += CoreCommonTypes.CTMath.PosValue(GetField(662000074, mult));
+                            SumDebetRow410005071 += CoreCommonTypes.CTMath.NegValue(GetField(662000074, mult));
+                            SumCreditRow410005075 += CoreCommonTypes.CTMath.PosValue(GetField(662000074, mult));
                         }
                         mult = GetNextMultNoInForm(formNo, mult);
                     }
                 }
-                SetField(410005071, CoreCommonTypes.CTMath.AbsValue(SumDebetRow410005070));
-                SetField(410005075, SumCreditRow41000506);
+                SetField(410005071, CoreCommonTypes.CTMath.AbsValue(SumDebetRow410005071));
+                SetField(410005075, SumCreditRow410005075);
             }
 
         }
