@@ -503,8 +503,8 @@ namespace Forms
             
             // The totals from before the re-sum are read first. Form 545, and form 203 if it
             // exists, are re-summed only when one of these totals has changed.
-            double VoxinAvdrag = GetField(546000265);
-            double VoxinBelopp = GetField(546000266);
+            double OldSumAvd_3_1 = GetField(546000265);
+            double OldSumSum_3_1 = GetField(546000266);
 
 
             for (long ControlNo = 546000013; ControlNo <= 546000253; ControlNo +=10)
@@ -520,7 +520,7 @@ namespace Forms
             SetField(546000265, SumAvd_3_1);
             SetField(546000266, SumSum_3_1);
 
-            if (VoxinAvdrag != GetField(546000265) || VoxinBelopp != GetField(546000266))
+            if (OldSumAvd_3_1 != GetField(546000265) || OldSumSum_3_1 != GetField(546000266))
             {
                 SumLinkedForms(545, 546);
                 if (FormExist(203,1))
