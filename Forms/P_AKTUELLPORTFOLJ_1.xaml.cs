@@ -188,17 +188,17 @@ namespace Forms
             {
                 item = new ComboBoxItem();
 
-                string[] rows = depaer[i].Split('_');
+                string[] depaParts = depaer[i].Split('_');
 
                 if (depaer[i] != "") 
                 { 
-                    if (rows[0] != "") 
+                    if (depaParts[0] != "") 
                     {
-                        item.Content = rows[1] + " " + rows[0] + "%";
+                        item.Content = depaParts[1] + " " + depaParts[0] + "%";
                     }
                     else
                     {
-                        item.Content = rows[1];
+                        item.Content = depaParts[1];
                     }
                 }
 
