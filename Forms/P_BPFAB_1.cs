@@ -323,7 +323,7 @@ namespace Forms {
     /// </summary>
     public void SetPFond () {
       // Saved before the totals below are rewritten, for comparison at the end.
-      double tempOut = GetField (830000017);
+      double oldOpeningTotal = GetField (830000017);
       
       // Each default is the smaller of the remaining reversal and that year's opening value.
       // Example: 830000008 = 100, opening values 60 and 80 give 60 for the first year and 40 for
@@ -355,7 +355,7 @@ namespace Forms {
 
       // The linked forms are summed again only when the total in 830000017 actually changed, so
       // edits that leave it unchanged do not trigger a new pull.
-      if (GetField (830000017) != tempOut) {
+      if (GetField (830000017) != oldOpeningTotal) {
         SumLinkedForms (137, 830, false);
       }
     }
