@@ -74,9 +74,9 @@ namespace Forms {
             // row. For example, fieldNo 12 gives 0, the amount; 13 gives 1, the percent; 15 gives
             // 3, the share.
             if ((fieldNo > 3) && fieldNo < 76) {
-                long intYear = fieldNo % 6;
-                if (intYear <= 5 && intYear >= 0) {
-                    switch ((int)intYear) {
+                long column = fieldNo % 6;
+                if (column <= 5 && column >= 0) {
+                    switch ((int)column) {
                         case 0:
                             // Share = amount × percent / 100, stored three controls on. For
                             // example, 200000 × 25 / 100 = 50000.
@@ -126,24 +126,24 @@ namespace Forms {
             // Only the hyperlink opens a form. It goes to field 1 of the main return.
             if (controlNo == 570000900) {
                 string hyperlinkText = GetHyperlinkText(controlNo);
-                long fieldNo = 0;
+                long controlNoToShow = 0;
                 switch (GetMainForm()) {
                     case 102:
                         // The target form is looked up from the last character of the link text.
                         hyperlinkText = hyperlinkText.Substring(hyperlinkText.Length - 1, 1);
-                        fieldNo = 102000001;
+                        controlNoToShow = 102000001;
                         break;
                     case 135:
                         hyperlinkText = hyperlinkText.Substring(hyperlinkText.Length - 1, 1);
-                        fieldNo = 135000001;
+                        controlNoToShow = 135000001;
                         break;
                     case 190:
                         hyperlinkText = hyperlinkText.Substring(hyperlinkText.Length - 1, 1);
-                        fieldNo = 190000001;
+                        controlNoToShow = 190000001;
                         break;
                     case 140:
                         hyperlinkText = hyperlinkText.Substring(hyperlinkText.Length - 1, 1);
-                        fieldNo = 140000001;
+                        controlNoToShow = 140000001;
                         break;
                 }
                 long formNo = GetFormNoFromHyperlinkText(hyperlinkText);
@@ -164,7 +164,7 @@ namespace Forms {
                         }
                     }
                 }
-                WinSkattMain.Instance.ShowForm(formNo, 0, CoreMainForm.MainForm.ControlNoToFieldNo(fieldNo), multNo);
+                WinSkattMain.Instance.ShowForm(formNo, 0, CoreMainForm.MainForm.ControlNoToFieldNo(controlNoToShow), multNo);
             }
 
             return 0;
