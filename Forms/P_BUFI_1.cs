@@ -173,29 +173,29 @@ namespace Forms {
                 case 575000900 :
                 case 575000901 :
                     string hyperlinkText = GetHyperlinkText(controlNo);
-                    long plantControlNo = 0;
+                    long controlNoToShow = 0;
 
                     // Only the last character of the link text is kept, so the text set in
                     // PreProcessForm must end with the distinguishing character.
                     switch (GetMainForm()) {
                         case 102:
                             hyperlinkText = hyperlinkText.Substring(hyperlinkText.Length - 1, 1);
-                            plantControlNo = 102000001;
+                            controlNoToShow = 102000001;
                             break;
 
                         case 135:
                             hyperlinkText = hyperlinkText.Substring(hyperlinkText.Length - 1, 1);
-                            plantControlNo = 135000001;
+                            controlNoToShow = 135000001;
                             break;
 
                         case 190:
                             hyperlinkText = hyperlinkText.Substring(hyperlinkText.Length - 1, 1);
-                            plantControlNo = 190000001;
+                            controlNoToShow = 190000001;
                             break;
 
                         case 140:
                             hyperlinkText = hyperlinkText.Substring(hyperlinkText.Length - 1, 1);
-                            plantControlNo = 140000001;
+                            controlNoToShow = 140000001;
                             break;
                     }
 
@@ -219,7 +219,7 @@ namespace Forms {
                         }
                     }
                     // Opens the return positioned at field 1 of the main form's control range.
-                    WinSkattMain.Instance.ShowForm(formNo, 0, MainForm.ControlNoToFieldNo(plantControlNo), multNo);
+                    WinSkattMain.Instance.ShowForm(formNo, 0, MainForm.ControlNoToFieldNo(controlNoToShow), multNo);
                     break;
             }
 
