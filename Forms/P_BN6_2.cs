@@ -123,7 +123,7 @@ namespace Forms
 					
 					Int64 _mToMultNo = GetFirstFreeMultNoInForm(_mToFormNo);
 					
-					Form _mToForm = FormModel.GetForm(this.FormNo, this.MultNo);
+					Form _mFromForm = FormModel.GetForm(this.FormNo, this.MultNo);
 					
 					Boolean _mHasForm = FormExist(_mToFormNo);
 					
@@ -132,8 +132,8 @@ namespace Forms
 					{
 						// if there is an associated form to go to, always load it. otherwise load it with the correct multNo
 						// (for example, if moving from ink2R to ink3 the correct one to move to should be ink13)
-						if (FormModel.GetFirstFormLinkedToForm(_mToFormNo, _mToForm) != null) 
-							_mToMultNo = FormModel.GetFirstFormLinkedToForm(_mToFormNo, _mToForm).MultNo;
+						if (FormModel.GetFirstFormLinkedToForm(_mToFormNo, _mFromForm) != null) 
+							_mToMultNo = FormModel.GetFirstFormLinkedToForm(_mToFormNo, _mFromForm).MultNo;
 						else if (CoreInfo.ApplicationInfo.FormInfo.IsMultiple(_mToFormNo) && _mToMultNo > 1)
 							_mToMultNo = GetFirstMultNoInForm(_mToFormNo);
 					}
