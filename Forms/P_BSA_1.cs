@@ -70,19 +70,19 @@ namespace Forms
                 // copy once the first free number is above 1.
                 case 270000900L: //Länk till bilaga
                     // varje bilaga har ett fält för sig
-                    long fieldNo = 272000001; //(fältet som en användare kan ändra som ligger på sidan där denna länk ska visas)
+                    long controlNoBilaga = 272000001; //(fältet som en användare kan ändra som ligger på sidan där denna länk ska visas)
                     long idBilaga = 272;
                     long multNoBilaga = GetFirstFreeMultNoInForm(idBilaga);
-                     CoreFormModel.Form formModel = FormModel.GetForm(FormNo, MultNo);
+                     CoreFormModel.Form thisForm = FormModel.GetForm(FormNo, MultNo);
                     if (FormExist(idBilaga))
                     {
                         if (!CoreInfo.ApplicationInfo.FormInfo.IsMainForm(idBilaga))
                         {
-                            if (FormModel.GetFirstFormLinkedToForm(idBilaga, formModel) != null)
+                            if (FormModel.GetFirstFormLinkedToForm(idBilaga, thisForm) != null)
                             {
                                 // An existing link takes priority, so reopening from this page
                                 // returns to the same attachment copy.
-                                multNoBilaga = FormModel.GetFirstFormLinkedToForm(idBilaga, formModel).MultNo;
+                                multNoBilaga = FormModel.GetFirstFormLinkedToForm(idBilaga, thisForm).MultNo;
                             }
                             else
                             {
@@ -93,12 +93,12 @@ namespace Forms
                             }
                         }
                     }
-                    WinSkattMain.Instance.ShowForm(idBilaga, 0L, MainForm.ControlNoToFieldNo(fieldNo), multNoBilaga);
+                    WinSkattMain.Instance.ShowForm(idBilaga, 0L, MainForm.ControlNoToFieldNo(controlNoBilaga), multNoBilaga);
                     CoreFormModel.Form secondForm = FormModel.GetForm(idBilaga, multNoBilaga);
                     // Links are cleared before this page is added, so the opened attachment ends
                     // up linked to this page only.
                     secondForm.RemoveAllLinks();
-                    secondForm.AddLink(formModel);
+                    secondForm.AddLink(thisForm);
                     break;
             }
             return 0;
@@ -150,15 +150,15 @@ namespace Forms
             long multNoLinkTrans = GetFirstMultNoInForm(idLinkTrans);
             // The write-down (field 27) is read from the first linked attachment only; later
             // copies do not add to it.
-            bool sumaux = true;
+            bool firstLinkedCopy = true;
             while (multNoLinkTrans != 0L)
             {
                 if (FormModel.IsLinkedTo(idLinkTrans, multNoLinkTrans, 270L, GetMultNo()))
                 {
-                    if (sumaux)
+                    if (firstLinkedCopy)
                     { 
                        summanedtag = GetField(272000027L,multNoLinkTrans);//Nedtag från nä
-                       sumaux = false;
+                       firstLinkedCopy = false;
                     }
                     // Each attachment row spans 10 fields, and i is the row's amount field. The
                     // loop covers 22 rows, 272000017 to 272000227. Row offsets used: i-7 date, i-6
