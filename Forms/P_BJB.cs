@@ -94,19 +94,19 @@ SetField(530000798, GetField(530000796) * GetField(530000797));
 
 // Running page total. It is built from several SumFields calls, and every product field set above
 // must appear in exactly one of them.
-Double off=0;
+Double pageTotal=0;
 
 
 // The total field is zeroed before the sum is rebuilt, so a value from the previous pass does not
 // linger in it.
 SetZeroField(530000800);
-off = SumFields(new long[]{530000503,530000513,530000523,530000533,530000543,530000553,530000557});
-off = off + SumFields(new long[]{530000563,530000573,530000583,530000593,530000598,530000603,530000613,530000623, 530000628, 530000633});
-off = off + SumFields(new long[]{530000663,530000673,530000683,530000693,530000703,530000708,530000713,530000723, 530000733});
-off = off + SumFields(new long[]{530000743,530000748,530000753,530000758,530000773,530000777,530000781,530000785,530000793, 530000798});
+pageTotal = SumFields(new long[]{530000503,530000513,530000523,530000533,530000543,530000553,530000557});
+pageTotal = pageTotal + SumFields(new long[]{530000563,530000573,530000583,530000593,530000598,530000603,530000613,530000623, 530000628, 530000633});
+pageTotal = pageTotal + SumFields(new long[]{530000663,530000673,530000683,530000693,530000703,530000708,530000713,530000723, 530000733});
+pageTotal = pageTotal + SumFields(new long[]{530000743,530000748,530000753,530000758,530000773,530000777,530000781,530000785,530000793, 530000798});
 // The summed total is passed through CTMath.PosValue before it is stored. The percentage step
 // below always reads it back from this field.
-SetField(530000800, CoreCommonTypes.CTMath.PosValue(off));
+SetField(530000800, CoreCommonTypes.CTMath.PosValue(pageTotal));
 
 
 // A percentage of 85 or more is used as entered. For example, a total of 10000 at 90 gives 10000 ×
@@ -184,14 +184,14 @@ SetField(530005323, GetField(530005321) * GetField(530005322));
 
 // Page 2 total. Every product field above must be listed once in the SumFields calls below, or
 // that row drops out of the total.
-Double off=0;
+Double pageTotal=0;
 
 
-off = SumFields(new long[]{530005023,530005033,530005043,530005053,530005063,530005073,530005083,530005093,530005103,530005113,530005123,  530005128});
-off = off + SumFields(new long[]{530005133,530005143,530005148,530005153,530005163,530005173,530005178,530005183,530005193,530005203,  530005208});
-off = off + SumFields(new long[]{530005213,530005223,530005233,530005238,530005243,530005253,530005263,530005268,530005273,530005283, 530005293,530005298});
-off = off + SumFields(new long[]{530005303,530005313,530005318,530005323});
-SetField(530005800, CoreCommonTypes.CTMath.PosValue(off));
+pageTotal = SumFields(new long[]{530005023,530005033,530005043,530005053,530005063,530005073,530005083,530005093,530005103,530005113,530005123,  530005128});
+pageTotal = pageTotal + SumFields(new long[]{530005133,530005143,530005148,530005153,530005163,530005173,530005178,530005183,530005193,530005203,  530005208});
+pageTotal = pageTotal + SumFields(new long[]{530005213,530005223,530005233,530005238,530005243,530005253,530005263,530005268,530005273,530005283, 530005293,530005298});
+pageTotal = pageTotal + SumFields(new long[]{530005303,530005313,530005318,530005323});
+SetField(530005800, CoreCommonTypes.CTMath.PosValue(pageTotal));
 
 
 // The page 2 minimum is 97, not 85. A total of 10000 at 98 gives 9800.
