@@ -30,9 +30,9 @@ namespace Forms
 			SetField(193000300, MainCore.GetRichTextBoxText(dialog.RichTextBox_Anteckningar));
 
 			int rowCount = dialog.dataGrid.Items.Count;
-			// Table rows go to fields in steps of 10 from 193000020, text at fieldNo and amount at
-			// fieldNo + 1; rows with neither text nor amount use no slot.
-			long fieldNo = 193000020;
+			// Table rows go to fields in steps of 10 from 193000020, text at rowControlNo and amount at
+			// rowControlNo + 1; rows with neither text nor amount use no slot.
+			long rowControlNo = 193000020;
 
 			if (dialog.RadioButton_Summeringstabell.IsChecked == true)
 			{
@@ -46,16 +46,16 @@ namespace Forms
 
 					if (text.Length != 0 || amount.Length != 0)
 					{
-						SetField(fieldNo, text);
+						SetField(rowControlNo, text);
 
 						if (amount.Length != 0)
-							SetField(fieldNo + 1, amount);
+							SetField(rowControlNo + 1, amount);
 
-						fieldNo += 10;
+						rowControlNo += 10;
 
 						// After 193000210 is filled the slots are used up, so the loop stops with
 						// a warning if more rows follow; 20 rows fit, 193000020 to 193000210.
-						if (fieldNo > 193000210 && i < rowCount - 1)
+						if (rowControlNo > 193000210 && i < rowCount - 1)
 						{
 							QuickMessage.Show("Alla rader får inte plats på utskriften", QuickMessage.Image.Warning);
 							break;
