@@ -99,8 +99,6 @@ namespace Forms
         {
             base.ProcessButtonClicked(controlNo);
 
-            long iField = controlNo;
-
 
             return 0;
 
@@ -112,8 +110,7 @@ namespace Forms
             
             base.ProcessButtonClicked(controlNo);
 
-            long iField = controlNo;
-            switch (iField)
+            switch (controlNo)
             {
                 case 700000001:
                 case 700000043:
