@@ -97,31 +97,31 @@ namespace Forms
                 // The link always opens form 265 at its first control.
                 long NewControlNo = 265000001;
                 long NewFormNo = 265;
-                long FirstMultNo = 0;
+                long NewMultNo = 0;
                 // By default the link uses a new instance. An existing linked instance, or the
                 // first existing instance of a multiple form, is reused instead.
-                FirstMultNo = GetFirstFreeMultNoInForm(NewFormNo);
+                NewMultNo = GetFirstFreeMultNoInForm(NewFormNo);
                 Form thisform = FormModel.GetForm((uint)FormNo, MultNo);
                 bool FormExist = base.FormExist(NewFormNo, 0);
                 if (FormExist && !(ApplicationInfo.FormInfo.IsMainForm(NewFormNo)))
                 {
                     if (FormModel.GetFirstFormLinkedToForm(NewFormNo, thisform) != null)
                     {
-                        FirstMultNo = FormModel.GetFirstFormLinkedToForm(NewFormNo, thisform).MultNo;
+                        NewMultNo = FormModel.GetFirstFormLinkedToForm(NewFormNo, thisform).MultNo;
                     }
-                    else if ((ApplicationInfo.FormInfo.IsMultiple(NewFormNo)) && (FirstMultNo > 1))
+                    else if ((ApplicationInfo.FormInfo.IsMultiple(NewFormNo)) && (NewMultNo > 1))
                     {
-                        FirstMultNo = GetFirstMultNoInForm(NewFormNo);
+                        NewMultNo = GetFirstMultNoInForm(NewFormNo);
                     }
                 }
 
-                WinSkattMain.Instance.ShowForm(NewFormNo, 0, MainForm.ControlNoToFieldNo(NewControlNo), FirstMultNo);
+                WinSkattMain.Instance.ShowForm(NewFormNo, 0, MainForm.ControlNoToFieldNo(NewControlNo), NewMultNo);
                 //Koppla formuläret som öppnats till detta formulär                
                 Form form = FormModel.GetForm((uint)FormNo, MultNo);
                 // After the form is shown, this form is linked only to the instance that was
                 // opened, replacing any earlier links.
                 form.RemoveAllLinks();
-                form.AddLink(FormModel.GetForm(NewFormNo, FirstMultNo));
+                form.AddLink(FormModel.GetForm(NewFormNo, NewMultNo));
             }
             return 0;
         }
