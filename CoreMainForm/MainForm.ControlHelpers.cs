@@ -1091,7 +1091,6 @@ namespace CoreMainForm
             {
                 return;
             }
-            //Fix för IT-436
             if (textBoxBerakningsKontrollen.ContextMenu != null)
             {
                 return;

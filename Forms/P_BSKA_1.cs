@@ -24,7 +24,7 @@ namespace Forms {
             // Carried-in amounts go into the first empty amount slot. Each slot is a pair with the
             // year at i - 1 and the amount at i.
             if (GetField(970000081) != 0 || GetField(970000083) != 0) {
-                /* Bug 11712/2: New insert fetches last retur (plantering) */
+                /* New insert fetches last retur (plantering) */
                 bool found = false;
                 bool secHa = false;
                 long i = 970000031;

@@ -1746,7 +1746,7 @@ namespace SkatteberakningMain
                                                         indata.sparadLoneAvgiftsProcent_Ung != indata.LONEAVGIFT_PROCENT_UNG || 
                                                         indata.sparadArbetsmarknadsAvgiftsProcent_Ung != indata.ARBETSMARKNADSAVGIFT_PROCENT_UNG;
 
-                // 2016-samband EDYNA-155, automatic personalized calculation som befintligt system har.
+                // 2016-samband, automatic personalized calculation som befintligt system har.
                 if (indata.karensdagar_NY != 7)
                 {
                     if (indata.karensdagar_NY == 1)
@@ -1798,7 +1798,7 @@ namespace SkatteberakningMain
                                                         indata.sparadLoneAvgiftsProcent != indata.LONEAVGIFT_PROCENT || 
                                                         indata.sparadArbetsmarknadsAvgiftsProcent != indata.ARBETSMARKNADSAVGIFT_PROCENT;
 
-                // 2016-samband EDYNA-155, automatic personalized calculation som befintligt system har.
+                // 2016-samband, automatic personalized calculation som befintligt system har.
                 if (indata.karensdagar_NY != 7)
                 {
                     if (indata.karensdagar_NY == 1)

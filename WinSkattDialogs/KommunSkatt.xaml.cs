@@ -511,7 +511,7 @@ namespace WinSkattDialogs
 
         private void Ok(object sender, RoutedEventArgs e)
         {
-            // Bug#47283 - Masken blir blank när det är fokus i skattetabellen
+            // Masken blir blank när det är fokus i skattetabellen
             if (IsScrolling && !Button_Ok.IsMouseOver) 
             {               
                 return;

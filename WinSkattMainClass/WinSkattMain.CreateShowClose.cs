@@ -723,7 +723,6 @@ namespace WinSkattMainClass
         private void Update_Rendering(object sender, EventArgs e)
         {
             //Säkerställ att endast ett säkerhetskopieringsfönster öppnas, sparakopiautan.
-            //bug 25880
             if (isSavingBackup)
                 return;
 
