@@ -21,12 +21,12 @@ namespace Forms
             // The default is a full year, used when form 187 has no entity.
             rYearLength = 1;
 
-            long firstMultNoInPAGE1 = GetFirstMultNoInForm(187);
-            if (firstMultNoInPAGE1 != 0)
+            long firstMultNoInNE = GetFirstMultNoInForm(187);
+            if (firstMultNoInNE != 0)
             {
                 // The year length is taken from the first entity of form 187, even if that form
                 // has several entities.
-                rYearLength = RYearLengthExact(187000012, 187000013, firstMultNoInPAGE1);
+                rYearLength = RYearLengthExact(187000012, 187000013, firstMultNoInNE);
             }
 
             UpdatePage1();
