@@ -85,15 +85,15 @@ public class P_2196 : WinSkattFormWorksheet
         SetField(184005050, GetField(184005043));
         SetField(184005051, GetField(184000019));
 
-        double pos = GetField(184005050) - GetField(184005051);
-        SetField(184005052, CTMath.PosValue(pos));
-        SetField(184005053, CTMath.AbsNegValue(pos));
+        double Underlag = GetField(184005050) - GetField(184005051);
+        SetField(184005052, CTMath.PosValue(Underlag));
+        SetField(184005053, CTMath.AbsNegValue(Underlag));
 
         SetField(184005060, GetField(184005051));
-        pos = GetField(184005060) + GetField(184005061);
+        Underlag = GetField(184005060) + GetField(184005061);
         // The entered 184005062 is capped at the sum of 184005060 and 184005061, so 184005063
         // cannot go negative through it.
-        SetField(184005062, CTMath.MinValue(pos, GetField(184005062)));
+        SetField(184005062, CTMath.MinValue(Underlag, GetField(184005062)));
         SetField(184005063, GetField(184005060) + GetField(184005061) - GetField(184005062));
     }
 }
