@@ -29,10 +29,10 @@ namespace Forms
             }
             else
             {
-                bool? taxeringsAr = WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr;
+                bool? isDubblaTaxeringsAr = WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr;
                 // Only an explicit true marks 204000010; false marks 204000011, keeping exactly
                 // one box set whenever a value exists.
-                if (taxeringsAr.GetValueOrDefault() && taxeringsAr.HasValue)
+                if (isDubblaTaxeringsAr.GetValueOrDefault() && isDubblaTaxeringsAr.HasValue)
                 {
                     this.SetField(204000011, null);
                     this.SetField(204000010, "X");

@@ -29,10 +29,10 @@ namespace Forms
             }
             else
             {
-                bool? taxeringsAr = WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr;
+                bool? isDubblaTaxeringsAr = WinSkattMainClass.WinSkattMain.Instance.AppData.IsDubblaTaxeringsAr;
                 // Same mapping as the first page: true marks 204005010, false marks 204005011,
                 // null clears both.
-                if (taxeringsAr.GetValueOrDefault() && taxeringsAr.HasValue)
+                if (isDubblaTaxeringsAr.GetValueOrDefault() && isDubblaTaxeringsAr.HasValue)
                 {
                     this.SetField(204005011, null);
                     this.SetField(204005010, "X");
