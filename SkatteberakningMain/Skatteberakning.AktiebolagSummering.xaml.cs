@@ -27,11 +27,11 @@ namespace SkatteberakningMain
 		private void AktiebolagSummering(long aChoice)
 		{
 			Aktiebolag_Indata indata = new Aktiebolag_Indata();
-			Aktiebolag_Utdata indatastring = new Aktiebolag_Utdata();
+			Aktiebolag_Utdata utdata = new Aktiebolag_Utdata();
 			// The calculation reads from indata and writes into both objects, so every field it
 			// needs has to be loaded into indata before Compute runs and read back out only after
 			// it returns.
-			Aktiebolag skatt = new Aktiebolag(indata, indatastring);
+			Aktiebolag skatt = new Aktiebolag(indata, utdata);
 
 			// if 905 not exist - create it
 			if (!WinSkattMain.Instance.AnyForm.FormExist(905, 1))
@@ -270,115 +270,115 @@ namespace SkatteberakningMain
 			WinSkattMain.Instance.AnyForm.SetField(905000131, indata.utlManuellInmatning, 1); // utlManuellInmatning
 
 			// utdata
-			WinSkattMain.Instance.AnyForm.SetField(905005001, indatastring.InkomstKap, 1); // InkomstKap
-			WinSkattMain.Instance.AnyForm.SetField(905005002, indatastring.SkattepliktigInkomst, 1); // SkattepliktigInkomst
-			WinSkattMain.Instance.AnyForm.SetField(905005003, indatastring.TaxeradInkomst, 1); // TaxeradInkomst
-			WinSkattMain.Instance.AnyForm.SetField(905005004, indatastring.TaxeradForvarvsInkomst, 1); // TaxeradForvarvsInkomst
-			WinSkattMain.Instance.AnyForm.SetField(905005005, indatastring.UnderlagGd, 1); // UnderlagGd
-			WinSkattMain.Instance.AnyForm.SetField(905005006, indatastring.GrundAvdragsTak, 1); // GrundAvdragsTak
-			WinSkattMain.Instance.AnyForm.SetField(905005007, indatastring.StatligSkattKap, 1); // StatligSkattKap
-			WinSkattMain.Instance.AnyForm.SetField(905005008, indatastring.statligInkomstSkatt, 1); // statligInkomstSkatt
-			WinSkattMain.Instance.AnyForm.SetField(905005009, indatastring.KommunalSkatt, 1); // KommunalSkatt
-			WinSkattMain.Instance.AnyForm.SetField(905005010, indatastring.FastighetsSkatt, 1); // FastighetsSkatt
-			WinSkattMain.Instance.AnyForm.SetField(905005011, indatastring.avkastningsSkatt, 1); // avkastningsSkatt
-			WinSkattMain.Instance.AnyForm.SetField(905005012, indatastring.moms, 1); // moms
-			WinSkattMain.Instance.AnyForm.SetField(905005013, indatastring.expansionsmedelsSkatt, 1); // expansionsmedelsSkatt
-			WinSkattMain.Instance.AnyForm.SetField(905005014, indatastring.allmanSjukforsakringsavgift, 1); // allmanSjukforsakringsavgift
-			WinSkattMain.Instance.AnyForm.SetField(905005015, indatastring.pensionsAvgift, 1); // pensionsAvgift
-			WinSkattMain.Instance.AnyForm.SetField(905005016, indatastring.pensionsAvgift75Procent, 1); // pensionsAvgift75Procent
-			WinSkattMain.Instance.AnyForm.SetField(905005017, indatastring.summaSkatt, 1); // summaSkatt
-			WinSkattMain.Instance.AnyForm.SetField(905005018, indatastring.slutligSkatt, 1); // slutligSkatt
-			WinSkattMain.Instance.AnyForm.SetField(905005019, indatastring.preliminarSkatt, 1); // preliminarSkatt
-			WinSkattMain.Instance.AnyForm.SetField(905005020, indatastring.overskottEllerKvarSkatt, 1); // overskottEllerKvarSkatt
-			WinSkattMain.Instance.AnyForm.SetField(905005021, indatastring.overskottsRantaEllerKvarSkatteAvgift, 1); // overskottEllerKvarSkattAvgift
-			WinSkattMain.Instance.AnyForm.SetField(905005022, indatastring.attBetalaEllerAttAterfa, 1); // attBetalaEllerAttAterfa
-			WinSkattMain.Instance.AnyForm.SetField(905005023, indatastring.summaFyllnadsinbetalningar, 1); // summaFyllnadsinbetalningar
+			WinSkattMain.Instance.AnyForm.SetField(905005001, utdata.InkomstKap, 1); // InkomstKap
+			WinSkattMain.Instance.AnyForm.SetField(905005002, utdata.SkattepliktigInkomst, 1); // SkattepliktigInkomst
+			WinSkattMain.Instance.AnyForm.SetField(905005003, utdata.TaxeradInkomst, 1); // TaxeradInkomst
+			WinSkattMain.Instance.AnyForm.SetField(905005004, utdata.TaxeradForvarvsInkomst, 1); // TaxeradForvarvsInkomst
+			WinSkattMain.Instance.AnyForm.SetField(905005005, utdata.UnderlagGd, 1); // UnderlagGd
+			WinSkattMain.Instance.AnyForm.SetField(905005006, utdata.GrundAvdragsTak, 1); // GrundAvdragsTak
+			WinSkattMain.Instance.AnyForm.SetField(905005007, utdata.StatligSkattKap, 1); // StatligSkattKap
+			WinSkattMain.Instance.AnyForm.SetField(905005008, utdata.statligInkomstSkatt, 1); // statligInkomstSkatt
+			WinSkattMain.Instance.AnyForm.SetField(905005009, utdata.KommunalSkatt, 1); // KommunalSkatt
+			WinSkattMain.Instance.AnyForm.SetField(905005010, utdata.FastighetsSkatt, 1); // FastighetsSkatt
+			WinSkattMain.Instance.AnyForm.SetField(905005011, utdata.avkastningsSkatt, 1); // avkastningsSkatt
+			WinSkattMain.Instance.AnyForm.SetField(905005012, utdata.moms, 1); // moms
+			WinSkattMain.Instance.AnyForm.SetField(905005013, utdata.expansionsmedelsSkatt, 1); // expansionsmedelsSkatt
+			WinSkattMain.Instance.AnyForm.SetField(905005014, utdata.allmanSjukforsakringsavgift, 1); // allmanSjukforsakringsavgift
+			WinSkattMain.Instance.AnyForm.SetField(905005015, utdata.pensionsAvgift, 1); // pensionsAvgift
+			WinSkattMain.Instance.AnyForm.SetField(905005016, utdata.pensionsAvgift75Procent, 1); // pensionsAvgift75Procent
+			WinSkattMain.Instance.AnyForm.SetField(905005017, utdata.summaSkatt, 1); // summaSkatt
+			WinSkattMain.Instance.AnyForm.SetField(905005018, utdata.slutligSkatt, 1); // slutligSkatt
+			WinSkattMain.Instance.AnyForm.SetField(905005019, utdata.preliminarSkatt, 1); // preliminarSkatt
+			WinSkattMain.Instance.AnyForm.SetField(905005020, utdata.overskottEllerKvarSkatt, 1); // overskottEllerKvarSkatt
+			WinSkattMain.Instance.AnyForm.SetField(905005021, utdata.overskottsRantaEllerKvarSkatteAvgift, 1); // overskottEllerKvarSkattAvgift
+			WinSkattMain.Instance.AnyForm.SetField(905005022, utdata.attBetalaEllerAttAterfa, 1); // attBetalaEllerAttAterfa
+			WinSkattMain.Instance.AnyForm.SetField(905005023, utdata.summaFyllnadsinbetalningar, 1); // summaFyllnadsinbetalningar
 			// The flags are stored as 1 or 0. Lines 364-365 read them back with DoubleToBool to
 			// choose the labels "Kvarskatt" versus "Överskjutande skatt" and "Att betala" versus
 			// "Att återfå".
-			WinSkattMain.Instance.AnyForm.SetField(905005024, indatastring.kvarSkatt ? 1 : 0, 1); // overskottEllerKvarSkatt
-			WinSkattMain.Instance.AnyForm.SetField(905005025, indatastring.kvarSkattAvgift ? 1 : 0, 1); // overskottEllerKvarSkattAvgift
-			WinSkattMain.Instance.AnyForm.SetField(905005026, indatastring.attBetala ? 1 : 0, 1); // attBetalaEllerAttAterfa
-			WinSkattMain.Instance.AnyForm.SetField(905005027, indatastring.sparrBelopp, 1); // sparrBelopp
-			WinSkattMain.Instance.AnyForm.SetField(905005028, indatastring.avdragNyckelperson, 1); // avdragNyckelperson
-			WinSkattMain.Instance.AnyForm.SetField(905005029, indatastring.slutligKommskatt, 1); // slutligKommskatt
-			WinSkattMain.Instance.AnyForm.SetField(905005036, indatastring.sjukforsakringsAvgift, 1); // sjukforsakringsAvgift
-			WinSkattMain.Instance.AnyForm.SetField(905005037, indatastring.arbetsSkadeAvgift, 1); // arbetsSkadeAvgift
-			WinSkattMain.Instance.AnyForm.SetField(905005038, indatastring.arbetsmarknadsAvgift, 1); // arbetsmarknadsAvgift
-			WinSkattMain.Instance.AnyForm.SetField(905005039, indatastring.loneAvgift, 1); // loneAvgift
-			WinSkattMain.Instance.AnyForm.SetField(905005040, indatastring.egenAvgifter, 1); // egenAvgifter
-			WinSkattMain.Instance.AnyForm.SetField(905005041, indatastring.loneSkatt, 1); // loneSkatt
-			WinSkattMain.Instance.AnyForm.SetField(905005042, indatastring.efterlevandeAvgift, 1); // efterlevandeAvgift
-			WinSkattMain.Instance.AnyForm.SetField(905005043, indatastring.aldersAvgift, 1); // aldersAvgift
-			WinSkattMain.Instance.AnyForm.SetField(905005044, indatastring.foraldraForsakringsAvgift, 1); // foraldraForsakringsAvgift
-			WinSkattMain.Instance.AnyForm.SetField(905005045, indatastring.egenAvgiftsProcentAndrat ? 1 : 0, 1); // egenAvgiftsProcentAndrat
+			WinSkattMain.Instance.AnyForm.SetField(905005024, utdata.kvarSkatt ? 1 : 0, 1); // overskottEllerKvarSkatt
+			WinSkattMain.Instance.AnyForm.SetField(905005025, utdata.kvarSkattAvgift ? 1 : 0, 1); // overskottEllerKvarSkattAvgift
+			WinSkattMain.Instance.AnyForm.SetField(905005026, utdata.attBetala ? 1 : 0, 1); // attBetalaEllerAttAterfa
+			WinSkattMain.Instance.AnyForm.SetField(905005027, utdata.sparrBelopp, 1); // sparrBelopp
+			WinSkattMain.Instance.AnyForm.SetField(905005028, utdata.avdragNyckelperson, 1); // avdragNyckelperson
+			WinSkattMain.Instance.AnyForm.SetField(905005029, utdata.slutligKommskatt, 1); // slutligKommskatt
+			WinSkattMain.Instance.AnyForm.SetField(905005036, utdata.sjukforsakringsAvgift, 1); // sjukforsakringsAvgift
+			WinSkattMain.Instance.AnyForm.SetField(905005037, utdata.arbetsSkadeAvgift, 1); // arbetsSkadeAvgift
+			WinSkattMain.Instance.AnyForm.SetField(905005038, utdata.arbetsmarknadsAvgift, 1); // arbetsmarknadsAvgift
+			WinSkattMain.Instance.AnyForm.SetField(905005039, utdata.loneAvgift, 1); // loneAvgift
+			WinSkattMain.Instance.AnyForm.SetField(905005040, utdata.egenAvgifter, 1); // egenAvgifter
+			WinSkattMain.Instance.AnyForm.SetField(905005041, utdata.loneSkatt, 1); // loneSkatt
+			WinSkattMain.Instance.AnyForm.SetField(905005042, utdata.efterlevandeAvgift, 1); // efterlevandeAvgift
+			WinSkattMain.Instance.AnyForm.SetField(905005043, utdata.aldersAvgift, 1); // aldersAvgift
+			WinSkattMain.Instance.AnyForm.SetField(905005044, utdata.foraldraForsakringsAvgift, 1); // foraldraForsakringsAvgift
+			WinSkattMain.Instance.AnyForm.SetField(905005045, utdata.egenAvgiftsProcentAndrat ? 1 : 0, 1); // egenAvgiftsProcentAndrat
 			// The standard contributions and all the preliminary balance fields below are always
 			// reset to 0 on every run.
 			WinSkattMain.Instance.AnyForm.SetField(905005046, 0, 1); // standardegenAvgifter
-			WinSkattMain.Instance.AnyForm.SetField(905005047, indatastring.currentSjukforsakringsProcent, 1); // currentSjukforsakringsProcent
-			WinSkattMain.Instance.AnyForm.SetField(905005048, indatastring.currentArbetsSkadeProcent, 1); // currentArbetsSkadeProcent
-			WinSkattMain.Instance.AnyForm.SetField(905005049, indatastring.currentLoneAvgiftsProcent, 1); // currentLoneAvgiftsProcent
-			WinSkattMain.Instance.AnyForm.SetField(905005050, indatastring.currentArbetsmarknadsAvgiftsProcent, 1); // currentArbetsmarknadsAvgiftsProcent
-			WinSkattMain.Instance.AnyForm.SetField(905005051, indatastring.currentEfterlevandeAvgiftProcent, 1); // currentEfterlevandeAvgiftProcent
-			WinSkattMain.Instance.AnyForm.SetField(905005052, indatastring.currentAldersAvgiftProcent, 1); // currentAldersAvgiftProcent
-			WinSkattMain.Instance.AnyForm.SetField(905005053, indatastring.currentForaldraForsakringsAvgiftProcent, 1); // currentForaldraForsakringsAvgiftProcent
-			WinSkattMain.Instance.AnyForm.SetField(905005054, indatastring.currentSjukforsakringsAvgift, 1); // currentSjukforsakringsAvgift
-			WinSkattMain.Instance.AnyForm.SetField(905005055, indatastring.currentArbetsSkadeAvgift, 1); // currentArbetsSkadeAvgift
-			WinSkattMain.Instance.AnyForm.SetField(905005056, indatastring.currentArbetsmarknadsAvgift, 1); // currentArbetsmarknadsAvgift
-			WinSkattMain.Instance.AnyForm.SetField(905005057, indatastring.currentLoneAvgift, 1); // currentLoneAvgift
-			WinSkattMain.Instance.AnyForm.SetField(905005058, indatastring.currentEfterlevandeAvgift, 1); // currentEfterlevandeAvgift
-			WinSkattMain.Instance.AnyForm.SetField(905005059, indatastring.currentAldersAvgift, 1); // currentAldersAvgift
-			WinSkattMain.Instance.AnyForm.SetField(905005060, indatastring.currentForaldraForsakringsAvgift, 1); // currentForaldraForsakringsAvgift
-			WinSkattMain.Instance.AnyForm.SetField(905005061, indatastring.takReduktion, 1); // takReduktion
-			WinSkattMain.Instance.AnyForm.SetField(905005062, indatastring.maxReduktion, 1); // maxReduktion
-			WinSkattMain.Instance.AnyForm.SetField(905005063, indatastring.skatteReduktion, 1); // skatteReduktion
-			WinSkattMain.Instance.AnyForm.SetField(905005064, indatastring.kvatAttUtnytja, 1); // kvatAttUtnytja
-			WinSkattMain.Instance.AnyForm.SetField(905005065, indatastring.reduktionKapital, 1); // reduktionKapital
-			WinSkattMain.Instance.AnyForm.SetField(905005066, indatastring.reduktionRiskKapital, 1); // reduktionRiskKapital
-			WinSkattMain.Instance.AnyForm.SetField(905005068, indatastring.reduktionFastighetsSkatt, 1); // reduktionFastighetsSkatt
-			WinSkattMain.Instance.AnyForm.SetField(905005069, indatastring.reduktionForvarvsInkomst, 1); // reduktionForvarvsInkomst
-			WinSkattMain.Instance.AnyForm.SetField(905005070, indatastring.reduktionPensionsAvgift, 1); // reduktionPensionsAvgift
-			WinSkattMain.Instance.AnyForm.SetField(905005072, indatastring.grundAvdrag, 1); // grundAvdrag
-			WinSkattMain.Instance.AnyForm.SetField(905005073, indatastring.sarskiltAvdrag, 1); // sarskiltAvdrag
-			WinSkattMain.Instance.AnyForm.SetField(905005074, indatastring.nedsattPension, 1); // nedsattPension
-			WinSkattMain.Instance.AnyForm.SetField(905005075, indatastring.totaltSarskiltAvdrag, 1); // totaltSarskiltAvdrag
-			WinSkattMain.Instance.AnyForm.SetField(905005076, indatastring.vanligtGrundAvdragAnvands ? 1 : 0, 1); // vanligtGrundAvdragAnvands
-			WinSkattMain.Instance.AnyForm.SetField(905005077, indatastring.totalInkomstAttFordela, 1); // totalInkomstAttFordela
-			WinSkattMain.Instance.AnyForm.SetField(905005078, indatastring.antalFordelningsAr, 1); // antalFordelningsAr
-			WinSkattMain.Instance.AnyForm.SetField(905005079, indatastring.viktadInkomstAttFordela, 1); // viktadInkomstAttFordela
-			WinSkattMain.Instance.AnyForm.SetField(905005080, indatastring.beSkattningsbarInkomstEjAttFordela, 1); // beSkattningsbarInkomstEjAttFordela
-			WinSkattMain.Instance.AnyForm.SetField(905005081, indatastring.genomsnittligInkomst, 1); // genomsnittligInkomst
-			WinSkattMain.Instance.AnyForm.SetField(905005082, indatastring.skattPaInkomstUtanAckInk, 1); // skattPaInkomstUtanAckInk
-			WinSkattMain.Instance.AnyForm.SetField(905005083, indatastring.skattPerArPaAckInk, 1); // skattPerArPaAckInk
-			WinSkattMain.Instance.AnyForm.SetField(905005084, indatastring.skattPaAckInk, 1); // skattPaAckInk
-			WinSkattMain.Instance.AnyForm.SetField(905005085, indatastring.skatteMinskningMedAckInk, 1); // skatteMinskningMedAckInk
-			WinSkattMain.Instance.AnyForm.SetField(905005086, indatastring.sSkattMedAckInk, 1); // sSkattMedAckInk
-			WinSkattMain.Instance.AnyForm.SetField(905005087, indatastring.totalStatligSkattPaInkomst, 1); // totalStatligSkattPaInkomst
-			WinSkattMain.Instance.AnyForm.SetField(905005088, indatastring.ackInkAnvands ? 1 : 0, 1); // ackInkAnvands
-			WinSkattMain.Instance.AnyForm.SetField(905005090, indatastring.statligSkattForeNedS, 1); // statligSkattForeNedSpanning
-			WinSkattMain.Instance.AnyForm.SetField(905005091, indatastring.kapSkattForeNedS, 1); // kapSkattForeNedSpanning
-			WinSkattMain.Instance.AnyForm.SetField(905005092, indatastring.summaSkattForeNedS, 1); // summaSkattForeNedSpanning
-			WinSkattMain.Instance.AnyForm.SetField(905005094, indatastring.maxStatligNedS, 1); // maxStatligNedSpanning
-			WinSkattMain.Instance.AnyForm.SetField(905005095, indatastring.maxKapitalNedS, 1); // maxKapitalNedSpanning
-			WinSkattMain.Instance.AnyForm.SetField(905005096, indatastring.summaMaxNedS, 1); // summaMaxNedSpanning
-			WinSkattMain.Instance.AnyForm.SetField(905005098, indatastring.faktiskStatligNedS, 1); // faktiskStatligNedSpanning
-			WinSkattMain.Instance.AnyForm.SetField(905005099, indatastring.faktiskKapNedS, 1); // faktiskKapNedSpanning
-			WinSkattMain.Instance.AnyForm.SetField(905005100, indatastring.summaFaktiskNedS, 1); // summaFaktiskNedSpanning
-			WinSkattMain.Instance.AnyForm.SetField(905005102, indatastring.statligSkattEfterNedS, 1); // statligSkattEfterNedSpanning
-			WinSkattMain.Instance.AnyForm.SetField(905005103, indatastring.kapSkattEfterNedS, 1); // kapSkattEfterNedSpanning
-			WinSkattMain.Instance.AnyForm.SetField(905005104, indatastring.summaSkattEfterNedS, 1); // summaSkattEfterNedSpanning
-			WinSkattMain.Instance.AnyForm.SetField(905005105, indatastring.miskningSkattBegrRegel, 1); // miskningSkattBegrRegel
-			WinSkattMain.Instance.AnyForm.SetField(905005106, indatastring.begransningsRegelnAnvands ? 1 : 0, 1); // begransningsRegelnAnvands
-			WinSkattMain.Instance.AnyForm.SetField(905005107, indatastring.utlStFastSkatt, 1); // utlStFastSkatt
-			WinSkattMain.Instance.AnyForm.SetField(905005108, indatastring.utlStInkSkatt, 1); // utlStInkSkatt
-			WinSkattMain.Instance.AnyForm.SetField(905005109, indatastring.utlStKomSkatt, 1); // utlStKomSkatt
-			WinSkattMain.Instance.AnyForm.SetField(905005110, indatastring.utlStKapSkatt, 1); // utlStKapSkatt
-			WinSkattMain.Instance.AnyForm.SetField(905005111, indatastring.utlSparrBelopp, 1); // utlSparrBelopp
-			WinSkattMain.Instance.AnyForm.SetField(905005112, indatastring.utlExempSkatt, 1); // utlExempSkatt
-			WinSkattMain.Instance.AnyForm.SetField(905005113, indatastring.utlSkattAnvands ? 1 : 0, 1); // utlSkattAnvands
-			WinSkattMain.Instance.AnyForm.SetField(905005114, indatastring.kiRantaIsIntakt ? 1 : 0, 1); // kiRantaIsIntakt
-			WinSkattMain.Instance.AnyForm.SetField(905005117, indatastring.summaTaxUnderlag, 1); // summaTaxUnderlag
-			WinSkattMain.Instance.AnyForm.SetField(905005118, indatastring.bolagsSkatt, 1); // bolagsSkatt
+			WinSkattMain.Instance.AnyForm.SetField(905005047, utdata.currentSjukforsakringsProcent, 1); // currentSjukforsakringsProcent
+			WinSkattMain.Instance.AnyForm.SetField(905005048, utdata.currentArbetsSkadeProcent, 1); // currentArbetsSkadeProcent
+			WinSkattMain.Instance.AnyForm.SetField(905005049, utdata.currentLoneAvgiftsProcent, 1); // currentLoneAvgiftsProcent
+			WinSkattMain.Instance.AnyForm.SetField(905005050, utdata.currentArbetsmarknadsAvgiftsProcent, 1); // currentArbetsmarknadsAvgiftsProcent
+			WinSkattMain.Instance.AnyForm.SetField(905005051, utdata.currentEfterlevandeAvgiftProcent, 1); // currentEfterlevandeAvgiftProcent
+			WinSkattMain.Instance.AnyForm.SetField(905005052, utdata.currentAldersAvgiftProcent, 1); // currentAldersAvgiftProcent
+			WinSkattMain.Instance.AnyForm.SetField(905005053, utdata.currentForaldraForsakringsAvgiftProcent, 1); // currentForaldraForsakringsAvgiftProcent
+			WinSkattMain.Instance.AnyForm.SetField(905005054, utdata.currentSjukforsakringsAvgift, 1); // currentSjukforsakringsAvgift
+			WinSkattMain.Instance.AnyForm.SetField(905005055, utdata.currentArbetsSkadeAvgift, 1); // currentArbetsSkadeAvgift
+			WinSkattMain.Instance.AnyForm.SetField(905005056, utdata.currentArbetsmarknadsAvgift, 1); // currentArbetsmarknadsAvgift
+			WinSkattMain.Instance.AnyForm.SetField(905005057, utdata.currentLoneAvgift, 1); // currentLoneAvgift
+			WinSkattMain.Instance.AnyForm.SetField(905005058, utdata.currentEfterlevandeAvgift, 1); // currentEfterlevandeAvgift
+			WinSkattMain.Instance.AnyForm.SetField(905005059, utdata.currentAldersAvgift, 1); // currentAldersAvgift
+			WinSkattMain.Instance.AnyForm.SetField(905005060, utdata.currentForaldraForsakringsAvgift, 1); // currentForaldraForsakringsAvgift
+			WinSkattMain.Instance.AnyForm.SetField(905005061, utdata.takReduktion, 1); // takReduktion
+			WinSkattMain.Instance.AnyForm.SetField(905005062, utdata.maxReduktion, 1); // maxReduktion
+			WinSkattMain.Instance.AnyForm.SetField(905005063, utdata.skatteReduktion, 1); // skatteReduktion
+			WinSkattMain.Instance.AnyForm.SetField(905005064, utdata.kvatAttUtnytja, 1); // kvatAttUtnytja
+			WinSkattMain.Instance.AnyForm.SetField(905005065, utdata.reduktionKapital, 1); // reduktionKapital
+			WinSkattMain.Instance.AnyForm.SetField(905005066, utdata.reduktionRiskKapital, 1); // reduktionRiskKapital
+			WinSkattMain.Instance.AnyForm.SetField(905005068, utdata.reduktionFastighetsSkatt, 1); // reduktionFastighetsSkatt
+			WinSkattMain.Instance.AnyForm.SetField(905005069, utdata.reduktionForvarvsInkomst, 1); // reduktionForvarvsInkomst
+			WinSkattMain.Instance.AnyForm.SetField(905005070, utdata.reduktionPensionsAvgift, 1); // reduktionPensionsAvgift
+			WinSkattMain.Instance.AnyForm.SetField(905005072, utdata.grundAvdrag, 1); // grundAvdrag
+			WinSkattMain.Instance.AnyForm.SetField(905005073, utdata.sarskiltAvdrag, 1); // sarskiltAvdrag
+			WinSkattMain.Instance.AnyForm.SetField(905005074, utdata.nedsattPension, 1); // nedsattPension
+			WinSkattMain.Instance.AnyForm.SetField(905005075, utdata.totaltSarskiltAvdrag, 1); // totaltSarskiltAvdrag
+			WinSkattMain.Instance.AnyForm.SetField(905005076, utdata.vanligtGrundAvdragAnvands ? 1 : 0, 1); // vanligtGrundAvdragAnvands
+			WinSkattMain.Instance.AnyForm.SetField(905005077, utdata.totalInkomstAttFordela, 1); // totalInkomstAttFordela
+			WinSkattMain.Instance.AnyForm.SetField(905005078, utdata.antalFordelningsAr, 1); // antalFordelningsAr
+			WinSkattMain.Instance.AnyForm.SetField(905005079, utdata.viktadInkomstAttFordela, 1); // viktadInkomstAttFordela
+			WinSkattMain.Instance.AnyForm.SetField(905005080, utdata.beSkattningsbarInkomstEjAttFordela, 1); // beSkattningsbarInkomstEjAttFordela
+			WinSkattMain.Instance.AnyForm.SetField(905005081, utdata.genomsnittligInkomst, 1); // genomsnittligInkomst
+			WinSkattMain.Instance.AnyForm.SetField(905005082, utdata.skattPaInkomstUtanAckInk, 1); // skattPaInkomstUtanAckInk
+			WinSkattMain.Instance.AnyForm.SetField(905005083, utdata.skattPerArPaAckInk, 1); // skattPerArPaAckInk
+			WinSkattMain.Instance.AnyForm.SetField(905005084, utdata.skattPaAckInk, 1); // skattPaAckInk
+			WinSkattMain.Instance.AnyForm.SetField(905005085, utdata.skatteMinskningMedAckInk, 1); // skatteMinskningMedAckInk
+			WinSkattMain.Instance.AnyForm.SetField(905005086, utdata.sSkattMedAckInk, 1); // sSkattMedAckInk
+			WinSkattMain.Instance.AnyForm.SetField(905005087, utdata.totalStatligSkattPaInkomst, 1); // totalStatligSkattPaInkomst
+			WinSkattMain.Instance.AnyForm.SetField(905005088, utdata.ackInkAnvands ? 1 : 0, 1); // ackInkAnvands
+			WinSkattMain.Instance.AnyForm.SetField(905005090, utdata.statligSkattForeNedS, 1); // statligSkattForeNedSpanning
+			WinSkattMain.Instance.AnyForm.SetField(905005091, utdata.kapSkattForeNedS, 1); // kapSkattForeNedSpanning
+			WinSkattMain.Instance.AnyForm.SetField(905005092, utdata.summaSkattForeNedS, 1); // summaSkattForeNedSpanning
+			WinSkattMain.Instance.AnyForm.SetField(905005094, utdata.maxStatligNedS, 1); // maxStatligNedSpanning
+			WinSkattMain.Instance.AnyForm.SetField(905005095, utdata.maxKapitalNedS, 1); // maxKapitalNedSpanning
+			WinSkattMain.Instance.AnyForm.SetField(905005096, utdata.summaMaxNedS, 1); // summaMaxNedSpanning
+			WinSkattMain.Instance.AnyForm.SetField(905005098, utdata.faktiskStatligNedS, 1); // faktiskStatligNedSpanning
+			WinSkattMain.Instance.AnyForm.SetField(905005099, utdata.faktiskKapNedS, 1); // faktiskKapNedSpanning
+			WinSkattMain.Instance.AnyForm.SetField(905005100, utdata.summaFaktiskNedS, 1); // summaFaktiskNedSpanning
+			WinSkattMain.Instance.AnyForm.SetField(905005102, utdata.statligSkattEfterNedS, 1); // statligSkattEfterNedSpanning
+			WinSkattMain.Instance.AnyForm.SetField(905005103, utdata.kapSkattEfterNedS, 1); // kapSkattEfterNedSpanning
+			WinSkattMain.Instance.AnyForm.SetField(905005104, utdata.summaSkattEfterNedS, 1); // summaSkattEfterNedSpanning
+			WinSkattMain.Instance.AnyForm.SetField(905005105, utdata.miskningSkattBegrRegel, 1); // miskningSkattBegrRegel
+			WinSkattMain.Instance.AnyForm.SetField(905005106, utdata.begransningsRegelnAnvands ? 1 : 0, 1); // begransningsRegelnAnvands
+			WinSkattMain.Instance.AnyForm.SetField(905005107, utdata.utlStFastSkatt, 1); // utlStFastSkatt
+			WinSkattMain.Instance.AnyForm.SetField(905005108, utdata.utlStInkSkatt, 1); // utlStInkSkatt
+			WinSkattMain.Instance.AnyForm.SetField(905005109, utdata.utlStKomSkatt, 1); // utlStKomSkatt
+			WinSkattMain.Instance.AnyForm.SetField(905005110, utdata.utlStKapSkatt, 1); // utlStKapSkatt
+			WinSkattMain.Instance.AnyForm.SetField(905005111, utdata.utlSparrBelopp, 1); // utlSparrBelopp
+			WinSkattMain.Instance.AnyForm.SetField(905005112, utdata.utlExempSkatt, 1); // utlExempSkatt
+			WinSkattMain.Instance.AnyForm.SetField(905005113, utdata.utlSkattAnvands ? 1 : 0, 1); // utlSkattAnvands
+			WinSkattMain.Instance.AnyForm.SetField(905005114, utdata.kiRantaIsIntakt ? 1 : 0, 1); // kiRantaIsIntakt
+			WinSkattMain.Instance.AnyForm.SetField(905005117, utdata.summaTaxUnderlag, 1); // summaTaxUnderlag
+			WinSkattMain.Instance.AnyForm.SetField(905005118, utdata.bolagsSkatt, 1); // bolagsSkatt
 			WinSkattMain.Instance.AnyForm.SetField(905005119, 0, 1); // preliminarIBskatt102
 			WinSkattMain.Instance.AnyForm.SetField(905005120, 0, 1); // preliminarIBskatt103
 			WinSkattMain.Instance.AnyForm.SetField(905005121, 0, 1); // preliminarIBskatt105
@@ -394,7 +394,7 @@ namespace SkatteberakningMain
 			WinSkattMain.Instance.AnyForm.SetField(905005131, 0, 1); // preliminarIBskatt414
 			// The total of supplementary payments goes into two fields. 905010051 is the one shown
 			// as Aktiebolag_Kompletteringsbetalning.
-			WinSkattMain.Instance.AnyForm.SetField(905010051, indatastring.summaFyllnadsinbetalningar, 1); // summaFyllnadsinbetalningar
+			WinSkattMain.Instance.AnyForm.SetField(905010051, utdata.summaFyllnadsinbetalningar, 1); // summaFyllnadsinbetalningar
 
 			// Textfält
 			Aktiebolag_Bolagsskatt.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(905005118, 1));
@@ -530,7 +530,7 @@ namespace SkatteberakningMain
 
 			// Frikoppla, så vid omräkning utan att ändra nåt annat kommer beräkningen ändå göras rätt!
 			skatt = null;
-			indatastring = null;
+			utdata = null;
 			indata = null;
 
 			// aktualisera kommentarerna
