@@ -26,7 +26,7 @@ namespace SkatteberakningMain
             // returns.
             Aktiebolag_Indata_New aData = new Aktiebolag_Indata_New();
             Aktiebolag_Utdata_New aUtData = new Aktiebolag_Utdata_New();
-            Aktiebolag_New g = new Aktiebolag_New(aData, aUtData);
+            Aktiebolag_New skatt = new Aktiebolag_New(aData, aUtData);
             // Form 915 is seeded only the first time. The listed fields start at 0, and 915000026
             // starts at 1 (manual transfer). An existing form keeps its stored values.
             if (!WinSkattMain.Instance.AnyForm.FormExist(915L, 1L))
@@ -188,16 +188,16 @@ namespace SkatteberakningMain
             // 2013, so the rate is 0.22. A stored 20121231 gives "2012", so the rate is 0.263. If
             // the first four characters do not parse as an integer, the else branch also sets
             // 0.263.
-            string aNum = FormatString.DoubleToString(WinSkattMain.Instance.AnyForm.GetField(915000021L, 1L, null));
+            string dateText = FormatString.DoubleToString(WinSkattMain.Instance.AnyForm.GetField(915000021L, 1L, null));
             // Only text longer than four characters is treated as carrying a year. A value that
             // formats to four characters or fewer, such as "2013" itself or "0", skips the parse
             // and gets 0.22.
-            if (aNum.Length > 4)
+            if (dateText.Length > 4)
             {
-                aNum = aNum.Substring(0, 4);
+                dateText = dateText.Substring(0, 4);
                 // The int year is widened to long for the comparison, so the check is a plain year
                 // >= 2013.
-                if (int.TryParse(aNum, out int year) && (year >= long.Parse("2013")))
+                if (int.TryParse(dateText, out int year) && (year >= long.Parse("2013")))
                 {
                     WinSkattMain.Instance.AnyForm.SetField(915010052L, 0.22, 1L);
                 }
@@ -243,8 +243,8 @@ namespace SkatteberakningMain
             aData.utlManuellInmatning = WinSkattMain.Instance.AnyForm.GetField(915000131L, 1L, null);
             // choice must be set before Compute, because it is the only way the caller's aChoice
             // reaches the calculation.
-            g.choice = aChoice;
-            g.Compute();
+            skatt.choice = aChoice;
+            skatt.Compute();
             // Compute may change the interest and the foreign tax figures in aData. These are
             // written back to form 915 before the outputs, so the display and the copy to 937 use
             // the computed values.
@@ -536,7 +536,7 @@ namespace SkatteberakningMain
             // The locals are released only after the last use of the calculator's results.
             aUtData = null;
             aData = null;
-            g = null;
+            skatt = null;
             // The attachment text is read again after the combo box handling above, so it reflects
             // the value now stored in field 915010003.
             string bilagaText = WinSkattMain.Instance.AnyForm.GetXField(915010003L, 1L, null);
