@@ -120,35 +120,35 @@ namespace SkatteberakningMain
             // The total tax must be computed after 375000012, 375000016 and 375000026 have been
             // written above, because it reads those stored values.
             WinSkattMain.Instance.AnyForm.SetField(375000030, WinSkattMain.Instance.AnyForm.SumFields("1", 375000012, 375000016, 375000026));                                                  
-            double summeraIost = WinSkattMain.Instance.AnyForm.GetField(375000034, 1) + WinSkattMain.Instance.AnyForm.GetField(375000036, 1) + WinSkattMain.Instance.AnyForm.GetField(375000038, 1);
-            double kvarskatt, overskjutandeskattSum, overskjutandeskatt;
+            double kompletteringsbetalningar = WinSkattMain.Instance.AnyForm.GetField(375000034, 1) + WinSkattMain.Instance.AnyForm.GetField(375000036, 1) + WinSkattMain.Instance.AnyForm.GetField(375000038, 1);
+            double kvarskatt, overskjutandeskattSum, attBetala;
             overskjutandeskattSum = 0;
             // Remaining tax is the total tax minus the deduction in 375000032 and the three
             // payments summed above, plus the amount in 375000069. A positive result is tax owed
             // and a negative one is a refund. For example, total 10000, deduction 12000, no
             // payments and 500 added gives -1500.
-            kvarskatt = WinSkattMain.Instance.AnyForm.GetField(375000030, 1) - WinSkattMain.Instance.AnyForm.GetField(375000032, 1) - summeraIost + WinSkattMain.Instance.AnyForm.GetField(375000069, 1);                    
-            // overskjutandeskattSum is always 0 here, so overskjutandeskatt equals kvarskatt, and
+            kvarskatt = WinSkattMain.Instance.AnyForm.GetField(375000030, 1) - WinSkattMain.Instance.AnyForm.GetField(375000032, 1) - kompletteringsbetalningar + WinSkattMain.Instance.AnyForm.GetField(375000069, 1);                    
+            // overskjutandeskattSum is always 0 here, so attBetala equals kvarskatt, and
             // 375000042 is always written as 0.
-            overskjutandeskatt = kvarskatt - overskjutandeskattSum;            
+            attBetala = kvarskatt - overskjutandeskattSum;            
             // The signs must be captured before the absolute values are taken below, because the
             // labels chosen later depend on them. Zero counts as owed, so a result of 0 shows
             // "Kvarskatt" and "Att betala".
-            bool ovSkatt = kvarskatt >= 0;
-            bool positiv = overskjutandeskatt >= 0;
+            bool isKvarskatt = kvarskatt >= 0;
+            bool positiv = attBetala >= 0;
             kvarskatt = CTMath.AbsValue(kvarskatt);
             overskjutandeskattSum = CTMath.AbsValue(overskjutandeskattSum);
-            overskjutandeskatt = CTMath.AbsValue(overskjutandeskatt);
+            attBetala = CTMath.AbsValue(attBetala);
 
             WinSkattMain.Instance.AnyForm.SetField(375000040, kvarskatt);
             WinSkattMain.Instance.AnyForm.SetField(375000042, overskjutandeskattSum);
-            WinSkattMain.Instance.AnyForm.SetField(375000044, overskjutandeskatt);
+            WinSkattMain.Instance.AnyForm.SetField(375000044, attBetala);
             HB_LoneskattNY.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(375000016, 1));
             HB_AvkastningsskattNY.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(375000012, 1));
             HB_FastighetsskattNY.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(375000026, 1));
             HB_Summa_skatterNY.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(375000030, 1));
             HB_SkatteavdragNY.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(375000032, 1));
-            HB_KompletteringsbetalningNY.Text = WinSkattForm.FormatInput(summeraIost);
+            HB_KompletteringsbetalningNY.Text = WinSkattForm.FormatInput(kompletteringsbetalningar);
             HB_overskjutandeskattNY.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(375000040, 1));
             HB_RantaNY.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(375000042, 1));
             HB_ATT_fa_betalaNY.Text = WinSkattForm.FormatInput(WinSkattMain.Instance.AnyForm.GetField(375000044, 1));
@@ -175,7 +175,7 @@ namespace SkatteberakningMain
             {
                 HBNYChooseBilaga.SelectedIndex = 0;
             }
-            if (ovSkatt)
+            if (isKvarskatt)
             {
                 HB_Overskjutande_KvarSkattNY.Text = "Kvarskatt";
                 WinSkattMain.Instance.AnyForm.SetField(375000053, "Kvarskatt");

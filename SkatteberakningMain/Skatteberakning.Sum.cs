@@ -194,28 +194,28 @@ namespace SkatteberakningMain
             // fields must be set above before this sum is taken.
             WinSkattMainClass.WinSkattMain.Instance.AnyForm.SetField(370000030, WinSkattMainClass.WinSkattMain.Instance.AnyForm.SumFields("1", new long[] { 370000012, 370000016, 370000026 }));
 
-            // This is the sum of three fee fields. It is subtracted from the tax below, and field
-            // 370000069 is added back on top.
-            double forseningsavgift = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(370000034, 1) + WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(370000036, 1) + WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(370000038, 1);
-            double kompletteringsbetalning = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(370000030, 1) - WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(370000032, 1) - forseningsavgift + WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(370000069, 1);
+            // This is the sum of the three supplementary payment fields. It is subtracted from the
+            // tax below, and field 370000069 is added back on top.
+            double kompletteringsbetalningar = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(370000034, 1) + WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(370000036, 1) + WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(370000038, 1);
+            double kvarskatt = WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(370000030, 1) - WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(370000032, 1) - kompletteringsbetalningar + WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(370000069, 1);
             double attBetala;
-            // This stays at zero, so attBetala always equals kompletteringsbetalning. resultM and
+            // This stays at zero, so attBetala always equals kvarskatt. resultM and
             // resultA therefore always agree.
             double overskjutandeskatt = 0;
 
-            attBetala = kompletteringsbetalning - overskjutandeskatt;
+            attBetala = kvarskatt - overskjutandeskatt;
 
             // Zero counts as an amount to pay, not one to get back.
-            bool resultM = (kompletteringsbetalning < 0) ? false : true;
+            bool resultM = (kvarskatt < 0) ? false : true;
             bool resultA = (attBetala < 0) ? false : true;
 
             // The sign is already stored in resultM and resultA. From here on the fields hold only
             // magnitudes, and the labels set below carry the direction.
-            kompletteringsbetalning = CoreCommonTypes.CTMath.AbsValue(kompletteringsbetalning);
+            kvarskatt = CoreCommonTypes.CTMath.AbsValue(kvarskatt);
             overskjutandeskatt = CoreCommonTypes.CTMath.AbsValue(overskjutandeskatt);
             attBetala = CoreCommonTypes.CTMath.AbsValue(attBetala);
 
-            WinSkattMainClass.WinSkattMain.Instance.AnyForm.SetField(370000040, kompletteringsbetalning);
+            WinSkattMainClass.WinSkattMain.Instance.AnyForm.SetField(370000040, kvarskatt);
             WinSkattMainClass.WinSkattMain.Instance.AnyForm.SetField(370000042, overskjutandeskatt);
             WinSkattMainClass.WinSkattMain.Instance.AnyForm.SetField(370000044, attBetala);
 
@@ -224,10 +224,9 @@ namespace SkatteberakningMain
             HB_Fastighetsskatt.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(370000026, 1));
             HB_Summa_skatter.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(370000030, 1));
             HB_Skatteavdrag.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(370000032, 1));
-            // This shows forseningsavgift, not field 370000040. The box named for the
-            // supplementary payment therefore shows the summed fee fields.
-            HB_Kompletteringsbetalning.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(forseningsavgift);
-            // Field 370000040 holds the absolute supplementary payment. It is shown here in the
+            // This shows kompletteringsbetalningar, not field 370000040.
+            HB_Kompletteringsbetalning.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(kompletteringsbetalningar);
+            // Field 370000040 holds the absolute remaining tax. It is shown here in the
             // excess-tax box, and its direction comes from the label set below from resultM.
             HB_overskjutandeskatt.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(370000040, 1));
             HB_Ranta.Text = CommonWinSkattFunctions.WinSkattForm.FormatInput(WinSkattMainClass.WinSkattMain.Instance.AnyForm.GetField(370000042, 1));
