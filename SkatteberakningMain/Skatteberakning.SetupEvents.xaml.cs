@@ -11,16 +11,16 @@ namespace SkatteberakningMain
     {
         #region init
         /// <summary>
-        /// Wires up the input controls for one calculation form, chosen by x. Only "AktieBolag",
+        /// Wires up the input controls for one calculation form, chosen by kind. Only "AktieBolag",
         /// "Stiftelse", "Fysiker" and "HB" match, and the comparison is case-sensitive. Any other
         /// value, including null, wires up nothing and leaves the form without input events.
         /// </summary>
-        void SetupEvents(string x)
+        void SetupEvents(string kind)
         {
             // Each branch returns as soon as it finishes, so only one form's controls are ever
-            // wired per call. Calling this twice with the same x passes the same controls to the
+            // wired per call. Calling this twice with the same kind passes the same controls to the
             // setup helpers again.
-            if (x == "AktieBolag")
+            if (kind == "AktieBolag")
             {
                 // Setup Dialog Textbox Events
                 WinSkattMainClass.WinSkattMain.Instance.AnyForm.SetupDialogTextboxEvents(Aktiebolag_ATT_fa_betala);
@@ -65,7 +65,7 @@ namespace SkatteberakningMain
 
                 return;
             }
-            else if (x == "Stiftelse")
+            else if (kind == "Stiftelse")
             {
                 // Setup Dialog Textbox Events
                 WinSkattMainClass.WinSkattMain.Instance.AnyForm.SetupDialogTextboxEvents(Stiftelse_ATT_fa_betala);
@@ -104,7 +104,7 @@ namespace SkatteberakningMain
 
                 return;
             }
-            else if (x == "Fysiker")
+            else if (kind == "Fysiker")
             {
                 // Setup Dialog Textbox Events
                 WinSkattMainClass.WinSkattMain.Instance.AnyForm.SetupDialogTextboxEvents(Fysiker_Kommunalskatt);
@@ -132,7 +132,7 @@ namespace SkatteberakningMain
 
                 return;
             }
-            else if (x == "HB")
+            else if (kind == "HB")
             {
                 // Setup Dialog Textbox Events
                 WinSkattMainClass.WinSkattMain.Instance.AnyForm.SetupDialogTextboxEvents(HB_ATT_fa_betala);

@@ -15,10 +15,10 @@ namespace SkatteberakningMain
         /// null, falls through to the HB branch. Both boxes are cleared first, so calling this
         /// again rebuilds the lists rather than adding duplicates.
         /// </summary>
-        private void SetComboBoxItems(string x)
+        private void SetComboBoxItems(string kind)
         {
 
-            if (x == "Fysiker")
+            if (kind == "Fysiker")
             {
                 FysikerChooseBilaga.Items.Clear();
                 FysikerNYChooseBilaga.Items.Clear();
@@ -156,7 +156,7 @@ namespace SkatteberakningMain
                     FysikerNYGetFromPreliminarText.Visibility = Visibility.Hidden;
                 }
             }
-            else if (x == "Stiftelse")
+            else if (kind == "Stiftelse")
             {
                 StiftelseChooseBilaga.Items.Clear();
                 StiftelseNYChooseBilaga.Items.Clear();
@@ -247,7 +247,7 @@ namespace SkatteberakningMain
                     StiftelseNYGetFromPreliminarText.Visibility = Visibility.Hidden;
                 }
             }
-            else if (x == "AktieBolag")
+            else if (kind == "AktieBolag")
             {
                 ABChooseBilaga.Items.Clear();
                 ABNYChooseBilaga.Items.Clear();
