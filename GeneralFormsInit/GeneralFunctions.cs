@@ -85,18 +85,18 @@ namespace GeneralFormsInit
 			// Column 0 holds a 1-based row number, so row 1 is index 0; a null selection throws.
 			int rowNumber = int.Parse(((DataRowView)dataGrid.SelectedItem).Row[0].ToString());
 
-			DependencyObject ItemGen = dataGrid.ItemContainerGenerator.ContainerFromIndex(rowNumber - 1);
-			if (ItemGen == null)
+			DependencyObject rowContainer = dataGrid.ItemContainerGenerator.ContainerFromIndex(rowNumber - 1);
+			if (rowContainer == null)
 			{
 				// Virtualized rows have no container until scrolled into view and laid out.
 				dataGrid.ScrollIntoView(dataGrid.Items[rowNumber - 1]);
 				dataGrid.UpdateLayout();
-				ItemGen = dataGrid.ItemContainerGenerator.ContainerFromIndex(rowNumber - 1);
-				if (ItemGen == null)
+				rowContainer = dataGrid.ItemContainerGenerator.ContainerFromIndex(rowNumber - 1);
+				if (rowContainer == null)
 					return false;
 			}
 
-			DataGridCellsPresenter presenter = GetVisualChild<DataGridCellsPresenter>((DataGridRow)ItemGen);
+			DataGridCellsPresenter presenter = GetVisualChild<DataGridCellsPresenter>((DataGridRow)rowContainer);
 
 			// Walks cells until focus lands on a hit-testable, focusable text box; if none, focus
 			// ends on the last cell tried.
@@ -150,17 +150,17 @@ namespace GeneralFormsInit
 			// index n minus 2.
 			int rowNumber = int.Parse(((DataRowView)dataGrid.SelectedItem).Row[0].ToString());
 
-			DependencyObject ItemGen = dataGrid.ItemContainerGenerator.ContainerFromIndex(rowNumber - 2);
-			if (ItemGen == null)
+			DependencyObject rowContainer = dataGrid.ItemContainerGenerator.ContainerFromIndex(rowNumber - 2);
+			if (rowContainer == null)
 			{
 				dataGrid.ScrollIntoView(dataGrid.Items[rowNumber - 2]);
 				dataGrid.UpdateLayout();
-				ItemGen = dataGrid.ItemContainerGenerator.ContainerFromIndex(rowNumber - 2);
-				if (ItemGen == null)
+				rowContainer = dataGrid.ItemContainerGenerator.ContainerFromIndex(rowNumber - 2);
+				if (rowContainer == null)
 					return;
 			}
 
-			DataGridCellsPresenter presenter = GetVisualChild<DataGridCellsPresenter>((DataGridRow)ItemGen);
+			DataGridCellsPresenter presenter = GetVisualChild<DataGridCellsPresenter>((DataGridRow)rowContainer);
 
 			// The loop runs until a text box whose name contains "_FocusOnInsert"
 			// gets focus, or the last column has been tried.
