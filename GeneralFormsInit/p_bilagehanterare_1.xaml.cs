@@ -59,8 +59,8 @@ namespace GeneralFormsInit
 				TreeViewItem selectedItemEnd = null;
 				// Both lookups start from the tree item holding the clicked button, so the whole
 				// group under it becomes the selection.
-				ActiveForm.GetFirstElementOfParent((TreeViewItem)(TreeViewItem)((Button)sender).Parent, ref selectedItemStart);
-				ActiveForm.GetLastElementOfParent((TreeViewItem)(TreeViewItem)((Button)sender).Parent, ref selectedItemEnd);
+				ActiveForm.GetFirstElementOfParent((TreeViewItem)((Button)sender).Parent, ref selectedItemStart);
+				ActiveForm.GetLastElementOfParent((TreeViewItem)((Button)sender).Parent, ref selectedItemEnd);
 
 				// No last element means an empty group; selection is left untouched.
 				if (selectedItemEnd == null) return;

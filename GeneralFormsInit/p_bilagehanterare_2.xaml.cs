@@ -57,8 +57,8 @@ namespace GeneralFormsInit
 			{
 				TreeViewItem selectedItemStart = null;
 				TreeViewItem selectedItemEnd = null;
-				ActiveForm.GetFirstElementOfParent((TreeViewItem)(TreeViewItem)((Button)sender).Parent, ref selectedItemStart);
-				ActiveForm.GetLastElementOfParent((TreeViewItem)(TreeViewItem)((Button)sender).Parent, ref selectedItemEnd);
+				ActiveForm.GetFirstElementOfParent((TreeViewItem)((Button)sender).Parent, ref selectedItemStart);
+				ActiveForm.GetLastElementOfParent((TreeViewItem)((Button)sender).Parent, ref selectedItemEnd);
 
 				// No last element means an empty group; selection is left untouched.
 				if (selectedItemEnd == null) return;
