@@ -51,7 +51,7 @@ namespace VardepapperInit
         private void SortByColumn(object sender, RoutedEventArgs e) {
                 
             if (e.OriginalSource is GridViewColumnHeader) {
-                GridViewColumn lastClickedColumn = (e.OriginalSource as GridViewColumnHeader).Column;
+                GridViewColumn clickedColumn = (e.OriginalSource as GridViewColumnHeader).Column;
 
                 // Remove indicator from previously sorted column
                 if (WinSkattForm.column_LastClicked != null) {
@@ -59,7 +59,7 @@ namespace VardepapperInit
                 }
             
                 // adjust sort directions
-                if (lastClickedColumn != WinSkattForm.column_LastClicked) {
+                if (clickedColumn != WinSkattForm.column_LastClicked) {
                     WinSkattForm.column_LastSortDirection = ListSortDirection.Descending;
                         }
                 else {
@@ -72,10 +72,10 @@ namespace VardepapperInit
                 }
 
                 // perform sort
-                ActiveForm.Sort(lastClickedColumn, WinSkattForm.column_LastSortDirection);
+                ActiveForm.Sort(clickedColumn, WinSkattForm.column_LastSortDirection);
 
                 // remember the sorted column
-                WinSkattForm.column_LastClicked = lastClickedColumn;
+                WinSkattForm.column_LastClicked = clickedColumn;
             }
         }
         
