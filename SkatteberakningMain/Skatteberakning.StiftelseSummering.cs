@@ -545,11 +545,11 @@ namespace SkatteberakningMain
                 (WinSkattMain.Instance.AnyForm.GetField(920000033, 1, null) == 1);
 
             //StiftelseChooseBilaga
-            string currentYear = WinSkattMain.Instance.AnyForm.GetXField(920010003, 1, null);
+            string chosenBilaga = WinSkattMain.Instance.AnyForm.GetXField(920010003, 1, null);
             bool found = false;
             for (int j = 0; j < this.StiftelseChooseBilaga.Items.Count; j++)
             {
-                if (currentYear == ((System.Windows.Controls.ComboBoxItem)StiftelseChooseBilaga.Items[j]).Content.ToString())
+                if (chosenBilaga == ((System.Windows.Controls.ComboBoxItem)StiftelseChooseBilaga.Items[j]).Content.ToString())
                 {
                     // The first matching item wins. Later items with the same text are never
                     // selected.
