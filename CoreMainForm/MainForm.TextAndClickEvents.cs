@@ -467,8 +467,8 @@ namespace CoreMainForm
 			// Key filtering is skipped while debug information is shown.
 			if (MainCore.showDebugInfo) return;
 
-			var valueWasValid = false;
-			var valueIsTextReplace = false;
+			var inputHandled = false;
+			var decimalHandled = false;
 			var control = sender as TextBox;
 
 			switch (e.Key)
@@ -480,14 +480,14 @@ namespace CoreMainForm
 				default:
 					// CheckIfDecimal runs only when CheckInput returned false; the key is marked
 					// as handled if either check returns true.
-					valueWasValid = CheckInput(control,e);
-					if (!valueWasValid)
+					inputHandled = CheckInput(control,e);
+					if (!inputHandled)
 					{
-						valueIsTextReplace = CheckIfDecimal(control, e);
+						decimalHandled = CheckIfDecimal(control, e);
 					}
 					break;
 			}
-			if(valueWasValid || valueIsTextReplace)
+			if(inputHandled || decimalHandled)
 				e.Handled = true;
 		}
 
