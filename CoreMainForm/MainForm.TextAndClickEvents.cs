@@ -93,8 +93,8 @@ namespace CoreMainForm
 								// typed fraction keeps all its digits.
 								int typedDecimals = txtBox.Text.Length - txtBox.Text.IndexOf(',') - 1;
 								decimalLength = Math.Max(0, Math.Min((tag == "D" || tag == "DS") ? 2 - decimalLength : 4 - decimalLength, typedDecimals - decimalLength));
-								string withOutLeading0S = txtBox.Text.Substring(0, txtBox.Text.Length - decimalLength);
-								txtBox.Text = FormatString.ThousandSeparator(withOutLeading0S);
+								string withoutTrailing0S = txtBox.Text.Substring(0, txtBox.Text.Length - decimalLength);
+								txtBox.Text = FormatString.ThousandSeparator(withoutTrailing0S);
 							}
 						}
 						else
