@@ -23,7 +23,7 @@ namespace CoreMainForm
     {
         #region Initialization Methods
 
-        public void InitControl(object control, Canvas canvas, ref int hyperlinkCounter, ref List<ControlObject> objectList1, ref List<ControlObject> objectList2, ref List<ControlObject> objectList3, ref bool setFocus, int iterator, bool childOfChild, int parent, ref List<Object> hintTextObjects)
+        public void InitControl(object control, Canvas canvas, ref int hyperlinkCounter, ref List<ControlObject> ctrlList, ref List<ControlObject> hyperlinkCtrlList, ref List<ControlObject> buttonCtrlList, ref bool setFocus, int iterator, bool childOfChild, int parent, ref List<Object> hintTextObjects)
         {
             TextBox textBox = null;
             DateTimePicker dateTimePicker = null;
@@ -169,7 +169,7 @@ namespace CoreMainForm
                     ControlObject co = new ControlObject();
                     co.ctrl = iterator;
                     co.name = (int)ControlNoToFieldNo(button.Name);
-                    objectList3.Add(co);
+                    buttonCtrlList.Add(co);
                 }
             }
             #endregion
@@ -191,12 +191,12 @@ namespace CoreMainForm
                 co.ctrl = iterator;
                 co.children = new List<ControlObject>();
                 co.name = (int)ControlNoToFieldNo(expander.Name);
-                objectList1.Add(co);
-                parent = objectList1.IndexOf(co);
+                ctrlList.Add(co);
+                parent = ctrlList.IndexOf(co);
 
                 if (expander.Content.GetType() == typeof(Grid))
                 {
-                    InitControl(expander.Content, canvas, ref hyperlinkCounter, ref objectList1, ref objectList2, ref objectList3, ref setFocus, 0, true, parent, ref hintTextObjects);
+                    InitControl(expander.Content, canvas, ref hyperlinkCounter, ref ctrlList, ref hyperlinkCtrlList, ref buttonCtrlList, ref setFocus, 0, true, parent, ref hintTextObjects);
                 }
             }
             #endregion
@@ -215,7 +215,7 @@ namespace CoreMainForm
 
                 for (int i = 0; i < tabControl.Items.Count; i++)
                 {
-                    InitControl(tabControl.Items[i], canvas, ref hyperlinkCounter, ref objectList1, ref objectList2, ref objectList3, ref setFocus, 0, true, parent, ref hintTextObjects);
+                    InitControl(tabControl.Items[i], canvas, ref hyperlinkCounter, ref ctrlList, ref hyperlinkCtrlList, ref buttonCtrlList, ref setFocus, 0, true, parent, ref hintTextObjects);
                 }
 
                 InitializeSavedTabItem(tabControl);
@@ -244,7 +244,7 @@ namespace CoreMainForm
 
                 if (tabItem.Content != null)
                 {
-                    InitControl(tabItem.Content, canvas, ref hyperlinkCounter, ref objectList1, ref objectList2, ref objectList3, ref setFocus, 0, true, parent, ref hintTextObjects);
+                    InitControl(tabItem.Content, canvas, ref hyperlinkCounter, ref ctrlList, ref hyperlinkCtrlList, ref buttonCtrlList, ref setFocus, 0, true, parent, ref hintTextObjects);
                 }
             }
             #endregion
@@ -263,7 +263,7 @@ namespace CoreMainForm
 
                 for (int i = 0; i < canvasChild.Children.Count; i++)
                 {
-                    InitControl(canvasChild.Children[i], canvas, ref hyperlinkCounter, ref objectList1, ref objectList2, ref objectList3, ref setFocus, 0, true, parent, ref hintTextObjects);
+                    InitControl(canvasChild.Children[i], canvas, ref hyperlinkCounter, ref ctrlList, ref hyperlinkCtrlList, ref buttonCtrlList, ref setFocus, 0, true, parent, ref hintTextObjects);
                 }
             }
             #endregion
@@ -282,7 +282,7 @@ namespace CoreMainForm
 
                 for (int i = 0; i < grid.Children.Count; i++)
                 {
-                    InitControl(grid.Children[i], canvas, ref hyperlinkCounter, ref objectList1, ref objectList2, ref objectList3, ref setFocus, 0, true, parent, ref hintTextObjects);
+                    InitControl(grid.Children[i], canvas, ref hyperlinkCounter, ref ctrlList, ref hyperlinkCtrlList, ref buttonCtrlList, ref setFocus, 0, true, parent, ref hintTextObjects);
                 }
             }
             #endregion
@@ -295,7 +295,7 @@ namespace CoreMainForm
 
                 if (scroller.Content != null && scroller.Name.Contains("Tuple") == false)
                 {
-                    InitControl(scroller.Content, canvas, ref hyperlinkCounter, ref objectList1, ref objectList2, ref objectList3, ref setFocus, 0, true, parent, ref hintTextObjects);
+                    InitControl(scroller.Content, canvas, ref hyperlinkCounter, ref ctrlList, ref hyperlinkCtrlList, ref buttonCtrlList, ref setFocus, 0, true, parent, ref hintTextObjects);
                 }
             }
             #endregion
@@ -314,7 +314,7 @@ namespace CoreMainForm
                 
                 for (int i = 0; i < stackPanel.Children.Count; i++)
                 {
-                    InitControl(stackPanel.Children[i], canvas, ref hyperlinkCounter, ref objectList1, ref objectList2, ref objectList3, ref setFocus, 0, true, parent, ref hintTextObjects);
+                    InitControl(stackPanel.Children[i], canvas, ref hyperlinkCounter, ref ctrlList, ref hyperlinkCtrlList, ref buttonCtrlList, ref setFocus, 0, true, parent, ref hintTextObjects);
                 }
             }
             #endregion
@@ -344,7 +344,7 @@ namespace CoreMainForm
                         ControlObject co = new ControlObject();
                         co.ctrl = iterator;
                         co.name = (int)ControlNoToFieldNo(textBlock.Name);
-                        objectList2.Add(co);
+                        hyperlinkCtrlList.Add(co);
                     }
 
                     hyperlinkCounter = hyperlinkCounter + 1;
@@ -402,8 +402,8 @@ namespace CoreMainForm
                 if (childOfChild && parent != -1)
                 {
                     co = new ControlObject();
-                    co.ctrl = objectList1[parent].children.Count;
-                    objectList1[parent].children.Add(co);
+                    co.ctrl = ctrlList[parent].children.Count;
+                    ctrlList[parent].children.Add(co);
                 }
                 else
                 {
@@ -441,7 +441,7 @@ namespace CoreMainForm
                     co = new ControlObject();
                     co.ctrl = iterator;
                     co.name = (int)ControlNoToFieldNo(currentName);
-                    objectList1.Add(co);
+                    ctrlList.Add(co);
                 }
             }
         }
