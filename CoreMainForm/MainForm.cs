@@ -65,7 +65,7 @@ namespace CoreMainForm
             int count = s.Children.Count;
             int i = 1;
 
-            bool LoadFormControlData = false;
+            bool setFocus = false;
 
             object child;
             List<object> placeholderElements = new List<object>();
@@ -79,9 +79,9 @@ namespace CoreMainForm
                 if (child.GetType() != typeof(Rectangle) && child.GetType() != typeof(System.Windows.Shapes.Path) && child.GetType() != typeof(System.Windows.Documents.Glyphs) &&
                     child.GetType() != typeof(ListView))
                 { // Ignore shapes
-                    // The loop index j is passed as the child position; i, the lists, the load
+                    // The loop index j is passed as the child position; i, the lists, the focus
                     // flag and the hint list are filled by reference and read once the loop ends.
-                    InitControl(child, s, ref i, ref ctrlList, ref hyperlinkCtrlList, ref buttonCtrlList, ref LoadFormControlData, j, false, -1, ref placeholderElements);
+                    InitControl(child, s, ref i, ref ctrlList, ref hyperlinkCtrlList, ref buttonCtrlList, ref setFocus, j, false, -1, ref placeholderElements);
                 }
             }
 
@@ -146,7 +146,7 @@ namespace CoreMainForm
             UpdateCtrls();
 
             // Set Focus only if first init.
-            if (LoadFormControlData)
+            if (setFocus)
             {
                 // A field number of zero means no target, and focus goes to the first open field
                 // instead.
