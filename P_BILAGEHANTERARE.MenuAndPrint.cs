@@ -140,8 +140,8 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 // To be able to save copy of old state for later use in undo.
                 WinSkattEventManager.WinSkattEventManager.Instance.Add(new CoreEventManager.Action(CoreEventManager.ActionType.FORM_TREE_DELETE, new WinSkattEventManager.TreeDelete_Value(tempObject, oldFields)));
 
-                // Get last "fördelning" to draw connecting line to.
-                TreeViewItem lastItem;
+                // Get first "fördelning" to draw connecting line to.
+                TreeViewItem firstItem;
 
                 // The root to detach children from depends on whether the form is linked: linked
                 // forms sit under Forms1 and unlinked ones under Forms2. Other layouts only have
@@ -150,16 +150,16 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 {
                     if (CheckLinkedForms(GetElementObject(button).Form))
                     {
-                        lastItem = TreeViewItem_Forms1.Items[0] as TreeViewItem;
+                        firstItem = TreeViewItem_Forms1.Items[0] as TreeViewItem;
                     }
                     else
                     {
-                        lastItem = TreeViewItem_Forms2.Items[0] as TreeViewItem;
+                        firstItem = TreeViewItem_Forms2.Items[0] as TreeViewItem;
                     }
                 }
                 else
                 {
-                    lastItem = TreeViewItem_Forms1.Items[0] as TreeViewItem;
+                    firstItem = TreeViewItem_Forms1.Items[0] as TreeViewItem;
                 }
 
                 WinSkattMain.Instance.DeleteForm(GetElementObject(button).Form.FormNo, GetElementObject(button).Form.MultNo);
@@ -169,7 +169,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 // removed.
                 while ((((button.Parent as StackPanel).Parent as TreeViewItem)).Items.Count > 0)
                 {
-                    DisconnectChildren(((button.Parent as StackPanel).Parent as TreeViewItem), lastItem.Items.IndexOf(GetFirstParentOfItem((button.Parent as StackPanel).Parent as TreeViewItem)));
+                    DisconnectChildren(((button.Parent as StackPanel).Parent as TreeViewItem), firstItem.Items.IndexOf(GetFirstParentOfItem((button.Parent as StackPanel).Parent as TreeViewItem)));
                 }
                 RemoveElement((button.Parent as StackPanel).Parent as TreeViewItem);
 
