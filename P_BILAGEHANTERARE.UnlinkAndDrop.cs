@@ -210,17 +210,17 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                     {
                         for (int i = 0; i < DragElements.Count; i++)
                         {
-                            Form To1 = GetElementObject(GetButton(((StackPanel)DragElements[i].realbutton.Parent).Parent)).Form;
-                            if (ApplicationInfo.FormInfo.IsMainForm(To1.FormNo) == false)
+                            Form draggedForm = GetElementObject(GetButton(((StackPanel)DragElements[i].realbutton.Parent).Parent)).Form;
+                            if (ApplicationInfo.FormInfo.IsMainForm(draggedForm.FormNo) == false)
                             {
                                 (WinSkattMain.Instance.MainWindow as WinSkatt.WinSkattMainWindow).IsKeyboardFocusWithinChanged -= DragWasInterrupted;
                                 (WinSkattMain.Instance.MainWindow as WinSkatt.WinSkattMainWindow).PreviewMouseRightButtonDown -= DragWasInterrupted_RightClick;
                                 // The interrupt handlers are detached while the dialog is open;
                                 // focus moving to the dialog would otherwise raise
                                 // DragWasInterrupted. They are attached again afterwards.
-                                bool boolvalue = P_BILAGEHANTERARE.RemoveLinkOfForm(To1, false);
+                                bool unlinked = P_BILAGEHANTERARE.RemoveLinkOfForm(draggedForm, false);
                                 // A cancelled dialog leaves the element where it was.
-                                if (boolvalue == true)
+                                if (unlinked == true)
                                 {
                                     
                                     MoveElement(0, (TreeViewItem)((StackPanel)DragElements[i].realbutton.Parent).Parent, TreeViewItem_Forms2);
