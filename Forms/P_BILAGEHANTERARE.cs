@@ -601,12 +601,12 @@ public partial class P_BILAGEHANTERARE : CommonWinSkattFunctions.WinSkattGeneral
 
         private static AdvancedForm FindFormByLink(string link, List<AdvancedForm> forms)
         {
-            // A link has the form "page-enclosure". For example, "12-3" matches the form with
+            // A link has the form "form-enclosure". For example, "12-3" matches the form with
             // FormNo 12 and EnclNoInternal 3. A link without a dash, or with non-numeric parts,
             // throws here.
             string[] split = link.Split('-');
 
-            long page = long.Parse(split[0], CultureInfo.InvariantCulture);
+            long formNo = long.Parse(split[0], CultureInfo.InvariantCulture);
             long encl = long.Parse(split[1]);
 
             for (int i = 0; i < forms.Count; i++)
@@ -614,7 +614,7 @@ public partial class P_BILAGEHANTERARE : CommonWinSkattFunctions.WinSkattGeneral
                 AdvancedForm currentForm = forms[i];
                 Form form = currentForm.form;
 
-                if (form.EnclNoInternal == encl && form.FormNo == page)
+                if (form.EnclNoInternal == encl && form.FormNo == formNo)
                 {
                     return currentForm;
                 }
