@@ -32,12 +32,12 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
         {
             bool hasParentForm = true;
             Form parentForm = null;
-            bool deleting = true;
+            bool askToKeepValues = true;
             string question = "";
             if (deleteInsteadOfLink == true)
             {
                 // A delete asks the question only when this is the sole instance of the form; with
-                // several instances deleting is set false and the answer is forced to Yes below,
+                // several instances askToKeepValues is set false and the answer is forced to Yes below,
                 // so no values are pushed.
                 if (WinSkattMain.Instance.AnyForm.GetFirstMultNoInForm(form.FormNo) == WinSkattMain.Instance.AnyForm.GetLastMultNoInForm(form.FormNo))
                 {
@@ -48,7 +48,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
                 }
                 else
                 {
-                    deleting = false;
+                    askToKeepValues = false;
                 }
             }
             else
@@ -78,12 +78,12 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
             QuickMessage.ReturnValue qm;
 
             // The question is skipped for form 186, for unlinked forms, when ShowDeleteWarningK4
-            // is off, and when deleting is false; then Yes or No is chosen without asking.
-            if (form.FormNo != 186 && hasParentForm != false && WinSkattMain.Instance.ShowDeleteWarningK4 && deleting != false)
+            // is off, and when askToKeepValues is false; then Yes or No is chosen without asking.
+            if (form.FormNo != 186 && hasParentForm != false && WinSkattMain.Instance.ShowDeleteWarningK4 && askToKeepValues != false)
             {
                 qm = QuickMessage.Show(question, "Vill du behålla värden från bilagan?", QuickMessage.Type.YesNoCancel, QuickMessage.Image.Question);
             }
-            else if (deleting == false)
+            else if (askToKeepValues == false)
             {
                 qm = QuickMessage.ReturnValue.Yes; // Behåll - Kör ingen ytterliging push;
             }
