@@ -62,32 +62,32 @@ public class P_2198: CommonWinSkattFunctions.WinSkattFormWorksheet
     /// </summary>
     public void ProcessOneRow(long controlNo)
     {
-        string action = GetXField(controlNo - 7);
+        string rowName = GetXField(controlNo - 7);
         double totalNo = 0;
         double totalKr = 0;            
-        long maxControlOnSamePage = 0;
-        long maxControlOnNextPage = 0;
+        long firstRowControl = 0;
+        long lastRowControl = 0;
         long pageNo = PageNo;
 		if (pageNo == 228000)
 		{
-			maxControlOnSamePage = 228000008;
-			maxControlOnNextPage = 228000176;
+			firstRowControl = 228000008;
+			lastRowControl = 228000176;
 		}
 		if (pageNo == 228005)
 		{
-			maxControlOnSamePage = 228005008;
-			maxControlOnNextPage = 228005216;
+			firstRowControl = 228005008;
+			lastRowControl = 228005216;
 		}
 
-        if (action != "")
+        if (rowName != "")
         {
             // The first row of a page has no previous row, so its running totals start from zero.
-            if (controlNo > maxControlOnSamePage)
+            if (controlNo > firstRowControl)
             {
                 string prev = GetXField(controlNo - 15);
                 // Running totals carry on only while consecutive rows share the same name; a new
                 // name starts from zero.
-                if (prev == action)
+                if (prev == rowName)
                 {
                     totalNo = GetField(controlNo - 11);
                     totalKr = GetField(controlNo - 9);
@@ -98,23 +98,23 @@ public class P_2198: CommonWinSkattFunctions.WinSkattFormWorksheet
 
             // After the edited row, following rows with the same name are recomputed so their
             // running totals follow the change.
-            if (controlNo < maxControlOnNextPage)
+            if (controlNo < lastRowControl)
             {
                 controlNo = controlNo + 8;
                 string orgName = GetXField(controlNo - 7);
-                while (orgName == action && controlNo < maxControlOnNextPage)
+                while (orgName == rowName && controlNo < lastRowControl)
                 {
                     totalNo = GetField(controlNo - 11);
                     totalKr = GetField(controlNo - 9);
                     UpdateOneRow(controlNo, totalNo, totalKr);
                     controlNo = controlNo + 8;
                     orgName = GetXField(controlNo - 7);
-                }//while (orgName == action && controlNo < maxControlOnNextPage)
+                }//while (orgName == rowName && controlNo < lastRowControl)
             }
 
             // The loop stops before the last row, so that row is recomputed here if it still has
             // the same name.
-            if (controlNo == maxControlOnNextPage && GetXField(controlNo - 7) == action && GetXField(controlNo - 15) == action)
+            if (controlNo == lastRowControl && GetXField(controlNo - 7) == rowName && GetXField(controlNo - 15) == rowName)
             {
                 totalNo = GetField(controlNo - 11);
                 totalKr = GetField(controlNo - 9);
