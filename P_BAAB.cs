@@ -109,7 +109,7 @@ public class P_BAAB : WinSkattFormWorksheet
     {
         long minRow = 547000008;
         long minAschRow = 547005001;
-        long maxAschRow = 547000160;
+        long anskDatRow = 547000160;
         double anskaffningsVarde = 0;
         double anskaff = 0;
         // The asset rows are 7 fields apart up to 547000141, then the step of 43 jumps to the
@@ -118,27 +118,27 @@ public class P_BAAB : WinSkattFormWorksheet
         {
             minAschRow = 547005001;
             anskaffningsVarde = GetField(minRow);
-            string gvAnskFldVal = GetXField(minRow + 1);
-            string gvAnskDatFldVal;
-            // maxAschRow steps once per asset row and holds that row's ID, so the rows and IDs
+            string gvAnskIdVal = GetXField(minRow + 1);
+            string transIdVal;
+            // anskDatRow steps once per asset row and holds that row's date, so the rows and dates
             // must stay in the same order.
-            string gvAnskIdFldVal = GetXField(maxAschRow);
+            string gvAnskDatVal = GetXField(anskDatRow);
 
             while (minAschRow < 547005210)
             {
                 anskaff = GetField(minAschRow + 3);
-                gvAnskDatFldVal = GetXField(minAschRow);
-                string gvAnskIdFld = GetXField(minAschRow + 1);
+                transIdVal = GetXField(minAschRow);
+                string transDatVal = GetXField(minAschRow + 1);
                 string atgardskod = GetXField(minAschRow + 2);
                 if (atgardskod.ToUpper(System.Globalization.CultureInfo.InvariantCulture) == "FÖRS"
-                && anskaffningsVarde == CTMath.AbsValue(anskaff) && gvAnskFldVal == gvAnskDatFldVal && gvAnskIdFldVal == gvAnskIdFld)
+                && anskaffningsVarde == CTMath.AbsValue(anskaff) && gvAnskIdVal == transIdVal && gvAnskDatVal == transDatVal)
                 {
                     SetField(minRow + 3, CTMath.MaxValue(CTMath.AbsValue(GetField(minAschRow + 5)), GetField(minRow + 2) * 0.2));
                 }
                 minAschRow = minAschRow + 8;
             }
 
-            maxAschRow = maxAschRow + 1;
+            anskDatRow = anskDatRow + 1;
 
             if (minRow < 547000141)
             {
