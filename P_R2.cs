@@ -27,18 +27,18 @@ public class P_R2 : WinSkattFormWorksheet
                                                             136000084, 136000085, 136000086, 136000087, 136000088, 136000090, 136000091, 136000092, 136000093, 136000094, 136000095, 136000096));
 
         //Om summorna skiljer sig markeras båda med röd text
-        SolidColorBrush redBrush = null;
+        SolidColorBrush totalsBrush = null;
         if (GetField(136000098) != GetField(136000048))
         {
-            redBrush = Brushes.Red;
+            totalsBrush = Brushes.Red;
         }
         else
         {
             // Grey, not the default brush, restores the normal colour once the totals agree again.
-            redBrush = new SolidColorBrush(Color.FromArgb(255, 103, 103, 103));
+            totalsBrush = new SolidColorBrush(Color.FromArgb(255, 103, 103, 103));
         }
-        SetControlForegroundBrush(136000048, redBrush);
-        SetControlForegroundBrush(136000098, redBrush);
+        SetControlForegroundBrush(136000048, totalsBrush);
+        SetControlForegroundBrush(136000098, totalsBrush);
 
         UpdatePage2();
     }

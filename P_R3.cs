@@ -28,17 +28,17 @@ public class P_R3 : WinSkattFormWorksheet
         SetField(191000090, GetField(191000050) + GetField(191000060) + 
                                      GetField(191000061) + GetField(191000070) + 
                                      GetField(191000071) + GetLoopValues(191000080, 191000084, 1));
-        SolidColorBrush c = null;
+        SolidColorBrush totalsBrush = null;
         if (GetField(191000040) != GetField(191000090))
         {
-            c = Brushes.Red;
+            totalsBrush = Brushes.Red;
         }
         else
         {
-            c = new SolidColorBrush(Color.FromArgb(255, 103, 103, 103));
+            totalsBrush = new SolidColorBrush(Color.FromArgb(255, 103, 103, 103));
         }
-        SetControlForegroundBrush(191000040, c);
-        SetControlForegroundBrush(191000090, c);
+        SetControlForegroundBrush(191000040, totalsBrush);
+        SetControlForegroundBrush(191000090, totalsBrush);
     }
     
     public void UpdatePage2()

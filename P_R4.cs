@@ -94,17 +94,17 @@ public class P_R4 : WinSkattFormWorksheet
                  GetLoopValues(141000080,
                                141000087, 1));
 
-        var f_51 = new System.Windows.Media.SolidColorBrush();
+        var totalsBrush = new System.Windows.Media.SolidColorBrush();
 
         // The two totals are shown in red while they differ and in the normal grey when they
         // balance, so the user sees that the pages do not yet agree.
         if (GetField(141000048) != GetField(141000088))
         {
-            f_51 = System.Windows.Media.Brushes.Red;
+            totalsBrush = System.Windows.Media.Brushes.Red;
         }
         else
         {
-            f_51 = new System.Windows.Media.SolidColorBrush(
+            totalsBrush = new System.Windows.Media.SolidColorBrush(
                 System.Windows.Media.Color.FromArgb(
                     255,
                     103,
@@ -114,8 +114,8 @@ public class P_R4 : WinSkattFormWorksheet
         
         
         SetControlForegroundBrush(141000048,
-                                  f_51);
+                                  totalsBrush);
         SetControlForegroundBrush(141000088,
-                                  f_51);
+                                  totalsBrush);
     }
 }
