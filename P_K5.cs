@@ -38,7 +38,7 @@ public class P_K5:CommonWinSkattFunctions.WinSkattFormWorksheet
          // on to form 102.
          double oldK5Val = this.GetField(180000070);
          double oldK6Val = this.GetField(180000071);
-         bool lSalu= false;
+         bool gainOrLossChanged= false;
 
          // When a form 181 is linked, fields 180000016 and 180000017 become read-only sums over
          // every connected multiple; otherwise the user types them.
@@ -67,11 +67,11 @@ public class P_K5:CommonWinSkattFunctions.WinSkattFormWorksheet
          this.SetField(180000073, 1450000 * ( this.GetField(180000072) / 100 ));
 
          if (oldK5Val != this.GetField(180000070) || oldK6Val != this.GetField(180000071))
-             lSalu = true;
+             gainOrLossChanged = true;
 
       
          // The flag makes UpdatePage2 push to form 102 even when its own totals are unchanged.
-         this.UpdatePage2(lSalu);
+         this.UpdatePage2(gainOrLossChanged);
     }
 
     /// <summary>
@@ -115,11 +115,11 @@ public class P_K5:CommonWinSkattFunctions.WinSkattFormWorksheet
             this.SetField(180005037, this.GetField(180005035) * this.GetField(180005036) / 100);
             long multNo = 0;
             bool lLagerbyggnadFinns = false;
-            double lVal = 0;
+            double k2Gain = 0;
             if (IsXSet(180005054))
             {
                 // Searches the form 240 multiples for one whose 240000034 matches this sale's
-                // description after trimming; when there are none, form 240 is opened and lVal
+                // description after trimming; when there are none, form 240 is opened and k2Gain
                 // stays 0.
                 multNo = this.GetFirstMultNoInForm(240);
                 if (multNo == 0)
@@ -130,7 +130,7 @@ public class P_K5:CommonWinSkattFunctions.WinSkattFormWorksheet
                 {
                     if (this.GetXField(240000034, multNo).Trim() == this.GetXField(180000003).Trim())
                     {
-                        lVal = this.GetField(240000087, multNo);
+                        k2Gain = this.GetField(240000087, multNo);
                         lLagerbyggnadFinns = true;
                         break;
                     }
@@ -140,7 +140,7 @@ public class P_K5:CommonWinSkattFunctions.WinSkattFormWorksheet
             }
 
             // The largest of the three candidate amounts.
-            double beraknatAktUppskovsBelopp = CTMath.MaxValue(CTMath.MaxValue(this.GetField(180005024), this.GetField(180005037)), lVal);
+            double beraknatAktUppskovsBelopp = CTMath.MaxValue(CTMath.MaxValue(this.GetField(180005024), this.GetField(180005037)), k2Gain);
 
             // Uses only sale price minus 180000012, not the other cost fields, and negative
             // results become 0.

@@ -23,7 +23,7 @@ public class P_K6 : WinSkattFormWorksheet
         double oldQuota = GetField(195000062);
         double oldQuota2 = GetField(195000063);
 
-        bool setUppskovMissing = false;
+        bool gainOrLossChanged = false;
 
         // When linked to form 181, these fields are sums over the connected multiples and locked;
         // otherwise they are editable.
@@ -50,10 +50,10 @@ public class P_K6 : WinSkattFormWorksheet
 
         if (oldQuota != GetField(195000062) || oldQuota2 != GetField(195000063))
         {
-            setUppskovMissing = true;
+            gainOrLossChanged = true;
         }
 
-        UpdatePage2(setUppskovMissing);
+        UpdatePage2(gainOrLossChanged);
         
     }
 
@@ -90,38 +90,38 @@ public class P_K6 : WinSkattFormWorksheet
             SetField(195005017, GetField(195005015) * GetField(195005016) / 100);
             SetField(195005027, GetField(195005025) * GetField(195005026) / 100);
 
-            long firstMultNoK7 = 0;
-            bool first = false;
-            double uppskovMissing = 0;
+            long k2MultNo = 0;
+            bool k2Found = false;
+            double k2Gain = 0;
 
             if (IsXSet(195005050))
             {
                 // The matching form 240 multiple is found by comparing the trimmed 195000006 text;
                 // if none exists, the form is opened and no amount is carried.
-                firstMultNoK7 = GetFirstMultNoInForm(240);
+                k2MultNo = GetFirstMultNoInForm(240);
 
-                if (firstMultNoK7 == 0)
+                if (k2MultNo == 0)
                     WinSkattMain.Instance.ShowForm(240, 1);
 
                 else
                 {
                     do
                     {
-                        if (GetXField(240000034, firstMultNoK7).Trim() == GetXField(195000006).Trim())
+                        if (GetXField(240000034, k2MultNo).Trim() == GetXField(195000006).Trim())
                         {
-                            uppskovMissing = GetField(240000087, firstMultNoK7);
-                            first = true;
+                            k2Gain = GetField(240000087, k2MultNo);
+                            k2Found = true;
                             break;
                         }
                         else
-                            firstMultNoK7 = GetNextMultNoInForm(240, firstMultNoK7);
+                            k2MultNo = GetNextMultNoInForm(240, k2MultNo);
 
-                    } while (firstMultNoK7 != 0);
+                    } while (k2MultNo != 0);
                 }
             }
 
 
-            double max = CTMath.MaxValue(CTMath.MaxValue(GetField(195005017), GetField(195005027)), uppskovMissing);
+            double max = CTMath.MaxValue(CTMath.MaxValue(GetField(195005017), GetField(195005027)), k2Gain);
 
             // Negative results count as zero here.
             double red = CTMath.PosValue((GetField(195000013) - GetField(195000016) - GetField(195000015)) * (GetField(195000039) / 100.0));
@@ -179,12 +179,12 @@ public class P_K6 : WinSkattFormWorksheet
 
             double foundValue = GetOneOfTwoValues(195005017, 195005027);
 
-            if (first)
+            if (k2Found)
             {
                 if (foundValue == GetField(195005017))
-                    foundValue = GetOneOfTwoValues(195005017, 240000087, GetMultNo(), firstMultNoK7);
+                    foundValue = GetOneOfTwoValues(195005017, 240000087, GetMultNo(), k2MultNo);
                 else
-                    foundValue = GetOneOfTwoValues(195005027, 240000087, GetMultNo(), firstMultNoK7);
+                    foundValue = GetOneOfTwoValues(195005027, 240000087, GetMultNo(), k2MultNo);
             }
             else
             {
