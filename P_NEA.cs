@@ -36,7 +36,7 @@ public class P_NEA : WinSkattFormWorksheet
         double sumaKod1424 = 0;
         double sumaKod1430 = 0;
         double sumaKod1432 = 0;
-        bool isLinkedDummy = false;
+        bool isLinkedToBNE = false;
 
         // Only instances of form 647 linked to this instance count; with none linked, the fields
         // below stay user-editable and keep their values.
@@ -44,7 +44,7 @@ public class P_NEA : WinSkattFormWorksheet
         {
             if (FormModel.IsLinkedTo(647, f, 188, GetMultNo()))
             {
-                isLinkedDummy = true;
+                isLinkedToBNE = true;
                 //Kod1410+Kod1411+Kod1412+Kod1416+Kod1421+Kod1424+Kod1430+Kod1432
                 sumaKod1410 += GetField(647000018, f);
                 sumaKod1411 += GetField(647000025, f);
@@ -59,7 +59,7 @@ public class P_NEA : WinSkattFormWorksheet
 
         // When at least one linked form exists, the eight standard-allowance fields are
         // overwritten with the linked sums and locked, even if every sum is zero.
-        if (isLinkedDummy)
+        if (isLinkedToBNE)
         {
             SetReadOnlyOnControls(true, true,
                 188000050,
