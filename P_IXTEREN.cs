@@ -196,10 +196,10 @@ public class P_IXTEREN : CommonWinSkattFunctions.WinSkattFormWorksheet
         string beginOfYear = "";
         string endOfPrevYear = "";
 
-        string beginDateRY = WinSkattMainClass.WinSkattMain.Instance.AppData.RakenAr;            
+        string fiscalYearRange = WinSkattMainClass.WinSkattMain.Instance.AppData.RakenAr;            
         
         // Splits the fiscal-year range into start and end dates.
-        CoreCommonTypes.Date.SplitDates(beginDateRY, ref beginOfYear, ref endOfYearA);
+        CoreCommonTypes.Date.SplitDates(fiscalYearRange, ref beginOfYear, ref endOfYearA);
         endOfPrevYear = CoreCommonTypes.Date.ConvertDateToYear(beginOfYear);//eg 2011
         beginOfYear2012 = CoreCommonTypes.Date.ConvertDateToYear(endOfYearA);//eg 2012
         // Builds the two part periods, e.g. start 20110701 gives "20110701-20111231" and
