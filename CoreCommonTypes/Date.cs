@@ -20,12 +20,12 @@ namespace CoreCommonTypes
             int imonth = 0;
             int iday = 0;
 
-            // ValidateDate removes hyphens, but SplitDates below only splits 8-character input. A
-            // hyphenated date therefore reaches int.Parse with empty parts. An invalid date
-            // returns an empty string.
+            // ValidateDate removes hyphens, and SplitDates below only splits 8-character input, so
+            // the hyphens are removed before the split too. An invalid date returns an empty
+            // string.
             if (Date.ValidateDate(date))
             {
-                Date.SplitDates(date, ref year, ref month, ref day);
+                Date.SplitDates(date.Replace("-", ""), ref year, ref month, ref day);
                 iyear = int.Parse(year);
                 imonth = int.Parse(month);
                 iday = int.Parse(day);

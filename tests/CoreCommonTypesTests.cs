@@ -18,6 +18,12 @@ namespace GaltaTra.Tests
         }
 
         [Fact]
+        public void DateAddsDaysToAHyphenatedDate()
+        {
+            Assert.Equal("20020911", Date.AddXNoOfDays("2002-09-10", 1));
+        }
+
+        [Fact]
         public void DateValidationRejectsDaysThatDoNotExist()
         {
             Assert.True(Date.IsValidDate("2002-09-10"));
