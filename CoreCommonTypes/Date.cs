@@ -734,9 +734,9 @@ namespace CoreCommonTypes
 
         public static string ShortDateToLongDate(string shortDate, bool century)
         {
-            // The string must parse as a long, so a 13-character input is only accepted here if
-            // long.Parse accepts its '-'. Any input that is not numeric is returned unchanged.
-            if (IsNumeric(shortDate) == true)
+            // The string must parse as a long; a 13-character range is checked without its middle
+            // '-'. Any input that is not numeric is returned unchanged.
+            if (IsNumeric(shortDate.Length == 13 ? shortDate.Remove(6, 1) : shortDate) == true)
             {
                 string returnDate = shortDate;
                 System.DateTime dt = System.DateTime.Now;
@@ -770,21 +770,21 @@ namespace CoreCommonTypes
                     returnDate = "";
                     returnDate += '1';
                     returnDate += '9';
-                    returnDate += shortDate.ToCharArray(0, 1);
-                    returnDate += shortDate.ToCharArray(1, 1);
-                    returnDate += shortDate.ToCharArray(2, 1);
-                    returnDate += shortDate.ToCharArray(3, 1);
-                    returnDate += shortDate.ToCharArray(4, 1);
-                    returnDate += shortDate.ToCharArray(5, 1);
+                    returnDate += shortDate[0];
+                    returnDate += shortDate[1];
+                    returnDate += shortDate[2];
+                    returnDate += shortDate[3];
+                    returnDate += shortDate[4];
+                    returnDate += shortDate[5];
                     returnDate += '-';
                     returnDate += '1';
                     returnDate += '9';
-                    returnDate += shortDate.ToCharArray(7, 1);
-                    returnDate += shortDate.ToCharArray(8, 1);
-                    returnDate += shortDate.ToCharArray(9, 1);
-                    returnDate += shortDate.ToCharArray(10, 1);
-                    returnDate += shortDate.ToCharArray(11, 1);
-                    returnDate += shortDate.ToCharArray(12, 1);
+                    returnDate += shortDate[7];
+                    returnDate += shortDate[8];
+                    returnDate += shortDate[9];
+                    returnDate += shortDate[10];
+                    returnDate += shortDate[11];
+                    returnDate += shortDate[12];
                 }
 
                 return returnDate;

@@ -24,6 +24,12 @@ namespace GaltaTra.Tests
         }
 
         [Fact]
+        public void DateShortRangeGetsItsCentury()
+        {
+            Assert.Equal("19940101-19941231", Date.ShortDateToLongDate("940101-941231", false));
+        }
+
+        [Fact]
         public void DateValidationRejectsDaysThatDoNotExist()
         {
             Assert.True(Date.IsValidDate("2002-09-10"));
