@@ -352,7 +352,7 @@ namespace CoreFormModel
         /// </summary>
         public long GetPrevPageNo(long pageNo)
         {
-            if (this.pageList != null)
+            if (this.pageList != null && this.pageList.Count > 0)
             {
                 long prevPageNo = ((Page)this.pageList[0]).PageNo;
 
@@ -376,7 +376,7 @@ namespace CoreFormModel
 
         public long GetNextPageNo(long pageNo)
         {
-            if (this.pageList != null)
+            if (this.pageList != null && this.pageList.Count > 0)
             {
                 long nextPageNo = ((Page)this.pageList[this.pageList.Count - 1]).PageNo;
 

@@ -136,6 +136,14 @@ namespace GaltaTra.Tests
         }
 
         [Fact]
+        public void AFormWithoutPagesHasNoNextOrPreviousPage()
+        {
+            var form = new Form();
+            Assert.Equal(0, form.GetNextPageNo(1));
+            Assert.Equal(0, form.GetPrevPageNo(1));
+        }
+
+        [Fact]
         public void RemovingTheLastLinkLeavesTheOthersReadable()
         {
             var form = new Form();
