@@ -210,6 +210,15 @@ namespace GaltaTra.Tests
         }
 
         [Fact]
+        public void SruNumberIsFoundByTheWholeFieldCode()
+        {
+            var import = new SieImport();
+            import.sruArray = new System.Collections.ArrayList { "SRUKOD 7201 = 112001;", "SRUKOD 7301 = -12001:x;" };
+            Assert.Equal(7301, import.ControlNoToSruNo("12001"));
+            Assert.Equal(7201, import.ControlNoToSruNo("112001"));
+        }
+
+        [Fact]
         public void SruIdentityNameAndFormsAreCounted()
         {
             // #IDENTITET 165560001234, #NAMN Bolaget AB, #BLANKETT INK2S-2013 twice, #UPPGIFT 7201 500

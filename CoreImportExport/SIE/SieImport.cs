@@ -700,8 +700,9 @@ namespace CoreImportExport.SIE
         }
 
         /// <summary>
-        /// The lookup is a substring test, so the first SRUKOD line that contains ControlNo
-        /// anywhere wins. Lines marked SIEONLY are skipped. Returns 0 when nothing matches.
+        /// The first SRUKOD line whose field code after "=" (read as in SruNoToConrolNo, without
+        /// its sign) equals ControlNo wins. Lines marked SIEONLY are skipped. Returns 0 when
+        /// nothing matches.
         /// </summary>
         public long ControlNoToSruNo(string ControlNo)
         {
@@ -715,7 +716,7 @@ namespace CoreImportExport.SIE
                     line = sruArray[i].ToString();
                     if (line.Contains("=") && line.Contains("SRUKOD") && !line.Contains("SIEONLY"))
                     {
-                        if (line.Contains(ControlNo))
+                        if (line.Substring(line.IndexOf("=") + 1).Split(';', ':')[0].Trim().TrimStart('-') == ControlNo)
                         {
                             // The SRU number is the text between the first "D" and the "=". For
                             // example, "SRUKOD 7201 = 1234" gives 7201.
