@@ -419,10 +419,10 @@ namespace CoreConversionManager
                 }
                 caption += ": ";
                 QuickMessage.Show(caption + details + "." + rowText, caption, QuickMessage.Type.OK, QuickMessage.Image.ERROR);
-                while (true)
-                {
-                    ConversionManager.Instance.GetMainWindow().Close();
-                }
+                // The main window's Closed ends the process. If the close is cancelled or fails,
+                // the process ends here, so the failed conversion never returns to its caller.
+                ConversionManager.Instance.GetMainWindow().Close();
+                Environment.Exit(1);
             }
             /// <summary>
             /// Se till att allt minne brukat vid initialisering frigörs och att filen inte stängs av misstag
