@@ -318,11 +318,11 @@ namespace CoreSharedResources.Dialogs
                 }
                 if (CurrentElement != currentElement)
                 {
-                    // With NumberOfElements 0 and CurrentElement 0 the result is NaN and is shown
-                    // as 100. A nonzero value over 0 gives Infinity and is not caught. Example: 25
-                    // of 200 gives 12.5.
+                    // With NumberOfElements 0 the result is NaN (CurrentElement 0) or Infinity
+                    // (any other CurrentElement), which the bar refuses; both are shown as 100.
+                    // Example: 25 of 200 gives 12.5.
                     double progressValue_tmp = (double)CurrentElement / (double)NumberOfElements * 100.0;
-                    if (Double.IsNaN(progressValue_tmp))
+                    if (Double.IsNaN(progressValue_tmp) || Double.IsInfinity(progressValue_tmp))
                         progressValue_tmp = 100.0;
 
                     // The value is copied into a local before posting, so the bar shows the value
