@@ -248,12 +248,17 @@ namespace CoreSharedResources.Dialogs
             if (ForceDisable)
                 return;
 
-            // Throws NullReferenceException if no dialog is open, because instance is used
-            // unchecked.
-            instance.Dispatcher.BeginInvoke(DispatcherPriority.Render, new SendOrPostCallback(delegate(object e)
+            // Kept in InstanceTitle, which the dialog thread reads when it makes the window, so a
+            // call made before the window exists still takes effect.
+            InstanceTitle = title;
+
+            if (instance != null)
             {
-                instance.SetValue(TitleProperty, title);
-            }), null);
+                instance.Dispatcher.BeginInvoke(DispatcherPriority.Render, new SendOrPostCallback(delegate(object e)
+                {
+                    instance.SetValue(TitleProperty, title);
+                }), null);
+            }
         }
         //---------------------------------------------------------------------------
         //---------------------------------------------------------------------------
