@@ -185,7 +185,9 @@ namespace CoreSharedResources.Dialogs
                 return;
 
             // Om den är nere 
-            if (instance == null && (MainThread == null || !MainThread.IsAlive))
+            // A dialog closed by Cancel is not reopened, since Open would clear the Cancel flag
+            // before the caller has seen it.
+            if (!Cancel && instance == null && (MainThread == null || !MainThread.IsAlive))
             {
                 Open(Next_NumberOfElements, Next_CanCancel, Next_InstanceTitle);
             }
