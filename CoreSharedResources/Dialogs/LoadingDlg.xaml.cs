@@ -23,7 +23,7 @@ namespace CoreSharedResources.Dialogs
         public static string    Text = "";
         public static int       NumberOfElements    = 0;
         public static int       CurrentElement      = 0;
-        public static int       RelativeElement     = 0;
+        public static int       RelativeElement     = -1;
         public static bool      Cancel              = false;
         public static bool      ForceDisable        = false;
         public static bool      CanCancel           = false;
@@ -107,7 +107,7 @@ namespace CoreSharedResources.Dialogs
                 Finished        = false;
                 NumberOfElements= numberOfElements;
                 CurrentElement  = 0;
-                RelativeElement = 0;
+                RelativeElement = -1;
                 CanCancel       = canCancel;
                 InstanceTitle   = title;
                 Text            = "";
@@ -225,9 +225,9 @@ namespace CoreSharedResources.Dialogs
                 return;
 
             // The first call fixes the base at the current position; later calls offset from it.
-            // For example CurrentElement 40, then calls with 5 and 7, give 45 and 47. A base of 0
-            // is taken again on every call.
-            if (RelativeElement == 0)
+            // For example CurrentElement 40, then calls with 5 and 7, give 45 and 47. -1 means no
+            // base is fixed yet, so a base of 0 holds as well.
+            if (RelativeElement == -1)
                 RelativeElement = CurrentElement;
 
             CurrentElement = RelativeElement + current;
@@ -298,7 +298,7 @@ namespace CoreSharedResources.Dialogs
                 // allow the close.
                 NumberOfElements    = 0;
                 CurrentElement      = 0;
-                RelativeElement     = 0;
+                RelativeElement     = -1;
                 Text                = "";
                 Close();
             }
