@@ -165,8 +165,8 @@ namespace WinSkattDialogs
 
         /// <summary>
         /// PreviewDLGisOpen is true only while the document is being built and is reset on cancel
-        /// or after the window is shown. When no document is produced, the dialog is still returned
-        /// but never shown.
+        /// or once the build is done, shown or not. When no document is produced, the dialog is
+        /// still returned but never shown.
         /// </summary>
         public static PreviewDialog Show(string report)
         {
@@ -187,8 +187,8 @@ namespace WinSkattDialogs
             if (fixedDocument != null)
             {
                 dialog.Show();
-                WinSkattMain.Instance.PreviewDLGisOpen = false;
             }
+            WinSkattMain.Instance.PreviewDLGisOpen = false;
             return dialog;
         }
 
