@@ -1100,9 +1100,12 @@ namespace WinSkattDialogs
 								CoreSharedResources.Dialogs.QuickMessage.Show("Fel vid borttagning av bokslutsfil, loggfil över felet har skapats. Kontakta programvaruleverantören!", "Fel", CoreSharedResources.Dialogs.QuickMessage.Type.Ok, CoreSharedResources.Dialogs.QuickMessage.Image.Error, false, "");
 							}
 						}
-						// The item is removed from the list even when the file no longer existed
-						// or the delete failed.
-						this.ListBoxFiles.Items.RemoveAt(this.ListBoxFiles.SelectedIndex);
+						// The item is removed from the list when the file is gone. After a failed
+						// delete it stays, so the list keeps lining up with the folder.
+						if (deleteException == null)
+						{
+							this.ListBoxFiles.Items.RemoveAt(this.ListBoxFiles.SelectedIndex);
+						}
 						this.ListBoxFiles.UpdateLayout();
 						WinSkattMainClass.WinSkattMain.Instance.IsDirty = true;
 					}
@@ -1135,7 +1138,10 @@ namespace WinSkattDialogs
 								CoreSharedResources.Dialogs.QuickMessage.Show("Fel vid borttagning av bokslutsfil, loggfil över felet har skapats. Kontakta programvaruleverantören!", "Fel", CoreSharedResources.Dialogs.QuickMessage.Type.Ok, CoreSharedResources.Dialogs.QuickMessage.Image.Error, false, "");
 							}
                         }
-						this.ListBoxFilesExtern.Items.RemoveAt(this.ListBoxFilesExtern.SelectedIndex);
+						if (deleteException == null)
+						{
+							this.ListBoxFilesExtern.Items.RemoveAt(this.ListBoxFilesExtern.SelectedIndex);
+						}
 						this.ListBoxFilesExtern.UpdateLayout();
 						WinSkattMainClass.WinSkattMain.Instance.IsDirty = true;
 					}
