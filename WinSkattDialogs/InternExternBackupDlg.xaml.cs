@@ -198,15 +198,16 @@ namespace WinSkattDialogs
             // Om backupFolder inte är satt måste standardvärde skapas.
             if (path.Length == 0 && path != null)
             {           
-                    Directory.CreateDirectory(dataPath + "\\Intern Säkerhetskopiering");
-                    setting.Write("backupintern", dataPath + "\\Intern Säkerhetskopiering");                
+                    string defaultFolder = isIntern ? "\\Intern Säkerhetskopiering" : "\\Extern Säkerhetskopiering";
+                    Directory.CreateDirectory(dataPath + defaultFolder);
+                    setting.Write(searchPath, dataPath + defaultFolder);                
 
-                path = dataPath + "\\Intern Säkerhetskopiering";
+                path = dataPath + defaultFolder;
             }
 
             // Only a base path outside the data folder gets the backup subfolder appended and
-            // written back to the registry. The default internal folder under the data folder is
-            // used as is.
+            // written back to the registry. The default folder of either tab under the data folder
+            // is used as is.
             if (!path.Contains(dataPath) && path.Length != 0 && path != null)
             
             {
