@@ -657,8 +657,8 @@ namespace WinSkattDialogs
 
             if ((this.backupFolder.Length != 0 && System.IO.Directory.Exists(this.backupFolder)) || (WinSkattMainClass.WinSkattMain.Instance.BasInfo.BackupFolderPath.Length != 0 && System.IO.Directory.Exists(WinSkattMainClass.WinSkattMain.Instance.BasInfo.BackupFolderPath)))
             {
-                // GetBackupFileNames returns null after a failure it has already reported to the
-                // user.
+                // GetBackupFileNames returns an empty list after a failure it has already reported
+                // to the user.
                 List<string> fileNames = GetBackupFileNames();
 
                 for (int i = 0; i < fileNames.Count; i++)
@@ -728,9 +728,9 @@ namespace WinSkattDialogs
                 {
                     CoreSharedResources.Dialogs.QuickMessage.Show("Fel vid sparning av fil", "Fel", CoreSharedResources.Dialogs.QuickMessage.Type.Ok, CoreSharedResources.Dialogs.QuickMessage.Image.Warning, false, "");
                 }
-                // On any failure the user has already been shown a message, and null is returned
-                // instead of a list.
-                return null;
+                // On any failure the user has already been shown a message, and an empty list is
+                // returned, so the callers go on as with an empty folder.
+                return new System.Collections.Generic.List<string>();
 			}
 		}
 
