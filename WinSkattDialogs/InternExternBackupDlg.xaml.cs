@@ -695,12 +695,10 @@ namespace WinSkattDialogs
 					DateTime f = System.IO.File.GetLastWriteTime(backupFolder + @"\" + fileName0);
 					DateTime f2 = System.IO.File.GetLastWriteTime(backupFolder + @"\" + fileName1);
 					
-					// Each timestamp is flattened to digits by dropping ':' and '-' from the short
-					// date plus the long time, then parsed as a long. This only yields a number
-					// when the current culture's date and time strings contain no other
-					// separators.
-					string obj0_fileDate = (f.ToShortDateString() + f.ToLongTimeString()).Replace(":","").Replace("-","");
-					string obj1_fileDate = (f2.ToShortDateString() + f2.ToLongTimeString()).Replace(":","").Replace("-","");
+					// Each timestamp is flattened to digits, year to second, then parsed as a long,
+					// whatever the current culture's date and time formats are.
+					string obj0_fileDate = f.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
+					string obj1_fileDate = f2.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
 
 					// Last write time is compared rather than creation time, because File.Copy
 					// with overwrite and File.Move keep or refresh write times differently from
