@@ -183,12 +183,12 @@ namespace WinSkatt
                 else
                 {
                     // Handlers are detached before the items are cleared so that rebuilding does
-                    // not stack Click subscriptions. Item 1 is read only when the current form is
-                    // not 750, the same condition under which the print item is added below.
+                    // not stack Click subscriptions. The menu was built for the form shown at the
+                    // last right click, so item 1 is read only when that menu holds a print item.
                     myItem = tabGrid.ContextMenu.Items[0] as MenuItem;
 
                     myItem.Click -= QuickCreateNewForm;
-                    if (formNo != 750L)
+                    if (tabGrid.ContextMenu.Items.Count > 1)
                     {
                         myItem = tabGrid.ContextMenu.Items[1] as MenuItem;
                         myItem.Click -= PrintForm;
