@@ -755,7 +755,8 @@ namespace WinSkatt.Guides.VerktygInstallningar
                 cbOppnaInternetSidan.IsChecked = false;
 
             }
-            if (regWS.Read("checkforupdates") == "1")
+            // "0" means the start checks for updates, as written there and by default.
+            if (regWS.Read("checkforupdates") == "0")
             {
                 cbCheckForUpdates.IsChecked = true;
             }
@@ -1579,8 +1580,8 @@ namespace WinSkatt.Guides.VerktygInstallningar
                     reg.Write("openinternetpage", "0");
                 }
                 // Both the crash-report flag and the update flag are written to the crash-report
-                // registry, while InitOvrigaInstallningar reads checkforupdates from the
-                // installningar key.
+                // registry, which is the installningar key that InitOvrigaInstallningar and the
+                // start read. A ticked update box is written as "0", the value for checking.
                 ModifyRegistry mr = CoreMain.MainCore.Instance.GetRegistryForSkickaKrashfil();
                 if (cbSkickaKrashfiler.IsChecked == true)
                 {
@@ -1592,11 +1593,11 @@ namespace WinSkatt.Guides.VerktygInstallningar
                 }
                 if (cbCheckForUpdates.IsChecked == true)
                 {
-                    mr.Write("checkforupdates", "1");
+                    mr.Write("checkforupdates", "0");
                 }
                 else
                 {
-                    mr.Write("checkforupdates", "0");
+                    mr.Write("checkforupdates", "1");
                 }
                 silentBotManagerOriginalValue = cbSkickaKrashfiler.IsChecked.Value;
                 showInternetPageOriginalValue = cbOppnaInternetSidan.IsChecked.Value;
