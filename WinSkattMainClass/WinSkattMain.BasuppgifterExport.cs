@@ -87,7 +87,7 @@ namespace WinSkattMainClass
 
                 // The export file is read back whole only after every return has been appended, so
                 // the scrambling runs once over all lines.
-                StreamReader streamReader = new StreamReader(saveFilePath, System.Text.Encoding.GetEncoding("ISO-8859-15"));
+                StreamReader streamReader = new StreamReader(saveFilePath, System.Text.Encoding.GetEncoding("windows-1252"));
                 string content = streamReader.ReadToEnd();
                 streamReader.Close();
                 System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
@@ -120,8 +120,8 @@ namespace WinSkattMainClass
                     keyIndex = ((++keyIndex >= length) ? 0 : keyIndex);
                 }
 
-                // The file is read as ISO-8859-15 but written back as windows-1252, so characters
-                // where the two code pages differ change on the way out.
+                // The file is read and written back as windows-1252, the code page it was written
+                // in, so characters such as the ¤ line-break marker come through unchanged.
                 StreamWriter streamWriter = new StreamWriter(saveFilePath, false, System.Text.Encoding.GetEncoding("windows-1252"));
                 streamWriter.Write(stringBuilder);
                 streamWriter.Close();
@@ -188,7 +188,7 @@ namespace WinSkattMainClass
                 {
                     Mouse.SetCursor(Cursors.Wait);
                     // The writer appends, so each call adds exactly one line for one return.
-                    StreamWriter streamWriter = new StreamWriter(filNamn, true, System.Text.Encoding.GetEncoding("ISO-8859-15"));
+                    StreamWriter streamWriter = new StreamWriter(filNamn, true, System.Text.Encoding.GetEncoding("windows-1252"));
                     streamWriter.Write((BasInfo.Name != "") ? (BasInfo.Name + fieldEnd) : emptyField);
                     streamWriter.Write((BasInfo.PersonNo != "") ? (BasInfo.PersonNo + fieldEnd) : emptyField);
                     streamWriter.Write((BasInfo.StreetAdress != "") ? (BasInfo.StreetAdress + fieldEnd) : emptyField);
