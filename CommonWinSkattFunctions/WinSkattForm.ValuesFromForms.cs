@@ -63,26 +63,24 @@ namespace CommonWinSkattFunctions
                                     //Endast rättighetsvärden skall lyftas in i inkomstdeklarationen
                                     if (this.GetField(102000027, 1) < 1000)
                                     {
-                                        // The result of this read is discarded, so this branch
-                                        // leaves l4301fmb at 0 and changes no field.
-                                        this.GetField(102000027, 1);
+                                        l4301fmb += this.GetField(102000027, 1);
                                     }
                                     //Endast rättighetsvärden skall lyftas in i inkomstdeklarationen
                                     if (this.GetField(102005028, 1) < 1000)
                                     {
-                                        this.GetField(102005028, 1);
+                                        l4301fmb += this.GetField(102005028, 1);
                                     }
                                     //Endast rättighetsvärden skall lyftas in i inkomstdeklarationen
                                     if (this.GetField(102005029, 1) < 1000)
                                     {
-                                        this.GetField(102005029, 1);
+                                        l4301fmb += this.GetField(102005029, 1);
                                     }
                                 }
                             }
 
                             // When field 900000141 holds 1, field 900000124 keeps its current
-                            // value. Otherwise it is overwritten with the sum from form 535, which
-                            // is 0 when form 535 is not linked.
+                            // value. Otherwise it is overwritten with the sum from form 535, or
+                            // from return 102 when form 535 is not linked.
                             if (this.GetField(900000141, 1) != 1)
                             {
                                 this.SetField(900000124, l4301fmb);
@@ -120,7 +118,7 @@ namespace CommonWinSkattFunctions
 
                                 this.SetField(900000017, this.GetField(102000960, 1));
 
-                                // This reuses l4301fmb as a fresh total. The sum from form 535 has
+                                // This reuses l4301fmb as a fresh total. The sum has
                                 // already been written to 900000124 above, so this reset must come
                                 // after that write.
                                 l4301fmb = 0;
@@ -330,25 +328,24 @@ namespace CommonWinSkattFunctions
                                     //Endast rättighetsvärden skall lyftas in i inkomstdeklarationen
                                     if (this.GetField(102000027, 1) < 1000)
                                     {
-                                        // The result of this read is discarded, so this branch
-                                        // leaves l4301fmb at 0 and changes no field.
-                                        this.GetField(102000027, 1);
+                                        l4301fmb += this.GetField(102000027, 1);
                                     }
                                     //Endast rättighetsvärden skall lyftas in i inkomstdeklarationen
                                     if (this.GetField(102005028, 1) < 1000)
                                     {
-                                        this.GetField(102005028, 1);
+                                        l4301fmb += this.GetField(102005028, 1);
                                     }
                                     //Endast rättighetsvärden skall lyftas in i inkomstdeklarationen
                                     if (this.GetField(102005029, 1) < 1000)
                                     {
-                                        this.GetField(102005029, 1);
+                                        l4301fmb += this.GetField(102005029, 1);
                                     }
                                 }
                             }
 
                             // When field 910000141 holds 1, field 910000124 keeps its current
-                            // value. Otherwise it is overwritten with the sum from form 535.
+                            // value. Otherwise it is overwritten with the sum from form 535, or
+                            // from return 102 when form 535 is not linked.
                             if (this.GetField(910000141, 1) != 1)
                             {
                                 this.SetField(910000124, l4301fmb);
