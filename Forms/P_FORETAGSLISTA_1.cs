@@ -246,7 +246,7 @@ namespace Forms
 				foretag.ManuellIngangInkomstAr = row["ManuellIngangInkomstAr"].ToString();
 				foretag.ManuellIngangOmkostnadsbelopp = row["ManuellIngangOmkBelopp"].ToString();
 				foretag.ManuellIngangUtdelningsutrymme = row["ManuellIngangUtdUtrymme"].ToString();
-				foretag.ManuellIngangOmkostnadsbelopp = row["ManuellIngangSkillnadsBelopp"].ToString();
+				foretag.ManuellIngangSkillnadsbelopp = row["ManuellIngangSkillnadsBelopp"].ToString();
 				foretag.IsActiveftg = row["AktivtFtg"].ToString() == "1";
 
 				WinSkattMain.Instance.ForetagListSELVATO.Add(foretag);
