@@ -255,7 +255,7 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
             container = TreeViewItem_Forms1;
         }
 
-        // If nothing under the container is expanded, the container itself marks the bottom.
+        // If the container is collapsed or empty, the container itself marks the bottom.
         GetLastVisibleElementOfParent(container, ref lastElement);
 
         if (lastElement == null)
@@ -537,12 +537,12 @@ public partial class P_BILAGEHANTERARE : WinSkattGeneralFormWorksheet
             for (int i = 0; i < parent.Items.Count; i++)
             {
                 TreeViewItem child = (TreeViewItem)parent.Items[i];
-                // A child is considered only when it is itself expanded; collapsed children are
-                // skipped even though they are shown.
+                // Every child of an expanded parent is shown, so a collapsed child counts too;
+                // only an expanded child's own children are looked into.
+                lastElement = child;
+
                 if (child.IsExpanded)
                 {
-                    lastElement = child;
-
                     for (int j = 0; j < child.Items.Count; j++)
                     {
                         GetLastVisibleElementOfParent(child, ref lastElement);
