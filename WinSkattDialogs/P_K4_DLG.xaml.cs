@@ -314,13 +314,21 @@ namespace WinSkattDialogs
 					"Forspris",	
 					"Omkostbelopp",	
 					"Vinst",
-					"Forlust"
+					"Forlust",
+					"Kvarvarandeomkost",
+					"Genomsnittspris",
+					"GUID",
+					"Beteckning"
 			};
 
             object[] columnSchema =
 			{
 				 typeof(string),
                 typeof(string),
+				typeof(string),
+				typeof(string),
+				typeof(string),
+				typeof(string),
 				typeof(string),
 				typeof(string),
 				typeof(string),
@@ -448,9 +456,8 @@ namespace WinSkattDialogs
                     newRow[5] = forspris != 0 ? FormatString.SetNoOfDecimals(forspris.ToString(), 2) : "";
                     newRow[6] = kvarvarandeOmkost != 0 ? FormatString.SetNoOfDecimals(kvarvarandeOmkost.ToString(), 2) : ""; ;
                     newRow[7] = genomsnittspris != 0 ? FormatString.SetNoOfDecimals(genomsnittspris.ToString(), 2) : "";
-                    // Target columns 6 to 9 go past the six columns set up in SetupK4DataTable. If
-                    // they are absent, the catch below reports the error and the method returns
-                    // null.
+                    // Columns 6 to 9 are the last four set up in SetupK4DataTable; index 8 carries
+                    // the transaction's GUID and 9 the security, as in Specifikation.
                     newRow[8] = row[0];
                     newRow[9] = row[2];
                     K4DataTable.Rows.Add(newRow);                    
