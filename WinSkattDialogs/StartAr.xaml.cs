@@ -59,8 +59,8 @@ namespace WinSkattDialogs {
 
         private void PreProcessDialog() {
             WinSkattAppData appData = WinSkattMain.Instance.AppData;
-            // The stored value is read from StartYearBJA for form 630, but below it is written to
-            // StartYearBR only for form 586. Any other form reads BR and writes BJA.
+            // Form 630 reads and writes StartYearBJA; every other form, 586 among them, reads
+            // and writes StartYearBR.
             string startYear = WinSkattMain.Instance.ActiveForm.FormNo == 630 ? appData.StartYearBJA : appData.StartYearBR;
             this.Text1.Text = startYear;
             this.Text1.Focus();
@@ -78,7 +78,7 @@ namespace WinSkattDialogs {
                 }
             }
             WinSkattAppData appData = WinSkattMain.Instance.AppData;
-            if (WinSkattMain.Instance.ActiveForm.FormNo == 586) {
+            if (WinSkattMain.Instance.ActiveForm.FormNo != 630) {
                 appData.StartYearBR = startYear;
             } else {
                 appData.StartYearBJA = startYear;
