@@ -728,7 +728,7 @@ namespace WinSkattDialogs
                 }
                 // On any failure the user has already been shown a message, and an empty list is
                 // returned, so the callers go on as with an empty folder.
-                return new System.Collections.Generic.List<string>();
+                return new List<string>();
 			}
 		}
 
