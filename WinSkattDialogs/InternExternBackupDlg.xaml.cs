@@ -562,7 +562,8 @@ namespace WinSkattDialogs
 					hrs = "0" + hrs;
 				}
 				string time = hrs + min + sec;
-				string datetime = DateTime.Today.Date.ToShortDateString();
+				// A '/' date separator would split the name into folders, so it becomes '-'.
+				string datetime = DateTime.Today.Date.ToShortDateString().Replace('/', '-');
 
 				string filenameDate = (datetime + " " + time + " " + fileName);
 
