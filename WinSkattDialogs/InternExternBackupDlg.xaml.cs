@@ -1182,8 +1182,12 @@ namespace WinSkattDialogs
                     {
                         //Find the second \
                         int begind = userSelectedPath.IndexOf(@"\", 0, 3, StringComparison.OrdinalIgnoreCase);
-                        //Find the last \
+                        //Find the first \ in the second half, else the last \
                         int ending = userSelectedPath.IndexOf(@"\", userSelectedPath.Length / 2, StringComparison.OrdinalIgnoreCase);
+                        if (ending < 0)
+                        {
+                            ending = userSelectedPath.LastIndexOf(@"\");
+                        }
                         backupFolderDisplay = userSelectedPath.Substring(0, begind + 1) + @"..." + userSelectedPath.Remove(0, ending);
                     }
                     else
