@@ -1155,8 +1155,8 @@ namespace WinSkattDialogs
         }
 
         /// <summary>
-        /// The chosen folder is written to the registry at once. The label is shortened by the same
-        /// rule as in InitBackupFolderPath.
+        /// The chosen folder is written to the registry at once, and the working folder and the list
+        /// are set from it. The label is shortened by the same rule as in InitBackupFolderPath.
         /// </summary>
         private void ChangePathClicked(object sender, RoutedEventArgs e)
         {
@@ -1173,7 +1173,8 @@ namespace WinSkattDialogs
             {
                 string userSelectedPath = folderDlg.SelectedPath;
                 setting.Write("backupextern", userSelectedPath);
-                
+                //Sätt aktuell mapp i listboxen.
+                this.InitBackupFolderPath(this.IsIntern);
 
                 if (userSelectedPath != null)
                 {
